@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class BillingResponse_Purchase
+{
+	public string purchaseToken = string.Empty;
+	public string orderId = string.Empty;
+	public string packageName = string.Empty;
+	public string productId = string.Empty;
+	public string purchaseType = string.Empty;
+	public string purchaseTime = string.Empty;
+	public string purchaseState = string.Empty;
+	public string developerPayload = string.Empty;
+	public string developerPurchaseJson = string.Empty;
+}

@@ -1,0 +1,384 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class CChildShopGoldUI : CChildUI
+{
+	public CChildShopGoldUI()
+	{
+	}
+
+	/// <summary>
+	/// Cloned package elements are registered by key with SCRIPT, so they are removed here. A
+	/// missing shop control skips the cleanup.
+	/// </summary>
+	private void OnDestroy()
+	{
+		CShopControl control = (CShopControl)CSingleton<CClient>.instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
+		if (control != null)
+		{
+			foreach (int num in control.shopGoldList.Keys)
+			{
+				this.SCRIPT.RemoveDynamicUI(this.SCRIPT.SbString(new object[]
+				{
+					"shop_gold_element(Clone)",
+					num
+				}));
+			}
+		}
+	}
+
+	private void Awake()
+	{
+	}
+
+	private void Start()
+	{
+		// The shared shop frame is instantiated only when it is absent. Other shop tabs can leave
+		// it in place, and this avoids a second copy.
+		if (this.SCRIPT.GetUI("demong_shop_set(Clone)") == null)
+		{
+			GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(ResourceSwitcher.Load("Prefabs/demong_ui/demong_shop_set"));
+			this.SCRIPT.AddDynamicUI(gameObject.transform, "Anchor", string.Empty);
+		}
+		this.SCRIPT.AddPopupUI("demong_shop_set(Clone)", CChildUI.EChildID.shopGold);
+		// Records the gold tab as active and points the tab buttons and the close button at SCRIPT
+		// handlers.
+		CSingleton<CGlobalUI>.instance.eShopTab = CGlobalUI.e_ShopTab.gold;
+		this.SCRIPT.EditButtonLinkScript("Btt_close", this.SCRIPT, UIButtonMessage.Trigger.OnClick);
+		this.SCRIPT.EditButtonLinkFunction("Btt_close", "RemovePopupUI", UIButtonMessage.Trigger.OnClick);
+		this.SCRIPT.EditButtonLinkScript("Btt_shop_main_gacha", this.SCRIPT, UIButtonMessage.Trigger.OnClick);
+		this.SCRIPT.EditButtonLinkFunction("Btt_shop_main_gacha", "EH_btn_GoShopGacha", UIButtonMessage.Trigger.OnClick);
+		this.SCRIPT.EditButtonLinkScript("Btt_shop_main_gold", this.SCRIPT, UIButtonMessage.Trigger.OnClick);
+		this.SCRIPT.EditButtonLinkFunction("Btt_shop_main_gold", "EH_btn_GoShopGold", UIButtonMessage.Trigger.OnClick);
+		this.SCRIPT.EditButtonLinkScript("Btt_shop_main_ring", this.SCRIPT, UIButtonMessage.Trigger.OnClick);
+		this.SCRIPT.EditButtonLinkFunction("Btt_shop_main_ring", "EH_btn_GoShopRing", UIButtonMessage.Trigger.OnClick);
+		this.SCRIPT.EditUILabelText("txt_tag", "골드 구매");
+		this.SCRIPT.ActiveUI("pet_set", false, true);
+		this.SCRIPT.ActiveUI("Ad_back", true, true);
+		this.SCRIPT.ActiveUI("seleted_tab_gacha", false, true);
+		this.SCRIPT.ActiveUI("seleted_tab_gold", true, true);
+		this.SCRIPT.ActiveUI("seleted_tab_ring", false, true);
+		// The list is built in a coroutine. With a zero delay, WaitForSeconds still defers the
+		// build until after the current frame.
+		base.StartCoroutine(this.InitScroll(0f));
+	}
+
+	/// <summary>
+	/// Returns false for every escape request.
+	/// </summary>
+	public override bool Escape()
+	{
+		return false;
+	}
+
+	private void Update()
+	{
+	}
+
+	private IEnumerator InitScroll(float time)
+	{
+		yield return new WaitForSeconds(time);
+		CShopControl shopControl = (CShopControl)CSingleton<CClient>.instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
+		GameObject objPrefab = (GameObject)ResourceSwitcher.Load("Prefabs/UI/shop_gold_element");
+		GameObject temp = null;
+		this.SCRIPT.SetUIGridSorted("select_shop_grid", true);
+		// Elements from an earlier build are removed first, so running InitScroll again recreates
+		// each package instead of stacking duplicates.
+		foreach (int key in shopControl.shopGoldList.Keys)
+		{
+			this.SCRIPT.RemoveDynamicUI(this.SCRIPT.SbString(new object[]
+			{
+				"shop_gold_element(Clone)",
+				key
+			}));
+		}
+		// Every element and its child widgets are addressed by a base name with the package key
+		// appended. For example, key 3 gives "bonus3", "num3" and "Btt_shop_cash3", so the
+		// prefab's child names must follow that pattern.
+		foreach (int key2 in shopControl.shopGoldList.Keys)
+		{
+			stShopPrice stShopPrice = shopControl.shopGoldList[key2];
+			if (this.SCRIPT.GetUI(this.SCRIPT.SbString(new object[]
+			{
+				"shop_gold_element(Clone)",
+				key2
+			})) == null)
+			{
+				temp = (GameObject)UnityEngine.Object.Instantiate(objPrefab);
+				this.SCRIPT.AddDynamicUI(temp.transform, "select_shop_grid", key2.ToString());
+			}
+			// A zero bonus clears the label explicitly rather than leaving whatever text the
+			// prefab holds.
+			if (stShopPrice.iBonus == 0)
+			{
+				this.SCRIPT.EditUILabelText(this.SCRIPT.SbString(new object[]
+				{
+					"bonus",
+					key2
+				}), string.Empty);
+			}
+			else
+			{
+				this.SCRIPT.EditUILabelText(this.SCRIPT.SbString(new object[]
+				{
+					"bonus",
+					key2
+				}), this.SCRIPT.SbString(new object[]
+				{
+					"+",
+					this.SCRIPT.InsertComma(stShopPrice.iBonus.ToString()),
+					"\n보너스 추가"
+				}));
+			}
+			this.SCRIPT.EditButtonLinkScript(this.SCRIPT.SbString(new object[]
+			{
+				"Btt_shop_cash",
+				key2
+			}), this, UIButtonMessage.Trigger.OnClick);
+			this.SCRIPT.EditButtonLinkFunction(this.SCRIPT.SbString(new object[]
+			{
+				"Btt_shop_cash",
+				key2
+			}), "EH_btn_Buy", UIButtonMessage.Trigger.OnClick);
+			this.SCRIPT.SetUIData(this.SCRIPT.SbString(new object[]
+			{
+				"Btt_shop_cash",
+				key2
+			}), key2, UIButtonMessage.Trigger.OnClick);
+			this.SCRIPT.EditUILabelText(this.SCRIPT.SbString(new object[]
+			{
+				"num",
+				key2
+			}), stShopPrice.strPrice);
+			this.SCRIPT.EditUILabelText(this.SCRIPT.SbString(new object[]
+			{
+				"present",
+				key2
+			}), this.SCRIPT.SbString(new object[]
+			{
+				"명예 포인트\n+ ",
+				stShopPrice.strHonor
+			}));
+			switch (stShopPrice.eEvent)
+			{
+			case e_EventType.none:
+				this.SCRIPT.ActiveUI(this.SCRIPT.SbString(new object[]
+				{
+					"effect_new",
+					key2
+				}), false, true);
+				break;
+			case e_EventType.sale:
+				this.SCRIPT.ActiveUI(this.SCRIPT.SbString(new object[]
+				{
+					"effect_new",
+					key2
+				}), true, true);
+				this.SCRIPT.EditUISprite(this.SCRIPT.SbString(new object[]
+				{
+					"effect_new",
+					key2
+				}), "mark_sale");
+				break;
+			case e_EventType.popular:
+				this.SCRIPT.ActiveUI(this.SCRIPT.SbString(new object[]
+				{
+					"effect_new",
+					key2
+				}), true, true);
+				this.SCRIPT.EditUISprite(this.SCRIPT.SbString(new object[]
+				{
+					"effect_new",
+					key2
+				}), "mark_hot");
+				break;
+			case e_EventType.newitem:
+				this.SCRIPT.ActiveUI(this.SCRIPT.SbString(new object[]
+				{
+					"effect_new",
+					key2
+				}), true, true);
+				this.SCRIPT.EditUISprite(this.SCRIPT.SbString(new object[]
+				{
+					"effect_new",
+					key2
+				}), "mark_new");
+				break;
+			}
+			// During a sale, all three sale prices replace the regular ones. The first positive
+			// currency wins, in the order won, cash, AP. If none is positive, iUSD is shown with
+			// the USD label. For example, won 0 and cash 500 shows the cash sprite and num is 500.
+			int num = 0;
+			int num2 = stShopPrice.iPriceWon;
+			int num3 = stShopPrice.iPriceCash;
+			int num4 = stShopPrice.iPriceAP;
+			if (stShopPrice.eEvent == e_EventType.sale)
+			{
+				num2 = stShopPrice.iSalePriceWon;
+				num3 = stShopPrice.iSalePriceCash;
+				num4 = stShopPrice.iSalePriceAP;
+			}
+			if (num2 > 0)
+			{
+				num = num2;
+				this.SCRIPT.EditUISprite(this.SCRIPT.SbString(new object[]
+				{
+					"Sprite",
+					key2
+				}), "image_won");
+				this.SCRIPT.ActiveUI(this.SCRIPT.SbString(new object[]
+				{
+					"USD",
+					key2
+				}), false, true);
+			}
+			else if (num3 > 0)
+			{
+				num = num3;
+				this.SCRIPT.EditUISprite(this.SCRIPT.SbString(new object[]
+				{
+					"Sprite",
+					key2
+				}), "image_cash");
+				this.SCRIPT.ActiveUI(this.SCRIPT.SbString(new object[]
+				{
+					"USD",
+					key2
+				}), false, true);
+			}
+			else if (num4 > 0)
+			{
+				num = num4;
+				this.SCRIPT.EditUISprite(this.SCRIPT.SbString(new object[]
+				{
+					"Sprite",
+					key2
+				}), "AP");
+				this.SCRIPT.ActiveUI(this.SCRIPT.SbString(new object[]
+				{
+					"USD",
+					key2
+				}), false, true);
+			}
+			else
+			{
+				num = stShopPrice.iUSD;
+				this.SCRIPT.ActiveUI(this.SCRIPT.SbString(new object[]
+				{
+					"Sprite",
+					key2
+				}), false, true);
+				this.SCRIPT.ActiveUI(this.SCRIPT.SbString(new object[]
+				{
+					"USD",
+					key2
+				}), true, true);
+			}
+			// A non-empty strComment overrides the computed price text. The USD label then shows
+			// strCurrency, and cash shows the comment.
+			if (!string.IsNullOrEmpty(stShopPrice.strComment))
+			{
+				this.SCRIPT.EditUILabelText(this.SCRIPT.SbString(new object[]
+				{
+					"USD",
+					key2
+				}), stShopPrice.strCurrency);
+				this.SCRIPT.EditUILabelText(this.SCRIPT.SbString(new object[]
+				{
+					"cash",
+					key2
+				}), stShopPrice.strComment);
+			}
+			else if (stShopPrice.eEvent == e_EventType.sale)
+			{
+				this.SCRIPT.EditUILabelText(this.SCRIPT.SbString(new object[]
+				{
+					"USD",
+					key2
+				}), "KRW");
+				this.SCRIPT.EditUILabelText(this.SCRIPT.SbString(new object[]
+				{
+					"cash",
+					key2
+				}), this.SCRIPT.InsertComma(num.ToString()));
+				this.SCRIPT.SetColor(this.SCRIPT.SbString(new object[]
+				{
+					"cash",
+					key2
+				}), new Color(0f, 1f, 0.42352942f, 1f), false);
+			}
+			else
+			{
+				this.SCRIPT.EditUILabelText(this.SCRIPT.SbString(new object[]
+				{
+					"USD",
+					key2
+				}), "KRW");
+				this.SCRIPT.EditUILabelText(this.SCRIPT.SbString(new object[]
+				{
+					"cash",
+					key2
+				}), this.SCRIPT.SbString(new object[]
+				{
+					"￦",
+					this.SCRIPT.InsertComma(num.ToString())
+				}));
+			}
+		}
+		// Bounds and grid layout are forced only after all elements have been added, so the panel
+		// fits the final list.
+		this.SCRIPT.StartCoroutine(this.SCRIPT.UIDraggablePanelRestrictWithinBoundsForce("select_shop_Panel", 0f));
+		this.SCRIPT.SetUIGridRepositionNow("select_shop_grid", true);
+		yield break;
+	}
+
+	/// <summary>
+	/// Handles a tap on a package button. The button carries the package key as its click data,
+	/// stored by SetUIData in InitScroll. A button with no data does nothing.
+	/// </summary>
+	private void EH_btn_Buy(object obj)
+	{
+		if (this.SCRIPT.GetUIData(((GameObject)obj).name, UIButtonMessage.Trigger.OnClick) == null)
+		{
+			return;
+		}
+		int num = (int)this.SCRIPT.GetUIData(((GameObject)obj).name, UIButtonMessage.Trigger.OnClick);
+		CShopControl cshopControl = (CShopControl)CSingleton<CClient>.instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
+		stShopPrice item = cshopControl.GetShopGold(num);
+		// A package with iPrice 0 never reaches billing. iPrice is also the first argument to
+		// Purchase, so it must stay non-zero for any package that can be bought.
+		if (item.iPrice == 0)
+		{
+			return;
+		}
+		CDefine.DebugLog("sShopPrice.iIndex : " + item.iPrice);
+		CDefine.DebugLog("sShopPrice.strCodeAndroid : " + item.strCodeAndroid);
+		// Each purchase request gets a fresh Guid, so two taps on the same package produce two
+		// different request ids.
+		BillingManager.Instance.Purchase(item.iPrice, item.strCodeAndroid, Guid.NewGuid());
+		CSingleton<CGlobalUI>.instance.AddSelectCardEffect(this.SCRIPT, obj, null);
+	}
+
+	/// <summary>
+	/// Called after a completed purchase. The package is reported to Adbrix under both its Android
+	/// and iOS codes, and then a confirmation popup shows a localized text followed by the package
+	/// price.
+	/// </summary>
+	public void BuyAfterProcess(stShopPrice param_ShopPrice)
+	{
+		IgaworksUnityPluginAOS.Adbrix.buy(param_ShopPrice.strCodeAndroid);
+		CSingletonMono<IgaworksADPluginIOS>.instance.AdbrixBuy(param_ShopPrice.strCodeIOS);
+		CSingleton<CGlobalUI>.instance.SetMainUI(this.SCRIPT);
+		// The purchase popup is closed before the confirmation is shown.
+		this.SCRIPT.RemovePopupUI("popup_buy_item_Panel(Clone)");
+		CLanguageControl cLanguageControl = (CLanguageControl)CSingleton<CClient>.instance.Control(CControl.EControlID.CI_LANG_CONTROL);
+		CSingleton<CGlobalUI>.instance.NGUIPopupSetOk(this.SCRIPT.SbString(new object[]
+		{
+			cLanguageControl.GetText(10006043),
+			"\n\n",
+			param_ShopPrice.strPrice
+		}), 0, "RemovePopupUI", this.SCRIPT);
+	}
+}

@@ -1,0 +1,13 @@
+/// <summary>
+/// This class only serves as a marker. Start and Update do nothing here.
+/// </summary>
+public class CMonsterSkillAutoTargetFalse : CMonsterSkill
+{
+	public override void Start()
+	{
+	}
+
+	public override void Update()
+	{
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no per-frame behaviour and never calls OnDestroy.
+/// </summary>
+public class CMonsterSkillNormalAttackImmune : CMonsterSkill {
+    public override void Start() {
+    }
+
+    public override void Update() {
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Sets run mode, then ends on the first Update.
+/// </summary>
+public class CMonsterSkillRun : CMonsterSkill {
+    public override void Start() {
+        m_mySelf.EnemyData.WalkState = CMonsterInfo.e_WalkState.run;
+    }
+
+    public override void Update() {
+        OnDestroy();
+    }
+}

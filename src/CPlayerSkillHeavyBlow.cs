@@ -1,0 +1,38 @@
+using UnityEngine;
+
+public class CPlayerSkillHeavyBlow : CPlayerSkill
+{
+    public CPlayerSkillHeavyBlow()
+        : base()
+    {
+    }
+
+    public override void Start()
+    {
+    }
+
+    public override void Update()
+    {
+    }
+
+    public override bool Shoot(Ray ray)
+    {
+        ShootNormalMissile(ray);
+        return true;
+    }
+
+    public override void DamageAfterProcess()
+    {
+    }
+
+    public override void HitAfterProcess(Vector3 hitPosition, float extraValue = 0.0f)
+    {
+        if (m_cTargetUnit == null)
+            return;
+
+        CUnitManager cOM = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
+        // Knocks the directly hit target back away from the owner's current position.
+        cOM.SkillHitAfterOption(m_cTargetUnit, m_cOwnerUnit.m_iUnitIndex, stMonsterSkill.e_Option.knockBack,
+            0.1f, m_cOwnerUnit.m_cState.Position, stSI.m_iSkillEffectHit, stSI.m_iID, extraValue);
+    }
+}

@@ -1,0 +1,477 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using System;
+using LitJson;
+
+public class CSimulationManager : CManager
+{
+	//-------------------------------------------------------------------
+	bool m_bCreateGame = false;	// 게임 오브젝트를 만들었는가..
+	List<int> m_listPreMonster		= new List<int>();
+	Dictionary< string, int >	m_PreMissileCountList = new Dictionary<string, int >();	// 미리 로딩해야할 미사일이 몇개인지.
+
+	//-------------------------------------------------------------------
+	public CSimulationManager(EManagerID nID, float fRemoveTime ) : base(nID, fRemoveTime)
+	{
+	}
+
+	//-------------------------------------------------------------------
+	public override void OnDestroy()
+	{
+	}
+
+	//-------------------------------------------------------------------
+	public override void Init()
+	{
+		CState.Get().ChangeEventState( CState.E_EVENT_STATES.ESTATE_INIT );
+		CState.Get().AddEventStateChangeTime( 0f  );
+	}
+
+	// ----------------------------------------------------------------------------
+	public override IEnumerator LoadFromFile()
+	{
+		yield return null;
+
+		// tempCount is reused between the monster and missile passes and cleared after each, so
+		// one pass's counts never leak into the next.
+		Dictionary< string, int >	tempCount = new Dictionary<string,int>();
+		Dictionary< string, int >	PreMonsterCountList = new Dictionary<string, int >();	// 미리 로딩해야할 몬스터가 몇개인지.
+
+		m_listPreMonster.Clear();
+		CMapManager mapManager = (CMapManager)Manager( EManagerID.MI_MAP_MANAGER );
+		// The monster count is filled first because the missile count below needs
+		// m_listPreMonster.
+		mapManager.CalcCountPreMonster( ref PreMonsterCountList, ref tempCount, ref m_listPreMonster );	
+		mapManager.LoadPreMonster( PreMonsterCountList, tempCount );	
+		PreMonsterCountList.Clear();
+		tempCount.Clear();
+		
+		CMissileManager missileManager = (CMissileManager)Manager( EManagerID.MI_MISSILE_MANAGER );
+		// m_PreMissileCountList is kept past loading; CreateGame uses its keys to preload sounds
+		// and then clears it.
+		missileManager.CalcCountPreMissile( ref tempCount, ref m_PreMissileCountList, m_listPreMonster );
+		missileManager.LoadPreMissile( tempCount );
+		tempCount.Clear();
+
+		CGameMain gameMain = (CGameMain)Manager( EManagerID.MI_GAME_MAIN );
+		gameMain.AddManagerLoadComplete();
+	}
+
+	//-------------------------------------------------------------------
+	public override void Update()
+	{
+		// 이벤터 상태에 상관없이 항상 작동하려면 여기서 옵션추가 하시오.
+		if(  CState.Get().m_eEvent != CState.E_EVENT_STATES.ESTATE_BOSS_APPEAR )
+		{
+			CUnitManager unitManager = (CUnitManager)Manager( EManagerID.MI_UNIT_MANAGER );
+			unitManager.UpdatePosition();
+		}
+		else
+		{
+			CUnitManager unitManager = (CUnitManager)Manager( EManagerID.MI_UNIT_MANAGER );
+			unitManager.UpdateAllShadowPosition();
+		}
+
+		// The state machine only advances once the current event equals its backup, which keeps a
+		// change from acting until the delay set by AddEventStateChangeTime has passed.
+		if( CState.Get().m_eEvent == CState.Get().m_eEventBackup )
+			UpdateEventState();
+	}
+
+	//-------------------------------------------------------------------
+	void UpdateEventState()
+	{
+		switch( CState.Get().m_eEvent )
+		{
+		case CState.E_EVENT_STATES.ESTATE_INIT:
+			CGameMain gameMain = (CGameMain)Manager( EManagerID.MI_GAME_MAIN );
+			if( CClient.Get().IsLoadDefaultSettingComplete() && CClient.Get().IsControlLoadComplete() && CClient.Get().IsFileLoadComplete()
+				&& gameMain.IsManagerLoadComplete())
+			{
+				CreateGame();	// 씬에 게임 오브젝트 등록.
+				// A negative intro delay starts the intro right away; otherwise the move to intro
+				// is left to other code.
+				if( CGamePlay.Get().m_fIntroDelayTime < 0f )
+				{
+					CState.Get().ChangeEventState( CState.E_EVENT_STATES.ESTATE_INTRO ); 
+					CState.Get().AddEventStateChangeTime( 0f  );
+				}
+			}
+			break;
+		case CState.E_EVENT_STATES.ESTATE_INTRO:
+			CSoundManager soundMgr = (CSoundManager)Manager( EManagerID.MI_SOUND_MANAGER );
+			CUnitManager unitMgr = (CUnitManager)Manager( EManagerID.MI_UNIT_MANAGER );
+			soundMgr.PlayMotionSound( unitMgr.GetUserUnit().m_stCharacterInfo.dwUnitId, "시작대사", false  );
+			CUIManager recordCount = (CUIManager)Manager(EManagerID.MI_UI_MANAGER);
+			recordCount.m_3DUI.ActiveUI("Btt_search", false );
+			recordCount.m_3DUI.ActiveUI("select_toggle_search", false);
+			CState.Get().ChangeEventState( CState.E_EVENT_STATES.ESTATE_PLAYING );
+			CState.Get().AddEventStateChangeTime( 0f );
+			break;
+		case CState.E_EVENT_STATES.ESTATE_BOSS_APPEAR :
+			// nothing.
+			break;
+		case CState.E_EVENT_STATES.ESTATE_PLAYING:
+			// nothing.
+			break;
+		case CState.E_EVENT_STATES.ESTATE_RESULT:
+		{
+			CCameraManager cameraManager = (CCameraManager)Manager( EManagerID.MI_CAMERA_MANAGER );
+			cameraManager.SetPlayingCameraView( CCameraManager.e_PlayingCameraView.normal  );
+			CState.Get().ChangeEventState( CState.E_EVENT_STATES.ESTATE_END_GAME );
+			// End-game follows after a 2 second delay so the win or lose motion and effect can
+			// play.
+			CState.Get().AddEventStateChangeTime( 2f );
+
+			CUnitManager unitManager = (CUnitManager)Manager( EManagerID.MI_UNIT_MANAGER );
+			unitManager.AllMonsterMotionStop();
+
+			CSoundControl sndControl = (CSoundControl)CClient.Get().Control( CControl.EControlID.CI_SOUND_CONTROL );
+			if(CClient.Get().m_tempDatas.m_bIsSuccessStage)
+			{
+				// A dead player unit keeps its death pose; the win motion plays only while it is
+				// alive. The success sound plays in any case.
+				if(!unitManager.GetUserUnit().m_unitFlag.m_bDieFlag)
+                    unitManager.GetUserUnit().SetAnimState(32, false); 
+				sndControl.Play("fx_ui_success");
+			}
+
+			if(CClient.Get().m_tempDatas.m_bIsFailStage)
+			{
+				// On a fail with the player already dead, neither the fail motion nor the fail
+				// sound is played.
+				if(!unitManager.GetUserUnit().m_unitFlag.m_bDieFlag)
+				{
+                    unitManager.GetUserUnit().SetAnimState(33, false);
+					sndControl.Play("fx_ui_fail");
+				}
+			}
+
+			// Any result that is not a plain success counts as failure here, and in hell mode
+			// (module id non-zero) the failure screen is skipped and the clear branch runs
+			// instead.
+			if( ( CClient.Get().m_tempDatas.m_bIsSuccessStage == false || CClient.Get().m_tempDatas.m_bIsFailStage )
+				&& CClient.Get().m_PlayerInfo.m_userInfo.m_nHellModeModuleId == 0 )
+			{
+				UnityEngine.Object o = ResourceSwitcher.Load("Atlas/grayDot", typeof(Texture2D));
+				CGamePlay.Get().BackTexture = (Texture2D)o;
+				CGamePlay.Get().BackTextureColor(Color.gray, CGamePlay.e_BackColorMode.fadeOut);
+
+				CUIManager uimanager = (CUIManager)Manager(EManagerID.MI_UI_MANAGER);
+				uimanager.Add2DInGameUI("Prefabs/FX/stage_fail_set", UITweener.Style.Once);
+			}
+			else
+			{
+				sndControl.m_bIsSuccessStage = true;		
+				sndControl.StopLastBGM();
+
+				CUIManager uimanager = (CUIManager)Manager(EManagerID.MI_UI_MANAGER);
+				uimanager.Add2DInGameUI("Prefabs/FX/stage_clear_set", UITweener.Style.Once, 3.0f);
+				
+
+				//클리어스테이지정보
+				CMapManager mapMgr = (CMapManager)Manager(EManagerID.MI_MAP_MANAGER);
+
+				// Each flag gets its own record and achievement report, so one clear can grant
+				// several achievements.
+				if(unitManager.GetUserUnit().m_userFlag.m_bNoSkillFlag)
+				{
+					// 스킬 안쓰고 클리어 했으면
+					if( CClient.Get().m_PlayerInfo.m_userInfo.m_listNoSkillClearStageUnitID.Exists( ( int id ) => { return mapMgr.m_stPlayingMapInfo.nId * 10 + mapMgr.m_stPlayingMapInfo.nStep == id; } ))
+					{
+						
+					}
+					else
+					{
+						// Stage key is map id times 10 plus step, e.g. map 12 step 3 gives 123.
+						// The key is added only once, so a repeat clear leaves the list unchanged.
+						// Ids from steps of 10 or more would collide with the next map id.
+						CClient.Get().m_PlayerInfo.m_userInfo.m_listNoSkillClearStageUnitID.Add( mapMgr.m_stPlayingMapInfo.nId * 10 + mapMgr.m_stPlayingMapInfo.nStep );
+					}
+					
+					if(Social.localUser.authenticated)
+					{
+						CAchieveControl achiveControl = (CAchieveControl)CClient.Get().Control( CControl.EControlID.CI_ACHIEVE_CONTROL );
+						string strAchieveID = achiveControl.GetAchieveID( stAchieve.e_Type.noskill, ( byte )CClient.Get().m_PlayerInfo.m_userInfo.m_nSelectedCharID, mapMgr.m_stPlayingMapInfo.nId * 10 + mapMgr.m_stPlayingMapInfo.nStep );
+						// An empty id means no achievement matches this character and stage, so
+						// nothing is reported.
+						if( !string.IsNullOrEmpty(strAchieveID) )
+						{
+							// 업적추가
+							CClient.Get().m_PlayerInfo.m_userInfo.m_bIsFulfilledAchievement = true;
+							CClient.Get().m_PlayerInfo.m_userInfo.m_bIsSendAchievement = true;
+							Social.ReportProgress(strAchieveID, 100.0f, (bool success) => 
+							{
+							});
+						}
+					}
+				}
+				
+				if(unitManager.GetUserUnit().m_userFlag.m_bNoDamageFlag)
+				{
+					// 무피격 했으면
+					if( CClient.Get().m_PlayerInfo.m_userInfo.m_listNoHitClearStageUnitID.Exists( ( int id ) => { return mapMgr.m_stPlayingMapInfo.nId * 10 + mapMgr.m_stPlayingMapInfo.nStep == id; } ))
+					{
+
+					}
+					else
+					{
+						CClient.Get().m_PlayerInfo.m_userInfo.m_listNoHitClearStageUnitID.Add( mapMgr.m_stPlayingMapInfo.nId * 10 + mapMgr.m_stPlayingMapInfo.nStep );
+					}
+
+					if(Social.localUser.authenticated)
+					{
+						CAchieveControl achiveControl = (CAchieveControl)CClient.Get().Control( CControl.EControlID.CI_ACHIEVE_CONTROL );
+						string strAchieveID = achiveControl.GetAchieveID( stAchieve.e_Type.nohit, ( byte )CClient.Get().m_PlayerInfo.m_userInfo.m_nSelectedCharID, mapMgr.m_stPlayingMapInfo.nId * 10 + mapMgr.m_stPlayingMapInfo.nStep );
+						if( !string.IsNullOrEmpty(strAchieveID) )
+						{
+							// 업적추가
+							CClient.Get().m_PlayerInfo.m_userInfo.m_bIsFulfilledAchievement = true;
+							CClient.Get().m_PlayerInfo.m_userInfo.m_bIsSendAchievement = true;
+							Social.ReportProgress(strAchieveID, 100.0f, (bool success) => 
+							{
+							});
+						}
+					}
+				}
+				
+				if(unitManager.GetUserUnit().m_userFlag.m_bNoJumpDodgeFlag)
+				{
+					// 대쉬로만 클리어 했으면 
+					if( CClient.Get().m_PlayerInfo.m_userInfo.m_listOnlyDashClearStageUnitID.Exists( ( int id ) => { return mapMgr.m_stPlayingMapInfo.nId * 10 + mapMgr.m_stPlayingMapInfo.nStep == id; } ))
+					{
+
+					}
+					else
+					{
+						CClient.Get().m_PlayerInfo.m_userInfo.m_listOnlyDashClearStageUnitID.Add( mapMgr.m_stPlayingMapInfo.nId * 10 + mapMgr.m_stPlayingMapInfo.nStep );
+					}
+
+					if(Social.localUser.authenticated)
+					{
+						CAchieveControl achiveControl = (CAchieveControl)CClient.Get().Control( CControl.EControlID.CI_ACHIEVE_CONTROL );
+						string strAchieveID = achiveControl.GetAchieveID( stAchieve.e_Type.nodotge, ( byte )CClient.Get().m_PlayerInfo.m_userInfo.m_nSelectedCharID, mapMgr.m_stPlayingMapInfo.nId * 10 + mapMgr.m_stPlayingMapInfo.nStep );
+						if( !string.IsNullOrEmpty(strAchieveID) )
+						{
+							// 업적추가
+							CClient.Get().m_PlayerInfo.m_userInfo.m_bIsFulfilledAchievement = true;
+							CClient.Get().m_PlayerInfo.m_userInfo.m_bIsSendAchievement = true;
+							Social.ReportProgress(strAchieveID, 100.0f, (bool success) => 
+							{
+							});
+						}
+					}
+				}
+
+
+			}
+		}
+			break;
+		case CState.E_EVENT_STATES.ESTATE_END_GAME:
+		{
+			CUIManager uiMgr = (CUIManager)Manager( EManagerID.MI_UI_MANAGER );
+			// The result screen coroutine waits 1.5 seconds, matching the delay before the state
+			// drops to none.
+			uiMgr.m_3DUI.StartCoroutine( uiMgr.m_3DUI.GoResult( 1.5f ) );
+			CState.Get().ChangeEventState( CState.E_EVENT_STATES.ESTATE_NONE );
+			CState.Get().AddEventStateChangeTime( 1.5f  );
+		}
+			break;
+		case CState.E_EVENT_STATES.ESTATE_CONTINUE:
+			// nothing.
+			break;
+		}
+
+	}
+
+	//-------------------------------------------------------------------
+	public void CreateAfterEffect(CUnit unit, int count )
+	{
+		CUnitManager unitMgr = (CUnitManager)Manager(EManagerID.MI_UNIT_MANAGER);
+		CVisualManager visualMgr = (CVisualManager)Manager( EManagerID.MI_START_INIT );
+
+		// Only the shortfall is created: with 2 existing and count 5, three copies are added, and
+		// a count at or below the current size adds none.
+		for (int i = unit.m_listAfterEffect.Count; i < count; ++i)
+		{
+			CVisual visual = visualMgr.AddNotUseVisual(unit.m_visual.m_prefab);
+			visual.m_trans.parent = unitMgr.m_transRoot.transform;
+			visual.m_trans.localScale = unit.m_visual.m_trans.localScale;
+
+			Animator anim = (Animator)visual.m_gameObject.GetComponent(typeof(Animator));
+			unit.m_listAfterEffect.Add(new CTriggerAfterEffect.cAfterEffect(visual, anim));
+
+			// Copies sit at 30% alpha, parked at y -100 out of view until they are used.
+			visualMgr.SetSkinnedMeshTextureAlpha(visual.m_nInstanceID, "_Color", 0.3f  );
+			visualMgr.SetLocalPosition(visual.m_nInstanceID, new Vector3( 0f, -100f, 0f ) );
+		}
+	}
+
+	//-------------------------------------------------------------------
+	void CreateGame()
+	{
+		// Guard so the INIT state, which runs every frame until loading is done, builds the scene
+		// only once.
+		if (m_bCreateGame)	return;
+		m_bCreateGame = true;
+
+		// Data;
+		CCharacterControl	charCtl	= (CCharacterControl)CClient.Get().Control( CControl.EControlID.CI_CHARACTER_CONTROL );
+		CSkillControl		skillCtl = (CSkillControl)CClient.Get().Control( CControl.EControlID.CI_SKILL_CONTROL );
+
+		CUserControl	userCtl	= (CUserControl)CClient.Get().Control( CControl.EControlID.CI_USER_CONTROL );
+		
+		CUIManager		uiMgr = (CUIManager)Manager( EManagerID.MI_UI_MANAGER );
+	
+		uiMgr.m_3DUI.ActiveUI("team_hp_bar", false );
+		
+		//-------------------------------- find "User" -------------------------------//
+		CUnitManager	unitMgr = (CUnitManager)Manager( EManagerID.MI_UNIT_MANAGER );
+		CUser user = null;
+
+		// A null entry in the user map is skipped, so no unit is created for it.
+		foreach (long key in userCtl.m_mapUser.Keys)
+		{
+			user = userCtl.m_mapUser[key];
+			if (user == null)	continue;
+
+			unitMgr.CreateUser( user.m_userInfo.GetMainPlayer(), user.m_UserIndex, user.m_userInfo.m_nSelectedCharID, user.m_userInfo.m_nSelectedChipOption );
+			stCharacterInfo info = charCtl.GetCharacterInfo( user.m_userInfo.m_nSelectedCharID );
+			CUnit unit = unitMgr.GetUnit( user.m_UserIndex );
+			CCharacter mainCharacter = unit.m_userInfo.m_userInfo.GetCharacter(unit.m_stCharacterInfo.dwUnitId);
+
+			unit.m_userFlag.ClearHitCount();
+			unit.m_userFlag.ClearKillPoint();
+			unit.m_userFlag.m_listEquipSkill.Clear();
+
+			byte index = 0;
+			// A slot whose skill id resolves to 0 is skipped but still uses up its index, so
+			// nEquipIndex stays equal to the slot position.
+			for (index = 0; index < info.vecSlotSkillID.Count; ++index)
+			{
+				stSkillInfo skillinfo = skillCtl.GetSkillInfo(info.vecSlotSkillID[index]);
+				if (skillinfo.dwID == 0) continue;
+				byte nSkillLv = mainCharacter.GetSkillLevel(skillinfo.dwID);
+
+				CPlayerInfo.cEquipSkill equipSkill = new CPlayerInfo.cEquipSkill();
+				equipSkill.dwSkillID		=	skillinfo.dwID;
+				equipSkill.nEquipIndex		=	index;
+				equipSkill.fCoolTime		=	0f;
+				equipSkill.nWarmingCount	=	0;
+				// The casting time is indexed by skill level, so beCastingTime needs an entry for
+				// every level the character can reach.
+				equipSkill.fCastingTime		=	skillinfo.beCastingTime[nSkillLv].fDuration;
+				equipSkill.fChargingTime	=	skillinfo.fChargingTime;
+				equipSkill.fOverChargingTime =	skillinfo.fOverChargingTime;
+				equipSkill.nEffectBoneIdx	=	skillinfo.nEffectBoneIdx;
+				// Duration is cut by the summed ratios, e.g. 10s with 0.1 + 0.2 gives 7s. A sum of
+				// 1 or more gives zero or a negative value.
+				equipSkill.fDurationTime	=	skillinfo.fDurationTime - skillinfo.fDurationTime * (unit.m_userFlag.m_DecreaseCoolTimeRatio + user.m_userInfo.m_userEquipEnchant.SkillCoolTimeReduce( skillinfo.dwID ) );
+
+				for(byte i=0; i < skillinfo.beOptions.Count; ++i)
+				{
+					equipSkill.skillEnchant.Add(skillinfo.beOptions[i], user.m_userInfo.m_userEquipEnchant.GetOptionLevel(skillinfo.dwID, skillinfo.beOptions[i]));
+				}
+
+				unit.m_userFlag.m_listEquipSkill.Add( equipSkill );
+			}
+		}
+		
+		// This is set after all users have been created.
+		CClient.Get().m_PlayerInfo.m_userInfo.m_nModuleCalc = 1;
+		
+		CCameraManager	CameraMgr = (CCameraManager)Manager( EManagerID.MI_CAMERA_MANAGER );
+
+		// 극도로 느려서 Object.Find 를 깊이 넣을때
+		CameraMgr.m_camera3rdPerson.m_CameraTarget = (Transform)GameObject.Find("CameraTarget").GetComponent(typeof(Transform));
+		CameraMgr.m_camera3rdPerson.m_TargetUnit	  = unitMgr.GetUserUnit().m_visual.m_trans;
+		CameraMgr.m_camera3rdPerson.m_KeyInputCamera	  = CameraMgr.GetCamera( CCameraManager.E_CAMERA.CAMERA_MAIN );
+
+		// Start is called only after all three targets are assigned.
+		CameraMgr.m_camera3rdPerson.Start();
+
+		// 이벤트 일시중지 해제
+		CClient.Get().m_tempDatas.ClearMode();
+
+		CSoundControl sndControl = (CSoundControl)CClient.Get().Control( CControl.EControlID.CI_SOUND_CONTROL );
+		// Clearing the last BGM id means the next stage BGM is not taken as already playing.
+		sndControl.m_nLastBgmID = "";
+
+		COptionControl optionControl = (COptionControl)CClient.Get().Control( CControl.EControlID.CI_OPTION_CONTROL );
+		COptionControl.E_FX eRememberFxOption = optionControl.m_eFxOption;
+		// FX are forced off while the preload monsters are spawned and killed so no hit or death
+		// effects show; the saved option is put back once the loop is done.
+		optionControl.m_eFxOption = COptionControl.E_FX.FX_OFF;
+		optionControl.SetFX();
+
+		foreach( string sndId in m_PreMissileCountList.Keys )
+		{
+			// Keys of the missile count list are used as sound ids here, to preload the skill
+			// sounds.
+			sndControl.GetAudioSource( sndId ); // 배시 스킬사운드 미리 로딩
+		}
+		m_PreMissileCountList.Clear();
+
+
+		// 몬스터 프로세스 생성
+		unitMgr.lackProcess();
+
+		CCardControl	cardCtl	= (CCardControl)CClient.Get().Control( CControl.EControlID.CI_CARD_CONTROL );
+		CMapManager mapManager = (CMapManager)Manager( EManagerID.MI_MAP_MANAGER );
+		CItemManager itemManager = (CItemManager)Manager( EManagerID.MI_ITEM_MANAGER );
+	
+		// 소환몬스터 미리 소환후 공격으로 카운트 올리기....
+		CUnit userUnit = unitMgr.GetUserUnit();
+
+		// 몬스터 리젠위치 (맨첨)
+		string regen = mapManager.GetFirstRegen();
+
+		// Each preloaded monster is spawned, hit and killed by the player once so its death path
+		// is exercised before play, then removed; creation can return null, which skips that id.
+		for(int i = 0; i < m_listPreMonster.Count; ++i)
+		{
+			stCardInfo cardInfo = cardCtl.GetCardInfo(m_listPreMonster[i]);
+			CDefine.m_vSpawnSuccessPosition.x = CDefine.m_vSpawnSuccessPosition.y
+				= CDefine.m_vSpawnSuccessPosition.z = 1f;
+			CUnit monster = unitMgr.CreateMonster(0,0, cardInfo.dwUnitID, regen, CDefine.m_vSpawnSuccessPosition, 0.0f);
+			if(monster == null)
+				continue;
+            
+
+			unitMgr.DamageProcess(  userUnit, monster, Vector3.zero, 1f, true, CCollisionProcess.e_CollisionPart.BODY, 0.0f, 0.0f, 0, 0, 1f, CInput.e_AutoFire.none, stMissileInfo.e_damageType.NONE  );
+			unitMgr.DieProcess( userUnit, monster, false  );
+			if(monster != null)
+			{
+				if( monster.GetAnimatorMonster() != null )
+					monster.GetAnimatorMonster().SetDoDieMotion( false );
+				// Units are removed with the death motion turned off so the preloaded monsters
+				// never play a visible death.
+				unitMgr.RemoveUnit(monster.m_nInstanceID, true);
+			}
+		}
+		m_listPreMonster.Clear();
+		// 액션 clear
+		mapManager.ClearAction();
+		unitMgr.ClearReserveCreateMonster();
+
+		itemManager.ClearDropItem();
+		uiMgr.m_3DUI.ActiveUI("play_bossHP(Clone)boss", false );
+		CGlobalUI.Get().m_vecTarget.Clear();
+
+		// The preload kills above run through the normal damage and death processing, so hit
+		// count, kill points and map counts are reset again here; otherwise the stage would start
+		// with those throwaway kills counted.
+		userUnit.m_userFlag.ClearHitCount();
+		userUnit.m_userFlag.ClearKillPoint();
+		mapManager.ClearAllCount();
+
+		optionControl.m_eFxOption = eRememberFxOption;
+		optionControl.SetFX();
+		// Unused assets are unloaded and memory collected once, after all preloading, so the cost
+		// falls before play begins.
+		Resources.UnloadUnusedAssets();
+		GC.Collect();
+		unitMgr.m_bWarnningBossPattern = false;
+	}
+}

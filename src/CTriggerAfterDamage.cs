@@ -1,0 +1,61 @@
+using UnityEngine;
+/***********************************************************************************************
+ * Desc      : Trigger - 시간차 데미지
+ * Date      : 2014.07.02
+ ***********************************************************************************************/
+public class CTriggerAfterDamage : CTrigger
+{
+    private int     m_nAttackerID;
+    private int     m_nTargetID;
+
+    private int     m_nSkillID;
+    
+    private float   m_fTotalDamage;
+
+    public CTriggerAfterDamage(float _fStartTime, float _fEndTime, int _nAttackerID, int _nTargetID, int _nSkillID, float _fTotalDamage
+        ) : base(_fStartTime, _fEndTime) 
+    {
+        m_nAttackerID       = _nAttackerID;
+        m_nTargetID         = _nTargetID;
+        m_nSkillID          = _nSkillID;
+        m_fTotalDamage      = _fTotalDamage;
+    }
+
+    /** 실제 작동 
+        - 즉시 데미지 주기
+        */
+    public override void Start()
+    {
+        CUnitManager    _cUnitManager   = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER); 
+        CUnit           _cAttacker      = _cUnitManager.GetUnit(m_nAttackerID);
+        if(_cAttacker == null) { return; }
+
+        CUnit _cTarget = _cUnitManager.GetUnit(m_nTargetID);
+        if(_cTarget == null) { return; }
+
+        _cUnitManager.DamageProcess(_cAttacker, _cTarget, _cTarget.m_cState.m_vPos, m_fTotalDamage, false 
+            , CCollisionProcess.e_CollisionPart.BODY, 0.0f, 0.0f, m_nSkillID, 0, 1.0f
+            , CSingleton<CInput>.Instance.m_eInputAutoFire, stMissileInfo.e_damageType.NONE);
+
+        CUIManager      _cUIManager     = (CUIManager)Manager(CManager.EManagerID.MI_UI_MANAGER);
+        CSoundManager   _cSoundManager  = (CSoundManager)Manager(CManager.EManagerID.MI_SOUND_MANAGER);
+        CMissileManager _cMissileManager = (CMissileManager)Manager(CManager.EManagerID.MI_MISSILE_MANAGER);
+        // The missile info is looked up by the skill id field. In the stone follow-up, that field
+        // receives the missile table index.
+        stMissileInfo   _cMissileInfo   = _cMissileManager.GetMissileInfo(m_nSkillID);
+
+        if(_cMissileInfo.m_nDieFXTableIdx != 0)
+        {
+            _cUIManager.AddDamageFX(_cMissileInfo.m_strDeleteFX, _cTarget.m_cState.m_vPos, _cMissileInfo.m_fDieFXScale, 0.0f, false);
+            _cSoundManager.AddPlay(_cMissileInfo.m_eDieSound);
+        }
+    }
+
+    public override void OnDestroy()
+    {
+    }
+
+    public override void Update()
+    {
+    }
+}

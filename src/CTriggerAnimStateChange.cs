@@ -1,0 +1,36 @@
+using UnityEngine;
+
+///////////////////////////////////////////////////////////////////////////////////////////////////////
+// CTriggerAnimStateChange.
+public class CTriggerAnimStateChange : CTrigger {
+	private int m_iAnimState = 0;
+	private bool m_bHitTeshState = false;
+
+	public CTriggerAnimStateChange(float fStartTime, float fEndTime, int iEntityID, int iAnimState, bool bHitTeshState = false) : base(fStartTime, fEndTime, iEntityID) {
+		m_iAnimState = iAnimState;
+		m_bHitTeshState = bHitTeshState;
+	}
+	
+	public override void Start() {
+
+	}
+
+	public override void OnDestroy() {
+	}
+
+	public override void Update() {
+		CUnitManager pUnitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
+		CUnit pUnit = pUnitManager.GetUnit(EntityID);
+		
+		if(pUnit != null && pUnit.m_kAnimController != null) {
+			// 강성, 강공 용 임시.
+			if(pUnit.CharInfo.m_fHP <= 0.0f) {
+				return;
+			}else if(m_iAnimState == (int)pUnit.m_kAnimController.GetAnimState() ) {
+				return;
+			}
+
+			pUnit.SetAnimState(m_iAnimState, m_bHitTeshState);
+		}
+	}
+}

@@ -1,0 +1,191 @@
+using UnityEngine;
+
+/***********************************************************************************************
+ * Desc      : Trigger - 설정 각도 내 데미지 피격 처리
+ * Date      : 2014.05.15
+ ***********************************************************************************************/
+public class CTriggerDamageAreaAngle : CTrigger
+{
+
+    private float   m_fCheck        = 0.0f;
+    private bool    m_bReProcess    = true;
+
+    private Vector3 m_vEffectedPos;
+    private int     m_nSkillID;
+    private float   m_fRange;
+    private float   m_fJustHitAngle;
+    private int     m_nMainTargetID;
+    private float   m_fTargetDistance;
+    private float   m_fAreaDamageRate;
+
+    private bool    m_bMissileEffect;
+
+    public CTriggerDamageAreaAngle(float _fStartTime, float _fEndTime, int _nTargetID, Vector3 _vEffectedPos, int _nSkillID, float _fRange,
+        float _fJustHitAngle = 0.0f, int _nMainTargetID = 0, float _fTargetDistance = 0.0f, bool _bMissileEffect = true, float _fAreaDamageRate = 0.0f) 
+        : base(_fStartTime, _fEndTime, _nTargetID) 
+    { 
+        m_vEffectedPos      = _vEffectedPos;
+        m_nSkillID          = _nSkillID;
+        m_fRange            = _fRange;
+        m_fJustHitAngle     = _fJustHitAngle;
+        m_nMainTargetID     = _nMainTargetID;
+        m_fTargetDistance   = _fTargetDistance;
+        m_bMissileEffect    = _bMissileEffect;
+        m_fAreaDamageRate   = _fAreaDamageRate;
+    }
+
+    public override void Start()
+    {
+        Damage();
+    }
+
+    public override void OnDestroy()
+    {
+    }
+
+    public override void Update()
+    {
+        m_fCheck += Time.deltaTime;
+
+        if(m_fCheck < 0.5f) { return; }
+
+        m_fCheck = 0.0f;
+
+        Damage();
+    }
+
+    private void Damage()
+    {
+        CUIManager      _cUIManager     = (CUIManager)Manager(CManager.EManagerID.MI_UI_MANAGER);
+        CSoundManager   _cSoundManager  = (CSoundManager)Manager(CManager.EManagerID.MI_SOUND_MANAGER);
+
+        CSkillControl _cSkillControl    = (CSkillControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SKILL_CONTROL);
+        stSkillInfo   _sSkillInfo       = _cSkillControl.GetSkillInfo(m_nSkillID);
+
+        // A zero index means no skill entry was found, so nothing is damaged.
+        if(_sSkillInfo.m_nIndex == 0)
+        {
+            return;
+        }
+
+        CUnitManager    _cUnitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER); 
+        CUnit           _cMyUnit      = _cUnitManager.GetUnit(m_nTargetID);
+
+        if(_cMyUnit == null) { return; }
+
+        CUnit   _cTargetUnit    = null;
+        float   _fTargetDistance = 0.0f;
+
+        for(int i = 0; i < _cUnitManager.m_listUnit.Count; i++)
+        {
+            _cTargetUnit = _cUnitManager.m_listUnit[i];
+
+            if(_cTargetUnit == null){
+                continue;
+            }
+
+            bool    _bOK            = false;
+            Vector3 _vTargetPos     = _cTargetUnit.m_cState.m_vPos;
+            _fTargetDistance        = CDefine.GetDistance2D(m_vEffectedPos, _cTargetUnit.m_cState.m_vPos);
+
+            // A unit is in range if its centre or any non-weapon collider is within the 2D range.
+            // In the collider case, the hit point becomes that collider's position.
+            if(_fTargetDistance <= m_fRange)
+            {
+                _bOK = true; 
+            }
+
+            if(_bOK == false)
+            {
+                CCollisionProcess _cLocalCollision = null;
+
+                for(int j = 0; j < _cTargetUnit.m_arrCollision.Count; j++)
+                {
+                    _cLocalCollision = _cTargetUnit.m_arrCollision[j];
+
+                    if(_cLocalCollision == null) { continue; }
+                    if(_cLocalCollision.m_eCollisionPart == CCollisionProcess.e_CollisionPart.WEAPON) { continue; }
+
+                    _fTargetDistance = CDefine.GetDistance2D(m_vEffectedPos, _cLocalCollision.transform.position);
+
+                    if(_fTargetDistance <= m_fRange)
+                    {
+                        _bOK        = true;
+                        _vTargetPos = _cLocalCollision.transform.position;
+                        break;
+                    }
+                }
+            }
+
+            if(_bOK == true && _cUnitManager.AttackAble(_cMyUnit, _cTargetUnit) && _cTargetUnit.IsEnableCollision(CCollisionProcess.e_CollisionPart.BODY) == true)
+            {
+                // The angle filter applies only when the stored target distance is 0 or below the
+                // unit's measured distance. Units outside the forward cone of the given half-angle
+                // are skipped.
+                if(m_fTargetDistance == 0.0f || m_fTargetDistance < _fTargetDistance)
+                {
+                    if(m_fJustHitAngle > 0.0f)
+                    {
+                        Vector3 _vDirection     = _cTargetUnit.m_cState.m_vPos - _cMyUnit.m_cState.m_vPos;
+                        float   _fAngle         = Vector3.Angle(_vDirection, _cMyUnit.m_cVisual.m_cTransform.forward);
+
+                        if(_fAngle > m_fJustHitAngle)
+                        {
+                            continue;
+                        }
+                    }
+                }
+
+                Vector3 _vCorrectPos    = Vector3.zero;
+
+                // The hit effect position is shifted by a fraction of the target's height for
+                // these effect paths. For a height of 3 with the first path, the offset is y 0.75
+                // and z -1.
+                if(_sSkillInfo.m_strEffectPath.Contains("폭격") ) 
+                {
+                    _vCorrectPos.y          = _cTargetUnit.GetHeight() / 4.0f;
+                    _vCorrectPos.z          = _cTargetUnit.GetHeight() / -3.0f;
+                }
+                else if(_sSkillInfo.m_strEffectPath.Contains("산성") ) 
+                {
+                    _vCorrectPos.y          = _cTargetUnit.GetHeight() / 5.0f;
+                    _vCorrectPos.z          = _cTargetUnit.GetHeight() / -3.0f;
+                }
+
+                // With no explicit rate, units other than the main target take half damage for the
+                // named effect path. Otherwise, every hit uses the given rate.
+                float _fAttackRate = 1.0f;
+                if(m_fAreaDamageRate == 0.0f)
+                {
+                    if(_sSkillInfo.m_strEffectPath.Contains("기가 스트레이트") && _cTargetUnit.m_nUnitID != m_nMainTargetID )
+                    {
+                        _fAttackRate = 0.5f;
+                    }
+                }
+                else
+                {
+                    _fAttackRate = m_fAreaDamageRate;
+                }
+                
+                _cUnitManager.DamageProcess(_cMyUnit, _cTargetUnit, _vTargetPos + _vCorrectPos, 0.0f, m_bReProcess, CCollisionProcess.e_CollisionPart.BODY
+                    , _fAttackRate, 0.0f, _sSkillInfo.m_nDamageMissileTableIndex, m_nSkillID, 1.0f, CInput.e_AutoFire.none, stMissileInfo.e_damageType.NONE);
+
+                if(m_bMissileEffect == true)
+                {
+                    CMissileManager _cMissileManager    = (CMissileManager)Manager(CManager.EManagerID.MI_MISSILE_MANAGER);
+                    stMissileInfo   _cMissileInfo       = _cMissileManager.GetMissileInfo(_sSkillInfo.m_nDamageMissileTableIndex);
+
+                    if(_cMissileInfo.m_nDieFXTableIdx != 0)
+                    {
+                        _cUIManager.AddDamageFX(_cMissileInfo.m_strDeleteFX, _vTargetPos + _vCorrectPos, _cMissileInfo.m_fDieFXScale, 0.0f, false);
+                        _cSoundManager.AddPlay(_cMissileInfo.m_eDieSound);
+                    }
+                }
+
+                // Only the first hit in the whole lifetime passes the reprocess flag as true,
+                // because later hits and ticks reuse this field.
+                m_bReProcess = false;
+            }
+        }
+    }
+}
