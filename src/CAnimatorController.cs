@@ -157,7 +157,7 @@ public class CAnimatorController : MonoBehaviour
         }
 
 
-        CVisualControl visual_control = (CVisualControl)CSingleton<CClient>.GetThis.Control(CControl.EControlID.CI_VISUAL_CONTROL);
+        CVisualControl visual_control = (CVisualControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_VISUAL_CONTROL);
 
         switch (m_Unit.meUnitType)
         {
@@ -168,7 +168,7 @@ public class CAnimatorController : MonoBehaviour
 
                     if (input != null)
                     {
-                        switch (CSingleton<CInput>.GetThis.InputType)
+                        switch (CSingleton<CInput>.Instance.InputType)
                         {
                             case (CInput.e_MoveControl.normal):
                                 {
@@ -541,7 +541,7 @@ public class CAnimatorController : MonoBehaviour
             return;
         }
 
-        CVisualControl visual_control = (CVisualControl)CSingleton<CClient>.GetThis.Control(CControl.EControlID.CI_VISUAL_CONTROL);
+        CVisualControl visual_control = (CVisualControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_VISUAL_CONTROL);
 
         // If the visual control is not ready, the flag stays false and a later instance will
         // retry.

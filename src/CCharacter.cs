@@ -80,7 +80,7 @@ public class CCharacter
 		}
 
 	public void SetDefaultSkillLevel(){
-		CCharacterControl lpCharacterControl = (CCharacterControl)CSingleton<CClient>.Inst.Control (CControl.EControlID.CI_CHARACTER_CONTROL);
+		CCharacterControl lpCharacterControl = (CCharacterControl)CSingleton<CClient>.Instance.Control (CControl.EControlID.CI_CHARACTER_CONTROL);
 		stCharacterInfo store = lpCharacterControl.GetCharacterInfo(characterClass);
 		SkillLevel = new Dictionary<int, byte> ();
 		// A duplicate skill id in dicSkillSet makes Dictionary.Add throw.
@@ -170,7 +170,7 @@ public class CCharacter
         world.avoid = false;
 
         // ITEM UPGRADE
-        CShopControl store = (CShopControl)CSingleton<CClient>.Inst.Control(CControl.EControlID.CI_SHOP_CONTROL);
+        CShopControl store = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
         if (ItemUpgradeList.Count > 0)
         {
             foreach (var item in ItemUpgradeList)
@@ -210,8 +210,8 @@ public class CCharacter
         }
 
         // RELIC
-        CItemControl item_ctrl = (CItemControl)CSingleton<CClient>.Inst.Control(CControl.EControlID.CI_ITEM_CONTROL);
-        CMapControl map_ctrl = (CMapControl)CSingleton<CClient>.Inst.Control(CControl.EControlID.CI_START_INIT);
+        CItemControl item_ctrl = (CItemControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_ITEM_CONTROL);
+        CMapControl map_ctrl = (CMapControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_START_INIT);
         foreach (int i in map_ctrl.itemSlots.Keys)
         {
             if (item_ctrl.stCurrentRelicTable.ContainsKey(i))
@@ -309,13 +309,13 @@ public class CCharacter
 
     public byte GetLevel(int exp)
     {
-        CUnitControl uctrl = (CUnitControl)CSingleton<CClient>.Inst.Control(CControl.EControlID.CI_UNIT_CONTROL);
+        CUnitControl uctrl = (CUnitControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_UNIT_CONTROL);
         return (byte)uctrl.ExpToLevel(exp);
     }
 
     public byte GetLevel()
     {
-        CUnitControl uctrl = (CUnitControl)CSingleton<CClient>.Inst.Control(CControl.EControlID.CI_UNIT_CONTROL);
+        CUnitControl uctrl = (CUnitControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_UNIT_CONTROL);
         return (byte)uctrl.ExpToLevel(exp);
     }
 
@@ -323,7 +323,7 @@ public class CCharacter
         level = GetLevel ();
         SetHunterRank();
 
-        CCharacterControl lpCharacterControl = (CCharacterControl)CSingleton<CClient>.Inst.Control (CControl.EControlID.CI_CHARACTER_CONTROL);
+        CCharacterControl lpCharacterControl = (CCharacterControl)CSingleton<CClient>.Instance.Control (CControl.EControlID.CI_CHARACTER_CONTROL);
 		stCharacterInfo store = lpCharacterControl.GetCharacterInfo (characterClass);
 
 		name = store.name;
@@ -348,8 +348,8 @@ public class CCharacter
 
     public byte GetOptionNo(int skillClass, int op)
     {
-        CSkillControl sctrl = (CSkillControl)CSingleton<CClient>.Inst.Control(CControl.EControlID.CI_SKILL_CONTROL);
-        CCharacterControl cctrl = (CCharacterControl)CSingleton<CClient>.Inst.Control(CControl.EControlID.CI_CHARACTER_CONTROL);        
+        CSkillControl sctrl = (CSkillControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SKILL_CONTROL);
+        CCharacterControl cctrl = (CCharacterControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);        
         stCharacterInfo store = cctrl.GetCharacterInfo(characterClass);
         for (byte i = 0; i < store.dicSkillSet.Count; i++)
         {
@@ -374,8 +374,8 @@ public class CCharacter
 
     public byte GetOptionLevel(int skillClass, int op)
     {
-        CSkillControl sctrl = (CSkillControl)CSingleton<CClient>.Inst.Control(CControl.EControlID.CI_SKILL_CONTROL);
-        CCharacterControl cctrl = (CCharacterControl)CSingleton<CClient>.Inst.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
+        CSkillControl sctrl = (CSkillControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SKILL_CONTROL);
+        CCharacterControl cctrl = (CCharacterControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
         stCharacterInfo store = cctrl.GetCharacterInfo(characterClass);
         for (byte i = 0; i < store.dicSkillSet.Count; i++)
         {
@@ -398,7 +398,7 @@ public class CCharacter
 
     public float SkillCoolTimeReduce(int skillClass)
     {
-        CSkillControl sctrl = (CSkillControl)CSingleton<CClient>.Inst.Control(CControl.EControlID.CI_SKILL_CONTROL);
+        CSkillControl sctrl = (CSkillControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SKILL_CONTROL);
         stSkillInfo sinfo = sctrl.GetSkillInfo(skillClass);
         for (byte i = 0; i < sinfo.skill_options.Count; i++)
         {
@@ -491,7 +491,7 @@ public class CCharacter
 		byte currentLevel = GetLevel();
         var world = GetMainPlayer();
         exp += world.addexp;
-        CUnitControl lpUnitControl = (CUnitControl)CSingleton<CClient>.Inst.Control (CControl.EControlID.CI_UNIT_CONTROL);
+        CUnitControl lpUnitControl = (CUnitControl)CSingleton<CClient>.Instance.Control (CControl.EControlID.CI_UNIT_CONTROL);
 		// exp is capped at the experience for level 100. The overflow is taken back out of addexp
 		// so the shown gain matches what was kept, and it never goes below 0.
 		var max = lpUnitControl.LevelToExp(100);
@@ -641,7 +641,7 @@ public class CCharacter
 
     public void SetHunterRank()
     {
-        CMapControl mapCtrl = (CMapControl)CSingleton<CClient>.Inst.Control(CControl.EControlID.CI_START_INIT);        
+        CMapControl mapCtrl = (CMapControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_START_INIT);        
         rank = (byte)mapCtrl.GetCountClearMap();
     }
 
@@ -668,7 +668,7 @@ public class CCharacter
         }
         if(!found)
         {
-            CSkillControl skillCtrl = (CSkillControl)CSingleton<CClient>.Inst.Control(CControl.EControlID.CI_SKILL_CONTROL);
+            CSkillControl skillCtrl = (CSkillControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SKILL_CONTROL);
             stSkillPassive ret = skillCtrl.GetSkillPassive(skill_class);
             // The passive is added as returned, with no check of its contents.
             skillPassives.Add(ret);

@@ -85,7 +85,7 @@ public class CCharacterUI : CUI
 	{
 		m_eCurrentUI = CDefine.E_UI.CHARACTER_INFO;
 		// Control
-		CSingleton<CClient>.p_instance.Init();
+		CSingleton<CClient>.Instance.Init();
 
 		// UI
 		InitUI();
@@ -98,18 +98,18 @@ public class CCharacterUI : CUI
 	void Start () 
 	{
 		//임시
-		CSingleton<CClient>.p_instance.m_pcPlayer.m_pcInventory.NewCharacter(1, false);
-        CSingleton<CClient>.p_instance.m_pcPlayer.m_pcInventory.NewCharacter(3, false);
-		CSingleton<CClient>.p_instance.m_pcPlayer.m_pcInventory.NewCharacter(4, false);
+		CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.NewCharacter(1, false);
+        CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.NewCharacter(3, false);
+		CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.NewCharacter(4, false);
         //구매 테스트
-        CSingleton<CClient>.p_instance.m_pcPlayer.m_pcInventory.AddPurchaseSkinIndex(705);
-        CSingleton<CClient>.p_instance.m_pcPlayer.m_pcInventory.NewCharacter(5, false);
+        CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.AddPurchaseSkinIndex(705);
+        CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.NewCharacter(5, false);
 		//임시종료
 
 		// 정보설정
 		SetInfoCharacter();
 
-		CCharacterControl pcCharacterControl = (CCharacterControl)CSingleton<CClient>.p_instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
+		CCharacterControl pcCharacterControl = (CCharacterControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
 		Vector3 vector3Offset = Vector3.zero;
 		m_iCreateCount = 0;
 		for (int i = 0; i < pcCharacterControl.GetCharacterCount(); ++i)
@@ -149,7 +149,7 @@ public class CCharacterUI : CUI
 				rlistCharacterUnit.Add(
 					CGlobalUI.MakeUserUnit(
 					this,
-					CSingleton<CClient>.p_instance.m_pcPlayer,
+					CSingleton<CClient>.Instance.m_pcPlayer,
 					vector3Offset,
 					sCharacterInfo.m_rlistCharacterSkinName[0],
 					sCharacterInfo.m_iIndex,
@@ -162,7 +162,7 @@ public class CCharacterUI : CUI
 				rlistCharacterUnit.Add(
 					CGlobalUI.MakeUserUnit(
 					this,
-					CSingleton<CClient>.p_instance.m_pcPlayer,
+					CSingleton<CClient>.Instance.m_pcPlayer,
 					vector3Offset,
 					sCharacterInfo.m_rlistCharacterSkinName[1],
 					sCharacterInfo.m_iIndex,
@@ -182,13 +182,13 @@ public class CCharacterUI : CUI
 			//해금체크
 			bool bUnlock = false;
 
-			if (!CSingleton<CClient>.p_instance.m_pcPlayer.m_pcInventory.CheckCharacter(sCharacterInfo.m_iIndex))
+			if (!CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.CheckCharacter(sCharacterInfo.m_iIndex))
 			{
                 // The grey shader is applied only to unowned characters unlocked by a stage whose
                 // stage is not yet cleared. Characters sold for price or gold keep their colours.
                 if (0 < sCharacterInfo.m_iOpenStage && stCardInfo.e_GetType.none == sCharacterInfo.m_eUnlockType)
 				{
-					CMapControl pcControl = (CMapControl)CSingleton<CClient>.p_instance.Control(CControl.EControlID.CI_START_INIT);
+					CMapControl pcControl = (CMapControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_START_INIT);
                     //Unlock 보유 여부 확인
                     bUnlock = !pcControl.CheckStageClear(sCharacterInfo.m_iOpenStage);
 				}
@@ -214,7 +214,7 @@ public class CCharacterUI : CUI
 			//상점 캐릭터 영묘체크
 			CCharacter pcPlayerCharacter = null;
 
-            foreach (CCharacter pcCharacter in CSingleton<CClient>.p_instance.m_pcPlayer.m_pcInventory.m_rlistCharacter)
+            foreach (CCharacter pcCharacter in CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.m_rlistCharacter)
 			{
 				if (pcCharacter.m_iCharacter == sCharacterInfo.m_iIndex)
 				{
@@ -255,7 +255,7 @@ public class CCharacterUI : CUI
         EditLanguageText();
 
 		//에딧 버튼
-		CLanguageControl pcLangControl = (CLanguageControl)CSingleton<CClient>.p_instance.Control(CControl.EControlID.CI_LANG_CONTROL);
+		CLanguageControl pcLangControl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
 		EditUILabelText("label_skin1", pcLangControl.GetText(10008510));
 		EditUILabelText("label_skin2", SbString(pcLangControl.GetText(10000256), "1"));
 
@@ -267,7 +267,7 @@ public class CCharacterUI : CUI
 	// Update is called once per frame
 	void Update () 
 	{
-		CSingleton<CClient>.p_instance.Update();
+		CSingleton<CClient>.Instance.Update();
 
 		// UI
 		UpdateUI();
@@ -341,9 +341,9 @@ public class CCharacterUI : CUI
 		//회전 처리
 		if (m_bShowButton)
 		{
-			if (CSingleton<CInput>.p_instance.IsCanScreen() && !RestPopupUI())
+			if (CSingleton<CInput>.Instance.IsCanScreen() && !RestPopupUI())
 			{
-				Vector2 vector2InputPos = CSingleton<CInput>.p_instance.GetStartPosition();
+				Vector2 vector2InputPos = CSingleton<CInput>.Instance.GetStartPosition();
 
 				// A raycast runs only when the start position changes, which marks a new touch.
 				// The hit result is then kept for the whole drag, so rotation continues even if
@@ -455,7 +455,7 @@ public class CCharacterUI : CUI
 			//임시로 고정
 			byte byPotion = 1;
 
-			CItemControl pcControl = (CItemControl)CSingleton<CClient>.p_instance.Control(CControl.EControlID.CI_ITEM_CONTROL);
+			CItemControl pcControl = (CItemControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_ITEM_CONTROL);
 
 			stPotion sPotion = pcControl.GetPotionInfo(byPotion);
 
@@ -526,10 +526,10 @@ public class CCharacterUI : CUI
 	{
 		if (!m_bOpenSkill1 && !m_bOpenSkill2 && !m_bOpenPotion)
 		{
-			CCharacterControl pcControl = (CCharacterControl)CSingleton<CClient>.p_instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
+			CCharacterControl pcControl = (CCharacterControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
 
 			//신청형태를 확인해서 Skill정보를 가져온다.
-			CSkillControl pcSkillControl = (CSkillControl)CSingleton<CClient>.p_instance.Control(CControl.EControlID.CI_SKILL_CONTROL);
+			CSkillControl pcSkillControl = (CSkillControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SKILL_CONTROL);
 
 			stCharacterInfo sCharacterInfo = pcControl.GetCharacterInfo(m_iSelectCharacter);
 
@@ -561,7 +561,7 @@ public class CCharacterUI : CUI
 	{
 		if (!m_bOpenSkill1 && !m_bOpenSkill2 && !m_bOpenPotion)
 		{
-			CCharacter pcCharacter = CSingleton<CClient>.p_instance.m_pcPlayer.m_pcInventory.GetCharacter(m_iSelectCharacter);
+			CCharacter pcCharacter = CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.GetCharacter(m_iSelectCharacter);
 
 			if (pcCharacter == null)
 			{
@@ -585,7 +585,7 @@ public class CCharacterUI : CUI
 			CDefine.a_v3CurrentLocalPos.z = -400.0f;
 			SetLocalPosition("popup_skill_ex(Clone)", CDefine.a_v3CurrentLocalPos);
 
-			CLanguageControl pcLanguageControl = (CLanguageControl)CSingleton<CClient>.p_instance.Control(CControl.EControlID.CI_LANG_CONTROL);
+			CLanguageControl pcLanguageControl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
 
 			string strPopupString = SbString(pcLanguageControl.GetText(pcCharacter.p_rlistPassive[byIndex].m_dwPassiveNameID), "\n\n", pcLanguageControl.GetText(pcCharacter.p_rlistPassive[byIndex].m_dwPassiveDescriptID));
 			EditUILabelText("txt_skill_ex", strPopupString);
@@ -687,15 +687,15 @@ public class CCharacterUI : CUI
 		if (CheckHaveCharacter(m_iSelectCharacter))
 		{
 			//현재 선택이랑 이전 선택이 같으면 메인 화면으로
-			if (CSingleton<CClient>.p_instance.m_pcPlayer.m_pcInventory.m_iMainIndex != m_iSelectCharacter
-				|| CSingleton<CClient>.p_instance.m_pcPlayer.m_pcInventory.m_iSkinIndex != m_bySelectCharacterShow)
+			if (CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.m_iMainIndex != m_iSelectCharacter
+				|| CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.m_iSkinIndex != m_bySelectCharacterShow)
 			{
-				CSingleton<CClient>.p_instance.m_pcPlayer.m_pcInventory.ChangeCharacter(m_iSelectCharacter, m_bySelectCharacterShow);
+				CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.ChangeCharacter(m_iSelectCharacter, m_bySelectCharacterShow);
 
 				//스텟 초기화
-				CSingleton<CClient>.p_instance.m_pcPlayer.m_pcInventory.ResetStatsPoint();
+				CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.ResetStatsPoint();
 
-				CSingleton<CFileControl>.p_instance.SaveFile();
+				CSingleton<CFileControl>.Instance.SaveFile();
 
 				EH_btn_GoMain();
 			}
@@ -708,7 +708,7 @@ public class CCharacterUI : CUI
 
 	private void EH_btn_buyPrice()
 	{
-		CCharacterControl pcCharacterControl = (CCharacterControl)CSingleton<CClient>.p_instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
+		CCharacterControl pcCharacterControl = (CCharacterControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
 		stCharacterInfo sCharacterInfo = pcCharacterControl.GetCharacterInfo(m_iSelectCharacter);
 		// For skin 0, only price or priceNgold characters can start a cash purchase. Other skins
 		// skip this check and use the skin price below.
@@ -717,7 +717,7 @@ public class CCharacterUI : CUI
 			return;
 		}
 
-		CShopControl pcShopControl = (CShopControl)CSingleton<CClient>.p_instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
+		CShopControl pcShopControl = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
 		stShopPrice sShopPrice = pcShopControl.GetShopEtc(sCharacterInfo.m_iPurchaseIndex);
 
 		// The skin price replaces the character price only when the skin slot has a purchase
@@ -743,10 +743,10 @@ public class CCharacterUI : CUI
 	private void EH_btn_buyGold()
 	{
 		//캐릭터
-		CCharacterControl pcCharacterControl = (CCharacterControl)CSingleton<CClient>.p_instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
+		CCharacterControl pcCharacterControl = (CCharacterControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
 		stCharacterInfo sCharacterInfo = pcCharacterControl.GetCharacterInfo(m_iSelectCharacter);
 
-		CLanguageControl pcLanguageControl = (CLanguageControl)CSingleton<CClient>.p_instance.Control(CControl.EControlID.CI_LANG_CONTROL);
+		CLanguageControl pcLanguageControl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
 
 		//캐릭터
 		if (m_bySelectCharacterShow == 0 && stCardInfo.e_GetType.gold != sCharacterInfo.m_eUnlockType && stCardInfo.e_GetType.priceNgold != sCharacterInfo.m_eUnlockType)
@@ -758,20 +758,20 @@ public class CCharacterUI : CUI
 		if (m_bySelectCharacterShow == 0)
 		{
 			//캐릭터 해금구매
-			CSingleton<CGlobalUI>.p_instance.NGUIPopupSetOkNo(pcLanguageControl.GetText(sCharacterInfo.m_iUnlockInfoID), null, "BuyGoldCharacter", "RemovePopupUI", this, this, this);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOkNo(pcLanguageControl.GetText(sCharacterInfo.m_iUnlockInfoID), null, "BuyGoldCharacter", "RemovePopupUI", this, this, this);
 		}
 		else if (m_bySelectCharacterShow < sCharacterInfo.m_rlistSkinPurchaseIndex.Count)
 		{
-			CSingleton<CGlobalUI>.p_instance.NGUIPopupSetOkNo(pcLanguageControl.GetText(sCharacterInfo.m_rlistSkinUnlockInfoID[m_bySelectCharacterShow]), null, "BuyGoldSkin", "RemovePopupUI", this, this, this);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOkNo(pcLanguageControl.GetText(sCharacterInfo.m_rlistSkinUnlockInfoID[m_bySelectCharacterShow]), null, "BuyGoldSkin", "RemovePopupUI", this, this, this);
 			//skin + ID로 캐릭터 구매
 		}
 	}
 
     private void CheckActivePackage()
     {
-        CCharacterControl pcCharacterControl = (CCharacterControl)CSingleton<CClient>.p_instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
+        CCharacterControl pcCharacterControl = (CCharacterControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
 
-        CShopControl pcShopControl = (CShopControl)CSingleton<CClient>.p_instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
+        CShopControl pcShopControl = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
 
         // 이놈은 다보유했는가 아닌가.
         bool bHaveAll = true;
@@ -786,7 +786,7 @@ public class CCharacterUI : CUI
                 // The flag is overwritten on each character entry, and the loop stops at the first
                 // unowned one. It ends true only when every character entry is owned, or when
                 // there are none.
-                bHaveAll = CSingleton<CClient>.p_instance.m_pcPlayer.m_pcInventory.CheckCharacter(sInfo.m_iIndex);
+                bHaveAll = CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.CheckCharacter(sInfo.m_iIndex);
 
                 if (!bHaveAll)
                     break;
@@ -795,9 +795,9 @@ public class CCharacterUI : CUI
 
         // The bundle button appears when any of the three inventory flags is still false, or any
         // shop character is still unowned.
-        bool bSpecialPackIn = (!CSingleton<CClient>.p_instance.m_pcPlayer.m_pcInventory.m_bAD ||
-                              !CSingleton<CClient>.p_instance.m_pcPlayer.m_pcInventory.m_bGuideArrow ||
-                              !CSingleton<CClient>.p_instance.m_pcPlayer.m_pcInventory.m_bWantedCnt ||
+        bool bSpecialPackIn = (!CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.m_bAD ||
+                              !CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.m_bGuideArrow ||
+                              !CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.m_bWantedCnt ||
                               !bHaveAll);
 
         // 스페셜 패키지.
@@ -810,9 +810,9 @@ public class CCharacterUI : CUI
 	private void EH_btn_check()
 	{
         // 구매한 캐릭터중에 나옹이가 있는지 체크하자.
-        CCharacterControl pcCharacterControl = (CCharacterControl)CSingleton<CClient>.p_instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
+        CCharacterControl pcCharacterControl = (CCharacterControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
 
-        CShopControl pcShopControl = (CShopControl)CSingleton<CClient>.p_instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
+        CShopControl pcShopControl = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
 
         bool bHaveAll = false;
 
@@ -825,7 +825,7 @@ public class CCharacterUI : CUI
 
                 // Unlike CheckActivePackage, this loop stops at the first owned character. Here
                 // the flag ends true as soon as one shop character is owned.
-                bHaveAll = CSingleton<CClient>.p_instance.m_pcPlayer.m_pcInventory.CheckCharacter(sInfo.m_iIndex);
+                bHaveAll = CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.CheckCharacter(sInfo.m_iIndex);
 
                 if (bHaveAll)
                     break;
@@ -834,9 +834,9 @@ public class CCharacterUI : CUI
 
 		// The bundle is bought directly only when none of the three flags is set and no shop
 		// character is owned. Otherwise a confirmation popup runs EH_btn_SpecialPack on OK.
-		if (!CSingleton<CClient>.p_instance.m_pcPlayer.m_pcInventory.m_bAD
-			&& !CSingleton<CClient>.p_instance.m_pcPlayer.m_pcInventory.m_bGuideArrow
-			&& !CSingleton<CClient>.p_instance.m_pcPlayer.m_pcInventory.m_bWantedCnt
+		if (!CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.m_bAD
+			&& !CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.m_bGuideArrow
+			&& !CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.m_bWantedCnt
             && !bHaveAll)
 		{
 			EH_btn_SpecialPack();
@@ -844,8 +844,8 @@ public class CCharacterUI : CUI
 		else
 		{
             // 보유 하고 있는 대상이 있습니다. 보유 하고 있는 대상에게는 구매 혜택이 적용되지 않습니다. 그래도 구매하시겠습니까?
-			CLanguageControl pcLangControl = (CLanguageControl)CSingleton<CClient>.p_instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-			CSingleton<CGlobalUI>.p_instance.NGUIPopupSetOkNo(pcLangControl.GetText(10000139), null, "EH_btn_SpecialPack", "RemovePopupUI", this, this, this);
+			CLanguageControl pcLangControl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOkNo(pcLangControl.GetText(10000139), null, "EH_btn_SpecialPack", "RemovePopupUI", this, this, this);
 		}
 	}
 
@@ -874,7 +874,7 @@ public class CCharacterUI : CUI
         // 할인율.
         string strSaleNum = string.Empty;
 
-        CShopControl pcShopControl = (CShopControl)CSingleton<CClient>.p_instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
+        CShopControl pcShopControl = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
         stShopPrice spSpecialPack = pcShopControl.GetShopEtc(501);
 
         // 추가 : 나옹이 가격을 가져오자.
@@ -977,7 +977,7 @@ public class CCharacterUI : CUI
 	/// </summary>
 	private void EH_btn_SpecialPack()
 	{
-		CShopControl pcShopControl = (CShopControl)CSingleton<CClient>.p_instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
+		CShopControl pcShopControl = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
 		stShopPrice sShopPrice = pcShopControl.GetShopEtc(501);
 
 		if (0 == sShopPrice.m_iIndex)
@@ -1005,8 +1005,8 @@ public class CCharacterUI : CUI
 			DontDestroyOnLoad(m_rlistCharacterUnit[m_iSelectCharacter][i].p_rcObject.cs_rwClone);
 		}
 
-		CLanguageControl pcLangControl = (CLanguageControl)CSingleton<CClient>.p_instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-		CSingleton<CGlobalUI>.p_instance.NGUIPopupSetOk(SbString(pcLangControl.GetText(10006043), "\n\n", sShopPrice.m_strPurchaseText), 0, "EH_btn_GoMain", this);
+		CLanguageControl pcLangControl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
+		CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(SbString(pcLangControl.GetText(10006043), "\n\n", sShopPrice.m_strPurchaseText), 0, "EH_btn_GoMain", this);
 	}
 
 	/// <summary>
@@ -1018,7 +1018,7 @@ public class CCharacterUI : CUI
         SetUIButtonEnabled("Btt_next", true, true);
         SetUIButtonEnabled("Btt_prev", true, true);
 
-		CCharacterControl pcCharacterControl = (CCharacterControl)CSingleton<CClient>.p_instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
+		CCharacterControl pcCharacterControl = (CCharacterControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
 		stCharacterInfo sCharacterInfo = pcCharacterControl.GetCharacterInfo(m_iSelectCharacter);
 
 		//==================
@@ -1029,7 +1029,7 @@ public class CCharacterUI : CUI
 		// 유저 정보를 가져옴
 		CCharacter pcPlayerCharacter = null;
 
-		foreach (CCharacter pcInvenCharacter in CSingleton<CClient>.p_instance.m_pcPlayer.m_pcInventory.m_rlistCharacter)
+		foreach (CCharacter pcInvenCharacter in CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.m_rlistCharacter)
 		{
 			if (pcInvenCharacter.m_iCharacter == m_iSelectCharacter)
 			{
@@ -1053,7 +1053,7 @@ public class CCharacterUI : CUI
 		// UI정보 변경
 		if (pcPlayerCharacter != null)
 		{
-			CUnitControl pcControl = (CUnitControl)CSingleton<CClient>.p_instance.Control(CControl.EControlID.CI_UNIT_CONTROL);
+			CUnitControl pcControl = (CUnitControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_UNIT_CONTROL);
 			pcPlayerCharacter.ResetStatsPoint();
 
 			EditUILabelText("txt_baselevel", pcControl.ExpToLevel(pcPlayerCharacter.m_iBaseExp).ToString());
@@ -1117,7 +1117,7 @@ public class CCharacterUI : CUI
 
 		//==================
 		// 스킬 버튼
-		CSkillControl pcSkillControl = (CSkillControl)CSingleton<CClient>.p_instance.Control(CControl.EControlID.CI_SKILL_CONTROL);
+		CSkillControl pcSkillControl = (CSkillControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SKILL_CONTROL);
 
 		// Skill labels are filled only for the skills present. Labels for missing slots keep their
 		// previous text.
@@ -1135,20 +1135,20 @@ public class CCharacterUI : CUI
 	/// </summary>
 	private void BuyGoldCharacter()
 	{
-		CCharacterControl pcCharacterControl = (CCharacterControl)CSingleton<CClient>.p_instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
+		CCharacterControl pcCharacterControl = (CCharacterControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
 		stCharacterInfo sCharacterInfo = pcCharacterControl.GetCharacterInfo(m_iSelectCharacter);
 
-		CShopControl pcShopControl = (CShopControl)CSingleton<CClient>.p_instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
+		CShopControl pcShopControl = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
 		stShopPrice sShopPrice = pcShopControl.GetShopEtc(sCharacterInfo.m_iPurchaseIndex);
 
 		//돈을 차감시킴
-		CSingleton<CClient>.p_instance.m_pcPlayer.m_pcInventory.m_iGold -= sShopPrice.m_iGold;
+		CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.m_iGold -= sShopPrice.m_iGold;
 
 		//영묘체를 만듬
-		CSingleton<CClient>.p_instance.m_pcPlayer.m_pcInventory.NewCharacter(m_iSelectCharacter, true);
+		CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.NewCharacter(m_iSelectCharacter, true);
 
 		//세이브
-		CSingleton<CFileControl>.p_instance.SaveFile();
+		CSingleton<CFileControl>.Instance.SaveFile();
 
 		//장식을 하지 않고 보냄
 		for (int i = 0; i < m_rlistCharacterUnit[m_iSelectCharacter].Count; i++)
@@ -1156,8 +1156,8 @@ public class CCharacterUI : CUI
 			DontDestroyOnLoad(m_rlistCharacterUnit[m_iSelectCharacter][i].p_rcObject.cs_rwClone);
 		}
 
-		CLanguageControl pcLangControl = (CLanguageControl)CSingleton<CClient>.p_instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-		CSingleton<CGlobalUI>.p_instance.NGUIPopupSetOk(SbString(pcLangControl.GetText(10006043), "\n\n", sShopPrice.m_strPurchaseText), 0, "EH_btn_GoMain", this);
+		CLanguageControl pcLangControl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
+		CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(SbString(pcLangControl.GetText(10006043), "\n\n", sShopPrice.m_strPurchaseText), 0, "EH_btn_GoMain", this);
 	}
 
 	/// <summary>
@@ -1165,26 +1165,26 @@ public class CCharacterUI : CUI
 	/// </summary>
 	private void BuyGoldSkin()
 	{
-		CCharacterControl pcCharacterControl = (CCharacterControl)CSingleton<CClient>.p_instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
+		CCharacterControl pcCharacterControl = (CCharacterControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
 		stCharacterInfo sCharacterInfo = pcCharacterControl.GetCharacterInfo(m_iSelectCharacter);
 
-		CShopControl pcShopControl = (CShopControl)CSingleton<CClient>.p_instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
+		CShopControl pcShopControl = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
 
 		if (m_bySelectCharacterShow < sCharacterInfo.m_rlistSkinPurchaseIndex.Count)
 		{
 			stShopPrice sShopPrice = pcShopControl.GetShopEtc(sCharacterInfo.m_rlistSkinPurchaseIndex[m_bySelectCharacterShow]);
 
 			//돈을 차감시킴
-			CSingleton<CClient>.p_instance.m_pcPlayer.m_pcInventory.m_iGold -= sShopPrice.m_iGold;
+			CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.m_iGold -= sShopPrice.m_iGold;
 
 			//스킨을 만듬. 선택포함
-			CSingleton<CClient>.p_instance.m_pcPlayer.m_pcInventory.ChangeCharacter(m_iSelectCharacter, m_bySelectCharacterShow);
+			CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.ChangeCharacter(m_iSelectCharacter, m_bySelectCharacterShow);
 
 			// 구매 스킨 인덱스 추가
-			CSingleton<CClient>.p_instance.m_pcPlayer.m_pcInventory.AddPurchaseSkinIndex(sShopPrice.m_iIndex);
+			CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.AddPurchaseSkinIndex(sShopPrice.m_iIndex);
 
 			//세이브
-			CSingleton<CFileControl>.p_instance.SaveFile();
+			CSingleton<CFileControl>.Instance.SaveFile();
 
 			//장식을 하지 않고 보냄
 			for (int i = 0; i < m_rlistCharacterUnit[m_iSelectCharacter].Count; i++)
@@ -1192,8 +1192,8 @@ public class CCharacterUI : CUI
 				DontDestroyOnLoad(m_rlistCharacterUnit[m_iSelectCharacter][i].p_rcObject.cs_rwClone);
 			}
 
-			CLanguageControl pcLangControl = (CLanguageControl)CSingleton<CClient>.p_instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-			CSingleton<CGlobalUI>.p_instance.NGUIPopupSetOk(SbString(pcLangControl.GetText(10006043), "\n\n", sShopPrice.m_strPurchaseText), 0, "EH_btn_GoMain", this);
+			CLanguageControl pcLangControl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(SbString(pcLangControl.GetText(10006043), "\n\n", sShopPrice.m_strPurchaseText), 0, "EH_btn_GoMain", this);
 		}
 	}
 
@@ -1203,12 +1203,12 @@ public class CCharacterUI : CUI
 	private void SetInfoCharacter()
 	{
 		//만들어진 캐릭터를 불러와서 해금한 캐릭터를 처리한다.
-        if (CSingleton<CClient>.p_instance.m_pcPlayer.m_pcInventory.m_rlistCharacter.Count > 0)
+        if (CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.m_rlistCharacter.Count > 0)
 		{
             // The main character from the inventory becomes the starting selection.
-            m_iSelectCharacter = CSingleton<CClient>.p_instance.m_pcPlayer.m_pcInventory.m_iMainIndex;
+            m_iSelectCharacter = CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.m_iMainIndex;
 
-            foreach (CCharacter pcCharacter in CSingleton<CClient>.p_instance.m_pcPlayer.m_pcInventory.m_rlistCharacter)
+            foreach (CCharacter pcCharacter in CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.m_rlistCharacter)
 			{
 				m_rlistHaveCharacter.Add(pcCharacter.m_iCharacter);
 			}
@@ -1241,7 +1241,7 @@ public class CCharacterUI : CUI
 		if(m_rlistCharacterUnit.Count == 0)
 			return;
 
-        CVisualControl pcControl = (CVisualControl)CSingleton<CClient>.p_instance.Control(CControl.EControlID.CI_VISUAL_CONTROL);
+        CVisualControl pcControl = (CVisualControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_VISUAL_CONTROL);
 		// -1 means the visual control chose no new animation this frame.
 		int iNewAnimation = -1;
 		float flSubState = 0f;
@@ -1411,7 +1411,7 @@ public class CCharacterUI : CUI
 
 	private void BuyButtonProcess(int iIndex)
 	{
-		CCharacterControl pcCharacterControl = (CCharacterControl)CSingleton<CClient>.p_instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
+		CCharacterControl pcCharacterControl = (CCharacterControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
 		stCharacterInfo sCharacterInfo = pcCharacterControl.GetCharacterInfo(iIndex);
 		bool bCheck = CheckHaveCharacter(iIndex);
 
@@ -1446,7 +1446,7 @@ public class CCharacterUI : CUI
 				{
 					ActiveUI("Btt_buy", true);
 
-					CShopControl pcShopControl = (CShopControl)CSingleton<CClient>.p_instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
+					CShopControl pcShopControl = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
 					stShopPrice sShopPrice = pcShopControl.GetShopEtc(sCharacterInfo.m_iPurchaseIndex);
 
 					// When price text is set, it is shown with its country code. Otherwise the
@@ -1466,14 +1466,14 @@ public class CCharacterUI : CUI
 				{
 					ActiveUI("Btt_gold", true);
 
-					CShopControl pcShopControl = (CShopControl)CSingleton<CClient>.p_instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
+					CShopControl pcShopControl = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
 					stShopPrice sShopPrice = pcShopControl.GetShopEtc(sCharacterInfo.m_iPurchaseIndex);
 
 					EditUILabelText("label_gold", InsertComma(sShopPrice.m_iGold.ToString()));
 
 					// The gold button is disabled and the no-gold label shown when the balance is
 					// below the price.
-					bool bIsEnoughGold = CSingleton<CClient>.p_instance.m_pcPlayer.m_pcInventory.m_iGold >= sShopPrice.m_iGold;
+					bool bIsEnoughGold = CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.m_iGold >= sShopPrice.m_iGold;
 
 					SetUIButtonEnabled("Btt_gold", bIsEnoughGold);
 
@@ -1484,7 +1484,7 @@ public class CCharacterUI : CUI
 					ActiveUI("Btt_buy", true);
 					ActiveUI("Btt_gold", true);
 
-					CShopControl pcShopControl = (CShopControl)CSingleton<CClient>.p_instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
+					CShopControl pcShopControl = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
 					stShopPrice sShopPrice = pcShopControl.GetShopEtc(sCharacterInfo.m_iPurchaseIndex);
 
 					if (!string.IsNullOrEmpty(sShopPrice.m_strTest))
@@ -1500,7 +1500,7 @@ public class CCharacterUI : CUI
 
 					EditUILabelText("label_gold", InsertComma(sShopPrice.m_iGold.ToString()));
 
-					bool bIsEnoughGold = CSingleton<CClient>.p_instance.m_pcPlayer.m_pcInventory.m_iGold >= sShopPrice.m_iGold;
+					bool bIsEnoughGold = CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.m_iGold >= sShopPrice.m_iGold;
 
 					SetUIButtonEnabled("Btt_gold", bIsEnoughGold);
 
@@ -1515,7 +1515,7 @@ public class CCharacterUI : CUI
 
 			//해금을 했는가?
 			bool bIsUnlock = false;
-            CShopControl pcShopControl = (CShopControl)CSingleton<CClient>.p_instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
+            CShopControl pcShopControl = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
 
             if (m_bySelectCharacterShow < sCharacterInfo.m_rlistSkinPurchaseIndex.Count)
             {
@@ -1523,7 +1523,7 @@ public class CCharacterUI : CUI
 
                 // A skin counts as unlocked when its shop index is recorded among the purchased
                 // skins.
-                bIsUnlock = CSingleton<CClient>.p_instance.m_pcPlayer.m_pcInventory.ExistPurchaseSkinIndex(sShopPrice.m_iIndex);
+                bIsUnlock = CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.ExistPurchaseSkinIndex(sShopPrice.m_iIndex);
             }
 
             ActiveUI("label_have", bIsUnlock);
@@ -1552,7 +1552,7 @@ public class CCharacterUI : CUI
 
 				EditUILabelText("label_gold", InsertComma(sShopPrice.m_iGold.ToString()));
 
-				bool bIsEnoughGold = CSingleton<CClient>.p_instance.m_pcPlayer.m_pcInventory.m_iGold >= sShopPrice.m_iGold;
+				bool bIsEnoughGold = CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.m_iGold >= sShopPrice.m_iGold;
 
 				SetUIButtonEnabled("Btt_gold", bIsEnoughGold);
 

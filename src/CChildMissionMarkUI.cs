@@ -18,22 +18,22 @@ public class CChildMissionMarkUI : CChildUI
 			CSingleton<CClient>.Instance.m_UserInfo.myInfo.User_info.isFirstBs = false;
 			CSingleton<CFileControl>.Instance.SaveFile(false, false);
 		}
-		parentUI.ActiveUI("new_mark_mission", CSingleton<CClient>.Instance.m_UserInfo.myInfo.User_info.isFirstBs, true);
+		m_Parent.ActiveUI("new_mark_mission", CSingleton<CClient>.Instance.m_UserInfo.myInfo.User_info.isFirstBs, true);
 		// The popup is instantiated only once; reopening the screen reuses the existing clone.
-		if (parentUI.GetUI("popup_hunter_mark_Panel(Clone)") == null)
+		if (m_Parent.GetUI("popup_hunter_mark_Panel(Clone)") == null)
 		{
 			GameObject _new_popup_mark = (GameObject)GameObject.Instantiate(ResourceSwitcher.Load("Prefabs/UI/popup_hunter_mark_Panel"));
-			parentUI.AddDynamicUI(_new_popup_mark.transform, "Anchor", "");
-			parentUI.AddPopupUI(_new_popup_mark.name, EChildID.missionMark);
+			m_Parent.AddDynamicUI(_new_popup_mark.transform, "Anchor", "");
+			m_Parent.AddPopupUI(_new_popup_mark.name, EChildID.missionMark);
 		}
 
-		parentUI.EditButtonLinkScript("Btt_close", parentUI, UIButtonMessage.Trigger.OnClick);
-		parentUI.EditButtonLinkFunction("Btt_close", "RemovePopupUI", UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkScript("Btt_close", m_Parent, UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkFunction("Btt_close", "RemovePopupUI", UIButtonMessage.Trigger.OnClick);
 
-		parentUI.EditButtonLinkScript("Btt_relic_normal", this, UIButtonMessage.Trigger.OnClick);
-		parentUI.EditButtonLinkFunction("Btt_relic_normal", "DisplayNormal", UIButtonMessage.Trigger.OnClick);
-		parentUI.EditButtonLinkScript("Btt_relic_hard", this, UIButtonMessage.Trigger.OnClick);
-		parentUI.EditButtonLinkFunction("Btt_relic_hard", "DisplayHard", UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkScript("Btt_relic_normal", this, UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkFunction("Btt_relic_normal", "DisplayNormal", UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkScript("Btt_relic_hard", this, UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkFunction("Btt_relic_hard", "DisplayHard", UIButtonMessage.Trigger.OnClick);
 
 		// choiceItem of 0 opens the normal tab; any other value opens the hard tab.
 		if (CSingleton<CGlobalUI>.Instance.choiceItem == 0)
@@ -49,8 +49,8 @@ public class CChildMissionMarkUI : CChildUI
 	private void DisplayNormal()
 	{
 		eRelicType = 1;
-		parentUI.ActiveUI("seleted_tab_normal", true, true);
-		parentUI.ActiveUI("seleted_tab_hard", false, true);
+		m_Parent.ActiveUI("seleted_tab_normal", true, true);
+		m_Parent.ActiveUI("seleted_tab_hard", false, true);
 		// Slots are cleared before filling because DisplayRelic only turns elements on and never
 		// hides leftovers from the other tab.
 		ResetRelic();
@@ -59,8 +59,8 @@ public class CChildMissionMarkUI : CChildUI
 	private void DisplayHard()
 	{
 		eRelicType = 2;
-		parentUI.ActiveUI("seleted_tab_normal", false, true);
-		parentUI.ActiveUI("seleted_tab_hard", true, true);
+		m_Parent.ActiveUI("seleted_tab_normal", false, true);
+		m_Parent.ActiveUI("seleted_tab_hard", true, true);
 		ResetRelic();
 		DisplayRelic();
 	}
@@ -70,19 +70,19 @@ public class CChildMissionMarkUI : CChildUI
 		// The eighth slot exists only on the normal tab and not for clan 4, which has no case in
 		// the title switch below.
 		bool isHaveExtraSlot = !(eRelicType == 2 || CSingleton<CClient>.Instance.m_UserInfo.myInfo.User_clan == 4);
-		parentUI.ActiveUI("relic" + 8, isHaveExtraSlot, true);
+		m_Parent.ActiveUI("relic" + 8, isHaveExtraSlot, true);
 		if (isHaveExtraSlot)
 			Max_Relic_Garage = 8;
 		for (byte i = 1; i <= Max_Relic_Garage; i++)
 		{
-			parentUI.ActiveUI("Rank_lock_" + i, true, true);
-			parentUI.ActiveUI("slot_back" + i, true, true);
-			parentUI.ActiveUI("item_option_" + i, false, true);
-			parentUI.ActiveUI("Rank_badge_" + i, false, true);
+			m_Parent.ActiveUI("Rank_lock_" + i, true, true);
+			m_Parent.ActiveUI("slot_back" + i, true, true);
+			m_Parent.ActiveUI("item_option_" + i, false, true);
+			m_Parent.ActiveUI("Rank_badge_" + i, false, true);
 			for (int j = 1; j <= 3; j++)
 			{
-				parentUI.ActiveUI("relic0" + i + "_star0" + j, false, true);
-				parentUI.ActiveUI("relic0" + i + "_starback0" + j, false, true);
+				m_Parent.ActiveUI("relic0" + i + "_star0" + j, false, true);
+				m_Parent.ActiveUI("relic0" + i + "_starback0" + j, false, true);
 			}
 		}
 	}
@@ -127,11 +127,11 @@ public class CChildMissionMarkUI : CChildUI
 			// title and its badge uses the clan sprite.
 			if (i == 8)
 			{
-				parentUI.EditUILabelText("item_name_" + i, Primary_Title + ccLangControl.GetText(itemControl.m_ccbinfoitem[MapIndex][4]._Effect1));
+				m_Parent.EditUILabelText("item_name_" + i, Primary_Title + ccLangControl.GetText(itemControl.m_ccbinfoitem[MapIndex][4]._Effect1));
 			}
 			else
 			{
-				parentUI.EditUILabelText("item_name_" + i, itemControl.m_ccbinfoitem[MapIndex][4]._Effect1);
+				m_Parent.EditUILabelText("item_name_" + i, itemControl.m_ccbinfoitem[MapIndex][4]._Effect1);
 			}
 			// This map's relic is graded from the summed skill levels rather than map progress: a
 			// total of 1, 2 or 3 maps to ratings 4, 5 and 6, and any other total leaves the slot
@@ -180,43 +180,43 @@ public class CChildMissionMarkUI : CChildUI
 					i++;
 					continue;
 				}
-				parentUI.ActiveUI("Rank_badge_" + i, isRelicComplete, true);
-				parentUI.ActiveUI("Rank_lock_" + i, !isRelicComplete, true);
+				m_Parent.ActiveUI("Rank_badge_" + i, isRelicComplete, true);
+				m_Parent.ActiveUI("Rank_lock_" + i, !isRelicComplete, true);
 				// Stars and the effect line are shown only when the relic table has an entry for
 				// this exact rating, so a completed relic with an unlisted rating shows a badge
 				// but no effect text.
 				if (isRelicComplete && itemControl.m_ccbinfoitem[MapIndex].ContainsKey(isRelicRating))
 				{
-					parentUI.ActiveUI("relic0" + i + "_starback01", true, true);
-					parentUI.ActiveUI("relic0" + i + "_starback02", true, true);
-					parentUI.ActiveUI("relic0" + i + "_starback03", true, true);
-					parentUI.ActiveUI("relic0" + i + "_star01", true, true);
-					parentUI.ActiveUI("item_option_" + i, true, true);
+					m_Parent.ActiveUI("relic0" + i + "_starback01", true, true);
+					m_Parent.ActiveUI("relic0" + i + "_starback02", true, true);
+					m_Parent.ActiveUI("relic0" + i + "_starback03", true, true);
+					m_Parent.ActiveUI("relic0" + i + "_star01", true, true);
+					m_Parent.ActiveUI("item_option_" + i, true, true);
 					if (i == 8)
 					{
-						parentUI.EditUILabelText("item_option_" + i, Primary_Title + ccLangControl.GetText(itemControl.m_ccbinfoitem[MapIndex][isRelicRating]._Effect2));
-						parentUI.EditUISprite("Rank_badge_" + i, "relic_cha_" + CSingleton<CClient>.Instance.m_UserInfo.myInfo.User_clan);
+						m_Parent.EditUILabelText("item_option_" + i, Primary_Title + ccLangControl.GetText(itemControl.m_ccbinfoitem[MapIndex][isRelicRating]._Effect2));
+						m_Parent.EditUISprite("Rank_badge_" + i, "relic_cha_" + CSingleton<CClient>.Instance.m_UserInfo.myInfo.User_clan);
 					}
 					else
 					{
-						parentUI.EditUILabelText("item_option_" + i, ccLangControl.GetText(itemControl.m_ccbinfoitem[MapIndex][isRelicRating]._Effect2));
-						parentUI.EditUISprite("Rank_badge_" + i, itemControl.m_ccbinfoitem[MapIndex][isRelicRating]._Icon);
+						m_Parent.EditUILabelText("item_option_" + i, ccLangControl.GetText(itemControl.m_ccbinfoitem[MapIndex][isRelicRating]._Effect2));
+						m_Parent.EditUISprite("Rank_badge_" + i, itemControl.m_ccbinfoitem[MapIndex][isRelicRating]._Icon);
 					}
 					// The first star is always lit above; SS adds two more, S one, and A none,
 					// giving one to three stars.
 					switch ((CUserInfo.e_MapResult)isRelicRating)
 					{
 						case CUserInfo.e_MapResult.SS:
-							parentUI.ActiveUI("relic0" + i + "_star02", true, true);
-							parentUI.ActiveUI("relic0" + i + "_star03", true, true);
+							m_Parent.ActiveUI("relic0" + i + "_star02", true, true);
+							m_Parent.ActiveUI("relic0" + i + "_star03", true, true);
 							break;
 						case CUserInfo.e_MapResult.S:
-							parentUI.ActiveUI("relic0" + i + "_star02", true, true);
-							parentUI.ActiveUI("relic0" + i + "_star03", false, true);
+							m_Parent.ActiveUI("relic0" + i + "_star02", true, true);
+							m_Parent.ActiveUI("relic0" + i + "_star03", false, true);
 							break;
 						case CUserInfo.e_MapResult.A:
-							parentUI.ActiveUI("relic0" + i + "_star02", false, true);
-							parentUI.ActiveUI("relic0" + i + "_star03", false, true);
+							m_Parent.ActiveUI("relic0" + i + "_star02", false, true);
+							m_Parent.ActiveUI("relic0" + i + "_star03", false, true);
 							break;
 					}
 				}

@@ -17,71 +17,71 @@ public class CChildOptionUI : CChildUI
 	{
 		// The option prefab is created and registered once. If the popup is already open, only the
 		// button links and the shown state are refreshed.
-		if (null == CUtils.GetUI ("demong_option_set(Clone)"))
+		if (null == m_Parent.GetUI ("demong_option_set(Clone)"))
 		{
 			GameObject prefab = (GameObject)GameObject.Instantiate (ResourceSwitcher.Load ("Prefabs/demong_ui/demong_option_set"));
-			CUtils.AddDynamicUI (prefab.transform, "Anchor", "");
-			CUtils.AddPopupUI (prefab.name, CChildUI.EChildID.option);
+			m_Parent.AddDynamicUI (prefab.transform, "Anchor", "");
+			m_Parent.AddPopupUI (prefab.name, CChildUI.EChildID.option);
 		}
 
 		// The close button is linked to CUtils rather than to this component, so it calls
 		// CUtils.RemovePopupUI and not the private RemovePopupUI here.
-		CUtils.EditButtonLinkScript ("Btt_close", CUtils, UIButtonMessage.Trigger.OnClick);
-		CUtils.EditButtonLinkFunction ("Btt_close", "RemovePopupUI", UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkScript ("Btt_close", m_Parent, UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkFunction ("Btt_close", "RemovePopupUI", UIButtonMessage.Trigger.OnClick);
 
-		CUtils.EditButtonLinkScript ("BGM_Checkbox01", this, UIButtonMessage.Trigger.OnClick);
-		CUtils.EditButtonLinkFunction ("BGM_Checkbox01", "EH_btn_option_bgm", UIButtonMessage.Trigger.OnClick);
-		CUtils.EditButtonLinkScript ("BGM_Checkbox02", this, UIButtonMessage.Trigger.OnClick);
-		CUtils.EditButtonLinkFunction ("BGM_Checkbox02", "EH_btn_option_bgm", UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkScript ("BGM_Checkbox01", this, UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkFunction ("BGM_Checkbox01", "EH_btn_option_bgm", UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkScript ("BGM_Checkbox02", this, UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkFunction ("BGM_Checkbox02", "EH_btn_option_bgm", UIButtonMessage.Trigger.OnClick);
 
-		CUtils.EditButtonLinkScript ("event_Checkbox01", this, UIButtonMessage.Trigger.OnClick);
-		CUtils.EditButtonLinkFunction ("event_Checkbox01", "EH_btn_option_event", UIButtonMessage.Trigger.OnClick);
-		CUtils.EditButtonLinkScript ("event_Checkbox02", this, UIButtonMessage.Trigger.OnClick);
-		CUtils.EditButtonLinkFunction ("event_Checkbox02", "EH_btn_option_event", UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkScript ("event_Checkbox01", this, UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkFunction ("event_Checkbox01", "EH_btn_option_event", UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkScript ("event_Checkbox02", this, UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkFunction ("event_Checkbox02", "EH_btn_option_event", UIButtonMessage.Trigger.OnClick);
 
-		CUtils.EditButtonLinkScript ("FXS_Checkbox01", this, UIButtonMessage.Trigger.OnClick);
-		CUtils.EditButtonLinkFunction ("FXS_Checkbox01", "EH_btn_option_fsx", UIButtonMessage.Trigger.OnClick);
-		CUtils.EditButtonLinkScript ("FXS_Checkbox02", this, UIButtonMessage.Trigger.OnClick);
-		CUtils.EditButtonLinkFunction ("FXS_Checkbox02", "EH_btn_option_fsx", UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkScript ("FXS_Checkbox01", this, UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkFunction ("FXS_Checkbox01", "EH_btn_option_fsx", UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkScript ("FXS_Checkbox02", this, UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkFunction ("FXS_Checkbox02", "EH_btn_option_fsx", UIButtonMessage.Trigger.OnClick);
 
-		CUtils.EditButtonLinkScript ("graphic_Checkbox01", this, UIButtonMessage.Trigger.OnClick);
-		CUtils.EditButtonLinkFunction ("graphic_Checkbox01", "EH_btn_option_graphic", UIButtonMessage.Trigger.OnClick);
-		CUtils.EditButtonLinkScript ("graphic_Checkbox02", this, UIButtonMessage.Trigger.OnClick);
-		CUtils.EditButtonLinkFunction ("graphic_Checkbox02", "EH_btn_option_graphic", UIButtonMessage.Trigger.OnClick);
-		CUtils.EditButtonLinkScript ("graphic_Checkbox03", this, UIButtonMessage.Trigger.OnClick);
-		CUtils.EditButtonLinkFunction ("graphic_Checkbox03", "EH_btn_option_graphic", UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkScript ("graphic_Checkbox01", this, UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkFunction ("graphic_Checkbox01", "EH_btn_option_graphic", UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkScript ("graphic_Checkbox02", this, UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkFunction ("graphic_Checkbox02", "EH_btn_option_graphic", UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkScript ("graphic_Checkbox03", this, UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkFunction ("graphic_Checkbox03", "EH_btn_option_graphic", UIButtonMessage.Trigger.OnClick);
 
-		CUtils.EditButtonLinkScript ("control_Checkbox01", this, UIButtonMessage.Trigger.OnClick);
-		CUtils.EditButtonLinkFunction ("control_Checkbox01", "EH_btn_option_control", UIButtonMessage.Trigger.OnClick);
-		CUtils.EditButtonLinkScript ("control_Checkbox02", this, UIButtonMessage.Trigger.OnClick);
-		CUtils.EditButtonLinkFunction ("control_Checkbox02", "EH_btn_option_control", UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkScript ("control_Checkbox01", this, UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkFunction ("control_Checkbox01", "EH_btn_option_control", UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkScript ("control_Checkbox02", this, UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkFunction ("control_Checkbox02", "EH_btn_option_control", UIButtonMessage.Trigger.OnClick);
 
-		CUtils.EditButtonLinkScript ("Vibration_Checkbox01", this, UIButtonMessage.Trigger.OnClick);
-		CUtils.EditButtonLinkFunction ("Vibration_Checkbox01", "EH_btn_option_vibration", UIButtonMessage.Trigger.OnClick);
-		CUtils.EditButtonLinkScript ("Vibration_Checkbox02", this, UIButtonMessage.Trigger.OnClick);
-		CUtils.EditButtonLinkFunction ("Vibration_Checkbox02", "EH_btn_option_vibration", UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkScript ("Vibration_Checkbox01", this, UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkFunction ("Vibration_Checkbox01", "EH_btn_option_vibration", UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkScript ("Vibration_Checkbox02", this, UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkFunction ("Vibration_Checkbox02", "EH_btn_option_vibration", UIButtonMessage.Trigger.OnClick);
 
-		CUtils.EditButtonLinkScript ("Btt_langage", this, UIButtonMessage.Trigger.OnClick);
-		CUtils.EditButtonLinkFunction ("Btt_langage", "EH_btn_popup_lang", UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkScript ("Btt_langage", this, UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkFunction ("Btt_langage", "EH_btn_popup_lang", UIButtonMessage.Trigger.OnClick);
 
-		CUtils.EditButtonLinkScript ("Btt_coupon", this, UIButtonMessage.Trigger.OnClick);
-		CUtils.EditButtonLinkFunction ("Btt_coupon", "EH_btn_Coupon", UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkScript ("Btt_coupon", this, UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkFunction ("Btt_coupon", "EH_btn_Coupon", UIButtonMessage.Trigger.OnClick);
 
 		//구글 로그아웃 
-		CUtils.EditButtonLinkScript ("Btt_google_logout", this, UIButtonMessage.Trigger.OnClick);
-		CUtils.EditButtonLinkFunction ("Btt_google_logout", "EH_btn_Logout_GooglePlay", UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkScript ("Btt_google_logout", this, UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkFunction ("Btt_google_logout", "EH_btn_Logout_GooglePlay", UIButtonMessage.Trigger.OnClick);
 
 		//게스트 로그아웃
-		CUtils.EditButtonLinkScript ("Btt_guest_logout", this, UIButtonMessage.Trigger.OnClick);
-		CUtils.EditButtonLinkFunction ("Btt_guest_logout", "EH_btn_Logout_Guest", UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkScript ("Btt_guest_logout", this, UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkFunction ("Btt_guest_logout", "EH_btn_Logout_Guest", UIButtonMessage.Trigger.OnClick);
 
 		//restore
-		CUtils.EditButtonLinkScript ("Btt_restore", this, UIButtonMessage.Trigger.OnClick);
-		CUtils.EditButtonLinkFunction ("Btt_restore", "EH_btn_RestorePurChases", UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkScript ("Btt_restore", this, UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkFunction ("Btt_restore", "EH_btn_RestorePurChases", UIButtonMessage.Trigger.OnClick);
 
 		// The radio groups are seeded from the stored options. They use the same delayed coroutine
 		// as a click, so NGUI has set up the boxes before they are changed.
-		COptionControl OptionControl = (COptionControl)CSingleton<CClient>.instance.Control (CControl.EControlID.CI_OPTION_CONTROL);
+		COptionControl OptionControl = (COptionControl)CSingleton<CClient>.Instance.Control (CControl.EControlID.CI_OPTION_CONTROL);
 
 		// A graphic value outside the three listed cases leaves every graphic box as the prefab
 		// set it.
@@ -128,39 +128,39 @@ public class CChildOptionUI : CChildUI
 		// EH_btn_option_value. Change both places together.
 		switch (OptionControl.m_LangId) {
 		case COptionControl.E_LANG.LANG_KOR : 
-			CUtils.EditUISprite ("flag", "flag_kor");
+			m_Parent.EditUISprite ("flag", "flag_kor");
 			break;
 		case COptionControl.E_LANG.LANG_ENG : 
-			CUtils.EditUISprite ("flag", "flag_USA");
+			m_Parent.EditUISprite ("flag", "flag_USA");
 			break;
 		case COptionControl.E_LANG.LANG_JAP : 
-			CUtils.EditUISprite ("flag", "flag_jpn");
+			m_Parent.EditUISprite ("flag", "flag_jpn");
 			break;
 		case COptionControl.E_LANG.LANG_CHI : 
-			CUtils.EditUISprite ("flag", "flag_CHN");
+			m_Parent.EditUISprite ("flag", "flag_CHN");
 			break;
 		case COptionControl.E_LANG.LANG_THA : 
-			CUtils.EditUISprite ("flag", "back_pause");
+			m_Parent.EditUISprite ("flag", "back_pause");
 			break;
 		case COptionControl.E_LANG.LANG_FRA : 
-			CUtils.EditUISprite ("flag", "back_arrow");
+			m_Parent.EditUISprite ("flag", "back_arrow");
 			break;			
 		case COptionControl.E_LANG.LANG_RUS : 
-			CUtils.EditUISprite ("flag", "comment_box");
+			m_Parent.EditUISprite ("flag", "comment_box");
 			break;			
 		case COptionControl.E_LANG.LANG_GER : 
-			CUtils.EditUISprite ("flag", "icon_googleplus");
+			m_Parent.EditUISprite ("flag", "icon_googleplus");
 			break;
 		}
 
-		CUtils.EditUILabelText ("txt_version", ResourceSwitcher.GetCurrentVersionName () );
+		m_Parent.EditUILabelText ("txt_version", ResourceSwitcher.GetCurrentVersionName () );
 
 		// The Google logout button and icon are always shown and the Game Center icon is always
 		// hidden, whatever the login type.
-		CUtils.ActiveUI ("Btt_google_logout", true, true);
+		m_Parent.ActiveUI ("Btt_google_logout", true, true);
 		SetTextGoogleLogin ();
-		CUtils.ActiveUI ("icon_google", true, true);
-		CUtils.ActiveUI ("icon_gamecenter", false, true);
+		m_Parent.ActiveUI ("icon_google", true, true);
+		m_Parent.ActiveUI ("icon_gamecenter", false, true);
 	}
 
 	/// <summary>
@@ -169,14 +169,14 @@ public class CChildOptionUI : CChildUI
 	/// </summary>
 	public void SetTextGoogleLogin()
 	{
-		CLanguageControl LanguageControl = (CLanguageControl)CSingleton<CClient>.instance.Control (CControl.EControlID.CI_LANG_CONTROL);
-		if( CSingleton<CFileControl>.instance.m_e_LoginType == CFileControl.e_LoginType.goole )
+		CLanguageControl LanguageControl = (CLanguageControl)CSingleton<CClient>.Instance.Control (CControl.EControlID.CI_LANG_CONTROL);
+		if( CSingleton<CFileControl>.Instance.m_e_LoginType == CFileControl.e_LoginType.goole )
 		{
-			CUtils.EditUILabelText ("Label_login_google", LanguageControl.GetText (10000103));
+			m_Parent.EditUILabelText ("Label_login_google", LanguageControl.GetText (10000103));
 		}
 		else
 		{
-			CUtils.EditUILabelText ("Label_login_google", LanguageControl.GetText (10000286));
+			m_Parent.EditUILabelText ("Label_login_google", LanguageControl.GetText (10000286));
 		}
 	}
 
@@ -204,31 +204,31 @@ public class CChildOptionUI : CChildUI
 		// click.
 		yield return new WaitForSeconds (f);
 
-		bool res = CUtils.GetUICheckbox (name);
+		bool res = m_Parent.GetUICheckbox (name);
 		short OnCount = 0;
 		for( int i = 1; i <= n; ++i )
 		{
-			string str2 = CUtils.SbString (tage, i);
+			string str2 = m_Parent.SbString (tage, i);
 			// Only when the clicked box ended up ticked are its siblings cleared. A click that
 			// unticked it leaves the others as they are, and the count below then catches the
 			// empty group.
 			if( res && name != str2)
 			{
-				CUtils.SetUICheckbox (str2, false);
+				m_Parent.SetUICheckbox (str2, false);
 			}
 
-			if( CUtils.GetUICheckbox (str2) )
+			if( m_Parent.GetUICheckbox (str2) )
 			{
 				OnCount++;
 			}
 			// Every box in the group gets the same 0.2 s tween, including the clicked one.
-			CUtils.SetUICheckboxTweenTime (str2, 0.2f);
+			m_Parent.SetUICheckboxTweenTime (str2, 0.2f);
 		}
 
 		// No box in the group is ticked, for example after clicking the box that was already on.
 		// The clicked box is ticked again, so the group never shows no choice.
 		if (OnCount == 0) {
-			CUtils.SetUICheckbox (name, true);
+			m_Parent.SetUICheckbox (name, true);
 		}
 	}
 
@@ -238,7 +238,7 @@ public class CChildOptionUI : CChildUI
 	/// </summary>
 	private void EH_btn_option_value( string dataname )
 	{
-		COptionControl OptionControl = (COptionControl)CSingleton<CClient>.instance.Control (CControl.EControlID.CI_OPTION_CONTROL);
+		COptionControl OptionControl = (COptionControl)CSingleton<CClient>.Instance.Control (CControl.EControlID.CI_OPTION_CONTROL);
 		
 		switch (dataname)
 		{
@@ -279,56 +279,56 @@ public class CChildOptionUI : CChildUI
 			// Picking the current language again is a no-op apart from the save.
 			if (OptionControl.m_LangId != COptionControl.E_LANG.LANG_KOR) {
 				OptionControl.m_LangId = COptionControl.E_LANG.LANG_KOR;
-				CUtils.EditUISprite ("flag", "flag_kor");
+				m_Parent.EditUISprite ("flag", "flag_kor");
 				OptionControl.SetLang ();
 			}
 			break;
 		case "Lang_Checkbox02":
 			if (OptionControl.m_LangId != COptionControl.E_LANG.LANG_ENG) {
 				OptionControl.m_LangId = COptionControl.E_LANG.LANG_ENG;
-				CUtils.EditUISprite ("flag", "flag_USA");
+				m_Parent.EditUISprite ("flag", "flag_USA");
 				OptionControl.SetLang ();
 			}
 			break;
 		case "Lang_Checkbox03":
 			if (OptionControl.m_LangId != COptionControl.E_LANG.LANG_JAP) {
 				OptionControl.m_LangId = COptionControl.E_LANG.LANG_JAP;
-				CUtils.EditUISprite ("flag", "flag_jpn");
+				m_Parent.EditUISprite ("flag", "flag_jpn");
 				OptionControl.SetLang ();
 			}
 			break;
 		case "Lang_Checkbox04":
 			if (OptionControl.m_LangId != COptionControl.E_LANG.LANG_CHI) {
 				OptionControl.m_LangId = COptionControl.E_LANG.LANG_CHI;
-				CUtils.EditUISprite ("flag", "flag_CHN");
+				m_Parent.EditUISprite ("flag", "flag_CHN");
 				OptionControl.SetLang ();
 			}
 			break;
 		case "Lang_Checkbox05":
 			if (OptionControl.m_LangId != COptionControl.E_LANG.LANG_THA) {
 				OptionControl.m_LangId = COptionControl.E_LANG.LANG_THA;
-				CUtils.EditUISprite ("flag", "back_pause");
+				m_Parent.EditUISprite ("flag", "back_pause");
 				OptionControl.SetLang ();
 			}	
 			break;
 		case "Lang_Checkbox06":
 			if (OptionControl.m_LangId != COptionControl.E_LANG.LANG_FRA) {
 				OptionControl.m_LangId = COptionControl.E_LANG.LANG_FRA;
-				CUtils.EditUISprite ("flag", "back_arrow");
+				m_Parent.EditUISprite ("flag", "back_arrow");
 				OptionControl.SetLang ();
 			}
 			break;				
 		case "Lang_Checkbox07":
 			if (OptionControl.m_LangId != COptionControl.E_LANG.LANG_RUS) {
 				OptionControl.m_LangId = COptionControl.E_LANG.LANG_RUS;
-				CUtils.EditUISprite ("flag", "comment_box");
+				m_Parent.EditUISprite ("flag", "comment_box");
 				OptionControl.SetLang ();
 			}
 			break;				
 		case "Lang_Checkbox08":
 			if (OptionControl.m_LangId != COptionControl.E_LANG.LANG_GER) {
 				OptionControl.m_LangId = COptionControl.E_LANG.LANG_GER;
-				CUtils.EditUISprite ("flag", "icon_googleplus");
+				m_Parent.EditUISprite ("flag", "icon_googleplus");
 				OptionControl.SetLang ();
 			}
 			break;	
@@ -350,7 +350,7 @@ public class CChildOptionUI : CChildUI
 
 		// The account is saved after every call, even when a language case skipped its change
 		// because that language was already set.
-		CSingleton<CFileControl>.instance.SaveAccount ();
+		CSingleton<CFileControl>.Instance.SaveAccount ();
 	}
 
 	private void EH_btn_option_graphic( System.Object param )
@@ -404,57 +404,57 @@ public class CChildOptionUI : CChildUI
 		// becomes "demong_Flag_set(Clone)_lang". The removal calls below must use exactly that
 		// name.
 		string XXXskname = "_lang";
-		CUtils.AddDynamicUI (prefab.transform, "Anchor", XXXskname);
-		CUtils.AddPopupUI (CUtils.SbString ("demong_Flag_set(Clone)", XXXskname), CChildUI.EChildID.none);
+		m_Parent.AddDynamicUI (prefab.transform, "Anchor", XXXskname);
+		m_Parent.AddPopupUI (m_Parent.SbString ("demong_Flag_set(Clone)", XXXskname), CChildUI.EChildID.none);
 
 
-		CUtils.EditButtonLinkScript (CUtils.SbString("Btt_langage_kor", XXXskname), this, UIButtonMessage.Trigger.OnClick);
-		CUtils.EditButtonLinkFunction (CUtils.SbString("Btt_langage_kor", XXXskname), "EH_btn_option_lang", UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkScript (m_Parent.SbString("Btt_langage_kor", XXXskname), this, UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkFunction (m_Parent.SbString("Btt_langage_kor", XXXskname), "EH_btn_option_lang", UIButtonMessage.Trigger.OnClick);
 		// Each flag button carries its language enum as data. EH_btn_option_lang reads it back
 		// through an int cast.
-		CUtils.SetUIData (CUtils.SbString("Btt_langage_kor", XXXskname), COptionControl.E_LANG.LANG_KOR, UIButtonMessage.Trigger.OnClick);
+		m_Parent.SetUIData (m_Parent.SbString("Btt_langage_kor", XXXskname), COptionControl.E_LANG.LANG_KOR, UIButtonMessage.Trigger.OnClick);
 
-		CUtils.EditButtonLinkScript (CUtils.SbString("Btt_langage_JPN", XXXskname), this, UIButtonMessage.Trigger.OnClick);
-		CUtils.EditButtonLinkFunction (CUtils.SbString("Btt_langage_JPN", XXXskname), "EH_btn_option_lang", UIButtonMessage.Trigger.OnClick);
-		CUtils.SetUIData (CUtils.SbString("Btt_langage_JPN", XXXskname), COptionControl.E_LANG.LANG_JAP, UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkScript (m_Parent.SbString("Btt_langage_JPN", XXXskname), this, UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkFunction (m_Parent.SbString("Btt_langage_JPN", XXXskname), "EH_btn_option_lang", UIButtonMessage.Trigger.OnClick);
+		m_Parent.SetUIData (m_Parent.SbString("Btt_langage_JPN", XXXskname), COptionControl.E_LANG.LANG_JAP, UIButtonMessage.Trigger.OnClick);
 
-		CUtils.EditButtonLinkScript (CUtils.SbString("Btt_langage_USA", XXXskname), this, UIButtonMessage.Trigger.OnClick);
-		CUtils.EditButtonLinkFunction (CUtils.SbString("Btt_langage_USA", XXXskname), "EH_btn_option_lang", UIButtonMessage.Trigger.OnClick);
-		CUtils.SetUIData (CUtils.SbString("Btt_langage_USA", XXXskname), COptionControl.E_LANG.LANG_ENG, UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkScript (m_Parent.SbString("Btt_langage_USA", XXXskname), this, UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkFunction (m_Parent.SbString("Btt_langage_USA", XXXskname), "EH_btn_option_lang", UIButtonMessage.Trigger.OnClick);
+		m_Parent.SetUIData (m_Parent.SbString("Btt_langage_USA", XXXskname), COptionControl.E_LANG.LANG_ENG, UIButtonMessage.Trigger.OnClick);
 
-		CUtils.EditButtonLinkScript (CUtils.SbString("Btt_langage_chi", XXXskname), this, UIButtonMessage.Trigger.OnClick);
-		CUtils.EditButtonLinkFunction (CUtils.SbString("Btt_langage_chi", XXXskname), "EH_btn_option_lang", UIButtonMessage.Trigger.OnClick);
-		CUtils.SetUIData (CUtils.SbString("Btt_langage_chi", XXXskname), COptionControl.E_LANG.LANG_CHI, UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkScript (m_Parent.SbString("Btt_langage_chi", XXXskname), this, UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkFunction (m_Parent.SbString("Btt_langage_chi", XXXskname), "EH_btn_option_lang", UIButtonMessage.Trigger.OnClick);
+		m_Parent.SetUIData (m_Parent.SbString("Btt_langage_chi", XXXskname), COptionControl.E_LANG.LANG_CHI, UIButtonMessage.Trigger.OnClick);
 
-		CUtils.EditButtonLinkScript (CUtils.SbString("Btt_langage_tha", XXXskname), this, UIButtonMessage.Trigger.OnClick);
-		CUtils.EditButtonLinkFunction (CUtils.SbString("Btt_langage_tha", XXXskname), "EH_btn_option_lang", UIButtonMessage.Trigger.OnClick);
-		CUtils.SetUIData (CUtils.SbString("Btt_langage_tha", XXXskname), COptionControl.E_LANG.LANG_THA, UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkScript (m_Parent.SbString("Btt_langage_tha", XXXskname), this, UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkFunction (m_Parent.SbString("Btt_langage_tha", XXXskname), "EH_btn_option_lang", UIButtonMessage.Trigger.OnClick);
+		m_Parent.SetUIData (m_Parent.SbString("Btt_langage_tha", XXXskname), COptionControl.E_LANG.LANG_THA, UIButtonMessage.Trigger.OnClick);
 
-		CUtils.EditButtonLinkScript (CUtils.SbString("Btt_langage_fra", XXXskname), this, UIButtonMessage.Trigger.OnClick);
-		CUtils.EditButtonLinkFunction (CUtils.SbString("Btt_langage_fra", XXXskname), "EH_btn_option_lang", UIButtonMessage.Trigger.OnClick);
-		CUtils.SetUIData (CUtils.SbString("Btt_langage_fra", XXXskname), COptionControl.E_LANG.LANG_FRA, UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkScript (m_Parent.SbString("Btt_langage_fra", XXXskname), this, UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkFunction (m_Parent.SbString("Btt_langage_fra", XXXskname), "EH_btn_option_lang", UIButtonMessage.Trigger.OnClick);
+		m_Parent.SetUIData (m_Parent.SbString("Btt_langage_fra", XXXskname), COptionControl.E_LANG.LANG_FRA, UIButtonMessage.Trigger.OnClick);
 
-		CUtils.EditButtonLinkScript (CUtils.SbString("Btt_langage_rus", XXXskname), this, UIButtonMessage.Trigger.OnClick);
-		CUtils.EditButtonLinkFunction (CUtils.SbString("Btt_langage_rus", XXXskname), "EH_btn_option_lang", UIButtonMessage.Trigger.OnClick);
-		CUtils.SetUIData (CUtils.SbString("Btt_langage_rus", XXXskname), COptionControl.E_LANG.LANG_RUS, UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkScript (m_Parent.SbString("Btt_langage_rus", XXXskname), this, UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkFunction (m_Parent.SbString("Btt_langage_rus", XXXskname), "EH_btn_option_lang", UIButtonMessage.Trigger.OnClick);
+		m_Parent.SetUIData (m_Parent.SbString("Btt_langage_rus", XXXskname), COptionControl.E_LANG.LANG_RUS, UIButtonMessage.Trigger.OnClick);
 
-		CUtils.EditButtonLinkScript (CUtils.SbString("Btt_langage_ger", XXXskname), this, UIButtonMessage.Trigger.OnClick);
-		CUtils.EditButtonLinkFunction (CUtils.SbString("Btt_langage_ger", XXXskname), "EH_btn_option_lang", UIButtonMessage.Trigger.OnClick);
-		CUtils.SetUIData (CUtils.SbString("Btt_langage_ger", XXXskname), COptionControl.E_LANG.LANG_GER, UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkScript (m_Parent.SbString("Btt_langage_ger", XXXskname), this, UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkFunction (m_Parent.SbString("Btt_langage_ger", XXXskname), "EH_btn_option_lang", UIButtonMessage.Trigger.OnClick);
+		m_Parent.SetUIData (m_Parent.SbString("Btt_langage_ger", XXXskname), COptionControl.E_LANG.LANG_GER, UIButtonMessage.Trigger.OnClick);
 
 		// This close button is linked to this component, so it runs the private RemovePopupUI,
 		// which removes only the flag popup.
-		CUtils.EditButtonLinkScript (CUtils.SbString("Btt_close", XXXskname), this, UIButtonMessage.Trigger.OnClick);
-		CUtils.EditButtonLinkFunction (CUtils.SbString("Btt_close", XXXskname), "RemovePopupUI", UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkScript (m_Parent.SbString("Btt_close", XXXskname), this, UIButtonMessage.Trigger.OnClick);
+		m_Parent.EditButtonLinkFunction (m_Parent.SbString("Btt_close", XXXskname), "RemovePopupUI", UIButtonMessage.Trigger.OnClick);
 	}
 
 	private void EH_btn_option_lang( System.Object param )
 	{
 		// A button without data returns early, and the flag popup stays open.
-		if (CUtils.GetUIData (((GameObject)param).name, UIButtonMessage.Trigger.OnClick) == null) {
+		if (m_Parent.GetUIData (((GameObject)param).name, UIButtonMessage.Trigger.OnClick) == null) {
 			return;
 		}
-		COptionControl.E_LANG m_LangId = (COptionControl.E_LANG)(int)CUtils.GetUIData (((GameObject)param).name, UIButtonMessage.Trigger.OnClick);
+		COptionControl.E_LANG m_LangId = (COptionControl.E_LANG)(int)m_Parent.GetUIData (((GameObject)param).name, UIButtonMessage.Trigger.OnClick);
 
 		// Each language is routed through its "Lang_CheckboxNN" name, so the flag and SetLang
 		// logic live in EH_btn_option_value only. Unlisted values skip the change but still close
@@ -478,12 +478,12 @@ public class CChildOptionUI : CChildUI
 			EH_btn_option_value( "Lang_Checkbox08" ); break;
 		}
 
-		CUtils.RemovePopupUI ("demong_Flag_set(Clone)_lang");
+		m_Parent.RemovePopupUI ("demong_Flag_set(Clone)_lang");
 	}
 
 	private void RemovePopupUI()
 	{
-		CUtils.RemovePopupUI ("demong_Flag_set(Clone)_lang");
+		m_Parent.RemovePopupUI ("demong_Flag_set(Clone)_lang");
 	}
 
 	//쿠폰 
@@ -498,26 +498,26 @@ public class CChildOptionUI : CChildUI
 	{
 		// Logout continues only when the shared Google login handler returns true in option mode.
 		// On false, no confirm popup is shown.
-		if( false == CUtils.EH_btn_Login_GooglePlay( CUI.e_GoogleLogin.option) )
+		if( false == m_Parent.EH_btn_Login_GooglePlay( CUI.e_GoogleLogin.option) )
 		{
 			return;
 		}
 
-		CLanguageControl LanguageControl = (CLanguageControl)CSingleton<CClient>.instance.Control (CControl.EControlID.CI_LANG_CONTROL);
+		CLanguageControl LanguageControl = (CLanguageControl)CSingleton<CClient>.Instance.Control (CControl.EControlID.CI_LANG_CONTROL);
 		// The confirm popup calls onLogoutGoogle on this component when OK is pressed. When No is
 		// pressed, RemovePopupUI is called on CUtils.
-		CSingleton<CGlobalUI>.instance.NGUIPopupSetOkNo (LanguageControl.GetText (10006023), null, "onLogoutGoogle", "RemovePopupUI", this, CUtils, CUtils);
+		CSingleton<CGlobalUI>.Instance.NGUIPopupSetOkNo (LanguageControl.GetText (10006023), null, "onLogoutGoogle", "RemovePopupUI", this, m_Parent, m_Parent);
 	}
 
 	private void EH_btn_Logout_Guest()
 	{
-		CLanguageControl LanguageControl = (CLanguageControl)CSingleton<CClient>.instance.Control (CControl.EControlID.CI_LANG_CONTROL);
-		CSingleton<CGlobalUI>.instance.NGUIPopupSetOkNo (LanguageControl.GetText (10006023), null, "onLogoutGuest", "RemovePopupUI", this, CUtils, CUtils);
+		CLanguageControl LanguageControl = (CLanguageControl)CSingleton<CClient>.Instance.Control (CControl.EControlID.CI_LANG_CONTROL);
+		CSingleton<CGlobalUI>.Instance.NGUIPopupSetOkNo (LanguageControl.GetText (10006023), null, "onLogoutGuest", "RemovePopupUI", this, m_Parent, m_Parent);
 	}
 
 	void onLogoutGoogle()
 	{
-		CSingleton<CFileControl>.instance.onLogoutGoogle ();
+		CSingleton<CFileControl>.Instance.onLogoutGoogle ();
 	}
 
 	/// <summary>
@@ -528,15 +528,15 @@ public class CChildOptionUI : CChildUI
 	/// </summary>
 	void onLogoutGuest()
 	{
-		CUtils.RemovePopupUI ("popup_set_ok_no(Clone)");
-		CSingleton<CFileControl>.instance.m_e_LoginType = CFileControl.e_LoginType.none;
-		CSingleton<CFileControl>.instance.SaveAccount ();
+		m_Parent.RemovePopupUI ("popup_set_ok_no(Clone)");
+		CSingleton<CFileControl>.Instance.m_e_LoginType = CFileControl.e_LoginType.none;
+		CSingleton<CFileControl>.Instance.SaveAccount ();
 
-		CSingleton<CFileControl>.instance.m_b_kakaoLogin = false;
-		CSingleton<CClient>.instance.m_Admin.m_AdminControl.AdminReset ();
+		CSingleton<CFileControl>.Instance.m_b_kakaoLogin = false;
+		CSingleton<CClient>.Instance.m_Admin.m_AdminControl.AdminReset ();
 
-		CLanguageControl LanguageControl = (CLanguageControl)CSingleton<CClient>.instance.Control (CControl.EControlID.CI_LANG_CONTROL);
-		CSingleton<CGlobalUI>.instance.NGUIPopupSetOk (LanguageControl.GetText (10006024), "kakaoLogout", "ReStartGame", CUtils);
+		CLanguageControl LanguageControl = (CLanguageControl)CSingleton<CClient>.Instance.Control (CControl.EControlID.CI_LANG_CONTROL);
+		CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk (LanguageControl.GetText (10006024), "kakaoLogout", "ReStartGame", m_Parent);
 	}
 
 	void EH_btn_RestorePurChases()

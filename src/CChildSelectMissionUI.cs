@@ -16,10 +16,10 @@ public class CChildSelectMissionUI : CChildUI
     void OnDestroy()
     {
         // There is nothing to restore once the procedure or the user data is gone.
-        if (CSingleton<CClient>.GetInst().GetProcedure() == null)
+        if (CSingleton<CClient>.Instance.GetProcedure() == null)
             return;
 
-        if (CSingleton<CClient>.GetInst().GetProcedure().GetUserData() == null)
+        if (CSingleton<CClient>.Instance.GetProcedure().GetUserData() == null)
         {
             return;
         }
@@ -34,9 +34,9 @@ public class CChildSelectMissionUI : CChildUI
         {
             // If Start never found the character, the first CAnimatorUser under the main UI
             // character is used instead.
-            if (null != m_mainUI && null != m_mainUI.m_objCharacter)
+            if (null != m_Parent && null != m_Parent.m_objCharacter)
             {
-                CAnimatorUser[] clips = m_mainUI.m_objCharacter.transform.GetComponentsInChildren<CAnimatorUser>(true);
+                CAnimatorUser[] clips = m_Parent.m_objCharacter.transform.GetComponentsInChildren<CAnimatorUser>(true);
                 if (null != clips)
                 {
                     if (0 != clips.Length)
@@ -47,7 +47,7 @@ public class CChildSelectMissionUI : CChildUI
                 }
             }
         }
-        CSingleton<CGlobalUI>.GetInst().SetUsableTopButton(true);
+        CSingleton<CGlobalUI>.Instance.SetUsableTopButton(true);
     }
     // Use this for initialization
     void Awake()
@@ -57,9 +57,9 @@ public class CChildSelectMissionUI : CChildUI
     void Start()
     {
         InitClearMapList();
-        CSingleton<CGlobalUI>.GetInst().SetUsableTopButton(true);
+        CSingleton<CGlobalUI>.Instance.SetUsableTopButton(true);
 
-        go = GameObject.Find(m_mainUI.SbString(CSingleton<CClient>.GetInst().GetProcedure().m_szSelectedSkinName, "c", CSingleton<CClient>.GetInst().GetProcedure().GetUserData().m_nSelectCharacterType));
+        go = GameObject.Find(m_Parent.SbString(CSingleton<CClient>.Instance.GetProcedure().m_szSelectedSkinName, "c", CSingleton<CClient>.Instance.GetProcedure().GetUserData().m_nSelectCharacterType));
     }
     public override bool Escape()
     {
@@ -79,15 +79,15 @@ public class CChildSelectMissionUI : CChildUI
 
     void EH_btn_GoPlayReady(object obj)
     {
-        if (m_mainUI.GetUIData(((GameObject)obj).name) == null)
+        if (m_Parent.GetUIData(((GameObject)obj).name) == null)
         {
             return;
         }
 
-        int nSelectMap = (int)m_mainUI.GetUIData(((GameObject)obj).name);
+        int nSelectMap = (int)m_Parent.GetUIData(((GameObject)obj).name);
         m_nBtnSelectMap = nSelectMap;
 
-        CMapControl Control = (CMapControl)CSingleton<CClient>.GetInst().Control(CControl.EControlID.CI_START_INIT);
+        CMapControl Control = (CMapControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_START_INIT);
 
         stMapInfo MapInfo = Control.GetMapInfo(nSelectMap);
         // A unique ID of 0 marks an empty map entry, and such a map cannot be started.
@@ -98,31 +98,31 @@ public class CChildSelectMissionUI : CChildUI
 
         // All game start state is set before the analytics calls, and the scene load is started
         // last.
-        CSingleton<CClient>.GetInst().GetProcedure().m_fGameStartTime = Time.time;
+        CSingleton<CClient>.Instance.GetProcedure().m_fGameStartTime = Time.time;
         CDefine.g_nCurrentMapSkinID = MapInfo.m_usVideoAdID;
-        CSingleton<CClient>.GetInst().GetProcedure().GetUserData().ResetExperience();
+        CSingleton<CClient>.Instance.GetProcedure().GetUserData().ResetExperience();
 
-        CSingleton<CClient>.GetInst().GetProcedure().GetUserData().SetLastSelectMap(MapInfo);
+        CSingleton<CClient>.Instance.GetProcedure().GetUserData().SetLastSelectMap(MapInfo);
 
-        CSingleton<CClient>.GetInst().GetProcedure().m_nLastGameMap = m_nBtnSelectMap;
-        CSingleton<CClient>.GetInst().GetProcedure().SetMapType(MapInfo.m_ushummer, false);
+        CSingleton<CClient>.Instance.GetProcedure().m_nLastGameMap = m_nBtnSelectMap;
+        CSingleton<CClient>.Instance.GetProcedure().SetMapType(MapInfo.m_ushummer, false);
 
-        CSingleton<CGlobalUI>.GetInst().m_nCurrentPlayerGameMapID = MapInfo.m_usUniqueID;
-        CSingleton<CGlobalUI>.GetInst().m_setPointInfoPopup.Clear();
-        CSingleton<CGlobalUI>.GetInst().SetMainUI(m_mainUI);
+        CSingleton<CGlobalUI>.Instance.m_nCurrentPlayerGameMapID = MapInfo.m_usUniqueID;
+        CSingleton<CGlobalUI>.Instance.m_setPointInfoPopup.Clear();
+        CSingleton<CGlobalUI>.Instance.SetMainUI(m_Parent);
         // The same try_game event is sent through both the Android and the iOS plugin calls.
-        IgaworksUnityPluginAOS.Adbrix.firstTimeExperience("try_game_" + CSingleton<CGlobalUI>.GetInst().m_nCurrentPlayerGameMapID);
-        IgaworksUnityPluginAOS.Adbrix.retention("try_game_" + CSingleton<CGlobalUI>.GetInst().m_nCurrentPlayerGameMapID);
-        CSingletonMono<IgaworksADPluginIOS>.Instance.AdbrixFirstTimeExperience("try_game_" + CSingleton<CGlobalUI>.GetInst().m_nCurrentPlayerGameMapID);
-        CSingletonMono<IgaworksADPluginIOS>.Instance.AdbrixRetention("try_game_" + CSingleton<CGlobalUI>.GetInst().m_nCurrentPlayerGameMapID);
-        StartCoroutine(m_mainUI.LoadScene(CDefine.GMAE_SCENE_NUMBER, 0f));
+        IgaworksUnityPluginAOS.Adbrix.firstTimeExperience("try_game_" + CSingleton<CGlobalUI>.Instance.m_nCurrentPlayerGameMapID);
+        IgaworksUnityPluginAOS.Adbrix.retention("try_game_" + CSingleton<CGlobalUI>.Instance.m_nCurrentPlayerGameMapID);
+        CSingletonMono<IgaworksADPluginIOS>.Instance.AdbrixFirstTimeExperience("try_game_" + CSingleton<CGlobalUI>.Instance.m_nCurrentPlayerGameMapID);
+        CSingletonMono<IgaworksADPluginIOS>.Instance.AdbrixRetention("try_game_" + CSingleton<CGlobalUI>.Instance.m_nCurrentPlayerGameMapID);
+        StartCoroutine(m_Parent.LoadScene(CDefine.GMAE_SCENE_NUMBER, 0f));
 
     }
 
     void InitScroll(float fPosition)
     {
 
-        CMapControl Control = (CMapControl)CSingleton<CClient>.GetInst().Control(CControl.EControlID.CI_START_INIT);
+        CMapControl Control = (CMapControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_START_INIT);
 
         //최초 한번만 세팅
         foreach (int key in Control.m_loadMapList.Keys)
@@ -130,7 +130,7 @@ public class CChildSelectMissionUI : CChildUI
             // When no area is set yet (value 0), m_usNowZone ends up as the difficulty of
             // whichever cleared map is enumerated last. If nothing has been cleared, it stays at
             // 1.
-            if (0 == CSingleton<CGlobalUI>.GetInst().m_eNowArea)
+            if (0 == CSingleton<CGlobalUI>.Instance.m_eNowArea)
             {
                 if (Control.myStageData.ContainsKey(key))
                 {
@@ -141,25 +141,25 @@ public class CChildSelectMissionUI : CChildUI
                     }
                 }
 
-                CSingleton<CGlobalUI>.GetInst().m_eNowArea = m_usNowZone;
+                CSingleton<CGlobalUI>.Instance.m_eNowArea = m_usNowZone;
             }
         }
 
         // The whole stage list is built only once. Later calls, for example from
         // EH_btn_SetMapArea, skip the build and only rewire the tabs and refresh the hidden stage
         // effect and the tab highlight.
-        if (null == m_mainUI.GetUI("demong_map_select_set(Clone)"))
+        if (null == m_Parent.GetUI("demong_map_select_set(Clone)"))
         {
             GameObject UI = (GameObject)Instantiate(ResourceSwitcher.Load("Prefabs/demong_ui/demong_map_select_set"));
 
             GameObject tempObject = null;
-            m_mainUI.AddDynamicUI(UI.transform, "Anchor", "");
-            m_mainUI.AddPopupUI(UI.name, EChildID.selectMission);
+            m_Parent.AddDynamicUI(UI.transform, "Anchor", "");
+            m_Parent.AddPopupUI(UI.name, EChildID.selectMission);
 
-            if (null == m_mainUI.GetUI("demong_map_select_tab_set(Clone)"))
+            if (null == m_Parent.GetUI("demong_map_select_tab_set(Clone)"))
             {
                 UI = (GameObject)Instantiate(ResourceSwitcher.Load("Prefabs/demong_ui/demong_map_select_tab_set"));
-                m_mainUI.AddDynamicUI(UI.transform, "demong_map_select_set(Clone)", "");
+                m_Parent.AddDynamicUI(UI.transform, "demong_map_select_set(Clone)", "");
             }
 
             // This is read once per build. CheckHiddenStage clears the flag after the first
@@ -174,17 +174,17 @@ public class CChildSelectMissionUI : CChildUI
             {
                 nZone++;
 
-                UI = (GameObject)ResourceSwitcher.Load(m_mainUI.SbString("Prefabs/demong_ui/demong_stage", nZone, "_set"));
+                UI = (GameObject)ResourceSwitcher.Load(m_Parent.SbString("Prefabs/demong_ui/demong_stage", nZone, "_set"));
                 if (null == UI)
                 {
                     break;
                 }
 
-                if (null == m_mainUI.GetUI(m_mainUI.SbString("demong_stage", nZone, "_set", nZone)))
+                if (null == m_Parent.GetUI(m_Parent.SbString("demong_stage", nZone, "_set", nZone)))
                 {
                     tempObject = (GameObject)Instantiate(UI);
-                    m_mainUI.AddDynamicUI(tempObject.transform, "map_select_list_Panel", nZone.ToString());
-                    m_mainUI.SetLocalPosition(m_mainUI.SbString("demong_stage", nZone, "_set", nZone), Vector3.zero);
+                    m_Parent.AddDynamicUI(tempObject.transform, "map_select_list_Panel", nZone.ToString());
+                    m_Parent.SetLocalPosition(m_Parent.SbString("demong_stage", nZone, "_set", nZone), Vector3.zero);
 
                     foreach (int key in Control.m_loadMapList.Keys)
                     {
@@ -209,7 +209,7 @@ public class CChildSelectMissionUI : CChildUI
                         {
                             if (Control.myStageData.ContainsKey(ltemp.m_usOpenUniqueID))
                             {
-                                m_mainUI.ActiveUI(m_mainUI.SbString("Btt_mission", ltemp.m_usStage, index), Control.myStageData.ContainsKey(ltemp.m_usUniqueID), true);
+                                m_Parent.ActiveUI(m_Parent.SbString("Btt_mission", ltemp.m_usStage, index), Control.myStageData.ContainsKey(ltemp.m_usUniqueID), true);
                             }
                         }
 
@@ -235,7 +235,7 @@ public class CChildSelectMissionUI : CChildUI
                             // earlier pass of this loop. If that earlier entry has not been
                             // handled yet, obj is null and the stage stays locked, so the result
                             // depends on the enumeration order of m_loadMapList.
-                            object obj = m_mainUI.GetUIData(m_mainUI.SbString("Btt_mission", (ltemp.m_usStage - 1), index));
+                            object obj = m_Parent.GetUIData(m_Parent.SbString("Btt_mission", (ltemp.m_usStage - 1), index));
                             if (null != obj)
                             {
                                 int i = (int)obj;
@@ -247,19 +247,19 @@ public class CChildSelectMissionUI : CChildUI
                             bCheckStageClear = true;
                         }
 
-                        m_mainUI.ActiveUI(m_mainUI.SbString("txt_clear", ltemp.m_usStage, index), Control.CheckStageClear(ltemp.m_usUniqueID), true);
+                        m_Parent.ActiveUI(m_Parent.SbString("txt_clear", ltemp.m_usStage, index), Control.CheckStageClear(ltemp.m_usUniqueID), true);
 
-                        string strBtnName = (m_mainUI.SbString("Btt_mission", ltemp.m_usStage, index));
-                        m_mainUI.SetUIButtonEnabled(strBtnName, bCheckStageClear, true);
+                        string strBtnName = (m_Parent.SbString("Btt_mission", ltemp.m_usStage, index));
+                        m_Parent.SetUIButtonEnabled(strBtnName, bCheckStageClear, true);
 
                         if (bCheckStageClear)
                         {
-                            m_mainUI.EditButtonLinkScript(strBtnName, this);
-                            m_mainUI.EditButtonLinkFunction(strBtnName, "EH_btn_GoPlayReady");
+                            m_Parent.EditButtonLinkScript(strBtnName, this);
+                            m_Parent.EditButtonLinkFunction(strBtnName, "EH_btn_GoPlayReady");
                             // The map key is stored on the button so that EH_btn_GoPlayReady can
                             // look up the map when the button is pressed. Buttons for locked
                             // stages get no key, and a press on them returns early.
-                            m_mainUI.SetUIData(strBtnName, key);
+                            m_Parent.SetUIData(strBtnName, key);
                         }
                     }
 
@@ -267,40 +267,40 @@ public class CChildSelectMissionUI : CChildUI
                     // outside the map list loop above.
                     if (nZone == 3)
                     {
-                        m_mainUI.EditButtonLinkScript("Btt_mission03", this);
-                        m_mainUI.EditButtonLinkFunction("Btt_mission03", "EH_btn_GoPlayReady");
-                        m_mainUI.SetUIData("Btt_mission03", 99);
+                        m_Parent.EditButtonLinkScript("Btt_mission03", this);
+                        m_Parent.EditButtonLinkFunction("Btt_mission03", "EH_btn_GoPlayReady");
+                        m_Parent.SetUIData("Btt_mission03", 99);
                     }
 
 
                     // Only the set for the current difficulty is shown. m_EMapLevel starts at 0,
                     // so the set with nZone = m_EMapLevel + 1 is the visible one.
-                    m_mainUI.ActiveUI(m_mainUI.SbString("demong_stage", nZone, "_set(Clone)", nZone), (nZone == ((int)CSingleton<CGlobalUI>.GetInst().m_EMapLevel + 1)));
+                    m_Parent.ActiveUI(m_Parent.SbString("demong_stage", nZone, "_set(Clone)", nZone), (nZone == ((int)CSingleton<CGlobalUI>.Instance.m_EMapLevel + 1)));
 
                 }
                 m_nBtnMissionIndex++;
             }
         }
 
-        m_mainUI.EditButtonLinkScript("Btt_map_select_close", m_mainUI);
-        m_mainUI.EditButtonLinkFunction("Btt_map_select_close", "RemovePopupUI");
+        m_Parent.EditButtonLinkScript("Btt_map_select_close", m_Parent);
+        m_Parent.EditButtonLinkFunction("Btt_map_select_close", "RemovePopupUI");
 
-        m_mainUI.EditButtonLinkScript("Btt_normal", this);
-        m_mainUI.EditButtonLinkFunction("Btt_normal", "EH_btn_MapSelectZone");
-        m_mainUI.SetUIData("Btt_normal", (ushort)1);
+        m_Parent.EditButtonLinkScript("Btt_normal", this);
+        m_Parent.EditButtonLinkFunction("Btt_normal", "EH_btn_MapSelectZone");
+        m_Parent.SetUIData("Btt_normal", (ushort)1);
 
-        m_mainUI.EditButtonLinkScript("Btt_hard", this);
-        m_mainUI.EditButtonLinkFunction("Btt_hard", "EH_btn_MapSelectZone");
-        m_mainUI.SetUIData("Btt_hard", (ushort)2);
+        m_Parent.EditButtonLinkScript("Btt_hard", this);
+        m_Parent.EditButtonLinkFunction("Btt_hard", "EH_btn_MapSelectZone");
+        m_Parent.SetUIData("Btt_hard", (ushort)2);
         // The hard and hell tabs each unlock only when their fixed gate stage has been cleared.
-        m_mainUI.SetUIButtonEnabled("Btt_hard", Control.CheckStageClear(10117), true);
+        m_Parent.SetUIButtonEnabled("Btt_hard", Control.CheckStageClear(10117), true);
 
-        m_mainUI.EditButtonLinkScript("Btt_hell", this);
-        m_mainUI.EditButtonLinkFunction("Btt_hell", "EH_btn_MapSelectZone");
-        m_mainUI.SetUIData("Btt_hell", (ushort)3);
-        m_mainUI.SetUIButtonEnabled("Btt_hell", Control.CheckStageClear(20117), true);
+        m_Parent.EditButtonLinkScript("Btt_hell", this);
+        m_Parent.EditButtonLinkFunction("Btt_hell", "EH_btn_MapSelectZone");
+        m_Parent.SetUIData("Btt_hell", (ushort)3);
+        m_Parent.SetUIButtonEnabled("Btt_hell", Control.CheckStageClear(20117), true);
 
-        ushort usTemp = (ushort)((int)CSingleton<CGlobalUI>.GetInst().m_EMapLevel + 1);
+        ushort usTemp = (ushort)((int)CSingleton<CGlobalUI>.Instance.m_EMapLevel + 1);
 
         CheckHiddenStage(usTemp);
 
@@ -314,18 +314,18 @@ public class CChildSelectMissionUI : CChildUI
         // The area number is the digits after the Btt_stage prefix. For example, Btt_stage2 gives
         // area 2.
         string ssArea = ((GameObject)obj).name.Substring("Btt_stage".Length, ((GameObject)obj).name.Length - "Btt_stage".Length);
-        if (CSingleton<CGlobalUI>.GetInst().m_eNowArea != ushort.Parse(ssArea))
+        if (CSingleton<CGlobalUI>.Instance.m_eNowArea != ushort.Parse(ssArea))
         {
-            CSingleton<CGlobalUI>.GetInst().m_eNowArea = ushort.Parse(ssArea);
+            CSingleton<CGlobalUI>.Instance.m_eNowArea = ushort.Parse(ssArea);
             InitScroll(0f);
         }
     }
 
     void EH_btn_MapSelectZone(object go)
     {
-        if (m_mainUI.GetUIData(((GameObject)go).name) != null)
+        if (m_Parent.GetUIData(((GameObject)go).name) != null)
         {
-            ushort i = (ushort)m_mainUI.GetUIData(((GameObject)go).name);
+            ushort i = (ushort)m_Parent.GetUIData(((GameObject)go).name);
 
             ProcMapSelectZone(i);
 
@@ -337,7 +337,7 @@ public class CChildSelectMissionUI : CChildUI
 
     void CheckHiddenStage(ushort i)
     {
-        CMapControl Control = (CMapControl)CSingleton<CClient>.GetInst().Control(CControl.EControlID.CI_START_INIT);
+        CMapControl Control = (CMapControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_START_INIT);
         if (m_bCheckHiddenStage)
         {
             foreach (int key in Control.m_loadMapList.Keys)
@@ -348,17 +348,17 @@ public class CChildSelectMissionUI : CChildUI
                 if (Control.m_loadMapList[key].m_usOpenUniqueID > 0 && Control.m_loadMapList[key].m_usDifficulty == i
                                         && !Control.myStageData.ContainsKey(key) && Control.myStageData.ContainsKey(Control.m_loadMapList[key].m_usOpenUniqueID))
                 {
-                    m_mainUI.ActiveUI(m_mainUI.SbString("eff_mission", Control.m_loadMapList[key].m_usStage, i), true, true);
+                    m_Parent.ActiveUI(m_Parent.SbString("eff_mission", Control.m_loadMapList[key].m_usStage, i), true, true);
 
-                    m_mainUI.AddFadeUI(m_mainUI.SbString("mission_bg", Control.m_loadMapList[key].m_usStage, i), 0.5f, 1f, true);
-                    m_mainUI.AddFadeUI(m_mainUI.SbString("mission_mark", Control.m_loadMapList[key].m_usStage, i), 0.5f, 1f, true);
-                    m_mainUI.AddFadeUI(m_mainUI.SbString("txt_mission", Control.m_loadMapList[key].m_usStage, i), 0.5f, 1f, true);
+                    m_Parent.AddFadeUI(m_Parent.SbString("mission_bg", Control.m_loadMapList[key].m_usStage, i), 0.5f, 1f, true);
+                    m_Parent.AddFadeUI(m_Parent.SbString("mission_mark", Control.m_loadMapList[key].m_usStage, i), 0.5f, 1f, true);
+                    m_Parent.AddFadeUI(m_Parent.SbString("txt_mission", Control.m_loadMapList[key].m_usStage, i), 0.5f, 1f, true);
 
                     // SaveOpenStage presumably records the stage in myStageData so the reveal does
                     // not repeat. The file is then saved right away so the reveal also survives a
                     // restart.
                     Control.SaveOpenStage(Control.m_loadMapList[key].m_usUniqueID); // 저장
-                    CSingleton<CFileControl>.GetInst().SaveFile(false, false);       //파일 입출력 
+                    CSingleton<CFileControl>.Instance.SaveFile(false, false);       //파일 입출력 
                     m_bCheckHiddenStage = false;
                 }
             }
@@ -370,22 +370,22 @@ public class CChildSelectMissionUI : CChildUI
     {
         // Tab values run from 1 to 3 while E_DIFFICULT starts at 0. For example, pressing hard (2)
         // stores level 1.
-        CSingleton<CGlobalUI>.GetInst().m_EMapLevel = (CGlobalUI.E_DIFFICULT)i - 1;
+        CSingleton<CGlobalUI>.Instance.m_EMapLevel = (CGlobalUI.E_DIFFICULT)i - 1;
 
         int nIndex;
-        CUser kUser = CSingleton<CClient>.GetInst().GetProcedure().GetUserData();
+        CUser kUser = CSingleton<CClient>.Instance.GetProcedure().GetUserData();
         nIndex = kUser.GetLastSelectMap(i);
 
         string strObj = "Btt_mission";
 
         ushort usTemp = 0;
 
-        if (CSingleton<CGlobalUI>.GetInst().m_EMapLevel == CGlobalUI.E_DIFFICULT.hard)
+        if (CSingleton<CGlobalUI>.Instance.m_EMapLevel == CGlobalUI.E_DIFFICULT.hard)
         {
             usTemp = 1;
         }
 
-        if (CSingleton<CGlobalUI>.GetInst().m_nCurrentPlayerGameMapID > 0)
+        if (CSingleton<CGlobalUI>.Instance.m_nCurrentPlayerGameMapID > 0)
         {
             usTemp = 1;
         }
@@ -395,11 +395,11 @@ public class CChildSelectMissionUI : CChildUI
         // once any game map has been played, that first button is index 1 rather than 0.
         if (0 == nIndex)
         {
-            strObj = m_mainUI.SbString("Btt_mission", usTemp, i);
+            strObj = m_Parent.SbString("Btt_mission", usTemp, i);
         }
         else
         {
-            CMapControl Control = (CMapControl)CSingleton<CClient>.GetInst().Control(CControl.EControlID.CI_START_INIT);
+            CMapControl Control = (CMapControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_START_INIT);
 
             stMapInfo kMapInfo = Control.GetMapInfo(nIndex);
 
@@ -407,17 +407,17 @@ public class CChildSelectMissionUI : CChildUI
             // of that map's difficulty.
             if (Control.myStageData.ContainsKey(kMapInfo.m_usUniqueID) == false)
             {
-                strObj = m_mainUI.SbString("Btt_mission", 1, kMapInfo.m_usDifficulty);
+                strObj = m_Parent.SbString("Btt_mission", 1, kMapInfo.m_usDifficulty);
             }
             else
             {
-                strObj = m_mainUI.SbString("Btt_mission", kMapInfo.m_usStage, kMapInfo.m_usDifficulty);
+                strObj = m_Parent.SbString("Btt_mission", kMapInfo.m_usStage, kMapInfo.m_usDifficulty);
             }
         }
 
         // go is the character object found in Start. It is parented to the chosen button so the
         // marker follows it, and z = -100 places it in front of the button.
-        go.transform.parent = m_mainUI.GetUI(strObj).transform;
+        go.transform.parent = m_Parent.GetUI(strObj).transform;
         CDefine.g_vPos.x = 0.0f;
         CDefine.g_vPos.y = 0.0f;
         CDefine.g_vPos.z = -100.0f;
@@ -426,7 +426,7 @@ public class CChildSelectMissionUI : CChildUI
         // bound raised.
         for (ushort j = 1; j < 4; j++)
         {
-            m_mainUI.ActiveUI(m_mainUI.SbString("demong_stage", j, "_set(Clone)", j), (j == i));
+            m_Parent.ActiveUI(m_Parent.SbString("demong_stage", j, "_set(Clone)", j), (j == i));
         }
     }
 
@@ -435,19 +435,19 @@ public class CChildSelectMissionUI : CChildUI
         switch (usEvent)
         {
             case 1:
-                m_mainUI.ActiveUI("seleted_tab_normal", true, true);
-                m_mainUI.ActiveUI("seleted_tab_hard", false, true);
-                m_mainUI.ActiveUI("seleted_tab_hell", false, true);
+                m_Parent.ActiveUI("seleted_tab_normal", true, true);
+                m_Parent.ActiveUI("seleted_tab_hard", false, true);
+                m_Parent.ActiveUI("seleted_tab_hell", false, true);
                 break;
             case 2:
-                m_mainUI.ActiveUI("seleted_tab_normal", false, true);
-                m_mainUI.ActiveUI("seleted_tab_hard", true, true);
-                m_mainUI.ActiveUI("seleted_tab_hell", false, true);
+                m_Parent.ActiveUI("seleted_tab_normal", false, true);
+                m_Parent.ActiveUI("seleted_tab_hard", true, true);
+                m_Parent.ActiveUI("seleted_tab_hell", false, true);
                 break;
             case 3:
-                m_mainUI.ActiveUI("seleted_tab_normal", false, true);
-                m_mainUI.ActiveUI("seleted_tab_hard", false, true);
-                m_mainUI.ActiveUI("seleted_tab_hell", true, true);
+                m_Parent.ActiveUI("seleted_tab_normal", false, true);
+                m_Parent.ActiveUI("seleted_tab_hard", false, true);
+                m_Parent.ActiveUI("seleted_tab_hell", true, true);
                 break;
             default:
                 break;

@@ -15,12 +15,12 @@ public class CChildShopGoldUI : CChildUI
 	/// </summary>
 	private void OnDestroy()
 	{
-		CShopControl control = (CShopControl)CSingleton<CClient>.instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
+		CShopControl control = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
 		if (control != null)
 		{
 			foreach (int num in control.shopGoldList.Keys)
 			{
-				this.SCRIPT.RemoveDynamicUI(this.SCRIPT.SbString(new object[]
+				this.m_Parent.RemoveDynamicUI(this.m_Parent.SbString(new object[]
 				{
 					"shop_gold_element(Clone)",
 					num
@@ -37,29 +37,29 @@ public class CChildShopGoldUI : CChildUI
 	{
 		// The shared shop frame is instantiated only when it is absent. Other shop tabs can leave
 		// it in place, and this avoids a second copy.
-		if (this.SCRIPT.GetUI("demong_shop_set(Clone)") == null)
+		if (this.m_Parent.GetUI("demong_shop_set(Clone)") == null)
 		{
 			GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(ResourceSwitcher.Load("Prefabs/demong_ui/demong_shop_set"));
-			this.SCRIPT.AddDynamicUI(gameObject.transform, "Anchor", string.Empty);
+			this.m_Parent.AddDynamicUI(gameObject.transform, "Anchor", string.Empty);
 		}
-		this.SCRIPT.AddPopupUI("demong_shop_set(Clone)", CChildUI.EChildID.shopGold);
+		this.m_Parent.AddPopupUI("demong_shop_set(Clone)", CChildUI.EChildID.shopGold);
 		// Records the gold tab as active and points the tab buttons and the close button at SCRIPT
 		// handlers.
-		CSingleton<CGlobalUI>.instance.eShopTab = CGlobalUI.e_ShopTab.gold;
-		this.SCRIPT.EditButtonLinkScript("Btt_close", this.SCRIPT, UIButtonMessage.Trigger.OnClick);
-		this.SCRIPT.EditButtonLinkFunction("Btt_close", "RemovePopupUI", UIButtonMessage.Trigger.OnClick);
-		this.SCRIPT.EditButtonLinkScript("Btt_shop_main_gacha", this.SCRIPT, UIButtonMessage.Trigger.OnClick);
-		this.SCRIPT.EditButtonLinkFunction("Btt_shop_main_gacha", "EH_btn_GoShopGacha", UIButtonMessage.Trigger.OnClick);
-		this.SCRIPT.EditButtonLinkScript("Btt_shop_main_gold", this.SCRIPT, UIButtonMessage.Trigger.OnClick);
-		this.SCRIPT.EditButtonLinkFunction("Btt_shop_main_gold", "EH_btn_GoShopGold", UIButtonMessage.Trigger.OnClick);
-		this.SCRIPT.EditButtonLinkScript("Btt_shop_main_ring", this.SCRIPT, UIButtonMessage.Trigger.OnClick);
-		this.SCRIPT.EditButtonLinkFunction("Btt_shop_main_ring", "EH_btn_GoShopRing", UIButtonMessage.Trigger.OnClick);
-		this.SCRIPT.EditUILabelText("txt_tag", "골드 구매");
-		this.SCRIPT.ActiveUI("pet_set", false, true);
-		this.SCRIPT.ActiveUI("Ad_back", true, true);
-		this.SCRIPT.ActiveUI("seleted_tab_gacha", false, true);
-		this.SCRIPT.ActiveUI("seleted_tab_gold", true, true);
-		this.SCRIPT.ActiveUI("seleted_tab_ring", false, true);
+		CSingleton<CGlobalUI>.Instance.eShopTab = CGlobalUI.e_ShopTab.gold;
+		this.m_Parent.EditButtonLinkScript("Btt_close", this.m_Parent, UIButtonMessage.Trigger.OnClick);
+		this.m_Parent.EditButtonLinkFunction("Btt_close", "RemovePopupUI", UIButtonMessage.Trigger.OnClick);
+		this.m_Parent.EditButtonLinkScript("Btt_shop_main_gacha", this.m_Parent, UIButtonMessage.Trigger.OnClick);
+		this.m_Parent.EditButtonLinkFunction("Btt_shop_main_gacha", "EH_btn_GoShopGacha", UIButtonMessage.Trigger.OnClick);
+		this.m_Parent.EditButtonLinkScript("Btt_shop_main_gold", this.m_Parent, UIButtonMessage.Trigger.OnClick);
+		this.m_Parent.EditButtonLinkFunction("Btt_shop_main_gold", "EH_btn_GoShopGold", UIButtonMessage.Trigger.OnClick);
+		this.m_Parent.EditButtonLinkScript("Btt_shop_main_ring", this.m_Parent, UIButtonMessage.Trigger.OnClick);
+		this.m_Parent.EditButtonLinkFunction("Btt_shop_main_ring", "EH_btn_GoShopRing", UIButtonMessage.Trigger.OnClick);
+		this.m_Parent.EditUILabelText("txt_tag", "골드 구매");
+		this.m_Parent.ActiveUI("pet_set", false, true);
+		this.m_Parent.ActiveUI("Ad_back", true, true);
+		this.m_Parent.ActiveUI("seleted_tab_gacha", false, true);
+		this.m_Parent.ActiveUI("seleted_tab_gold", true, true);
+		this.m_Parent.ActiveUI("seleted_tab_ring", false, true);
 		// The list is built in a coroutine. With a zero delay, WaitForSeconds still defers the
 		// build until after the current frame.
 		base.StartCoroutine(this.InitScroll(0f));
@@ -80,15 +80,15 @@ public class CChildShopGoldUI : CChildUI
 	private IEnumerator InitScroll(float time)
 	{
 		yield return new WaitForSeconds(time);
-		CShopControl shopControl = (CShopControl)CSingleton<CClient>.instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
+		CShopControl shopControl = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
 		GameObject objPrefab = (GameObject)ResourceSwitcher.Load("Prefabs/UI/shop_gold_element");
 		GameObject temp = null;
-		this.SCRIPT.SetUIGridSorted("select_shop_grid", true);
+		this.m_Parent.SetUIGridSorted("select_shop_grid", true);
 		// Elements from an earlier build are removed first, so running InitScroll again recreates
 		// each package instead of stacking duplicates.
 		foreach (int key in shopControl.shopGoldList.Keys)
 		{
-			this.SCRIPT.RemoveDynamicUI(this.SCRIPT.SbString(new object[]
+			this.m_Parent.RemoveDynamicUI(this.m_Parent.SbString(new object[]
 			{
 				"shop_gold_element(Clone)",
 				key
@@ -100,20 +100,20 @@ public class CChildShopGoldUI : CChildUI
 		foreach (int key2 in shopControl.shopGoldList.Keys)
 		{
 			stShopPrice stShopPrice = shopControl.shopGoldList[key2];
-			if (this.SCRIPT.GetUI(this.SCRIPT.SbString(new object[]
+			if (this.m_Parent.GetUI(this.m_Parent.SbString(new object[]
 			{
 				"shop_gold_element(Clone)",
 				key2
 			})) == null)
 			{
 				temp = (GameObject)UnityEngine.Object.Instantiate(objPrefab);
-				this.SCRIPT.AddDynamicUI(temp.transform, "select_shop_grid", key2.ToString());
+				this.m_Parent.AddDynamicUI(temp.transform, "select_shop_grid", key2.ToString());
 			}
 			// A zero bonus clears the label explicitly rather than leaving whatever text the
 			// prefab holds.
 			if (stShopPrice.iBonus == 0)
 			{
-				this.SCRIPT.EditUILabelText(this.SCRIPT.SbString(new object[]
+				this.m_Parent.EditUILabelText(this.m_Parent.SbString(new object[]
 				{
 					"bonus",
 					key2
@@ -121,42 +121,42 @@ public class CChildShopGoldUI : CChildUI
 			}
 			else
 			{
-				this.SCRIPT.EditUILabelText(this.SCRIPT.SbString(new object[]
+				this.m_Parent.EditUILabelText(this.m_Parent.SbString(new object[]
 				{
 					"bonus",
 					key2
-				}), this.SCRIPT.SbString(new object[]
+				}), this.m_Parent.SbString(new object[]
 				{
 					"+",
-					this.SCRIPT.InsertComma(stShopPrice.iBonus.ToString()),
+					this.m_Parent.InsertComma(stShopPrice.iBonus.ToString()),
 					"\n보너스 추가"
 				}));
 			}
-			this.SCRIPT.EditButtonLinkScript(this.SCRIPT.SbString(new object[]
+			this.m_Parent.EditButtonLinkScript(this.m_Parent.SbString(new object[]
 			{
 				"Btt_shop_cash",
 				key2
 			}), this, UIButtonMessage.Trigger.OnClick);
-			this.SCRIPT.EditButtonLinkFunction(this.SCRIPT.SbString(new object[]
+			this.m_Parent.EditButtonLinkFunction(this.m_Parent.SbString(new object[]
 			{
 				"Btt_shop_cash",
 				key2
 			}), "EH_btn_Buy", UIButtonMessage.Trigger.OnClick);
-			this.SCRIPT.SetUIData(this.SCRIPT.SbString(new object[]
+			this.m_Parent.SetUIData(this.m_Parent.SbString(new object[]
 			{
 				"Btt_shop_cash",
 				key2
 			}), key2, UIButtonMessage.Trigger.OnClick);
-			this.SCRIPT.EditUILabelText(this.SCRIPT.SbString(new object[]
+			this.m_Parent.EditUILabelText(this.m_Parent.SbString(new object[]
 			{
 				"num",
 				key2
 			}), stShopPrice.strPrice);
-			this.SCRIPT.EditUILabelText(this.SCRIPT.SbString(new object[]
+			this.m_Parent.EditUILabelText(this.m_Parent.SbString(new object[]
 			{
 				"present",
 				key2
-			}), this.SCRIPT.SbString(new object[]
+			}), this.m_Parent.SbString(new object[]
 			{
 				"명예 포인트\n+ ",
 				stShopPrice.strHonor
@@ -164,43 +164,43 @@ public class CChildShopGoldUI : CChildUI
 			switch (stShopPrice.eEvent)
 			{
 			case e_EventType.none:
-				this.SCRIPT.ActiveUI(this.SCRIPT.SbString(new object[]
+				this.m_Parent.ActiveUI(this.m_Parent.SbString(new object[]
 				{
 					"effect_new",
 					key2
 				}), false, true);
 				break;
 			case e_EventType.sale:
-				this.SCRIPT.ActiveUI(this.SCRIPT.SbString(new object[]
+				this.m_Parent.ActiveUI(this.m_Parent.SbString(new object[]
 				{
 					"effect_new",
 					key2
 				}), true, true);
-				this.SCRIPT.EditUISprite(this.SCRIPT.SbString(new object[]
+				this.m_Parent.EditUISprite(this.m_Parent.SbString(new object[]
 				{
 					"effect_new",
 					key2
 				}), "mark_sale");
 				break;
 			case e_EventType.popular:
-				this.SCRIPT.ActiveUI(this.SCRIPT.SbString(new object[]
+				this.m_Parent.ActiveUI(this.m_Parent.SbString(new object[]
 				{
 					"effect_new",
 					key2
 				}), true, true);
-				this.SCRIPT.EditUISprite(this.SCRIPT.SbString(new object[]
+				this.m_Parent.EditUISprite(this.m_Parent.SbString(new object[]
 				{
 					"effect_new",
 					key2
 				}), "mark_hot");
 				break;
 			case e_EventType.newitem:
-				this.SCRIPT.ActiveUI(this.SCRIPT.SbString(new object[]
+				this.m_Parent.ActiveUI(this.m_Parent.SbString(new object[]
 				{
 					"effect_new",
 					key2
 				}), true, true);
-				this.SCRIPT.EditUISprite(this.SCRIPT.SbString(new object[]
+				this.m_Parent.EditUISprite(this.m_Parent.SbString(new object[]
 				{
 					"effect_new",
 					key2
@@ -223,12 +223,12 @@ public class CChildShopGoldUI : CChildUI
 			if (num2 > 0)
 			{
 				num = num2;
-				this.SCRIPT.EditUISprite(this.SCRIPT.SbString(new object[]
+				this.m_Parent.EditUISprite(this.m_Parent.SbString(new object[]
 				{
 					"Sprite",
 					key2
 				}), "image_won");
-				this.SCRIPT.ActiveUI(this.SCRIPT.SbString(new object[]
+				this.m_Parent.ActiveUI(this.m_Parent.SbString(new object[]
 				{
 					"USD",
 					key2
@@ -237,12 +237,12 @@ public class CChildShopGoldUI : CChildUI
 			else if (num3 > 0)
 			{
 				num = num3;
-				this.SCRIPT.EditUISprite(this.SCRIPT.SbString(new object[]
+				this.m_Parent.EditUISprite(this.m_Parent.SbString(new object[]
 				{
 					"Sprite",
 					key2
 				}), "image_cash");
-				this.SCRIPT.ActiveUI(this.SCRIPT.SbString(new object[]
+				this.m_Parent.ActiveUI(this.m_Parent.SbString(new object[]
 				{
 					"USD",
 					key2
@@ -251,12 +251,12 @@ public class CChildShopGoldUI : CChildUI
 			else if (num4 > 0)
 			{
 				num = num4;
-				this.SCRIPT.EditUISprite(this.SCRIPT.SbString(new object[]
+				this.m_Parent.EditUISprite(this.m_Parent.SbString(new object[]
 				{
 					"Sprite",
 					key2
 				}), "AP");
-				this.SCRIPT.ActiveUI(this.SCRIPT.SbString(new object[]
+				this.m_Parent.ActiveUI(this.m_Parent.SbString(new object[]
 				{
 					"USD",
 					key2
@@ -265,12 +265,12 @@ public class CChildShopGoldUI : CChildUI
 			else
 			{
 				num = stShopPrice.iUSD;
-				this.SCRIPT.ActiveUI(this.SCRIPT.SbString(new object[]
+				this.m_Parent.ActiveUI(this.m_Parent.SbString(new object[]
 				{
 					"Sprite",
 					key2
 				}), false, true);
-				this.SCRIPT.ActiveUI(this.SCRIPT.SbString(new object[]
+				this.m_Parent.ActiveUI(this.m_Parent.SbString(new object[]
 				{
 					"USD",
 					key2
@@ -280,12 +280,12 @@ public class CChildShopGoldUI : CChildUI
 			// strCurrency, and cash shows the comment.
 			if (!string.IsNullOrEmpty(stShopPrice.strComment))
 			{
-				this.SCRIPT.EditUILabelText(this.SCRIPT.SbString(new object[]
+				this.m_Parent.EditUILabelText(this.m_Parent.SbString(new object[]
 				{
 					"USD",
 					key2
 				}), stShopPrice.strCurrency);
-				this.SCRIPT.EditUILabelText(this.SCRIPT.SbString(new object[]
+				this.m_Parent.EditUILabelText(this.m_Parent.SbString(new object[]
 				{
 					"cash",
 					key2
@@ -293,17 +293,17 @@ public class CChildShopGoldUI : CChildUI
 			}
 			else if (stShopPrice.eEvent == e_EventType.sale)
 			{
-				this.SCRIPT.EditUILabelText(this.SCRIPT.SbString(new object[]
+				this.m_Parent.EditUILabelText(this.m_Parent.SbString(new object[]
 				{
 					"USD",
 					key2
 				}), "KRW");
-				this.SCRIPT.EditUILabelText(this.SCRIPT.SbString(new object[]
+				this.m_Parent.EditUILabelText(this.m_Parent.SbString(new object[]
 				{
 					"cash",
 					key2
-				}), this.SCRIPT.InsertComma(num.ToString()));
-				this.SCRIPT.SetColor(this.SCRIPT.SbString(new object[]
+				}), this.m_Parent.InsertComma(num.ToString()));
+				this.m_Parent.SetColor(this.m_Parent.SbString(new object[]
 				{
 					"cash",
 					key2
@@ -311,26 +311,26 @@ public class CChildShopGoldUI : CChildUI
 			}
 			else
 			{
-				this.SCRIPT.EditUILabelText(this.SCRIPT.SbString(new object[]
+				this.m_Parent.EditUILabelText(this.m_Parent.SbString(new object[]
 				{
 					"USD",
 					key2
 				}), "KRW");
-				this.SCRIPT.EditUILabelText(this.SCRIPT.SbString(new object[]
+				this.m_Parent.EditUILabelText(this.m_Parent.SbString(new object[]
 				{
 					"cash",
 					key2
-				}), this.SCRIPT.SbString(new object[]
+				}), this.m_Parent.SbString(new object[]
 				{
 					"￦",
-					this.SCRIPT.InsertComma(num.ToString())
+					this.m_Parent.InsertComma(num.ToString())
 				}));
 			}
 		}
 		// Bounds and grid layout are forced only after all elements have been added, so the panel
 		// fits the final list.
-		this.SCRIPT.StartCoroutine(this.SCRIPT.UIDraggablePanelRestrictWithinBoundsForce("select_shop_Panel", 0f));
-		this.SCRIPT.SetUIGridRepositionNow("select_shop_grid", true);
+		this.m_Parent.StartCoroutine(this.m_Parent.UIDraggablePanelRestrictWithinBoundsForce("select_shop_Panel", 0f));
+		this.m_Parent.SetUIGridRepositionNow("select_shop_grid", true);
 		yield break;
 	}
 
@@ -340,12 +340,12 @@ public class CChildShopGoldUI : CChildUI
 	/// </summary>
 	private void EH_btn_Buy(object obj)
 	{
-		if (this.SCRIPT.GetUIData(((GameObject)obj).name, UIButtonMessage.Trigger.OnClick) == null)
+		if (this.m_Parent.GetUIData(((GameObject)obj).name, UIButtonMessage.Trigger.OnClick) == null)
 		{
 			return;
 		}
-		int num = (int)this.SCRIPT.GetUIData(((GameObject)obj).name, UIButtonMessage.Trigger.OnClick);
-		CShopControl cshopControl = (CShopControl)CSingleton<CClient>.instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
+		int num = (int)this.m_Parent.GetUIData(((GameObject)obj).name, UIButtonMessage.Trigger.OnClick);
+		CShopControl cshopControl = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
 		stShopPrice item = cshopControl.GetShopGold(num);
 		// A package with iPrice 0 never reaches billing. iPrice is also the first argument to
 		// Purchase, so it must stay non-zero for any package that can be bought.
@@ -358,7 +358,7 @@ public class CChildShopGoldUI : CChildUI
 		// Each purchase request gets a fresh Guid, so two taps on the same package produce two
 		// different request ids.
 		BillingManager.Instance.Purchase(item.iPrice, item.strCodeAndroid, Guid.NewGuid());
-		CSingleton<CGlobalUI>.instance.AddSelectCardEffect(this.SCRIPT, obj, null);
+		CSingleton<CGlobalUI>.Instance.AddSelectCardEffect(this.m_Parent, obj, null);
 	}
 
 	/// <summary>
@@ -369,16 +369,16 @@ public class CChildShopGoldUI : CChildUI
 	public void BuyAfterProcess(stShopPrice param_ShopPrice)
 	{
 		IgaworksUnityPluginAOS.Adbrix.buy(param_ShopPrice.strCodeAndroid);
-		CSingletonMono<IgaworksADPluginIOS>.instance.AdbrixBuy(param_ShopPrice.strCodeIOS);
-		CSingleton<CGlobalUI>.instance.SetMainUI(this.SCRIPT);
+		CSingletonMono<IgaworksADPluginIOS>.Instance.AdbrixBuy(param_ShopPrice.strCodeIOS);
+		CSingleton<CGlobalUI>.Instance.SetMainUI(this.m_Parent);
 		// The purchase popup is closed before the confirmation is shown.
-		this.SCRIPT.RemovePopupUI("popup_buy_item_Panel(Clone)");
-		CLanguageControl cLanguageControl = (CLanguageControl)CSingleton<CClient>.instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-		CSingleton<CGlobalUI>.instance.NGUIPopupSetOk(this.SCRIPT.SbString(new object[]
+		this.m_Parent.RemovePopupUI("popup_buy_item_Panel(Clone)");
+		CLanguageControl cLanguageControl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
+		CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(this.m_Parent.SbString(new object[]
 		{
 			cLanguageControl.GetText(10006043),
 			"\n\n",
 			param_ShopPrice.strPrice
-		}), 0, "RemovePopupUI", this.SCRIPT);
+		}), 0, "RemovePopupUI", this.m_Parent);
 	}
 }

@@ -13,7 +13,7 @@ public class CChildShopRingUI : CChildUI {
     #region destructor
 
     void OnDestroy() {
-        CShopControl Control = (CShopControl)CClient.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
+        CShopControl Control = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
         if (Control != null) {
             // Removes one element per key in m_setEtc, including keys of non-item entries that
             // never had an element. Names are the clone name plus the key, as built in InitScroll.
@@ -94,7 +94,7 @@ public class CChildShopRingUI : CChildUI {
         GameObject go = (GameObject)ResourceSwitcher.Load("Prefabs/UI/shop_ring_element");
         GameObject goClone = null;
 
-        CShopControl Control = (CShopControl)CClient.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
+        CShopControl Control = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
 
         // Sorting stays off while elements are added. The grid is repositioned once at the end,
         // after every row exists.
@@ -253,8 +253,8 @@ public class CChildShopRingUI : CChildUI {
         // visibility.
         switch (nIndex) {
         case 501: {
-            CCharacterControl ControlChar = (CCharacterControl)CClient.Instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
-            CShopControl ControlShop = (CShopControl)CClient.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
+            CCharacterControl ControlChar = (CCharacterControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
+            CShopControl ControlShop = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
 
             bool bShopCharExist = true;
             // Stops at the first shop character not owned. With no character entries,
@@ -262,7 +262,7 @@ public class CChildShopRingUI : CChildUI {
             foreach (KeyValuePair<int, stShopPrice> kvp in ControlShop.m_setEtc) {
                 if (kvp.Value.m_eType == stShopPrice.e_EtcType.character) {
                     stCharacterInfo sCharinfo = ControlChar.GetCharacterInfoByShopCharacter(kvp.Key);
-                    bShopCharExist = CClient.Instance.m_TestData.m_BasicCard.CheckCharacter(sCharinfo.m_nIndex);
+                    bShopCharExist = CSingleton<CClient>.Instance.m_TestData.m_BasicCard.CheckCharacter(sCharinfo.m_nIndex);
                     if (!bShopCharExist) {
                         break;
                     }
@@ -270,24 +270,24 @@ public class CChildShopRingUI : CChildUI {
             }
             // The buy button stays visible while any of the three flags or any shop character is
             // still missing. The owned text appears only when all are present.
-            m_Parent.ActiveUI("Btt_buy_cash" + nIndex, !CClient.Instance.m_TestData.m_BasicCard.m_bShopBonusATK || !CClient.Instance.m_TestData.m_BasicCard.m_bShopBonusHP || !CClient.Instance.m_TestData.m_BasicCard.m_bShopAutoMission || !bShopCharExist);
-            m_Parent.ActiveUI("txt_exist" + nIndex, (CClient.Instance.m_TestData.m_BasicCard.m_bShopBonusATK && CClient.Instance.m_TestData.m_BasicCard.m_bShopBonusHP && CClient.Instance.m_TestData.m_BasicCard.m_bShopAutoMission && bShopCharExist) == bExist);
+            m_Parent.ActiveUI("Btt_buy_cash" + nIndex, !CSingleton<CClient>.Instance.m_TestData.m_BasicCard.m_bShopBonusATK || !CSingleton<CClient>.Instance.m_TestData.m_BasicCard.m_bShopBonusHP || !CSingleton<CClient>.Instance.m_TestData.m_BasicCard.m_bShopAutoMission || !bShopCharExist);
+            m_Parent.ActiveUI("txt_exist" + nIndex, (CSingleton<CClient>.Instance.m_TestData.m_BasicCard.m_bShopBonusATK && CSingleton<CClient>.Instance.m_TestData.m_BasicCard.m_bShopBonusHP && CSingleton<CClient>.Instance.m_TestData.m_BasicCard.m_bShopAutoMission && bShopCharExist) == bExist);
             m_Parent.ActiveUI("gold" + nIndex, false);
             break;
         }
             case 502:
-                m_Parent.ActiveUI("Btt_buy_cash" + nIndex, !CClient.Instance.m_TestData.m_BasicCard.m_bShopBonusATK);
-                m_Parent.ActiveUI("txt_exist" + nIndex, CClient.Instance.m_TestData.m_BasicCard.m_bShopBonusATK == bExist);
+                m_Parent.ActiveUI("Btt_buy_cash" + nIndex, !CSingleton<CClient>.Instance.m_TestData.m_BasicCard.m_bShopBonusATK);
+                m_Parent.ActiveUI("txt_exist" + nIndex, CSingleton<CClient>.Instance.m_TestData.m_BasicCard.m_bShopBonusATK == bExist);
                 m_Parent.ActiveUI("gold" + nIndex, false);
                 break;
             case 503:
-                m_Parent.ActiveUI("Btt_buy_cash" + nIndex, !CClient.Instance.m_TestData.m_BasicCard.m_bShopBonusHP);
-                m_Parent.ActiveUI("txt_exist" + nIndex, CClient.Instance.m_TestData.m_BasicCard.m_bShopBonusHP == bExist);
+                m_Parent.ActiveUI("Btt_buy_cash" + nIndex, !CSingleton<CClient>.Instance.m_TestData.m_BasicCard.m_bShopBonusHP);
+                m_Parent.ActiveUI("txt_exist" + nIndex, CSingleton<CClient>.Instance.m_TestData.m_BasicCard.m_bShopBonusHP == bExist);
                 m_Parent.ActiveUI("gold" + nIndex, false);
                 break;
             case 504:
-                m_Parent.ActiveUI("Btt_buy_cash" + nIndex, !CClient.Instance.m_TestData.m_BasicCard.m_bShopAutoMission);
-                m_Parent.ActiveUI("txt_exist" + nIndex, CClient.Instance.m_TestData.m_BasicCard.m_bShopAutoMission == bExist);
+                m_Parent.ActiveUI("Btt_buy_cash" + nIndex, !CSingleton<CClient>.Instance.m_TestData.m_BasicCard.m_bShopAutoMission);
+                m_Parent.ActiveUI("txt_exist" + nIndex, CSingleton<CClient>.Instance.m_TestData.m_BasicCard.m_bShopAutoMission == bExist);
                 m_Parent.ActiveUI("gold" + nIndex, false);
                 break;
             case 601:
@@ -302,7 +302,7 @@ public class CChildShopRingUI : CChildUI {
         }
         int nIndex = (int)m_Parent.GetUIData(((GameObject)obj).name, UIButtonMessage.Trigger.OnClick);
 
-        CShopControl Control = (CShopControl)CClient.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
+        CShopControl Control = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
 
         stShopPrice sPrice = Control.GetShopEtc(nIndex);
 
@@ -310,7 +310,7 @@ public class CChildShopRingUI : CChildUI {
             return;
         }
 
-        CCharacterControl ControlChar = (CCharacterControl)CClient.Instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
+        CCharacterControl ControlChar = (CCharacterControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
 
         // Unlike MakeItemEtc, this loop stops at the first owned character. It stays false when
         // there are no character entries.
@@ -318,7 +318,7 @@ public class CChildShopRingUI : CChildUI {
         foreach (KeyValuePair<int, stShopPrice> kvp in Control.m_setEtc) {
             if (kvp.Value.m_eType == stShopPrice.e_EtcType.character) {
                 stCharacterInfo sCharinfo = ControlChar.GetCharacterInfoByShopCharacter(kvp.Key);
-                bShopCharExist = CClient.Instance.m_TestData.m_BasicCard.CheckCharacter(sCharinfo.m_nIndex);
+                bShopCharExist = CSingleton<CClient>.Instance.m_TestData.m_BasicCard.CheckCharacter(sCharinfo.m_nIndex);
                 if (bShopCharExist) {
                     break;
                 }
@@ -327,11 +327,11 @@ public class CChildShopRingUI : CChildUI {
 
         // Buys directly only when nothing in the bundle is owned yet. Otherwise a confirmation
         // popup is shown, and its OK calls EH_btn_etc with the same key as its data.
-        if (!CClient.Instance.m_TestData.m_BasicCard.m_bShopBonusATK && !CClient.Instance.m_TestData.m_BasicCard.m_bShopBonusHP && !CClient.Instance.m_TestData.m_BasicCard.m_bShopAutoMission && !bShopCharExist) {
+        if (!CSingleton<CClient>.Instance.m_TestData.m_BasicCard.m_bShopBonusATK && !CSingleton<CClient>.Instance.m_TestData.m_BasicCard.m_bShopBonusHP && !CSingleton<CClient>.Instance.m_TestData.m_BasicCard.m_bShopAutoMission && !bShopCharExist) {
             EH_btn_etc(obj);
         }
         else {
-            CLanguageControl Lang = (CLanguageControl)CClient.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
+            CLanguageControl Lang = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
             CSingleton<CGlobalUI>.Instance.NGUIPopupSetOkNo(Lang.GetText(10000139),  nIndex, "EH_btn_etc", "RemovePopupUI", this, m_Parent, m_Parent);
         }
     }
@@ -342,7 +342,7 @@ public class CChildShopRingUI : CChildUI {
         }
         int nIndex = (int)m_Parent.GetUIData(((GameObject)obj).name, UIButtonMessage.Trigger.OnClick);
 
-        CShopControl Control = (CShopControl)CClient.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
+        CShopControl Control = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
 
         stShopPrice sPrice = Control.GetShopEtc(nIndex);
         // GetShopEtc yields m_nIndex 0 for an unknown key, and that is treated as "no entry".
@@ -366,7 +366,7 @@ public class CChildShopRingUI : CChildUI {
         }
         int nIndex = (int)m_Parent.GetUIData(((GameObject)obj).name, UIButtonMessage.Trigger.OnClick);
 
-        CShopControl Control = (CShopControl)CClient.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
+        CShopControl Control = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
         stShopPrice sPrice = Control.GetShopEtc(nIndex);
         if (sPrice.m_nIndex == 0) {
             return;
@@ -376,7 +376,7 @@ public class CChildShopRingUI : CChildUI {
 
         // Gold is checked only here, before the confirmation popup. EH_btn_BuyOK subtracts without
         // checking again.
-        if (CClient.Instance.m_TestData.m_BasicCard.m_nMoneyGold < nGold) { // 골드 부족
+        if (CSingleton<CClient>.Instance.m_TestData.m_BasicCard.m_nMoneyGold < nGold) { // 골드 부족
             m_Parent.OpenNeedGoldPopup();
             return;
         }
@@ -385,7 +385,7 @@ public class CChildShopRingUI : CChildUI {
     }
 
     void popup_buy_item_Panel(int nIndex) {
-        CShopControl Control = (CShopControl)CClient.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
+        CShopControl Control = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
 
         stShopPrice sPrice = Control.GetShopEtc(nIndex);
 
@@ -417,7 +417,7 @@ public class CChildShopRingUI : CChildUI {
         }
         int nIndex = (int)m_Parent.GetUIData(((GameObject)obj).name, UIButtonMessage.Trigger.OnClick);
 
-        CShopControl Control = (CShopControl)CClient.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
+        CShopControl Control = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
         stShopPrice sPrice = Control.GetShopEtc(nIndex);
         if (sPrice.m_nIndex == 0) {
             return;
@@ -426,7 +426,7 @@ public class CChildShopRingUI : CChildUI {
         m_Parent.RemovePopupUI("popup_buy_item_Q_Panel(Clone)_upgrade");
 
         // Gold is subtracted first, then the main UI is refreshed and the result is saved.
-        CClient.Instance.m_TestData.m_BasicCard.m_nMoneyGold -= sPrice.m_nGold;
+        CSingleton<CClient>.Instance.m_TestData.m_BasicCard.m_nMoneyGold -= sPrice.m_nGold;
 
         // 갱신
         CSingleton<CGlobalUI>.Instance.SetMainUI(m_Parent);
@@ -444,7 +444,7 @@ public class CChildShopRingUI : CChildUI {
         // Refreshes the existing rows without recreating them, so prices and ownership marks
         // update in place.
         StartCoroutine(InitScroll(0.0f, false));
-        CLanguageControl Lang = (CLanguageControl)CClient.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
+        CLanguageControl Lang = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
         CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(Lang.GetText(10006043) + "\n\n" + sPrice.m_strMessage, 0, "RemovePopupUI", m_Parent);
     }
 

@@ -44,7 +44,7 @@ public class CGameMain : CManager
 
 		// The list is shared, not copied, so managers added above are reachable through Manager()
 		// by their ID.
-		m_ManagerList = m_LocalManagerList;
+		m_pMngArray = m_LocalManagerList;
 	}
 
 
@@ -79,7 +79,7 @@ public class CGameMain : CManager
 		for( int iIndex = 1; iIndex < m_LocalManagerList.Count; ++iIndex ) {
 			// Each manager gets the same shared list before its Init, so it can look up its
 			// siblings while initialising.
-			m_LocalManagerList[iIndex].m_ManagerList = m_LocalManagerList;
+			m_LocalManagerList[iIndex].m_pMngArray = m_LocalManagerList;
 			m_LocalManagerList[iIndex].Init();
 		}
 	}
@@ -110,7 +110,7 @@ public class CGameMain : CManager
 		UpdateGameTime();
 		StopTime();
 
-		CSingleton<CRandomTable>.ms_Instance.Update();
+		CSingleton<CRandomTable>.Instance.Update();
 
 		for( int iIndex = 1; iIndex < m_LocalManagerList.Count; ++iIndex )
 		{
@@ -127,9 +127,9 @@ public class CGameMain : CManager
 	void InitGameTime()
 	{
 		//	Game start time
-		if( ( CSingleton<CState>.ms_Instance.EventState == CState.E_EVENT_STATES.ESTATE_PLAYING ) &&
-			( CSingleton<CState>.ms_Instance.NextEventState != CState.E_EVENT_STATES.ESTATE_RESULT ) &&
-			( CSingletonMono<CGamePlay>.ms_Instance.FadeIn < 0f ) &&
+		if( ( CSingleton<CState>.Instance.EventState == CState.E_EVENT_STATES.ESTATE_PLAYING ) &&
+			( CSingleton<CState>.Instance.NextEventState != CState.E_EVENT_STATES.ESTATE_RESULT ) &&
+			( CSingletonMono<CGamePlay>.Instance.FadeIn < 0f ) &&
 			( 0f == m_fStartGameTime ) )
 		{
 			m_fStartGameTime	= Time.time;
@@ -139,8 +139,8 @@ public class CGameMain : CManager
 
 	void UpdateGameTime()
 	{
-		if( ( CSingleton<CState>.ms_Instance.EventState == CState.E_EVENT_STATES.ESTATE_PLAYING ) &&
-			( CSingleton<CState>.ms_Instance.NextEventState != CState.E_EVENT_STATES.ESTATE_RESULT ) )
+		if( ( CSingleton<CState>.Instance.EventState == CState.E_EVENT_STATES.ESTATE_PLAYING ) &&
+			( CSingleton<CState>.Instance.NextEventState != CState.E_EVENT_STATES.ESTATE_RESULT ) )
 		{
 			m_fGameTime	 = Time.time - m_fStartGameTime;
 		}
@@ -148,7 +148,7 @@ public class CGameMain : CManager
 
 	void StopTime()
 	{
-		if( CSingleton<CClient>.ms_Instance.SocketAdapter.RoomInfo.GetMainPlayer().Die == true )
+		if( CSingleton<CClient>.Instance.SocketAdapter.RoomInfo.GetMainPlayer().Die == true )
 		{
 			if( m_fStopTime == 0.0f )
 				m_fStopTime = Time.time;	

@@ -109,7 +109,7 @@ public class CGamePlay : MonoBehaviour
 	{
 		// High quality turns fog on; normal and low turn it off. Any other level leaves the fog
 		// setting unchanged.
-		COptionControl control = (COptionControl)CSingleton<CClient>.ms_Instance.Control(CControl.EControlID.CI_OPTION_CONTROL);
+		COptionControl control = (COptionControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_OPTION_CONTROL);
 		switch(control.GraphicLevel)
 		{
 			case COptionControl.E_GRAPHIC.GRAPHIC_HIGH:
@@ -125,7 +125,7 @@ public class CGamePlay : MonoBehaviour
 				break;
 			}
 		}
-		CSingleton<CState>.ms_Instance.InitGamePlayState();
+		CSingleton<CState>.Instance.InitGamePlayState();
    		// Throws if no object named BackGround is in the scene.
    		SetBackGroundShader();
 		// Init runs before loading so every manager already holds the shared list when its load
@@ -167,8 +167,8 @@ public class CGamePlay : MonoBehaviour
 		CGameMain lpGameMain = (CGameMain)Manager( CManager.EManagerID.MI_GAME_MAIN );
 		// Index 0 is the game main itself, so it too runs a load coroutine and adds its own
 		// completion.
-		for( int iIndex = 0; iIndex < lpGameMain.m_ManagerList.Count; ++iIndex ) {
-			StartCoroutine( lpGameMain.m_ManagerList[iIndex].LoadFromFile() );
+		for( int iIndex = 0; iIndex < lpGameMain.m_pMngArray.Count; ++iIndex ) {
+			StartCoroutine( lpGameMain.m_pMngArray[iIndex].LoadFromFile() );
 		}
 	}
 
@@ -176,7 +176,7 @@ public class CGamePlay : MonoBehaviour
 
 	void Update()
 	{
-		if( ( CSingleton<CState>.ms_Instance.GameState == CState.GAME_STATE.GAME_STATE_PLAY )
+		if( ( CSingleton<CState>.Instance.GameState == CState.GAME_STATE.GAME_STATE_PLAY )
 			&& ( null != m_pGameMain ) )
 		{
 			m_pGameMain.Update();
@@ -213,7 +213,7 @@ public class CGamePlay : MonoBehaviour
 		{
             // The overlay is held for three seconds after the loading time before fading or the UI
             // swap begins.
-            if (Time.time < CSingleton<CGlobalUI>.ms_Instance.LoadingTime + 3f)
+            if (Time.time < CSingleton<CGlobalUI>.Instance.LoadingTime + 3f)
                 return;
 
             CUIManager pUIManager = (CUIManager)Manager(CManager.EManagerID.MI_UI_MANAGER);
@@ -297,7 +297,7 @@ public class CGamePlay : MonoBehaviour
     IEnumerator CheckTutorialEvent(float fDelay)
     {
         yield return new WaitForSeconds(fDelay);
-        CTutorialControl control = (CTutorialControl)CSingleton<CClient>.ms_Instance.Control(CControl.EControlID.CI_TUTORIAL_CONTROL);
+        CTutorialControl control = (CTutorialControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_TUTORIAL_CONTROL);
         control.CheckTutorialEvent();
     }
 }

@@ -344,7 +344,7 @@ public class CGamePlayUI : CUI
 
         if (!CSingleton<CClient>.Instance.dataClient.gameManager.bRemoveAds)
         {
-            CSingletonMono<AdMobManager>.InstanceCreate.ShowBanner1();
+            CSingletonMono<AdMobManager>.Instance.ShowBanner1();
         }
 
         // The popup pauses the game through timeScale; every close path (cancel, OK, Esc) must set
@@ -412,7 +412,7 @@ public class CGamePlayUI : CUI
 
         if (!CSingleton<CClient>.Instance.dataClient.gameManager.bRemoveAds)
         {
-            CSingletonMono<AdMobManager>.InstanceCreate.ShowBanner1();
+            CSingletonMono<AdMobManager>.Instance.ShowBanner1();
         }
 
         // Paired with EH_btn_Close_StopPanel, which restores timeScale to 1 and hides the banner.

@@ -237,8 +237,8 @@ public class CItem : MonoBehaviour
 		switch(bte)
 		{
 			case e_ItemType.upgrade:
-				CLanguageControl cLanguageControl = (CLanguageControl)CSingleton<CClient>.dzu.Control(CControl.EControlID.CI_LANG_CONTROL);
-				CShopControl cShopControl = (CShopControl)CSingleton<CClient>.dzu.Control(CControl.EControlID.CI_SHOP_CONTROL);
+				CLanguageControl cLanguageControl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
+				CShopControl cShopControl = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
 				stShopPrice sShopPrice = cShopControl.GetShopGacha(btb);
 
 				// A zero gacha id means nothing is granted: the method returns before any effect,
@@ -249,7 +249,7 @@ public class CItem : MonoBehaviour
 				// The last two digits of the gacha id select the part (1 to 5); the upgrade id
 				// prefixes it with the current level plus one, e.g. level 2 and id 103 give 303.
 				int itemId = sShopPrice.avb % 100;
-				int upgradeId = (int)(CSingleton<CClient>.dzu.dsv.bap.bbi + 1) * 100 + itemId;
+				int upgradeId = (int)(CSingleton<CClient>.Instance.dsv.bap.bbi + 1) * 100 + itemId;
 				cUnit.dyy.bap.SetUpgradeItem(upgradeId, false);
 
 				// Any item id outside 1 to 5 falls back to weapon for the achievement lookup.
@@ -283,13 +283,13 @@ public class CItem : MonoBehaviour
 				// local user; the upgrade itself is applied either way.
 				if(Social.localUser.authenticated)
 				{
-					CAchieveControl cAchieveControl = (CAchieveControl)CSingleton<CClient>.dzu.Control(CControl.EControlID.CI_ACHIEVE_CONTROL);
-					byte nowLevel = CSingleton<CClient>.dzu.dsv.bap.GetUpgradeLevel(sShopPrice.avb);
-					string achieveID = cAchieveControl.GetAchieveID(cAchieveControl.ItemPartToAchieveType(e_ItemPart), (byte)CSingleton<CClient>.dzu.dsv.bap.bbi, nowLevel + 1);
+					CAchieveControl cAchieveControl = (CAchieveControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_ACHIEVE_CONTROL);
+					byte nowLevel = CSingleton<CClient>.Instance.dsv.bap.GetUpgradeLevel(sShopPrice.avb);
+					string achieveID = cAchieveControl.GetAchieveID(cAchieveControl.ItemPartToAchieveType(e_ItemPart), (byte)CSingleton<CClient>.Instance.dsv.bap.bbi, nowLevel + 1);
 					if(!string.IsNullOrEmpty(achieveID))
 					{
-						CSingleton<CClient>.dzu.dsv.bap.ࠈ = true;
-						CSingleton<CClient>.dzu.dsv.bap.ࢵ = true;
+						CSingleton<CClient>.Instance.dsv.bap.ࠈ = true;
+						CSingleton<CClient>.Instance.dsv.bap.ࢵ = true;
 						Social.ReportProgress(achieveID, 100d, (bool success) =>
 						{
 						});
@@ -334,10 +334,10 @@ public class CItem : MonoBehaviour
 	{
 		// Returns null when no CGamePlay instance exists; callers in this class cast and use the
 		// result without checking.
-		if(CSingletonMono<CGamePlay>.ࡇ == null)
+		if(CSingletonMono<CGamePlay>.Instance == null)
 			return null;
 
-		return CSingletonMono<CGamePlay>.ࡇ.Manager(e_EManagerID);
+		return CSingletonMono<CGamePlay>.Instance.Manager(e_EManagerID);
 	}
 
 	public void Clear()

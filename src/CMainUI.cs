@@ -82,10 +82,10 @@ public partial class CMainUI : CUI
         // The backing field holds the value plus a fixed offset, and the getter subtracts it
         // again. The field starts at the offset itself, so the exposed value starts at 0. Always
         // read and write through the property, never the field.
-        get { return CurrentPostRewardTicket - CDefine.ࢮ; }
-        set { CurrentPostRewardTicket = CDefine.ࢮ + value; }
+        get { return CurrentPostRewardTicket - CDefine.nStaticValue; }
+        set { CurrentPostRewardTicket = CDefine.nStaticValue + value; }
     }
-    private int CurrentPostRewardTicket = CDefine.ࢮ;
+    private int CurrentPostRewardTicket = CDefine.nStaticValue;
 
     void OnDestroy()
     {
@@ -107,8 +107,8 @@ public partial class CMainUI : CUI
 
     void Awake()
     {
-        ddj = CDefine.ࡾ;
-        CSingleton<CState>.Instance.ࠊ = CState.GAME_STATE.GAME_STATE_MAIN;
+        uiName = CDefine.SCENENAME_MAIN;
+        CSingleton<CState>.Instance.GameState = CState.GAME_STATE.GAME_STATE_MAIN;
         CSingleton<CClient>.Instance.Init();
 
         InitUI();
@@ -116,7 +116,7 @@ public partial class CMainUI : CUI
 
         // The callbacks are assigned in Awake, so each new lobby instance replaces those of the
         // previous one.
-        AndroidManager.Instance.onCheckNetworkStateCallback = new Action<string>(onCheckNetworkStateMain);
+        AndroidManager.Instance.netWorkMainAction = new Action<string>(onCheckNetworkStateMain);
 
         IgaworksUnityPluginAOS.OnGetRewardInfo = new IgaworksUnityPluginAOS.onGetRewardInfo(mOnGetRewardInfo);
         IgaworksUnityPluginAOS.OnDidGiveRewardItemRequestResult = new IgaworksUnityPluginAOS.onDidGiveRewardItemRequestResult(mOnDidGiveRewardItemRequestResult);
@@ -131,8 +131,8 @@ public partial class CMainUI : CUI
 
     void Start()
     {
-        ActiveUI("Btt_event_gold_set", !CSingleton<CClient>.Instance.dsv.bap.bbn, true);
-        if (!CSingleton<CClient>.Instance.dsv.bap.bbn)
+        ActiveUI("Btt_event_gold_set", !CSingleton<CClient>.Instance.eUser.eUserInfo.bbn, true);
+        if (!CSingleton<CClient>.Instance.eUser.eUserInfo.bbn)
         {
             EditButtonLinkScript("Btt_event_gold", this, UIButtonMessage.Trigger.OnClick);
             EditButtonLinkFunction("Btt_event_gold", "EH_btn_ReceiveEventGold", UIButtonMessage.Trigger.OnClick);
@@ -144,14 +144,14 @@ public partial class CMainUI : CUI
         CVisualControl visual_control = (CVisualControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_VISUAL_CONTROL);
         visual_control.ResetLobbyMotion();
 
-        CSingleton<CClient>.Instance.dsw.SetMapType(stMapInfo.e_Type.normal);
+        CSingleton<CClient>.Instance.m_Game.SetMapType(stMapInfo.e_Type.normal, false);
 
         SetMainEnter();
 
         // The character object name is the prefix from dsv followed by "c" and the selected
         // character number. The same rule is repeated in Update, so both places must change
         // together.
-        GameObject char_instance = GameObject.Find(CSingleton<CClient>.Instance.dsv.ࡿ + "c" + CSingleton<CClient>.Instance.dsv.bap.bbi);
+        GameObject char_instance = GameObject.Find(CSingleton<CClient>.Instance.eUser.sID + "c" + CSingleton<CClient>.Instance.eUser.eUserInfo.nCharacterNo);
         CSingleton<CGlobalUI>.Instance.cuq = char_instance == null;
         CSingleton<CGlobalUI>.Instance.cur = !CSingleton<CGlobalUI>.Instance.cuq;
 
@@ -167,11 +167,11 @@ public partial class CMainUI : CUI
         }
 
         // 최초 기존 버전에서 Open 넘어온 경우에 CD6 난이도 잠김 상태를 체크하여 해체 및 업데이트
-        if (CSingleton<CGlobalUI>.Instance.ࢭ == CGlobalUI.E_DIFFICULT.hard)
+        if (CSingleton<CGlobalUI>.Instance.m_EMapLevel == CGlobalUI.E_DIFFICULT.hard)
         {
             // Stage 20110 is saved as open once in hard mode, and the notice shows only on that
             // first pass.
-            if (start_mapcontrol.dtf.ContainsKey(20110) == false)
+            if (start_mapcontrol.MapClearInfo.ContainsKey(20110) == false)
             {
                 CLanguageControl lang_control = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
                 CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(lang_control.GetText((int)E_LANG.ID_UITEXT_EH_BTT_SELECTSTAGE_35013),  //"강습을 추가하였습니다." ,
@@ -188,14 +188,14 @@ public partial class CMainUI : CUI
         ActiveUI("bg_googleplay", true, true);
         ActiveUI("bg_gamecenter", false, true);
 
-        if (CSingleton<CFileControl>.Instance.dtd == CFileControl.e_LoginType.goole)
+        if (CSingleton<CFileControl>.Instance.eLoginType == CFileControl.e_LoginType.goole)
         {
             CAchieveControl achieve_control = (CAchieveControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_ACHIEVE_CONTROL);
             achieve_control.RefreshAchieve();
 
-            ActiveUI("new_mark_google", CSingleton<CClient>.Instance.dsv.bap.ࠈ, true);
+            ActiveUI("new_mark_google", CSingleton<CClient>.Instance.eUser.eUserInfo.bOnAlarmGoogle, true);
         }
-        ActiveUI("new_mark_mission", CSingleton<CClient>.Instance.dsv.bap.bbh.aze, true);
+        ActiveUI("new_mark_mission", CSingleton<CClient>.Instance.eUser.eUserInfo.mainHero.bOnAlarmMissionMark, true);
 
         ShowAttentionPanel();
 
@@ -206,11 +206,11 @@ public partial class CMainUI : CUI
         for (int i = 0; i < charcontrol.GetCharacterCount(); ++i)
         {
             var data = charcontrol.GetCharacterInfo(i);
-            var isPurchase = data.ࠅ;
+            var isPurchase = data.bStatue;
             if (false == isPurchase)
                 continue;
 
-            ushort level = CSingleton<CClient>.Instance.dsv.bap.GetStatue(i);
+            ushort level = CSingleton<CClient>.Instance.eUser.eUserInfo.GetStatue(i);
             if (level > 0)
             {
                 if (null != mFullScreenGameObject)
@@ -223,9 +223,9 @@ public partial class CMainUI : CUI
                     {
                         for (int j = 0; j < model.GetComponent<Renderer>().materials.Length; j++)
                         {
-                            if (data.bdf.Count > j)
+                            if (data.StatueTextures.Count > j)
                             {
-                                model.GetComponent<Renderer>().materials[j].mainTexture = Resources.Load(data.bdf[j] + level) as Texture;
+                                model.GetComponent<Renderer>().materials[j].mainTexture = Resources.Load(data.StatueTextures[j] + level) as Texture;
                             }
                         }
                     }
@@ -249,7 +249,7 @@ public partial class CMainUI : CUI
                 // 이전 캐릭터의 제거 처리
                 mPlayer.Clear();
 
-                GameObject select_char = GameObject.Find(CSingleton<CClient>.Instance.dsv.ࡿ + "c" + CSingleton<CClient>.Instance.dsv.bap.bbi);
+                GameObject select_char = GameObject.Find(CSingleton<CClient>.Instance.eUser.sID + "c" + CSingleton<CClient>.Instance.eUser.eUserInfo.nCharacterNo);
                 if (select_char != null)
                 {
                     RendererEnableUI("", false, select_char);
@@ -268,18 +268,18 @@ public partial class CMainUI : CUI
             {
                 if (0 < mPlayer.Count)
                 {
-                    if (null == mPlayer[0].dzc.cnl)
+                    if (null == mPlayer[0].Visual.m_fxRoot)
                     {
-                        GameObject char_instance = GameObject.Find(CSingleton<CClient>.Instance.dsv.ࡿ + "c" + CSingleton<CClient>.Instance.dsv.bap.bbi);
+                        GameObject char_instance = GameObject.Find(CSingleton<CClient>.Instance.eUser.sID + "c" + CSingleton<CClient>.Instance.eUser.eUserInfo.nCharacterNo);
                         if (char_instance != null)
                         {
-                            mPlayer[0].dzc.cnl = char_instance;
-                            mPlayer[0].dzc.cnm = char_instance.transform;
+                            mPlayer[0].Visual.m_fxRoot = char_instance;
+                            mPlayer[0].Visual.m_fxTransform = char_instance.transform;
                         }
                     }
                     else
                     {
-                        Component[] renderers = mPlayer[0].dzc.cnl.GetComponentsInChildren(typeof(Component), true);
+                        Component[] renderers = mPlayer[0].Visual.m_fxRoot.GetComponentsInChildren(typeof(Component), true);
                         foreach (Component c in renderers)
                             c.gameObject.SetActive(true);
 
@@ -316,7 +316,7 @@ public partial class CMainUI : CUI
 
             bool outer_ui_escape_result = false;
             // Only the first child UI that handles Escape gets it. The walk stops there.
-            IEnumerator<CChildUI> list_enumator = mListChildUI.Values.GetEnumerator();
+            IEnumerator<CChildUI> list_enumator = childUIs.Values.GetEnumerator();
             while (list_enumator.MoveNext())
             {
                 CChildUI child_ui = list_enumator.Current;
@@ -370,7 +370,7 @@ public partial class CMainUI : CUI
                 return;
             }
 
-            if (mPlayer[0].mAniController == null)
+            if (mPlayer[0].AnimatorController == null)
             {
                 return;
             }
@@ -389,7 +389,7 @@ public partial class CMainUI : CUI
                 if (mStartPos != now_pos)
                 {
                     RaycastHit hitInfo;
-                    Physics.Raycast(UICamera.ࡼ.ScreenPointToRay(new Vector3(now_pos.x, now_pos.y)), out hitInfo);
+                    Physics.Raycast(UICamera.mainCameraOfNGUI.ScreenPointToRay(new Vector3(now_pos.x, now_pos.y)), out hitInfo);
 
                     mRotationMaker = (hitInfo.transform != null && hitInfo.transform.name.Contains("Btt_comment"));
                 }
@@ -421,9 +421,9 @@ public partial class CMainUI : CUI
             // moved back to the unit layer and kept on the NavMesh.
             if (!GetChildUI(CChildUI.EChildID.selectMission))
             {
-                if (mPlayer[0].dzc.cnl.layer == (int)CDefine.E_UNIT_LAYER.UNIT_LOBBY)
+                if (mPlayer[0].Visual.m_fxRoot.layer == (int)CDefine.E_UNIT_LAYER.UNIT_LOBBY)
                 {
-                    SetLayer(mPlayer[0].dzc.cnl.name, (int)CDefine.E_STAGE_LAYER.UNIT, true, mPlayer[0].dzc.cnl);
+                    SetLayer(mPlayer[0].Visual.m_fxRoot.name, (int)CDefine.E_STAGE_LAYER.UNIT, true, mPlayer[0].Visual.m_fxRoot);
                 }
                 NavMeshSamplePosition(mPlayer[0]);
 
@@ -445,7 +445,7 @@ public partial class CMainUI : CUI
                 RendererEnableUI("ArrowSocket", false, GameObject.Find("ArrowSocket"));
                 mPlayer[0].SetAnimState((int)CAnimatorController.e_State.Select, false);
                 mPlayer[0].SetAnimState((int)CAnimatorController.e_State.Idle, false);
-                mPlayer[0].mAniController.GetAnimator().applyRootMotion = false;
+                mPlayer[0].AnimatorController.GetAnimator().applyRootMotion = false;
 
                 // cuo is a one-shot request to open mission select as soon as the lobby character
                 // is ready.
@@ -455,7 +455,7 @@ public partial class CMainUI : CUI
                     EH_btn_GoSelectMission();
                 }
 
-                if (CSingleton<CClient>.Instance.dsv.bap.bba == false)
+                if (CSingleton<CClient>.Instance.eUser.eUserInfo.bFlagAdmob == false)
                 {
                     CSingletonMono<AdMobManager>.Instance.ShowBanner1();
                 }
@@ -472,7 +472,7 @@ public partial class CMainUI : CUI
                 EH_btn_ViewStatus();
             }
 
-            if (CSingleton<CClient>.Instance.dsv.bap.bbh.azs == true)
+            if (CSingleton<CClient>.Instance.eUser.eUserInfo.mainHero.isUpdated == true)
             {
                 DisplayState();
             }
@@ -554,19 +554,19 @@ public partial class CMainUI : CUI
     // 미션 선택 화면에서 캐릭터를 마지막 선택 미션 버튼에 배치
     void SetSelectMapPosition()
     {
-        if (mPlayer[0].dzc.cnl != null)
+        if (mPlayer[0].Visual.m_fxRoot != null)
         {
             // convert mapzone = list zone
-            ushort world = (ushort)((short)CSingleton<CGlobalUI>.Instance.ࢭ + 1);
+            ushort world = (ushort)((short)CSingleton<CGlobalUI>.Instance.m_EMapLevel + 1);
 
             ushort difficult_no = 0;
-            if (CSingleton<CGlobalUI>.Instance.ࢭ == CGlobalUI.E_DIFFICULT.hard)
+            if (CSingleton<CGlobalUI>.Instance.m_EMapLevel == CGlobalUI.E_DIFFICULT.hard)
                 difficult_no = 1;
 
             string id = "Btt_mission";
 
-            int LastSelectMap = CSingleton<CClient>.Instance.dsv.bap.GetLastSelectMap(world);
-            if (CSingleton<CGlobalUI>.Instance.ࡼ > 0)
+            int LastSelectMap = CSingleton<CClient>.Instance.eUser.eUserInfo.GetLastSelectMap(world);
+            if (CSingleton<CGlobalUI>.Instance.m_nCurrentPlayerGameMapID > 0)
                 difficult_no = 1;
 
             // With no saved selection, the button id is "Btt_mission" followed by the difficulty
@@ -579,25 +579,25 @@ public partial class CMainUI : CUI
             {
                 CMapControl mapcontrol = (CMapControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_START_INIT);
                 stMapInfo maxStageInfo = mapcontrol.GetMapInfo(LastSelectMap);
-                if (mapcontrol.dtf.ContainsKey(maxStageInfo.bdr) == false)
+                if (mapcontrol.MapClearInfo.ContainsKey(maxStageInfo.nIndex) == false)
                 {
-                    id = "Btt_mission" + 1 + maxStageInfo.bdt;
+                    id = "Btt_mission" + 1 + maxStageInfo.nWorldIndex;
                 }
                 else
                 {
-                    id = "Btt_mission" + maxStageInfo.ࢩ + maxStageInfo.bdt;
+                    id = "Btt_mission" + maxStageInfo.nStageIndex + maxStageInfo.nWorldIndex;
                 }
             }
 
             // 월드에 따른 화살표 포시션 표시
-            mPlayer[0].dzc.cnm.parent = GetUI(id).transform;
-            // CDefine.dav is a shared scratch vector that NavMeshSamplePosition also overwrites.
+            mPlayer[0].Visual.m_fxTransform.parent = GetUI(id).transform;
+            // CDefine.vCacheValue is a shared scratch vector that NavMeshSamplePosition also overwrites.
             // It must be set right before each use.
-            CDefine.dav.x = 0;
-            CDefine.dav.y = 0;
-            CDefine.dav.z = -100;
+            CDefine.vCacheValue.x = 0;
+            CDefine.vCacheValue.y = 0;
+            CDefine.vCacheValue.z = -100;
 
-            mPlayer[0].dzc.cnm.localPosition = CDefine.dav;
+            mPlayer[0].Visual.m_fxTransform.localPosition = CDefine.vCacheValue;
         }
     }
 
@@ -611,11 +611,11 @@ public partial class CMainUI : CUI
         {
             // mPlayer is expected to be empty here, because callers clear it first. Otherwise
             // index 0 would still point at the old unit.
-            mPlayer.Add(CGlobalUI.MakeUserUnit(this, CSingleton<CClient>.Instance.dsv, Vector3.zero, 0.3f, lobby_work));
+            mPlayer.Add(CGlobalUI.MakeUserUnit(this, CSingleton<CClient>.Instance.eUser, Vector3.zero, 0.3f, lobby_work));
 
-            if (null != mPlayer[0].dzc.cnl)
+            if (null != mPlayer[0].Visual.m_fxRoot)
             {
-                SetLayer(mPlayer[0].dzc.cnl.name, (int)CDefine.E_UNIT_LAYER.UNIT_LOBBY, true, mPlayer[0].dzc.cnl);
+                SetLayer(mPlayer[0].Visual.m_fxRoot.name, (int)CDefine.E_UNIT_LAYER.UNIT_LOBBY, true, mPlayer[0].Visual.m_fxRoot);
                 SetSelectMapPosition();
             }
             else
@@ -630,18 +630,18 @@ public partial class CMainUI : CUI
             // 로비에서 메인 캐릭터 처리
             if (mFullScreenGameObject != null)
             {
-                mPlayer.Add(CGlobalUI.MakeUserUnit(this, CSingleton<CClient>.Instance.dsv, new Vector3(0, -0.15f, 0), 1.5f, lobby_work));
+                mPlayer.Add(CGlobalUI.MakeUserUnit(this, CSingleton<CClient>.Instance.eUser, new Vector3(0, -0.15f, 0), 1.5f, lobby_work));
 
-                SetLayer(mPlayer[0].dzc.cnl.name, (int)CDefine.E_STAGE_LAYER.UNIT, true, mPlayer[0].dzc.cnl);
+                SetLayer(mPlayer[0].Visual.m_fxRoot.name, (int)CDefine.E_STAGE_LAYER.UNIT, true, mPlayer[0].Visual.m_fxRoot);
 
                 // 캐릭터를 fullscreen 에 달라 붙게 처리
-                mPlayer[0].dzc.cnm.parent = mFullScreenGameObject.transform;
+                mPlayer[0].Visual.m_fxTransform.parent = mFullScreenGameObject.transform;
 
-                mPlayer[0].dzc.cnm.localScale = new Vector3(1.5f, 1.5f, 1.5f);
-                mPlayer[0].dzc.cnm.localPosition = new Vector3(0, -0.15f, 0);
+                mPlayer[0].Visual.m_fxTransform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
+                mPlayer[0].Visual.m_fxTransform.localPosition = new Vector3(0, -0.15f, 0);
 
                 // The rotation pivot is the player's world position, set only in the lobby branch.
-                mRotationPivot = mPlayer[0].dzc.cnm.position;
+                mRotationPivot = mPlayer[0].Visual.m_fxTransform.position;
             }
         }
     }
@@ -675,16 +675,16 @@ public partial class CMainUI : CUI
             var card_info = card_control.GetCardInfo(index);
             // A card with bbv 0 ends creation early. The lobby can then have fewer than three
             // members, and later slots in mMemberMoveRandom stay unused.
-            if (card_info.bbv == 0)
+            if (card_info.Card_index == 0)
                 return;
 
-            CUnit unit = CGlobalUI.MakeNpcUnit(this, card_info, mMemberMoveRandom[i], card_info.bcc, true, false);
+            CUnit unit = CGlobalUI.MakeNpcUnit(this, card_info, mMemberMoveRandom[i], card_info.model_size, true, false);
             if (unit != null)
             {
-                unit.dzc.cnl.name = "demong_mem" + unit.dyv;
+                unit.Visual.m_fxRoot.name = "demong_mem" + unit.UnitIndex;
                 // mDUMP is overwritten on every pass, so after the loop it refers to the last
                 // created member's item. The reward item only ever appears on that member.
-                mDUMP = unit.dzc.cnm.FindChild("dumpItem").gameObject;
+                mDUMP = unit.Visual.m_fxTransform.FindChild("dumpItem").gameObject;
                 if (mDUMP != null)
                 {
                     mDUMP.SetActive(false);
@@ -698,7 +698,7 @@ public partial class CMainUI : CUI
             // 캐릭터를 fullscreen 에 달라 붙게 처리
             if (mFullScreenGameObject != null)
             {
-                unit.dzc.cnm.parent = mFullScreenGameObject.transform;
+                unit.Visual.m_fxTransform.parent = mFullScreenGameObject.transform;
             }
 
             StartCoroutine(ResetMovePoint(unit, 0));
@@ -717,10 +717,10 @@ public partial class CMainUI : CUI
 
         // The unit's path and action state is reset before the new destination is set, so a stale
         // path action does not override the walk.
-        ally.dyz.bwr = 0;
-        ally.dyz.bwo = 0;
-        ally.dyz.ࠓ = CMonsterInfo.e_DoPathActionSkill.idle;
-        ally.dyz.ࢭ = false;
+        ally.MonsterUnit.bwr = 0;
+        ally.MonsterUnit.bwo = 0;
+        ally.MonsterUnit.ࠓ = CMonsterInfo.e_DoPathActionSkill.idle;
+        ally.MonsterUnit.m_bPathContinue = false;
 
         var memindex = GetMemListIndex(ally);
         switch (memindex)
@@ -744,7 +744,7 @@ public partial class CMainUI : CUI
                 break;
         }
 
-        ally.SetTargetRotation(ally.dzc.cnm.position, mMemberMoveRandom[memindex]);
+        ally.SetTargetRotation(ally.Visual.m_fxTransform.position, mMemberMoveRandom[memindex]);
         ally.SetDestination(mMemberMoveRandom[memindex]);
         ally.Walk(true);
     }
@@ -757,11 +757,11 @@ public partial class CMainUI : CUI
         // it a new one. No rotation or arrival test runs meanwhile.
         if (mMemberMoveRandom[index] != Vector3.zero)
         {
-            ally.SetTargetRotation(ally.dzc.cnm.position, mMemberMoveRandom[index]);
+            ally.SetTargetRotation(ally.Visual.m_fxTransform.position, mMemberMoveRandom[index]);
 
             // Arrival is judged on a 2D distance under 1.0. Clearing the target below keeps this
             // from firing again during the 2-5 s wait.
-            if (1.0f > CDefine.GetDistance2D(ally.dzc.cnm.position, mMemberMoveRandom[index]))
+            if (1.0f > CDefine.GetDistance2D(ally.Visual.m_fxTransform.position, mMemberMoveRandom[index]))
             {
                 mMemberMoveRandom[index] = Vector3.zero;
 
@@ -780,7 +780,7 @@ public partial class CMainUI : CUI
         int putindex = 0;
         for (int i = 0; i < mMemberList.Count; ++i)
         {
-            if (mMemberList[i].dyv == unit.dyv)
+            if (mMemberList[i].UnitIndex == unit.UnitIndex)
             {
                 putindex = i;
                 break;
@@ -794,7 +794,7 @@ public partial class CMainUI : CUI
     {
         for (int i = 0; i < mMemberList.Count; ++i)
         {
-            if (mMemberList[i].dyv == ally_key)
+            if (mMemberList[i].UnitIndex == ally_key)
             {
                 return mMemberList[i];
             }
@@ -824,14 +824,14 @@ public partial class CMainUI : CUI
 
     public void SetCharacterUI()
     {
-        EditUILabelText("txt_player_name", CSingleton<CClient>.Instance.dsv.bap.ࡉ);
+        EditUILabelText("txt_player_name", CSingleton<CClient>.Instance.eUser.eUserInfo.sName);
 
-        EditUILabelText("txt_hunter_rank_num", CSingleton<CClient>.Instance.dsv.bap.bbh.ࡒ.ToString());
+        EditUILabelText("txt_hunter_rank_num", CSingleton<CClient>.Instance.eUser.eUserInfo.mainHero.rank.ToString());
         CUnitControl unit_control = (CUnitControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_UNIT_CONTROL);
 
-        EditUILabelText("Lv_count", unit_control.ExpToLevel(CSingleton<CClient>.Instance.dsv.bap.bbh.dud).ToString());
-        var exp_value = unit_control.LevelToGainExp(CSingleton<CClient>.Instance.dsv.bap.bbh.dud);
-        var exp_max = unit_control.LevelNeedExp(unit_control.ExpToLevel(CSingleton<CClient>.Instance.dsv.bap.bbh.dud));
+        EditUILabelText("Lv_count", unit_control.ExpToLevel(CSingleton<CClient>.Instance.eUser.eUserInfo.mainHero.exp).ToString());
+        var exp_value = unit_control.LevelToGainExp(CSingleton<CClient>.Instance.eUser.eUserInfo.mainHero.exp);
+        var exp_max = unit_control.LevelNeedExp(unit_control.ExpToLevel(CSingleton<CClient>.Instance.eUser.eUserInfo.mainHero.exp));
         var exp_percent = CDefine.CalPercent(exp_max, exp_value);
 
         EditUILabelText("exp_count", CDefine.FloorPoint((exp_percent * 100), 1.0f) + "%");
@@ -843,14 +843,14 @@ public partial class CMainUI : CUI
         // Any refresh pushes back the timed close by the full 15 s.
         mWaitTime = Time.time + 15.0f;
 
-        CUser user = CSingleton<CClient>.Instance.dsv;
+        CUser user = CSingleton<CClient>.Instance.eUser;
         // Stats are written only when the main player has HP above 0. The azs flag is cleared only
         // then, so Update keeps retrying until that holds.
-        if (user.bap.GetMainPlayer().duu > 0)
+        if (user.eUserInfo.GetMainPlayer().MaxHP > 0)
         {
             ActiveUI("txt_group", true, true);
-            float playAim = user.bap.GetMainPlayer().AIM_ORIGIN * 100;
-            float playMove = user.bap.GetMainPlayer().ࣇ * 100;
+            float playAim = user.eUserInfo.GetMainPlayer().AIM_ORIGIN * 100;
+            float playMove = user.eUserInfo.GetMainPlayer().ࣇ * 100;
 
             if (mLastWorldNo == 2)
             {
@@ -865,16 +865,16 @@ public partial class CMainUI : CUI
             EditUILabelText("playStage02", map_control.GetInfinityRound().ToString());
 
             EditUILabelText("playStage", mLastStageNo + "-" + mLastZoneIdx);
-            EditUILabelText("playHP", InsertComma(Mathf.RoundToInt(user.bap.GetMainPlayer().duu).ToString()));
-            EditUILabelText("playAtt", InsertComma(Mathf.RoundToInt(user.bap.GetMainPlayer().duv).ToString()));
-            EditUILabelText("playDef", InsertComma(Mathf.RoundToInt(user.bap.GetMainPlayer().ࢍ).ToString()));
+            EditUILabelText("playHP", InsertComma(Mathf.RoundToInt(user.eUserInfo.GetMainPlayer().MaxHP).ToString()));
+            EditUILabelText("playAtt", InsertComma(Mathf.RoundToInt(user.eUserInfo.GetMainPlayer().AttackPoint).ToString()));
+            EditUILabelText("playDef", InsertComma(Mathf.RoundToInt(user.eUserInfo.GetMainPlayer().fDefence).ToString()));
             EditUILabelText("playAim", Mathf.RoundToInt(playAim).ToString());
             EditUILabelText("playMove", Mathf.RoundToInt(playMove).ToString());
-            EditUILabelText("playCri", CDefine.ToHalfAdjust(user.bap.GetMainPlayer().ࡽ, 2) + "%");
-            EditUILabelText("playRecover", InsertComma(Mathf.FloorToInt(user.bap.GetMainPlayer().duw).ToString()));
-            EditUILabelText("playCool", InsertComma(Mathf.FloorToInt(user.bap.GetMainPlayer().dxq).ToString()));
+            EditUILabelText("playCri", CDefine.ToHalfAdjust(user.eUserInfo.GetMainPlayer().ࡽ, 2) + "%");
+            EditUILabelText("playRecover", InsertComma(Mathf.FloorToInt(user.eUserInfo.GetMainPlayer().duw).ToString()));
+            EditUILabelText("playCool", InsertComma(Mathf.FloorToInt(user.eUserInfo.GetMainPlayer().dxq).ToString()));
 
-            user.bap.bbh.azs = false;
+            user.eUserInfo.mainHero.isUpdated = false;
         }
 
         // State is forced to hide first, so the EH_btn_ViewStatus call below always starts the
@@ -892,7 +892,13 @@ public partial class CMainUI : CUI
 
     void ThisEH_btn_GoTitle()
     {
-        StartCoroutine(LoadScene(CDefine.ࠌ, 0.0f));
+        StartCoroutine(LoadScene(CDefine.SCENENAME_TITLE, 0.0f));
+    }
+
+    // The cloud-load popup of CFileControl sends this one to restart from the title.
+    void EH_btn_GoTitle()
+    {
+        StartCoroutine(LoadScene(CDefine.SCENENAME_TITLE, 0.0f));
     }
 
     // 코멘트 처리
@@ -999,7 +1005,7 @@ public partial class CMainUI : CUI
 
             // For this character, a Win pose with substate 1.0 shows the arrow. It is hidden again
             // when the state leaves Win.
-            if (mPlayer[0].dyy.bap.bbi == (int)CGlobalUI.E_CHARACTER.꼬마아이 &&
+            if (mPlayer[0].User.eUserInfo.nCharacterNo == (int)CGlobalUI.E_CHARACTER.꼬마아이 &&
                 animState == (int)CAnimatorController.e_State.Win && animSubState == 1.0f)
             {
                 RendererEnableUI("arrow", true, GameObject.Find("arrow"));
@@ -1015,7 +1021,7 @@ public partial class CMainUI : CUI
                 mPlayer[0].SetAnimSubState(0.0f);
             }
 
-            if (mPlayer[0].dyy.bap.bbi == (int)CGlobalUI.E_CHARACTER.꼬마아이 &&
+            if (mPlayer[0].User.eUserInfo.nCharacterNo == (int)CGlobalUI.E_CHARACTER.꼬마아이 &&
                 mPrevAniState == CAnimatorController.e_State.Win)
             {
                 RendererEnableUI("arrow", false, GameObject.Find("arrow"));
@@ -1074,13 +1080,39 @@ public partial class CMainUI : CUI
         }
     }
 
+    // A child screen already open is kept: a second one would replace it in childUIs.
+    void EH_btn_GoSelectMission()
+    {
+        if (GetChildUI(CChildUI.EChildID.selectMission) == null)
+            AddChildUI(CChildUI.EChildID.selectMission);
+    }
+
+    // The three shop tabs share demong_shop_set; the new child's AddPopupUI destroys the previous tab.
+    void EH_btn_GoShopGacha()
+    {
+        if (GetChildUI(CChildUI.EChildID.shopGacha) == null)
+            AddChildUI(CChildUI.EChildID.shopGacha);
+    }
+
+    void EH_btn_GoShopGold()
+    {
+        if (GetChildUI(CChildUI.EChildID.shopGold) == null)
+            AddChildUI(CChildUI.EChildID.shopGold);
+    }
+
+    void EH_btn_GoShopRing()
+    {
+        if (GetChildUI(CChildUI.EChildID.shopRing) == null)
+            AddChildUI(CChildUI.EChildID.shopRing);
+    }
+
     void EH_btn_GoPlayReady()
     {
         CMapControl start_mapcontrol = (CMapControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_START_INIT);
 
         stMapInfo maxStageInfo = start_mapcontrol.GetMapInfo(10110);
         // A bdr of 0 means there is no info for map 10110, so the scene is not loaded.
-        if (maxStageInfo.bdr == 0)
+        if (maxStageInfo.nIndex == 0)
         {
             return;
         }
@@ -1088,19 +1120,19 @@ public partial class CMainUI : CUI
         // Boss Stage Quest Info 에 대한 초기화 진행
         CDefine.daj = maxStageInfo.bdx;
 
-        CSingleton<CClient>.Instance.dsv.bap.ResetExperience();
+        CSingleton<CClient>.Instance.eUser.eUserInfo.ResetExperience();
 
         // The target map number and type are set before the scene loads. The next scene reads
         // them.
-        CSingleton<CClient>.Instance.dsw.ࢼ = 10110;
-        CSingleton<CClient>.Instance.dsw.SetMapType(maxStageInfo.bdy);
+        CSingleton<CClient>.Instance.m_Game.NowMapCode = 10110;
+        CSingleton<CClient>.Instance.m_Game.SetMapType(maxStageInfo.eMapType, false);
 
-        CSingleton<CGlobalUI>.Instance.ࡼ = maxStageInfo.bdr;
-        CSingleton<CGlobalUI>.Instance.ࡳ.Clear();
+        CSingleton<CGlobalUI>.Instance.m_nCurrentPlayerGameMapID = maxStageInfo.nIndex;
+        CSingleton<CGlobalUI>.Instance.m_setPointInfoPopup.Clear();
 
         CSingleton<CGlobalUI>.Instance.SetMainUI(this);
 
-        StartCoroutine(LoadScene(CDefine.dah, 0.0f));
+        StartCoroutine(LoadScene(CDefine.SCENENAME_GAMEPLAY, 0.0f));
     }
 
     void NavMeshSamplePosition(CUnit unit)
@@ -1110,20 +1142,20 @@ public partial class CMainUI : CUI
 
         // The search covers 100 units in all areas (mask -1). The sampled hit is written into a
         // shared CDefine field.
-        if (NavMesh.SamplePosition(unit.dzc.cnm.position, out CDefine.ࡲ, 100f, -1))
+        if (NavMesh.SamplePosition(unit.Visual.m_fxTransform.position, out CDefine.navhitValue, 100f, -1))
         {
-            CDefine.dav = CDefine.ࡲ.position;
+            CDefine.vCacheValue = CDefine.navhitValue.position;
 
             // Height is corrected only when it is off by more than 0.1. This avoids nudging the
             // transform every frame.
-            if (Mathf.Abs(unit.dzc.cnm.position.y - CDefine.dav.y) > 0.1f)
+            if (Mathf.Abs(unit.Visual.m_fxTransform.position.y - CDefine.vCacheValue.y) > 0.1f)
             {
                 // 실제 미니멥 이동과 캐릭터 위치 이동을 조정하기 위한 처리
-                unit.mBaseTransformInfo.bzq.y = CDefine.dav.y;
-                var target_pos = unit.dzc.cnm.position;
-                target_pos.y = CDefine.dav.y;
+                unit.mBaseTransformInfo.bzq.y = CDefine.vCacheValue.y;
+                var target_pos = unit.Visual.m_fxTransform.position;
+                target_pos.y = CDefine.vCacheValue.y;
 
-                unit.dzc.cnm.position = target_pos;
+                unit.Visual.m_fxTransform.position = target_pos;
             }
         }
     }
@@ -1133,9 +1165,9 @@ public partial class CMainUI : CUI
         if (!EH_btn_Login_GooglePlay(CUI.e_GoogleLogin.showGoogleMenu)) return;
 
         // The new mark is cleared and saved once, on the first opening.
-        if (CSingleton<CClient>.Instance.dsv.bap.ࠈ == true)
+        if (CSingleton<CClient>.Instance.eUser.eUserInfo.bOnAlarmGoogle == true)
         {
-            CSingleton<CClient>.Instance.dsv.bap.ࠈ = false;
+            CSingleton<CClient>.Instance.eUser.eUserInfo.bOnAlarmGoogle = false;
             CSingleton<CFileControl>.Instance.SaveFile(false, true);
         }
 
@@ -1158,8 +1190,8 @@ public partial class CMainUI : CUI
         EditButtonLinkScript("Btt_google_ShowLeaderboardUI", this, UIButtonMessage.Trigger.OnClick);
         EditButtonLinkFunction("Btt_google_ShowLeaderboardUI", "EH_btn_ShowLeaderboardUI", UIButtonMessage.Trigger.OnClick);
 
-        ActiveUI("new_mark_Achievements", CSingleton<CClient>.Instance.dsv.bap.ࢵ, true);
-        ActiveUI("new_mark_Leaderboard", CSingleton<CClient>.Instance.dsv.bap.ࡦ, true);
+        ActiveUI("new_mark_Achievements", CSingleton<CClient>.Instance.eUser.eUserInfo.bOnAlarmAchieve, true);
+        ActiveUI("new_mark_Leaderboard", CSingleton<CClient>.Instance.eUser.eUserInfo.bOnAlarmLeaderBoard, true);
 
     }
 
@@ -1213,7 +1245,7 @@ public partial class CMainUI : CUI
     {
         // A negative remaining time means the timed gold is ready. The item is shown once, and
         // while it is active this check does nothing further.
-        if (0 > CSingleton<CClient>.Instance.dsv.bap.GetRemineReceivedGoldTime() && CSingleton<CClient>.Instance.dsv.bap.bbd == true &&
+        if (0 > CSingleton<CClient>.Instance.eUser.eUserInfo.GetRemineReceivedGoldTime() && CSingleton<CClient>.Instance.eUser.eUserInfo.bbd == true &&
             mDUMP != null && mDUMP.activeInHierarchy == false)
         {
             mDUMP.SetActive(true);
@@ -1243,15 +1275,15 @@ public partial class CMainUI : CUI
 
                     // Storing the claim time and clearing bbd restarts the timed reward. SetAlarm
                     // below reschedules its notification.
-                    CSingleton<CClient>.Instance.dsv.bap.ࠎ = System.DateTime.Now;
-                    CSingleton<CClient>.Instance.dsv.bap.bbd = false;
+                    CSingleton<CClient>.Instance.eUser.eUserInfo.eReceivedGoldTime = System.DateTime.Now;
+                    CSingleton<CClient>.Instance.eUser.eUserInfo.bbd = false;
 
                     // Worked example: with a value of 10, this gives 10 * 50 * 0.01 = 5. One
                     // branch then gives 5 * 100 + 100 = 600 and the other gives 500. In effect the
                     // payout is value * 50, plus 100 on about half the draws.
-                    float totalMoney = CSingleton<CClient>.Instance.dsv.bap.bbh.ࡒ * 50 * 0.01f;
+                    float totalMoney = CSingleton<CClient>.Instance.eUser.eUserInfo.mainHero.rank * 50 * 0.01f;
                     // Next(0, 2) returns only 0 or 1, so each branch has an even chance.
-                    if (CDefine.ࢌ.Next(0, 2) == 0)
+                    if (CDefine.rndValue.Next(0, 2) == 0)
                     {
                         totalMoney = totalMoney * 100 + 100;
                     }
@@ -1264,7 +1296,7 @@ public partial class CMainUI : CUI
                     // number for integer values, this normally drops only float error.
                     int converdedMoney = (int)(totalMoney);
 
-                    CSingleton<CClient>.Instance.dsv.bap.dux += converdedMoney;
+                    CSingleton<CClient>.Instance.eUser.eUserInfo.nGold += converdedMoney;
                     CSingleton<CGlobalUI>.Instance.SetMainUI(this);
 
 
@@ -1328,7 +1360,7 @@ public partial class CMainUI : CUI
                         StopCoroutine("MemIdle" + GetMemListIndex(mMemberList[i]));
                         // Here the wait is 3 s after a reward claim. A plain tap below uses 1 s.
                         StartCoroutine("MemIdle" + GetMemListIndex(mMemberList[i]),
-                                       mMemberList[i].dyv + "|" + 3);
+                                       mMemberList[i].UnitIndex + "|" + 3);
                     }
                 }
                 else
@@ -1337,14 +1369,14 @@ public partial class CMainUI : CUI
                     {
                         CUnit unit = mMemberList[i];
                         if (unit.GetAnimState() != CAnimatorController.e_State.Win
-                            && unit.dzc.cnl.name == hitInfo.transform.name)
+                            && unit.Visual.m_fxRoot.name == hitInfo.transform.name)
                         {
                             unit.SetAnimState((int)CAnimatorController.e_State.Win, false);
                             mMemberList[i].SetAnimSubState(UnityEngine.Random.Range(0, 2));
 
                             StopCoroutine("MemIdle" + GetMemListIndex(unit));
                             StartCoroutine("MemIdle" + GetMemListIndex(unit),
-                                           unit.dyv + "|" + 1);
+                                           unit.UnitIndex + "|" + 1);
                             break;
                         }
                     }
@@ -1369,7 +1401,7 @@ public partial class CMainUI : CUI
         // Setting the target to the unit's own position makes ArrivalDestination see a distance
         // under 1.0 on its next check. That puts the member back to idle and schedules a new
         // random move.
-        mMemberMoveRandom[searchedunitindex] = clickunit.dzc.cnm.position;
+        mMemberMoveRandom[searchedunitindex] = clickunit.Visual.m_fxTransform.position;
     }
 
     IEnumerator MemIdle1(string unitIndex)
@@ -1379,7 +1411,7 @@ public partial class CMainUI : CUI
 
         CUnit clickunit = GetMemListIndex(int.Parse(splt[0]));
         int searchedunitindex = GetMemListIndex(clickunit);
-        mMemberMoveRandom[searchedunitindex] = clickunit.dzc.cnm.position;
+        mMemberMoveRandom[searchedunitindex] = clickunit.Visual.m_fxTransform.position;
     }
 
     IEnumerator MemIdle2(string unitIndex)
@@ -1389,32 +1421,32 @@ public partial class CMainUI : CUI
 
         CUnit clickunit = GetMemListIndex(int.Parse(splt[0]));
         int searchedunitindex = GetMemListIndex(clickunit);
-        mMemberMoveRandom[searchedunitindex] = clickunit.dzc.cnm.position;
+        mMemberMoveRandom[searchedunitindex] = clickunit.Visual.m_fxTransform.position;
     }
 
     #region igaworks unity external package for adbrix and popup rewardkey
     void mOnGetRewardInfo(string reward_Name, string reward_Currency, string reward_Amount, string campaign_Key, string reward_Key)
     {
         // 중복된 리워드 키는 무시
-        for (int i = 0; i < CSingleton<CClient>.Instance.dsv.bap.ࡅ.Count; ++i)
+        for (int i = 0; i < CSingleton<CClient>.Instance.eUser.eUserInfo.m_lAdInfo.Count; ++i)
         {
-            if (CSingleton<CClient>.Instance.dsv.bap.ࡅ[i].ࣀ == reward_Key)
+            if (CSingleton<CClient>.Instance.eUser.eUserInfo.m_lAdInfo[i].strRTID == reward_Key)
                 return;
         }
 
         cAdpopcornInfo info = new cAdpopcornInfo();
-        info.bbp = true;
-        info.ࡂ = "";
-        info.ࠑ = "";
-        info.bbq = "";
+        info.bIsSuccess = true;
+        info.strMessage = "";
+        info.strItemKey = "";
+        info.strItemName = "";
         // Int32.Parse throws on a non-numeric amount, and nothing is stored in that case.
-        info.ࡼ = Int32.Parse(reward_Amount);
-        info.bbs = reward_Currency;
-        info.bbt = reward_Name;
-        info.bbu = campaign_Key;
-        info.ࣀ = reward_Key;
-        info.ࢲ = false;
-        CSingleton<CClient>.Instance.dsv.bap.ࡅ.Add(info);
+        info.iRewardQuantity = Int32.Parse(reward_Amount);
+        info.strCampaignTitle = reward_Currency;
+        info.strCampaignKey = reward_Name;
+        info.strCV = campaign_Key;
+        info.strRTID = reward_Key;
+        info.bReceived = false;
+        CSingleton<CClient>.Instance.eUser.eUserInfo.m_lAdInfo.Add(info);
 
         IgaworksUnityPluginAOS.Adbrix.firstTimeExperience("onGetRewardInfo");
         IgaworksUnityPluginAOS.Adbrix.retention("onGetRewardInfo");
@@ -1438,7 +1470,7 @@ public partial class CMainUI : CUI
         if (!isSuccess)
             return;
 
-        if (CSingleton<CClient>.Instance.dsv.bap.ࡅ.Count == 0)
+        if (CSingleton<CClient>.Instance.eUser.eUserInfo.m_lAdInfo.Count == 0)
             return;
 
         // The scan runs from the newest entry back and stops at the first one not yet consumed. It
@@ -1446,10 +1478,10 @@ public partial class CMainUI : CUI
         // whichever key the callback carried.
         bool m_bStart = false;
         cAdpopcornInfo info = null;
-        for (int i = CSingleton<CClient>.Instance.dsv.bap.ࡅ.Count - 1; i >= 0; --i)
+        for (int i = CSingleton<CClient>.Instance.eUser.eUserInfo.m_lAdInfo.Count - 1; i >= 0; --i)
         {
-            info = CSingleton<CClient>.Instance.dsv.bap.ࡅ[i];
-            if (info.ࢲ == false)
+            info = CSingleton<CClient>.Instance.eUser.eUserInfo.m_lAdInfo[i];
+            if (info.bReceived == false)
             {
                 m_bStart = true;
                 break;
@@ -1461,8 +1493,8 @@ public partial class CMainUI : CUI
 
         // Marking the entry consumed before crediting means a repeated success callback finds
         // nothing left to credit and returns at the check above.
-        info.ࢲ = true;
-        PostRewardTicket += info.ࡼ;
+        info.bReceived = true;
+        PostRewardTicket += info.iRewardQuantity;
 
         // The popup coroutine is stopped by name and restarted. Several credits arriving within
         // 0.5 s therefore collapse into one popup, and PostRewardTicket keeps summing them until
@@ -1499,7 +1531,7 @@ public partial class CMainUI : CUI
 
         // The whole accumulated total is added to gold once, here, and it is reset to 0 only after
         // the save below. A credit that lands during the 0.5 s wait is included in this payout.
-        CSingleton<CClient>.Instance.dsv.bap.dux += PostRewardTicket;
+        CSingleton<CClient>.Instance.eUser.eUserInfo.nGold += PostRewardTicket;
 
         CSoundControl sound_cntl = (CSoundControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SOUND_CONTROL);
         sound_cntl.Play("fx_Get_item");
@@ -1521,9 +1553,18 @@ public partial class CMainUI : CUI
     {
         CLanguageControl lang_control = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
         // A waiting popup is shown first, and CouponSuccessProcess takes over after 1 s.
-        CSingleton<CGlobalUI>.Instance.NGUIPopupSetEmpty(lang_control.GetText((int)E_LANG.ID_UITEXT_EH_BTT_SELECTSTAGE_35014), lang_control.ࢇ);
+        CSingleton<CGlobalUI>.Instance.NGUIPopupSetEmpty(lang_control.GetText((int)E_LANG.ID_UITEXT_EH_BTT_SELECTSTAGE_35014), lang_control.pCCommonComponent);
 
         StartCoroutine(CouponSuccessProcess(1f));
+    }
+
+    // The coupon reward comes back as a pending reward item, as after the offerwall closes.
+    IEnumerator CouponSuccessProcess(float delay)
+    {
+        yield return new WaitForSeconds(delay);
+
+        EH_btn_popup_empty();
+        IgaworksUnityPluginAOS.Common.getClientPendingRewardItems();
     }
 
     void onGetRewardInfo(string reward_info)
@@ -1539,24 +1580,24 @@ public partial class CMainUI : CUI
         if (splt.Length != 9)
             return;
 
-        for (int i = 0; i < CSingleton<CClient>.Instance.dsv.bap.ࡅ.Count; ++i)
+        for (int i = 0; i < CSingleton<CClient>.Instance.eUser.eUserInfo.m_lAdInfo.Count; ++i)
         {
-            if (CSingleton<CClient>.Instance.dsv.bap.ࡅ[i].ࣀ == splt[8])
+            if (CSingleton<CClient>.Instance.eUser.eUserInfo.m_lAdInfo[i].strRTID == splt[8])
                 return;
         }
 
         cAdpopcornInfo info = new cAdpopcornInfo();
-        info.bbp = bool.Parse(splt[0]);
-        info.ࡂ = splt[1];
-        info.ࠑ = splt[2];
-        info.bbq = splt[3];
-        info.ࡼ = Int32.Parse(splt[4]);
-        info.bbs = splt[5];
-        info.bbt = splt[6];
-        info.bbu = splt[7];
-        info.ࣀ = splt[8];
-        info.ࢲ = false;
-        CSingleton<CClient>.Instance.dsv.bap.ࡅ.Add(info);
+        info.bIsSuccess = bool.Parse(splt[0]);
+        info.strMessage = splt[1];
+        info.strItemKey = splt[2];
+        info.strItemName = splt[3];
+        info.iRewardQuantity = Int32.Parse(splt[4]);
+        info.strCampaignTitle = splt[5];
+        info.strCampaignKey = splt[6];
+        info.strCV = splt[7];
+        info.strRTID = splt[8];
+        info.bReceived = false;
+        CSingleton<CClient>.Instance.eUser.eUserInfo.m_lAdInfo.Add(info);
 
         IgaworksUnityPluginAOS.Adbrix.firstTimeExperience("onGetRewardInfo");
         IgaworksUnityPluginAOS.Adbrix.retention("onGetRewardInfo");
@@ -1582,16 +1623,16 @@ public partial class CMainUI : CUI
         if (!bool.Parse(splt[0]))
             return;
 
-        if (CSingleton<CClient>.Instance.dsv.bap.ࡅ.Count == 0)
+        if (CSingleton<CClient>.Instance.eUser.eUserInfo.m_lAdInfo.Count == 0)
             return;
 
         bool m_bStart = false;
         cAdpopcornInfo info = null;
-        for (int i = 0; i < CSingleton<CClient>.Instance.dsv.bap.ࡅ.Count; ++i)
+        for (int i = 0; i < CSingleton<CClient>.Instance.eUser.eUserInfo.m_lAdInfo.Count; ++i)
         {
-            info = CSingleton<CClient>.Instance.dsv.bap.ࡅ[i];
+            info = CSingleton<CClient>.Instance.eUser.eUserInfo.m_lAdInfo[i];
             // Unlike the other result handler, this one credits only the entry whose key matches.
-            if (info.ࣀ == splt[3] && info.ࢲ == false)
+            if (info.strRTID == splt[3] && info.bReceived == false)
             {
                 m_bStart = true;
                 break;
@@ -1601,8 +1642,8 @@ public partial class CMainUI : CUI
         if (m_bStart == false)
             return;
 
-        info.ࢲ = true;
-        PostRewardTicket += info.ࡼ;
+        info.bReceived = true;
+        PostRewardTicket += info.iRewardQuantity;
 
         StopCoroutine("onDidGiveRewardItemResultPopUp");
         StartCoroutine("onDidGiveRewardItemResultPopUp", "0.5");
@@ -1777,6 +1818,30 @@ public partial class CMainUI : CUI
     #endregion
 
 
+    // Notice popups built by CNoticeControl link their buttons to this screen.
+    public void EH_btn_Notice()
+    {
+        RemovePopupUI("popup_notice");
+        CNoticeControl notice_control = (CNoticeControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_NOTICE_CONTROL);
+        notice_control.ActiveNoticeList();
+    }
+
+    public void EH_btn_Detail(object sender)
+    {
+        if (GetUIData(((GameObject)sender).name, UIButtonMessage.Trigger.OnClick) == null)
+            return;
+
+        int index = (int)GetUIData(((GameObject)sender).name, UIButtonMessage.Trigger.OnClick);
+        RemovePopupUI("popup_notice_list");
+        CNoticeControl notice_control = (CNoticeControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_NOTICE_CONTROL);
+        notice_control.ShowNoticePopup(index);
+    }
+
+    public void EH_btn_Event_close()
+    {
+        RemovePopupUI("popup_notice_list");
+    }
+
     void onCheckNetworkStateMain(string networkState)
     {
         EH_btn_popup_empty();
@@ -1803,13 +1868,13 @@ public partial class CMainUI : CUI
 
                             // The new mark is cleared and saved only once and only while signed
                             // in. An exception from the UI call is logged and does not stop this.
-                            if (CSingleton<CClient>.Instance.dsv.bap.ࢵ == true)
+                            if (CSingleton<CClient>.Instance.eUser.eUserInfo.bOnAlarmAchieve == true)
                             {
-                                CSingleton<CClient>.Instance.dsv.bap.ࢵ = false;
+                                CSingleton<CClient>.Instance.eUser.eUserInfo.bOnAlarmAchieve = false;
                                 CSingleton<CFileControl>.Instance.SaveFile(false, true);
                             }
 
-                            ActiveUI("new_mark_Achievements", CSingleton<CClient>.Instance.dsv.bap.ࢵ, true);
+                            ActiveUI("new_mark_Achievements", CSingleton<CClient>.Instance.eUser.eUserInfo.bOnAlarmAchieve, true);
                         }
                     }
                     break;
@@ -1822,13 +1887,13 @@ public partial class CMainUI : CUI
                             try { ((GooglePlayGames.PlayGamesPlatform)Social.Active).ShowLeaderboardUI(); }
                             catch (Exception e) { Debug.Log("Exception ShowLeaderboardUI : " + e.Message); }
 
-                            if (CSingleton<CClient>.Instance.dsv.bap.ࡦ == true)
+                            if (CSingleton<CClient>.Instance.eUser.eUserInfo.bOnAlarmLeaderBoard == true)
                             {
-                                CSingleton<CClient>.Instance.dsv.bap.ࡦ = false;
+                                CSingleton<CClient>.Instance.eUser.eUserInfo.bOnAlarmLeaderBoard = false;
                                 CSingleton<CFileControl>.Instance.SaveFile(false, true);
                             }
 
-                            ActiveUI("new_mark_Leaderboard", CSingleton<CClient>.Instance.dsv.bap.ࡦ, true);
+                            ActiveUI("new_mark_Leaderboard", CSingleton<CClient>.Instance.eUser.eUserInfo.bOnAlarmLeaderBoard, true);
                         }
                     }
                     break;
@@ -1851,7 +1916,7 @@ public partial class CMainUI : CUI
         if (!EH_btn_Login_GooglePlay(CUI.e_GoogleLogin.showCloudMenu)) return;
 
         // 클라우드 세이브에 대한 동작을 서버 상태와 무관하게 처리 할 수 있도록 수정
-        if (slot_load_state != null && CSingleton<CFileControl>.Instance.ࢻ == false)
+        if (slot_load_state != null && CSingleton<CFileControl>.Instance.bConflictResolve == false)
         {
             CSingleton<CFileControl>.Instance.StartPreShowCloudData(CFileControl.e_PreShowDataUI.save);
             return;
@@ -1877,7 +1942,7 @@ public partial class CMainUI : CUI
         EditButtonLinkScript("auto_Checkbox01", this, UIButtonMessage.Trigger.OnClick);
         EditButtonLinkFunction("auto_Checkbox01", "EH_btn_cloud_auto_save", UIButtonMessage.Trigger.OnClick);
 
-        SetUICheckbox("auto_Checkbox01", CSingleton<CGlobalUI>.Instance.cum);
+        SetUICheckbox("auto_Checkbox01", CSingleton<CGlobalUI>.Instance.bCloudAutoSave);
 
         CLanguageControl lang_control = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
 
@@ -1886,7 +1951,7 @@ public partial class CMainUI : CUI
         // Only slot 0's date is shown. If there is no cloud data yet, a loading text is shown.
         if (0 < cloudData.Count)
         {
-            EditUILabelText("txt_date01", cloudData[0].aql.ToString());
+            EditUILabelText("txt_date01", cloudData[0].dtSaveTime.ToString());
         }
         else
         {
@@ -1931,7 +1996,7 @@ public partial class CMainUI : CUI
     public void EH_btn_cloud_auto_save()
     {
         // The checkbox state is copied and the account data saved on every click.
-        CSingleton<CGlobalUI>.Instance.cum = GetUICheckbox("auto_Checkbox01");
+        CSingleton<CGlobalUI>.Instance.bCloudAutoSave = GetUICheckbox("auto_Checkbox01");
         CSingleton<CFileControl>.Instance.SaveAccount();
     }
 
@@ -1956,7 +2021,7 @@ public partial class CMainUI : CUI
     {
         // The attention panel is skipped when it was turned off for good, when it was already
         // confirmed this run, or before the explain_start tutorial step is done.
-        if (CSingleton<CGlobalUI>.Instance.ࠑ == true)
+        if (CSingleton<CGlobalUI>.Instance.bShowAttentionPanel == true)
             return;
 
         if (CSingleton<CGlobalUI>.Instance.cul == true)
@@ -1985,7 +2050,7 @@ public partial class CMainUI : CUI
         CSingleton<CGlobalUI>.Instance.cul = true;
 
         // The checkbox decides whether the panel is suppressed from now on.
-        CSingleton<CGlobalUI>.Instance.ࠑ = GetUICheckbox("attention_Checkbox"); //팝업 다시보기 토글
+        CSingleton<CGlobalUI>.Instance.bShowAttentionPanel = GetUICheckbox("attention_Checkbox"); //팝업 다시보기 토글
         CSingleton<CFileControl>.Instance.SaveAccount();
         RemoveDynamicUI("popup_attention_Panel(Clone)");
     }
@@ -1995,10 +2060,10 @@ public partial class CMainUI : CUI
     public int _EventGold
     {
         // This uses the same offset storage as PostRewardTicket.
-        get { return _PreEventGold - CDefine.ࢮ; }
-        set { _PreEventGold = CDefine.ࢮ + value; }
+        get { return _PreEventGold - CDefine.nStaticValue; }
+        set { _PreEventGold = CDefine.nStaticValue + value; }
     }
-    private int _PreEventGold = CDefine.ࢮ;
+    private int _PreEventGold = CDefine.nStaticValue;
     void EH_btn_ReceiveEventGold()
     {
         if (GetUI("popup_event_gold(Clone)") == null)
@@ -2020,9 +2085,9 @@ public partial class CMainUI : CUI
 
             ActiveUI("Btt_event_gold_set", false, true);
             // bbn is set before the gold is added, and both are saved together below.
-            CSingleton<CClient>.Instance.dsv.bap.bbn = true;
+            CSingleton<CClient>.Instance.eUser.eUserInfo.bbn = true;
 
-            CSingleton<CClient>.Instance.dsv.bap.dux += _EventGold;
+            CSingleton<CClient>.Instance.eUser.eUserInfo.nGold += _EventGold;
 
             CSoundControl sound_cntl = (CSoundControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SOUND_CONTROL);
             sound_cntl.Play("fx_Get_item");

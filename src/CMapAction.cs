@@ -97,10 +97,10 @@ public class CMapActWin : CMapAction
 			startTime = cGameMain.GameTime();
 		}
 
-		CSingleton<CClient>.dzu.dsw.ࡱ = true;
-		CSingleton<CClient>.dzu.dsw.dbl = true;
-		CSingleton<CState>.dzu.ChangeEventState(CState.E_EVENT_STATES.ESTATE_RESULT);
-		CSingleton<CState>.dzu.AddEventStateChangeTime(1f, true);
+		CSingleton<CClient>.Instance.dsw.ࡱ = true;
+		CSingleton<CClient>.Instance.dsw.dbl = true;
+		CSingleton<CState>.Instance.ChangeEventState(CState.E_EVENT_STATES.ESTATE_RESULT);
+		CSingleton<CState>.Instance.AddEventStateChangeTime(1f, true);
 	}
 }
 
@@ -127,10 +127,10 @@ public class CMapActLose : CMapAction
 			startTime = cGameMain.GameTime();
 		}
 
-		CSingleton<CClient>.dzu.dsw.ࡱ = true;
-		CSingleton<CClient>.dzu.dsw.dbm = true;
-		CSingleton<CState>.dzu.ChangeEventState(CState.E_EVENT_STATES.ESTATE_RESULT);
-		CSingleton<CState>.dzu.AddEventStateChangeTime(1f, true);
+		CSingleton<CClient>.Instance.dsw.ࡱ = true;
+		CSingleton<CClient>.Instance.dsw.dbm = true;
+		CSingleton<CState>.Instance.ChangeEventState(CState.E_EVENT_STATES.ESTATE_RESULT);
+		CSingleton<CState>.Instance.AddEventStateChangeTime(1f, true);
 	}
 }
 
@@ -243,11 +243,11 @@ public class CMapActCreateMonster : CMapAction
 
 		if(bCreateStart)
 		{
-			CCardControl cCardControl = (CCardControl)CSingleton<CClient>.dzu.Control(CControl.EControlID.CI_CARD_CONTROL);
+			CCardControl cCardControl = (CCardControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CARD_CONTROL);
 
 			// One card and one regen name are picked at random; an empty list here would make the
 			// index out of range.
-			int randomCardId = CSingleton<CRandomTable>.dzu.GetRandom(15, 0, monsterCards.Count);
+			int randomCardId = CSingleton<CRandomTable>.Instance.GetRandom(15, 0, monsterCards.Count);
 			stCardInfo sCardInfo = cCardControl.GetCardInfo(monsterCards[randomCardId]);
 
 			// An unknown card skips this spawn, and for once mode isRunning stays true, so it is
@@ -258,7 +258,7 @@ public class CMapActCreateMonster : CMapAction
 			CUnitManager cUnitManager = (CUnitManager)cGameMain.Manager(CManager.EManagerID.MI_UNIT_MANAGER);
 			CMapManager cMapManager = (CMapManager)cGameMain.Manager(CManager.EManagerID.MI_MAP_MANAGER);
 
-			randomCardId = CSingleton<CRandomTable>.dzu.GetRandom(16, 0, monsterRegens.Count);
+			randomCardId = CSingleton<CRandomTable>.Instance.GetRandom(16, 0, monsterRegens.Count);
 			List<stMapRegen> lstMapRegen = cMapManager.GetlstMapRegen(monsterRegens[randomCardId], null);
 
 			cUnitManager.ReserveCreateMonster(btj, 0, sCardInfo.bbv, lstMapRegen[0].bly, 0f); 
@@ -532,7 +532,7 @@ public class CMapActWaveInvoke : CMapAction
 			{
 				waveCount++;
 
-				CCardControl cCardControl = (CCardControl)CSingleton<CClient>.dzu.Control(CControl.EControlID.CI_CARD_CONTROL);
+				CCardControl cCardControl = (CCardControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CARD_CONTROL);
 				List<stMapRegen> lstMapRegen = null;
 				int randomCardId = 0;
 				int randomMapRegenId = 0;
@@ -550,16 +550,16 @@ public class CMapActWaveInvoke : CMapAction
 							break;
 
 						case stWaveInfo.e_RandomPlace.random:
-							randomCardId = sStartWaveInfo.bmi[CSingleton<CRandomTable>.dzu.GetRandom(17 + i, 0, sStartWaveInfo.bmi.Count)];
+							randomCardId = sStartWaveInfo.bmi[CSingleton<CRandomTable>.Instance.GetRandom(17 + i, 0, sStartWaveInfo.bmi.Count)];
 							// The range shrinks by i because each pick marks one regen as used, so
 							// the index counts only free slots.
-							randomMapRegenId = CSingleton<CRandomTable>.dzu.GetRandom(18 + i, 0, sStartWaveInfo.bmh.Count - i);
+							randomMapRegenId = CSingleton<CRandomTable>.Instance.GetRandom(18 + i, 0, sStartWaveInfo.bmh.Count - i);
 							break;
 
 						case stWaveInfo.e_RandomPlace.random_place:
 							if(sStartWaveInfo.bmm == 1) // 순서대로 반복 생성
 							{
-								int randomIndex = CSingleton<CRandomTable>.dzu.GetRandom(17 + i, 0, sStartWaveInfo.bmi.Count - i);
+								int randomIndex = CSingleton<CRandomTable>.Instance.GetRandom(17 + i, 0, sStartWaveInfo.bmi.Count - i);
 
 								int freeCardCount = 0;
 								for(int k = 0; k < sStartWaveInfo.bmj; k++)
@@ -604,7 +604,7 @@ public class CMapActWaveInvoke : CMapAction
 									randomCardId = sStartWaveInfo.bmi[i];
 							}
 
-							randomMapRegenId = CSingleton<CRandomTable>.dzu.GetRandom(19 + i, 0, sStartWaveInfo.bmh.Count - i);
+							randomMapRegenId = CSingleton<CRandomTable>.Instance.GetRandom(19 + i, 0, sStartWaveInfo.bmh.Count - i);
 							break;
 					}
 
@@ -857,16 +857,16 @@ public class CMapActPVPResult : CMapAction
 			startTime		 = cGameMain.GameTime();
 		}
 
-		CSingleton<CClient>.dzu.dsw.ࡱ = true;
+		CSingleton<CClient>.Instance.dsw.ࡱ = true;
 
 		CUnitManager cUnitManager = (CUnitManager)cGameMain.Manager(CManager.EManagerID.MI_UNIT_MANAGER);
 		CUnit cUnit_My = cUnitManager.GetUserUnit();
-		CUnit cUnit_Other = cUnitManager.GetOtherUserUnit(CSingleton<CClient>.dzu.dsv.ࡿ);
+		CUnit cUnit_Other = cUnitManager.GetOtherUserUnit(CSingleton<CClient>.Instance.dsv.ࡿ);
 		// A missing opponent counts as a win; equal HP percentages set neither the win nor the
 		// loss flag.
 		if(cUnit_Other == null)
 		{
-			CSingleton<CClient>.dzu.dsw.dbl = true;
+			CSingleton<CClient>.Instance.dsw.dbl = true;
 		}
 		else
 		{
@@ -874,12 +874,12 @@ public class CMapActPVPResult : CMapAction
 			float other_hpPercent = CDefine.CalPercent(cUnit_Other.ࢉ.ࠓ, cUnit_Other.ࢉ.duu);
 
 			if(my_hpPercent > other_hpPercent)
-				CSingleton<CClient>.dzu.dsw.dbl = true;
+				CSingleton<CClient>.Instance.dsw.dbl = true;
 			else if(my_hpPercent < other_hpPercent)
-				CSingleton<CClient>.dzu.dsw.dbm = true;
+				CSingleton<CClient>.Instance.dsw.dbm = true;
 		}
 
-		CSingleton<CState>.dzu.ChangeEventState(CState.E_EVENT_STATES.ESTATE_RESULT);
-		CSingleton<CState>.dzu.AddEventStateChangeTime(1f, true);
+		CSingleton<CState>.Instance.ChangeEventState(CState.E_EVENT_STATES.ESTATE_RESULT);
+		CSingleton<CState>.Instance.AddEventStateChangeTime(1f, true);
 	}
 }

@@ -66,7 +66,7 @@ public class CMapManager : CManager
 			string szFilePath = PathDefine.GetAssetBundlePath("maps_" + id.ToLower(), false);
 			// The bundle path is a format template. The current map-info pak version, converted to
 			// text, is put into its placeholder.
-			szFilePath = string.Format(szFilePath, HNUM.ToNumText(CSingleton<CBundleManager>.instance.CurrentVersion[ePakFileType.MAP_INFO].Key));
+			szFilePath = string.Format(szFilePath, HNUM.ToNumText(CSingleton<CBundleManager>.Instance.CurrentVersion[ePakFileType.MAP_INFO].Key));
 
 			szFilePath = CPath.PathForWWW(szFilePath);
 			WWW bundle = new WWW(szFilePath);
@@ -99,7 +99,7 @@ public class CMapManager : CManager
 		{
 			string szFilePath = PathDefine.GetAssetBundlePath("waves_" + id.ToLower(), false);
 			// The wave table uses its own pak version, separate from the one for map info.
-			szFilePath = string.Format(szFilePath, HNUM.ToNumText(CSingleton<CBundleManager>.instance.CurrentVersion[ePakFileType.MAP_WAVE].Key));
+			szFilePath = string.Format(szFilePath, HNUM.ToNumText(CSingleton<CBundleManager>.Instance.CurrentVersion[ePakFileType.MAP_WAVE].Key));
 
 			szFilePath = CPath.PathForWWW(szFilePath);
 			WWW bundle = new WWW(szFilePath);
@@ -147,7 +147,7 @@ public class CMapManager : CManager
         XmlDocument MapInfoXmlDoc = new XmlDocument();
         {
 			string szFilePath = PathDefine.GetAssetBundlePath("maps_" + id.ToLower(), false);
-			szFilePath = string.Format(szFilePath, HNUM.ToNumText(CSingleton<CBundleManager>.instance.CurrentVersion[ePakFileType.MAP_INFO].Key));
+			szFilePath = string.Format(szFilePath, HNUM.ToNumText(CSingleton<CBundleManager>.Instance.CurrentVersion[ePakFileType.MAP_INFO].Key));
 			
 			szFilePath = CPath.PathForWWW(szFilePath);
 			WWW bundle = new WWW(szFilePath);
@@ -957,7 +957,7 @@ public class CMapManager : CManager
     /// </summary>
     public void CalcCountPreMonster(ref Dictionary<string, int> dicPreMonster, ref Dictionary<string, int> dicMonster, ref List<int> lstDoneAction, ref List<int> lstPreMonster)
     {
-        CCardControl cardControl = (CCardControl)CSingleton<CClient>.instance.Control(CControl.EControlID.CI_CARD_CONTROL);
+        CCardControl cardControl = (CCardControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CARD_CONTROL);
 
         CMapAction mapAction = null;
         lstDoneAction.Add(1);
@@ -1057,7 +1057,7 @@ public class CMapManager : CManager
         if (info.m_byRegenCount == 0)
             return;
 
-        CCardControl cardControl = (CCardControl)CSingleton<CClient>.instance.Control(CControl.EControlID.CI_CARD_CONTROL);
+        CCardControl cardControl = (CCardControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CARD_CONTROL);
         // Integer division spreads the regen count over the monster list. For example, 10 regens
         // and 3 monsters give 3 per model. When there are more monsters than regens, this gives 0.
         int iCountPer = info.m_byRegenCount / info.m_lstMonster.Count;
@@ -1094,7 +1094,7 @@ public class CMapManager : CManager
     void CalcCountPreAfterEffect(ref Dictionary<string, int> dicPreMonster, ref List<int> lstDoneAction, int iCardInfo)
     {
         int iCard = iCardInfo;        
-        CCardControl cardControl = (CCardControl)CSingleton<CClient>.instance.Control(CControl.EControlID.CI_CARD_CONTROL);
+        CCardControl cardControl = (CCardControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CARD_CONTROL);
         stCardInfo cardInfo = cardControl.GetCardInfo(iCard);
 
         if (!lstDoneAction.Exists(delegate(int i) { return iCard == i; }))
@@ -1113,7 +1113,7 @@ public class CMapManager : CManager
     {
         int iCard = iCardInfo;
         
-        CCardControl cardControl = (CCardControl)CSingleton<CClient>.instance.Control(CControl.EControlID.CI_CARD_CONTROL);
+        CCardControl cardControl = (CCardControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CARD_CONTROL);
         stCardInfo cardInfo = cardControl.GetCardInfo(iCard);
 
         if (!lstDoneAction.Exists(delegate(int i) { return iCard == i; }))
@@ -1127,7 +1127,7 @@ public class CMapManager : CManager
 
     void CalcCountPreSpawnMonster(ref Dictionary<string, int> dicPreMonster, ref Dictionary<string, int> dicMonster, ref List<int> lstDoneAction, ref List<int> lstPreMonster)
     {
-        CCardControl cardControl = (CCardControl)CSingleton<CClient>.instance.Control(CControl.EControlID.CI_CARD_CONTROL);
+        CCardControl cardControl = (CCardControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CARD_CONTROL);
         List<int> lstTemp = new List<int>();
         // The card list is copied, so the cards that skills add during this pass are not
         // themselves scanned. The body still reads lstDoneAction by index, which matches the copy
@@ -1195,7 +1195,7 @@ public class CMapManager : CManager
     /// </summary>
     void CalcCountPreMonsterSkill(int iCardNum, ref Dictionary<string, int> dicPreMonster, ref Dictionary<string, int> dicMonster, ref List<int> lstDoneAction, ref List<int> lstPreMonster, int iSkillIndex)
     {
-        CCardControl cardControl = (CCardControl)CSingleton<CClient>.instance.Control(CControl.EControlID.CI_CARD_CONTROL);
+        CCardControl cardControl = (CCardControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CARD_CONTROL);
         stMonsterSkill skill = cardControl.GetMonsterSkill(iSkillIndex);
 
         if (skill.index_ == 0)
@@ -1289,7 +1289,7 @@ public class CMapManager : CManager
 
     public override void Update()
     {
-        if (CSingleton<CState>.instance.EventState == CSingleton<CState>.instance.PlayingState)
+        if (CSingleton<CState>.Instance.EventState == CSingleton<CState>.Instance.PlayingState)
             UpdateEventState();
     }
 
@@ -1477,7 +1477,7 @@ public class CMapManager : CManager
     /// </summary>
     void UpdateEventState()
     {
-        switch (CSingleton<CState>.instance.EventState)
+        switch (CSingleton<CState>.Instance.EventState)
         {
             case CState.E_EVENT_STATES.ESTATE_INIT:
                 break;
@@ -1678,7 +1678,7 @@ public class CMapManager : CManager
             // This picks a random non-wave chain. It depends on the dictionary listing its keys in
             // the same order in both loops. With no non-wave chains, it falls through to a direct
             // lookup of "0".
-            int iRandom = CSingleton<CRandomTable>.instance.GetRandom(6, 0, iCnt);
+            int iRandom = CSingleton<CRandomTable>.Instance.GetRandom(6, 0, iCnt);
 
             int iCount = 0;
             foreach (string str in m_dicRegen.Keys)
@@ -1774,7 +1774,7 @@ public class CMapManager : CManager
                     iCnt++;
             }
 
-            int iRandom = CSingleton<CRandomTable>.instance.GetRandom(7, 0, iCnt);
+            int iRandom = CSingleton<CRandomTable>.Instance.GetRandom(7, 0, iCnt);
 
             int iCount = 0;
             foreach (string str in m_dicRegen.Keys)
@@ -2215,7 +2215,7 @@ public class CMapManager : CManager
 
         // //////////////////////////////////////////////////////////////
         // 라운드 표시 및 텍스트 표시
-        CSingleton<CClient>.instance.Data.Battle.Round = m_iRound;
+        CSingleton<CClient>.Instance.Data.Battle.Round = m_iRound;
         CUIManager pUIManager = (CUIManager)Manager(CManager.EManagerID.MI_UI_MANAGER);
         // The round banner is first cleared, then shown 1.1 seconds later with the new round. The
         // target text is refreshed after 1.0 second.

@@ -62,7 +62,7 @@ public class CMessageProcess
             // turns the page.
             if (btMaxLine <= lnLine && lnLine % 2 == 0)
             {
-                if (CSingleton<CInput>.instance.bMouseLeft)
+                if (CSingleton<CInput>.Instance.bMouseLeft)
                 {
                     // Raising lnLine to an odd value before NextPage is what lets NextPage hide
                     // the old lines.
@@ -72,7 +72,7 @@ public class CMessageProcess
                 return false;
             }
             lnLine++;
-            COptionControl ePopt = (COptionControl)CSingleton<CClient>.instance.Control(CControl.EControlID.CI_OPTION_CONTROL);
+            COptionControl ePopt = (COptionControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_OPTION_CONTROL);
             if (ePopt.eLanguageType == ELanguageType.KOREAN)
             {
                 // Reads the character before the cursor, so wrapping assumes at least one
@@ -160,7 +160,7 @@ public class CMessageProcess
             eStringMessage = eStringMessage.Remove(nStringMessageProgress, 1);
             switch (eStringMessage[nStringMessageProgress])
             {
-                case 'n': eStringMessage = eStringMessage.Insert(nStringMessageProgress + 1, CSingleton<CClient>.instance.eUser.eUserInfo.sName.Trim()); break;
+                case 'n': eStringMessage = eStringMessage.Insert(nStringMessageProgress + 1, CSingleton<CClient>.Instance.eUser.eUserInfo.sName.Trim()); break;
             }
             eStringMessage = eStringMessage.Remove(nStringMessageProgress, 1);
         }

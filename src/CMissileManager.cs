@@ -298,11 +298,11 @@ public class CMissileManager : CManager
 
 	public void CalcCountPreMissile(ref Dictionary<string, int> dicMissile, ref Dictionary<string, int> dicSound, List<int> cardList)
 	{
-		CCardControl cardControl = (CCardControl)CSingleton<CClient>.Inst.Control(CControl.EControlID.CI_CARD_CONTROL);
-		CUserControl userControl = (CUserControl)CSingleton<CClient>.Inst.Control(CControl.EControlID.CI_USER_CONTROL);
-		CSkillControl skillControl = (CSkillControl)CSingleton<CClient>.Inst.Control(CControl.EControlID.CI_SKILL_CONTROL);
-		CCharacterControl characterControl = (CCharacterControl)CSingleton<CClient>.Inst.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
-		CSoundControl soundControl = (CSoundControl)CSingleton<CClient>.Inst.Control(CControl.EControlID.CI_SOUND_CONTROL);
+		CCardControl cardControl = (CCardControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CARD_CONTROL);
+		CUserControl userControl = (CUserControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_USER_CONTROL);
+		CSkillControl skillControl = (CSkillControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SKILL_CONTROL);
+		CCharacterControl characterControl = (CCharacterControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
+		CSoundControl soundControl = (CSoundControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SOUND_CONTROL);
 
 		foreach (long nUserKey in userControl.m_UserMap.Keys)
 		{
@@ -317,7 +317,7 @@ public class CMissileManager : CManager
 			AddPreSoundCount(ref dicSound, missileInfo.m_SoundEnd, 1);
 
 			//대기사운드
-			stCharacterInfo characterInfo = characterControl.GetCharacterInfo(CSingleton<CClient>.Inst.cUser.m_Max.m_nCharacterKey);
+			stCharacterInfo characterInfo = characterControl.GetCharacterInfo(CSingleton<CClient>.Instance.cUser.m_Max.m_nCharacterKey);
 			stSoundTable soundTable = soundControl.GetSoundTable(characterInfo.m_nUseSoundTable);
 			foreach(string strKey in soundTable.m_Sound.Keys)
 				AddPreSoundCount(ref dicSound, soundTable.m_Sound[strKey], 1);
@@ -398,7 +398,7 @@ public class CMissileManager : CManager
 
 	void CalcCountPreMonsterSkill(ref Dictionary<string, int> dicMissile, ref Dictionary<string, int> dicSound, int nMonsterSkillKey)
 	{
-		CCardControl cardControl = (CCardControl)CSingleton<CClient>.Inst.Control(CControl.EControlID.CI_CARD_CONTROL);
+		CCardControl cardControl = (CCardControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CARD_CONTROL);
 		
 		//몬스터 스킬
 		stMonsterSkill monsterSkill = cardControl.GetMonsterSkill(nMonsterSkillKey);
@@ -472,7 +472,7 @@ public class CMissileManager : CManager
 
 	public override void Update()
 	{
-		COptionControl optionControl	= (COptionControl)CSingleton<CClient>.Inst.Control(CControl.EControlID.CI_OPTION_CONTROL);
+		COptionControl optionControl	= (COptionControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_OPTION_CONTROL);
 
 		CVisualManager VVVMgr		= (CVisualManager)Manager(EManagerID.MI_START_INIT);
 		CSoundManager SSSMgr		= (CSoundManager)Manager(EManagerID.MI_SOUND_MANAGER);
@@ -680,7 +680,7 @@ public class CMissileManager : CManager
 
 	private void UpdateEventState()
 	{
-		switch (CSingleton<CState>.Inst.m_eEventState)
+		switch (CSingleton<CState>.Instance.m_eEventState)
 		{
 		case CState.E_EVENT_STATES.ESTATE_INIT:
 			break;
@@ -704,7 +704,7 @@ public class CMissileManager : CManager
         if (pUnit.m_move == null)
 			return;
 			
-		CSingleton<CRandomTable>.Inst.CreateSeed();
+		CSingleton<CRandomTable>.Instance.CreateSeed();
 		
 		//정보를 얻는다...
 		stMissileInfo missileInfo = GetMissileInfo(nMissileKey);
@@ -1019,8 +1019,8 @@ public class CMissileManager : CManager
 			{
 				moveToPosition = pMissile.m_MoveToPosi;
 				float fDistance = Vector3.Distance(pMissile.m_Position, pMissile.m_MoveToPosi);
-				float fRandomX = CSingleton<CRandomTable>.Inst.GetRandom(8, -pMissile.m_missileInfo.m_AccuracyRange, pMissile.m_missileInfo.m_AccuracyRange);
-				float fRandomZ = CSingleton<CRandomTable>.Inst.GetRandom(9, -pMissile.m_missileInfo.m_AccuracyRange, pMissile.m_missileInfo.m_AccuracyRange);
+				float fRandomX = CSingleton<CRandomTable>.Instance.GetRandom(8, -pMissile.m_missileInfo.m_AccuracyRange, pMissile.m_missileInfo.m_AccuracyRange);
+				float fRandomZ = CSingleton<CRandomTable>.Instance.GetRandom(9, -pMissile.m_missileInfo.m_AccuracyRange, pMissile.m_missileInfo.m_AccuracyRange);
 				moveToPosition.x += fRandomX;
 				moveToPosition.z += fRandomZ;
 				pMissile.m_MoveToPosi = moveToPosition;

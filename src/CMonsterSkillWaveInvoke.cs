@@ -14,7 +14,7 @@ public class CMonsterSkillWaveInvoke : CMonsterSkill {
     int nWaveStartIdx = 1000;
     public override void Start() {
         // 웨이져의 경우 스킬 시작시 웨이브 발현
-        CVisualControl mVisualControl = (CVisualControl)CSingleton<CClient>.It.Control(CControl.EControlID.CI_VISUAL_CONTROL);
+        CVisualControl mVisualControl = (CVisualControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_VISUAL_CONTROL);
         eWaveState = mVisualControl.GetAnimAtString(m_mySkillInfo.m_sAnimName);
         CMapManager pMapManager = (CMapManager)Manager(CManager.EManagerID.MI_MAP_MANAGER);
         foreach (int _waveIdx in m_mySkillInfo.m_nActionWaveIndexArray) {

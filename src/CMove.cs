@@ -25,6 +25,9 @@ public class CMove
 	public bool m_bSpeedChanged = false;				// 가속 정보가 새로 계산 되었음
 	public bool m_bLerpMove = false;					// Lerp 로 이동 또는 한 프레임 이동으로 이동
 	public bool m_bCantMove = false;					// Wall 등에 때문에 이동이 취소된 경우, UI에서 값을 갖는다. 이동 가능 시간을 충분히 설정해 두어야 함.
+	public UnityEngine.Vector3 curPos = UnityEngine.Vector3.zero;				// 유닛의 현재 위치
+	public UnityEngine.Vector2 axis = UnityEngine.Vector2.zero;				// 입력 축 (x: 좌우, y: 앞뒤)
+	public UnityEngine.Vector2 keyDir = UnityEngine.Vector2.zero;				// 키 입력 방향
 
 	public void Reset()
 	{

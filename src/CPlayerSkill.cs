@@ -218,7 +218,7 @@ public abstract class CPlayerSkill
     /// </summary>
     public void ShootAfterProcess()
     {
-        if (m_cOwnerUnit.m_iPlayerIndex == CSingleton<CClient>.instance.m_cPlayer.m_iPlayerIndex)
+        if (m_cOwnerUnit.m_iPlayerIndex == CSingleton<CClient>.Instance.m_cPlayer.m_iPlayerIndex)
         {
             CUIManager cUI = (CUIManager)Manager(CManager.EManagerID.MI_UI_MANAGER);
             cUI.m_cUI_SkillButton.RevertOriginalColor("round_ring" + m_EquipSkill.m_bSlotIndex + "_0", true);
@@ -269,7 +269,7 @@ public abstract class CPlayerSkill
         if (m_stSI.m_bExtentReady)
             return;
 
-        if (m_cOwnerUnit.m_iPlayerIndex == CSingleton<CClient>.instance.m_cPlayer.m_iPlayerIndex)
+        if (m_cOwnerUnit.m_iPlayerIndex == CSingleton<CClient>.Instance.m_cPlayer.m_iPlayerIndex)
         {
             CUIManager cUI = (CUIManager)Manager(CManager.EManagerID.MI_UI_MANAGER);
             cUI.m_cUI_SkillButton.RevertOriginalColor("round_ring" + m_EquipSkill.m_bSlotIndex + "_0", true);

@@ -58,7 +58,7 @@ public class CPlayerSkillFireArrow : CPlayerSkill
 
         for (int i = 0; i < list.Count; i++)
         {
-            cUM.DamageProcess(m_cOwnerUnit, list[i], list[i].m_cState.Position, 0f, false, CCollisionProcess.e_CollisionPart.BODY, 0.0f, 0.0f, stSI.m_iDamageIndex, m_EquipSkill.m_iSkillIndex, 1.0f, CSingleton<CInput>.instance.vecMousePosition, stMissileInfo.e_damageType.NONE);
+            cUM.DamageProcess(m_cOwnerUnit, list[i], list[i].m_cState.Position, 0f, false, CCollisionProcess.e_CollisionPart.BODY, 0.0f, 0.0f, stSI.m_iDamageIndex, m_EquipSkill.m_iSkillIndex, 1.0f, CSingleton<CInput>.Instance.vecMousePosition, stMissileInfo.e_damageType.NONE);
 
             CMissileManager cMM = (CMissileManager)Manager(CManager.EManagerID.MI_MISSILE_MANAGER);
             stMissileInfo stMI = cMM.GetMissileInfo(stSI.m_iDamageIndex);

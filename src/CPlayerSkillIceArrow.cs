@@ -29,7 +29,7 @@ public class CPlayerSkillIceArrow : CPlayerSkill
         m_fReservationWhenShootCondition = 0.0f;
 
         // The random shoot delay is passed to the hit trigger in HitAfterProcess.
-        m_fShootDelay = CSingleton<CRandomTable>.instance.GetRandom(48, 0, 100);
+        m_fShootDelay = CSingleton<CRandomTable>.Instance.GetRandom(48, 0, 100);
 
         m_eSkillAnimState = CAnimatorController.e_State.Skill1;
 
@@ -178,7 +178,7 @@ public class CPlayerSkillIceArrow : CPlayerSkill
 
         for (int i = 0; i < list.Count; i++)
         {
-            cUM.DamageProcess(m_cOwnerUnit, list[i], list[i].m_cState.Position, 0f, false, CCollisionProcess.e_CollisionPart.BODY, 0.0f, 0.0f, stSI.m_iDamageIndex, m_EquipSkill.m_iSkillIndex, 1.0f, CSingleton<CInput>.instance.vecMousePosition, stMissileInfo.e_damageType.NONE);
+            cUM.DamageProcess(m_cOwnerUnit, list[i], list[i].m_cState.Position, 0f, false, CCollisionProcess.e_CollisionPart.BODY, 0.0f, 0.0f, stSI.m_iDamageIndex, m_EquipSkill.m_iSkillIndex, 1.0f, CSingleton<CInput>.Instance.vecMousePosition, stMissileInfo.e_damageType.NONE);
 
             CMissileManager cMM = (CMissileManager)Manager(CManager.EManagerID.MI_MISSILE_MANAGER);
             stMissileInfo stMI = cMM.GetMissileInfo(stSI.m_iDamageIndex);

@@ -671,9 +671,9 @@ public class CResultUI : CUI
 
         // Any interstitial ad is hidden only once. The flag stops a second call coming from both
         // OnDestroy and the close button.
-        if (CSingletonMono<AdMobManager>.CurrentInstance != null)
+        if (CSingletonMono<AdMobManager>.Instance != null)
         {
-            CSingletonMono<AdMobManager>.CurrentInstance.HideInterstitial();
+            CSingletonMono<AdMobManager>.Instance.HideInterstitial();
         }
         
         ___eisDestroyed = true;

@@ -86,7 +86,7 @@ public class CSimulationManager : CManager
 		{
 		case CState.E_EVENT_STATES.ESTATE_INIT:
 			CGameMain gameMain = (CGameMain)Manager( EManagerID.MI_GAME_MAIN );
-			if( CClient.Get().IsLoadDefaultSettingComplete() && CClient.Get().IsControlLoadComplete() && CClient.Get().IsFileLoadComplete()
+			if( CSingleton<CClient>.Instance.IsLoadDefaultSettingComplete() && CSingleton<CClient>.Instance.IsControlLoadComplete() && CSingleton<CClient>.Instance.IsFileLoadComplete()
 				&& gameMain.IsManagerLoadComplete())
 			{
 				CreateGame();	// 씬에 게임 오브젝트 등록.
@@ -127,8 +127,8 @@ public class CSimulationManager : CManager
 			CUnitManager unitManager = (CUnitManager)Manager( EManagerID.MI_UNIT_MANAGER );
 			unitManager.AllMonsterMotionStop();
 
-			CSoundControl sndControl = (CSoundControl)CClient.Get().Control( CControl.EControlID.CI_SOUND_CONTROL );
-			if(CClient.Get().m_tempDatas.m_bIsSuccessStage)
+			CSoundControl sndControl = (CSoundControl)CSingleton<CClient>.Instance.Control( CControl.EControlID.CI_SOUND_CONTROL );
+			if(CSingleton<CClient>.Instance.m_tempDatas.m_bIsSuccessStage)
 			{
 				// A dead player unit keeps its death pose; the win motion plays only while it is
 				// alive. The success sound plays in any case.
@@ -137,7 +137,7 @@ public class CSimulationManager : CManager
 				sndControl.Play("fx_ui_success");
 			}
 
-			if(CClient.Get().m_tempDatas.m_bIsFailStage)
+			if(CSingleton<CClient>.Instance.m_tempDatas.m_bIsFailStage)
 			{
 				// On a fail with the player already dead, neither the fail motion nor the fail
 				// sound is played.
@@ -151,8 +151,8 @@ public class CSimulationManager : CManager
 			// Any result that is not a plain success counts as failure here, and in hell mode
 			// (module id non-zero) the failure screen is skipped and the clear branch runs
 			// instead.
-			if( ( CClient.Get().m_tempDatas.m_bIsSuccessStage == false || CClient.Get().m_tempDatas.m_bIsFailStage )
-				&& CClient.Get().m_PlayerInfo.m_userInfo.m_nHellModeModuleId == 0 )
+			if( ( CSingleton<CClient>.Instance.m_tempDatas.m_bIsSuccessStage == false || CSingleton<CClient>.Instance.m_tempDatas.m_bIsFailStage )
+				&& CSingleton<CClient>.Instance.m_PlayerInfo.m_userInfo.m_nHellModeModuleId == 0 )
 			{
 				UnityEngine.Object o = ResourceSwitcher.Load("Atlas/grayDot", typeof(Texture2D));
 				CGamePlay.Get().BackTexture = (Texture2D)o;
@@ -178,7 +178,7 @@ public class CSimulationManager : CManager
 				if(unitManager.GetUserUnit().m_userFlag.m_bNoSkillFlag)
 				{
 					// 스킬 안쓰고 클리어 했으면
-					if( CClient.Get().m_PlayerInfo.m_userInfo.m_listNoSkillClearStageUnitID.Exists( ( int id ) => { return mapMgr.m_stPlayingMapInfo.nId * 10 + mapMgr.m_stPlayingMapInfo.nStep == id; } ))
+					if( CSingleton<CClient>.Instance.m_PlayerInfo.m_userInfo.m_listNoSkillClearStageUnitID.Exists( ( int id ) => { return mapMgr.m_stPlayingMapInfo.nId * 10 + mapMgr.m_stPlayingMapInfo.nStep == id; } ))
 					{
 						
 					}
@@ -187,20 +187,20 @@ public class CSimulationManager : CManager
 						// Stage key is map id times 10 plus step, e.g. map 12 step 3 gives 123.
 						// The key is added only once, so a repeat clear leaves the list unchanged.
 						// Ids from steps of 10 or more would collide with the next map id.
-						CClient.Get().m_PlayerInfo.m_userInfo.m_listNoSkillClearStageUnitID.Add( mapMgr.m_stPlayingMapInfo.nId * 10 + mapMgr.m_stPlayingMapInfo.nStep );
+						CSingleton<CClient>.Instance.m_PlayerInfo.m_userInfo.m_listNoSkillClearStageUnitID.Add( mapMgr.m_stPlayingMapInfo.nId * 10 + mapMgr.m_stPlayingMapInfo.nStep );
 					}
 					
 					if(Social.localUser.authenticated)
 					{
-						CAchieveControl achiveControl = (CAchieveControl)CClient.Get().Control( CControl.EControlID.CI_ACHIEVE_CONTROL );
-						string strAchieveID = achiveControl.GetAchieveID( stAchieve.e_Type.noskill, ( byte )CClient.Get().m_PlayerInfo.m_userInfo.m_nSelectedCharID, mapMgr.m_stPlayingMapInfo.nId * 10 + mapMgr.m_stPlayingMapInfo.nStep );
+						CAchieveControl achiveControl = (CAchieveControl)CSingleton<CClient>.Instance.Control( CControl.EControlID.CI_ACHIEVE_CONTROL );
+						string strAchieveID = achiveControl.GetAchieveID( stAchieve.e_Type.noskill, ( byte )CSingleton<CClient>.Instance.m_PlayerInfo.m_userInfo.m_nSelectedCharID, mapMgr.m_stPlayingMapInfo.nId * 10 + mapMgr.m_stPlayingMapInfo.nStep );
 						// An empty id means no achievement matches this character and stage, so
 						// nothing is reported.
 						if( !string.IsNullOrEmpty(strAchieveID) )
 						{
 							// 업적추가
-							CClient.Get().m_PlayerInfo.m_userInfo.m_bIsFulfilledAchievement = true;
-							CClient.Get().m_PlayerInfo.m_userInfo.m_bIsSendAchievement = true;
+							CSingleton<CClient>.Instance.m_PlayerInfo.m_userInfo.m_bIsFulfilledAchievement = true;
+							CSingleton<CClient>.Instance.m_PlayerInfo.m_userInfo.m_bIsSendAchievement = true;
 							Social.ReportProgress(strAchieveID, 100.0f, (bool success) => 
 							{
 							});
@@ -211,24 +211,24 @@ public class CSimulationManager : CManager
 				if(unitManager.GetUserUnit().m_userFlag.m_bNoDamageFlag)
 				{
 					// 무피격 했으면
-					if( CClient.Get().m_PlayerInfo.m_userInfo.m_listNoHitClearStageUnitID.Exists( ( int id ) => { return mapMgr.m_stPlayingMapInfo.nId * 10 + mapMgr.m_stPlayingMapInfo.nStep == id; } ))
+					if( CSingleton<CClient>.Instance.m_PlayerInfo.m_userInfo.m_listNoHitClearStageUnitID.Exists( ( int id ) => { return mapMgr.m_stPlayingMapInfo.nId * 10 + mapMgr.m_stPlayingMapInfo.nStep == id; } ))
 					{
 
 					}
 					else
 					{
-						CClient.Get().m_PlayerInfo.m_userInfo.m_listNoHitClearStageUnitID.Add( mapMgr.m_stPlayingMapInfo.nId * 10 + mapMgr.m_stPlayingMapInfo.nStep );
+						CSingleton<CClient>.Instance.m_PlayerInfo.m_userInfo.m_listNoHitClearStageUnitID.Add( mapMgr.m_stPlayingMapInfo.nId * 10 + mapMgr.m_stPlayingMapInfo.nStep );
 					}
 
 					if(Social.localUser.authenticated)
 					{
-						CAchieveControl achiveControl = (CAchieveControl)CClient.Get().Control( CControl.EControlID.CI_ACHIEVE_CONTROL );
-						string strAchieveID = achiveControl.GetAchieveID( stAchieve.e_Type.nohit, ( byte )CClient.Get().m_PlayerInfo.m_userInfo.m_nSelectedCharID, mapMgr.m_stPlayingMapInfo.nId * 10 + mapMgr.m_stPlayingMapInfo.nStep );
+						CAchieveControl achiveControl = (CAchieveControl)CSingleton<CClient>.Instance.Control( CControl.EControlID.CI_ACHIEVE_CONTROL );
+						string strAchieveID = achiveControl.GetAchieveID( stAchieve.e_Type.nohit, ( byte )CSingleton<CClient>.Instance.m_PlayerInfo.m_userInfo.m_nSelectedCharID, mapMgr.m_stPlayingMapInfo.nId * 10 + mapMgr.m_stPlayingMapInfo.nStep );
 						if( !string.IsNullOrEmpty(strAchieveID) )
 						{
 							// 업적추가
-							CClient.Get().m_PlayerInfo.m_userInfo.m_bIsFulfilledAchievement = true;
-							CClient.Get().m_PlayerInfo.m_userInfo.m_bIsSendAchievement = true;
+							CSingleton<CClient>.Instance.m_PlayerInfo.m_userInfo.m_bIsFulfilledAchievement = true;
+							CSingleton<CClient>.Instance.m_PlayerInfo.m_userInfo.m_bIsSendAchievement = true;
 							Social.ReportProgress(strAchieveID, 100.0f, (bool success) => 
 							{
 							});
@@ -239,24 +239,24 @@ public class CSimulationManager : CManager
 				if(unitManager.GetUserUnit().m_userFlag.m_bNoJumpDodgeFlag)
 				{
 					// 대쉬로만 클리어 했으면 
-					if( CClient.Get().m_PlayerInfo.m_userInfo.m_listOnlyDashClearStageUnitID.Exists( ( int id ) => { return mapMgr.m_stPlayingMapInfo.nId * 10 + mapMgr.m_stPlayingMapInfo.nStep == id; } ))
+					if( CSingleton<CClient>.Instance.m_PlayerInfo.m_userInfo.m_listOnlyDashClearStageUnitID.Exists( ( int id ) => { return mapMgr.m_stPlayingMapInfo.nId * 10 + mapMgr.m_stPlayingMapInfo.nStep == id; } ))
 					{
 
 					}
 					else
 					{
-						CClient.Get().m_PlayerInfo.m_userInfo.m_listOnlyDashClearStageUnitID.Add( mapMgr.m_stPlayingMapInfo.nId * 10 + mapMgr.m_stPlayingMapInfo.nStep );
+						CSingleton<CClient>.Instance.m_PlayerInfo.m_userInfo.m_listOnlyDashClearStageUnitID.Add( mapMgr.m_stPlayingMapInfo.nId * 10 + mapMgr.m_stPlayingMapInfo.nStep );
 					}
 
 					if(Social.localUser.authenticated)
 					{
-						CAchieveControl achiveControl = (CAchieveControl)CClient.Get().Control( CControl.EControlID.CI_ACHIEVE_CONTROL );
-						string strAchieveID = achiveControl.GetAchieveID( stAchieve.e_Type.nodotge, ( byte )CClient.Get().m_PlayerInfo.m_userInfo.m_nSelectedCharID, mapMgr.m_stPlayingMapInfo.nId * 10 + mapMgr.m_stPlayingMapInfo.nStep );
+						CAchieveControl achiveControl = (CAchieveControl)CSingleton<CClient>.Instance.Control( CControl.EControlID.CI_ACHIEVE_CONTROL );
+						string strAchieveID = achiveControl.GetAchieveID( stAchieve.e_Type.nodotge, ( byte )CSingleton<CClient>.Instance.m_PlayerInfo.m_userInfo.m_nSelectedCharID, mapMgr.m_stPlayingMapInfo.nId * 10 + mapMgr.m_stPlayingMapInfo.nStep );
 						if( !string.IsNullOrEmpty(strAchieveID) )
 						{
 							// 업적추가
-							CClient.Get().m_PlayerInfo.m_userInfo.m_bIsFulfilledAchievement = true;
-							CClient.Get().m_PlayerInfo.m_userInfo.m_bIsSendAchievement = true;
+							CSingleton<CClient>.Instance.m_PlayerInfo.m_userInfo.m_bIsFulfilledAchievement = true;
+							CSingleton<CClient>.Instance.m_PlayerInfo.m_userInfo.m_bIsSendAchievement = true;
 							Social.ReportProgress(strAchieveID, 100.0f, (bool success) => 
 							{
 							});
@@ -317,10 +317,10 @@ public class CSimulationManager : CManager
 		m_bCreateGame = true;
 
 		// Data;
-		CCharacterControl	charCtl	= (CCharacterControl)CClient.Get().Control( CControl.EControlID.CI_CHARACTER_CONTROL );
-		CSkillControl		skillCtl = (CSkillControl)CClient.Get().Control( CControl.EControlID.CI_SKILL_CONTROL );
+		CCharacterControl	charCtl	= (CCharacterControl)CSingleton<CClient>.Instance.Control( CControl.EControlID.CI_CHARACTER_CONTROL );
+		CSkillControl		skillCtl = (CSkillControl)CSingleton<CClient>.Instance.Control( CControl.EControlID.CI_SKILL_CONTROL );
 
-		CUserControl	userCtl	= (CUserControl)CClient.Get().Control( CControl.EControlID.CI_USER_CONTROL );
+		CUserControl	userCtl	= (CUserControl)CSingleton<CClient>.Instance.Control( CControl.EControlID.CI_USER_CONTROL );
 		
 		CUIManager		uiMgr = (CUIManager)Manager( EManagerID.MI_UI_MANAGER );
 	
@@ -379,7 +379,7 @@ public class CSimulationManager : CManager
 		}
 		
 		// This is set after all users have been created.
-		CClient.Get().m_PlayerInfo.m_userInfo.m_nModuleCalc = 1;
+		CSingleton<CClient>.Instance.m_PlayerInfo.m_userInfo.m_nModuleCalc = 1;
 		
 		CCameraManager	CameraMgr = (CCameraManager)Manager( EManagerID.MI_CAMERA_MANAGER );
 
@@ -392,13 +392,13 @@ public class CSimulationManager : CManager
 		CameraMgr.m_camera3rdPerson.Start();
 
 		// 이벤트 일시중지 해제
-		CClient.Get().m_tempDatas.ClearMode();
+		CSingleton<CClient>.Instance.m_tempDatas.ClearMode();
 
-		CSoundControl sndControl = (CSoundControl)CClient.Get().Control( CControl.EControlID.CI_SOUND_CONTROL );
+		CSoundControl sndControl = (CSoundControl)CSingleton<CClient>.Instance.Control( CControl.EControlID.CI_SOUND_CONTROL );
 		// Clearing the last BGM id means the next stage BGM is not taken as already playing.
 		sndControl.m_nLastBgmID = "";
 
-		COptionControl optionControl = (COptionControl)CClient.Get().Control( CControl.EControlID.CI_OPTION_CONTROL );
+		COptionControl optionControl = (COptionControl)CSingleton<CClient>.Instance.Control( CControl.EControlID.CI_OPTION_CONTROL );
 		COptionControl.E_FX eRememberFxOption = optionControl.m_eFxOption;
 		// FX are forced off while the preload monsters are spawned and killed so no hit or death
 		// effects show; the saved option is put back once the loop is done.
@@ -417,7 +417,7 @@ public class CSimulationManager : CManager
 		// 몬스터 프로세스 생성
 		unitMgr.lackProcess();
 
-		CCardControl	cardCtl	= (CCardControl)CClient.Get().Control( CControl.EControlID.CI_CARD_CONTROL );
+		CCardControl	cardCtl	= (CCardControl)CSingleton<CClient>.Instance.Control( CControl.EControlID.CI_CARD_CONTROL );
 		CMapManager mapManager = (CMapManager)Manager( EManagerID.MI_MAP_MANAGER );
 		CItemManager itemManager = (CItemManager)Manager( EManagerID.MI_ITEM_MANAGER );
 	

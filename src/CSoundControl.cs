@@ -422,7 +422,7 @@ public class CSoundControl : CControl
         }
 
         // Volumes are reapplied so newly cached sources pick up the current option settings.
-        COptionControl pc__ = (COptionControl)CSingleton<CClient>.instance.Control(EControlID.CI_OPTION_CONTROL);
+        COptionControl pc__ = (COptionControl)CSingleton<CClient>.Instance.Control(EControlID.CI_OPTION_CONTROL);
         pc__.InitVolume();
 
     }
@@ -454,14 +454,14 @@ public class CSoundControl : CControl
             return;
 
         // 환경음, BGM 관리를 한다
-        if ((CClient.instance != null) && CSingleton<CClient>.instance.IsLoadDefaultSettingComplete() == true)
+        if ((CSingleton<CClient>.Instance != null) && CSingleton<CClient>.Instance.IsLoadDefaultSettingComplete() == true)
         {
             if ((curUpdateState == (int)CDefine.DUNGEON_SELECT_STATE) ||
                 (curUpdateState == (int)CDefine.SLOT_STATE))
             {
                 // On the dungeon select state, title BGM rotates only when curActiveState is above
                 // 1.
-                if (curUpdateState == (int)CDefine.DUNGEON_SELECT_STATE && (1 < (int)CSingleton<CState>.instance.curActiveState))
+                if (curUpdateState == (int)CDefine.DUNGEON_SELECT_STATE && (1 < (int)CSingleton<CState>.Instance.curActiveState))
                 {
                     UpdateTitleBGM();
                 }
@@ -470,7 +470,7 @@ public class CSoundControl : CControl
                     UpdateTitleBGM();
                 }
             }
-            else if (curUpdateState == (int)CDefine.GAMEPLAY_STATE && (CSingletonMono<CGamePlay>.instance != null) && CSingletonMono<CGamePlay>.instance.isEnableManager == true)
+            else if (curUpdateState == (int)CDefine.GAMEPLAY_STATE && (CSingletonMono<CGamePlay>.Instance != null) && CSingletonMono<CGamePlay>.Instance.isEnableManager == true)
             {
                 // 액션 효과가 있는 맵은 우선순위를 높게준다 ( 맵 브금과 별개 )
                 if (_SoundEffectControl == false && UpdateActionBGM() == false)
@@ -687,7 +687,7 @@ public class CSoundControl : CControl
     /// </summary>
     bool IsMute(string audioSourceName_)
     {
-        COptionControl cc = (COptionControl)CSingleton<CClient>.instance.Control(EControlID.CI_OPTION_CONTROL);
+        COptionControl cc = (COptionControl)CSingleton<CClient>.Instance.Control(EControlID.CI_OPTION_CONTROL);
 
         ///BGM 음소거 체크
         if (!cc.GetBGMSoundOn())
@@ -1118,8 +1118,8 @@ public class CSoundControl : CControl
         // before the next one starts.
         if (IsPlaying(curGamePlayBGM) == false)
         {
-            CMapControl cc = (CMapControl)CSingleton<CClient>.instance.Control(EControlID.CI_START_INIT);
-            stMapInfo mapInfo = cc.GetMapInfo(CSingleton<CClient>.instance.curDungeonInfo.dungeonID);
+            CMapControl cc = (CMapControl)CSingleton<CClient>.Instance.Control(EControlID.CI_START_INIT);
+            stMapInfo mapInfo = cc.GetMapInfo(CSingleton<CClient>.Instance.curDungeonInfo.dungeonID);
 
             // With no current track, a random one is picked, but the loop below then advances one
             // step. The track that plays is the one after the random pick.
@@ -1149,7 +1149,7 @@ public class CSoundControl : CControl
     public bool UpdateActionBGM()
     {
         // 맵에서만 작동중
-        CMapManager mapManager = (CMapManager)CSingletonMono<CGamePlay>.instance.Manager(CManager.EManagerID.MI_MAP_MANAGER);
+        CMapManager mapManager = (CMapManager)CSingletonMono<CGamePlay>.Instance.Manager(CManager.EManagerID.MI_MAP_MANAGER);
         if (mapManager.GetActionBGM().Count == 0)
             return false;
 

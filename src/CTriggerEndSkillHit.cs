@@ -32,7 +32,7 @@ public class CTriggerEndSkillHit : CTrigger {
         }
 
         // 스킬 정보를 가져오기 위해서 스킬 컨트롤러 가져오기
-        CSkillControl skillController = (CSkillControl)CSingleton<CClient>.GetInstance().Control(CControl.EControlID.CI_SKILL_CONTROL);
+        CSkillControl skillController = (CSkillControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SKILL_CONTROL);
 
         // 스킬 인포 가져오기
         stSkillInfo skillInfo = skillController.GetSkillInfo(skillInfoIndex);

@@ -13,11 +13,11 @@ public class CTriggerPassiveLauncher : CTrigger {
     /// screens.
     /// </summary>
     public override void Start() {
-        if (CSingleton<CState>.GetInstance().CurrentState != CState.E_EVENT_STATES.ESTATE_PLAYING) {
+        if (CSingleton<CState>.Instance.CurrentState != CState.E_EVENT_STATES.ESTATE_PLAYING) {
             return;
         }
 
-        CSkillControl skillController = (CSkillControl)CSingleton<CClient>.GetInstance().Control(CControl.EControlID.CI_SKILL_CONTROL);
+        CSkillControl skillController = (CSkillControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SKILL_CONTROL);
 
         // 패시브 정보 가져오기
         stSkillPassive skillPassive = skillController.GetSkillPassive(passiveID);
@@ -111,7 +111,7 @@ public class CTriggerPassiveLauncher : CTrigger {
         // the trance UI, and other active skills pass the skill type.
         if (skillPassive.bgu != 0) {
             // 이벤트 컨트롤 가져오기(UI 정보 얻기위해)
-            CEventControl eventController = (CEventControl)CSingleton<CClient>.GetInstance().Control(CControl.EControlID.CI_EVENT_CONTROL);
+            CEventControl eventController = (CEventControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_EVENT_CONTROL);
 
             // 액티브 스킬 발동이 아니면
             if (skillPassive.ࡘ != e_InvokeType.activeSkill) {

@@ -11,7 +11,7 @@ public class CTriggerVibrate : CTrigger {
 
     public override void Start() {
         // 옵션 컨트롤러 가져오기
-        COptionControl optionControl = (COptionControl)CSingleton<CClient>.GetInstance().Control(CControl.EControlID.CI_OPTION_CONTROL);
+        COptionControl optionControl = (COptionControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_OPTION_CONTROL);
 
         // Respects the player's vibration option; vibration is requested only when the option is
         // not off.

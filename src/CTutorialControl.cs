@@ -234,9 +234,9 @@ public class CTutorialControl : CControl
 		CheckTutorialEvent();
 
 		if( dicTutorial[loadTutorialNumber].eevent == eTutorialEvent.explain_start &&
-		    CSingletonMono<CMainUI>.instance != null )
+		    CSingletonMono<CMainUI>.Instance != null )
 		{
-			CSingletonMono<CMainUI>.instance.ShowAttentionPanel();
+			CSingletonMono<CMainUI>.Instance.ShowAttentionPanel();
 		}
 	}
 
@@ -379,9 +379,9 @@ public class CTutorialControl : CControl
 
 	private CManager Manager(CManager.EManagerID managerID)
 	{
-		if (CSingletonMono<CGamePlay>.instance == null)
+		if (CSingletonMono<CGamePlay>.Instance == null)
 			return null;
 
-		return CSingletonMono<CGamePlay>.instance.Manager(managerID);
+		return CSingletonMono<CGamePlay>.Instance.Manager(managerID);
 	}
 }

@@ -23,10 +23,10 @@ public partial class CUI: MonoBehaviour
     {
         yield return new WaitForSeconds(time);
 
-        var desObj = CSingleton<CGlobalUI>.instance.GetUI("Equipment_up_set(Clone)");
+        var desObj = CSingleton<CGlobalUI>.Instance.GetUI("Equipment_up_set(Clone)");
         DestroyImmediate(desObj);
 
-        var Obj = CSingleton<CGlobalUI>.instance.GetUI("GameObject");
+        var Obj = CSingleton<CGlobalUI>.Instance.GetUI("GameObject");
         NGUITools.SetActiveSelf(Obj, true);
     }
 
@@ -50,11 +50,11 @@ public partial class CUI: MonoBehaviour
         }
         else
         {
-            CDefine.V_1 = obj.transform.localPosition;
-            CDefine.V_1.z = -200 * (m_PopupStack.Count + 1);
-            obj.transform.localPosition = CDefine.V_1;
+            CDefine.vValue = obj.transform.localPosition;
+            CDefine.vValue.z = -200 * (popupUIs.Count + 1);
+            obj.transform.localPosition = CDefine.vValue;
 
-            m_PopupStack.Add(new cPopupUI(name, EChildID));
+            popupUIs.Add(new cPopupUI(name, EChildID));
         }
     }
 
@@ -64,7 +64,7 @@ public partial class CUI: MonoBehaviour
     /// <returns></returns>
     public bool RestPopupUI()
     {
-        return 0 < m_PopupStack.Count;
+        return 0 < popupUIs.Count;
     }
 
     /// <summary>
@@ -72,7 +72,7 @@ public partial class CUI: MonoBehaviour
     /// </summary>
     public int PopupUICount()
     {
-        return m_PopupStack.Count;
+        return popupUIs.Count;
     }
 
     /// <summary>
@@ -82,9 +82,9 @@ public partial class CUI: MonoBehaviour
     public int PopupChildUISequence(CChildUI.EChildID chatID)
     {
         cPopupUI childPopup = null;
-        for (int i = 0; i < m_PopupStack.Count; ++i)
+        for (int i = 0; i < popupUIs.Count; ++i)
         {
-            childPopup = m_PopupStack[i];
+            childPopup = popupUIs[i];
             if (childPopup != null && childPopup.m_ChildID == chatID)
             {
                 return i + 1; // 미리 1을 증가시켜 리턴한다.
@@ -99,9 +99,9 @@ public partial class CUI: MonoBehaviour
         int count1_1 = -1;
         int count1_2 = -1;
 
-        for (int i = 0; i < m_PopupStack.Count; ++i)
+        for (int i = 0; i < popupUIs.Count; ++i)
         {
-            m_temp = m_PopupStack[i];
+            m_temp = popupUIs[i];
             if (m_temp != null)
             {
                 if (m_temp.m_Name.Contains(A1))
@@ -133,9 +133,9 @@ public partial class CUI: MonoBehaviour
 
     public string GetLastPopupUIName()
     {
-        if (0 < m_PopupStack.Count)
+        if (0 < popupUIs.Count)
         {
-            return m_PopupStack[m_PopupStack.Count - 1].m_Name;
+            return popupUIs[popupUIs.Count - 1].m_Name;
         }
         return string.Empty;
     }
@@ -146,19 +146,19 @@ public partial class CUI: MonoBehaviour
     /// </summary>
     public cPopupUI GetPopupUI(string name)
     {
-        for (int i = 0; i < m_PopupStack.Count; ++i)
+        for (int i = 0; i < popupUIs.Count; ++i)
         {
-            if (m_PopupStack[i].m_Name.Contains(name))
-                return m_PopupStack[i];
+            if (popupUIs[i].m_Name.Contains(name))
+                return popupUIs[i];
         }
         return null;
     }
 
     public bool IsExistPopUIName(string name)
     {
-        for (int i = 0; i < m_PopupStack.Count; ++i)
+        for (int i = 0; i < popupUIs.Count; ++i)
         {
-            if (m_PopupStack[i].m_Name.Contains(name))
+            if (popupUIs[i].m_Name.Contains(name))
                 return true;
         }
         return false;
@@ -169,18 +169,18 @@ public partial class CUI: MonoBehaviour
     /// </summary>
     public void RemovePopupUI()
     {
-        if (0 < m_PopupStack.Count)
+        if (0 < popupUIs.Count)
         {
-            CChildUI.EChildID child = m_PopupStack[m_PopupStack.Count - 1].m_ChildID;
+            CChildUI.EChildID child = popupUIs[popupUIs.Count - 1].m_ChildID;
             if (child == CChildUI.EChildID.shopGacha || child == CChildUI.EChildID.shopGold || child == CChildUI.EChildID.shopRing)
             {
-                CSingleton<CGlobalUI>.instance.m_shopTab = CGlobalUI.e_ShopTab.none;
+                CSingleton<CGlobalUI>.Instance.m_shopTab = CGlobalUI.e_ShopTab.none;
             }
 
             DestroyChildUI(child);
-            ActiveUI(m_PopupStack[m_PopupStack.Count - 1].m_Name, false, true);
-            RemoveDynamicUI(m_PopupStack[m_PopupStack.Count - 1].m_Name);
-            m_PopupStack.RemoveAt(m_PopupStack.Count - 1);
+            ActiveUI(popupUIs[popupUIs.Count - 1].m_Name, false, true);
+            RemoveDynamicUI(popupUIs[popupUIs.Count - 1].m_Name);
+            popupUIs.RemoveAt(popupUIs.Count - 1);
         }
     }
 
@@ -195,7 +195,7 @@ public partial class CUI: MonoBehaviour
     public void RemovePopupUI(string name)
     {
         // 팝업창이 존재 한다면 --------------------------------
-        if(0 < m_PopupStack.Count)
+        if(0 < popupUIs.Count)
         {
             var cPopup = GetPopupUI(name);
             if (cPopup != null)
@@ -203,7 +203,7 @@ public partial class CUI: MonoBehaviour
                 DestroyChildUI(cPopup.m_ChildID);
                 ActiveUI(cPopup.m_Name, false, true);
                 RemoveDynamicUI(cPopup.m_Name);
-                m_PopupStack.Remove(cPopup);
+                popupUIs.Remove(cPopup);
             }
         }
     }
@@ -248,7 +248,7 @@ public partial class CUI: MonoBehaviour
     }
 
     public string CurrentGold
-    { get { return m_strOldName; } }
+    { get { return lastText; } }
 
 
     #region 메세지 UILabel Extensions
@@ -258,17 +258,17 @@ public partial class CUI: MonoBehaviour
     public CMessageProcess EditUILabelTextMessageProcess(string _name, string message, float wordTime = 0.0f)
     {
         var messageProcess = new CMessageProcess();
-        messageProcess.SetFontInterval(Screen.width, 20.0f, CMessageProcess.ReferenceScreenMode.Width);
-        messageProcess.m_MessageField = (UILabel)GetUI(_name);
-        messageProcess.m_MessageField.text = string.Empty;
-        messageProcess.m_Root = messageProcess.m_MessageField.transform.parent;
-        messageProcess.m_MessageHeader = message;
-        messageProcess.m_MessageHeaderIndex = 0;
+        messageProcess.SetFontInterval(Screen.width, 20.0f, messageProcess.btMaxLine);
+        messageProcess.lbText1 = (UILabel)GetUI(_name);
+        messageProcess.lbText1.text = string.Empty;
+        messageProcess.xMessagePoint1 = messageProcess.lbText1.transform.parent;
+        messageProcess.stStringMessage = message;
+        messageProcess.nStringMessageProgress1 = 0;
         messageProcess.ResetMessageText(false);
-        messageProcess.m_MessageEmpty = messageProcess.GetEmptyMessageText(null);
-        messageProcess.m_MessageEmptyIndex = 1;
-        messageProcess.m_EmptyEffect.m_EmpytEffectCount = 0;
-        messageProcess.m_IntervalTime = wordTime;
+        messageProcess.eMessageText1 = messageProcess.GetEmptyMessageText(null);
+        messageProcess.lnLine1 = 1;
+        messageProcess.nPrevLineWidth1 = 0;
+        messageProcess.ePeriodUpdate1 = new CPeriodUpdate(wordTime);
 
         // 모든 문장이 출력 될 때까지 반환 합니다.
         while (messageProcess.UpdateMessage()) { }
@@ -285,7 +285,7 @@ public partial class CUI: MonoBehaviour
     public void EditUILabelText(string _name, string message)
     {
         if (!SetUI(_name)) return;
-        UILabel label = (UILabel)compo;
+        UILabel label = (UILabel)selectedComponent;
         // 글자 다국어 적용 하기 X
         label.text = message;
     }
@@ -299,13 +299,13 @@ public partial class CUI: MonoBehaviour
         if (!SetUI(_name)) return;
 
         // UILabel 객체 입니다.
-        UILabel label = (UILabel)compo;
+        UILabel label = (UILabel)selectedComponent;
 
         // 다국어 적용 하기 O
         label.m_Language = message;
 
         // 언어 리스트에서 텍스트를 가져옵니다.
-        CLanguageControl language = (CLanguageControl)CSingleton<CClient>.instance.Control(CControl.EControlID.CI_LANG_CONTROL);
+        CLanguageControl language = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
         string str = language.GetText(message);
 
         // 다국어 적용이 실패할 수도 있습니다. 그래서 예외 처리 합니다 : null (조건문)
@@ -323,7 +323,7 @@ public partial class CUI: MonoBehaviour
         // 실패 error
         if (!SetUI(name)) return string.Empty;
 
-        return ((UILabel)compo).text;
+        return ((UILabel)selectedComponent).text;
     }
 
     /// <summary>
@@ -333,7 +333,7 @@ public partial class CUI: MonoBehaviour
     {
         if (!SetUI(name)) return;
 
-        ((UILabel)compo).bitmapFont = font;
+        ((UILabel)selectedComponent).bitmapFont = font;
     }
 
     /// <summary>
@@ -342,7 +342,7 @@ public partial class CUI: MonoBehaviour
     public UIFont GetUILabelFont(string name)
     {
         if (!SetUI(name)) return null;
-        return ((UILabel)compo).bitmapFont;
+        return ((UILabel)selectedComponent).bitmapFont;
     }
 
     /// <summary>
@@ -353,7 +353,7 @@ public partial class CUI: MonoBehaviour
         // 실패 error
         if (!SetUI(name)) return string.Empty;
 
-        return ((UILabel)compo).text;
+        return ((UILabel)selectedComponent).text;
     }
 
     /// <summary>
@@ -364,7 +364,7 @@ public partial class CUI: MonoBehaviour
         // 실패 error
         if (!SetUI(name)) return 0.0f;
 
-        return ((UILabel)compo).width;
+        return ((UILabel)selectedComponent).width;
     }
 
     /// <summary>
@@ -375,7 +375,7 @@ public partial class CUI: MonoBehaviour
         // 실패 error
         if (!SetUI(_name)) return 0.0f;
 
-        return ((UILabel)compo).height;
+        return ((UILabel)selectedComponent).height;
     }
     /// <summary>
     /// UISprite 의 색을 반환한다.
@@ -385,7 +385,7 @@ public partial class CUI: MonoBehaviour
         // 어떤 객체가 호출 했는지 검색 합니다.
         if (!SetUI(name)) return Color.white;
 
-        return ((UIWidget)compo).color;
+        return ((UIWidget)selectedComponent).color;
     }
 
     /// <summary>
@@ -396,7 +396,7 @@ public partial class CUI: MonoBehaviour
         // 어떤 객체가 호출 했는지 검색 합니다.
         if (!SetUI(name)) return;
 
-        ((UIWidget)compo).color = color;
+        ((UIWidget)selectedComponent).color = color;
     }
 
     //체크박스 On / Off
@@ -404,7 +404,7 @@ public partial class CUI: MonoBehaviour
     {
         if (!SetUI(_name)) return;
 
-        UICheckbox CheckBox = (UICheckbox)compo;
+        UICheckbox CheckBox = (UICheckbox)selectedComponent;
         CheckBox.isChecked = OnOff;
 
     }
@@ -412,13 +412,13 @@ public partial class CUI: MonoBehaviour
     {
         if (!SetUI(_name)) return false;
 
-        return ((UICheckbox)compo).isChecked;
+        return ((UICheckbox)selectedComponent).isChecked;
     }
     public void SetUICheckboxTweenTime(string _name, float time)
     {
         if (!SetUI(_name)) return;
 
-        ((UICheckbox)compo).tweenTime = time;
+        ((UICheckbox)selectedComponent).tweenTime = time;
     }
 
     /// <summary>
@@ -429,7 +429,7 @@ public partial class CUI: MonoBehaviour
         // 어떤 객체가 호출 했는지 검색 합니다.
         if (!SetUI(name)) return;
 
-        ((UISprite)compo).atlas = atlasName;
+        ((UISprite)selectedComponent).atlas = atlasName;
     }
 
     /// <summary>
@@ -440,7 +440,7 @@ public partial class CUI: MonoBehaviour
         // 어떤 객체가 호출 했는지 검색 합니다.
         if (!SetUI(_name)) return;
 
-        ((UISprite)compo).spriteName = spriteName;
+        ((UISprite)selectedComponent).spriteName = spriteName;
     }
 
     public void EditUISpriteType(string name, UISprite.Type spriteName)
@@ -448,7 +448,7 @@ public partial class CUI: MonoBehaviour
         // 어떤 객체가 호출 했는지 검색 합니다.
         if (!SetUI(name)) return;
 
-        ((UISprite)compo).type = spriteName;
+        ((UISprite)selectedComponent).type = spriteName;
     }
 
     /// <summary>
@@ -459,7 +459,7 @@ public partial class CUI: MonoBehaviour
         // 어떤 객체가 호출 했는지 검색 합니다.
         if (!SetUI(name)) return;
 
-        ((UISprite)compo).fillDirection = i_FillDirection;
+        ((UISprite)selectedComponent).fillDirection = i_FillDirection;
     }
     /// <summary>
     /// UISpriteFillAmount : fillAmount 구현을 위한 필터(함수) 입니다
@@ -469,7 +469,7 @@ public partial class CUI: MonoBehaviour
         // 어떤 객체가 호출 했는지 검색 합니다.
         if (!SetUI(name)) return;
 
-        ((UISprite)compo).invert = isInvert;
+        ((UISprite)selectedComponent).invert = isInvert;
     }
     /// <summary>
     /// UISpriteFillAmount : fillAmount 구현을 위한 필터(함수) 입니다
@@ -479,7 +479,7 @@ public partial class CUI: MonoBehaviour
         // 어떤 객체가 호출 했는지 검색 합니다.
         if (!SetUI(name)) return;
 
-        ((UISprite)compo).fillAmount = fillAmount;
+        ((UISprite)selectedComponent).fillAmount = fillAmount;
     }
 
     /// <summary>
@@ -490,7 +490,7 @@ public partial class CUI: MonoBehaviour
         // 어떤 객체가 호출 했는지 검색 합니다.
         if (!SetUI(_name)) return 0f;
 
-        return ((UISprite)compo).mSprite.width;
+        return ((UISprite)selectedComponent).mSprite.width;
     }
 
     /// <summary>
@@ -501,7 +501,7 @@ public partial class CUI: MonoBehaviour
         // 어떤 객체가 호출 했는지 검색 합니다.
         if (!SetUI(_name)) return 0f;
 
-        return ((UISprite)compo).mSprite.height;
+        return ((UISprite)selectedComponent).mSprite.height;
     }
 
     /// <summary>
@@ -512,7 +512,7 @@ public partial class CUI: MonoBehaviour
         // 어떤 객체가 호출 했는지 검색 합니다.
         if (!SetUI(_name)) return;
 
-        ((UIPanel)compo).alpha = alpha;
+        ((UIPanel)selectedComponent).alpha = alpha;
     }
 
     /// <summary>
@@ -523,7 +523,7 @@ public partial class CUI: MonoBehaviour
         // 어떤 객체가 호출 했는지 검색 합니다.
         if (!SetUI(_name)) return;
 
-        ((UIGrid)compo).sorted = onOff;
+        ((UIGrid)selectedComponent).sorted = onOff;
     }
 
     /// <summary>
@@ -534,7 +534,7 @@ public partial class CUI: MonoBehaviour
         // 어떤 객체가 호출 했는지 검색 합니다.
         if (!SetUI(_name)) return;
 
-        ((UIGrid)compo).repositionNow = onOff;
+        ((UIGrid)selectedComponent).repositionNow = onOff;
     }
 
     /// <summary>
@@ -545,7 +545,7 @@ public partial class CUI: MonoBehaviour
         // 어떤 객체가 호출 했는지 검색 합니다.
         if (!SetUI(_name)) return 0f;
 
-        return ((UIGrid)compo).cellWidth;
+        return ((UIGrid)selectedComponent).cellWidth;
     }
 
     /// <summary>
@@ -556,7 +556,7 @@ public partial class CUI: MonoBehaviour
         // 어떤 객체가 호출 했는지 검색 합니다.
         if (!SetUI(_name)) return 0f;
 
-        return ((UIGrid)compo).cellHeight;
+        return ((UIGrid)selectedComponent).cellHeight;
     }
 
     /// <summary>
@@ -568,7 +568,7 @@ public partial class CUI: MonoBehaviour
         // 어떤 객체가 호출 했는지 검색 합니다.
         if (!SetUI(_name)) return false;
 
-        SpringPanel sprPan = (SpringPanel)((UIPanel)compo).GetComponent(typeof(SpringPanel));
+        SpringPanel sprPan = (SpringPanel)((UIPanel)selectedComponent).GetComponent(typeof(SpringPanel));
 
         if (sprPan == null) return false;
         return sprPan.enabled;
@@ -584,7 +584,7 @@ public partial class CUI: MonoBehaviour
         // 어떤 객체가 호출 했는지 검색 합니다.
         if (!SetUI(_name)) return;
 
-        ((UITexture)compo).mainTexture = TextureName;
+        ((UITexture)selectedComponent).mainTexture = TextureName;
     }
     /// <summary>
     /// UITexture texture 교체한다.
@@ -595,7 +595,7 @@ public partial class CUI: MonoBehaviour
         // 어떤 객체가 호출 했는지 검색 합니다.
         if (!SetUI(name)) return;
 
-        ((UITexture)compo).mainTexture = (Texture2D)ResourceSwitcher.Load(TextureName, typeof(Texture2D));
+        ((UITexture)selectedComponent).mainTexture = (Texture2D)ResourceSwitcher.Load(TextureName, typeof(Texture2D));
     }
 
     /// <summary>
@@ -606,7 +606,7 @@ public partial class CUI: MonoBehaviour
         // 어떤 객체가 호출 했는지 검색 합니다.
         if (!SetUIJoystick(_name)) return Vector2.zero;
 
-        return m_Joystick.position;
+        return selectedJoystick.position;
     }
 
     /// <summary>
@@ -617,7 +617,7 @@ public partial class CUI: MonoBehaviour
         // 어떤 객체가 호출 했는지 검색 합니다.
         if (!SetUIJoystick(_name)) return 0;
 
-        return m_Joystick.tabCount;
+        return selectedJoystick.tabCount;
     }
 
     /// <summary>
@@ -628,7 +628,7 @@ public partial class CUI: MonoBehaviour
         // 어떤 객체가 호출 했는지 검색 합니다.
         if (!SetUIButton(_name)) return false;
 
-        return m_Button.isPressed;
+        return selectedButton.isPressed;
     }
 
     /// <summary>
@@ -639,10 +639,10 @@ public partial class CUI: MonoBehaviour
         // 어떤 객체가 호출 했는지 검색 합니다.
         if (!SetUIButton(_name)) return;
 
-        m_Button.isEnabled = enable;
+        selectedButton.isEnabled = enable;
         if (useSubObject == true)
         {
-            UnityEngine.Component[] wobj = m_Button.GetComponentsInChildren<UnityEngine.Component>(true);
+            UnityEngine.Component[] wobj = selectedButton.GetComponentsInChildren<UnityEngine.Component>(true);
             for (int i = 0; i < wobj.Length; i++)
             {
                 if (wobj[i].GetType() == typeof(UIButton))
@@ -668,8 +668,8 @@ public partial class CUI: MonoBehaviour
     {
         if (!SetUIButton(_name)) return;
 
-        m_Button.isEnabled = false;
-        m_Button.UpdateColor(false, true);
+        selectedButton.isEnabled = false;
+        selectedButton.UpdateColor(false, true);
     }
 
     /// <summary>
@@ -688,7 +688,7 @@ public partial class CUI: MonoBehaviour
         // 어떤 객체가 호출 했는지 검색 합니다.
         if (!SetUIDraggablePanel(_name)) return;
 
-        m_DraggablePanel.MoveAbsoluteUser(pos);
+        selectedDraggablePanel.MoveAbsoluteUser(pos);
     }
 
     /// <summary>
@@ -700,7 +700,7 @@ public partial class CUI: MonoBehaviour
         // 어떤 객체가 호출 했는지 검색 합니다.
         if (!SetUIDraggablePanel(_name)) return Vector3.zero;
 
-        return m_DraggablePanel.lastPos;
+        return selectedDraggablePanel.lastPos;
     }
 
     /// <summary>
@@ -715,7 +715,7 @@ public partial class CUI: MonoBehaviour
         yield return new WaitForSeconds(time);
 
         if (!SetUIDraggablePanel(_name)) yield break;
-        UnityEngine.Component[] c = m_DraggablePanel.GetComponentsInChildren<UnityEngine.Component>();
+        UnityEngine.Component[] c = selectedDraggablePanel.GetComponentsInChildren<UnityEngine.Component>();
         foreach (UnityEngine.Component element in c)
         {
             UIDraggablePanel d_obj = element as UIDraggablePanel;
@@ -736,14 +736,14 @@ public partial class CUI: MonoBehaviour
     {
         if (!SetUI(_name)) return;
 
-        ((UISlider)compo).value = value;
+        ((UISlider)selectedComponent).value = value;
     }
 
     public float GetUISliderValue(string _name)
     {
         if (!SetUI(_name)) return 0f;
 
-        return ((UISlider)compo).value;
+        return ((UISlider)selectedComponent).value;
     }
 
 
@@ -815,9 +815,9 @@ public partial class CUI: MonoBehaviour
     public void EditLanguageText()
     {
         // 언어 리스트에서 텍스트를 가져옵니다.
-        CLanguageControl language = (CLanguageControl)CSingleton<CClient>.instance.Control(CControl.EControlID.CI_LANG_CONTROL);
+        CLanguageControl language = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
 
-        UILabel[] labels = m_Prefab.GetComponentsInChildren<UILabel>(true);
+        UILabel[] labels = uiRoot.GetComponentsInChildren<UILabel>(true);
         for (int i = 0; i < labels.Length; i++)
         {
             // 다국어 적용 하기 O
@@ -849,7 +849,7 @@ public partial class CUI: MonoBehaviour
         UILabel label = (UILabel)compo;
 
         // 언어 리스트에서 텍스트를 가져옵니다.
-        CLanguageControl language = (CLanguageControl)CSingleton<CClient>.instance.Control(CControl.EControlID.CI_LANG_CONTROL);
+        CLanguageControl language = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
 
         // 다국어 적용 하기 O
         string str = language.GetText(label.m_Language);
@@ -869,32 +869,32 @@ public partial class CUI: MonoBehaviour
     /// </summary>
     public string SbString(params object[] objs)
     {
-        sb.Remove(0, sb.Length);
+        stringBuilder.Remove(0, stringBuilder.Length);
 
         if (objs == null) return string.Empty;
         if (objs.Length == 0) return string.Empty;
 
         for (int i = 0; i < objs.Length; ++i)
         {
-            sb.Append(objs[i]);
+            stringBuilder.Append(objs[i]);
         }
-        return sb.ToString();
+        return stringBuilder.ToString();
     }
 
 
     public bool EH_btn_Login_GooglePlay(e_GoogleLogin LoginType)
     {
-        m_e_GoogleLogin = LoginType;
+        googleLogin = LoginType;
         // 최초 한번 호출 하기 위함
         if (!Social.localUser.authenticated)
         {
             PlayGamesPlatform.Activate();
             
-            CLanguageControl language = (CLanguageControl)CSingleton<CClient>.instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-            CSingleton<CGlobalUI>.instance.NGUIPopupSetEmpty(language.GetText(10006045),this);
+            CLanguageControl language = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
+            CSingleton<CGlobalUI>.Instance.NGUIPopupSetEmpty(language.GetText(10006045),this);
 
             IgaworksUnityPluginAOS.Adbrix.firstTimeExperience("EH_btn_Login_GooglePlay");
-            CSingletonMono<IgaworksADPluginIOS>.instance.AdbrixFirstTimeExperience("EH_btn_Login_GooglePlay");
+            CSingletonMono<IgaworksADPluginIOS>.Instance.AdbrixFirstTimeExperience("EH_btn_Login_GooglePlay");
 
             Social.localUser.Authenticate(onInitGooglePlayComplete);
         }
@@ -908,56 +908,56 @@ public partial class CUI: MonoBehaviour
         if (Social.localUser.authenticated)
         {
             IgaworksUnityPluginAOS.Adbrix.firstTimeExperience("onInitGooglePlayComplete");
-            CSingletonMono<IgaworksADPluginIOS>.instance.AdbrixFirstTimeExperience("onInitGooglePlayComplete");
+            CSingletonMono<IgaworksADPluginIOS>.Instance.AdbrixFirstTimeExperience("onInitGooglePlayComplete");
 
             // 구글 로그인 타입으로 데이터 변경
-            CSingleton<CFileControl>.instance.m_E_LoginType = CFileControl.e_LoginType.goole;
-            CSingleton<CFileControl>.instance.SaveAccount();
+            CSingleton<CFileControl>.Instance.eLoginType = CFileControl.e_LoginType.goole;
+            CSingleton<CFileControl>.Instance.SaveAccount();
 
-            switch (m_e_GoogleLogin)
+            switch (googleLogin)
             {
                 case e_GoogleLogin.patch:
                     break;
                 case e_GoogleLogin.showGoogleMenu:
-                    if (CSingletonMono<CMainUI>.instance != null)
+                    if (CSingletonMono<CMainUI>.Instance != null)
                     {
-                        CSingletonMono<CMainUI>.instance.EH_btn_ShowGoogleMenu();
+                        CSingletonMono<CMainUI>.Instance.EH_btn_ShowGoogleMenu();
                     }
                     break;
                 case e_GoogleLogin.showAchievement:
-                    if (CSingletonMono<CMainUI>.instance != null)
+                    if (CSingletonMono<CMainUI>.Instance != null)
                     {
-                        CSingletonMono<CMainUI>.instance.EH_btn_ShowAchievementsUI();
+                        CSingletonMono<CMainUI>.Instance.EH_btn_ShowAchievementsUI();
                     }
                     break;
                 case e_GoogleLogin.showLeaderboard:
-                    if (CSingletonMono<CMainUI>.instance != null)
+                    if (CSingletonMono<CMainUI>.Instance != null)
                     {
-                        CSingletonMono<CMainUI>.instance.EH_btn_ShowLeaderboardUI();
+                        CSingletonMono<CMainUI>.Instance.EH_btn_ShowLeaderboardUI();
                     }
                     break;
                 case e_GoogleLogin.showCloudMenu:
-                    if (CSingletonMono<CMainUI>.instance != null)
+                    if (CSingletonMono<CMainUI>.Instance != null)
                     {
-                        CSingletonMono<CMainUI>.instance.EH_btn_Cloud(true);
+                        CSingletonMono<CMainUI>.Instance.EH_btn_Cloud(true);
                     }
                     break;
                 case e_GoogleLogin.showCloudSave:
-                    if (CSingletonMono<CMainUI>.instance != null)
+                    if (CSingletonMono<CMainUI>.Instance != null)
                     {
-                        CSingletonMono<CMainUI>.instance.EH_btn_cloud_save_ui();
+                        CSingletonMono<CMainUI>.Instance.EH_btn_cloud_save_ui();
                     }
                     break;
                 case e_GoogleLogin.showCloudLoad:
-                    if (CSingletonMono<CMainUI>.instance != null)
+                    if (CSingletonMono<CMainUI>.Instance != null)
                     {
-                        CSingletonMono<CMainUI>.instance.EH_btn_cloud_load_ui();
+                        CSingletonMono<CMainUI>.Instance.EH_btn_cloud_load_ui();
                     }
                     break;
                 case e_GoogleLogin.option:
-                    if (CSingletonMono<CChildOptionUI>.instance != null)
+                    if (CSingletonMono<CChildOptionUI>.Instance != null)
                     {
-                        CSingletonMono<CChildOptionUI>.instance.SetTextGoogleLogin();
+                        CSingletonMono<CChildOptionUI>.Instance.SetTextGoogleLogin();
                     }
                     break;
             }
@@ -966,7 +966,7 @@ public partial class CUI: MonoBehaviour
         else // 로그인 실패 할 경우 처리
         {
             IgaworksUnityPluginAOS.Adbrix.firstTimeExperience("onInitGooglePlayFailed");
-            CSingletonMono<IgaworksADPluginIOS>.instance.AdbrixFirstTimeExperience("onInitGooglePlayFailed");
+            CSingletonMono<IgaworksADPluginIOS>.Instance.AdbrixFirstTimeExperience("onInitGooglePlayFailed");
         }
     }
 
@@ -975,26 +975,26 @@ public partial class CUI: MonoBehaviour
     /// </summary>
     public void PurchaseCallback(BillingResponse_Purchase _BillingResultData)
     {
-        if (CSingleton<CClient>.instance.ClientData.ProgressInfoData.ExistPurchaseInfo(_BillingResultData.purchaseData))
+        if (CSingleton<CClient>.Instance.eUser.eUserInfo.ExistPurchaseInfo(_BillingResultData.orderId))
         {
             _BillingResultData.result = "failed";        // 구매 성공 여부 : success 여부로만 판단
         }
 
         if (_BillingResultData.result == "success")
         {
-            CShopControl shop = (CShopControl)CSingleton<CClient>.instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
+            CShopControl shop = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
 
-            stShopPrice m_price = shop.GetShopGold(_BillingResultData.GoodsID);
+            stShopPrice m_price = shop.GetShopGold(_BillingResultData.productId);
             if (m_price.Index == 0)
             {
-                m_price = shop.GetShopEtc(_BillingResultData.GoodsID);
+                m_price = shop.GetShopEtc(_BillingResultData.productId);
             }
 
             if (m_price.Index == 0)
             {
-                CLanguageControl language = (CLanguageControl)CSingleton<CClient>.instance.Control(CControl.EControlID.CI_LANG_CONTROL);
+                CLanguageControl language = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
 
-                CSingleton<CGlobalUI>.instance.NGUIPopupSetOk(language.GetText(10006029),
+                CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(language.GetText(10006029),
                     0,
                     "RemovePopupUI",
                     this);
@@ -1004,14 +1004,14 @@ public partial class CUI: MonoBehaviour
                 // 단순 구매 완료
                 BuySuccess(m_price);
 
-                CSingleton<CClient>.instance.ClientData.ProgressInfoData.AddPurchaseInfo(_BillingResultData.purchaseData);
+                CSingleton<CClient>.Instance.eUser.eUserInfo.AddPurchaseInfo(_BillingResultData.orderId);
             }
         }
         else
         {
-            CLanguageControl language = (CLanguageControl)CSingleton<CClient>.instance.Control(CControl.EControlID.CI_LANG_CONTROL);
+            CLanguageControl language = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
 
-            CSingleton<CGlobalUI>.instance.NGUIPopupSetOk(language.GetText(10006029),
+            CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(language.GetText(10006029),
                 0,
                 "RemovePopupUI",
                 this);
@@ -1020,106 +1020,106 @@ public partial class CUI: MonoBehaviour
 
     public void BuySuccess(stShopPrice _buyPrice)
     {
-        IgaworksUnityPluginAOS.Adbrix.buy(_buyPrice.Currency);
-        CSingletonMono<IgaworksADPluginIOS>.instance.AdbrixBuy(_buyPrice.AmountString);
+        IgaworksUnityPluginAOS.Adbrix.buy(_buyPrice.Name);
+        CSingletonMono<IgaworksADPluginIOS>.Instance.AdbrixBuy(_buyPrice.Name);
 
         switch (_buyPrice.Index)
         {
             case 301: case 302: case 303: case 304: case 305: case 306:
-                CSingleton<CClient>.instance.ClientData.ProgressInfoData.m_cash += _buyPrice.Coin;
+                CSingleton<CClient>.Instance.eUser.eUserInfo.nPaidGold += _buyPrice.count;
                 break;
 
             default:
-                switch (_buyPrice.eEtcType)
+                switch (_buyPrice.etcType)
                 {
                     case stShopPrice.e_EtcType.system:
                         switch (_buyPrice.Index)
                         {
                             case 501: // free pass OLD
-                                CSingletonMono<AdMobManager>.instance.HideBanner1();
+                                CSingletonMono<AdMobManager>.Instance.HideBanner1();
 
-                                CSingleton<CClient>.instance.ClientData.ProgressInfoData.free_shopgold = true;
-                                CSingleton<CClient>.instance.ClientData.ProgressInfoData.free_shopcoin = true;
-                                CSingleton<CClient>.instance.ClientData.ProgressInfoData.free_shoptab = true;
-                                CSingleton<CClient>.instance.ClientData.ProgressInfoData.free_pass_auto = true;
-                                CCharacterControl character2 = (CCharacterControl)CSingleton<CClient>.instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
-                                CShopControl shop_140 = (CShopControl)CSingleton<CClient>.instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
-                                foreach (var shop_key in shop_140.dic_shop_character.Keys)
+                                CSingleton<CClient>.Instance.eUser.eUserInfo.free_shopgold = true;
+                                CSingleton<CClient>.Instance.eUser.eUserInfo.free_shopcoin = true;
+                                CSingleton<CClient>.Instance.eUser.eUserInfo.bFlagAdmob = true;
+                                CSingleton<CClient>.Instance.eUser.eUserInfo.free_pass_auto = true;
+                                CCharacterControl character2 = (CCharacterControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
+                                CShopControl shop_140 = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
+                                foreach (var shop_key in shop_140.DicEtc.Keys)
                                 {
-                                    if (shop_140.dic_shop_character[shop_key].eEtcType != stShopPrice.e_EtcType.character) continue;
+                                    if (shop_140.DicEtc[shop_key].etcType != stShopPrice.e_EtcType.character) continue;
                                     stCharacterInfo temp = character2.GetCharacterInfoByShopCharacter(shop_key);
 
                                     // 캐릭터 생성 대기 중에 구입 했는가?
-                                    if (m_strOldName == CDefine.ManagedUIKeyList)
+                                    if (lastText == CDefine.ManagedUIKeyList)
                                     {
-                                        CSingleton<CClient>.instance.ClientData.ProgressInfoData.NewCharacter(temp.characterIndex, temp.characterIndex == CSingletonMono<CCharacterUI>.instance.oldIndex);
+                                        CSingleton<CClient>.Instance.eUser.eUserInfo.NewCharacter(temp.characterIndex, temp.characterIndex == CSingletonMono<CCharacterUI>.Instance.oldIndex);
                                     }
                                     else
                                     {
-                                        CSingleton<CClient>.instance.ClientData.ProgressInfoData.NewCharacter(temp.characterIndex, false);
+                                        CSingleton<CClient>.Instance.eUser.eUserInfo.NewCharacter(temp.characterIndex, false);
                                     }
                                 }
                                 break;
 
                             case 502: // ad remove purchase OLD
-                                CSingletonMono<AdMobManager>.instance.HideBanner1();
-                                CSingleton<CClient>.instance.ClientData.ProgressInfoData.free_shoptab = true;
+                                CSingletonMono<AdMobManager>.Instance.HideBanner1();
+                                CSingleton<CClient>.Instance.eUser.eUserInfo.bFlagAdmob = true;
                                 break;
                             case 503: // emcoin 2x auto get OLD
-                                CSingleton<CClient>.instance.ClientData.ProgressInfoData.free_shopcoin = true;
+                                CSingleton<CClient>.Instance.eUser.eUserInfo.free_shopcoin = true;
                                 break;
                             case 504: // gold 2x auto get OLD
-                                CSingleton<CClient>.instance.ClientData.ProgressInfoData.free_shopgold = true;
+                                CSingleton<CClient>.Instance.eUser.eUserInfo.free_shopgold = true;
                                 break;
                         }
                         break;
 
                     case stShopPrice.e_EtcType.character:
 
-                        CCharacterControl character = (CCharacterControl)CSingleton<CClient>.instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
+                        CCharacterControl character = (CCharacterControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
                         stCharacterInfo info_character = character.GetCharacterInfoByShopCharacter(_buyPrice.Index);
 
-                        CSingleton<CClient>.instance.ClientData.ProgressInfoData.NewCharacter(info_character.characterIndex, m_strOldName == CDefine.ManagedUIKeyList);
+                        CSingleton<CClient>.Instance.eUser.eUserInfo.NewCharacter(info_character.characterIndex, lastText == CDefine.ManagedUIKeyList);
 
                         break;
 
                     case stShopPrice.e_EtcType.skin:
-                        CCharacterControl character3 = (CCharacterControl)CSingleton<CClient>.instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
+                        CCharacterControl character3 = (CCharacterControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
                         int va1 = 0;
                         byte va2 = 0;
                         character3.GetCharacterIndexAndSkinIndexByShopCharacter(_buyPrice.Index, ref va1, ref va2);
 
-                        CSingleton<CClient>.instance.ClientData.ProgressInfoData.ChangeCharacter(va1, va2);
+                        CSingleton<CClient>.Instance.eUser.eUserInfo.ChangeCharacter(va1, va2);
 
-                        CSingleton<CClient>.instance.ClientData.ProgressInfoData.AddPurchaseSkinIndex(_buyPrice.Index);
+                        CSingleton<CClient>.Instance.eUser.eUserInfo.AddPurchaseSkinIndex(_buyPrice.Index);
                         break;
                 }
                 break;
         }
 
-        CSingleton<CFileControl>.instance.SaveFile(false, false);
+        CSingleton<CFileControl>.Instance.SaveFile(false, false);
 
-        if (CSingletonMono<CCharacterUI>.instance != null)
+        if (CSingletonMono<CCharacterUI>.Instance != null)
         {
-            CSingletonMono<CCharacterUI>.instance.BuyAfterProcess(_buyPrice);
+            CSingletonMono<CCharacterUI>.Instance.BuyAfterProcess(_buyPrice);
         }
 
-        if (CSingletonMono<CChildShopRingUI>.instance != null)
+        if (CSingletonMono<CChildShopRingUI>.Instance != null)
         {
-            CSingletonMono<CChildShopRingUI>.instance.BuyAfterProcess(_buyPrice);
+            CSingletonMono<CChildShopRingUI>.Instance.BuyAfterProcess(_buyPrice);
         }
 
-        if (CSingletonMono<CChildShopGoldUI>.instance != null)
+        if (CSingletonMono<CChildShopGoldUI>.Instance != null)
         {
-            CSingletonMono<CChildShopGoldUI>.instance.BuyAfterProcess(_buyPrice);
+            CSingletonMono<CChildShopGoldUI>.Instance.BuyAfterProcess(_buyPrice);
         }
 
-        if (CSingletonMono<CChildOptionUI>.instance != null)
+        if (CSingletonMono<CChildOptionUI>.Instance != null)
         {
-            CSingleton<CGlobalUI>.instance.SetMainUI(this);
-            CLanguageControl language = (CLanguageControl)CSingleton<CClient>.instance.Control(CControl.EControlID.CI_LANG_CONTROL);
+            CSingleton<CGlobalUI>.Instance.SetMainUI(this);
+            CLanguageControl language = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
             
-            CSingleton<CGlobalUI>.instance.NGUIPopupSetOk(SbString(language.GetText(10006043), "\n\n", _buyPrice.CompleteIndexText), 0, "RemovePopupUI", this);
+            CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(SbString(language.GetText(10006043), "\n\n", _buyPrice.Name), 0, "RemovePopupUI", this);
         }
     }
 
@@ -1130,16 +1130,16 @@ public partial class CUI: MonoBehaviour
     {
         bool b1 = true;
         
-        if (CSingleton<CClient>.instance.ClientData.ProgressInfoData.ExistPurchaseInfo(_purchaseData))
+        if (CSingleton<CClient>.Instance.eUser.eUserInfo.ExistPurchaseInfo(_purchaseData))
         {
             b1 = false;
         }
 
-        CLanguageControl language = (CLanguageControl)CSingleton<CClient>.instance.Control(CControl.EControlID.CI_LANG_CONTROL);
+        CLanguageControl language = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
 
         if (b1)
         {
-            CShopControl shop = (CShopControl)CSingleton<CClient>.instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
+            CShopControl shop = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
 
             stShopPrice m_price = shop.GetShopGold(GoodsID);
 
@@ -1150,7 +1150,7 @@ public partial class CUI: MonoBehaviour
 
             if (m_price.Index == 0)
             {
-                CSingleton<CGlobalUI>.instance.NGUIPopupSetOk(language.GetText(10006029),
+                CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(language.GetText(10006029),
                     0,
                     "RemovePopupUI",
                     this);
@@ -1160,12 +1160,12 @@ public partial class CUI: MonoBehaviour
                 // 단순 구매 완료
                 BuySuccess(m_price);
 
-                CSingleton<CClient>.instance.ClientData.ProgressInfoData.AddPurchaseInfo(_purchaseData);
+                CSingleton<CClient>.Instance.eUser.eUserInfo.AddPurchaseInfo(_purchaseData);
             }
         }
         else
         {
-            CSingleton<CGlobalUI>.instance.NGUIPopupSetOk(language.GetText(10006029),
+            CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(language.GetText(10006029),
         0,
         "RemovePopupUI",
         this);

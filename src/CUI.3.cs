@@ -57,7 +57,7 @@ public partial class CUI : MonoBehaviour
         
         // Any nonzero result rejects the name; the matched word returned in forbiddenNames is not
         // used here.
-        if (CSingleton<CTableForbiddenNames>.GetInstance().CheckForibbdenNames(CDefine.mNickname, out forbiddenNames) != 0)
+        if (CSingleton<CTableForbiddenNames>.Instance.CheckForibbdenNames(CDefine.mNickname, out forbiddenNames) != 0)
         {
             PopupError(10000158);
             return;
@@ -73,7 +73,7 @@ public partial class CUI : MonoBehaviour
         
         AddDynamicUI(g_popup_set_ok_no.transform, "Anchor", string.Empty);
         
-        CLanguageControl language_control = (CLanguageControl)CSingleton<CClient>.GetInstance().
+        CLanguageControl language_control = (CLanguageControl)CSingleton<CClient>.Instance.
             Control(CControl.EControlID.CI_LANG_CONTROL);
         EditUILabelText("txt_popup_set_ok_no_contents", 
             SbString(new object[] { "(", CDefine.mNickname, ") ", language_control.GetText(10006027) }));
@@ -99,17 +99,17 @@ public partial class CUI : MonoBehaviour
 
         // The name confirmed here was validated in EH_btn_Nickname and stored in CDefine.mNickname
         // until this point.
-        CSingleton<CClient>.GetInstance().m_user.myinfo.realname = CDefine.mNickname;
+        CSingleton<CClient>.Instance.eUser.eUserInfo.sName = CDefine.mNickname;
         
-        CSingleton<CGlobalUI>.GetInstance().SetMainUI( this );
-        CSingleton<CFileControl>.GetInstance().SaveFile( false, false );
+        CSingleton<CGlobalUI>.Instance.SetMainUI( this );
+        CSingleton<CFileControl>.Instance.SaveFile( false, false );
         // The pending nickname is cleared after it is copied and saved, so the popup text below
         // reads realname and not mNickname.
         CDefine.mNickname = null;
         
-        CLanguageControl language_control = (CLanguageControl)CSingleton<CClient>.GetInstance().
+        CLanguageControl language_control = (CLanguageControl)CSingleton<CClient>.Instance.
             Control(CControl.EControlID.CI_LANG_CONTROL);
-        CSingleton<CGlobalUI>.GetInstance().NGUIPopupSetOk(SbString(new object[] { "\"", CSingleton<CClient>.GetInstance().m_user.myinfo.realname, "\"\n\n", language_control.GetText(10008543) }),  null, "RemovePopupUI", this);
+        CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(SbString(new object[] { "\"", CSingleton<CClient>.Instance.eUser.eUserInfo.sName, "\"\n\n", language_control.GetText(10008543) }),  null, "RemovePopupUI", this);
     }
     
     /// <summary>
@@ -248,17 +248,6 @@ public partial class CUI : MonoBehaviour
         public bool isDone;
     }
     
-    public class cPopupUI
-    {
-        public CChildUI.EChildID childID;
-        public string popupName = string.Empty;
-        
-        public cPopupUI(string popupName, CChildUI.EChildID childID)
-        {
-            this.popupName = popupName;
-            this.childID = childID;
-        }
-    }
     #endregion
     
     
@@ -272,18 +261,18 @@ public partial class CUI : MonoBehaviour
         yield return new WaitForSeconds(float.Parse((string)waitSec));
         EH_btn_popup_empty();
         
-        CLanguageControl language_control = (CLanguageControl)CSingleton<CClient>.GetInstance().
+        CLanguageControl language_control = (CLanguageControl)CSingleton<CClient>.Instance.
             Control(CControl.EControlID.CI_LANG_CONTROL);
-        CSingleton<CGlobalUI>.GetInstance().NGUIPopupSetOk(language_control.GetText(10006028),  null, "EH_btn_TryDeviceCheck", this);
+        CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(language_control.GetText(10006028),  null, "EH_btn_TryDeviceCheck", this);
     }
     IEnumerator IE_RemovePopupUI(object waitSec)
     {
         yield return new WaitForSeconds(float.Parse((string)waitSec));
         EH_btn_popup_empty();
         
-        CLanguageControl language_control = (CLanguageControl)CSingleton<CClient>.GetInstance().
+        CLanguageControl language_control = (CLanguageControl)CSingleton<CClient>.Instance.
             Control(CControl.EControlID.CI_LANG_CONTROL);
-        CSingleton<CGlobalUI>.GetInstance().NGUIPopupSetOk(language_control.GetText(10006028),  null, "RemovePopupUI", this);
+        CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(language_control.GetText(10006028),  null, "RemovePopupUI", this);
     }
     #endregion
     
@@ -309,18 +298,18 @@ public partial class CUI : MonoBehaviour
         yield return new WaitForSeconds(waitSec);
         EH_btn_popup_empty();
         
-        CLanguageControl language_control = (CLanguageControl)CSingleton<CClient>.GetInstance().
+        CLanguageControl language_control = (CLanguageControl)CSingleton<CClient>.Instance.
             Control(CControl.EControlID.CI_LANG_CONTROL);
-        CSingleton<CGlobalUI>.GetInstance().NGUIPopupSetOk(language_control.GetText(10000127),  null, "GoGooglePlayStore", this);
+        CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(language_control.GetText(10000127),  null, "GoGooglePlayStore", this);
     }
     IEnumerator IE_PopupApplicationRestart(float waitSec)
     {
         yield return new WaitForSeconds(waitSec);
         EH_btn_popup_empty();
         
-        CLanguageControl language_control = (CLanguageControl)CSingleton<CClient>.GetInstance().
+        CLanguageControl language_control = (CLanguageControl)CSingleton<CClient>.Instance.
             Control(CControl.EControlID.CI_LANG_CONTROL);
-        CSingleton<CGlobalUI>.GetInstance().NGUIPopupSetOk(language_control.GetText(10000128),  null, "ApplicationQuit", this);
+        CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(language_control.GetText(10000128),  null, "ApplicationQuit", this);
     }
     IEnumerator IE_PopupTimeScale(float waitSec)
     {
@@ -329,11 +318,11 @@ public partial class CUI : MonoBehaviour
         
         // Setting this flag blocks IE_LoadingLevel from starting any level load while this popup
         // is shown.
-        CSingleton<CGlobalUI>.GetInstance().m_popupSetOkFail = true;
+        CSingleton<CGlobalUI>.Instance.m_popupSetOkFail = true;
         
-        CLanguageControl language_control = (CLanguageControl)CSingleton<CClient>.GetInstance().
+        CLanguageControl language_control = (CLanguageControl)CSingleton<CClient>.Instance.
             Control(CControl.EControlID.CI_LANG_CONTROL);
-        CSingleton<CGlobalUI>.GetInstance().NGUIPopupSetOk(language_control.GetText(10006045),  null, "GoGooglePlayStore", this);
+        CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(language_control.GetText(10006045),  null, "GoGooglePlayStore", this);
         // The game is paused after the popup is built; coroutines that use WaitForSeconds stop
         // advancing while timeScale is 0.
         Time.timeScale = 0;
@@ -345,11 +334,11 @@ public partial class CUI : MonoBehaviour
         
         // The flag is set for the same reason as in IE_PopupTimeScale: it keeps level loads from
         // starting during a forced quit.
-        CSingleton<CGlobalUI>.GetInstance().m_popupSetOkFail = true;
+        CSingleton<CGlobalUI>.Instance.m_popupSetOkFail = true;
         
-        CLanguageControl language_control = (CLanguageControl)CSingleton<CClient>.GetInstance().
+        CLanguageControl language_control = (CLanguageControl)CSingleton<CClient>.Instance.
             Control(CControl.EControlID.CI_LANG_CONTROL);
-        CSingleton<CGlobalUI>.GetInstance().NGUIPopupSetOk(language_control.GetText(10000126),  null, "ApplicationQuit", this);
+        CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(language_control.GetText(10000126),  null, "ApplicationQuit", this);
         Time.timeScale = 0;
     }
     IEnumerator IE_PopupReStartGame(float waitSec)
@@ -357,11 +346,11 @@ public partial class CUI : MonoBehaviour
         yield return new WaitForSeconds(waitSec);
         EH_btn_popup_empty();
         
-        CLanguageControl language_control = (CLanguageControl)CSingleton<CClient>.GetInstance().
+        CLanguageControl language_control = (CLanguageControl)CSingleton<CClient>.Instance.
             Control(CControl.EControlID.CI_LANG_CONTROL);
         // This is a two-button popup; the two handler names are given in the order
         // SendErrorPacket, then ReStartGame.
-        CSingleton<CGlobalUI>.GetInstance().NGUIPopupSetOkNo(language_control.GetText(10006028), null, "SendErrorPacket", "ReStartGame", this,  this, this);
+        CSingleton<CGlobalUI>.Instance.NGUIPopupSetOkNo(language_control.GetText(10006028), null, "SendErrorPacket", "ReStartGame", this,  this, this);
     }
     
     #endregion
@@ -389,28 +378,28 @@ public partial class CUI : MonoBehaviour
         yield return new WaitForSeconds(waitSec);
         // Skips the load when the level is already active or already requested, so a repeated call
         // cannot start a second load of the same scene.
-        if(activeLevel != level &&
-            m_loadScene != level)
+        if(uiName != level &&
+            loadingLevel != level)
         {
             // Only one async load runs at a time; a request that arrives while a load is still in
             // progress is dropped, not queued.
-            if(m_LoadSceneAsync == null || m_LoadSceneAsync.isDone == true)
+            if(asyncOperation == null || asyncOperation.isDone == true)
             {
                 // While a fatal popup (time-scale or quit) has set m_popupSetOkFail, no level load
                 // is started.
-                if(CSingleton<CGlobalUI>.GetInstance().m_popupSetOkFail == false)
+                if(CSingleton<CGlobalUI>.Instance.m_popupSetOkFail == false)
                 {
                     // m_loadScene is set before the async load starts, so the duplicate check
                     // above already rejects a second request for the same level.
-                    m_loadScene = level;
+                    loadingLevel = level;
                     ClearParticle();
                     ResourceSwitcher.CheckSceneInvalid(level);
-                    m_LoadSceneAsync = Application.LoadLevelAsync(level);
-                    CSingleton<CGlobalUI>.GetInstance().LoadingNumber(this);
+                    asyncOperation = Application.LoadLevelAsync(level);
+                    CSingleton<CGlobalUI>.Instance.LoadingNumber(this);
                     // Records the level being left, because activeLevel has not yet changed when
                     // this line runs.
-                    CSingleton<CGlobalUI>.GetInstance().m_LoadLevel = activeLevel;
-                    CSingleton<CRandomTable>.GetInstance().CreateSeed();
+                    CSingleton<CGlobalUI>.Instance.m_LoadLevel = uiName;
+                    CSingleton<CRandomTable>.Instance.CreateSeed();
                 }
             }
         }

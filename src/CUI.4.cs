@@ -64,7 +64,7 @@ public partial class CUI : MonoBehaviour
 		{
 			yield break;
 		}
-		this.m_DraggablePanel.RestrictWithinBoundsForce();
+		this.selectedDraggablePanel.RestrictWithinBoundsForce();
 		yield break;
 	}
 }

@@ -58,6 +58,8 @@ public partial class CUI : MonoBehaviour
     private List<CUI.cPopupUI> popupUIs = new List<CUI.cPopupUI>();
     protected string uiName = string.Empty;
     private StringBuilder stringBuilder = new StringBuilder();
+    private string loadingLevel = string.Empty;
+    private Dictionary<string, Dictionary<UIButtonMessage.Trigger, object>> uiDatas = new Dictionary<string, Dictionary<UIButtonMessage.Trigger, object>>();
 
     public CChildUI GetChildUI(CChildUI.EChildID childID)
     {
@@ -176,7 +178,7 @@ public partial class CUI : MonoBehaviour
         // Session end and exit events are sent only when this screen's uiName differs from the
         // name held by CGlobalUI, so a screen that matches it tears down without ending the
         // client.
-        if (uiName != CSingleton<CGlobalUI>.dzu.ࠌ)
+        if (uiName != CSingleton<CGlobalUI>.Instance.ࠌ)
         {
             IgaworksUnityPluginAOS.Common.endSession();
             IgaworksUnityPluginAOS.Adbrix.firstTimeExperience("exitApplication");
@@ -184,13 +186,13 @@ public partial class CUI : MonoBehaviour
 
             // The iOS plugin instance may be absent, so it is checked; the Android calls run
             // unconditionally.
-            if (CSingletonMono<IgaworksADPluginIOS>.ࡇ != null)
+            if (CSingletonMono<IgaworksADPluginIOS>.Instance != null)
             {
-                CSingletonMono<IgaworksADPluginIOS>.ࡇ.AdbrixFirstTimeExperience("exitApplication");
-                CSingletonMono<IgaworksADPluginIOS>.ࡇ.AdbrixRetention("exitApplication");
+                CSingletonMono<IgaworksADPluginIOS>.Instance.AdbrixFirstTimeExperience("exitApplication");
+                CSingletonMono<IgaworksADPluginIOS>.Instance.AdbrixRetention("exitApplication");
             }
 
-            CSingleton<CClient>.dzu.OnDestroy();
+            CSingleton<CClient>.Instance.OnDestroy();
         }
     }
 
@@ -210,7 +212,7 @@ public partial class CUI : MonoBehaviour
             camera2.nearClipPlane = -10f;
         }
 
-        CSingleton<CGlobalUI>.dzu.ࢌ = uiName;
+        CSingleton<CGlobalUI>.Instance.ࢌ = uiName;
 
         Dictionary<string, float> dictionary = new Dictionary<string, float>();
         Time.timeScale = 1f;
@@ -274,9 +276,9 @@ public partial class CUI : MonoBehaviour
 
         // The callbacks are attached before requestCheckApp so a reply from the native side
         // reaches onCheckApp.
-        AndroidManager.ࡈ.cyp = new Action<string>(onCheckApp);
-        AndroidManager.ࡈ.ࡩ = new Action<string>(onCheckTime);
-        AndroidManager.ࡈ.ࡷ = new Action<string>(onCheckNetworkStateFile);
+        AndroidManager.Instance.onCheckAppAction = new Action<string>(onCheckApp);
+        AndroidManager.Instance.onCheckTimeAction = new Action<string>(onCheckTime);
+        AndroidManager.Instance.netWorkFileAction = new Action<string>(onCheckNetworkStateFile);
         requestCheckApp();
 
         // The first periodic check is scheduled 10 seconds after initialisation;
@@ -329,7 +331,7 @@ public partial class CUI : MonoBehaviour
             }
             // Mute is applied even when the name was already registered, so every AudioSource
             // sharing that name follows the effects-sound option, not only the stored one.
-            COptionControl copControl = (COptionControl)CSingleton<CClient>.dzu.Control(CControl.EControlID.CI_OPTION_CONTROL);
+            COptionControl copControl = (COptionControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_OPTION_CONTROL);
             SetAudioSourceMute(component.name, !copControl.GetFXSoundOn());
         }
     }
@@ -592,15 +594,15 @@ public partial class CUI : MonoBehaviour
             GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(ResourceSwitcher.Load("Prefabs/demong_ui/UI_resolution"));
             AddDynamicUI(gameObject.transform, "Anchor", string.Empty);
 
-            CDefine.ࢨ.x = CDefine.ࢍ.y;
+            CDefine.vValue.x = CDefine.m_vUIScreenSize.y;
             // The bar scale is half of the leftover extent once the scaled screen is compared with
             // CDefine.ࢍ, so each of the two side bars covers one margin. Only bg03/bg04 are sized
             // here; bg01/bg02 are hidden.
-            CDefine.ࢨ.y = (CDefine.ࢍ.y / (float)Screen.height * (float)Screen.width - CDefine.ࢍ.x) * 0.5f;
-            CDefine.ࢨ.z = 1f;
+            CDefine.vValue.y = (CDefine.m_vUIScreenSize.y / (float)Screen.height * (float)Screen.width - CDefine.m_vUIScreenSize.x) * 0.5f;
+            CDefine.vValue.z = 1f;
 
-            SetLocalScale("resolusion_bg03", CDefine.ࢨ, null);
-            SetLocalScale("resolusion_bg04", CDefine.ࢨ, null);
+            SetLocalScale("resolusion_bg03", CDefine.vValue, null);
+            SetLocalScale("resolusion_bg04", CDefine.vValue, null);
 
             ActiveUI("resolusion_bg01", false, true);
             ActiveUI("resolusion_bg02", false, true);
@@ -614,7 +616,7 @@ public partial class CUI : MonoBehaviour
                 // All three root values get the same height, derived from CDefine.ࢍ.x scaled by
                 // the screen's height-to-width ratio, so the NGUI root keeps its width fixed on
                 // narrow screens.
-                uiroot.ald = (uiroot.ale = (uiroot.ࡇ = (int)(CDefine.ࢍ.x / (float)Screen.width * (float)Screen.height)));
+                uiroot.ald = (uiroot.ale = (uiroot.ࡇ = (int)(CDefine.m_vUIScreenSize.x / (float)Screen.width * (float)Screen.height)));
             }
 
             foreach (Camera camera2 in Camera.allCameras)
@@ -633,14 +635,14 @@ public partial class CUI : MonoBehaviour
             GameObject gameObject2 = (GameObject)UnityEngine.Object.Instantiate(ResourceSwitcher.Load("Prefabs/demong_ui/UI_resolution"));
             AddDynamicUI(gameObject2.transform, "Anchor", string.Empty);
 
-            CDefine.ࢨ.x = CDefine.ࢍ.x;
+            CDefine.vValue.x = CDefine.m_vUIScreenSize.x;
             // Same sizing as the wide case with the axes swapped: bg01/bg02 fill the top and
             // bottom margins and bg03/bg04 are hidden.
-            CDefine.ࢨ.y = (CDefine.ࢍ.x / (float)Screen.width * (float)Screen.height - CDefine.ࢍ.y) * 0.5f;
-            CDefine.ࢨ.z = 1f;
+            CDefine.vValue.y = (CDefine.m_vUIScreenSize.x / (float)Screen.width * (float)Screen.height - CDefine.m_vUIScreenSize.y) * 0.5f;
+            CDefine.vValue.z = 1f;
 
-            SetLocalScale("resolusion_bg01", CDefine.ࢨ, null);
-            SetLocalScale("resolusion_bg02", CDefine.ࢨ, null);
+            SetLocalScale("resolusion_bg01", CDefine.vValue, null);
+            SetLocalScale("resolusion_bg02", CDefine.vValue, null);
 
             ActiveUI("resolusion_bg03", false, true);
             ActiveUI("resolusion_bg04", false, true);
@@ -659,14 +661,14 @@ public partial class CUI : MonoBehaviour
             EditButtonLinkFunction("Btt_notice_close", "EH_btn_Notice_close", UIButtonMessage.Trigger.OnClick);
         }
 
-        CNoticeControl cNoticeControl = (CNoticeControl)CSingleton<CClient>.dzu.Control(CControl.EControlID.CI_NOTICE_CONTROL);
+        CNoticeControl cNoticeControl = (CNoticeControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_NOTICE_CONTROL);
         cNoticeControl.ActiveInWebNotice();
     }
 
     public void EH_btn_Notice_close()
     {
         RemovePopupUI("popup_notice");
-        CNoticeControl cNoticeControl2 = (CNoticeControl)CSingleton<CClient>.dzu.Control(CControl.EControlID.CI_NOTICE_CONTROL);
+        CNoticeControl cNoticeControl2 = (CNoticeControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_NOTICE_CONTROL);
         cNoticeControl2.DeactivateWebView();
     }
 
@@ -700,10 +702,10 @@ public partial class CUI : MonoBehaviour
         // disappear before a new one is built.
         UnityEngine.Object.Destroy(GetUI("popup_set_ok(Clone)"));
         yield return new WaitForEndOfFrame();
-        CLanguageControl lang = (CLanguageControl)CSingleton<CClient>.dzu.Control(CControl.EControlID.CI_LANG_CONTROL);
+        CLanguageControl lang = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
         // Each button label lines up by index with the handler name and with the close handler in
         // the following arrays.
-        CSingleton<CGlobalUI>.dzu.NGUIPopupSetOk(lang.GetText(10006109), new string[]
+        CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(lang.GetText(10006109), new string[]
         {
             lang.GetText(10006112),
             lang.GetText(10006113),
@@ -725,25 +727,25 @@ public partial class CUI : MonoBehaviour
     public void EH_btn_TryDeviceCheck()
     {
         EH_btn_popup_set_ok_OK();
-        CSingleton<CState>.dzu.SetTryDeviceCheck(CSingleton<CState>.dzu.GetDeviceCheck(), false, this);
+        CSingleton<CState>.Instance.SetTryDeviceCheck(CSingleton<CState>.Instance.GetDeviceCheck(), false, this);
     }
 
     public void EH_btn_LoadFile()
     {
         EH_btn_popup_set_ok_OK();
-        CSingleton<CFileControl>.dzu.LoadFile(false, null, null);
+        CSingleton<CFileControl>.Instance.LoadFile(false, null, null);
     }
 
     public void EH_btn_SaveFile()
     {
         EH_btn_popup_set_ok_OK();
-        CSingleton<CFileControl>.dzu.SaveFile(false, false);
+        CSingleton<CFileControl>.Instance.SaveFile(false, false);
     }
 
     public void EH_btn_CheckSaveFile()
     {
         EH_btn_popup_set_ok_OK();
-        CSingleton<CFileControl>.dzu.NetworkStateCheckOK();
+        CSingleton<CFileControl>.Instance.NetworkStateCheckOK();
     }
 
     public void PopupDelayNetworkStateCheckOK()
@@ -761,8 +763,8 @@ public partial class CUI : MonoBehaviour
     {
         UnityEngine.Object.Destroy(GetUI("popup_set_ok(Clone)"));
         yield return new WaitForEndOfFrame();
-        CLanguageControl lang = (CLanguageControl)CSingleton<CClient>.dzu.Control(CControl.EControlID.CI_LANG_CONTROL);
-        CSingleton<CGlobalUI>.dzu.NGUIPopupSetOk(lang.GetText(10006109), new string[]
+        CLanguageControl lang = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
+        CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(lang.GetText(10006109), new string[]
         {
             lang.GetText(10006111),
             lang.GetText(10003105)
@@ -781,29 +783,29 @@ public partial class CUI : MonoBehaviour
     public void EH_btn_NetworkStateCheckOK()
     {
         EH_btn_popup_set_ok_OK();
-        CSingleton<CFileControl>.dzu.NetworkStateCheckOK();
+        CSingleton<CFileControl>.Instance.NetworkStateCheckOK();
     }
 
     private void EH_btn_TrycheckNetworkStateFile()
     {
         EH_btn_popup_set_ok_OK();
-        CSingleton<CFileControl>.dzu.NetworkStateCheckTry();
+        CSingleton<CFileControl>.Instance.NetworkStateCheckTry();
     }
 
     private void onCheckNetworkStateFile(string result)
     {
-        CLanguageControl lang = (CLanguageControl)CSingleton<CClient>.dzu.Control(CControl.EControlID.CI_LANG_CONTROL);
+        CLanguageControl lang = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
         EH_btn_popup_empty();
 
         // An empty result or one containing TYPE_NONE shows the message popup; anything else
         // counts as a passed check.
         if (string.IsNullOrEmpty(result) || result.Contains("TYPE_NONE"))
         {
-            CSingleton<CGlobalUI>.dzu.NGUIPopupSetOk(lang.GetText(10006028), null, "RemovePopupUI", this);
+            CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(lang.GetText(10006028), null, "RemovePopupUI", this);
         }
         else
         {
-            CSingleton<CFileControl>.dzu.NetworkStateCheckOK();
+            CSingleton<CFileControl>.Instance.NetworkStateCheckOK();
         }
     }
 
@@ -834,7 +836,7 @@ public partial class CUI : MonoBehaviour
         {
             CUI.chatShowTime = Time.time;
             ActiveUI("ChatTextList", true, true);
-            int length = CSingleton<CClock>.dzu.GetTimeString().Length;
+            int length = CSingleton<CClock>.Instance.GetTimeString().Length;
             str = text.Substring(length, text.Length - length);
         }
         else
@@ -847,7 +849,7 @@ public partial class CUI : MonoBehaviour
                 {
                     CUI.chatShowTime = Time.time;
                     ActiveUI("ChatTextList", true, true);
-                    int length2 = CSingleton<CClock>.dzu.GetTimeString().Length;
+                    int length2 = CSingleton<CClock>.Instance.GetTimeString().Length;
                     str = text.Substring(i + length2, text.Length - (i + length2));
                     break;
                 }
@@ -860,11 +862,11 @@ public partial class CUI : MonoBehaviour
     protected void requestCheckApp()
     {
         // One screen name skips the check entirely.
-        if (uiName == CDefine.dai)
+        if (uiName == CDefine.SCENENAME_PATCH)
         {
             return;
         }
-        AndroidManager.ࡈ.requestCheckApp();
+        AndroidManager.Instance.requestCheckApp();
     }
 
     public void onCheckApp(string appInfo)
@@ -893,7 +895,7 @@ public partial class CUI : MonoBehaviour
         }
 
         // The nickname and app name are URL-escaped as UTF-8 before being added to the form.
-        string nickname = WWW.EscapeURL(CSingleton<CClient>.dzu.dsv.bap.ࡉ, Encoding.UTF8);
+        string nickname = WWW.EscapeURL(CSingleton<CClient>.Instance.eUser.eUserInfo.sName, Encoding.UTF8);
 
         // check log
         var www = new WWWForm();
@@ -910,13 +912,13 @@ public partial class CUI : MonoBehaviour
 
     public void onCheckEarphoneOn(string state)
     {
-        COptionControl copControl = (COptionControl)CSingleton<CClient>.dzu.Control(CControl.EControlID.CI_OPTION_CONTROL);
+        COptionControl copControl = (COptionControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_OPTION_CONTROL);
         copControl.SetEarphone(state);
     }
 
     public void onCheckRingerModeOn(string mode)
     {
-        COptionControl copControl = (COptionControl)CSingleton<CClient>.dzu.Control(CControl.EControlID.CI_OPTION_CONTROL);
+        COptionControl copControl = (COptionControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_OPTION_CONTROL);
         copControl.SetRingerMode(mode);
     }
 
@@ -938,6 +940,939 @@ public partial class CUI : MonoBehaviour
         {
             IgaworksUnityPluginAOS.Common.startSession();
             requestCheckApp();
+        }
+    }
+
+    // Selects the registered UI component of that name into selectedComponent.
+    private bool SetUI(string name)
+    {
+        selectedComponent = null;
+        if (name == null || uiComponents == null || !uiComponents.TryGetValue(name, out selectedComponent))
+        {
+            return false;
+        }
+        return selectedComponent != null;
+    }
+
+    private bool SetUIButton(string name)
+    {
+        selectedButton = null;
+        if (name == null || !uiButtons.TryGetValue(name, out selectedButton))
+        {
+            return false;
+        }
+        return selectedButton != null;
+    }
+
+    private bool SetUIJoystick(string name)
+    {
+        selectedJoystick = null;
+        if (name == null || !uiJoysticks.TryGetValue(name, out selectedJoystick))
+        {
+            return false;
+        }
+        return selectedJoystick != null;
+    }
+
+    private bool SetUIDraggablePanel(string name)
+    {
+        selectedDraggablePanel = null;
+        if (name == null || !uiDraggablePanels.TryGetValue(name, out selectedDraggablePanel))
+        {
+            return false;
+        }
+        return selectedDraggablePanel != null;
+    }
+
+    public Component GetUI(string name)
+    {
+        if (!SetUI(name))
+        {
+            return null;
+        }
+        return selectedComponent;
+    }
+
+    public UIJoystick GetUIJoystick(string name)
+    {
+        if (!SetUIJoystick(name))
+        {
+            return null;
+        }
+        return selectedJoystick;
+    }
+
+    // isChildren also switches every object below; a delay queues the change (with its children) for UpdateUI.
+    public void ActiveUI(string name, bool isActive, bool isChildren = true, float delay = 0f)
+    {
+        if (delay > 0f)
+        {
+            CUI.CActiveUI activeUI = new CUI.CActiveUI();
+            activeUI.delay = delay;
+            activeUI.isActive = isActive;
+            activeUIs[name] = activeUI;
+            if (!activeUIKeys.Contains(name))
+            {
+                activeUIKeys.Add(name);
+            }
+            return;
+        }
+        if (!SetUI(name))
+        {
+            return;
+        }
+        if (!isChildren)
+        {
+            selectedComponent.gameObject.SetActive(isActive);
+            return;
+        }
+        Transform[] transforms = selectedComponent.GetComponentsInChildren<Transform>(true);
+        for (int i = 0; i < transforms.Length; i++)
+        {
+            transforms[i].gameObject.SetActive(isActive);
+        }
+    }
+
+    public bool GetActiveUI(string name)
+    {
+        if (!SetUI(name))
+        {
+            return false;
+        }
+        return selectedComponent.gameObject.activeSelf;
+    }
+
+    public void ActiveAll()
+    {
+        foreach (KeyValuePair<string, Component> current in uiComponents)
+        {
+            if (current.Value != null)
+            {
+                current.Value.gameObject.SetActive(true);
+            }
+        }
+    }
+
+    public void ActiveEffect(string name, bool impactality)
+    {
+        ActiveUI(name, true, true);
+        if (impactality)
+        {
+            AddImpactUI(name, 0f, 0.5f, true, false);
+        }
+    }
+
+    // Hangs a loaded view under the UI named parentName; every object in it gets addName appended
+    // to its name, so several copies of one view can be told apart, and is registered like InitUI.
+    public void AddDynamicUI(Transform target, string parentName, string addName = "")
+    {
+        Transform parent = null;
+        if (SetUI(parentName))
+        {
+            parent = selectedComponent.transform;
+        }
+        else if (GameObject.Find(parentName) != null)
+        {
+            parent = GameObject.Find(parentName).transform;
+        }
+        Vector3 localPosition = target.localPosition;
+        Quaternion localRotation = target.localRotation;
+        Vector3 localScale = target.localScale;
+        target.parent = parent;
+        target.localPosition = localPosition;
+        target.localRotation = localRotation;
+        target.localScale = localScale;
+
+        // The newest view owns a name: what an older or destroyed object registered under it goes.
+        Transform[] transforms = target.GetComponentsInChildren<Transform>(true);
+        for (int i = 0; i < transforms.Length; i++)
+        {
+            transforms[i].name = transforms[i].name + addName;
+            if (uiComponents.ContainsKey(transforms[i].name) && (uiComponents[transforms[i].name] == null || uiComponents[transforms[i].name].gameObject != transforms[i].gameObject))
+            {
+                RemoveUIName(transforms[i].name);
+            }
+        }
+
+        Dictionary<string, float> dictionary = new Dictionary<string, float>();
+        Component[] components = target.GetComponentsInChildren(typeof(Component), true);
+        for (int r = 0; r < components.Length; r++)
+        {
+            EditLanguageText(components[r]);
+            AddAudioSource(components[r]);
+            AddUIButton(components[r]);
+            AddUIJoystick(components[r]);
+            AddUIDraggablePanel(components[r]);
+            AddUIButtonMessage(components[r]);
+            if (IsUIType(components[r]))
+            {
+                if (!uiComponents.ContainsKey(components[r].name) || uiComponents[components[r].name].GetType() == typeof(Transform))
+                {
+                    uiComponents[components[r].name] = components[r];
+                    originalUIInfos.Remove(components[r].name);
+                    AddOriginalUIInfo(components[r]);
+                    InitUIPosZ(ref dictionary, components[r]);
+                }
+            }
+            if (IsAnimation(components[r]) && !animations.ContainsKey(components[r].name))
+            {
+                animations.Add(components[r].name, (Animation)components[r]);
+            }
+        }
+    }
+
+    public void RemoveDynamicUI(string name)
+    {
+        if (!SetUI(name))
+        {
+            if (uiComponents.ContainsKey(name))
+            {
+                RemoveUIName(name);
+            }
+            return;
+        }
+        GameObject gameObject = selectedComponent.gameObject;
+        Transform[] transforms = gameObject.GetComponentsInChildren<Transform>(true);
+        for (int i = 0; i < transforms.Length; i++)
+        {
+            if (uiComponents.ContainsKey(transforms[i].name) && (uiComponents[transforms[i].name] == null || uiComponents[transforms[i].name].gameObject == transforms[i].gameObject))
+            {
+                RemoveUIName(transforms[i].name);
+            }
+        }
+        UnityEngine.Object.Destroy(gameObject);
+    }
+
+    private void RemoveUIName(string name)
+    {
+        uiComponents.Remove(name);
+        audioSources.Remove(name);
+        uiButtons.Remove(name);
+        uiJoysticks.Remove(name);
+        uiDraggablePanels.Remove(name);
+        uiButtonMessages.Remove(name);
+        animations.Remove(name);
+        originalUIInfos.Remove(name);
+        uiDatas.Remove(name);
+    }
+
+    // The button's message for that trigger; a button without one gets one.
+    private UIButtonMessage GetUIButtonMessage(string name, UIButtonMessage.Trigger trigger)
+    {
+        if (uiButtonMessages.ContainsKey(name) && uiButtonMessages[name].ContainsKey(trigger) && uiButtonMessages[name][trigger] != null)
+        {
+            return uiButtonMessages[name][trigger];
+        }
+        if (!SetUI(name))
+        {
+            return null;
+        }
+        UIButtonMessage message = selectedComponent.gameObject.AddComponent<UIButtonMessage>();
+        message.vr = trigger;
+        AddUIButtonMessage(message);
+        uiButtonMessages[name][trigger] = message;
+        return message;
+    }
+
+    public void EditButtonLinkScript(string name, MonoBehaviour target, UIButtonMessage.Trigger trigger = UIButtonMessage.Trigger.OnClick)
+    {
+        selectedButtonMessage = GetUIButtonMessage(name, trigger);
+        if (selectedButtonMessage == null || target == null)
+        {
+            return;
+        }
+        selectedButtonMessage.target = target.gameObject;
+    }
+
+    public void EditButtonLinkFunction(string name, string function, UIButtonMessage.Trigger trigger = UIButtonMessage.Trigger.OnClick)
+    {
+        selectedButtonMessage = GetUIButtonMessage(name, trigger);
+        if (selectedButtonMessage == null)
+        {
+            return;
+        }
+        selectedButtonMessage.functionName = function;
+    }
+
+    // A value carried by a button, read back by its handler from the sender's name.
+    public void SetUIData(string name, object data, UIButtonMessage.Trigger trigger = UIButtonMessage.Trigger.OnClick)
+    {
+        if (!uiDatas.ContainsKey(name))
+        {
+            uiDatas.Add(name, new Dictionary<UIButtonMessage.Trigger, object>());
+        }
+        uiDatas[name][trigger] = data;
+    }
+
+    public object GetUIData(string name, UIButtonMessage.Trigger trigger = UIButtonMessage.Trigger.OnClick)
+    {
+        if (name == null || !uiDatas.ContainsKey(name) || !uiDatas[name].ContainsKey(trigger))
+        {
+            return null;
+        }
+        return uiDatas[name][trigger];
+    }
+
+    public IEnumerator LoadScene(string level, float waitSec)
+    {
+        return IE_LoadingLevel(waitSec, level);
+    }
+
+    // Called by every screen each frame: runs the queued UI effects and the periodic app check.
+    public void UpdateUI()
+    {
+        UpdateActiveUI();
+        UpdateFadeUI();
+        UpdateMovingUI();
+        UpdateImpactUI();
+        UpdateEditUILabelTextNumber();
+
+        if (Time.time >= checkTime)
+        {
+            checkTime = Time.time + 10f;
+            checkCount++;
+            requestCheckApp();
+        }
+    }
+
+    private void UpdateActiveUI()
+    {
+        for (int i = activeUIKeys.Count - 1; i >= 0; i--)
+        {
+            CUI.CActiveUI activeUI = activeUIs[activeUIKeys[i]];
+            activeUI.delay -= Time.deltaTime;
+            if (activeUI.delay > 0f)
+            {
+                continue;
+            }
+            string name = activeUIKeys[i];
+            activeUI.isDone = true;
+            activeUIs.Remove(name);
+            activeUIKeys.RemoveAt(i);
+            ActiveUI(name, activeUI.isActive, true, 0f);
+        }
+    }
+
+    private bool IsUIType(Component component)
+    {
+        Type type = component.GetType();
+        return type == typeof(Transform) || type == typeof(UILabel) || type == typeof(UISprite) || type == typeof(UITexture) || type == typeof(UIWidget) || type == typeof(UIPanel) || type == typeof(UIGrid) || type == typeof(UICheckbox) || type == typeof(UISlider);
+    }
+
+    private bool IsAnimation(Component component)
+    {
+        return component.GetType() == typeof(Animation);
+    }
+
+    private void AddOriginalUIInfo(Component component)
+    {
+        if (originalUIInfos.ContainsKey(component.name))
+        {
+            return;
+        }
+        UIWidget widget = component.GetComponent<UIWidget>();
+        originalUIInfos.Add(component.name, new CUI.COriginalUIInfo(component.transform.localPosition, component.transform.localScale, widget != null ? widget.color : Color.white));
+    }
+
+    // Widgets under one parent are laid one behind another in the order they are found.
+    private void InitUIPosZ(ref Dictionary<string, float> dictionary, Component component)
+    {
+        if (!(component is UIWidget) || component.transform.parent == null)
+        {
+            return;
+        }
+        string key = component.transform.parent.name;
+        float z = 0f;
+        dictionary.TryGetValue(key, out z);
+        dictionary[key] = z - 0.01f;
+        Vector3 position = component.transform.localPosition;
+        position.z = z;
+        component.transform.localPosition = position;
+    }
+
+    public void SetAudioSourceMute(string name, bool isMute)
+    {
+        if (audioSources.ContainsKey(name) && audioSources[name] != null)
+        {
+            audioSources[name].mute = isMute;
+        }
+    }
+
+    public void ClearRotatingUI()
+    {
+        rotatingUIs.Clear();
+        rotatingUIKeys.Clear();
+    }
+
+    public void ClearMovingUI()
+    {
+        movingUIs.Clear();
+        movingUIKeys.Clear();
+    }
+
+    public void ClearImpactUI()
+    {
+        impactUIs.Clear();
+        impactUIKeys.Clear();
+    }
+
+    public void ClearFadeUI()
+    {
+        fadeUIs.Clear();
+        fadeUIKeys.Clear();
+    }
+
+    public void ClearUISpriteFillAmount()
+    {
+        spriteFillAmounts.Clear();
+        spriteFillAmountKeys.Clear();
+    }
+
+    public void ClearEditUILabelTextNumber()
+    {
+        labelTextNumbers.Clear();
+        labelTextNumberKeys.Clear();
+    }
+
+    public void ClearTexture2D()
+    {
+        textures.Clear();
+    }
+
+    public void ClearOriginalUIInfo()
+    {
+        originalUIInfos.Clear();
+    }
+
+    public void ClearParticle()
+    {
+        if (uiRoot == null)
+        {
+            return;
+        }
+        ParticleSystem[] particles = uiRoot.GetComponentsInChildren<ParticleSystem>(true);
+        for (int i = 0; i < particles.Length; i++)
+        {
+            particles[i].Clear();
+        }
+    }
+
+    private Transform GetUITransform(string name, GameObject obj)
+    {
+        if (obj != null)
+        {
+            return obj.transform;
+        }
+        if (!SetUI(name))
+        {
+            return null;
+        }
+        return selectedComponent.transform;
+    }
+
+    public void SetLocalScale(string name, Vector3 scale, GameObject obj)
+    {
+        Transform transform = GetUITransform(name, obj);
+        if (transform != null)
+        {
+            transform.localScale = scale;
+        }
+    }
+
+    public void EditScale(string name, Vector3 scale)
+    {
+        SetLocalScale(name, scale, null);
+    }
+
+    public Vector3 GetLocalPosition(string name)
+    {
+        if (!SetUI(name))
+        {
+            return Vector3.zero;
+        }
+        return selectedComponent.transform.localPosition;
+    }
+
+    public void SetLocalPosition(string name, Vector3 position, GameObject obj = null)
+    {
+        Transform transform = GetUITransform(name, obj);
+        if (transform != null)
+        {
+            transform.localPosition = position;
+        }
+    }
+
+    public void RevertOriginalPosition(string name, bool useSubObject)
+    {
+        Transform transform = GetUITransform(name, null);
+        if (transform == null)
+        {
+            return;
+        }
+        Transform[] transforms = useSubObject ? transform.GetComponentsInChildren<Transform>(true) : new Transform[] { transform };
+        for (int i = 0; i < transforms.Length; i++)
+        {
+            if (originalUIInfos.ContainsKey(transforms[i].name))
+            {
+                transforms[i].localPosition = originalUIInfos[transforms[i].name].position;
+            }
+        }
+    }
+
+    private UIWidget[] GetUIWidgets(string name, bool useSubObject)
+    {
+        if (!SetUI(name))
+        {
+            return new UIWidget[0];
+        }
+        if (useSubObject)
+        {
+            return selectedComponent.GetComponentsInChildren<UIWidget>(true);
+        }
+        UIWidget widget = selectedComponent.GetComponent<UIWidget>();
+        return widget != null ? new UIWidget[] { widget } : new UIWidget[0];
+    }
+
+    public void SetColor(string name, Color color, bool useSubObject = true)
+    {
+        UIWidget[] widgets = GetUIWidgets(name, useSubObject);
+        for (int i = 0; i < widgets.Length; i++)
+        {
+            widgets[i].color = color;
+        }
+    }
+
+    public void RevertOriginalColor(string name, bool useSubObject)
+    {
+        UIWidget[] widgets = GetUIWidgets(name, useSubObject);
+        for (int i = 0; i < widgets.Length; i++)
+        {
+            if (originalUIInfos.ContainsKey(widgets[i].name))
+            {
+                widgets[i].color = originalUIInfos[widgets[i].name].color;
+            }
+        }
+    }
+
+    public void SetAlpha(string name, float alpha, bool useSubObject)
+    {
+        UIWidget[] widgets = GetUIWidgets(name, useSubObject);
+        for (int i = 0; i < widgets.Length; i++)
+        {
+            widgets[i].alpha = alpha;
+        }
+    }
+
+    public void SetLayer(string name, int layer, bool isChildren, GameObject obj)
+    {
+        Transform transform = GetUITransform(name, obj);
+        if (transform == null)
+        {
+            return;
+        }
+        Transform[] transforms = isChildren ? transform.GetComponentsInChildren<Transform>(true) : new Transform[] { transform };
+        for (int i = 0; i < transforms.Length; i++)
+        {
+            transforms[i].gameObject.layer = layer;
+        }
+    }
+
+    public void RendererEnableUI(string name, bool isEnable, GameObject obj)
+    {
+        Transform transform = GetUITransform(name, obj);
+        if (transform == null)
+        {
+            return;
+        }
+        Renderer[] renderers = transform.GetComponentsInChildren<Renderer>(true);
+        for (int i = 0; i < renderers.Length; i++)
+        {
+            renderers[i].enabled = isEnable;
+        }
+    }
+
+    // "1234567" -> "1,234,567"; text before the first digit and after a '.' is kept as it is.
+    public string InsertComma(string number)
+    {
+        if (string.IsNullOrEmpty(number))
+        {
+            return number;
+        }
+        int start = 0;
+        while (start < number.Length && !char.IsDigit(number[start]))
+        {
+            start++;
+        }
+        int end = start;
+        while (end < number.Length && char.IsDigit(number[end]))
+        {
+            end++;
+        }
+        string digits = number.Substring(start, end - start);
+        for (int i = digits.Length - 3; i > 0; i -= 3)
+        {
+            digits = digits.Insert(i, ",");
+        }
+        return number.Substring(0, start) + digits + number.Substring(end);
+    }
+
+    // Seconds until the last tween of that view has played.
+    public float GetTweenTime(string name)
+    {
+        if (!SetUI(name))
+        {
+            return 0f;
+        }
+        float time = 0f;
+        UITweener[] tweeners = selectedComponent.GetComponentsInChildren<UITweener>(true);
+        for (int i = 0; i < tweeners.Length; i++)
+        {
+            time = Mathf.Max(time, tweeners[i].delay + tweeners[i].duration);
+        }
+        return time;
+    }
+
+    public void SetTweenerEnable(string name, bool isEnable)
+    {
+        if (!SetUI(name))
+        {
+            return;
+        }
+        UITweener[] tweeners = selectedComponent.GetComponentsInChildren<UITweener>(true);
+        for (int i = 0; i < tweeners.Length; i++)
+        {
+            tweeners[i].enabled = isEnable;
+        }
+    }
+
+    // Counts a label from startNumber to endNumber over duration seconds, after delay seconds.
+    public void AddEditUILabelTextNumber(string name, float delay, float duration, float startNumber, float endNumber, float currentNumber, string prefix, string suffix)
+    {
+        if (!SetUI(name))
+        {
+            return;
+        }
+        CUI.CEditUILabelTextNumber labelTextNumber = new CUI.CEditUILabelTextNumber();
+        labelTextNumber.component = selectedComponent;
+        labelTextNumber.elapsed = -delay;
+        labelTextNumber.duration = duration;
+        labelTextNumber.startNumber = startNumber;
+        labelTextNumber.endNumber = endNumber;
+        labelTextNumber.currentNumber = currentNumber;
+        labelTextNumber.prefix = prefix;
+        labelTextNumber.suffix = suffix;
+        labelTextNumbers[name] = labelTextNumber;
+        if (!labelTextNumberKeys.Contains(name))
+        {
+            labelTextNumberKeys.Add(name);
+        }
+    }
+
+    private void UpdateEditUILabelTextNumber()
+    {
+        for (int i = labelTextNumberKeys.Count - 1; i >= 0; i--)
+        {
+            CUI.CEditUILabelTextNumber labelTextNumber = labelTextNumbers[labelTextNumberKeys[i]];
+            labelTextNumber.elapsed += Time.deltaTime;
+            if (labelTextNumber.elapsed < 0f)
+            {
+                continue;
+            }
+            float rate = labelTextNumber.duration > 0f ? Mathf.Min(labelTextNumber.elapsed / labelTextNumber.duration, 1f) : 1f;
+            labelTextNumber.currentNumber = labelTextNumber.startNumber + (labelTextNumber.endNumber - labelTextNumber.startNumber) * rate;
+            if (labelTextNumber.component != null)
+            {
+                ((UILabel)labelTextNumber.component).text = labelTextNumber.prefix + ((long)Math.Round(labelTextNumber.currentNumber)).ToString() + labelTextNumber.suffix;
+            }
+            if (rate >= 1f || labelTextNumber.component == null)
+            {
+                labelTextNumbers.Remove(labelTextNumberKeys[i]);
+                labelTextNumberKeys.RemoveAt(i);
+            }
+        }
+    }
+
+    // Fades every widget of the UI in or out after delay seconds; isActive shows the UI as the fade starts.
+    public void AddFadeUI(string name, float delay, float duration, bool isFadeIn = false, bool isActive = false)
+    {
+        if (!SetUI(name))
+        {
+            return;
+        }
+        CUI.CFadeUI fadeUI = new CUI.CFadeUI();
+        fadeUI.component = selectedComponent;
+        fadeUI.elapsed = -delay;
+        fadeUI.duration = duration;
+        fadeUI.isFadeIn = isFadeIn;
+        fadeUI.isActive = isActive;
+        // A second fade of the same UI waits its turn instead of replacing the first.
+        string key = fadeUIs.ContainsKey(name) ? name + "~" + fadeUIKeys.Count : name;
+        fadeUIs[key] = fadeUI;
+        fadeUIKeys.Add(key);
+    }
+
+    public void DeleteFadeUI(string name)
+    {
+        for (int i = fadeUIKeys.Count - 1; i >= 0; i--)
+        {
+            if (fadeUIKeys[i] == name || fadeUIKeys[i].StartsWith(name + "~"))
+            {
+                fadeUIs.Remove(fadeUIKeys[i]);
+                fadeUIKeys.RemoveAt(i);
+            }
+        }
+    }
+
+    private void UpdateFadeUI()
+    {
+        for (int i = 0; i < fadeUIKeys.Count; i++)
+        {
+            CUI.CFadeUI fadeUI = fadeUIs[fadeUIKeys[i]];
+            fadeUI.elapsed += Time.deltaTime;
+            if (fadeUI.elapsed < 0f || fadeUI.component == null)
+            {
+                continue;
+            }
+            if (fadeUI.isActive)
+            {
+                fadeUI.isActive = false;
+                fadeUI.component.gameObject.SetActive(true);
+            }
+            float rate = fadeUI.duration > 0f ? Mathf.Min(fadeUI.elapsed / fadeUI.duration, 1f) : 1f;
+            UIWidget[] widgets = fadeUI.component.GetComponentsInChildren<UIWidget>(true);
+            for (int j = 0; j < widgets.Length; j++)
+            {
+                widgets[j].alpha = fadeUI.isFadeIn ? rate : 1f - rate;
+            }
+        }
+        for (int i = fadeUIKeys.Count - 1; i >= 0; i--)
+        {
+            CUI.CFadeUI fadeUI = fadeUIs[fadeUIKeys[i]];
+            if (fadeUI.component == null || fadeUI.elapsed >= fadeUI.duration)
+            {
+                fadeUIs.Remove(fadeUIKeys[i]);
+                fadeUIKeys.RemoveAt(i);
+            }
+        }
+    }
+
+    // Moves the UI by distance toward position (E_TOP_CENTER = up) over duration seconds, after
+    // delay seconds; isActive shows the UI as the move starts, isReturn makes a loop go back and forth.
+    public void AddMovingUI(string name, float delay, float duration, CUI.E_MOVING_UI_POSITION position, float distance, bool isLoop, bool isActive = false, bool isReturn = false)
+    {
+        if (!SetUI(name))
+        {
+            return;
+        }
+        Vector3 direction = Vector3.zero;
+        switch (position)
+        {
+            case CUI.E_MOVING_UI_POSITION.E_TOP_LEFT: direction = new Vector3(-1f, 1f, 0f); break;
+            case CUI.E_MOVING_UI_POSITION.E_TOP_CENTER: direction = new Vector3(0f, 1f, 0f); break;
+            case CUI.E_MOVING_UI_POSITION.E_TOP_RIGHT: direction = new Vector3(1f, 1f, 0f); break;
+            case CUI.E_MOVING_UI_POSITION.E_MID_LEFT: direction = new Vector3(-1f, 0f, 0f); break;
+            case CUI.E_MOVING_UI_POSITION.E_MID_RIGHT: direction = new Vector3(1f, 0f, 0f); break;
+            case CUI.E_MOVING_UI_POSITION.E_BOT_LEFT: direction = new Vector3(-1f, -1f, 0f); break;
+            case CUI.E_MOVING_UI_POSITION.E_BOT_CENTER: direction = new Vector3(0f, -1f, 0f); break;
+            case CUI.E_MOVING_UI_POSITION.E_BOT_RIGHT: direction = new Vector3(1f, -1f, 0f); break;
+        }
+        CUI.CMovingUI movingUI = new CUI.CMovingUI();
+        movingUI.component = selectedComponent;
+        movingUI.elapsed = -delay;
+        movingUI.duration = duration;
+        movingUI.speed = distance;
+        movingUI.isActive = isActive;
+        movingUI.isLoop = isLoop;
+        movingUI.isReturn = isReturn;
+        movingUI.position = position;
+        movingUI.startPosition = selectedComponent.transform.localPosition;
+        movingUI.endPosition = movingUI.startPosition + direction * distance;
+        movingUIs[name] = movingUI;
+        if (!movingUIKeys.Contains(name))
+        {
+            movingUIKeys.Add(name);
+        }
+    }
+
+    public void DeleteMovingUI(string name)
+    {
+        movingUIs.Remove(name);
+        movingUIKeys.Remove(name);
+    }
+
+    private void UpdateMovingUI()
+    {
+        for (int i = movingUIKeys.Count - 1; i >= 0; i--)
+        {
+            CUI.CMovingUI movingUI = movingUIs[movingUIKeys[i]];
+            movingUI.elapsed += Time.deltaTime;
+            if (movingUI.elapsed < 0f)
+            {
+                continue;
+            }
+            if (movingUI.component == null)
+            {
+                movingUIs.Remove(movingUIKeys[i]);
+                movingUIKeys.RemoveAt(i);
+                continue;
+            }
+            if (movingUI.isActive)
+            {
+                movingUI.isActive = false;
+                movingUI.component.gameObject.SetActive(true);
+            }
+            float rate = movingUI.duration > 0f ? Mathf.Min(movingUI.elapsed / movingUI.duration, 1f) : 1f;
+            movingUI.component.transform.localPosition = rate < 1f ? movingUI.startPosition + (movingUI.endPosition - movingUI.startPosition) * rate : movingUI.endPosition;
+            if (rate < 1f)
+            {
+                continue;
+            }
+            if (!movingUI.isLoop)
+            {
+                movingUIs.Remove(movingUIKeys[i]);
+                movingUIKeys.RemoveAt(i);
+                continue;
+            }
+            movingUI.elapsed = 0f;
+            if (movingUI.isReturn)
+            {
+                Vector3 start = movingUI.startPosition;
+                movingUI.startPosition = movingUI.endPosition;
+                movingUI.endPosition = start;
+            }
+        }
+    }
+
+    public void AddImpactUI(string name, float delay, float duration, bool isActive, bool isReturn)
+    {
+        AddImpactUI(name, delay, duration, 1f, 1, isActive, isReturn);
+    }
+
+    // count pops of the UI's scale over duration seconds, after delay seconds: each pop starts at
+    // (1 + power) times the size and shrinks back, or with isReturn grows to it and comes back.
+    public void AddImpactUI(string name, float delay, float duration, float power, byte count, bool isActive, bool isReturn)
+    {
+        if (!SetUI(name))
+        {
+            return;
+        }
+        CUI.CImpactUI impactUI = new CUI.CImpactUI();
+        impactUI.component = selectedComponent;
+        impactUI.elapsed = -delay;
+        impactUI.duration = duration;
+        impactUI.power = power;
+        impactUI.count = count;
+        impactUI.isActive = isActive;
+        impactUI.isReturn = isReturn;
+        impactUI.originalScale = impactUIs.ContainsKey(name) ? impactUIs[name].originalScale : selectedComponent.transform.localScale;
+        impactUIs[name] = impactUI;
+        if (!impactUIKeys.Contains(name))
+        {
+            impactUIKeys.Add(name);
+        }
+    }
+
+    private void UpdateImpactUI()
+    {
+        for (int i = impactUIKeys.Count - 1; i >= 0; i--)
+        {
+            CUI.CImpactUI impactUI = impactUIs[impactUIKeys[i]];
+            impactUI.elapsed += Time.deltaTime;
+            if (impactUI.elapsed < 0f)
+            {
+                continue;
+            }
+            if (impactUI.component == null)
+            {
+                impactUIs.Remove(impactUIKeys[i]);
+                impactUIKeys.RemoveAt(i);
+                continue;
+            }
+            if (impactUI.isActive)
+            {
+                impactUI.isActive = false;
+                impactUI.component.gameObject.SetActive(true);
+            }
+            float rate = impactUI.duration > 0f ? Mathf.Min(impactUI.elapsed / impactUI.duration, 1f) : 1f;
+            float pop = rate * Mathf.Max((int)impactUI.count, 1);
+            pop -= (int)pop;
+            float scale = 1f + impactUI.power * (impactUI.isReturn ? 1f - Mathf.Abs(pop * 2f - 1f) : 1f - pop);
+            impactUI.component.transform.localScale = rate < 1f ? impactUI.originalScale * scale : impactUI.originalScale;
+            if (rate >= 1f)
+            {
+                impactUIs.Remove(impactUIKeys[i]);
+                impactUIKeys.RemoveAt(i);
+            }
+        }
+    }
+
+    public void OpenNeedGoldPopup()
+    {
+        CLanguageControl lang = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
+        CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(lang.GetText(10006060), null, "RemovePopupUI", this);
+    }
+
+    // The common popups CGlobalUI builds: each button closes its own popup.
+    public void EH_btn_popup_empty()
+    {
+        RemovePopupUI("popup_set_empty(Clone)");
+        RemoveDynamicUI("popup_set_empty(Clone)");
+    }
+
+    public void EH_btn_popup_set_ok_OK()
+    {
+        RemovePopupUI("popup_set_ok(Clone)");
+        RemoveDynamicUI("popup_set_ok(Clone)");
+        RemovePopupUI("popup_set_ok2(Clone)");
+        RemoveDynamicUI("popup_set_ok2(Clone)");
+    }
+
+    public void EH_btn_popup_set_ok_no_OK()
+    {
+        RemovePopupUI("popup_set_ok_no(Clone)");
+        RemoveDynamicUI("popup_set_ok_no(Clone)");
+    }
+
+    public void EH_btn_popup_set_ok_no_NO()
+    {
+        RemovePopupUI("popup_set_ok_no(Clone)");
+        RemoveDynamicUI("popup_set_ok_no(Clone)");
+    }
+
+    // A failed app, signature or licence check: the player can only quit, and no scene loads meanwhile.
+    public IEnumerator PopupDissconnectionApp(float waitSec)
+    {
+        return IE_PopupApplicationQuit(waitSec);
+    }
+
+    public IEnumerator PopupCheckLVLApp(float waitSec)
+    {
+        return IE_PopupApplicationQuit(waitSec);
+    }
+
+    // Scene changes the screens share.
+    public void EH_btn_GoTitle()
+    {
+        StartCoroutine(LoadScene(CDefine.SCENENAME_TITLE, 0f));
+    }
+
+    public void EH_btn_GoMain()
+    {
+        StartCoroutine(LoadScene(CDefine.SCENENAME_MAIN, 0f));
+    }
+
+    public void EH_btn_GoResult()
+    {
+        StartCoroutine(LoadScene(CDefine.SCENENAME_RESULT, 0f));
+    }
+
+    // The native side's time report (ticks) is kept for the next report.
+    public void onCheckTime(string result)
+    {
+        long ticks;
+        if (long.TryParse(result, out ticks))
+        {
+            lastTicks = ticks;
         }
     }
 }

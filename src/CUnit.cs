@@ -100,14 +100,14 @@ public class CUnit
                                 // scaling and keep their card values.
                                 float fHP = cardInfo.fMaxHP + cardInfo.fMaxHP * mgrMAP.GetRound() * mgrMAP.GetInfinityHP();
 
-                                m_UnitInfo.fMaxHP = m_UnitInfo.HP = fHP;
+                                m_UnitInfo.fMaxHP = m_UnitInfo.fHp = fHP;
                                 m_UnitInfo.AttackPoint = cardInfo.attackPoint + cardInfo.attackPoint * mgrMAP.GetRound() * mgrMAP.GetInfinityAttack();
                             }
                             else
                             {
                                 float fHP = cardInfo.fMaxHP;
 
-                                m_UnitInfo.fMaxHP = m_UnitInfo.HP = fHP;
+                                m_UnitInfo.fMaxHP = m_UnitInfo.fHp = fHP;
                                 m_UnitInfo.AttackPoint = cardInfo.attackPoint;
                             }
                             
@@ -117,7 +117,7 @@ public class CUnit
                     {
                         float fHP = cardInfo.fMaxHP;
 
-                        m_UnitInfo.fMaxHP = m_UnitInfo.HP = fHP;
+                        m_UnitInfo.fMaxHP = m_UnitInfo.fHp = fHP;
                         m_UnitInfo.AttackPoint = cardInfo.attackPoint;
                     } 
 
@@ -704,14 +704,14 @@ public class CUnit
                 {
                     // When a skill raises max HP, current HP rises by the same amount, so a
                     // monster at 400/1000 raised to 1500 max ends at 900/1500.
-                    MonsterUnit.HP += UnitInfo.fMaxHP-prevMaxHP;
+                    MonsterUnit.fHp += UnitInfo.fMaxHP-prevMaxHP;
                 }
 
                 // When max HP is lowered, current HP is clamped to it so HP never exceeds the
                 // maximum.
-                if( UnitInfo.fMaxHP < MonsterUnit.HP )
+                if( UnitInfo.fMaxHP < MonsterUnit.fHp )
                 {
-                    MonsterUnit.HP = UnitInfo.fMaxHP;
+                    MonsterUnit.fHp = UnitInfo.fMaxHP;
                 }
             }
             break;
@@ -974,7 +974,7 @@ public class CUnit
 
         // Clearing speed, axis and key direction stops the user unit in place while the mage
         // prepares.
-        unitMgr.GetUserUnit().move.speed = 0.0f;
+        unitMgr.GetUserUnit().move.m_fCurrentMoveSpeed = 0.0f;
         unitMgr.GetUserUnit().move.axis.x = 0.0f;
         unitMgr.GetUserUnit().move.axis.y = 0.0f;
         unitMgr.GetUserUnit().move.keyDir = Vector2.zero;

@@ -77,4 +77,12 @@ public class CUnitInfo
         // Always returns null.
         return null;
     }
+
+    public float fMaxHP;                // 최대 HP
+    public float AttackPoint;           // 공격력
+    public float fDefence;              // 방어력
+    public bool bHit;                   // 피격중
+    public bool isForseState;           // 강제 상태중
+    public bool bLimitActive;           // 행동 제한중
+    public bool IsLodState;             // LOD 상태
 }

@@ -222,25 +222,25 @@ public class CUserInfo
 
         // Also resets shared UI state and the map list, so a reset account does not keep data from
         // the last session.
-        CSingleton<CGlobalUI>.instance.bFind = false;
-        CSingleton<CGlobalUI>.instance.nFindCount = 0;
-        CSingleton<CGlobalUI>.instance.bShowWhiteWindow = false;
-        CSingleton<CGlobalUI>.instance.stLastDifficulty = string.Empty;
-        CSingleton<CGlobalUI>.instance.stLastChapter = string.Empty;
-        CSingleton<CGlobalUI>.instance.nBossIndex = 0;
+        CSingleton<CGlobalUI>.Instance.bFind = false;
+        CSingleton<CGlobalUI>.Instance.nFindCount = 0;
+        CSingleton<CGlobalUI>.Instance.bShowWhiteWindow = false;
+        CSingleton<CGlobalUI>.Instance.stLastDifficulty = string.Empty;
+        CSingleton<CGlobalUI>.Instance.stLastChapter = string.Empty;
+        CSingleton<CGlobalUI>.Instance.nBossIndex = 0;
 
         // A new list replaces the old one, so callers holding the old list still see its old
         // contents.
-        CSingleton<CGlobalUI>.instance.liBoss = new List<string>();
+        CSingleton<CGlobalUI>.Instance.liBoss = new List<string>();
 
-        CSingleton<CGlobalUI>.instance.fOtherJoyAngleEuler = 0f;
+        CSingleton<CGlobalUI>.Instance.fOtherJoyAngleEuler = 0f;
 
-        CSingleton<CGlobalUI>.instance.e_ShopTab = CGlobalUI.e_ShopTab.none;
+        CSingleton<CGlobalUI>.Instance.e_ShopTab = CGlobalUI.e_ShopTab.none;
 
-        CSingleton<CGlobalUI>.instance.bIsOnOvering = false;
+        CSingleton<CGlobalUI>.Instance.bIsOnOvering = false;
 
         // The control is cast to CMapControl; any other type for this id throws here.
-        CMapControl Control = (CMapControl)CSingleton<CClient>.instance.Control(CControl.EControlID.CI_START_INIT);
+        CMapControl Control = (CMapControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_START_INIT);
         Control.stMapInfoList.Clear();
     }
 

@@ -8,6 +8,8 @@ public class CVisual
 	public Transform m_fxTransform;
 	
 	public string m_strName = string.Empty;
+
+	public short nVisualIndex;
 	
 	public short m_nMotionCounter = 0;
 	

@@ -1,0 +1,7 @@
+/// <summary>
+/// A map item definition, as CMapControl.GetMapItem returns it.
+/// </summary>
+public class CMapItemBase
+{
+	public string UniqueId;
+}

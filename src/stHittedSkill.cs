@@ -1,0 +1,6 @@
+/// <summary>
+/// A skill a monster starts when it is hit (element of the hit-event arrays).
+/// </summary>
+public struct stHittedSkill
+{
+}

@@ -1,0 +1,10 @@
+// Stands in for UnityEngine.Advertisements.ShowResult: how an ad ended.
+namespace UnityEngine.Advertisements
+{
+	public enum ShowResult
+	{
+		Failed,
+		Skipped,
+		Finished,
+	}
+}

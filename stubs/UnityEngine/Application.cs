@@ -1,0 +1,68 @@
+// Stands in for UnityEngine.Application: the data folders, the platform (Android, the code's live branch) and level loading.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	public static class Application
+	{
+		private static string s_strPersistentDataPath;
+
+		// Set by the Player (or a test); Unity makes sure the folder exists.
+		public static string persistentDataPath
+		{
+			get
+			{
+				if (s_strPersistentDataPath == null)
+					s_strPersistentDataPath = Path.Combine(Directory.GetCurrentDirectory(), "save");
+				Directory.CreateDirectory(s_strPersistentDataPath);
+				return s_strPersistentDataPath;
+			}
+			set { s_strPersistentDataPath = value; }
+		}
+
+		public static string streamingAssetsPath
+		{
+			get { return Path.Combine(Engine.GameFolder, "StreamingAssets"); }
+		}
+
+		public static string dataPath
+		{
+			get { return Engine.GameFolder; }
+		}
+
+		public static RuntimePlatform platform
+		{
+			get { return RuntimePlatform.Android; }
+		}
+
+		// The level is built at the end of the frame, after the old scene's objects are destroyed.
+		public static void LoadLevel(string name)
+		{
+			Engine.RequestScene(name);
+		}
+
+		public static AsyncOperation LoadLevelAsync(string levelName)
+		{
+			return Engine.RequestScene(levelName);
+		}
+
+		public static void OpenURL(string url)
+		{
+			Debug.Log("OpenURL: " + url);
+		}
+
+		public static void CaptureScreenshot(string filename)
+		{
+			Debug.Log("CaptureScreenshot: " + filename);
+		}
+	}
+
+	public enum RuntimePlatform
+	{
+		OSXEditor = 0,
+		WindowsEditor = 7,
+		IPhonePlayer = 8,
+		Android = 11,
+	}
+}

@@ -1,0 +1,7 @@
+// Stands in for UnityEngine.MeshRenderer: a Renderer of a static mesh.
+namespace UnityEngine
+{
+	public class MeshRenderer : Renderer
+	{
+	}
+}

@@ -1,0 +1,101 @@
+// Stands in for UnityEngine.Resources: loads from <game output>/Resources. A `<path>.prefab` file is a plain text view
+// of a hierarchy (one object a line, indented two spaces a level, `name: Component Component`); `<path>.txt`, `.xml`
+// or `.bytes` is a TextAsset; anything else (art, sound) is a blank placeholder named after the path.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public static class Resources
+	{
+		private static readonly string[] s_aTextExtensions = { ".txt", ".xml", ".bytes" };
+		private static Dictionary<string, Object> s_dicLoaded = new Dictionary<string, Object>();
+
+		public static Object Load(string path)
+		{
+			return Load(path, typeof(Object));
+		}
+
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			string strKey = path + "|" + systemTypeInstance.FullName;
+			Object o;
+			if (s_dicLoaded.TryGetValue(strKey, out o) && o != null)
+				return o;
+			o = LoadFile(path, systemTypeInstance);
+			s_dicLoaded[strKey] = o;
+			return o;
+		}
+
+		public static AsyncOperation UnloadUnusedAssets()
+		{
+			return new AsyncOperation { isDone = true, progress = 1f };
+		}
+
+		private static Object LoadFile(string path, Type type)
+		{
+			string strFile = Path.Combine(Engine.GameFolder, "Resources", path);
+			string strName = Path.GetFileName(path);
+			bool bObject = type.IsAssignableFrom(typeof(GameObject)) || typeof(Component).IsAssignableFrom(type);
+			if (bObject && File.Exists(strFile + ".prefab"))
+				return AsType(BuildView(strFile + ".prefab", strName), type);
+			if (type.IsAssignableFrom(typeof(TextAsset)))
+			{
+				foreach (string strExt in s_aTextExtensions)
+				{
+					if (File.Exists(strFile + strExt))
+						return new TextAsset(strName, File.ReadAllBytes(strFile + strExt));
+				}
+			}
+			return Engine.Blank(strName, type);
+		}
+
+		private static Object AsType(GameObject go, Type type)
+		{
+			if (!typeof(Component).IsAssignableFrom(type))
+				return go;
+			return go.GetComponent(type) ?? go.AddComponent(type);
+		}
+
+		// Builds the view's hierarchy as a template outside the scene; Instantiate makes the live copy.
+		private static GameObject BuildView(string strFile, string strName)
+		{
+			GameObject goRoot = null;
+			List<Transform> listLevels = new List<Transform>();
+			foreach (string strLine in File.ReadAllLines(strFile))
+			{
+				if (strLine.Trim().Length == 0)
+					continue;
+				int iLevel = (strLine.Length - strLine.TrimStart(' ').Length) / 2;
+				string strText = strLine.Trim();
+				int iColon = strText.IndexOf(':');
+				string strObject = iColon < 0 ? strText : strText.Substring(0, iColon).Trim();
+				GameObject go = new GameObject(strObject, true);
+				if (iLevel > 0 && iLevel <= listLevels.Count)
+				{
+					go.transform.m_Parent = listLevels[iLevel - 1];
+					listLevels[iLevel - 1].m_listChildren.Add(go.transform);
+				}
+				else if (goRoot == null)
+					goRoot = go;
+				else
+					Debug.LogWarning(strFile + ": more than one root, `" + strText + "` skipped");
+				listLevels.RemoveRange(Math.Min(iLevel, listLevels.Count), listLevels.Count - Math.Min(iLevel, listLevels.Count));
+				listLevels.Add(go.transform);
+				if (iColon < 0)
+					continue;
+				foreach (string strComponent in strText.Substring(iColon + 1).Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries))
+				{
+					Type t = Engine.FindComponentType(strComponent);
+					if (t == null)
+						Debug.LogWarning(strFile + ": no component type " + strComponent);
+					else if (t != typeof(Transform) && go.GetComponent(t) == null)
+						go.AddComponent(t);
+				}
+			}
+			return goRoot ?? new GameObject(strName, true);
+		}
+	}
+}
