@@ -326,4 +326,5 @@ public class AndroidManager : MonoBehaviour
 
 	}
 
+	public Action<string> onTelephoneStateChanged;
 }

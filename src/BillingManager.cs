@@ -62,31 +62,31 @@ public class BillingManager : MonoBehaviour
 		CLanguageControl cLanguageControl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
 		string text = string.Empty;
 		CShopControl cShopControl = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
-		foreach (int current in cShopControl.shopDictionary.Keys)
+		foreach (int current in cShopControl.DicGold.Keys)
 		{
-			stShopPrice stShopPrice = cShopControl.shopDictionary[current];
-			if (!string.IsNullOrEmpty(stShopPrice.strProductID))
+			stShopPrice stShopPrice = cShopControl.DicGold[current];
+			if (!string.IsNullOrEmpty(stShopPrice.codeAndroid))
 			{
-				text = text + stShopPrice.strProductID + "|";
+				text = text + stShopPrice.codeAndroid + "|";
 			}
 		}
-		foreach (int current2 in cShopControl.shopEtcDictionary.Keys)
+		foreach (int current2 in cShopControl.DicEtc.Keys)
 		{
-			stShopPrice stShopPrice2 = cShopControl.shopEtcDictionary[current2];
-			if (!string.IsNullOrEmpty(stShopPrice2.strProductID))
+			stShopPrice stShopPrice2 = cShopControl.DicEtc[current2];
+			if (!string.IsNullOrEmpty(stShopPrice2.codeAndroid))
 			{
-				text = text + stShopPrice2.strProductID + "|";
+				text = text + stShopPrice2.codeAndroid + "|";
 			}
 		}
 		text = text.Remove(text.Length - 1, 1);
 		string androidPublicKey = "YOUR_GOOGLE_PLAY_PUBLIC_KEY";
-		AndroidManager.Instance.javaObj.Call("InitBilling", new object[]
+		AndroidManager.Instance.currentActivity.Call("InitBilling", new object[]
 		{
 			androidPublicKey,
 			text
 		});
 		CSingleton<GoogleSignatureVerify>.Instance.Init(androidPublicKey);
-		CSingleton<CState>.Instance.SetReceiveDeviceCheck(CState.e_deviceCheck.initPaymentSystem, true, cLanguageControl.theStartUI);
+		CSingleton<CState>.Instance.SetReceiveDeviceCheck(CState.e_deviceCheck.initPaymentSystem, true, cLanguageControl.pParent);
 		CSingletonMono<AdMobManager>.Instance.Init();
 	}
 
@@ -123,7 +123,7 @@ public class BillingManager : MonoBehaviour
 				text = "productId";
 				if (jsonData[text] != null)
 				{
-					stShopPrice.strProductID = jsonData[text].ToString();
+					stShopPrice.codeAndroid = jsonData[text].ToString();
 				}
 				text = "title";
 				if (jsonData[text] != null)
@@ -131,7 +131,7 @@ public class BillingManager : MonoBehaviour
 					text2 = jsonData[text].ToString();
 				}
 				text2 = text2.Substring(0, text2.IndexOf('(') - 1);
-				stShopPrice.strTitle = text2;
+				stShopPrice.Name = text2;
 				text = "price";
 				if (jsonData[text] != null)
 				{
@@ -140,20 +140,20 @@ public class BillingManager : MonoBehaviour
 				text = "description";
 				if (jsonData[text] != null)
 				{
-					stShopPrice.strDescription = jsonData[text].ToString();
+					stShopPrice.Caption = jsonData[text].ToString();
 				}
 				text = "price_currency_code";
 				if (jsonData[text] != null)
 				{
 					stShopPrice.strPriceCurrencyCode = jsonData[text].ToString();
 				}
-				if (stShopPrice.strProductID.Contains("gold"))
+				if (stShopPrice.codeAndroid.Contains("gold"))
 				{
-					cShopControl.ChangeShopGold(stShopPrice, stShopPrice.strProductID);
+					cShopControl.ChangeShopGold(stShopPrice, stShopPrice.codeAndroid);
 				}
-				else if (stShopPrice.strProductID.Contains("etc"))
+				else if (stShopPrice.codeAndroid.Contains("etc"))
 				{
-					cShopControl.ChangeShopEtc(stShopPrice, stShopPrice.strProductID);
+					cShopControl.ChangeShopEtc(stShopPrice, stShopPrice.codeAndroid);
 				}
 			}
 			catch (Exception)
@@ -162,7 +162,7 @@ public class BillingManager : MonoBehaviour
 			}
 		}
 		CLanguageControl cLanguageControl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-		CSingleton<CState>.Instance.SetReceiveDeviceCheck(CState.e_deviceCheck.initPaymentSystem, true, cLanguageControl.theStartUI);
+		CSingleton<CState>.Instance.SetReceiveDeviceCheck(CState.e_deviceCheck.initPaymentSystem, true, cLanguageControl.pParent);
 	}
 
 	public void InitializeCallback_iOS(string strResult)
@@ -190,18 +190,18 @@ public class BillingManager : MonoBehaviour
 			try
 			{
 				stShopPrice stShopPrice = new stShopPrice();
-				stShopPrice.strProductID_iOS = array[i];
-				stShopPrice.strTitle = array[i + 1];
-				stShopPrice.strDescription = array[i + 2];
+				stShopPrice.codeiOS = array[i];
+				stShopPrice.Name = array[i + 1];
+				stShopPrice.Caption = array[i + 2];
 				stShopPrice.strprice = float.Parse(array[i + 3]).ToString();
 				stShopPrice.strPriceCurrencyCode = array[i + 4].Substring(array[i + 4].IndexOf('=') + 1, array[i + 4].Length - (array[i + 4].IndexOf('=') + 1));
-				if (stShopPrice.strProductID_iOS.Contains("gold"))
+				if (stShopPrice.codeiOS.Contains("gold"))
 				{
-					cShopControl.ChangeShopGold(stShopPrice, stShopPrice.strProductID_iOS);
+					cShopControl.ChangeShopGold(stShopPrice, stShopPrice.codeiOS);
 				}
-				else if (stShopPrice.strProductID_iOS.Contains("etc"))
+				else if (stShopPrice.codeiOS.Contains("etc"))
 				{
-					cShopControl.ChangeShopEtc(stShopPrice, stShopPrice.strProductID_iOS);
+					cShopControl.ChangeShopEtc(stShopPrice, stShopPrice.codeiOS);
 				}
 			}
 			catch (Exception)
@@ -210,26 +210,26 @@ public class BillingManager : MonoBehaviour
 			}
 		}
 		CLanguageControl cLanguageControl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-		CSingleton<CState>.Instance.SetReceiveDeviceCheck(CState.e_deviceCheck.initPaymentSystem, true, cLanguageControl.theStartUI);
+		CSingleton<CState>.Instance.SetReceiveDeviceCheck(CState.e_deviceCheck.initPaymentSystem, true, cLanguageControl.pParent);
 	}
 
 	private void PurchaseCallback_Google(string strResult)
 	{
 		CLanguageControl cLanguageControl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-		cLanguageControl.theStartUI.EH_btn_popup_empty();
+		cLanguageControl.pParent.EH_btn_popup_empty();
 		if (string.IsNullOrEmpty(strResult))
 		{
-			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10006029), 0, "RemovePopupUI", cLanguageControl.theStartUI);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10006029), 0, "RemovePopupUI", cLanguageControl.pParent);
 			return;
 		}
 		if (this.isBillingForGetPurchaseInfo && strResult == "empty")
 		{
-			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10007029), 0, "RemovePopupUI", cLanguageControl.theStartUI);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10007029), 0, "RemovePopupUI", cLanguageControl.pParent);
 			return;
 		}
 		if (strResult == "failed")
 		{
-			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10006029), 0, "RemovePopupUI", cLanguageControl.theStartUI);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10006029), 0, "RemovePopupUI", cLanguageControl.pParent);
 			return;
 		}
 		string[] array = strResult.Split(new char[]
@@ -245,85 +245,85 @@ public class BillingManager : MonoBehaviour
 		}
 		catch (Exception)
 		{
-			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10006029), 0, "RemovePopupUI", cLanguageControl.theStartUI);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10006029), 0, "RemovePopupUI", cLanguageControl.pParent);
 			return;
 		}
 		string text = string.Empty;
 		BillingResponse_Purchase billingResponse_Purchase = new BillingResponse_Purchase();
-		billingResponse_Purchase.theSrcData = strSrcData;
+		billingResponse_Purchase.developerPurchaseJson = strSrcData;
 		try
 		{
 			JsonData jsonData = JsonMapper.ToObject(strSrcData);
 			text = "orderId";
 			if (jsonData[text] != null)
 			{
-				billingResponse_Purchase.purchase_orderID = jsonData[text].ToString();
+				billingResponse_Purchase.orderId = jsonData[text].ToString();
 			}
 			text = "packageName";
 			if (jsonData[text] != null)
 			{
-				billingResponse_Purchase.purchase_packageName = jsonData[text].ToString();
+				billingResponse_Purchase.packageName = jsonData[text].ToString();
 			}
 			text = "productId";
 			if (jsonData[text] != null)
 			{
-				billingResponse_Purchase.purchase_productId = jsonData[text].ToString();
+				billingResponse_Purchase.productId = jsonData[text].ToString();
 			}
 			text = "purchaseTime";
 			if (jsonData[text] != null)
 			{
-				billingResponse_Purchase.purchase_purchaseTime = jsonData[text].ToString();
+				billingResponse_Purchase.purchaseTime = jsonData[text].ToString();
 			}
 			text = "purchaseState";
 			if (jsonData[text] != null)
 			{
-				billingResponse_Purchase.purchase_purchaseState = jsonData[text].ToString();
+				billingResponse_Purchase.purchaseState = jsonData[text].ToString();
 			}
 			text = "developerPayload";
 			if (jsonData[text] != null)
 			{
-				billingResponse_Purchase.purchase_developerPayload = jsonData[text].ToString();
+				billingResponse_Purchase.developerPayload = jsonData[text].ToString();
 			}
 			text = "purchaseToken";
 			if (jsonData[text] != null)
 			{
-				billingResponse_Purchase.purchase_purchaseToken = jsonData[text].ToString();
+				billingResponse_Purchase.purchaseToken = jsonData[text].ToString();
 			}
 		}
 		catch (Exception)
 		{
-			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10006029), 0, "RemovePopupUI", cLanguageControl.theStartUI);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10006029), 0, "RemovePopupUI", cLanguageControl.pParent);
 			return;
 		}
 		billingResponse_Purchase.result = "success";
-		if (string.IsNullOrEmpty(billingResponse_Purchase.purchase_orderID) || billingResponse_Purchase.purchase_orderID.Length < 30)
+		if (string.IsNullOrEmpty(billingResponse_Purchase.orderId) || billingResponse_Purchase.orderId.Length < 30)
 		{
 			billingResponse_Purchase.result = "failed";
 		}
-		if (string.IsNullOrEmpty(billingResponse_Purchase.purchase_packageName) || billingResponse_Purchase.purchase_packageName != "com.calmetro.demonghunter.pay")
+		if (string.IsNullOrEmpty(billingResponse_Purchase.packageName) || billingResponse_Purchase.packageName != "com.calmetro.demonghunter.pay")
 		{
 			billingResponse_Purchase.result = "failed";
 		}
 		if (!this.isBillingForGetPurchaseInfo)
 		{
-			if (string.IsNullOrEmpty(this.m_developerPayload) || string.IsNullOrEmpty(billingResponse_Purchase.purchase_productId) || this.m_developerPayload != billingResponse_Purchase.purchase_productId)
+			if (string.IsNullOrEmpty(this.m_developerPayload) || string.IsNullOrEmpty(billingResponse_Purchase.productId) || this.m_developerPayload != billingResponse_Purchase.productId)
 			{
 				billingResponse_Purchase.result = "failed";
 			}
-			if (string.IsNullOrEmpty(this._userIDForTracking.ToString()) || string.IsNullOrEmpty(billingResponse_Purchase.purchase_developerPayload) || this._userIDForTracking.ToString() != billingResponse_Purchase.purchase_developerPayload)
+			if (string.IsNullOrEmpty(this._userIDForTracking.ToString()) || string.IsNullOrEmpty(billingResponse_Purchase.developerPayload) || this._userIDForTracking.ToString() != billingResponse_Purchase.developerPayload)
 			{
 				billingResponse_Purchase.result = "failed";
 			}
 		}
-		if (string.IsNullOrEmpty(billingResponse_Purchase.purchase_purchaseTime))
+		if (string.IsNullOrEmpty(billingResponse_Purchase.purchaseTime))
 		{
 			billingResponse_Purchase.result = "failed";
 		}
-		if (string.IsNullOrEmpty(billingResponse_Purchase.purchase_purchaseState))
+		if (string.IsNullOrEmpty(billingResponse_Purchase.purchaseState))
 		{
 			billingResponse_Purchase.result = "failed";
 		}
-		if (string.IsNullOrEmpty(billingResponse_Purchase.purchase_purchaseToken) || billingResponse_Purchase.purchase_purchaseToken.Length < 30)
+		if (string.IsNullOrEmpty(billingResponse_Purchase.purchaseToken) || billingResponse_Purchase.purchaseToken.Length < 30)
 		{
 			billingResponse_Purchase.result = "failed";
 		}
@@ -331,7 +331,7 @@ public class BillingManager : MonoBehaviour
 		{
 			billingResponse_Purchase.result = "failed";
 		}
-		cLanguageControl.theStartUI.PurchaseCallback(billingResponse_Purchase);
+		cLanguageControl.pParent.PurchaseCallback(billingResponse_Purchase);
 	}
 
 	private void completePayment_Naver(NIAPResult onSuccess, string strJsonData, string strSignature)
@@ -407,11 +407,11 @@ public class BillingManager : MonoBehaviour
 		if (!flag)
 		{
 			CLanguageControl cLanguageControl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10006029), 0, "RemovePopupUI", cLanguageControl.theStartUI);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10006029), 0, "RemovePopupUI", cLanguageControl.pParent);
 			return;
 		}
 		CLanguageControl cLanguageControl2 = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-		CSingleton<CGlobalUI>.Instance.NGUIPopupSetEmpty(cLanguageControl2.GetText(10006045), cLanguageControl2.theStartUI);
+		CSingleton<CGlobalUI>.Instance.NGUIPopupSetEmpty(cLanguageControl2.GetText(10006045), cLanguageControl2.pParent);
 		string publicKey = "YOUR_NAVER_IAP_PUBLIC_KEY";
 		AndroidManager.Instance.requestCheckVerify_Naver(publicKey, strJsonData, strSignature, text, text7);
 	}
@@ -419,15 +419,15 @@ public class BillingManager : MonoBehaviour
 	public void PurchaseCallback_Naver(string strResult)
 	{
 		CLanguageControl cLanguageControl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-		cLanguageControl.theStartUI.EH_btn_popup_empty();
+		cLanguageControl.pParent.EH_btn_popup_empty();
 		if (string.IsNullOrEmpty(strResult))
 		{
-			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10006029), 0, "RemovePopupUI", cLanguageControl.theStartUI);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10006029), 0, "RemovePopupUI", cLanguageControl.pParent);
 			return;
 		}
 		if (strResult == "failed")
 		{
-			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10006029), 0, "RemovePopupUI", cLanguageControl.theStartUI);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10006029), 0, "RemovePopupUI", cLanguageControl.pParent);
 			return;
 		}
 		string[] array = strResult.Split(new char[]
@@ -443,29 +443,29 @@ public class BillingManager : MonoBehaviour
 		}
 		catch (Exception)
 		{
-			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10006029), 0, "RemovePopupUI", cLanguageControl.theStartUI);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10006029), 0, "RemovePopupUI", cLanguageControl.pParent);
 			return;
 		}
-		cLanguageControl.theStartUI.onPaymentCompleted(strSrcData, strSig);
+		cLanguageControl.pParent.onPaymentCompleted(strSrcData, strSig);
 	}
 
 	public void PurchaseCallback_iOS(string strResult)
 	{
 		CLanguageControl cLanguageControl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-		cLanguageControl.theStartUI.EH_btn_popup_empty();
+		cLanguageControl.pParent.EH_btn_popup_empty();
 		if (string.IsNullOrEmpty(strResult))
 		{
-			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10006029), 0, "RemovePopupUI", cLanguageControl.theStartUI);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10006029), 0, "RemovePopupUI", cLanguageControl.pParent);
 			return;
 		}
 		if (this.isBillingForGetPurchaseInfo && strResult == "empty")
 		{
-			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10007029), 0, "RemovePopupUI", cLanguageControl.theStartUI);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10007029), 0, "RemovePopupUI", cLanguageControl.pParent);
 			return;
 		}
 		if (strResult == "failed")
 		{
-			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10006029), 0, "RemovePopupUI", cLanguageControl.theStartUI);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10006029), 0, "RemovePopupUI", cLanguageControl.pParent);
 			return;
 		}
 		string[] array = strResult.Split(new char[]
@@ -482,17 +482,17 @@ public class BillingManager : MonoBehaviour
 		string text7 = string.Empty;
 		try
 		{
-			billingResponse_Purchase.purchase_orderID = array[0];
-			billingResponse_Purchase.purchase_packageName = string.Empty;
-			billingResponse_Purchase.purchase_productId = array[2];
-			billingResponse_Purchase.purchase_purchaseTime = array[1];
-			billingResponse_Purchase.purchase_purchaseState = string.Empty;
-			billingResponse_Purchase.purchase_developerPayload = string.Empty;
-			billingResponse_Purchase.purchase_purchaseToken = string.Empty;
-			billingResponse_Purchase.theSrcData = array[4].Replace("\" = \"", "\":\"").Replace(';', ',');
-			billingResponse_Purchase.theSrcData = billingResponse_Purchase.theSrcData.Remove(billingResponse_Purchase.theSrcData.LastIndexOf(','), 1);
+			billingResponse_Purchase.orderId = array[0];
+			billingResponse_Purchase.packageName = string.Empty;
+			billingResponse_Purchase.productId = array[2];
+			billingResponse_Purchase.purchaseTime = array[1];
+			billingResponse_Purchase.purchaseState = string.Empty;
+			billingResponse_Purchase.developerPayload = string.Empty;
+			billingResponse_Purchase.purchaseToken = string.Empty;
+			billingResponse_Purchase.developerPurchaseJson = array[4].Replace("\" = \"", "\":\"").Replace(';', ',');
+			billingResponse_Purchase.developerPurchaseJson = billingResponse_Purchase.developerPurchaseJson.Remove(billingResponse_Purchase.developerPurchaseJson.LastIndexOf(','), 1);
 			text7 = array[5];
-			JsonData jsonData = JsonMapper.ToObject(billingResponse_Purchase.theSrcData);
+			JsonData jsonData = JsonMapper.ToObject(billingResponse_Purchase.developerPurchaseJson);
 			text = "signature";
 			if (jsonData[text] != null)
 			{
@@ -521,19 +521,19 @@ public class BillingManager : MonoBehaviour
 		}
 		catch (Exception)
 		{
-			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10006029), 0, "RemovePopupUI", cLanguageControl.theStartUI);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10006029), 0, "RemovePopupUI", cLanguageControl.pParent);
 			return;
 		}
 		billingResponse_Purchase.result = "success";
-		if (string.IsNullOrEmpty(billingResponse_Purchase.purchase_orderID) || billingResponse_Purchase.purchase_orderID.Length < 16)
+		if (string.IsNullOrEmpty(billingResponse_Purchase.orderId) || billingResponse_Purchase.orderId.Length < 16)
 		{
 			billingResponse_Purchase.result = "failed";
 		}
-		if (this.isIOSQAOMode && !this.isBillingForGetPurchaseInfo && (string.IsNullOrEmpty(this.m_developerPayload) || string.IsNullOrEmpty(billingResponse_Purchase.purchase_productId) || this.m_developerPayload != billingResponse_Purchase.purchase_productId))
+		if (this.isIOSQAOMode && !this.isBillingForGetPurchaseInfo && (string.IsNullOrEmpty(this.m_developerPayload) || string.IsNullOrEmpty(billingResponse_Purchase.productId) || this.m_developerPayload != billingResponse_Purchase.productId))
 		{
 			billingResponse_Purchase.result = "failed";
 		}
-		if (string.IsNullOrEmpty(billingResponse_Purchase.purchase_purchaseTime))
+		if (string.IsNullOrEmpty(billingResponse_Purchase.purchaseTime))
 		{
 			billingResponse_Purchase.result = "failed";
 		}
@@ -559,22 +559,22 @@ public class BillingManager : MonoBehaviour
 		}
 		if (billingResponse_Purchase.result == "success" && !this.isIOSQAOMode)
 		{
-			CSingleton<CClient>.Instance.theGameData.theUserLocal.AddiOSPurchaseInfo(strResult);
+			CSingleton<CClient>.Instance.eUser.eUserInfo.AddiOSPurchaseInfo(strResult);
 		}
 		else
 		{
-			cLanguageControl.theStartUI.PurchaseCallback(billingResponse_Purchase);
+			cLanguageControl.pParent.PurchaseCallback(billingResponse_Purchase);
 		}
 	}
 
 	public void Purchase(int id, string strProductID, Guid userIDForTracking)
 	{
 		CLanguageControl cLanguageControl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-		CSingleton<CGlobalUI>.Instance.NGUIPopupSetEmpty(cLanguageControl.GetText(10006045), cLanguageControl.theStartUI);
+		CSingleton<CGlobalUI>.Instance.NGUIPopupSetEmpty(cLanguageControl.GetText(10006045), cLanguageControl.pParent);
 		this.isBillingForGetPurchaseInfo = false;
 		this._userIDForTracking = userIDForTracking;
 		this.m_developerPayload = strProductID;
-		AndroidManager.Instance.javaObj.Call("doPurchase", new object[]
+		AndroidManager.Instance.currentActivity.Call("doPurchase", new object[]
 		{
 			id,
 			strProductID,
@@ -585,19 +585,19 @@ public class BillingManager : MonoBehaviour
 	public void CheckPurchase(Guid userIDForTracking)
 	{
 		CLanguageControl cLanguageControl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-		CSingleton<CGlobalUI>.Instance.NGUIPopupSetEmpty(cLanguageControl.GetText(10006045), cLanguageControl.theStartUI);
+		CSingleton<CGlobalUI>.Instance.NGUIPopupSetEmpty(cLanguageControl.GetText(10006045), cLanguageControl.pParent);
 		this.isBillingForGetPurchaseInfo = true;
 		this._userIDForTracking = userIDForTracking;
-		AndroidManager.Instance.javaObj.Call("doCheckPurchase", new object[0]);
+		AndroidManager.Instance.currentActivity.Call("doCheckPurchase", new object[0]);
 	}
 
 	public void InitializeCallback_Naver(string strResult)
 	{
 		CLanguageControl cLanguageControl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-		cLanguageControl.theStartUI.EH_btn_popup_empty();
+		cLanguageControl.pParent.EH_btn_popup_empty();
 		if (string.IsNullOrEmpty(strResult))
 		{
-			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10006029), 0, "RemovePopupUI", cLanguageControl.theStartUI);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10006029), 0, "RemovePopupUI", cLanguageControl.pParent);
 			return;
 		}
 		if (strResult.Contains("NEED_INSTALL_OR_UPDATE_APPSTORE"))
@@ -606,29 +606,29 @@ public class BillingManager : MonoBehaviour
 		}
 		if (strResult.Contains("onFail"))
 		{
-			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10006029), 0, "RemovePopupUI", cLanguageControl.theStartUI);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10006029), 0, "RemovePopupUI", cLanguageControl.pParent);
 			return;
 		}
 		if (this.m_eInitializeType == BillingManager.e_NaverInitalizeType.payment)
 		{
 			CShopControl shopControl = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
 			List<string> list = new List<string>();
-			foreach (int current in shopControl.shopDictionary.Keys)
+			foreach (int current in shopControl.DicGold.Keys)
 			{
-				stShopPrice stShopPrice = shopControl.shopDictionary[current];
-				if (!string.IsNullOrEmpty(stShopPrice.strProductID_OneStore) && !this.dev_cached_productids.Exists((string obj) => stShopPrice.strProductID_OneStore == obj) && list.Count < 10)
+				stShopPrice stShopPrice = shopControl.DicGold[current];
+				if (!string.IsNullOrEmpty(stShopPrice.codeNaver) && !this.dev_cached_productids.Exists((string obj) => stShopPrice.codeNaver == obj) && list.Count < 10)
 				{
-					this.dev_cached_productids.Add(stShopPrice.strProductID_OneStore);
-					list.Add(stShopPrice.strProductID_OneStore);
+					this.dev_cached_productids.Add(stShopPrice.codeNaver);
+					list.Add(stShopPrice.codeNaver);
 				}
 			}
-			foreach (int current2 in shopControl.shopEtcDictionary.Keys)
+			foreach (int current2 in shopControl.DicEtc.Keys)
 			{
-				stShopPrice stShopPrice2 = shopControl.shopEtcDictionary[current2];
-				if (!string.IsNullOrEmpty(stShopPrice2.strProductID_OneStore) && !this.dev_cached_productids.Exists((string obj) => stShopPrice2.strProductID_OneStore == obj) && list.Count < 10)
+				stShopPrice stShopPrice2 = shopControl.DicEtc[current2];
+				if (!string.IsNullOrEmpty(stShopPrice2.codeNaver) && !this.dev_cached_productids.Exists((string obj) => stShopPrice2.codeNaver == obj) && list.Count < 10)
 				{
-					this.dev_cached_productids.Add(stShopPrice2.strProductID_OneStore);
-					list.Add(stShopPrice2.strProductID_OneStore);
+					this.dev_cached_productids.Add(stShopPrice2.codeNaver);
+					list.Add(stShopPrice2.codeNaver);
 				}
 			}
 			if (0 < list.Count)
@@ -650,30 +650,30 @@ public class BillingManager : MonoBehaviour
 							key = "productCode";
 							if (jSONNode[i][key] != null)
 							{
-								stShopPrice3.strProductID_OneStore = jSONNode[i][key].ToString();
+								stShopPrice3.codeNaver = jSONNode[i][key].ToString();
 							}
 							key = "productName";
 							if (jSONNode[i][key] != null)
 							{
-								stShopPrice3.strTitle = (stShopPrice3.strDescription = jSONNode[i][key].ToString());
+								stShopPrice3.Name = (stShopPrice3.Caption = jSONNode[i][key].ToString());
 							}
 							key = "sellPrice";
 							if (jSONNode[i][key] != null)
 							{
 								stShopPrice3.strprice = jSONNode[i][key].ToString();
 							}
-							stShopPrice3.strProductID_OneStore = stShopPrice3.strProductID_OneStore.Replace("\"", string.Empty);
-							stShopPrice3.strTitle = stShopPrice3.strTitle.Replace("\"", string.Empty);
-							stShopPrice3.strDescription = stShopPrice3.strDescription.Replace("\"", string.Empty);
-							stShopPrice3.strprice = "\\" + cLanguageControl.theStartUI.InsertComma(stShopPrice3.strprice.Replace("\"", string.Empty));
+							stShopPrice3.codeNaver = stShopPrice3.codeNaver.Replace("\"", string.Empty);
+							stShopPrice3.Name = stShopPrice3.Name.Replace("\"", string.Empty);
+							stShopPrice3.Caption = stShopPrice3.Caption.Replace("\"", string.Empty);
+							stShopPrice3.strprice = "\\" + cLanguageControl.pParent.InsertComma(stShopPrice3.strprice.Replace("\"", string.Empty));
 							stShopPrice3.strPriceCurrencyCode = "KRW";
-							if (stShopPrice3.strTitle.Contains("골드"))
+							if (stShopPrice3.Name.Contains("골드"))
 							{
-								shopControl.ChangeShopGold(stShopPrice3, stShopPrice3.strProductID_OneStore);
+								shopControl.ChangeShopGold(stShopPrice3, stShopPrice3.codeNaver);
 							}
 							else
 							{
-								shopControl.ChangeShopEtc(stShopPrice3, stShopPrice3.strProductID_OneStore);
+								shopControl.ChangeShopEtc(stShopPrice3, stShopPrice3.codeNaver);
 							}
 						}
 					}
@@ -683,22 +683,22 @@ public class BillingManager : MonoBehaviour
 				});
 			}
 			stShopPrice shopGold = shopControl.GetShopGold(this.m_payIndex);
-			if (shopGold.nType == 0)
+			if (shopGold.Index == 0)
 			{
 				shopGold = shopControl.GetShopEtc(this.m_payIndex);
 			}
-			if (shopGold.nType == 0)
+			if (shopGold.Index == 0)
 			{
-				CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10006029), 0, "RemovePopupUI", cLanguageControl.theStartUI);
+				CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10006029), 0, "RemovePopupUI", cLanguageControl.pParent);
 				return;
 			}
-			CSingleton<CGlobalUI>.Instance.NGUIPopupSetEmpty(cLanguageControl.GetText(10006045), cLanguageControl.theStartUI);
-			string strProductID_OneStore = shopGold.strProductID_OneStore;
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetEmpty(cLanguageControl.GetText(10006045), cLanguageControl.pParent);
+			string strProductID_OneStore = shopGold.codeNaver;
 			string merchantPayload = this.m_merchantPayload;
 			int amount = 100;
 			NIAPNativeExtension.Instance.requestPayment(strProductID_OneStore, amount, merchantPayload, delegate(NIAPPurchase onSuccess)
 			{
-				cLanguageControl.theStartUI.EH_btn_popup_empty();
+				cLanguageControl.pParent.EH_btn_popup_empty();
 				if (onSuccess != null)
 				{
 					if (onSuccess.getDeveloperPayload() == merchantPayload)
@@ -719,18 +719,18 @@ public class BillingManager : MonoBehaviour
 					else
 					{
 						this.showMessage("requestPayment result : " + onSuccess.ToString());
-						CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10006029), 0, "RemovePopupUI", cLanguageControl.theStartUI);
+						CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10006029), 0, "RemovePopupUI", cLanguageControl.pParent);
 					}
 				}
 			}, delegate(NIAPResult onCancel)
 			{
 				this.showMessage("requestPayment canceled");
-				cLanguageControl.theStartUI.EH_btn_popup_empty();
-				CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10006029), 0, "RemovePopupUI", cLanguageControl.theStartUI);
+				cLanguageControl.pParent.EH_btn_popup_empty();
+				CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10006029), 0, "RemovePopupUI", cLanguageControl.pParent);
 			}, delegate(NIAPResultError niapResultError)
 			{
 				this.showMessage("requestPayment error code : " + niapResultError.getCode() + ", error message : " + niapResultError.getMessage());
-				cLanguageControl.theStartUI.EH_btn_popup_empty();
+				cLanguageControl.pParent.EH_btn_popup_empty();
 				this.onError_Naver(niapResultError.getCode());
 			});
 			return;
@@ -738,7 +738,7 @@ public class BillingManager : MonoBehaviour
 		this.isBillingForGetPurchaseInfo = true;
 		NIAPNativeExtension.Instance.getPurchases(delegate(NIAPResult niapResult)
 		{
-			cLanguageControl.theStartUI.EH_btn_popup_empty();
+			cLanguageControl.pParent.EH_btn_popup_empty();
 			this.showMessage("getPurchases result : " + niapResult.ToString());
 			JSONNode jSONNode = JSON.Parse(niapResult.getResult());
 			if (jSONNode != null && 0 < jSONNode.Count)
@@ -759,16 +759,16 @@ public class BillingManager : MonoBehaviour
 				}
 				else
 				{
-					CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10007029), 0, "RemovePopupUI", cLanguageControl.theStartUI);
+					CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10007029), 0, "RemovePopupUI", cLanguageControl.pParent);
 				}
 			}
 			else
 			{
-				CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10007029), 0, "RemovePopupUI", cLanguageControl.theStartUI);
+				CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10007029), 0, "RemovePopupUI", cLanguageControl.pParent);
 			}
 		}, delegate(NIAPResultError niapResultError)
 		{
-			cLanguageControl.theStartUI.EH_btn_popup_empty();
+			cLanguageControl.pParent.EH_btn_popup_empty();
 			this.showMessage("getPurchases error code : " + niapResultError.getCode() + ", error message : " + niapResultError.getMessage());
 			this.onError_Naver(niapResultError.getCode());
 		});
@@ -780,7 +780,7 @@ public class BillingManager : MonoBehaviour
 		this.m_payIndex = payIndex;
 		this.m_merchantPayload = merchantPayload;
 		CLanguageControl cLanguageControl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-		CSingleton<CGlobalUI>.Instance.NGUIPopupSetEmpty(cLanguageControl.GetText(10006045), cLanguageControl.theStartUI);
+		CSingleton<CGlobalUI>.Instance.NGUIPopupSetEmpty(cLanguageControl.GetText(10006045), cLanguageControl.pParent);
 		string publicKey = "YOUR_NAVER_IAP_PUBLIC_KEY";
 		NIAPNativeExtension.Instance.initialize(publicKey);
 	}
@@ -790,7 +790,7 @@ public class BillingManager : MonoBehaviour
 		this.m_eInitializeType = BillingManager.e_NaverInitalizeType.getPurchase;
 		this._userIDForTracking = userIDForTracking;
 		CLanguageControl cLanguageControl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-		CSingleton<CGlobalUI>.Instance.NGUIPopupSetEmpty(cLanguageControl.GetText(10006045), cLanguageControl.theStartUI);
+		CSingleton<CGlobalUI>.Instance.NGUIPopupSetEmpty(cLanguageControl.GetText(10006045), cLanguageControl.pParent);
 		string publicKey = "YOUR_NAVER_IAP_PUBLIC_KEY";
 		NIAPNativeExtension.Instance.initialize(publicKey);
 	}
@@ -798,75 +798,75 @@ public class BillingManager : MonoBehaviour
 	public void onError_Naver(string resultCode)
 	{
 		CLanguageControl cLanguageControl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-		cLanguageControl.theStartUI.EH_btn_popup_empty();
+		cLanguageControl.pParent.EH_btn_popup_empty();
 		switch (resultCode)
 		{
 		case "ERV010":
-			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("존재하지 않는 상품입니다.", null, "RemovePopupUI", cLanguageControl.theStartUI);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("존재하지 않는 상품입니다.", null, "RemovePopupUI", cLanguageControl.pParent);
 			return;
 		case "ERV020":
-			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("결제 처리 중 내부 서버 오류가 발생하였습니다.", null, "RemovePopupUI", cLanguageControl.theStartUI);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("결제 처리 중 내부 서버 오류가 발생하였습니다.", null, "RemovePopupUI", cLanguageControl.pParent);
 			return;
 		case "ERV030":
-			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("존재하지 않는 앱입니다.", null, "RemovePopupUI", cLanguageControl.theStartUI);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("존재하지 않는 앱입니다.", null, "RemovePopupUI", cLanguageControl.pParent);
 			return;
 		case "ERV040":
-			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("주문정보 제공 동의가 필요합니다.", null, "RemovePopupUI", cLanguageControl.theStartUI);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("주문정보 제공 동의가 필요합니다.", null, "RemovePopupUI", cLanguageControl.pParent);
 			return;
 		case "ERV050":
-			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("결제 내역이 존재하지 않습니다.", null, "RemovePopupUI", cLanguageControl.theStartUI);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("결제 내역이 존재하지 않습니다.", null, "RemovePopupUI", cLanguageControl.pParent);
 			return;
 		case "ERV070":
-			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("해당 상품의 유효 기간이 아직 남았 있습니다.", null, "RemovePopupUI", cLanguageControl.theStartUI);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("해당 상품의 유효 기간이 아직 남았 있습니다.", null, "RemovePopupUI", cLanguageControl.pParent);
 			return;
 		case "ERV090":
-			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("사용자 인증 정보 가 필요합니다.", null, "RemovePopupUI", cLanguageControl.theStartUI);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("사용자 인증 정보 가 필요합니다.", null, "RemovePopupUI", cLanguageControl.pParent);
 			return;
 		case "ERV099":
-			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("알 수 없는 오류가 발생 하였습니다.", null, "RemovePopupUI", cLanguageControl.theStartUI);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("알 수 없는 오류가 발생 하였습니다.", null, "RemovePopupUI", cLanguageControl.pParent);
 			return;
 		case "ERS001":
-			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("결제 준비가 되어 있지 않습니다.", null, "RemovePopupUI", cLanguageControl.theStartUI);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("결제 준비가 되어 있지 않습니다.", null, "RemovePopupUI", cLanguageControl.pParent);
 			return;
 		case "ERS002":
-			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("파라미터 정보가 유효하지 않습니다.", null, "RemovePopupUI", cLanguageControl.theStartUI);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("파라미터 정보가 유효하지 않습니다.", null, "RemovePopupUI", cLanguageControl.pParent);
 			return;
 		case "ERS003":
-			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("결과값이 유효하지 않습니다.", null, "RemovePopupUI", cLanguageControl.theStartUI);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("결과값이 유효하지 않습니다.", null, "RemovePopupUI", cLanguageControl.pParent);
 			return;
 		case "ERS008":
-			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("앱스토어 앱과 통신 중 오류가 발생 하였습니다.", null, "RemovePopupUI", cLanguageControl.theStartUI);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("앱스토어 앱과 통신 중 오류가 발생 하였습니다.", null, "RemovePopupUI", cLanguageControl.pParent);
 			return;
 		case "ERS009":
-			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("결제가 진행 중입니다.", null, "RemovePopupUI", cLanguageControl.theStartUI);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("결제가 진행 중입니다.", null, "RemovePopupUI", cLanguageControl.pParent);
 			return;
 		case "ERS999":
-			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("알 수 없는 오류가 발생 하였습니다.", null, "RemovePopupUI", cLanguageControl.theStartUI);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("알 수 없는 오류가 발생 하였습니다.", null, "RemovePopupUI", cLanguageControl.pParent);
 			return;
 		case "ERA001":
-			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("지원하지 않는 API 입니다.", null, "RemovePopupUI", cLanguageControl.theStartUI);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("지원하지 않는 API 입니다.", null, "RemovePopupUI", cLanguageControl.pParent);
 			return;
 		case "ERA002":
-			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("API 처리 중 오류가 발생 하였습니다.", null, "RemovePopupUI", cLanguageControl.theStartUI);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("API 처리 중 오류가 발생 하였습니다.", null, "RemovePopupUI", cLanguageControl.pParent);
 			return;
 		case "ERA005":
 			if (0 < this.try_count)
 			{
 				this.try_count--;
 			}
-			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("결제 비밀번호 입력이 틀렸습니다 (" + this.try_count + "회 남음).", null, "RemovePopupUI", cLanguageControl.theStartUI);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("결제 비밀번호 입력이 틀렸습니다 (" + this.try_count + "회 남음).", null, "RemovePopupUI", cLanguageControl.pParent);
 			return;
 		case "ERA006":
-			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("네트워크 오류가 발생하였습니다.", null, "RemovePopupUI", cLanguageControl.theStartUI);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("네트워크 오류가 발생하였습니다.", null, "RemovePopupUI", cLanguageControl.pParent);
 			return;
 		case "ERA008":
-			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("사용자가 로그인을 취소 하였습니다.", null, "RemovePopupUI", cLanguageControl.theStartUI);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("사용자가 로그인을 취소 하였습니다.", null, "RemovePopupUI", cLanguageControl.pParent);
 			return;
 		case "ERA999":
-			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("알 수 없는 오류가 발생 하였습니다.", null, "RemovePopupUI", cLanguageControl.theStartUI);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("알 수 없는 오류가 발생 하였습니다.", null, "RemovePopupUI", cLanguageControl.pParent);
 			return;
 		}
-		CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10006029), 0, "RemovePopupUI", cLanguageControl.theStartUI);
+		CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageControl.GetText(10006029), 0, "RemovePopupUI", cLanguageControl.pParent);
 	}
 
 	private void showMessage(string mesg)

@@ -11,4 +11,5 @@ public class BillingResponse_Purchase
 	public string purchaseState = string.Empty;
 	public string developerPayload = string.Empty;
 	public string developerPurchaseJson = string.Empty;
+	public string result = string.Empty;	// "success" or "failed", set by the store's checks
 }

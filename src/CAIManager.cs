@@ -87,20 +87,21 @@ public class CAIManager : CManager
 		stSkillInfo skillInfo = skillCtl.GetSkillInfo( equipSkill.m_iSkillIndex );
 
 		CPlayerSkill skill = null;
-		switch( skillInfo.enumType )
+		// The skill table's type names the class (e_Type value fireArrow -> CPlayerSkillFireArrow).
+		switch( skillInfo.enumType.ToString() )
 		{
-		case stSkillInfo.e_Type.fireArrow:			skill = new CPlayerSkillFireArrow();		break;
-		case stSkillInfo.e_Type.iceArrow:			skill = new CPlayerSkillIceArrow();			break;
-		case stSkillInfo.e_Type.fireBall:			skill = new CPlayerSkillFireBall();			break;
-		case stSkillInfo.e_Type.iceRaiser:			skill = new CPlayerSkillIceRaiser();		break;
-		case stSkillInfo.e_Type.meteo:				skill = new CPlayerSkillMeteo();			break;
-		case stSkillInfo.e_Type.forceField:			skill = new CPlayerSkillForceField();		break;
-		case stSkillInfo.e_Type.heavyBlow:			skill = new CPlayerSkillHeavyBlow();		break;
-		case stSkillInfo.e_Type.dashAttack:			skill = new CPlayerSkillDashAttack();		break;
-		case stSkillInfo.e_Type.backStepCounter:	skill = new CPlayerSkillBackStepCounter();	break;
-		case stSkillInfo.e_Type.punchRush:			skill = new CPlayerSkillPunchRush();		break;
-		case stSkillInfo.e_Type.straightPunch:		skill = new CPlayerSkillStraightPunch();	break;
-		case stSkillInfo.e_Type.luci3:				skill = new CPlayerSkillLuci3();			break;
+		case "fireArrow":			skill = new CPlayerSkillFireArrow();		break;
+		case "iceArrow":			skill = new CPlayerSkillIceArrow();			break;
+		case "fireBall":			skill = new CPlayerSkillFireBall();			break;
+		case "iceRaiser":			skill = new CPlayerSkillIceRaiser();		break;
+		case "meteo":				skill = new CPlayerSkillMeteo();			break;
+		case "forceField":			skill = new CPlayerSkillForceField();		break;
+		case "heavyBlow":			skill = new CPlayerSkillHeavyBlow();		break;
+		case "dashAttack":			skill = new CPlayerSkillDashAttack();		break;
+		case "backStepCounter":	skill = new CPlayerSkillBackStepCounter();	break;
+		case "punchRush":			skill = new CPlayerSkillPunchRush();		break;
+		case "straightPunch":		skill = new CPlayerSkillStraightPunch();	break;
+		case "luci3":				skill = new CPlayerSkillLuci3();			break;
 		}
 		if( skill == null )
 			return false;

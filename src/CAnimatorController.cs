@@ -159,7 +159,7 @@ public class CAnimatorController : MonoBehaviour
 
         CVisualControl visual_control = (CVisualControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_VISUAL_CONTROL);
 
-        switch (m_Unit.meUnitType)
+        switch (m_Unit.UnitType)
         {
             case (CUnit.e_UnitType.user):
                 {
@@ -168,20 +168,20 @@ public class CAnimatorController : MonoBehaviour
 
                     if (input != null)
                     {
-                        switch (CSingleton<CInput>.Instance.InputType)
+                        switch (CSingleton<CInput>.Instance.MoveControl)
                         {
                             case (CInput.e_MoveControl.normal):
                                 {
                                     // Assumes the unit has a NavMeshAgent somewhere below its
                                     // root. If it has none, this line throws.
-                                    NavMeshAgent agent = m_Unit.cRootBaseEntity_for_ClassName.transform.GetComponentInChildren<NavMeshAgent>();
+                                    NavMeshAgent agent = m_Unit.Visual.m_fxTransform.GetComponentInChildren<NavMeshAgent>();
                                     agent.enabled = false;
                                 }
                                 break;
 
                             case (CInput.e_MoveControl.drag):
                                 {
-                                    NavMeshAgent agent = m_Unit.cRootBaseEntity_for_ClassName.transform.GetComponentInChildren<NavMeshAgent>();
+                                    NavMeshAgent agent = m_Unit.Visual.m_fxTransform.GetComponentInChildren<NavMeshAgent>();
                                     agent.enabled = true;
                                 }
                                 break;
@@ -192,12 +192,12 @@ public class CAnimatorController : MonoBehaviour
 
             case (CUnit.e_UnitType.monster):
                 {
-                    m_AnimInfo = visual_control.GetAnimInfo(m_Unit.cDataEntity.miCharacter_Sid);
+                    m_AnimInfo = visual_control.GetAnimInfo(m_Unit.cardInfo.animNum);
                     break;
                 }
             case (CUnit.e_UnitType.mercenary):
                 {
-                    m_AnimInfo = visual_control.GetAnimInfo(m_Unit.cDataEntity.miCharacter_Sid);
+                    m_AnimInfo = visual_control.GetAnimInfo(m_Unit.cardInfo.animNum);
                     break;
                 }
 
@@ -311,9 +311,9 @@ public class CAnimatorController : MonoBehaviour
             // and hit or die states still pass through.
             if (p_bForce == false && iState != (int)e_State.Max && HitDieMotion((e_State)iState) == false)
             {
-                 if (m_Unit != null && m_Unit.meUnitType != CUnit.e_UnitType.user
-                    && m_Unit.cAbnormalStateEntity != null
-                    && m_Unit.cAbnormalStateEntity.ExistsDontMoveSkill() == true)
+                 if (m_Unit != null && m_Unit.UnitType != CUnit.e_UnitType.user
+                    && m_Unit.MonsterUnit != null
+                    && m_Unit.MonsterUnit.ExistsDontMoveSkill() == true)
                 {
                     return;
                 }
@@ -729,5 +729,9 @@ public class CAnimatorController : MonoBehaviour
 
         return CSingletonMono<CGamePlay>.Instance.Manager(EResourceID);
     }
+
+    public bool checkAttackEnd = false;    // 근접 공격 끝 체크 중
+    public bool attackEnd = false;         // 근접 공격 끝남
+    public bool isDown = false;            // 쓰러져 있음
 }
 #endregion

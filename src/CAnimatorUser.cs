@@ -31,11 +31,13 @@ public class CAnimatorUser : CAnimatorController
 	private bool m_blinkTimeColorCompleted;
 	private Dictionary<int, CUnit> m_dicOutLineMonster = new Dictionary<int, CUnit>();
 	private float m_fRollMoveX = 1.0f;
+	private int m_iCurrentPlayingMotion = -1;
+	private int m_iPreviousPlayedMotion = -1;
 
 	public void SetJoypadType(CInput.e_JoypadType _eJoypadType)
 	{
-		g_clUserUnit.m_clInputInfo.m_eJoypadType = _eJoypadType;
-		g_clUserUnit.m_clInputInfo.ResetStatsPoint();
+		CSingleton<CInput>.Instance.JoypadType = _eJoypadType;
+		CSingleton<CClient>.Instance.eUser.eUserInfo.mainHero.ResetStatsPoint();
 	}
 
 	void Start()
@@ -49,25 +51,25 @@ public class CAnimatorUser : CAnimatorController
 
 		// Layer 1 is given full weight only when the controller has a second layer; a single-layer
 		// controller skips this.
-		if (m_clAnim.layerCount >= 2)
+		if (m_Animator.layerCount >= 2)
 		{
 			this.SetLayerWeight(1, 1);
 		}
 
-		if (g_clUserUnit == null)
+		if (m_Unit == null)
 			return;
-		g_clUserUnit.m_clBipControl.SetBipSocket();
-		g_clUserUnit.m_clBipControl.SetDicShader();
+		m_Unit.Visual.SetBipSocket();
+		m_Unit.Visual.SetDicShader();
 
 		// Character 2 shows an arrow mesh only while aiming or using skills, so it starts hidden
 		// on the start stage.
-		if (g_clUserUnit.m_stCharacterInfo.m_iNumCharacter == 2)
+		if (m_Unit.characterInfo.Index == 2)
 		{
 			CVisualControl clVisualControl = (CVisualControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_VISUAL_CONTROL);
-			if (clVisualControl.m_clMagage != null && clVisualControl.m_clMagage.m_clStageInfo == CDefine.START_STAGE)
+			if (CSingletonMono<CGamePlay>.Instance != null)
 			{
 				CVisualManager clStartManager = (CVisualManager)Manager(CManager.EManagerID.MI_START_INIT);
-				clStartManager.RendererEnable(g_clUserUnit.m_goCharacter, "arrow", false);
+				clStartManager.RendererEnable(m_Unit.Visual.nVisualIndex, "arrow", false);
 			}
 		}
 	}
@@ -99,23 +101,23 @@ public class CAnimatorUser : CAnimatorController
 	/// </summary>
 	void Update()
 	{
-		if (m_clAnim == null)
+		if (m_Animator == null)
 			return;
 
-		if (g_clUserUnit == null)
+		if (m_Unit == null)
 			return;
 
 		CVisualControl clVisualControl = (CVisualControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_VISUAL_CONTROL);
-		if (clVisualControl.m_clMagage == null)
+		if (CSingletonMono<CGamePlay>.Instance == null)
 			return;
 
 		baseUpdate();
 
-		AnimatorStateInfo clAnimatorStateInfo = m_clAnim.GetCurrentAnimatorStateInfo(0);
+		AnimatorStateInfo clAnimatorStateInfo = m_Animator.GetCurrentAnimatorStateInfo(0);
 		e_State eState = GetStateToHash(clAnimatorStateInfo.tagHash);
 		// Outside the start stage only the motion index is tracked, and terminal motions clear the
 		// anim state; none of the gameplay below runs there.
-		if (clVisualControl.m_clMagage.m_clStageInfo != CDefine.START_STAGE)
+		if (CSingletonMono<CGamePlay>.Instance == null)
 		{
 			if (m_iCurrentPlayingMotion != (int)eState)
 			{
@@ -131,7 +133,7 @@ public class CAnimatorUser : CAnimatorController
 			}
 			return;
 		}
-		switch (g_clUserUnit.m_eUnitType)
+		switch (m_Unit.UnitType)
 		{
 			case CUnit.e_UnitType.user:
 				{
@@ -150,8 +152,8 @@ public class CAnimatorUser : CAnimatorController
 
 							// Timing restarts with the new clip's length; the melee collision
 							// windows below fall back to this length.
-							g_clUserUnit.m_fPassedTime = 0;
-							g_clUserUnit.m_fTotalTime = clAnimatorStateInfo.length;
+							m_Unit.attackTimeNow = 0;
+							m_Unit.m_fAttackTimeMax = clAnimatorStateInfo.length;
 
 							// Speed goes back to 1 before each state sets its own multiplier, so
 							// no earlier speed carries over.
@@ -164,12 +166,12 @@ public class CAnimatorUser : CAnimatorController
 								{
 									// Clears any roll-driven sideways movement once the character
 									// is back at rest.
-									g_clUserUnit.m_clUnitInfo.m_bRollMoveX = false;
+									m_Unit.PlayerUnit.m_bRollMoveX = false;
 
 									CCameraManager clCameraManager = (CCameraManager)Manager(CManager.EManagerID.MI_CAMERA_MANAGER);
-									if (g_clUserUnit.m_iNumUnit == CSingleton<CClient>.Instance.m_stClientInfo.m_iUnitIndex
-										&& g_clUserUnit.m_clInputInfo.m_eJoypadType == CInput.e_JoypadType.fast
-										&& g_clUserUnit.m_clSkillInfo.m_iSkillSlot == 0)
+									if (m_Unit.UnitType == CUnit.e_UnitType.user
+										&& CSingleton<CInput>.Instance.JoypadType == CInput.e_JoypadType.fast
+										&& m_Unit.PlayerUnit.m_bUseSkillSlot == 0)
 									{
 										clCameraManager.SetPlayingCameraView(CCameraManager.e_PlayingCameraView.normal);
 										clCameraManager.m_fPreventShotTime = 0;
@@ -188,19 +190,19 @@ public class CAnimatorUser : CAnimatorController
 
 							case e_State.Run:
 								{
-									SetSpeed(g_clUserUnit.m_clSkillInfo.m_fSpeed);
+									SetSpeed(m_Unit.PlayerUnit.m_fSpeed);
 									// A nonzero running speed overrides the skill speed set just
 									// before it.
-									if (g_clUserUnit.m_clSkillInfo.m_fUserUnitRunningSpeed != 0)
+									if (m_Unit.PlayerUnit.m_fUserUnitRunningSpeed != 0)
 									{
-										SetSpeed(g_clUserUnit.m_clSkillInfo.m_fUserUnitRunningSpeed);
+										SetSpeed(m_Unit.PlayerUnit.m_fUserUnitRunningSpeed);
 									}
 
-									g_clUserUnit.m_clUnitInfo.m_bRollMoveX = false;
+									m_Unit.PlayerUnit.m_bRollMoveX = false;
 
 									CUIManager uiM = (CUIManager)Manager(CManager.EManagerID.MI_UI_MANAGER);
-									if (g_clUserUnit.m_clUnitInfo.m_iNumUnit == CSingleton<CClient>.Instance.m_stClientInfo.m_iUnitIndex
-										&& CSingleton<CInput>.Instance.m_iMotionInputTime != 0)
+									if (m_Unit.UnitType == CUnit.e_UnitType.user
+										&& CSingleton<CInput>.Instance.GetLastTouchTime() != 0)
 									{
 										uiM.m_clUIInfo.ResetAutoFire();
 									}
@@ -216,29 +218,29 @@ public class CAnimatorUser : CAnimatorController
 								{
 									// In drag control the unit stops when aiming starts, so it
 									// cannot slide while it draws.
-									if (CSingleton<CInput>.Instance.m_eMoveControl == CInput.e_MoveControl.drag)
+									if (CSingleton<CInput>.Instance.MoveControl == CInput.e_MoveControl.drag)
 									{
-										if (g_clUserUnit.m_iNumUnit == CSingleton<CClient>.Instance.m_stClientInfo.m_iUnitIndex)
+										if (m_Unit.UnitType == CUnit.e_UnitType.user)
 										{
-											g_clUserUnit.m_clMoveInfo.m_fCurrentSpd = 0;
-											g_clUserUnit.m_clMoveInfo.m_vecCurrentDir.x = 0;
-											g_clUserUnit.m_clMoveInfo.m_vecCurrentDir.y = 0;
+											m_Unit.move.m_fCurrentMoveSpeed = 0;
+											m_Unit.move.keyDir.x = 0;
+											m_Unit.move.keyDir.y = 0;
 										}
-										g_clUserUnit.m_clMoveInfo.m_fCurrentSpd = 0;
-										g_clUserUnit.m_clMoveInfo.m_vecCurrentDir = Vector3.zero;
+										m_Unit.move.m_fCurrentMoveSpeed = 0;
+										m_Unit.move.keyDir = Vector2.zero;
 									}
 
 									// Aim start time; the time held since then sets the aim
 									// percent when the shot is released.
 									m_fAimTime = Time.time;
 
-									if (g_clUserUnit.m_clInputInfo.m_eJoypadType == CInput.e_JoypadType.deerHunter
-										|| g_clUserUnit.m_clInputInfo.m_eJoypadType == CInput.e_JoypadType.deerHunter_Press)
+									if (CSingleton<CInput>.Instance.JoypadType == CInput.e_JoypadType.deerHunter
+										|| CSingleton<CInput>.Instance.JoypadType == CInput.e_JoypadType.deerHunter_Press)
 									{
 										SetRollMoveX(0);
 									}
 
-									if (g_clUserUnit.m_iNumUnit == CSingleton<CClient>.Instance.m_stClientInfo.m_iUnitIndex)
+									if (m_Unit.UnitType == CUnit.e_UnitType.user)
 									{
 										CCameraManager clCameraManager = (CCameraManager)Manager(CManager.EManagerID.MI_CAMERA_MANAGER);
 										clCameraManager.SetPlayingCameraView(CCameraManager.e_PlayingCameraView.attackReady);
@@ -248,7 +250,7 @@ public class CAnimatorUser : CAnimatorController
 										// to normal, so it cannot override the aim view.
 										clTriggerManager.RemoveTrigger(typeof(CTriggerPlayingCameraView));
 
-										if (g_clUserUnit.m_clInputInfo.m_eJoypadType == CInput.e_JoypadType.fast && g_clUserUnit.m_clSkillInfo.m_iSkillSlot == 0)
+										if (CSingleton<CInput>.Instance.JoypadType == CInput.e_JoypadType.fast && m_Unit.PlayerUnit.m_bUseSkillSlot == 0)
 										{
 											clCameraManager.m_fPreventShotTime = 0;
 										}
@@ -260,43 +262,43 @@ public class CAnimatorUser : CAnimatorController
 										clUIManager.m_clUIInfo.UpdateAutoFire();
 									}
 
-									if (CSingleton<CInput>.Instance.m_eJoypadType == CInput.e_JoypadType.movingShot)
+									if (CSingleton<CInput>.Instance.JoypadType == CInput.e_JoypadType.movingShot)
 									{
 										// Aiming straight out of a run in moving-shot mode plays
 										// at 40 % of attack speed. For example, an attack speed of
 										// 1.5 gives 0.6.
 										if (m_ePreviousState == e_State.Run)
 										{
-											SetSpeed(0.4f * g_clUserUnit.m_clSkillInfo.m_fSpeedAttack);
+											SetSpeed(0.4f * m_Unit.UnitInfo.fAps);
 										}
 										else
 										{
-											SetSpeed(1 * g_clUserUnit.m_clSkillInfo.m_fSpeedAttack);
+											SetSpeed(1 * m_Unit.UnitInfo.fAps);
 										}
 									}
 									else
 									{
-										SetSpeed(g_clUserUnit.m_clSkillInfo.m_fSpeedAttack);
+										SetSpeed(m_Unit.UnitInfo.fAps);
 									}
 
 									CSoundManager clSoundManager = (CSoundManager)Manager(CManager.EManagerID.MI_SOUND_MANAGER);
-									clSoundManager.PlayMotionSound(g_clUserUnit.m_stCharacterInfo.m_iNumCharacter, "조준", false, 0);
+									clSoundManager.PlayMotionSound(m_Unit.characterInfo.Index, "조준", false, 0);
 
-									g_clUserUnit.m_clUnitInfo.m_bRollMoveX = false;
+									m_Unit.PlayerUnit.m_bRollMoveX = false;
 
-									if (g_clUserUnit.m_stCharacterInfo.m_iNumCharacter == 2)
+									if (m_Unit.characterInfo.Index == 2)
 									{
 										CVisualManager clStartManager = (CVisualManager)Manager(CManager.EManagerID.MI_START_INIT);
-										clStartManager.RendererEnable(g_clUserUnit.m_goCharacter, "arrow", true);
+										clStartManager.RendererEnable(m_Unit.Visual.nVisualIndex, "arrow", true);
 									}
 								}
 								break;
 
 							case e_State.AttackIdle:
 								{
-									SetSpeed(g_clUserUnit.m_clSkillInfo.m_fSpeedAttack);
+									SetSpeed(m_Unit.UnitInfo.fAps);
 
-									if (g_clUserUnit.m_iNumUnit == CSingleton<CClient>.Instance.m_stClientInfo.m_iUnitIndex)
+									if (m_Unit.UnitType == CUnit.e_UnitType.user)
 									{
 										CCameraManager clCameraManager = (CCameraManager)Manager(CManager.EManagerID.MI_CAMERA_MANAGER);
 										clCameraManager.SetPlayingCameraView(CCameraManager.e_PlayingCameraView.AttackIdle);
@@ -309,16 +311,16 @@ public class CAnimatorUser : CAnimatorController
 
 							case e_State.AttackShoot:
 								{
-									SetSpeed(g_clUserUnit.m_clSkillInfo.m_fSpeedAttack);
+									SetSpeed(m_Unit.UnitInfo.fAps);
 
 									CCameraManager clCameraManager = (CCameraManager)Manager(CManager.EManagerID.MI_CAMERA_MANAGER);
-									if (g_clUserUnit.m_iNumUnit == CSingleton<CClient>.Instance.m_stClientInfo.m_iUnitIndex)
+									if (m_Unit.UnitType == CUnit.e_UnitType.user)
 									{
 										CTriggerManager clTriggerManager = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
 										// Fast joypad with skill slot 0 returns the camera to
 										// normal at once; every other setup returns it after 0.5
 										// s.
-										if (g_clUserUnit.m_clInputInfo.m_eJoypadType == CInput.e_JoypadType.fast && g_clUserUnit.m_clSkillInfo.m_iSkillSlot == 0)
+										if (CSingleton<CInput>.Instance.JoypadType == CInput.e_JoypadType.fast && m_Unit.PlayerUnit.m_bUseSkillSlot == 0)
 										{
 											clCameraManager.SetPlayingCameraView(CCameraManager.e_PlayingCameraView.normal);
 										}
@@ -336,49 +338,49 @@ public class CAnimatorUser : CAnimatorController
 
 										// The muzzle effect is placed at the arrow socket's
 										// current world position.
-										clUIManager.ShootEffect(g_clUserUnit.m_clBipControl.m_dicBipSocket["ArrowSocket"].position);
+										clUIManager.ShootEffect(m_Unit.Visual.m_dicSocket["ArrowSocket"].position);
 									}
 
 									CSoundManager clSoundManager = (CSoundManager)Manager(CManager.EManagerID.MI_SOUND_MANAGER);
 									CUnitManager clUnitManger = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
 									// The aiming sound loops, so it is stopped before the firing
 									// sound plays.
-									clSoundManager.StopMotionSound(g_clUserUnit.m_stCharacterInfo.m_iNumCharacter, "조준");
-									clSoundManager.PlayMotionSound(g_clUserUnit.m_stCharacterInfo.m_iNumCharacter, "발사", false, 0);
+									clSoundManager.StopMotionSound(m_Unit.characterInfo.Index, "조준");
+									clSoundManager.PlayMotionSound(m_Unit.characterInfo.Index, "발사", false, 0);
 
 									Ray clRay = new Ray();
 									Vector3 vecScreen = Vector3.zero;
-									if (g_clUserUnit.m_stCharacterInfo.m_eAttackType == stCardInfo.e_AttackType.mage)
+									if (m_Unit.characterInfo.AttackType == stCardInfo.e_AttackType.mage)
 									{
 										float fTime = 0;
 										// Mage shots fire one missile per stored arrow, and
 										// nothing is fired when the count is zero.
-										if (g_clUserUnit.m_clSkillInfo.m_iArrowCount > 0)
+										if (m_Unit.PlayerUnit.m_iArrowCount > 0)
 										{
 											CUnit clFirstTarget = null;
 											List<Vector3> lstTarget = new List<Vector3>();
 											// Collects the positions of every attackable unit
 											// within shooting range, measured in 2D.
-											for (int iCount = 0; iCount < clUnitManger.m_lstUnit.Count; ++iCount)
+											for (int iCount = 0; iCount < clUnitManger.UnitList.Count; ++iCount)
 											{
-												clFirstTarget = clUnitManger.m_lstUnit[iCount];
-												if (clUnitManger.AttackAble(g_clUserUnit, clFirstTarget, true, true))
+												clFirstTarget = clUnitManger.UnitList[iCount];
+												if (clUnitManger.AttackAble(m_Unit, clFirstTarget, true, true))
 												{
-													float fDistance = CDefine.GetDistance2D(g_clUserUnit.m_clMoveInfo.m_vecPosition, clFirstTarget.m_clMoveInfo.m_vecPosition);
-													if (fDistance <= g_clUserUnit.m_clSkillInfo.m_fShootingRange)
+													float fDistance = CDefine.GetDistance2D(m_Unit.move.curPos, clFirstTarget.move.curPos);
+													if (fDistance <= m_Unit.PlayerUnit.m_fShootingRange)
 													{
-														lstTarget.Add(clFirstTarget.m_clMoveInfo.m_vecPosition);
+														lstTarget.Add(clFirstTarget.move.curPos);
 													}
 												}
 											}
 
 											CMissileManager clMissileManager = (CMissileManager)Manager(CManager.EManagerID.MI_MISSILE_MANAGER);
-											stMissileInfo stMissile = clMissileManager.GetMissileInfo(g_clUserUnit.m_stCharacterInfo.m_iNumMissileType);
+											stMissileInfo stMissile = clMissileManager.GetMissileInfo(m_Unit.characterInfo.nMissileEffect);
 
-											Vector3 vecSocket = g_clUserUnit.m_clBipControl.m_dicBipSocket["ArrowSocket"].position;
+											Vector3 vecSocket = m_Unit.Visual.m_dicSocket["ArrowSocket"].position;
 											// The bound is read once, so decrementing the arrow
 											// count inside the loop does not shorten it.
-											byte iArrowCount = g_clUserUnit.m_clSkillInfo.m_iArrowCount;
+											byte iArrowCount = m_Unit.PlayerUnit.m_iArrowCount;
 											for (byte iCount = 0; iCount < iArrowCount; ++iCount)
 											{
 												Vector3 vecTarget = Vector3.zero;
@@ -403,12 +405,12 @@ public class CAnimatorUser : CAnimatorController
 												{
 													// With no target in range, the arrow aims at a point
 													// 50 units ahead of the pelvis.
-													vecTarget = g_clUserUnit.m_clBipControl.m_dicBipPoint["Pelvis"].position + g_clUserUnit.m_clBipControl.m_dicBipPoint["Pelvis"].forward * 50;
+													vecTarget = m_Unit.Visual.m_dicSocket["Pelvis"].position + m_Unit.Visual.m_dicSocket["Pelvis"].forward * 50;
 												}
 
 												// A missile type of 0 fires nothing and leaves the
 												// arrow count unchanged.
-												if (stMissile.m_iType != 0)
+												if (stMissile.m_nKey != 0)
 												{
 													Vector3 vecVelocity = vecTarget - vecSocket;
 													Vector3 vecNormalized = vecVelocity.normalized;
@@ -456,10 +458,10 @@ public class CAnimatorUser : CAnimatorController
 													}
 
 													clMissileManager.CreateMissile(
-															g_clUserUnit,
+															m_Unit,
 															clTempRay.origin + clTempRay.direction * 10,
-															stMissile.m_iType,
-															stMissile.m_iModelIndex,
+															stMissile.m_nKey,
+															stMissile.m_SoundStart,
 															0,
 															Time.time + fTime,
 															"ArrowSocket",
@@ -468,7 +470,7 @@ public class CAnimatorUser : CAnimatorController
 															CUnit.e_UnitType.user);
 
 													// Every arrow fired uses up one stored arrow.
-													--(g_clUserUnit.m_clSkillInfo.m_iArrowCount);
+													--(m_Unit.PlayerUnit.m_iArrowCount);
 
 													// Successive arrows are spaced 0.1 s apart: 0, 0.1,
 													// 0.2 and so on.
@@ -479,23 +481,23 @@ public class CAnimatorUser : CAnimatorController
 									}
 									else
 									{
-										if (CSingleton<CInput>.Instance.m_eJoypadType == CInput.e_JoypadType.normal)
+										if (CSingleton<CInput>.Instance.JoypadType == CInput.e_JoypadType.normal)
 										{
-											Vector3 vecTemp = g_clUserUnit.m_clBipControl.m_dicBipSocket["ArrowSocket"].position;
+											Vector3 vecTemp = m_Unit.Visual.m_dicSocket["ArrowSocket"].position;
 											CUIManager clUIManager = (CUIManager)Manager(CManager.EManagerID.MI_UI_MANAGER);
 											Vector3 vecTarget = clUIManager.m_clUIInfo.GetAutoTarget();
 											// A zero vector means there is no auto target, so the
 											// shot goes 50 units ahead of the pelvis.
 											if (vecTarget == Vector3.zero)
 											{
-												vecTarget = g_clUserUnit.m_clBipControl.m_dicBipPoint["Pelvis"].position + this.transform.forward * 50;
+												vecTarget = m_Unit.Visual.m_dicSocket["Pelvis"].position + this.transform.forward * 50;
 											}
 											Vector3 vecDir = vecTarget - vecTemp;
 											Vector3 vecNormalizedDir = vecDir.normalized;
 											clRay = new Ray(vecTemp, vecNormalizedDir);
 										}
-										else if (CSingleton<CInput>.Instance.m_eJoypadType == CInput.e_JoypadType.movingShot
-												|| CSingleton<CInput>.Instance.m_eJoypadType == CInput.e_JoypadType.warmingUp)
+										else if (CSingleton<CInput>.Instance.JoypadType == CInput.e_JoypadType.movingShot
+												|| CSingleton<CInput>.Instance.JoypadType == CInput.e_JoypadType.warmingUp)
 										{
 											CUIManager clUIManager = (CUIManager)Manager(CManager.EManagerID.MI_UI_MANAGER);
 											// The aim reticle's UI position becomes the screen
@@ -514,7 +516,7 @@ public class CAnimatorUser : CAnimatorController
 											// arrow socket to the hit point.
 											if (vecTarget != Vector3.zero)
 											{
-												Vector3 vecTemp = g_clUserUnit.m_clBipControl.m_dicBipSocket["ArrowSocket"].position;
+												Vector3 vecTemp = m_Unit.Visual.m_dicSocket["ArrowSocket"].position;
 												Vector3 vecDir = vecTarget - vecTemp;
 												Vector3 vecNormalizedDir = vecDir.normalized;
 												clRay = new Ray(vecTemp, vecNormalizedDir);
@@ -540,31 +542,31 @@ public class CAnimatorUser : CAnimatorController
 											break;
 
 										CMissileManager clMissileManager = (CMissileManager)Manager(CManager.EManagerID.MI_MISSILE_MANAGER);
-										stMissileInfo stMissile = clMissileManager.GetMissileInfo(g_clUserUnit.m_stCharacterInfo.m_iNumMissileType);
-										if (stMissile.m_iType != 0)
+										stMissileInfo stMissile = clMissileManager.GetMissileInfo(m_Unit.characterInfo.nMissileEffect);
+										if (stMissile.m_nKey != 0)
 										{
 											// A passive that triggers on ranged attacks may launch
 											// a skill and swap the missile type; a missile type of
 											// 0 keeps the default.
-											stSkillPassive clPassive = g_clUserUnit.m_clSkillInfo.SkillRunPassive(
+											stSkillPassive clPassive = m_Unit.PlayerUnit.SkillRunPassive(
 																								e_InvokeType.rangeAttack,
 																								CSingleton<CRandomTable>.Instance.GetRandom(48, 0, 100));
-											if (clPassive.m_iNumSkill != 0)
+											if (clPassive.skill_index != 0)
 											{
 												CTriggerManager clTriggerManager = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
-												clTriggerManager.CreateTrigger(new CTriggerPassiveLauncher(Time.time, clPassive.m_iTargetType, clPassive.m_iNumSkill));
+												clTriggerManager.CreateTrigger(new CTriggerPassiveLauncher(Time.time, Time.time + clPassive.fProc, clPassive.skill_index));
 
-												if (clPassive.m_iNumMissileType != 0)
+												if (clPassive.nMissileIndex != 0)
 												{
-													stMissile = clMissileManager.GetMissileInfo(clPassive.m_iNumMissileType);
+													stMissile = clMissileManager.GetMissileInfo(clPassive.nMissileIndex);
 												}
 											}
 
 											clMissileManager.CreateMissile(
-																	g_clUserUnit,
+																	m_Unit,
 																	clRay.origin + clRay.direction * 10,
-																	stMissile.m_iType,
-																	stMissile.m_iModelIndex,
+																	stMissile.m_nKey,
+																	stMissile.m_SoundStart,
 																	0,
 																	Time.time,
 																	"ArrowSocket",
@@ -576,16 +578,16 @@ public class CAnimatorUser : CAnimatorController
 
 									// Shots count only during play, and not in the first play
 									// frames that come straight after the result state.
-									if (CSingleton<CState>.Instance.m_eEvent == CState.E_EVENT_STATES.ESTATE_PLAYING
+									if (CSingleton<CState>.Instance.debug_current_state == CState.E_EVENT_STATES.ESTATE_PLAYING
 										&& CSingleton<CState>.Instance.m_ePreviousEvent != CState.E_EVENT_STATES.ESTATE_RESULT)
 									{
-										++(g_clUserUnit.m_clSkillInfo.m_iAttackCount);
+										++(m_Unit.PlayerUnit.m_iAttackCount);
 									}
 
-									if (g_clUserUnit.m_stCharacterInfo.m_iNumCharacter == 2)
+									if (m_Unit.characterInfo.Index == 2)
 									{
 										CVisualManager clStartManager = (CVisualManager)Manager(CManager.EManagerID.MI_START_INIT);
-										clStartManager.RendererEnable(g_clUserUnit.m_goCharacter, "arrow", false);
+										clStartManager.RendererEnable(m_Unit.Visual.nVisualIndex, "arrow", false);
 									}
 								}
 								break;
@@ -605,68 +607,68 @@ public class CAnimatorUser : CAnimatorController
 									CTriggerManager clTriggerManager = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
 									clTriggerManager.CreateTrigger(new CTriggerPlayingCameraView(Time.time + 0.5f, 0, CCameraManager.e_PlayingCameraView.normal));
 
-									if (g_clUserUnit.m_clSkillInfo.m_fUserUnitRunningSpeed != 0)
+									if (m_Unit.PlayerUnit.m_fUserUnitRunningSpeed != 0)
 									{
-										SetSpeed(g_clUserUnit.m_clSkillInfo.m_fUserUnitRunningSpeed * g_clUserUnit.m_clSkillInfo.m_fUserUnitRollSpeed);
+										SetSpeed(m_Unit.PlayerUnit.m_fUserUnitRunningSpeed * m_Unit.PlayerUnit.m_fUserUnitRollSpeed);
 									}
 
 									CSoundManager clSoundManager = (CSoundManager)Manager(CManager.EManagerID.MI_SOUND_MANAGER);
-									clSoundManager.PlayMotionSound(g_clUserUnit.m_stCharacterInfo.m_iNumCharacter, "회피", false, 0);
+									clSoundManager.PlayMotionSound(m_Unit.characterInfo.Index, "회피", false, 0);
 
 									// All collision is off during the roll; the body hit collision
 									// is turned back on when the roll ends.
-									g_clUserUnit.EnableAllCollision(false);
+									m_Unit.EnableAllCollision(false);
 
 									SetAnimState(0, false);
 
-									if (g_clUserUnit.m_iNumUnit == CSingleton<CClient>.Instance.m_stClientInfo.m_iUnitIndex)
+									if (m_Unit.UnitType == CUnit.e_UnitType.user)
 									{
 										CUIManager clUIManager = (CUIManager)Manager(CManager.EManagerID.MI_UI_MANAGER);
 										// A single tap on the move joystick counts as a flick, so
 										// the roll goes in the joystick's direction at full speed.
 										var bFlickAir = clUIManager.m_clUIInfo.GetUIJoystickTabCount("Joystick_move") == 1;
 
-										CDefine.m_vecJoystick = clUIManager.m_clUIInfo.GetUIJoystickPosition("Joystick_move");
+										CDefine.JOYSTICK_VALUE = clUIManager.m_clUIInfo.GetUIJoystickPosition("Joystick_move");
 										if (bFlickAir)
 										{
-											g_clUserUnit.m_clMoveInfo.m_fCurrentSpd = 1;
-											g_clUserUnit.m_clMoveInfo.m_vecCurrentDir = g_clUserUnit.m_clMoveInfo.m_vecReverseCurrentDir = CDefine.m_vecJoystick;
+											m_Unit.move.m_fCurrentMoveSpeed = 1;
+											m_Unit.move.keyDir = m_Unit.move.axis = CDefine.JOYSTICK_VALUE;
 										}
 									}
 
-									if (g_clUserUnit.m_clInputInfo.m_eJoypadType != CInput.e_JoypadType.deerHunter)
+									if (CSingleton<CInput>.Instance.JoypadType != CInput.e_JoypadType.deerHunter)
 									{
 										// Deer hunter modes keep the roll direction set by
 										// SetRollMoveX; other modes use the current x, and a zero
 										// x becomes 1.
-										if (g_clUserUnit.m_clMoveInfo.m_vecCurrentDir.x == 0)
+										if (m_Unit.move.keyDir.x == 0)
 										{
 											m_fRollMoveX = 1.0f;
 										}
 										else
 										{
-											m_fRollMoveX = g_clUserUnit.m_clMoveInfo.m_vecCurrentDir.x;
+											m_fRollMoveX = m_Unit.move.keyDir.x;
 										}
 									}
 
 									CVisualManager clStartManager = (CVisualManager)Manager(CManager.EManagerID.MI_START_INIT);
-									if (g_clUserUnit.m_clMoveInfo.m_vecReverseCurrentDir != Vector2.zero)
+									if (m_Unit.move.axis != Vector2.zero)
 									{
 										// The character turns to face the reversed move direction
 										// before rolling.
-										CDefine.m_fTempDegree = 360 - CDefine.CalDegree(0, 0, -g_clUserUnit.m_clMoveInfo.m_vecReverseCurrentDir.y, g_clUserUnit.m_clMoveInfo.m_vecReverseCurrentDir.x);
-										clStartManager.ResetRotation(g_clUserUnit.m_goCharacter);
-										clStartManager.SetRotation(g_clUserUnit.m_goCharacter, new Vector3(0, CDefine.m_fTempDegree, 0));
+										CDefine.m_fTempDegree = 360 - CDefine.CalDegree(0, 0, -m_Unit.move.axis.y, m_Unit.move.axis.x);
+										clStartManager.ResetRotation(m_Unit.Visual.nVisualIndex);
+										clStartManager.SetRotation(m_Unit.Visual.nVisualIndex, new Vector3(0, CDefine.m_fTempDegree, 0));
 									}
 
 									PlayRaise();
 
-									g_clUserUnit.m_clSkillInfo.m_bMagicBarrierAbsorbed = false;
+									m_Unit.PlayerUnit.m_bMagicBarrierAbsorbed = false;
 									// A slot of 255 means no skill is selected; otherwise rolling
 									// cancels the pending skill shot.
-									if (g_clUserUnit.m_clSkillInfo.m_iSkillSlot != 255)
+									if (m_Unit.PlayerUnit.m_bUseSkillSlot != 255)
 									{
-										CPlayerSkill clSkill = g_clUserUnit.m_clSkillInfo.GetHavePlayerSkill(g_clUserUnit.m_clSkillInfo.m_iSkillSlot);
+										CPlayerSkill clSkill = m_Unit.PlayerUnit.GetHavePlayerSkill(m_Unit.PlayerUnit.m_bUseSkillSlot);
 										if (clSkill != null)
 										{
 											clSkill.ShootFailProcess();
@@ -681,7 +683,7 @@ public class CAnimatorUser : CAnimatorController
 							case e_State.Attack4:
 							case e_State.Attack5:
 								{
-									SetSpeed(g_clUserUnit.m_clSkillInfo.m_fSpeedAttack);
+									SetSpeed(m_Unit.UnitInfo.fAps);
 
 									if (m_WeaponTrail != null)
 										m_WeaponTrail.Emit = true;
@@ -694,15 +696,15 @@ public class CAnimatorUser : CAnimatorController
 										// The number in the sound key comes from the enum value,
 										// so these offsets depend on the enum's numbering. Attack4
 										// and Attack5 play with a 0.1 s delay.
-										clSoundManager.PlayMotionSound(g_clUserUnit.m_stCharacterInfo.m_iNumCharacter, "공격" + (((int)eState - 10) + 1), false, 0);
+										clSoundManager.PlayMotionSound(m_Unit.characterInfo.Index, "공격" + (((int)eState - 10) + 1), false, 0);
 									}
 									else if (eState == e_State.Attack4 || eState == e_State.Attack5)
 									{
-										clSoundManager.PlayMotionSound(g_clUserUnit.m_stCharacterInfo.m_iNumCharacter, "공격" + (((int)eState - 14) + 1), false, 0.1f);
+										clSoundManager.PlayMotionSound(m_Unit.characterInfo.Index, "공격" + (((int)eState - 14) + 1), false, 0.1f);
 									}
 									else
 									{
-										clSoundManager.PlayMotionSound(g_clUserUnit.m_stCharacterInfo.m_iNumCharacter, "공격" + (((int)eState - 14) + 1), false, 0);
+										clSoundManager.PlayMotionSound(m_Unit.characterInfo.Index, "공격" + (((int)eState - 14) + 1), false, 0);
 									}
 
 									SetAnimState(120, false);
@@ -710,28 +712,28 @@ public class CAnimatorUser : CAnimatorController
 									CTriggerManager clTriggerManager = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
 
 									CUnitManager clUnitManger = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-									CUnit pbClosestUnit = clUnitManger.SearchToNearestEnemy(g_clUserUnit, false, true);
+									CUnit pbClosestUnit = clUnitManger.SearchToNearestEnemy(m_Unit, false, true);
 									if (pbClosestUnit != null)
 									{
 										// The swing snaps to face the nearest enemy, but only when
 										// it is closer than 3 units.
-										if (Vector3.Distance(g_clUserUnit.m_clMoveInfo.m_vecPosition, pbClosestUnit.m_clMoveInfo.m_vecPosition) < 3.0f)
+										if (Vector3.Distance(m_Unit.move.curPos, pbClosestUnit.move.curPos) < 3.0f)
 										{
-											g_clUserUnit.SetTargetRotation(g_clUserUnit.m_clBipControl.m_dicBipPoint["Pelvis"].position, pbClosestUnit.m_clMoveInfo.m_vecPosition);
-											g_clUserUnit.m_clMoveInfo.m_vecReverseCurrentDir = Vector2.zero;
+											m_Unit.SetTargetRotation(m_Unit.Visual.m_dicSocket["Pelvis"].position, pbClosestUnit.move.curPos);
+											m_Unit.move.axis = Vector2.zero;
 										}
 									}
 
 									// The weapon starts each swing inactive and is switched on and
 									// off by timed triggers.
-									g_clUserUnit.EnableCollision(CCollisionProcess.e_CollisionPart.WEAPON, false, 0);
+									m_Unit.EnableCollision(CCollisionProcess.e_CollisionPart.WEAPON, false, 0);
 									// The hit window opens at the configured start time, or at 20
 									// % of the clip when that is 0, scaled by the play speed. For
 									// example, a 1 s clip at speed 2 opens after 0.1 s.
-									float fDelay = g_clUserUnit.m_stCharacterInfo.m_fStartCollisionTime;
+									float fDelay = m_Unit.characterInfo.talentStart;
 									if (fDelay == 0)
 									{
-										fDelay = g_clUserUnit.m_fTotalTime * 0.2f;
+										fDelay = m_Unit.m_fAttackTimeMax * 0.2f;
 									}
 									if (GetSpeed() != 0)
 									{
@@ -740,15 +742,15 @@ public class CAnimatorUser : CAnimatorController
 
 									// Old weapon triggers are removed so a chained attack cannot
 									// inherit the previous swing's timing.
-									clTriggerManager.RemoveTrigger(g_clUserUnit.m_goUnit, typeof(CTriggerEnableCollision));
-									clTriggerManager.CreateTrigger(new CTriggerEnableCollision(Time.time + fDelay, 0, g_clUserUnit.m_goUnit, CCollisionProcess.e_CollisionPart.WEAPON, true, (int)eState));
+									clTriggerManager.RemoveTrigger(m_Unit.UnitIndex, typeof(CTriggerEnableCollision));
+									clTriggerManager.CreateTrigger(new CTriggerEnableCollision(Time.time + fDelay, 0, m_Unit.UnitIndex, CCollisionProcess.e_CollisionPart.WEAPON, true, (int)eState));
 
 									// The hit window closes at the configured end time, or at the
 									// end of the clip when that is 0, also scaled by speed.
-									fDelay = g_clUserUnit.m_stCharacterInfo.m_fEndCollisionTime;
+									fDelay = m_Unit.characterInfo.talentEnd;
 									if (fDelay == 0)
 									{
-										fDelay = g_clUserUnit.m_fTotalTime;
+										fDelay = m_Unit.m_fAttackTimeMax;
 									}
 									if (GetSpeed() != 0)
 									{
@@ -757,8 +759,8 @@ public class CAnimatorUser : CAnimatorController
 
 									// Clearing the hit list lets each swing hit the same units
 									// again.
-									g_clUserUnit.m_clSkillInfo.m_listHitUnitNum.Clear();
-									clTriggerManager.CreateTrigger(new CTriggerEnableCollision(Time.time + fDelay, 0, g_clUserUnit.m_goUnit, CCollisionProcess.e_CollisionPart.WEAPON, false, 0));
+									m_Unit.PlayerUnit.m_listHitUnitNum.Clear();
+									clTriggerManager.CreateTrigger(new CTriggerEnableCollision(Time.time + fDelay, 0, m_Unit.UnitIndex, CCollisionProcess.e_CollisionPart.WEAPON, false, 0));
 								}
 								break;
 
@@ -769,7 +771,7 @@ public class CAnimatorUser : CAnimatorController
 							case e_State.Upgrade2:
 							case e_State.Upgrade3:
 								{
-									SetSpeed(g_clUserUnit.m_clSkillInfo.m_fSpeedAttack);
+									SetSpeed(m_Unit.UnitInfo.fAps);
 
 									SetAnimState(120, false);
 
@@ -778,10 +780,10 @@ public class CAnimatorUser : CAnimatorController
 									if (m_WeaponTrail2 != null)
 										m_WeaponTrail2.Emit = true;
 
-									if (g_clUserUnit.m_stCharacterInfo.m_iNumCharacter == 2)
+									if (m_Unit.characterInfo.Index == 2)
 									{
 										CVisualManager clStartManager = (CVisualManager)Manager(CManager.EManagerID.MI_START_INIT);
-										clStartManager.RendererEnable(g_clUserUnit.m_goCharacter, "arrow", true);
+										clStartManager.RendererEnable(m_Unit.Visual.nVisualIndex, "arrow", true);
 									}
 								}
 								break;
@@ -791,29 +793,29 @@ public class CAnimatorUser : CAnimatorController
 									SetAnimState(120, false);
 
 									CUnitManager clUnitManger = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-									CUnit pbTarget = clUnitManger.GetUnit(g_clUserUnit.m_clSkillInfo.m_iDashTarget);
+									CUnit pbTarget = clUnitManger.GetUnit(m_Unit.PlayerUnit.dashMonsterUID);
 									if (pbTarget != null)
 									{
-										g_clUserUnit.SetTargetRotation(g_clUserUnit.m_clBipControl.m_dicBipPoint["Pelvis"].position, pbTarget.m_clMoveInfo.m_vecPosition);
-										g_clUserUnit.m_clMoveInfo.m_vecReverseCurrentDir = Vector2.zero;
+										m_Unit.SetTargetRotation(m_Unit.Visual.m_dicSocket["Pelvis"].position, pbTarget.move.curPos);
+										m_Unit.move.axis = Vector2.zero;
 
 										// The dash stops 1 unit short of the target (0.5 for
 										// character 4) and travels at 20 units per second. For
 										// example, a distance of 11 gives 10 units in 0.5 s.
-										float fDistance = Vector3.Distance(g_clUserUnit.m_clMoveInfo.m_vecPosition, pbTarget.m_clMoveInfo.m_vecPosition) - 1.0f;
-										if (g_clUserUnit.m_stCharacterInfo.m_iNumCharacter == 4)
+										float fDistance = Vector3.Distance(m_Unit.move.curPos, pbTarget.move.curPos) - 1.0f;
+										if (m_Unit.characterInfo.Index == 4)
 											fDistance += 0.5f;
 										float fActionTime = fDistance / 20;
-										CDefine.m_fTempDegree = 360 - CDefine.CalDegree(g_clUserUnit.m_clMoveInfo.m_vecPosition.x, g_clUserUnit.m_clMoveInfo.m_vecPosition.z, pbTarget.m_clMoveInfo.m_vecPosition.x, pbTarget.m_clMoveInfo.m_vecPosition.z);
+										CDefine.m_fTempDegree = 360 - CDefine.CalDegree(m_Unit.move.curPos.x, m_Unit.move.curPos.z, pbTarget.move.curPos.x, pbTarget.move.curPos.z);
 										CDefine.m_vecTempPos = Vector3.zero;
-										CDefine.m_vecTempPos.x = (-fDistance * Mathf.Cos(CDefine.m_fTempDegree * Mathf.Deg2Rad)) + g_clUserUnit.m_clMoveInfo.m_vecPosition.x;
-										CDefine.m_vecTempPos.z = (fDistance * Mathf.Sin(CDefine.m_fTempDegree * Mathf.Deg2Rad)) + g_clUserUnit.m_clMoveInfo.m_vecPosition.z;
+										CDefine.m_vecTempPos.x = (-fDistance * Mathf.Cos(CDefine.m_fTempDegree * Mathf.Deg2Rad)) + m_Unit.move.curPos.x;
+										CDefine.m_vecTempPos.z = (fDistance * Mathf.Sin(CDefine.m_fTempDegree * Mathf.Deg2Rad)) + m_Unit.move.curPos.z;
 										CTriggerManager clTriggerManager = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
-										clTriggerManager.CreateTrigger(new CTriggerMove(Time.time, fActionTime, g_clUserUnit.m_goUnit, g_clUserUnit.m_clMoveInfo.m_vecPosition, CDefine.m_vecTempPos, true));
+										clTriggerManager.CreateTrigger(new CTriggerMove(Time.time, fActionTime, m_Unit.UnitIndex, m_Unit.move.curPos, CDefine.m_vecTempPos, true));
 
 										// When the move ends, a trigger switches the anim state to
 										// 53.
-										clTriggerManager.CreateTrigger(new CTriggerAnimStateChange(Time.time + fActionTime, 0, g_clUserUnit.m_goUnit, 53, false));
+										clTriggerManager.CreateTrigger(new CTriggerAnimStateChange(Time.time + fActionTime, 0, m_Unit.UnitIndex, 53, false));
 
 										PlayRaise();
 									}
@@ -822,7 +824,7 @@ public class CAnimatorUser : CAnimatorController
 
 							case e_State.DashEnd:
 								{
-									SetSpeed(g_clUserUnit.m_clSkillInfo.m_fSpeedAttack);
+									SetSpeed(m_Unit.UnitInfo.fAps);
 									SetAnimState(120, false);
 
 									if (m_WeaponTrail != null)
@@ -831,31 +833,31 @@ public class CAnimatorUser : CAnimatorController
 										m_WeaponTrail2.Emit = true;
 
 									CSoundManager clSoundManager = (CSoundManager)Manager(CManager.EManagerID.MI_SOUND_MANAGER);
-									clSoundManager.PlayMotionSound(g_clUserUnit.m_stCharacterInfo.m_iNumCharacter, "공격" + 1, false, 0);
+									clSoundManager.PlayMotionSound(m_Unit.characterInfo.Index, "공격" + 1, false, 0);
 
-									g_clUserUnit.EnableCollision(CCollisionProcess.e_CollisionPart.WEAPON, false, 0);
+									m_Unit.EnableCollision(CCollisionProcess.e_CollisionPart.WEAPON, false, 0);
 									// Unlike the melee swings, a start time of 0 here opens the
 									// window at once.
-									float fDelay = g_clUserUnit.m_stCharacterInfo.m_fStartCollisionTime;
+									float fDelay = m_Unit.characterInfo.talentStart;
 									if (GetSpeed() != 0)
 									{
 										fDelay /= GetSpeed();
 									}
 
 									CTriggerManager clTriggerManager = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
-									clTriggerManager.RemoveTrigger(g_clUserUnit.m_goUnit, typeof(CTriggerEnableCollision));
-									clTriggerManager.CreateTrigger(new CTriggerEnableCollision(Time.time + fDelay, 0, g_clUserUnit.m_goUnit, CCollisionProcess.e_CollisionPart.WEAPON, true, 10));
+									clTriggerManager.RemoveTrigger(m_Unit.UnitIndex, typeof(CTriggerEnableCollision));
+									clTriggerManager.CreateTrigger(new CTriggerEnableCollision(Time.time + fDelay, 0, m_Unit.UnitIndex, CCollisionProcess.e_CollisionPart.WEAPON, true, 10));
 
-									fDelay = g_clUserUnit.m_stCharacterInfo.m_fEndCollisionTime;
+									fDelay = m_Unit.characterInfo.talentEnd;
 									if (fDelay == 0)
 									{
-										fDelay = g_clUserUnit.m_fTotalTime;
+										fDelay = m_Unit.m_fAttackTimeMax;
 									}
 									if (GetSpeed() != 0)
 									{
 										fDelay /= GetSpeed();
 									}
-									clTriggerManager.CreateTrigger(new CTriggerEnableCollision(Time.time + fDelay, 0, g_clUserUnit.m_goUnit, CCollisionProcess.e_CollisionPart.WEAPON, false, 0));
+									clTriggerManager.CreateTrigger(new CTriggerEnableCollision(Time.time + fDelay, 0, m_Unit.UnitIndex, CCollisionProcess.e_CollisionPart.WEAPON, false, 0));
 								}
 								break;
 
@@ -863,7 +865,7 @@ public class CAnimatorUser : CAnimatorController
 							case e_State.HitByAttack:
 								{
 									CSoundManager clSoundManager = (CSoundManager)Manager(CManager.EManagerID.MI_SOUND_MANAGER);
-									clSoundManager.PlayMotionSound(g_clUserUnit.m_stCharacterInfo.m_iNumCharacter, "피격", false, 0);
+									clSoundManager.PlayMotionSound(m_Unit.characterInfo.Index, "피격", false, 0);
 
 									SetAnimState(120, false);
 								}
@@ -892,31 +894,31 @@ public class CAnimatorUser : CAnimatorController
 						// its pending triggers.
 						if (AttackMeleeMotion((e_State)m_iPreviousPlayedMotion) && !AttackMeleeMotion(eState))
 						{
-							g_clUserUnit.SetAnimSubState(0);
+							m_Unit.SetAnimSubState(0);
 							CTriggerManager clTriggerManager = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
-							clTriggerManager.RemoveTrigger(g_clUserUnit.m_goUnit, typeof(CTriggerEnableCollision));
+							clTriggerManager.RemoveTrigger(m_Unit.UnitIndex, typeof(CTriggerEnableCollision));
 
-							g_clUserUnit.EnableCollision(CCollisionProcess.e_CollisionPart.WEAPON, false, 0);
+							m_Unit.EnableCollision(CCollisionProcess.e_CollisionPart.WEAPON, false, 0);
 						}
 
 						// Character 2 hides the arrow when leaving every attack motion.
-						if (g_clUserUnit.m_stCharacterInfo.m_iNumCharacter == 2 && AttackTotalMotion((e_State)m_iPreviousPlayedMotion) && !AttackTotalMotion(eState))
+						if (m_Unit.characterInfo.Index == 2 && AttackTotalMotion((e_State)m_iPreviousPlayedMotion) && !AttackTotalMotion(eState))
 						{
 							CVisualManager clStartManager = (CVisualManager)Manager(CManager.EManagerID.MI_START_INIT);
-							clStartManager.RendererEnable(g_clUserUnit.m_goCharacter, "arrow", false);
+							clStartManager.RendererEnable(m_Unit.Visual.nVisualIndex, "arrow", false);
 						}
 
 						if (m_iPreviousPlayedMotion == 6 && eState != e_State.AttackShoot)
 						{
-							if (g_clUserUnit.m_stCharacterInfo.m_iNumCharacter == 1)
+							if (m_Unit.characterInfo.Index == 1)
 							{
-								g_clUserUnit.SetAnimSubState(0);
+								m_Unit.SetAnimSubState(0);
 							}
 						}
 
 						if (m_iPreviousPlayedMotion == 9 && eState != e_State.Hit)
 						{
-							g_clUserUnit.m_clUnitInfo.m_bRollMoveX = false;
+							m_Unit.PlayerUnit.m_bRollMoveX = false;
 						}
 
 						// Leaving motion 8 for a state other than Roll restores the speed for the
@@ -926,18 +928,18 @@ public class CAnimatorUser : CAnimatorController
 						{
 							if (eState == e_State.Run)
 							{
-								SetSpeed(g_clUserUnit.m_clSkillInfo.m_fSpeed);
+								SetSpeed(m_Unit.PlayerUnit.m_fSpeed);
 							}
 							else if (AttackTotalMotion(eState))
 							{
-								SetSpeed(g_clUserUnit.m_clSkillInfo.m_fSpeedAttack);
+								SetSpeed(m_Unit.UnitInfo.fAps);
 							}
 
-							g_clUserUnit.m_clUnitInfo.m_bRollMoveX = false;
-							g_clUserUnit.EnableOnOneHitCollision(CCollisionProcess.e_CollisionPart.BODY);
-							if (g_clUserUnit.m_clUnitInfo.m_fHitInvincibilityEndTime < Time.time)
+							m_Unit.PlayerUnit.m_bRollMoveX = false;
+							m_Unit.EnableOnOneHitCollision(CCollisionProcess.e_CollisionPart.BODY);
+							if (m_Unit.PlayerUnit.m_fHitInvincibilityEndTime < Time.time)
 							{
-								g_clUserUnit.m_clUnitInfo.m_fHitInvincibilityEndTime = Time.time + 0.03f;
+								m_Unit.PlayerUnit.m_fHitInvincibilityEndTime = Time.time + 0.03f;
 							}
 						}
 
@@ -952,13 +954,13 @@ public class CAnimatorUser : CAnimatorController
 						case e_State.AttackIdle:
 						case e_State.AttackShoot:
 							{
-								if (!g_clUserUnit.m_clUnitInfo.m_bStop)
+								if (!m_Unit.PlayerUnit.m_bStop)
 								{
 									CUIManager clUIManager = (CUIManager)Manager(CManager.EManagerID.MI_UI_MANAGER);
 									if (clUIManager.m_clUIInfo.GetAutoTarget() != Vector3.zero)
 									{
-										g_clUserUnit.SetTargetRotation(g_clUserUnit.m_clBipControl.m_dicBipPoint["Pelvis"].position, clUIManager.m_clUIInfo.GetAutoTarget());
-										g_clUserUnit.m_clMoveInfo.m_vecReverseCurrentDir = Vector2.zero;
+										m_Unit.SetTargetRotation(m_Unit.Visual.m_dicSocket["Pelvis"].position, clUIManager.m_clUIInfo.GetAutoTarget());
+										m_Unit.move.axis = Vector2.zero;
 									}
 								}
 							}
@@ -969,28 +971,28 @@ public class CAnimatorUser : CAnimatorController
 							{
 								// Character 3 with skill 116 skips the facing and movement update
 								// here.
-								if (g_clUserUnit.m_stCharacterInfo.m_iNumCharacter == 3 && g_clUserUnit.m_clSkillInfo.GetHavePlayerSkill(116) != null)
+								if (m_Unit.characterInfo.Index == 3 && m_Unit.PlayerUnit.GetHavePlayerSkill(116) != null)
 								{
 									break;
 								}
 
-								if (!g_clUserUnit.m_clUnitInfo.m_bStop)
+								if (!m_Unit.PlayerUnit.m_bStop)
 								{
-									if (g_clUserUnit.m_clMoveInfo.m_vecReverseCurrentDir != Vector2.zero)
+									if (m_Unit.move.axis != Vector2.zero)
 									{
-										CDefine.m_fTempDegree = 360 - CDefine.CalDegree(0, 0, -g_clUserUnit.m_clMoveInfo.m_vecReverseCurrentDir.y, g_clUserUnit.m_clMoveInfo.m_vecReverseCurrentDir.x);
+										CDefine.m_fTempDegree = 360 - CDefine.CalDegree(0, 0, -m_Unit.move.axis.y, m_Unit.move.axis.x);
 										CVisualManager clStartManager = (CVisualManager)Manager(CManager.EManagerID.MI_START_INIT);
-										clStartManager.ResetRotation(g_clUserUnit.m_goCharacter);
-										clStartManager.SetRotation(g_clUserUnit.m_goCharacter, new Vector3(0, CDefine.m_fTempDegree, 0));
+										clStartManager.ResetRotation(m_Unit.Visual.nVisualIndex);
+										clStartManager.SetRotation(m_Unit.Visual.nVisualIndex, new Vector3(0, CDefine.m_fTempDegree, 0));
 									}
 
-									SetMoveSpeed(g_clUserUnit.m_clMoveInfo.m_fCurrentSpd);
-									SetMoveX(g_clUserUnit.m_clMoveInfo.m_vecCurrentDir.x);
-									SetMoveZ(g_clUserUnit.m_clMoveInfo.m_vecCurrentDir.y);
-									if (g_clUserUnit.m_clMoveInfo.m_fCurrentSpd != 0)
+									SetMoveSpeed(m_Unit.move.m_fCurrentMoveSpeed);
+									SetMoveX(m_Unit.move.keyDir.x);
+									SetMoveZ(m_Unit.move.keyDir.y);
+									if (m_Unit.move.m_fCurrentMoveSpeed != 0)
 									{
 										CSoundManager clSoundManager = (CSoundManager)Manager(CManager.EManagerID.MI_SOUND_MANAGER);
-										clSoundManager.PlayMotionSound(g_clUserUnit.m_stCharacterInfo.m_iNumCharacter, "달리기", true, 0);
+										clSoundManager.PlayMotionSound(m_Unit.characterInfo.Index, "달리기", true, 0);
 
 										// While moving, the raise effect plays again every 0.3 s.
 										m_fRollTime += Time.deltaTime;
@@ -1003,8 +1005,8 @@ public class CAnimatorUser : CAnimatorController
 									else
 									{
 										CSoundManager clSoundManager = (CSoundManager)Manager(CManager.EManagerID.MI_SOUND_MANAGER);
-										clSoundManager.StopMotionSound(g_clUserUnit.m_stCharacterInfo.m_iNumCharacter, "달리기");
-										clSoundManager.StopMotionSound(g_clUserUnit.m_stCharacterInfo.m_iNumCharacter, "걷기");
+										clSoundManager.StopMotionSound(m_Unit.characterInfo.Index, "달리기");
+										clSoundManager.StopMotionSound(m_Unit.characterInfo.Index, "걷기");
 									}
 								}
 							}
@@ -1030,14 +1032,14 @@ public class CAnimatorUser : CAnimatorController
 	/// </summary>
 	void FixedUpdate()
 	{
-		if (m_clAnim == null)
+		if (m_Animator == null)
 			return;
 
-		if (g_clUserUnit == null)
+		if (m_Unit == null)
 			return;
 
 		CVisualControl clVisualControl = (CVisualControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_VISUAL_CONTROL);
-		if (clVisualControl.m_clMagage.m_clStageInfo != CDefine.START_STAGE)
+		if (CSingletonMono<CGamePlay>.Instance == null)
 			return;
 
 		RecoverHP();
@@ -1050,13 +1052,13 @@ public class CAnimatorUser : CAnimatorController
 	/// </summary>
 	private void RecoverHP()
 	{
-		if (g_clUserUnit.m_clSkillInfo.m_bDie)
+		if (m_Unit.die)
 			return;
 
-		if (g_clUserUnit.m_clSkillInfo.m_fRecoverHP == 0)
+		if (m_Unit.PlayerUnit.m_fRecoverHP == 0)
 			return;
 
-		if (g_clUserUnit.m_clSkillInfo.m_fMaxHitPoint == g_clUserUnit.m_clSkillInfo.m_fCurHitPoint)
+		if (m_Unit.UnitInfo.fMaxHP == m_Unit.UnitInfo.fHp)
 		{
 			m_fActionTime = Time.time;
 			return;
@@ -1065,22 +1067,22 @@ public class CAnimatorUser : CAnimatorController
 		if (m_fActionTime + 10 < Time.time)
 		{
 			m_fActionTime = Time.time;
-			g_clUserUnit.m_clSkillInfo.m_fCurHitPoint += g_clUserUnit.m_clSkillInfo.m_fRecoverHP;
-			if (g_clUserUnit.m_clSkillInfo.m_fMaxHitPoint < g_clUserUnit.m_clSkillInfo.m_fCurHitPoint)
+			m_Unit.UnitInfo.fHp += m_Unit.PlayerUnit.m_fRecoverHP;
+			if (m_Unit.UnitInfo.fMaxHP < m_Unit.UnitInfo.fHp)
 			{
-				g_clUserUnit.m_clSkillInfo.m_fCurHitPoint = g_clUserUnit.m_clSkillInfo.m_fMaxHitPoint;
+				m_Unit.UnitInfo.fHp = m_Unit.UnitInfo.fMaxHP;
 			}
 
 			CUIManager clUIManager = (CUIManager)Manager(CManager.EManagerID.MI_UI_MANAGER);
-			clUIManager.UpdateHPBarLabel(g_clUserUnit, 0);
+			clUIManager.UpdateHPBarLabel(m_Unit, 0);
 
 			// Refreshes the blood effect for the local unit when a heal lifts health above 30 %.
 			// For example, with a max of 100 and 5 per heal, going from 28 to 33 triggers it.
-			if (g_clUserUnit.m_iNumUnit == CSingleton<CClient>.Instance.m_stClientInfo.m_iUnitIndex
-				&& ((g_clUserUnit.m_clSkillInfo.m_fCurHitPoint  - g_clUserUnit.m_clSkillInfo.m_fRecoverHP) / g_clUserUnit.m_clUnitInfo.m_fHitPoint)  * 100 <= 30
-				&& (g_clUserUnit.m_clSkillInfo.m_fCurHitPoint / g_clUserUnit.m_clUnitInfo.m_fHitPoint) * 100 > 30)
+			if (m_Unit.UnitType == CUnit.e_UnitType.user
+				&& ((m_Unit.UnitInfo.fHp  - m_Unit.PlayerUnit.m_fRecoverHP) / m_Unit.UnitInfo.fHp)  * 100 <= 30
+				&& (m_Unit.UnitInfo.fHp / m_Unit.UnitInfo.fHp) * 100 > 30)
 			{
-				clUIManager.UpdateFXBlood(g_clUserUnit);
+				clUIManager.UpdateFXBlood(m_Unit);
 			}
 		}
 	}
@@ -1091,7 +1093,7 @@ public class CAnimatorUser : CAnimatorController
 	/// </summary>
 	private void RecoverSkillGage()
 	{
-		if (CSingleton<CState>.Instance.m_eEvent != CState.E_EVENT_STATES.ESTATE_PLAYING)
+		if (CSingleton<CState>.Instance.debug_current_state != CState.E_EVENT_STATES.ESTATE_PLAYING)
 		{
 			return;
 		}
@@ -1101,20 +1103,20 @@ public class CAnimatorUser : CAnimatorController
 			return;
 		}
 		
-		if (g_clUserUnit.m_clSkillInfo.m_bDie)
+		if (m_Unit.die)
 			return;
 
-		g_clUserUnit.m_clSkillInfo.ChargeSkillGage(Time.deltaTime);
+		m_Unit.PlayerUnit.ChargeSkillGage(Time.deltaTime);
 
 		CUIManager clUIManager = (CUIManager)Manager(CManager.EManagerID.MI_UI_MANAGER);
-		clUIManager.UpdateSkillGageUI(g_clUserUnit);
+		clUIManager.UpdateSkillGageUI(m_Unit);
 	}
 
 	void NormalAttack(CUnit _clDefender, CCollisionProcess _cCollisionProcess, Ray _clRay)
 	{
 		CUnitManager clUnitManger = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-		if (_clDefender.m_clUnitInfo.m_iNumUnit == CSingleton<CClient>.Instance.m_stClientInfo.m_iUnitIndex
-			&& CSingleton<CInput>.Instance.m_iMotionInputTime != 0
+		if (_clDefender.UnitType == CUnit.e_UnitType.user
+			&& CSingleton<CInput>.Instance.GetLastTouchTime() != 0
 			&& clUnitManger.GetHitType() != CCollisionProcess.cHitInfo.e_Type.unit)
 		{
 			CUIManager clUIManager = (CUIManager)Manager(CManager.EManagerID.MI_UI_MANAGER);
@@ -1129,10 +1131,10 @@ public class CAnimatorUser : CAnimatorController
 	public void UnBeatableTimeColor()
 	{
 		CVisualControl clVisualControl = (CVisualControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_VISUAL_CONTROL);
-		if (clVisualControl.m_clMagage.m_clStageInfo != CDefine.START_STAGE)
+		if (CSingletonMono<CGamePlay>.Instance == null)
 			return;
 
-		if (Time.time < g_clUserUnit.m_clUnitInfo.m_fDamageInvincibilityEndTime)
+		if (Time.time < m_Unit.PlayerUnit.m_fDamageInvincibilityEndTime)
 		{
 			m_fNextPlayTime += Time.deltaTime;
 			if (m_fNextPlayTime > 0.04f)
@@ -1141,12 +1143,12 @@ public class CAnimatorUser : CAnimatorController
 				if (!m_bEnableBlink)
 				{
 					CVisualManager clVisualManager = (CVisualManager)Manager(CManager.EManagerID.MI_START_INIT);
-					clVisualManager.SetSkinnedMeshTextureAlpha(g_clUserUnit.m_goCharacter, "_Color", 0.55f);
+					clVisualManager.SetSkinnedMeshTextureAlpha(m_Unit.Visual.nVisualIndex, "_Color", 0.55f);
 				}
 				else
 				{
 					CVisualManager clVisualManager = (CVisualManager)Manager(CManager.EManagerID.MI_START_INIT);
-					clVisualManager.SetSkinnedMeshTextureAlpha(g_clUserUnit.m_goCharacter, "_Color", 1);
+					clVisualManager.SetSkinnedMeshTextureAlpha(m_Unit.Visual.nVisualIndex, "_Color", 1);
 				}
 				m_bEnableBlink = !m_bEnableBlink;
 			}
@@ -1155,7 +1157,7 @@ public class CAnimatorUser : CAnimatorController
 		else if (!m_blinkTimeColorCompleted)
 		{
 			CVisualManager clVisualManager = (CVisualManager)Manager(CManager.EManagerID.MI_START_INIT);
-			clVisualManager.SetSkinnedMeshTextureAlpha(g_clUserUnit.m_goCharacter, "_Color", 1);
+			clVisualManager.SetSkinnedMeshTextureAlpha(m_Unit.Visual.nVisualIndex, "_Color", 1);
 			m_blinkTimeColorCompleted = true;
 		}
 	}
@@ -1166,17 +1168,17 @@ public class CAnimatorUser : CAnimatorController
 	/// </summary>
 	bool SkillShoot(Ray _clRay)
 	{
-		CPlayerSkill clCurrentSkill = g_clUserUnit.m_clSkillInfo.GetHavePlayerSkill(g_clUserUnit.m_clSkillInfo.m_iSkillSlot);
+		CPlayerSkill clCurrentSkill = m_Unit.PlayerUnit.GetHavePlayerSkill(m_Unit.PlayerUnit.m_bUseSkillSlot);
 		if (clCurrentSkill == null)
 			return false;
 
 		if (clCurrentSkill.Shoot(_clRay))
 		{
 			clCurrentSkill.ShootAfterProcess();
-			g_clUserUnit.m_clSkillInfo.RemoveSkillLeaveMaxSkillSlot();
+			m_Unit.PlayerUnit.RemoveSkillLeaveMaxSkillSlot();
 
 			CUIManager clUIManager = (CUIManager)Manager(CManager.EManagerID.MI_UI_MANAGER);
-			clUIManager.UpdateSkillGageUI(g_clUserUnit);
+			clUIManager.UpdateSkillGageUI(m_Unit);
 			return true;
 		}
 
@@ -1195,7 +1197,7 @@ public class CAnimatorUser : CAnimatorController
 			CUnit clUnit = m_dicOutLineMonster[iKey];
 			if (clUnit != null)
 			{
-				clStartManager.RestoreShader(clUnit.m_goCharacter);
+				clStartManager.RestoreShader(clUnit.Visual.nVisualIndex);
 				clUnit.EnableWeekPoint(false);
 			}
 		}
@@ -1208,10 +1210,10 @@ public class CAnimatorUser : CAnimatorController
 	public void PlayRaise()
 	{
 		CUIManager clUIManager = (CUIManager)Manager(CManager.EManagerID.MI_UI_MANAGER);
-		CVisual clVisual = clUIManager.AddDamageFX("Prefabs/FX/FX_Raise", g_clUserUnit.m_clBipControl.m_dicBipPoint["Pelvis"].position, 0, 0, false, true);
+		CVisual clVisual = clUIManager.AddDamageFX("Prefabs/FX/FX_Raise", m_Unit.Visual.m_dicSocket["Pelvis"].position, 0, 0, false, true);
 		CVisualManager clStartManager = (CVisualManager)Manager(CManager.EManagerID.MI_START_INIT);
-		clStartManager.ResetRotation(clVisual.m_goMain);
-		clStartManager.SetRotation(clVisual.m_goMain, this.transform.rotation);
+		clStartManager.ResetRotation(clVisual.nVisualIndex);
+		clStartManager.SetRotation(clVisual.nVisualIndex, this.transform.rotation);
 	}
 
 	/// <summary>
@@ -1244,25 +1246,25 @@ public class CAnimatorUser : CAnimatorController
 			case e_State.Upgrade3:
 			case e_State.DashEnd:
 				{
-					SetSpeed(g_clUserUnit.m_clSkillInfo.m_fSpeedAttack);
+					SetSpeed(m_Unit.UnitInfo.fAps);
 				}
 				break;
 
 			case e_State.Roll:
 				{
-					if (g_clUserUnit.m_clSkillInfo.m_fUserUnitRunningSpeed != 0)
+					if (m_Unit.PlayerUnit.m_fUserUnitRunningSpeed != 0)
 					{
-						SetSpeed(g_clUserUnit.m_clSkillInfo.m_fUserUnitRunningSpeed * g_clUserUnit.m_clSkillInfo.m_fUserUnitRollSpeed);
+						SetSpeed(m_Unit.PlayerUnit.m_fUserUnitRunningSpeed * m_Unit.PlayerUnit.m_fUserUnitRollSpeed);
 					}
 				}
 				break;
 
 			case e_State.Run:
 				{
-					SetSpeed(g_clUserUnit.m_clSkillInfo.m_fSpeed);
-					if (g_clUserUnit.m_clSkillInfo.m_fUserUnitRunningSpeed != 0)
+					SetSpeed(m_Unit.PlayerUnit.m_fSpeed);
+					if (m_Unit.PlayerUnit.m_fUserUnitRunningSpeed != 0)
 					{
-						SetSpeed(g_clUserUnit.m_clSkillInfo.m_fUserUnitRunningSpeed);
+						SetSpeed(m_Unit.PlayerUnit.m_fUserUnitRunningSpeed);
 					}
 				}
 				break;
@@ -1280,7 +1282,7 @@ public class CAnimatorUser : CAnimatorController
 	/// </summary>
 	public void SetRollMoveX(float _fX)
 	{
-		g_clUserUnit.m_clMoveInfo.m_vecCurrentDir.x = _fX;
+		m_Unit.move.keyDir.x = _fX;
 		m_fRollMoveX = _fX;
 	}
 }

@@ -88,6 +88,7 @@ public class CCameraManager : CManager
 	private bool m_bIsVisibleUIFlag;
 	private bool m_bSkipFlag;
 	private Vector3 m_cBeforePlayerPos = Vector3.zero;
+	public float m_fPreventShotTime;
 	
 	private int m_nCurrentTableIndex;
 	public CSoldierCamera STDGroup_CM = new CSoldierCamera();
@@ -111,7 +112,7 @@ public class CCameraManager : CManager
 	
 	public override void Init()
 	{
-		SetCamera(CSingletonMono<CHierarchy>.Instance.DoubleCamera, CSingletonMono<CHierarchy>.Instance.cameraSub, CSingletonMono<CHierarchy>.Instance.UI_Camera);
+		SetCamera(CSingletonMono<CHierarchy>.Instance.m_MainCamera, CSingletonMono<CHierarchy>.Instance.m_BackCamera, CSingletonMono<CHierarchy>.Instance.m_UICamera);
 	}
 	
 	public override IEnumerator LoadFromFile()
@@ -133,6 +134,9 @@ public class CCameraManager : CManager
 				xmlDoc = null;
 			}
 		}
+
+		CGameMain gameMain = (CGameMain)Manager(CManager.EManagerID.MI_GAME_MAIN);
+		gameMain.AddManagerLoadComplete();
 	}
 
 	/// <summary>
@@ -282,12 +286,12 @@ public class CCameraManager : CManager
 	
 	private void UpdateEventState()
 	{
-		if(CSingleton<CState>.Instance.eState != CState.E_EVENT_STATES.ECOREGAMESTATE_PLAY)
+		if(CSingleton<CState>.Instance.GameState != CState.GAME_STATE.GAME_STATE_PLAY)
 		{	return;		}
 
 		CUnitManager cUnitMgr = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
 		CUIManager cUIMgr = (CUIManager)Manager(CManager.EManagerID.MI_UI_MANAGER);
-		switch(CSingleton<CState>.Instance.eEventState)
+		switch(CSingleton<CState>.Instance.debug_current_state)
 		{
 		case CState.E_EVENT_STATES.ESTATE_BOSS_APPEAR:
 		{
@@ -299,8 +303,8 @@ public class CCameraManager : CManager
 				STDGroup_CM.m_vTrackingUnitPosition = Vector3.zero;
 				STDGroup_CM.m_fFormation_Rotation=Quaternion.identity;
 				m_fStartCameraTime = Time.time;
-				cUIMgr.m_Layer_GameObject.HideAll();
-				cUIMgr.m_Layer_GameObject.ActiveUI("play_bossHP(Clone)boss", true);
+				cUIMgr.m_clUIInfo.HideAll();
+				cUIMgr.m_clUIInfo.ActiveUI("play_bossHP(Clone)boss", true);
 				m_bIsVisibleUI = true;
 				
 				CUnit kUserUnit = cUnitMgr.GetUserUnit();
@@ -308,24 +312,24 @@ public class CCameraManager : CManager
 				kBossUnit.Idle();
 				// Bosses of these two kinds skip repositioning the user, so m_cBeforePlayerPos
 				// stays zero and no return trigger is created later.
-				if(kBossUnit.cCData.iKind != 997 && kBossUnit.cCData.iKind != 2997)
+				if(kBossUnit.cardInfo.Card_index != 997 && kBossUnit.cardInfo.Card_index != 2997)
 				{
 					// The pre-entrance position is saved so it can be restored either by a delayed
 					// trigger at the end or immediately when the sequence is skipped. Zero means
 					// there is nothing to restore.
-					m_cBeforePlayerPos = kUserUnit.cBaseUnit.Position;
-					kUserUnit.baseMesh.transform.position = new Vector3(0, 1.023399f, 13.68855f);
-					kUserUnit.cBaseUnit.Position = new Vector3(0, 1.023399f, 13.68855f);
-					kUserUnit.SetTargetRotation(kUserUnit.cBaseUnit.Position, kBossUnit.cBaseUnit.Position);
-					kUserUnit.cBaseUnit.GoalPosition = Vector2.zero;
+					m_cBeforePlayerPos = kUserUnit.move.curPos;
+					kUserUnit.Visual.m_fxTransform.position = new Vector3(0, 1.023399f, 13.68855f);
+					kUserUnit.move.curPos = new Vector3(0, 1.023399f, 13.68855f);
+					kUserUnit.SetTargetRotation(kUserUnit.move.curPos, kBossUnit.move.curPos);
+					kUserUnit.move.keyDir = Vector2.zero;
 				}
-				kBossUnit.SetTargetRotation(kBossUnit.cBaseUnit.Position, kUserUnit.cBaseUnit.Position);
+				kBossUnit.SetTargetRotation(kBossUnit.move.curPos, kUserUnit.move.curPos);
 				
-				if(kBossUnit.cCData.iKind != 997 && kBossUnit.cCData.iKind != 2997)
+				if(kBossUnit.cardInfo.Card_index != 997 && kBossUnit.cardInfo.Card_index != 2997)
 				{
 					// This adds a random yaw of up to 30 degrees either way, so the boss does not
 					// face the user exactly.
-					kBossUnit.baseMesh.transform.Rotate(new Vector3(0, UnityEngine.Random.Range(-30, 30), 0));
+					kBossUnit.Visual.m_fxTransform.Rotate(new Vector3(0, UnityEngine.Random.Range(-30, 30), 0));
 				}
 				
 			}
@@ -363,7 +367,7 @@ public class CCameraManager : CManager
 
 					// The lerp factor is deltaTime * cameraSpeed. For example, at 60 fps with
 					// speed 3, it moves the camera about 5% of the remaining distance each frame.
-					MainCameraBatterViewLerpPosition(stTable.distance, cStartCameraTarget.cBaseUnit.Position + stTable.startPosition, cEndCameraTarget.cBaseUnit.Position + stTable.endPosition, Time.deltaTime * stTable.cameraSpeed, Vector3.zero, stTable.inverse);
+					MainCameraBatterViewLerpPosition(stTable.distance, cStartCameraTarget.move.curPos + stTable.startPosition, cEndCameraTarget.move.curPos + stTable.endPosition, Time.deltaTime * stTable.cameraSpeed, Vector3.zero, stTable.inverse);
 					
 					// Motions, sounds and the end check fire only once per step. The flag is
 					// cleared when the step advances.
@@ -373,13 +377,13 @@ public class CCameraManager : CManager
 						if(stTable.userMotion != -1)
 						{
 							cUnitMgr.GetUserUnit().SetAnimState(stTable.userMotion, true);
-							if(cUnitMgr.GetUserUnit().p_State.Level == 1)
+							if(cUnitMgr.GetUserUnit().User.eUserInfo.mainHero.GetLevel() == 1)
 							{
 								cUnitMgr.GetUserUnit().SetAnimSubState(1);
 							}
 
 							CSoundManager cSoundMgr = (CSoundManager)Manager(CManager.EManagerID.MI_SOUND_MANAGER);
-							cSoundMgr.PlayMotionSoundAtState(cUnitMgr.GetUserUnit().cCData.iEffectIndex, (CAnimatorController.e_State)stTable.userMotion);
+							cSoundMgr.PlayMotionSoundAtState(cUnitMgr.GetUserUnit().characterInfo.Index, (CAnimatorController.e_State)stTable.userMotion);
 						}
 						if(stTable.bossMotion != -1)
 						{
@@ -399,7 +403,7 @@ public class CCameraManager : CManager
 							}
 							
 							CSoundManager cSoundMgr = (CSoundManager)Manager(CManager.EManagerID.MI_SOUND_MANAGER);
-							cSoundMgr.PlayMotionSoundAtState(cUnitMgr.GetBossUnit().cCData.iEffectIndex, (CAnimatorController.e_State)stTable.bossMotion);
+							cSoundMgr.PlayMotionSoundAtState(cUnitMgr.GetBossUnit().cardInfo.Card_index, (CAnimatorController.e_State)stTable.bossMotion);
 						}
 						
 						// On the last step the play state is scheduled after this step's duration,
@@ -411,7 +415,7 @@ public class CCameraManager : CManager
 							if(m_cBeforePlayerPos != Vector3.zero)
 							{
 								CTriggerManager cTriggerMgr = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
-								cTriggerMgr.CreateTrigger(new CTriggerPosition(Time.time + stTable.duration, 0.0f, cUnitMgr.GetUserUnit().cCurrentSection, m_cBeforePlayerPos));
+								cTriggerMgr.CreateTrigger(new CTriggerPosition(Time.time + stTable.duration, 0.0f, cUnitMgr.GetUserUnit().UnitIndex, m_cBeforePlayerPos));
 								m_cBeforePlayerPos = Vector3.zero;
 							}
 						}
@@ -426,15 +430,15 @@ public class CCameraManager : CManager
 				}
 				// Skip works only on steps whose table row allows it. It ends the sequence at once
 				// and restores the user position directly instead of through a trigger.
-				if(stTable.skip && CSingleton<CInput>.Instance.pressStartButton == true)
+				if(stTable.skip && CSingleton<CInput>.Instance.InputAnyButton == true)
 				{
 						CSingleton<CState>.Instance.ChangeEventState(CState.E_EVENT_STATES.ESTATE_PLAYING);
 						CSingleton<CState>.Instance.AddEventStateChangeTime(0, true);
 					if(m_cBeforePlayerPos != Vector3.zero)
 					{
 						CUnit cUnit = cUnitMgr.GetUserUnit();
-						cUnit.baseMesh.transform.position = m_cBeforePlayerPos;
-						cUnit.cBaseUnit.Position = m_cBeforePlayerPos;
+						cUnit.Visual.m_fxTransform.position = m_cBeforePlayerPos;
+						cUnit.move.curPos = m_cBeforePlayerPos;
 						m_cBeforePlayerPos = Vector3.zero;
 					}
 				}
@@ -447,7 +451,7 @@ public class CCameraManager : CManager
 			if(STDGroup_CM.m_vTrackingUnitPosition != Vector3.zero)
 			{
 				CMapManager cMapManager = (CMapManager)CSingletonMono<CGamePlay>.Instance.Manager(CManager.EManagerID.MI_MAP_MANAGER);
-				if(cMapManager.cCurrentMapData.iID == 20117) // 거미나 튜토리얼의 경우 카메라 연출 보기 전에 계속해서 이동하는 문제
+				if(cMapManager.m_stPlayingMapInfo.nIndex == 20117) // 거미나 튜토리얼의 경우 카메라 연출 보기 전에 계속해서 이동하는 문제
 				{
 					return;
 				}
@@ -457,7 +461,7 @@ public class CCameraManager : CManager
 			// the sequence ends.
 			if(m_bIsVisibleUI && !m_bSkipFlag)
 			{
-				cUIMgr.m_Layer_GameObject.ActiveAll();
+				cUIMgr.m_clUIInfo.ActiveAll();
 				m_bSkipFlag = true;
 			}
 			// The controller updates the camera first, and the shake offset is then layered on top
@@ -520,8 +524,8 @@ public class CCameraManager : CManager
 
 			CUIManager cUIMgr = (CUIManager)Manager(CManager.EManagerID.MI_UI_MANAGER);
 			// The aim markers are shown exactly when the projector is hidden.
-			cUIMgr.m_Layer_GameObject.ActiveUI("aim_point", !_bSkillProjector, false);
-			cUIMgr.m_Layer_GameObject.ActiveUI("aim_round", !_bSkillProjector, false);
+			cUIMgr.m_clUIInfo.ActiveUI("aim_point", !_bSkillProjector, false);
+			cUIMgr.m_clUIInfo.ActiveUI("aim_round", !_bSkillProjector, false);
 
 			if(_kSkillProjectorOffTime != 0f && _kSkillProjectorOffTime < Time.time)
 			{
@@ -926,4 +930,6 @@ public class CCameraManager : CManager
 		get{return _bEnable;}
 		set{_bEnable = value;}
 	}
+
+	public float AlphaChildTimer = 0f;
 }

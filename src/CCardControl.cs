@@ -6,7 +6,7 @@ using System;
 using System.IO;
 using ICSharpCode.SharpZipLib.Zip.Compression.Streams;
 
-public struct stCardInfo
+public partial struct stCardInfo
 {
     public enum e_AttackType    // 공격타입
     {
@@ -19,6 +19,7 @@ public struct stCardInfo
         SELECT, // 타겟 선택
         WRAP,   // 감싸주는
         PENETRATE,  // 관통
+        mage,
     }
 
     public enum e_Grade // 몬스터 카드 등급
@@ -195,6 +196,7 @@ public class CCardControl : CControl
 
     public override IEnumerator LoadFromFile()
     {
+        TryLoadFromFile();
         XmlDocument _XmlDoc = new XmlDocument();
         _XmlDoc.XmlResolver = null;
 
@@ -264,6 +266,7 @@ public class CCardControl : CControl
             if (_XmlDoc != null)
                 LoadCardTable(_XmlDoc);
         }
+        LoadFromFileComplete();
 
         yield return null;
     }
@@ -519,11 +522,11 @@ public class CCardControl : CControl
 
                             _string = "skill_index";
                             if (_Att[_string] != null && _Att[_string].Value != string.Empty)
-                                _info.skill_index = int.Parse(_Att[_string].Value);
+                                _info.nCode = int.Parse(_Att[_string].Value);
 
                             _string = "type";
                             if (_Att[_string] != null && _Att[_string].Value != string.Empty)
-                                _info.type = (stMonsterSkill.e_Type)(int.Parse(_Att[_string].Value));
+                                _info.Type = (stMonsterSkill.e_Type)(int.Parse(_Att[_string].Value));
 
                             _string = "child";
                             if (_Att[_string] != null && _Att[_string].Value != string.Empty)
@@ -543,7 +546,7 @@ public class CCardControl : CControl
 
                             _string = "jump_height";
                             if (_Att[_string] != null && _Att[_string].Value != string.Empty)
-                                _info.jump_height = float.Parse(_Att[_string].Value);
+                                _info.jump = float.Parse(_Att[_string].Value);
 
                             _string = "jump_camera";
                             if (_Att[_string] != null && _Att[_string].Value != string.Empty)
@@ -555,15 +558,15 @@ public class CCardControl : CControl
 
                             _string = "damage_per";
                             if (_Att[_string] != null && _Att[_string].Value != string.Empty)
-                                _info.damage_per = float.Parse(_Att[_string].Value);
+                                _info.power = float.Parse(_Att[_string].Value);
 
                             _string = "효과종류";
                             if (_Att[_string] != null && _Att[_string].Value != string.Empty)
-                                _info.e_option = (stMonsterSkill.e_Option)(byte.Parse(_Att[_string].Value));
+                                _info.option = (stMonsterSkill.e_Option)(byte.Parse(_Att[_string].Value));
 
                             _string = "효과시간";
                             if (_Att[_string] != null && _Att[_string].Value != string.Empty)
-                                _info.e_option_time = float.Parse(_Att[_string].Value);
+                                _info.exp = float.Parse(_Att[_string].Value);
 
                             _string = "속성효과";
                             if (_Att[_string] != null && _Att[_string].Value != string.Empty)
@@ -635,7 +638,7 @@ public class CCardControl : CControl
 
                             _string = "이동AI";
                             if (_Att[_string] != null && _Att[_string].Value != string.Empty)
-                                _info.eMoveAI = (stMapRegen.e_MoveAI)(byte.Parse(_Att[_string].Value));
+                                _info.MoveType = (stMapRegen.e_MoveAI)(byte.Parse(_Att[_string].Value));
 
                             _string = "배회범위";
                             if (_Att[_string] != null && _Att[_string].Value != string.Empty)
@@ -689,20 +692,20 @@ public class CCardControl : CControl
                             _string = "스탯" + no;
                             if (_Att[_string] != null && _Att[_string].Value != string.Empty)
                             {
-                                _info.statsType_state = new List<stMonsterSkill.e_Stats>();
+                                _info.eStats = new List<stMonsterSkill.e_Stats>();
                                 while (_Att[_string] != null && _Att[_string].Value != string.Empty)
                                 {
-                                    _info.statsType_state.Add((stMonsterSkill.e_Stats)(int)(byte.Parse(_Att[_string].Value)));
+                                    _info.eStats.Add((stMonsterSkill.e_Stats)(int)(byte.Parse(_Att[_string].Value)));
                                     _string = "스탯" + ++no;
                                 }
                             }
-                            _DIC_MonsterSkillTable.Add(_info.skill_index, _info);
+                            _DIC_MonsterSkillTable.Add(_info.nCode, _info);
                         }
 
                         stMonsterSkill _info2 = new stMonsterSkill();
-                        _info2.skill_index = int.MaxValue;
-                        _info2.type = stMonsterSkill.e_Type.delay;
-                        _DIC_MonsterSkillTable.Add(_info2.skill_index, _info2);
+                        _info2.nCode = int.MaxValue;
+                        _info2.Type = stMonsterSkill.e_Type.delay;
+                        _DIC_MonsterSkillTable.Add(_info2.nCode, _info2);
                     }
                     break;
 
@@ -719,17 +722,17 @@ public class CCardControl : CControl
                             if (_Att[_string] == null || _Att[_string].Value == string.Empty) continue;
 
                             stMonsterSkillSet _info = new stMonsterSkillSet();
-                            _info.hitted_skill_index = new stHittedSkill[3];
+                            _info.attackHitEvent = new stHittedSkill[3];
                             _info.passive_skill_index = new List<int>();
-                            _info.active_skill_index = new List<stMonsterSkillSet.stActive>();
+                            _info.ActiveSkills = new List<stMonsterSkillSet.stActive>();
 
                             _string = "mon_index";
                             if (_Att[_string] != null && _Att[_string].Value != string.Empty)
-                                _info.mon_skillset_index = int.Parse(_Att[_string].Value);
+                                _info.nIndex = int.Parse(_Att[_string].Value);
 
                             _string = "page";
                             if (_Att[_string] != null && _Att[_string].Value != string.Empty)
-                                _info.page = int.Parse(_Att[_string].Value);
+                                _info.nDifficulty = int.Parse(_Att[_string].Value);
 
                             _string = "create_use_skill";
                             if (_Att[_string] != null && _Att[_string].Value != string.Empty)
@@ -745,48 +748,48 @@ public class CCardControl : CControl
 
                             _string = "normal_att_use_skill";
                             if (_Att[_string] != null && _Att[_string].Value != string.Empty)
-                                _info.hitted_skill_index[2].use_skill = int.Parse(_Att[_string].Value);
+                                _info.attackHitEvent[2].use_skill = int.Parse(_Att[_string].Value);
 
                             _string = "normal_att_count";
                             if (_Att[_string] != null && _Att[_string].Value != string.Empty)
-                                _info.hitted_skill_index[2].hitted_count = int.Parse(_Att[_string].Value);
+                                _info.attackHitEvent[2].hitted_count = int.Parse(_Att[_string].Value);
 
                             _string = "normal_att_per";
                             if (_Att[_string] != null && _Att[_string].Value != string.Empty)
-                                _info.hitted_skill_index[2].hitted_per = float.Parse(_Att[_string].Value);
+                                _info.attackHitEvent[2].hitted_per = float.Parse(_Att[_string].Value);
 
                             _string = "skill_att_use_skill";
                             if (_Att[_string] != null && _Att[_string].Value != string.Empty)
-                                _info.hitted_skill_index[0].use_skill = int.Parse(_Att[_string].Value);
+                                _info.attackHitEvent[0].use_skill = int.Parse(_Att[_string].Value);
 
                             _string = "skill_att_count";
                             if (_Att[_string] != null && _Att[_string].Value != string.Empty)
-                                _info.hitted_skill_index[0].hitted_count = int.Parse(_Att[_string].Value);
+                                _info.attackHitEvent[0].hitted_count = int.Parse(_Att[_string].Value);
 
                             _string = "skill_att_per";
                             if (_Att[_string] != null && _Att[_string].Value != string.Empty)
-                                _info.hitted_skill_index[0].hitted_per = float.Parse(_Att[_string].Value);
+                                _info.attackHitEvent[0].hitted_per = float.Parse(_Att[_string].Value);
 
                             _string = "weak_att_use_skill";
                             if (_Att[_string] != null && _Att[_string].Value != string.Empty)
-                                _info.hitted_skill_index[1].use_skill = int.Parse(_Att[_string].Value);
+                                _info.attackHitEvent[1].use_skill = int.Parse(_Att[_string].Value);
 
                             _string = "weak_att_count";
                             if (_Att[_string] != null && _Att[_string].Value != string.Empty)
-                                _info.hitted_skill_index[1].hitted_count = int.Parse(_Att[_string].Value);
+                                _info.attackHitEvent[1].hitted_count = int.Parse(_Att[_string].Value);
 
                             _string = "weak_att_per";
                             if (_Att[_string] != null && _Att[_string].Value != string.Empty)
-                                _info.hitted_skill_index[1].hitted_per = float.Parse(_Att[_string].Value);
+                                _info.attackHitEvent[1].hitted_per = float.Parse(_Att[_string].Value);
 
                             byte no = 1;
                             _string = "time_skill" + no;
                             if (_Att[_string] != null && _Att[_string].Value != string.Empty)
                             {
-                                _info.time_skill_index = new List<stMonsterSkillSet.stTimeSkill>();
+                                _info.TimeSkills = new List<stMonsterSkillSet.stTimeSkill>();
                                 while (_Att[_string] != null && _Att[_string].Value != string.Empty)
                                 {
-                                    _info.time_skill_index.Add(new stMonsterSkillSet.stTimeSkill(int.Parse(_Att[_string].Value), float.Parse(_Att["time" + no].Value)));
+                                    _info.TimeSkills.Add(new stMonsterSkillSet.stTimeSkill(int.Parse(_Att[_string].Value), float.Parse(_Att["time" + no].Value)));
                                     _string = "time_skill" + ++no;
                                 }
                             }
@@ -804,18 +807,18 @@ public class CCardControl : CControl
                             while (_Att[_string] != null && _Att[_string].Value != string.Empty)
                             {
                                 stMonsterSkillSet.stActive active = new stMonsterSkillSet.stActive();
-                                active.skill_index = new List<int>();
-                                active.cycle = float.Parse(_Att[_string].Value);
+                                active.indexs = new List<int>();
+                                active.time = float.Parse(_Att[_string].Value);
 
                                 byte a = 1;
                                 string str = "skill_" + no + a;
                                 while (_Att[str] != null && _Att[str].Value != string.Empty)
                                 {
-                                    active.skill_index.Add(int.Parse(_Att[str].Value));
+                                    active.indexs.Add(int.Parse(_Att[str].Value));
                                     str = "skill_" + no + ++a;
                                 }
 
-                                _info.active_skill_index.Add(active);
+                                _info.ActiveSkills.Add(active);
 
                                 _string = "set_cycle_" + ++no;
                             }
@@ -824,23 +827,23 @@ public class CCardControl : CControl
                             _string = "hp_skill" + no;
                             if (_Att[_string] != null && _Att[_string].Value != string.Empty)
                             {
-                                _info.hp_skill_index = new List<stMonsterSkillSet.stHPSkill>();
+                                _info.HPSkills = new List<stMonsterSkillSet.stHPSkill>();
                                 while (_Att[_string] != null && _Att[_string].Value != string.Empty)
                                 {
-                                    _info.hp_skill_index.Add(new stMonsterSkillSet.stHPSkill(int.Parse(_Att[_string].Value), float.Parse(_Att["hp" + no].Value)));
+                                    _info.HPSkills.Add(new stMonsterSkillSet.stHPSkill(int.Parse(_Att[_string].Value), float.Parse(_Att["hp" + no].Value)));
                                     _string = "hp_skill" + ++no;
                                 }
                             }
 
-                            if (!_DIC_MonsterSkillSetTable.ContainsKey(_info.mon_skillset_index))
+                            if (!_DIC_MonsterSkillSetTable.ContainsKey(_info.nIndex))
                             {
                                 Dictionary<int, stMonsterSkillSet> dic = new Dictionary<int, stMonsterSkillSet>();
-                                dic.Add(_info.page, _info);
-                                _DIC_MonsterSkillSetTable.Add(_info.mon_skillset_index, dic);
+                                dic.Add(_info.nDifficulty, _info);
+                                _DIC_MonsterSkillSetTable.Add(_info.nIndex, dic);
                             }
                             else
                             {
-                                _DIC_MonsterSkillSetTable[_info.mon_skillset_index].Add(_info.page, _info);
+                                _DIC_MonsterSkillSetTable[_info.nIndex].Add(_info.nDifficulty, _info);
                             }
                         }
                     }
@@ -953,7 +956,7 @@ public class CCardControl : CControl
             if (_DIC_MonsterSkillTable.ContainsKey(key))
             {
                 stMonsterSkill info = _DIC_MonsterSkillTable[key];
-                if (info.type == _type)
+                if (info.Type == _type)
                 {
                     return _DIC_MonsterSkillTable[key];
                 }
@@ -980,6 +983,6 @@ public class CCardControl : CControl
     {
         CDefine.CreateGUID(ref _pOut._Id, _uiInven);
 
-        _pOut._Info = _info;
+        _pOut.monsterCardInfo = _info;
     }
 }

@@ -18,6 +18,9 @@ public class CCharacter
     public byte slotIndex;
     public bool levelup;
     public bool isUpdated;
+    public byte btClassId;          // skin in use
+    public bool bCore;              // the character in play
+    public bool bOnAlarmMissionMark; // new mission mark to show
 
     int m_exp = CDefine.EXP_GAP_VALUE;
 
@@ -84,8 +87,8 @@ public class CCharacter
 		stCharacterInfo store = lpCharacterControl.GetCharacterInfo(characterClass);
 		SkillLevel = new Dictionary<int, byte> ();
 		// A duplicate skill id in dicSkillSet makes Dictionary.Add throw.
-		for (byte i = 0; i < store.dicSkillSet.Count; i++) {
-			SkillLevel.Add (store.dicSkillSet [i], 0);
+		for (byte i = 0; i < store.SkillActives.Count; i++) {
+			SkillLevel.Add (store.SkillActives [i], 0);
 				}
 		}
 	public byte GetSkillLevel(int skillClass){
@@ -110,9 +113,9 @@ public class CCharacter
         // reset player visual
         var world = GetMainPlayer();        
         world.buffDamage = 1;
-		world.attackPoint = attackPoint;
-		world.magicPoint = magicPoint;
-		world.defenseRate = defenseRate;
+		world.MaxHP = attackPoint;
+		world.AttackPoint = magicPoint;
+		world.fDefence = defenseRate;
 		world.magicDefenseRate = magicDefenseRate;
 		world.mobilityRate = mobilityRate;
 		world.skillDamage = skillDamage;
@@ -182,28 +185,28 @@ public class CCharacter
                 switch (mod)
                 {
                     case 1:
-						world.magicPointUp += item.upgradeLevel * rStore.price;
-						world.mobilityRate += item.upgradeLevel * rStore.valueRate;
+						world.magicPointUp += item.upgradeLevel * rStore.effect1;
+						world.mobilityRate += item.upgradeLevel * rStore.effect2;
                         break;
                     case 2:
-						world.defenseRateUp += item.upgradeLevel * rStore.price;
-						world.attackPointUp += item.upgradeLevel * rStore.valueRate;
+						world.defenseRateUp += item.upgradeLevel * rStore.effect1;
+						world.attackPointUp += item.upgradeLevel * rStore.effect2;
                         break;
                     case 3:
-						world.defenseRateUp += item.upgradeLevel * rStore.price;
-						world.magicDefenseRate += item.upgradeLevel * rStore.valueRate;
+						world.defenseRateUp += item.upgradeLevel * rStore.effect1;
+						world.magicDefenseRate += item.upgradeLevel * rStore.effect2;
 						// Each matching item shrinks buffTime by a fraction of its current value,
 						// so reductions compound. For example, 10 with 0.1 and then 0.1 gives 9
 						// and then 8.1.
-						world.buffTime -= world.buffTime * (item.upgradeLevel * rStore.valueRate);
+						world.buffTime -= world.buffTime * (item.upgradeLevel * rStore.effect2);
                         break;
                     case 4:
-						world.defenseRateUp += item.upgradeLevel * rStore.price;
-						world.skillDamage += item.upgradeLevel * rStore.valueRate;
+						world.defenseRateUp += item.upgradeLevel * rStore.effect1;
+						world.skillDamage += item.upgradeLevel * rStore.effect2;
                         break;
                     case 5:
-						world.skillDmgUp += item.upgradeLevel * rStore.price;
-						world.criticalUp += item.upgradeLevel * rStore.valueRate;
+						world.skillDmgUp += item.upgradeLevel * rStore.effect1;
+						world.criticalUp += item.upgradeLevel * rStore.effect2;
                         break;
                 }
             }
@@ -212,47 +215,47 @@ public class CCharacter
         // RELIC
         CItemControl item_ctrl = (CItemControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_ITEM_CONTROL);
         CMapControl map_ctrl = (CMapControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_START_INIT);
-        foreach (int i in map_ctrl.itemSlots.Keys)
+        foreach (int i in map_ctrl.MapClearInfo.Keys)
         {
-            if (item_ctrl.stCurrentRelicTable.ContainsKey(i))
+            if (item_ctrl.getRelicTable.ContainsKey(i))
             {
                 // The slot value is cast to byte to match the relic table's key type.
-                if (item_ctrl.stCurrentRelicTable[i].ContainsKey((byte)map_ctrl.itemSlots[i].slot))
+                if (item_ctrl.getRelicTable[i].ContainsKey((byte)map_ctrl.MapClearInfo[i].MapResult))
                 {
-                    stRelic relic = item_ctrl.stCurrentRelicTable[i][(byte)map_ctrl.itemSlots[i].slot];
-                    switch (relic.relicType)
+                    stRelic relic = item_ctrl.getRelicTable[i][(byte)map_ctrl.MapClearInfo[i].MapResult];
+                    switch (relic.Type)
                     {
                         case CItem.e_RelicType.RangeDamageReduce:
-                            world.rangeDamageReduce += relic.value;
+                            world.rangeDamageReduce += relic.Value1;
                             break;
                         case CItem.e_RelicType.AvoidCoolDown:
-                            world.effectRate += relic.value;
+                            world.effectRate += relic.Value1;
                             break;
                         case CItem.e_RelicType.BloodHp:
-                            world.bloodHp += relic.value;
+                            world.bloodHp += relic.Value1;
                             break;
                         case CItem.e_RelicType.HpMaxUp:
-                            world.hpMaxUp += relic.value;
+                            world.hpMaxUp += relic.Value1;
                             break;
                         case CItem.e_RelicType.MeleeDamageReduce:
-                            world.meleeDamageReduce += relic.value;
+                            world.meleeDamageReduce += relic.Value1;
                             break;
                         case CItem.e_RelicType.CriticalUp:
-                            world.mobilityRate += relic.value;
+                            world.mobilityRate += relic.Value1;
                             break;
 						case CItem.e_RelicType.SkillDamageUp:
-							world.skillDmgUp += relic.value;
+							world.skillDmgUp += relic.Value1;
 							break;
 						case CItem.e_RelicType.CriticalDamageUp:
-							world.criticalDmg += relic.value;
+							world.criticalDmg += relic.Value1;
 							break;
 						case CItem.e_RelicType.DamageReflect:
 							// This relic value is scaled by 100 before it is stored, unlike the
 							// others.
-							world.damageReflect += relic.value * 100;
+							world.damageReflect += relic.Value1 * 100;
 							break;
 						case CItem.e_RelicType.AttackUp:
-							world.attackUp += relic.value;
+							world.attackUp += relic.Value1;
 							break;
 						default:
                             break;
@@ -263,17 +266,17 @@ public class CCharacter
         
         // Flat "Up" bonuses are added before the multipliers so the percentages apply to them too.
         // For example, attackPoint 100, attackPointUp 20 and hpMaxUp 0.1 give 120 and then 132.
-        world.attackPoint += world.attackPointUp;
-        world.magicPoint += world.magicPointUp;
-        world.defenseRate += world.defenseRateUp;
-        world.attackPoint += world.attackPoint * world.hpMaxUp;
-        world.magicPoint += world.magicPoint * world.attackUp;
-        world.defenseRate += world.defenseRate * world.defenseUp;
+        world.MaxHP += world.attackPointUp;
+        world.AttackPoint += world.magicPointUp;
+        world.fDefence += world.defenseRateUp;
+        world.MaxHP += world.MaxHP * world.hpMaxUp;
+        world.AttackPoint += world.AttackPoint * world.attackUp;
+        world.fDefence += world.fDefence * world.defenseUp;
         // hp is taken from the final attackPoint, so this must come after the multipliers.
-        world.hp = world.attackPoint;
+        world.fHp = world.MaxHP;
         // The list reference is shared, so later AddSkillPassive calls show up in the player
         // without a rebuild.
-        world.skillPassives = skillPassives;
+        world.m_listSkillPassive = skillPassives;
         isUpdated = true;
         return true;
     }
@@ -326,20 +329,20 @@ public class CCharacter
         CCharacterControl lpCharacterControl = (CCharacterControl)CSingleton<CClient>.Instance.Control (CControl.EControlID.CI_CHARACTER_CONTROL);
 		stCharacterInfo store = lpCharacterControl.GetCharacterInfo (characterClass);
 
-		name = store.name;
+		name = store.Name;
 		// If the level has no status row, the previous stat values stay as they were and only name
 		// is refreshed.
-		if (store.lstStatus.ContainsKey(level)) {
-						stStatus rStore = store.lstStatus [level];
-						attackPoint = rStore.attackPoint;
-						magicPoint = rStore.magicPoint;
-						defenseRate = rStore.defenseRate;
-						magicDefenseRate = rStore.magicDefenseRate;
-						mobilityRate = rStore.mobilityRate;
-						skillDamage = rStore.skillDamage;
-						otherDamage = rStore.otherDamage;
-						effectRate = rStore.effectRate;
-						escapeCount = rStore.escapeCount;
+		if (store.mObjStatus.ContainsKey(level)) {
+						stStatus rStore = store.mObjStatus [level];
+						attackPoint = rStore.MaxHP;
+						magicPoint = rStore.BasicAttack;
+						defenseRate = rStore.BasicDefense;
+						magicDefenseRate = rStore.Attackspeed;
+						mobilityRate = rStore.Movespeed;
+						skillDamage = rStore.Criticalrate;
+						otherDamage = rStore.dodge_dist;
+						effectRate = rStore.dodge_cool;
+						escapeCount = rStore.Findrange;
 						buffTime = store.buffTime;
 						skillPoint = store.skillPoint;
 				}
@@ -351,14 +354,14 @@ public class CCharacter
         CSkillControl sctrl = (CSkillControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SKILL_CONTROL);
         CCharacterControl cctrl = (CCharacterControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);        
         stCharacterInfo store = cctrl.GetCharacterInfo(characterClass);
-        for (byte i = 0; i < store.dicSkillSet.Count; i++)
+        for (byte i = 0; i < store.SkillActives.Count; i++)
         {
-            if (store.dicSkillSet[i] == skillClass)
+            if (store.SkillActives[i] == skillClass)
             {
                 stSkillInfo sinfo = sctrl.GetSkillInfo(skillClass);
-                for (byte j = 0; j < sinfo.skill_options.Count; j++)
+                for (byte j = 0; j < sinfo.arrayLevelInfo.Count; j++)
                 {
-                    if(sinfo.skill_options[j] == op)
+                    if(sinfo.arrayLevelInfo[j] == op)
                     {
                         // Options are laid out six per skill slot in SkillOpts, so the skill at
                         // dicSkillSet position 2 with option index 3 maps to 2 * 6 + 3 = 15. A
@@ -377,14 +380,14 @@ public class CCharacter
         CSkillControl sctrl = (CSkillControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SKILL_CONTROL);
         CCharacterControl cctrl = (CCharacterControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
         stCharacterInfo store = cctrl.GetCharacterInfo(characterClass);
-        for (byte i = 0; i < store.dicSkillSet.Count; i++)
+        for (byte i = 0; i < store.SkillActives.Count; i++)
         {
-            if (store.dicSkillSet[i] == skillClass)
+            if (store.SkillActives[i] == skillClass)
             {
                 stSkillInfo sinfo = sctrl.GetSkillInfo(skillClass);
-                for (byte j = 0; j < sinfo.skill_options.Count; j++)
+                for (byte j = 0; j < sinfo.arrayLevelInfo.Count; j++)
                 {
-                    if (sinfo.skill_options[j] == op)
+                    if (sinfo.arrayLevelInfo[j] == op)
                     {
                         // Uses the same six-per-slot index as GetOptionNo. An index past
                         // SkillOpts.Length (18, so three slots) throws here.
@@ -400,11 +403,11 @@ public class CCharacter
     {
         CSkillControl sctrl = (CSkillControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SKILL_CONTROL);
         stSkillInfo sinfo = sctrl.GetSkillInfo(skillClass);
-        for (byte i = 0; i < sinfo.skill_options.Count; i++)
+        for (byte i = 0; i < sinfo.arrayLevelInfo.Count; i++)
         {
-            var level = GetOptionLevel(skillClass, sinfo.skill_options[i]);
-            stSkillOption opt = sctrl.GetSkillOption(sinfo.skill_options[i]);
-            switch (opt.optionType)
+            var level = GetOptionLevel(skillClass, sinfo.arrayLevelInfo[i]);
+            stSkillOption opt = sctrl.GetSkillOption(sinfo.arrayLevelInfo[i]);
+            switch (opt.Type)
             {
                 case stSkillOption.e_Type.flareLoad_coolTime:
                 case stSkillOption.e_Type.silverArrow_coolTime:
@@ -416,7 +419,7 @@ public class CCharacter
                     // Only the first cooldown-type option is used, since the method returns here.
                     // For example, egoValue1 10, value_per_level 2 and level 3 give (10 + 2 * 2) *
                     // 0.01 = 0.14. Level 0 means the option is not taken and yields no reduction.
-                    return (opt.egoValue1 + opt.value_per_level * (level - 1)) * 0.01f;                
+                    return (opt.Value + opt.nAddArgument1 * (level - 1)) * 0.01f;                
                 default:
                     break;
             }
@@ -433,9 +436,9 @@ public class CCharacter
         // level 5 gives min 3 and max 8, a roll of 3 to 7.
         var min = level - UnityEngine.Mathf.FloorToInt(level / 2);
         var max = level + UnityEngine.Mathf.FloorToInt(level / 2) + 1;        
-        addGold = CDefine.RND.Next(min, max);
-        world.perGold = world.gold;
-        world.gold += addGold; 
+        addGold = CDefine.rndValue.Next(min, max);
+        world.perGold = world.Gold;
+        world.Gold += addGold; 
     }
 
      
@@ -448,35 +451,35 @@ public class CCharacter
         // The ribbon doubles the experience queued in addexp. exp itself only changes in
         // ResultLevelUp.
         if(has_ribbon)
-            world.addexp += cardInfo.exp * 2;
+            world.Exp += cardInfo.mon_exp * 2;
         else
-            world.addexp += cardInfo.exp;
+            world.Exp += cardInfo.mon_exp;
 
-        if (MonsterKillRecord.ContainsKey(cardInfo.mob_id))
+        if (MonsterKillRecord.ContainsKey(cardInfo.Card_index))
         {
-            MonsterKillRecord[cardInfo.mob_id]++;
+            MonsterKillRecord[cardInfo.Card_index]++;
         }
         else
         {
-            MonsterKillRecord.Add(cardInfo.mob_id, 1);
+            MonsterKillRecord.Add(cardInfo.Card_index, 1);
         }
         bool dropped = false;
-        int rand = CDefine.RND.Next(0, 100);
+        int rand = CDefine.rndValue.Next(0, 100);
         int gold = 0;
         
         // rand is 0 to 99, so a goldRate of 100 or more always passes. A goldRate of 0 still
         // passes when rand is 0, and the inner check keeps that case from dropping gold.
-        if (cardInfo.goldRate >= rand)
+        if (cardInfo.goldProb_rate >= rand)
         {
-            if (cardInfo.goldRate > 0)
+            if (cardInfo.goldProb_rate > 0)
             {
                 // The Maximum bound is exclusive. Random.Next throws if Minimum exceeds Maximum.
-                gold = CDefine.RND.Next((int)cardInfo.Minimum, (int)cardInfo.Maximum);
+                gold = CDefine.rndValue.Next((int)cardInfo.goldProb_min, (int)cardInfo.goldProb_max);
                 // The relic doubles the rolled amount, after the roll and before it is added.
                 if (relic_gold)
                     gold *= 2;
-                world.perGold = world.gold;
-                world.gold += gold;
+                world.perGold = world.Gold;
+                world.Gold += gold;
                 dropped = true;
             }
         }
@@ -490,16 +493,16 @@ public class CCharacter
 		// call can report several level-ups.
 		byte currentLevel = GetLevel();
         var world = GetMainPlayer();
-        exp += world.addexp;
+        exp += world.Exp;
         CUnitControl lpUnitControl = (CUnitControl)CSingleton<CClient>.Instance.Control (CControl.EControlID.CI_UNIT_CONTROL);
 		// exp is capped at the experience for level 100. The overflow is taken back out of addexp
 		// so the shown gain matches what was kept, and it never goes below 0.
 		var max = lpUnitControl.LevelToExp(100);
 		if (max <= exp) {
 
-			world.addexp -= (exp - max);
-			if (world.addexp < 0)
-				world.addexp = 0;
+			world.Exp -= (exp - max);
+			if (world.Exp < 0)
+				world.Exp = 0;
 
 			exp = max;
 		}
@@ -520,15 +523,15 @@ public class CCharacter
     public void ResetExperience()
     {
         var world = GetMainPlayer();
-        world.addexp = 0;
+        world.Exp = 0;
         world.perGold = 0;
-        world.gold = 0;
+        world.Gold = 0;
         plusLevel = 0;
         // Kill counts live only until the next ResetExperience.
         MonsterKillRecord.Clear();
     }
 
-    public int GetHunterExp() { return myPlayer.addexp; }
+    public int GetHunterExp() { return myPlayer.Exp; }
 
     public void AddHunterGold(int gold, bool has_gold_hat = false)
     {
@@ -537,13 +540,13 @@ public class CCharacter
         {
             gold *= 2;
         }
-        world.perGold = world.gold;
-        world.gold += gold;
+        world.perGold = world.Gold;
+        world.Gold += gold;
     }
 
     public int GetPrevHunterGold() { var world = GetMainPlayer(); return world.perGold; }
 
-    public int GetHunterGold() { var world = GetMainPlayer(); return world.gold; }
+    public int GetHunterGold() { var world = GetMainPlayer(); return world.Gold; }
 
     /// <summary>
     /// plus = level up times
@@ -635,8 +638,8 @@ public class CCharacter
     {
         var world = GetMainPlayer();        
         // Takes a snapshot of attackPoint and hp as they were after the last stat rebuild.
-        updatedHp = world.attackPoint;
-        updatedSp = world.hp;        
+        updatedHp = world.MaxHP;
+        updatedSp = world.fHp;        
     }
 
     public void SetHunterRank()
@@ -660,7 +663,7 @@ public class CCharacter
         bool added = false;
         for(int i = 0; i < skillPassives.Count; ++i)
         {
-            if(skillPassives[i].skillUpgradeClass == skill_class)
+            if(skillPassives[i].skill_index == skill_class)
             {
                 found = true;
                 break;
@@ -884,4 +887,8 @@ public class CCharacter
         }
         
 	}
+
+    public bool m_checkStage;           // a boss stage of this character was cleared
+
+    public int nHealCount;              // 전투에 가져가는 물약 수
 }

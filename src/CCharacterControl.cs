@@ -21,6 +21,10 @@ public struct stMonsterSkillSet
     public int NextChange;                           // 다음스킬실행
     public int unbeatable;
     public stHittedSkill[] attackHitEvent;
+    public int create_use_skill;
+    public int hit_use_skill;
+    public int die_use_skill;
+    public List<int> passive_skill_index;
 
 
 
@@ -108,6 +112,31 @@ public struct stMonsterSkill
     public stMapRegen.e_MoveAI MoveType;    // r_MoveAI(이동패턴)
     public float moveValue;
     public int colorIndex;                   // 색상 변경
+    public int child;
+    public string comment;
+    public byte jump_camera;
+    public byte jump_attck;
+    public float effect_state;               // 속성효과
+    public string regen_index;
+    public float skill_delay;                // 스킬후딜레이
+    public string animation;
+    public float animation_speed;
+    public float atk_on;                     // 공격판정시작
+    public float atk_off;                    // 공격판정끝
+    public byte range_on;
+    public byte range_to;
+    public byte charge_time;                 // 돌진유도
+    public byte charge_type;                 // 돌진타입
+    public float range_power;                // 돌진m
+    public byte superArmor;
+    public float link_range;
+    public float start_delay;                // 링크_선딜레이
+    public float value;                      // 수치
+    public float eMoveAI_range;              // 배회범위
+    public int transformation_target_index;  // 변신모델인덱스
+    public List<int> summon_wave_index;
+    public List<int> card_index;             // 미사일Index
+    public List<float> swimming_stoneY;      // 헤엄y
 
     /// <summary>
     /// 몬스터 스킬
@@ -241,6 +270,7 @@ public class CCharacterControl : CControl
 
     public override IEnumerator LoadFromFile()
     {
+        TryLoadFromFile();
         //기다림 필요한 부분
         //=========== URL ===========
         string inTableURL = CGameData.GetUrl(@"Data\character");
@@ -259,7 +289,7 @@ public class CCharacterControl : CControl
             // LoadFromFileComplete is never called on this path.
             if (loadingTableWWW.error != null)
             {
-                CSingleton<CDebug>.Instance.LogError(string.Concat("TABLE로드 실패 : ", loadingTableWWW.url));
+                CDefine.DebugLogError(string.Concat("TABLE로드 실패 : ", loadingTableWWW.url));
                 yield break;
             }
 
@@ -284,6 +314,7 @@ public class CCharacterControl : CControl
 
             LoadPlayerTable(myXmlDocument);
         }
+        LoadFromFileComplete();
         //===========================
     }
     
@@ -658,8 +689,8 @@ public class CCharacterControl : CControl
     {
         // Writes the generated GUID into obj.owner through ref, then stores a copy of the
         // character info in obj.
-        CDefine.CreateGUID(ref obj.owner, code);
-        obj.CharacterInfo = Info;
+        CDefine.CreateGUID(ref obj.nHashCode, code);
+        obj.m_stCI = Info;
     }
 
     enum GETTYPE

@@ -73,9 +73,9 @@ public class CCharacterUI : CUI
 			// then cleared.
 			for(int i=0; i<m_rlistCharacterUnit[m_iSelectCharacter].Count; i++)
 			{
-				m_rlistCharacterUnit[m_iSelectCharacter][i].SetAnimState(CAnimatorController.e_State.Animation1, false);
+				m_rlistCharacterUnit[m_iSelectCharacter][i].SetAnimState((int)CAnimatorController.e_State.Idle, false);
 				m_rlistCharacterUnit[m_iSelectCharacter][i].SetAnimSubState(0);
-				Destroy(m_rlistCharacterUnit[m_iSelectCharacter][i].p_rcObject.cs_rwClone);
+				Destroy(m_rlistCharacterUnit[m_iSelectCharacter][i].Visual.m_fxRoot);
 			}
 		}
 		m_rlistCharacterUnit.Clear();
@@ -83,7 +83,7 @@ public class CCharacterUI : CUI
 
 	void Awake()
 	{
-		m_eCurrentUI = CDefine.E_UI.CHARACTER_INFO;
+		uiName = CDefine.SCENENAME_SELECTCHAR;
 		// Control
 		CSingleton<CClient>.Instance.Init();
 
@@ -98,12 +98,12 @@ public class CCharacterUI : CUI
 	void Start () 
 	{
 		//임시
-		CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.NewCharacter(1, false);
-        CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.NewCharacter(3, false);
-		CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.NewCharacter(4, false);
+		CSingleton<CClient>.Instance.eUser.eUserInfo.NewCharacter(1, false);
+        CSingleton<CClient>.Instance.eUser.eUserInfo.NewCharacter(3, false);
+		CSingleton<CClient>.Instance.eUser.eUserInfo.NewCharacter(4, false);
         //구매 테스트
-        CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.AddPurchaseSkinIndex(705);
-        CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.NewCharacter(5, false);
+        CSingleton<CClient>.Instance.eUser.eUserInfo.AddPurchaseSkinIndex(705);
+        CSingleton<CClient>.Instance.eUser.eUserInfo.NewCharacter(5, false);
 		//임시종료
 
 		// 정보설정
@@ -117,7 +117,7 @@ public class CCharacterUI : CUI
 			stCharacterInfo sCharacterInfo = pcCharacterControl.GetCharacterInfo(i);
 
 			//인덱스 비교
-			if (m_iSelectCharacter == sCharacterInfo.m_iIndex)
+			if (m_iSelectCharacter == sCharacterInfo.Index)
 			{
 				vector3Offset = m_vector3_Center;
 			}
@@ -127,15 +127,15 @@ public class CCharacterUI : CUI
 			}
 
             // Min Character
-			if (m_iInGameMinCharacter > sCharacterInfo.m_iIndex)
+			if (m_iInGameMinCharacter > sCharacterInfo.Index)
 			{
-				m_iInGameMinCharacter = sCharacterInfo.m_iIndex;
+				m_iInGameMinCharacter = sCharacterInfo.Index;
 			}
 
 			// Max Character
-            if (m_iInGameMaxCharacter < sCharacterInfo.m_iIndex)
+            if (m_iInGameMaxCharacter < sCharacterInfo.Index)
 			{
-                m_iInGameMaxCharacter = sCharacterInfo.m_iIndex;
+                m_iInGameMaxCharacter = sCharacterInfo.Index;
 			}
 
 			//만들어진 캐릭은 리스트에 넣고
@@ -143,63 +143,63 @@ public class CCharacterUI : CUI
 
 			// Units are added in skin order, but an empty slot 0 is skipped. In that case list
 			// position 0 holds skin 1, and positions no longer match m_bySelectCharacterShow.
-			if (0 < sCharacterInfo.m_rlistCharacterSkinName.Count &&
-				!string.IsNullOrEmpty(sCharacterInfo.m_rlistCharacterSkinName[0]))
+			if (0 < sCharacterInfo.m_ModelNames.Count &&
+				!string.IsNullOrEmpty(sCharacterInfo.m_ModelNames[0]))
 			{
 				rlistCharacterUnit.Add(
 					CGlobalUI.MakeUserUnit(
 					this,
-					CSingleton<CClient>.Instance.m_pcPlayer,
+					CSingleton<CClient>.Instance.eUser,
 					vector3Offset,
-					sCharacterInfo.m_rlistCharacterSkinName[0],
-					sCharacterInfo.m_iIndex,
+					sCharacterInfo.m_ModelNames[0],
+					sCharacterInfo.Index,
 					0.7f));
 			}
 
-			if (1 < sCharacterInfo.m_rlistCharacterSkinName.Count &&
-				!string.IsNullOrEmpty(sCharacterInfo.m_rlistCharacterSkinName[1]))
+			if (1 < sCharacterInfo.m_ModelNames.Count &&
+				!string.IsNullOrEmpty(sCharacterInfo.m_ModelNames[1]))
 			{
 				rlistCharacterUnit.Add(
 					CGlobalUI.MakeUserUnit(
 					this,
-					CSingleton<CClient>.Instance.m_pcPlayer,
+					CSingleton<CClient>.Instance.eUser,
 					vector3Offset,
-					sCharacterInfo.m_rlistCharacterSkinName[1],
-					sCharacterInfo.m_iIndex,
+					sCharacterInfo.m_ModelNames[1],
+					sCharacterInfo.Index,
 					0.7f));
 			}
 
 			// Dictionary.Add throws if two character infos share an index.
-			m_rlistCharacterUnit.Add(sCharacterInfo.m_iIndex, rlistCharacterUnit);
+			m_rlistCharacterUnit.Add(sCharacterInfo.Index, rlistCharacterUnit);
 
 			//카메라 위치 레이어 변경
-			foreach (CUnit pcUnit in m_rlistCharacterUnit[sCharacterInfo.m_iIndex])
+			foreach (CUnit pcUnit in m_rlistCharacterUnit[sCharacterInfo.Index])
 			{
 				// UnitLayer
-				SetLayer(string.Empty, 8, true, pcUnit.p_rcAnimator.gameObject);
+				SetLayer(string.Empty, 8, true, pcUnit.AnimatorController.gameObject);
 			}
 
 			//해금체크
 			bool bUnlock = false;
 
-			if (!CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.CheckCharacter(sCharacterInfo.m_iIndex))
+			if (!CSingleton<CClient>.Instance.eUser.eUserInfo.CheckCharacter(sCharacterInfo.Index))
 			{
                 // The grey shader is applied only to unowned characters unlocked by a stage whose
                 // stage is not yet cleared. Characters sold for price or gold keep their colours.
-                if (0 < sCharacterInfo.m_iOpenStage && stCardInfo.e_GetType.none == sCharacterInfo.m_eUnlockType)
+                if (0 < sCharacterInfo.nCondition && stCardInfo.e_GetType.none == sCharacterInfo.eGetType)
 				{
 					CMapControl pcControl = (CMapControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_START_INIT);
                     //Unlock 보유 여부 확인
-                    bUnlock = !pcControl.CheckStageClear(sCharacterInfo.m_iOpenStage);
+                    bUnlock = !pcControl.CheckStageClear(sCharacterInfo.nCondition);
 				}
 
 				//가지고 있지 않은 경우 흑백으로 변경
 				if (bUnlock)
 				{
-					for (int j = 0; j < m_rlistCharacterUnit[sCharacterInfo.m_iIndex].Count; j++)
+					for (int j = 0; j < m_rlistCharacterUnit[sCharacterInfo.Index].Count; j++)
 					{
 						ChangeShaderColor(
-						m_rlistCharacterUnit[sCharacterInfo.m_iIndex][j].p_rcObject,
+						m_rlistCharacterUnit[sCharacterInfo.Index][j].Visual,
 						"Mobile/GrayScale",
 						"_Color",
 						Color.white,
@@ -214,9 +214,9 @@ public class CCharacterUI : CUI
 			//상점 캐릭터 영묘체크
 			CCharacter pcPlayerCharacter = null;
 
-            foreach (CCharacter pcCharacter in CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.m_rlistCharacter)
+            foreach (CCharacter pcCharacter in CSingleton<CClient>.Instance.eUser.eUserInfo.liCharacter)
 			{
-				if (pcCharacter.m_iCharacter == sCharacterInfo.m_iIndex)
+				if (pcCharacter.characterClass == sCharacterInfo.Index)
 				{
 					pcPlayerCharacter = pcCharacter;
 					break;
@@ -226,18 +226,18 @@ public class CCharacterUI : CUI
 			// Owned characters show their saved skin. Unowned ones fall back to skin 0.
 			if (pcPlayerCharacter != null)
 			{
-				if (pcPlayerCharacter.m_iSkin == 0)
+				if (pcPlayerCharacter.btClassId == 0)
 				{
-					skin1(pcPlayerCharacter.m_iCharacter);
+					skin1(pcPlayerCharacter.characterClass);
 				}
 				else
 				{
-					skin2(pcPlayerCharacter.m_iCharacter);
+					skin2(pcPlayerCharacter.characterClass);
 				}
 			}
 			else
 			{
-				skin1(sCharacterInfo.m_iIndex);
+				skin1(sCharacterInfo.Index);
 			}
 
 			// Cleared after each character so Update resets all poses on the first frame.
@@ -282,8 +282,8 @@ public class CCharacterUI : CUI
 			// Both positions are read from the first unit only. Every skin of a character shares
 			// one position, so the first unit stands for the whole group. Both the selected and
 			// the previous character must have at least one unit here.
-			Vector3 vector3Before = m_rlistCharacterUnit[m_iSelectCharacter][0].p_rcObject.transform.position;
-			Vector3 vector3After = m_rlistCharacterUnit[m_iPreSelectCharacter][0].p_rcObject.transform.position;
+			Vector3 vector3Before = m_rlistCharacterUnit[m_iSelectCharacter][0].Visual.m_fxTransform.position;
+			Vector3 vector3After = m_rlistCharacterUnit[m_iPreSelectCharacter][0].Visual.m_fxTransform.position;
 
             if (m_bMoveRight)
             {
@@ -319,12 +319,12 @@ public class CCharacterUI : CUI
             {
                 if (m_rlistCharacterUnit[m_iSelectCharacter].Count > i)
                 {
-                    m_rlistCharacterUnit[m_iSelectCharacter][i].p_rcObject.transform.position = vector3Before;
+                    m_rlistCharacterUnit[m_iSelectCharacter][i].Visual.m_fxTransform.position = vector3Before;
                 }
 
                 if (m_rlistCharacterUnit[m_iPreSelectCharacter].Count > i)
                 {
-                    m_rlistCharacterUnit[m_iPreSelectCharacter][i].p_rcObject.transform.position = vector3After;
+                    m_rlistCharacterUnit[m_iPreSelectCharacter][i].Visual.m_fxTransform.position = vector3After;
                 }
             }
         }
@@ -334,7 +334,7 @@ public class CCharacterUI : CUI
 			// frame. This also corrects the overshoot from the last slide step.
 			for (int i = 0; i < m_rlistCharacterUnit[m_iSelectCharacter].Count; i++)
 			{
-				m_rlistCharacterUnit[m_iSelectCharacter][i].p_rcObject.transform.position = m_vector3_Center;
+				m_rlistCharacterUnit[m_iSelectCharacter][i].Visual.m_fxTransform.position = m_vector3_Center;
 			}
 		}
 
@@ -372,7 +372,7 @@ public class CCharacterUI : CUI
 
 			for (int i = 0; i < m_rlistCharacterUnit[m_iSelectCharacter].Count; i++)
 			{
-				m_rlistCharacterUnit[m_iSelectCharacter][i].p_rcAnimator.gameObject.transform.Rotate(Vector3.up * -m_flRotateChange);
+				m_rlistCharacterUnit[m_iSelectCharacter][i].AnimatorController.gameObject.transform.Rotate(Vector3.up * -m_flRotateChange);
 			}
 
 			//로비 모션으로 변경하는 코드
@@ -393,12 +393,12 @@ public class CCharacterUI : CUI
 					if (key == m_iSelectCharacter &&
 						i == m_bySelectCharacterShow)
 					{
-						m_rlistCharacterUnit[key][i].SetAnimState(CAnimatorController.e_State.Animation1, false);
+						m_rlistCharacterUnit[key][i].SetAnimState((int)CAnimatorController.e_State.Idle, false);
 						m_rlistCharacterUnit[key][i].SetAnimSubState(0);
 					}
 					else
 					{
-						m_rlistCharacterUnit[key][i].SetAnimState(CAnimatorController.e_State.Select, false);
+						m_rlistCharacterUnit[key][i].SetAnimState((int)CAnimatorController.e_State.Select, false);
 						m_rlistCharacterUnit[key][i].SetAnimSubState(0);
 					}
 				}
@@ -473,11 +473,11 @@ public class CCharacterUI : CUI
 			AddPopupUI("popup_skill_ex(Clone)");
 
 			// The popup is pushed to z = -400 so it draws in front of the other UI.
-			CDefine.a_v3CurrentLocalPos = GetLocalPosition("popup_skill_ex(Clone)");
-			CDefine.a_v3CurrentLocalPos.z = -400.0f;
-			SetLocalPosition("popup_skill_ex(Clone)", CDefine.a_v3CurrentLocalPos);
+			CDefine.vCacheValue = GetLocalPosition("popup_skill_ex(Clone)");
+			CDefine.vCacheValue.z = -400.0f;
+			SetLocalPosition("popup_skill_ex(Clone)", CDefine.vCacheValue);
 
-			EditUILabelText("txt_skill_ex", sPotion.m_strText);
+			EditUILabelText("txt_skill_ex", sPotion.NameCode);
 		}
 	}
 	#endregion
@@ -534,7 +534,7 @@ public class CCharacterUI : CUI
 			stCharacterInfo sCharacterInfo = pcControl.GetCharacterInfo(m_iSelectCharacter);
 
 			//구성갯수를 초과했다면 처리하지 않는다.
-			if (sCharacterInfo.m_rlistSkill.Count <= (int)byIndex)
+			if (sCharacterInfo.SkillActives.Count <= (int)byIndex)
 			{
 				return;
 			}
@@ -546,12 +546,12 @@ public class CCharacterUI : CUI
 			AddDynamicUI(gameObjectPopup.transform, "Anchor", string.Empty);
 			AddPopupUI("popup_skill_ex(Clone)");
 
-			CDefine.a_v3CurrentLocalPos = GetLocalPosition("popup_skill_ex(Clone)");
-			CDefine.a_v3CurrentLocalPos.z = -400.0f;
-			SetLocalPosition("popup_skill_ex(Clone)", CDefine.a_v3CurrentLocalPos);
+			CDefine.vCacheValue = GetLocalPosition("popup_skill_ex(Clone)");
+			CDefine.vCacheValue.z = -400.0f;
+			SetLocalPosition("popup_skill_ex(Clone)", CDefine.vCacheValue);
 
-			stSkillInfo sSkillInfo = pcSkillControl.GetSkillInfo(sCharacterInfo.m_rlistSkill[byIndex]);
-			EditUILabelText("txt_skill_ex", sSkillInfo.m_strInformation);
+			stSkillInfo sSkillInfo = pcSkillControl.GetSkillInfo(sCharacterInfo.SkillActives[byIndex]);
+			EditUILabelText("txt_skill_ex", sSkillInfo.strDescription);
 		}
 	}
     /// <summary>
@@ -561,7 +561,7 @@ public class CCharacterUI : CUI
 	{
 		if (!m_bOpenSkill1 && !m_bOpenSkill2 && !m_bOpenPotion)
 		{
-			CCharacter pcCharacter = CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.GetCharacter(m_iSelectCharacter);
+			CCharacter pcCharacter = CSingleton<CClient>.Instance.eUser.eUserInfo.GetCharacter(m_iSelectCharacter);
 
 			if (pcCharacter == null)
 			{
@@ -569,7 +569,7 @@ public class CCharacterUI : CUI
 			}
 
 			//구성갯수를 초과했다면 처리하지 않는다.
-			if (pcCharacter.p_rlistPassive.Count <= (int)byIndex)
+			if (pcCharacter.skillPassives.Count <= (int)byIndex)
 			{
 				return;
 			}
@@ -581,13 +581,13 @@ public class CCharacterUI : CUI
 			AddDynamicUI(gameObjectPopup.transform, "Anchor", string.Empty);
 			AddPopupUI("popup_skill_ex(Clone)");
 
-			CDefine.a_v3CurrentLocalPos = GetLocalPosition("popup_skill_ex(Clone)");
-			CDefine.a_v3CurrentLocalPos.z = -400.0f;
-			SetLocalPosition("popup_skill_ex(Clone)", CDefine.a_v3CurrentLocalPos);
+			CDefine.vCacheValue = GetLocalPosition("popup_skill_ex(Clone)");
+			CDefine.vCacheValue.z = -400.0f;
+			SetLocalPosition("popup_skill_ex(Clone)", CDefine.vCacheValue);
 
 			CLanguageControl pcLanguageControl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
 
-			string strPopupString = SbString(pcLanguageControl.GetText(pcCharacter.p_rlistPassive[byIndex].m_dwPassiveNameID), "\n\n", pcLanguageControl.GetText(pcCharacter.p_rlistPassive[byIndex].m_dwPassiveDescriptID));
+			string strPopupString = SbString(pcLanguageControl.GetText(pcCharacter.skillPassives[byIndex].nCodeSkillName), "\n\n", pcLanguageControl.GetText(pcCharacter.skillPassives[byIndex].n_commentCode));
 			EditUILabelText("txt_skill_ex", strPopupString);
 		}
 	}
@@ -629,7 +629,7 @@ public class CCharacterUI : CUI
 		for (int i=0; i<m_rlistCharacterUnit[m_iSelectCharacter].Count; i++)
 		{
 			// The incoming character is placed at x = 2.5 and slides left toward the centre.
-			m_rlistCharacterUnit[m_iSelectCharacter][i].p_rcObject.transform.position = new Vector3(2.5f, -0.52f, 0.7f);
+			m_rlistCharacterUnit[m_iSelectCharacter][i].Visual.m_fxTransform.position = new Vector3(2.5f, -0.52f, 0.7f);
 		}
 
 		m_bMoveProcess = true;
@@ -670,7 +670,7 @@ public class CCharacterUI : CUI
 		for (int i=0; i<m_rlistCharacterUnit[m_iSelectCharacter].Count; i++)
 		{
 			// The incoming character is placed at x = -2.5 and slides right toward the centre.
-			m_rlistCharacterUnit[m_iSelectCharacter][i].p_rcObject.transform.position = new Vector3(-2.5f, -0.52f, 0.7f);
+			m_rlistCharacterUnit[m_iSelectCharacter][i].Visual.m_fxTransform.position = new Vector3(-2.5f, -0.52f, 0.7f);
 		}
 
 		m_bMoveProcess = true;
@@ -687,13 +687,13 @@ public class CCharacterUI : CUI
 		if (CheckHaveCharacter(m_iSelectCharacter))
 		{
 			//현재 선택이랑 이전 선택이 같으면 메인 화면으로
-			if (CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.m_iMainIndex != m_iSelectCharacter
-				|| CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.m_iSkinIndex != m_bySelectCharacterShow)
+			if (CSingleton<CClient>.Instance.eUser.eUserInfo.nCharacterNo != m_iSelectCharacter
+				|| CSingleton<CClient>.Instance.eUser.eUserInfo.byDifficulty != m_bySelectCharacterShow)
 			{
-				CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.ChangeCharacter(m_iSelectCharacter, m_bySelectCharacterShow);
+				CSingleton<CClient>.Instance.eUser.eUserInfo.ChangeCharacter(m_iSelectCharacter, m_bySelectCharacterShow);
 
 				//스텟 초기화
-				CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.ResetStatsPoint();
+				CSingleton<CClient>.Instance.eUser.eUserInfo.ResetStatsPoint();
 
 				CSingleton<CFileControl>.Instance.SaveFile();
 
@@ -706,38 +706,44 @@ public class CCharacterUI : CUI
 		}
 	}
 
+	// Select and the purchase popups come back to the lobby.
+	private void EH_btn_GoMain()
+	{
+		StartCoroutine(LoadScene(CDefine.SCENENAME_MAIN, 0.0f));
+	}
+
 	private void EH_btn_buyPrice()
 	{
 		CCharacterControl pcCharacterControl = (CCharacterControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
 		stCharacterInfo sCharacterInfo = pcCharacterControl.GetCharacterInfo(m_iSelectCharacter);
 		// For skin 0, only price or priceNgold characters can start a cash purchase. Other skins
 		// skip this check and use the skin price below.
-		if (m_bySelectCharacterShow == 0 && stCardInfo.e_GetType.price != sCharacterInfo.m_eUnlockType && stCardInfo.e_GetType.priceNgold != sCharacterInfo.m_eUnlockType)
+		if (m_bySelectCharacterShow == 0 && stCardInfo.e_GetType.price != sCharacterInfo.eGetType && stCardInfo.e_GetType.priceNgold != sCharacterInfo.eGetType)
 		{
 			return;
 		}
 
 		CShopControl pcShopControl = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
-		stShopPrice sShopPrice = pcShopControl.GetShopEtc(sCharacterInfo.m_iPurchaseIndex);
+		stShopPrice sShopPrice = pcShopControl.GetShopEtc(sCharacterInfo.nShop);
 
 		// The skin price replaces the character price only when the skin slot has a purchase
 		// index.
-		if (m_bySelectCharacterShow != 0 && m_bySelectCharacterShow < sCharacterInfo.m_rlistSkinPurchaseIndex.Count)
+		if (m_bySelectCharacterShow != 0 && m_bySelectCharacterShow < sCharacterInfo.ShopSkinIndexs.Count)
 		{
-			sShopPrice = pcShopControl.GetShopEtc(sCharacterInfo.m_rlistSkinPurchaseIndex[m_bySelectCharacterShow]);
+			sShopPrice = pcShopControl.GetShopEtc(sCharacterInfo.ShopSkinIndexs[m_bySelectCharacterShow]);
 		}
 
 		// An index of 0 means no shop entry was found, so no purchase starts.
-		if (0 == sShopPrice.m_iIndex)
+		if (0 == sShopPrice.Index)
 		{
 			return;
 		}
 
-		CDefine.DebugLog("sShopPrice.iIndex : " + sShopPrice.m_iIndex);
-		CDefine.DebugLog("sShopPrice.strCodeAndroid : " + sShopPrice.m_strCodeAndroid);
+		CDefine.DebugLog("sShopPrice.iIndex : " + sShopPrice.Index);
+		CDefine.DebugLog("sShopPrice.strCodeAndroid : " + sShopPrice.codeAndroid);
 
 		// Each purchase request gets a fresh Guid.
-		BillingManager.instance.Purchase(sShopPrice.m_iIndex, sShopPrice.m_strCodeAndroid, System.Guid.NewGuid());
+		BillingManager.Instance.Purchase(sShopPrice.Index, sShopPrice.codeAndroid, System.Guid.NewGuid());
 	}
 
 	private void EH_btn_buyGold()
@@ -749,7 +755,7 @@ public class CCharacterUI : CUI
 		CLanguageControl pcLanguageControl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
 
 		//캐릭터
-		if (m_bySelectCharacterShow == 0 && stCardInfo.e_GetType.gold != sCharacterInfo.m_eUnlockType && stCardInfo.e_GetType.priceNgold != sCharacterInfo.m_eUnlockType)
+		if (m_bySelectCharacterShow == 0 && stCardInfo.e_GetType.gold != sCharacterInfo.eGetType && stCardInfo.e_GetType.priceNgold != sCharacterInfo.eGetType)
 		{
 			return;
 		}
@@ -760,7 +766,7 @@ public class CCharacterUI : CUI
 			//캐릭터 해금구매
 			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOkNo(pcLanguageControl.GetText(sCharacterInfo.m_iUnlockInfoID), null, "BuyGoldCharacter", "RemovePopupUI", this, this, this);
 		}
-		else if (m_bySelectCharacterShow < sCharacterInfo.m_rlistSkinPurchaseIndex.Count)
+		else if (m_bySelectCharacterShow < sCharacterInfo.ShopSkinIndexs.Count)
 		{
 			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOkNo(pcLanguageControl.GetText(sCharacterInfo.m_rlistSkinUnlockInfoID[m_bySelectCharacterShow]), null, "BuyGoldSkin", "RemovePopupUI", this, this, this);
 			//skin + ID로 캐릭터 구매
@@ -776,17 +782,17 @@ public class CCharacterUI : CUI
         // 이놈은 다보유했는가 아닌가.
         bool bHaveAll = true;
 
-        foreach (int iIndex in pcShopControl.m_dicShop.Keys)
+        foreach (int iIndex in pcShopControl.DicEtc.Keys)
         {
             // 캐릭터 / 스킨 은 나옹이 제외하고.
-            if (pcShopControl.m_dicShop[iIndex].m_eEtcType == stShopPrice.e_EtcType.character)
+            if (pcShopControl.DicEtc[iIndex].etcType == stShopPrice.e_EtcType.character)
             {
                 stCharacterInfo sInfo = pcCharacterControl.GetCharacterInfoByShopCharacter(iIndex);
 
                 // The flag is overwritten on each character entry, and the loop stops at the first
                 // unowned one. It ends true only when every character entry is owned, or when
                 // there are none.
-                bHaveAll = CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.CheckCharacter(sInfo.m_iIndex);
+                bHaveAll = CSingleton<CClient>.Instance.eUser.eUserInfo.CheckCharacter(sInfo.Index);
 
                 if (!bHaveAll)
                     break;
@@ -795,9 +801,9 @@ public class CCharacterUI : CUI
 
         // The bundle button appears when any of the three inventory flags is still false, or any
         // shop character is still unowned.
-        bool bSpecialPackIn = (!CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.m_bAD ||
-                              !CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.m_bGuideArrow ||
-                              !CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.m_bWantedCnt ||
+        bool bSpecialPackIn = (!CSingleton<CClient>.Instance.eUser.eUserInfo.bFlagAdmob ||
+                              !CSingleton<CClient>.Instance.eUser.eUserInfo.bExpUp ||
+                              !CSingleton<CClient>.Instance.eUser.eUserInfo.bGoldUp ||
                               !bHaveAll);
 
         // 스페셜 패키지.
@@ -816,16 +822,16 @@ public class CCharacterUI : CUI
 
         bool bHaveAll = false;
 
-        foreach (int iIndex in pcShopControl.m_dicShop.Keys)
+        foreach (int iIndex in pcShopControl.DicEtc.Keys)
         {
             // 캐릭터 / 스킨 은 나옹이 제외하고.
-            if (pcShopControl.m_dicShop[iIndex].m_eEtcType == stShopPrice.e_EtcType.character)
+            if (pcShopControl.DicEtc[iIndex].etcType == stShopPrice.e_EtcType.character)
             {
                 stCharacterInfo sInfo = pcCharacterControl.GetCharacterInfoByShopCharacter(iIndex);
 
                 // Unlike CheckActivePackage, this loop stops at the first owned character. Here
                 // the flag ends true as soon as one shop character is owned.
-                bHaveAll = CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.CheckCharacter(sInfo.m_iIndex);
+                bHaveAll = CSingleton<CClient>.Instance.eUser.eUserInfo.CheckCharacter(sInfo.Index);
 
                 if (bHaveAll)
                     break;
@@ -834,9 +840,9 @@ public class CCharacterUI : CUI
 
 		// The bundle is bought directly only when none of the three flags is set and no shop
 		// character is owned. Otherwise a confirmation popup runs EH_btn_SpecialPack on OK.
-		if (!CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.m_bAD
-			&& !CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.m_bGuideArrow
-			&& !CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.m_bWantedCnt
+		if (!CSingleton<CClient>.Instance.eUser.eUserInfo.bFlagAdmob
+			&& !CSingleton<CClient>.Instance.eUser.eUserInfo.bExpUp
+			&& !CSingleton<CClient>.Instance.eUser.eUserInfo.bGoldUp
             && !bHaveAll)
 		{
 			EH_btn_SpecialPack();
@@ -880,10 +886,10 @@ public class CCharacterUI : CUI
         // 추가 : 나옹이 가격을 가져오자.
         int iNyang = 501;
 
-        foreach (int iIndex in pcShopControl.m_dicShop.Keys)
+        foreach (int iIndex in pcShopControl.DicEtc.Keys)
         {
             // 캐릭터 / 스킨 은 나옹이 제외하고.
-            if (pcShopControl.m_dicShop[iIndex].m_eEtcType == stShopPrice.e_EtcType.character)
+            if (pcShopControl.DicEtc[iIndex].etcType == stShopPrice.e_EtcType.character)
             {
                 // This ends as the last character key met in dictionary order, or stays 501 if
                 // there is none. Entries 502 through that key are summed below.
@@ -891,36 +897,36 @@ public class CCharacterUI : CUI
             }
         }
 
-        if (!string.IsNullOrEmpty(spSpecialPack.m_strTest))
+        if (!string.IsNullOrEmpty(spSpecialPack.strprice))
         {
-            EditUILabelText("txt_sale_num", spSpecialPack.m_strTest);
+            EditUILabelText("txt_sale_num", spSpecialPack.strprice);
 
-            if (!string.IsNullOrEmpty(spSpecialPack.m_strTest))
+            if (!string.IsNullOrEmpty(spSpecialPack.strprice))
             {
                 // 비정상 단어만 파싱.
-                for (int i = 0; i < spSpecialPack.m_strTest.Length; ++i)
+                for (int i = 0; i < spSpecialPack.strprice.Length; ++i)
                 {
-                    if (spSpecialPack.m_strTest[i] != '1' &&
-                        spSpecialPack.m_strTest[i] != '2' &&
-                        spSpecialPack.m_strTest[i] != '3' &&
-                        spSpecialPack.m_strTest[i] != '4' &&
-                        spSpecialPack.m_strTest[i] != '5' &&
-                        spSpecialPack.m_strTest[i] != '6' &&
-                        spSpecialPack.m_strTest[i] != '7' &&
-                        spSpecialPack.m_strTest[i] != '8' &&
-                        spSpecialPack.m_strTest[i] != '9' &&
-                        spSpecialPack.m_strTest[i] != '0' &&
-                        spSpecialPack.m_strTest[i] != '.' &&
-                        spSpecialPack.m_strTest[i] != ',')
+                    if (spSpecialPack.strprice[i] != '1' &&
+                        spSpecialPack.strprice[i] != '2' &&
+                        spSpecialPack.strprice[i] != '3' &&
+                        spSpecialPack.strprice[i] != '4' &&
+                        spSpecialPack.strprice[i] != '5' &&
+                        spSpecialPack.strprice[i] != '6' &&
+                        spSpecialPack.strprice[i] != '7' &&
+                        spSpecialPack.strprice[i] != '8' &&
+                        spSpecialPack.strprice[i] != '9' &&
+                        spSpecialPack.strprice[i] != '0' &&
+                        spSpecialPack.strprice[i] != '.' &&
+                        spSpecialPack.strprice[i] != ',')
                     {
-                        strSaleNum += spSpecialPack.m_strTest[i];
+                        strSaleNum += spSpecialPack.strprice[i];
                     }
                 }
             }
         }
         else
         {
-            EditUILabelText("txt_sale_num", SbString("￦", InsertComma(spSpecialPack.m_iDollar.ToString())));
+            EditUILabelText("txt_sale_num", SbString("￦", InsertComma(spSpecialPack.pricemoney.ToString())));
         }
 
         // A backslash in the currency text is shown as the won sign.
@@ -936,24 +942,24 @@ public class CCharacterUI : CUI
 
             spSpecialPack = pcShopControl.GetShopEtc(i);
 
-            if (!string.IsNullOrEmpty(spSpecialPack.m_strTest))
+            if (!string.IsNullOrEmpty(spSpecialPack.strprice))
             {
                 // 숫자만 파싱.
-                for (int h = 0; h < spSpecialPack.m_strTest.Length; ++h)
+                for (int h = 0; h < spSpecialPack.strprice.Length; ++h)
                 {
-                    if (spSpecialPack.m_strTest[h] == '1' ||
-                        spSpecialPack.m_strTest[h] == '2' ||
-                        spSpecialPack.m_strTest[h] == '3' ||
-                        spSpecialPack.m_strTest[h] == '4' ||
-                        spSpecialPack.m_strTest[h] == '5' ||
-                        spSpecialPack.m_strTest[h] == '6' ||
-                        spSpecialPack.m_strTest[h] == '7' ||
-                        spSpecialPack.m_strTest[h] == '8' ||
-                        spSpecialPack.m_strTest[h] == '9' ||
-                        spSpecialPack.m_strTest[h] == '0' ||
-                        spSpecialPack.m_strTest[h] == '.')
+                    if (spSpecialPack.strprice[h] == '1' ||
+                        spSpecialPack.strprice[h] == '2' ||
+                        spSpecialPack.strprice[h] == '3' ||
+                        spSpecialPack.strprice[h] == '4' ||
+                        spSpecialPack.strprice[h] == '5' ||
+                        spSpecialPack.strprice[h] == '6' ||
+                        spSpecialPack.strprice[h] == '7' ||
+                        spSpecialPack.strprice[h] == '8' ||
+                        spSpecialPack.strprice[h] == '9' ||
+                        spSpecialPack.strprice[h] == '0' ||
+                        spSpecialPack.strprice[h] == '.')
                     {
-                        strCutting += spSpecialPack.m_strTest[h];
+                        strCutting += spSpecialPack.strprice[h];
                     }
                 }
             }
@@ -980,15 +986,15 @@ public class CCharacterUI : CUI
 		CShopControl pcShopControl = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
 		stShopPrice sShopPrice = pcShopControl.GetShopEtc(501);
 
-		if (0 == sShopPrice.m_iIndex)
+		if (0 == sShopPrice.Index)
 		{
 			return;
 		}
 
-		CDefine.DebugLog("sShopPrice.iIndex : " + sShopPrice.m_iIndex);
-		CDefine.DebugLog("sShopPrice.strCodeAndroid : " + sShopPrice.m_strCodeAndroid);
+		CDefine.DebugLog("sShopPrice.iIndex : " + sShopPrice.Index);
+		CDefine.DebugLog("sShopPrice.strCodeAndroid : " + sShopPrice.codeAndroid);
 
-		BillingManager.instance.Purchase(sShopPrice.m_iIndex, sShopPrice.m_strCodeAndroid, System.Guid.NewGuid());
+		BillingManager.Instance.Purchase(sShopPrice.Index, sShopPrice.codeAndroid, System.Guid.NewGuid());
 	}
 
 	#endregion
@@ -1002,11 +1008,11 @@ public class CCharacterUI : CUI
 		for (int i = 0; i < m_rlistCharacterUnit[m_iSelectCharacter].Count; i++)
 		{
 			// The displayed models are kept alive across the scene change to the main screen.
-			DontDestroyOnLoad(m_rlistCharacterUnit[m_iSelectCharacter][i].p_rcObject.cs_rwClone);
+			DontDestroyOnLoad(m_rlistCharacterUnit[m_iSelectCharacter][i].Visual.m_fxRoot);
 		}
 
 		CLanguageControl pcLangControl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-		CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(SbString(pcLangControl.GetText(10006043), "\n\n", sShopPrice.m_strPurchaseText), 0, "EH_btn_GoMain", this);
+		CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(SbString(pcLangControl.GetText(10006043), "\n\n", sShopPrice.Name), 0, "EH_btn_GoMain", this);
 	}
 
 	/// <summary>
@@ -1024,14 +1030,14 @@ public class CCharacterUI : CUI
 		//==================
 		// 스킨 변경 버튼
 		// 스킨이 없거나 해금 되지 않았으면 막는다.
-		SetUIButtonEnabled("Btt_skin2", (1 < sCharacterInfo.m_rlistCharacterSkinName.Count && !string.IsNullOrEmpty(sCharacterInfo.m_rlistCharacterSkinName[1])));
+		SetUIButtonEnabled("Btt_skin2", (1 < sCharacterInfo.m_ModelNames.Count && !string.IsNullOrEmpty(sCharacterInfo.m_ModelNames[1])));
 		//==================
 		// 유저 정보를 가져옴
 		CCharacter pcPlayerCharacter = null;
 
-		foreach (CCharacter pcInvenCharacter in CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.m_rlistCharacter)
+		foreach (CCharacter pcInvenCharacter in CSingleton<CClient>.Instance.eUser.eUserInfo.liCharacter)
 		{
-			if (pcInvenCharacter.m_iCharacter == m_iSelectCharacter)
+			if (pcInvenCharacter.characterClass == m_iSelectCharacter)
 			{
 				pcPlayerCharacter = pcInvenCharacter;
 				break;
@@ -1042,7 +1048,7 @@ public class CCharacterUI : CUI
 		//난이도 갯을 활성화
         for (byte i = 1; i < 4; ++i)
 		{
-			ActiveUI("Difficulty0" + i, i <= sCharacterInfo.m_byDifficulty);
+			ActiveUI("Difficulty0" + i, i <= sCharacterInfo.Difficulty);
 		}
 
 		// 15.03.07 유물 사용 안하므로 막아준다..
@@ -1056,41 +1062,41 @@ public class CCharacterUI : CUI
 			CUnitControl pcControl = (CUnitControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_UNIT_CONTROL);
 			pcPlayerCharacter.ResetStatsPoint();
 
-			EditUILabelText("txt_baselevel", pcControl.ExpToLevel(pcPlayerCharacter.m_iBaseExp).ToString());
-			EditUILabelText("txt_character", sCharacterInfo.m_strCharacterName);
+			EditUILabelText("txt_baselevel", pcControl.ExpToLevel(pcPlayerCharacter.exp).ToString());
+			EditUILabelText("txt_character", sCharacterInfo.Name);
 
 			// Crit and move range are stored as fractions and shown as whole percentages. For
 			// example 0.155 shows as 15.
-			float flCrit = pcPlayerCharacter.GetMainPlayer().m_flCrit * 100;
+			float flCrit = pcPlayerCharacter.GetMainPlayer().AIM_ORIGIN * 100;
 			float flMove = pcPlayerCharacter.GetMainPlayer().m_flMoveRange * 100;
-			EditUILabelText("playHP", InsertComma(Mathf.FloorToInt(pcPlayerCharacter.GetMainPlayer().m_flMaxHP).ToString()));
-			EditUILabelText("playAtt", InsertComma(Mathf.FloorToInt(pcPlayerCharacter.GetMainPlayer().m_flAtk).ToString()));
-			EditUILabelText("playDef", InsertComma(Mathf.FloorToInt(pcPlayerCharacter.GetMainPlayer().m_flDef).ToString()));
+			EditUILabelText("playHP", InsertComma(Mathf.FloorToInt(pcPlayerCharacter.GetMainPlayer().MaxHP).ToString()));
+			EditUILabelText("playAtt", InsertComma(Mathf.FloorToInt(pcPlayerCharacter.GetMainPlayer().AttackPoint).ToString()));
+			EditUILabelText("playDef", InsertComma(Mathf.FloorToInt(pcPlayerCharacter.GetMainPlayer().fDefence).ToString()));
 			EditUILabelText("playAim", Mathf.FloorToInt(flCrit).ToString());
 			EditUILabelText("playMove", Mathf.FloorToInt(flMove).ToString());
 			EditUILabelText("playCri", SbString(CDefine.ToHalfAdjust(pcPlayerCharacter.GetMainPlayer().m_flCriChance, 2), "%"));
 			EditUILabelText("playCool", InsertComma(Mathf.FloorToInt(pcPlayerCharacter.GetMainPlayer().m_flConstCool).ToString()));
 
 			//어떤 캐릭터인지 셋팅
-			if (pcPlayerCharacter.m_iSkin == 0)
+			if (pcPlayerCharacter.btClassId == 0)
 			{
-				skin1(pcPlayerCharacter.m_iCharacter);
+				skin1(pcPlayerCharacter.characterClass);
 			}
 			else
 			{
-				skin2(pcPlayerCharacter.m_iCharacter);
+				skin2(pcPlayerCharacter.characterClass);
 
 				// The skin option button is shown only when the saved skin is not 0.
 				ActiveUI("Btt_skinoption", true);
 			}
 
-			if (pcPlayerCharacter.p_rlistPassive.Count > 0)
+			if (pcPlayerCharacter.skillPassives.Count > 0)
 			{
 				// The passive icon appears only when the first passive names an image.
-				if (pcPlayerCharacter.p_rlistPassive[0].m_strPassiveImageName != string.Empty)
+				if (pcPlayerCharacter.skillPassives[0].strIconFile != string.Empty)
 				{
 					ActiveUI("ability01", true);
-					EditUISprite("ability01", pcPlayerCharacter.p_rlistPassive[0].m_strPassiveImageName);
+					EditUISprite("ability01", pcPlayerCharacter.skillPassives[0].strIconFile);
 				}
 			}
 		}
@@ -1098,21 +1104,21 @@ public class CCharacterUI : CUI
 		{
 			//최초 레벨은 0이므로.
 			EditUILabelText("txt_baselevel", "1");
-			EditUILabelText("txt_character", sCharacterInfo.m_strCharacterName);
+			EditUILabelText("txt_character", sCharacterInfo.Name);
 
 			// Unowned characters show base stats entry 1, so each character needs at least two
 			// base stat entries.
-			float flCrit = sCharacterInfo.m_rlistCharacterBaseStats[1].m_flCrit * 100;
-			float flMove = sCharacterInfo.m_rlistCharacterBaseStats[1].m_flMoveRange * 100;
-			EditUILabelText("playHP", InsertComma(Mathf.FloorToInt(sCharacterInfo.m_rlistCharacterBaseStats[1].m_flMaxHP).ToString()));
-			EditUILabelText("playAtt", InsertComma(Mathf.FloorToInt(sCharacterInfo.m_rlistCharacterBaseStats[1].m_flAtk).ToString()));
-			EditUILabelText("playDef", InsertComma(Mathf.FloorToInt(sCharacterInfo.m_rlistCharacterBaseStats[1].m_flDef).ToString()));
+			float flCrit = sCharacterInfo.mObjStatus[1].Findrange * 100;
+			float flMove = sCharacterInfo.mObjStatus[1].Movespeed * 100;
+			EditUILabelText("playHP", InsertComma(Mathf.FloorToInt(sCharacterInfo.mObjStatus[1].MaxHP).ToString()));
+			EditUILabelText("playAtt", InsertComma(Mathf.FloorToInt(sCharacterInfo.mObjStatus[1].BasicAttack).ToString()));
+			EditUILabelText("playDef", InsertComma(Mathf.FloorToInt(sCharacterInfo.mObjStatus[1].BasicDefense).ToString()));
 			EditUILabelText("playAim", Mathf.FloorToInt(flCrit).ToString());
 			EditUILabelText("playMove", Mathf.FloorToInt(flMove).ToString());
-			EditUILabelText("playCri", SbString(CDefine.ToHalfAdjust(sCharacterInfo.m_rlistCharacterBaseStats[1].m_flCriChance, 2), "%"));
+			EditUILabelText("playCri", SbString(CDefine.ToHalfAdjust(sCharacterInfo.mObjStatus[1].Criticalrate, 2), "%"));
 			EditUILabelText("playCool", InsertComma(Mathf.FloorToInt(0).ToString()));
 
-			skin1(sCharacterInfo.m_iIndex);
+			skin1(sCharacterInfo.Index);
 		}
 
 		//==================
@@ -1121,12 +1127,12 @@ public class CCharacterUI : CUI
 
 		// Skill labels are filled only for the skills present. Labels for missing slots keep their
 		// previous text.
-		for (int i = 0; i < sCharacterInfo.m_rlistSkill.Count; i++)
+		for (int i = 0; i < sCharacterInfo.SkillActives.Count; i++)
 		{
-			stSkillInfo sSkillInfo = pcSkillControl.GetSkillInfo(sCharacterInfo.m_rlistSkill[i]);
+			stSkillInfo sSkillInfo = pcSkillControl.GetSkillInfo(sCharacterInfo.SkillActives[i]);
 
-			EditUILabelText("txt_skill0" + (i + 1), sSkillInfo.m_strName);
-			EditUISprite("skill0" + (i + 1), sSkillInfo.m_strIconName);
+			EditUILabelText("txt_skill0" + (i + 1), sSkillInfo.strName);
+			EditUISprite("skill0" + (i + 1), sSkillInfo.strIconFile);
 		}
 	}
 
@@ -1139,13 +1145,13 @@ public class CCharacterUI : CUI
 		stCharacterInfo sCharacterInfo = pcCharacterControl.GetCharacterInfo(m_iSelectCharacter);
 
 		CShopControl pcShopControl = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
-		stShopPrice sShopPrice = pcShopControl.GetShopEtc(sCharacterInfo.m_iPurchaseIndex);
+		stShopPrice sShopPrice = pcShopControl.GetShopEtc(sCharacterInfo.nShop);
 
 		//돈을 차감시킴
-		CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.m_iGold -= sShopPrice.m_iGold;
+		CSingleton<CClient>.Instance.eUser.eUserInfo.nGold -= sShopPrice.pricegold;
 
 		//영묘체를 만듬
-		CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.NewCharacter(m_iSelectCharacter, true);
+		CSingleton<CClient>.Instance.eUser.eUserInfo.NewCharacter(m_iSelectCharacter, true);
 
 		//세이브
 		CSingleton<CFileControl>.Instance.SaveFile();
@@ -1153,11 +1159,11 @@ public class CCharacterUI : CUI
 		//장식을 하지 않고 보냄
 		for (int i = 0; i < m_rlistCharacterUnit[m_iSelectCharacter].Count; i++)
 		{
-			DontDestroyOnLoad(m_rlistCharacterUnit[m_iSelectCharacter][i].p_rcObject.cs_rwClone);
+			DontDestroyOnLoad(m_rlistCharacterUnit[m_iSelectCharacter][i].Visual.m_fxRoot);
 		}
 
 		CLanguageControl pcLangControl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-		CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(SbString(pcLangControl.GetText(10006043), "\n\n", sShopPrice.m_strPurchaseText), 0, "EH_btn_GoMain", this);
+		CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(SbString(pcLangControl.GetText(10006043), "\n\n", sShopPrice.Name), 0, "EH_btn_GoMain", this);
 	}
 
 	/// <summary>
@@ -1170,18 +1176,18 @@ public class CCharacterUI : CUI
 
 		CShopControl pcShopControl = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
 
-		if (m_bySelectCharacterShow < sCharacterInfo.m_rlistSkinPurchaseIndex.Count)
+		if (m_bySelectCharacterShow < sCharacterInfo.ShopSkinIndexs.Count)
 		{
-			stShopPrice sShopPrice = pcShopControl.GetShopEtc(sCharacterInfo.m_rlistSkinPurchaseIndex[m_bySelectCharacterShow]);
+			stShopPrice sShopPrice = pcShopControl.GetShopEtc(sCharacterInfo.ShopSkinIndexs[m_bySelectCharacterShow]);
 
 			//돈을 차감시킴
-			CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.m_iGold -= sShopPrice.m_iGold;
+			CSingleton<CClient>.Instance.eUser.eUserInfo.nGold -= sShopPrice.pricegold;
 
 			//스킨을 만듬. 선택포함
-			CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.ChangeCharacter(m_iSelectCharacter, m_bySelectCharacterShow);
+			CSingleton<CClient>.Instance.eUser.eUserInfo.ChangeCharacter(m_iSelectCharacter, m_bySelectCharacterShow);
 
 			// 구매 스킨 인덱스 추가
-			CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.AddPurchaseSkinIndex(sShopPrice.m_iIndex);
+			CSingleton<CClient>.Instance.eUser.eUserInfo.AddPurchaseSkinIndex(sShopPrice.Index);
 
 			//세이브
 			CSingleton<CFileControl>.Instance.SaveFile();
@@ -1189,11 +1195,11 @@ public class CCharacterUI : CUI
 			//장식을 하지 않고 보냄
 			for (int i = 0; i < m_rlistCharacterUnit[m_iSelectCharacter].Count; i++)
 			{
-				DontDestroyOnLoad(m_rlistCharacterUnit[m_iSelectCharacter][i].p_rcObject.cs_rwClone);
+				DontDestroyOnLoad(m_rlistCharacterUnit[m_iSelectCharacter][i].Visual.m_fxRoot);
 			}
 
 			CLanguageControl pcLangControl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(SbString(pcLangControl.GetText(10006043), "\n\n", sShopPrice.m_strPurchaseText), 0, "EH_btn_GoMain", this);
+			CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(SbString(pcLangControl.GetText(10006043), "\n\n", sShopPrice.Name), 0, "EH_btn_GoMain", this);
 		}
 	}
 
@@ -1203,14 +1209,14 @@ public class CCharacterUI : CUI
 	private void SetInfoCharacter()
 	{
 		//만들어진 캐릭터를 불러와서 해금한 캐릭터를 처리한다.
-        if (CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.m_rlistCharacter.Count > 0)
+        if (CSingleton<CClient>.Instance.eUser.eUserInfo.liCharacter.Count > 0)
 		{
             // The main character from the inventory becomes the starting selection.
-            m_iSelectCharacter = CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.m_iMainIndex;
+            m_iSelectCharacter = CSingleton<CClient>.Instance.eUser.eUserInfo.nCharacterNo;
 
-            foreach (CCharacter pcCharacter in CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.m_rlistCharacter)
+            foreach (CCharacter pcCharacter in CSingleton<CClient>.Instance.eUser.eUserInfo.liCharacter)
 			{
-				m_rlistHaveCharacter.Add(pcCharacter.m_iCharacter);
+				m_rlistHaveCharacter.Add(pcCharacter.characterClass);
 			}
 
 			ActiveUI("label_have", true);
@@ -1253,7 +1259,7 @@ public class CCharacterUI : CUI
 			{
 				if( iNewAnimation != -1 )
 				{
-					m_rlistCharacterUnit[m_iSelectCharacter][i].SetAnimState((CAnimatorController.e_State)iNewAnimation, false);
+					m_rlistCharacterUnit[m_iSelectCharacter][i].SetAnimState(iNewAnimation, false);
 					m_rlistCharacterUnit[m_iSelectCharacter][i].SetAnimSubState(flSubState);
 				}
 				
@@ -1271,7 +1277,7 @@ public class CCharacterUI : CUI
 			else
 			{
 				// The hidden skin is held in Select with sub-state 0.
-				m_rlistCharacterUnit[m_iSelectCharacter][i].SetAnimState(CAnimatorController.e_State.Select, false);
+				m_rlistCharacterUnit[m_iSelectCharacter][i].SetAnimState((int)CAnimatorController.e_State.Select, false);
 				m_rlistCharacterUnit[m_iSelectCharacter][i].SetAnimSubState(0f);
 			}			
 		}
@@ -1307,10 +1313,10 @@ public class CCharacterUI : CUI
 		if (0 < m_rlistCharacterUnit[iIndex].Count)
 		{
 			//활성화
-			RendererEnableUI(string.Empty, true, m_rlistCharacterUnit[iIndex][0].p_rcObject.cs_rwClone);
+			RendererEnableUI(string.Empty, true, m_rlistCharacterUnit[iIndex][0].Visual.m_fxRoot);
 			// Renderers are searched including inactive children. Only the first renderer named
 			// "arrow" is hidden.
-			UnityEngine.Renderer[] aBackGround = m_rlistCharacterUnit[iIndex][0].p_rcObject.cs_rwClone.GetComponentsInChildren<UnityEngine.Renderer>(true);
+			UnityEngine.Renderer[] aBackGround = m_rlistCharacterUnit[iIndex][0].Visual.m_fxRoot.GetComponentsInChildren<UnityEngine.Renderer>(true);
 			for (int i = 0; i < aBackGround.Length; i++)
 			{
 				if (null != aBackGround[i] && "arrow" == aBackGround[i].name)
@@ -1328,7 +1334,7 @@ public class CCharacterUI : CUI
 		if (1 < m_rlistCharacterUnit[iIndex].Count)
 		{
 			//비활성화
-			RendererEnableUI(string.Empty, false, m_rlistCharacterUnit[iIndex][1].p_rcObject.cs_rwClone);
+			RendererEnableUI(string.Empty, false, m_rlistCharacterUnit[iIndex][1].Visual.m_fxRoot);
 
 			//밝게
 			SetColor("label_skin2", Color.white);
@@ -1372,7 +1378,7 @@ public class CCharacterUI : CUI
 		if (0 < m_rlistCharacterUnit[iIndex].Count)
 		{
 			//비활성화
-			RendererEnableUI(string.Empty, false, m_rlistCharacterUnit[iIndex][0].p_rcObject.cs_rwClone);
+			RendererEnableUI(string.Empty, false, m_rlistCharacterUnit[iIndex][0].Visual.m_fxRoot);
 
 			//밝게
 			SetColor("label_skin1", Color.white);
@@ -1382,8 +1388,8 @@ public class CCharacterUI : CUI
 		if (1 < m_rlistCharacterUnit[iIndex].Count)
 		{
 			//활성화
-			RendererEnableUI(string.Empty, true, m_rlistCharacterUnit[iIndex][1].p_rcObject.cs_rwClone);
-			UnityEngine.Renderer[] aBackGround = m_rlistCharacterUnit[iIndex][1].p_rcObject.cs_rwClone.GetComponentsInChildren<UnityEngine.Renderer>(true);
+			RendererEnableUI(string.Empty, true, m_rlistCharacterUnit[iIndex][1].Visual.m_fxRoot);
+			UnityEngine.Renderer[] aBackGround = m_rlistCharacterUnit[iIndex][1].Visual.m_fxRoot.GetComponentsInChildren<UnityEngine.Renderer>(true);
 			for (int i = 0; i < aBackGround.Length; i++)
 			{
 				if (null != aBackGround[i] && "arrow" == aBackGround[i].name)
@@ -1432,75 +1438,75 @@ public class CCharacterUI : CUI
 			if (!bCheck)
 			{
 				// Stage-unlocked characters show a hint text instead of buy buttons.
-				if (stCardInfo.e_GetType.none == sCharacterInfo.m_eUnlockType)
+				if (stCardInfo.e_GetType.none == sCharacterInfo.eGetType)
 				{
-					if (0 < sCharacterInfo.m_iOpenStage)
+					if (0 < sCharacterInfo.nCondition)
 					{
 						ActiveUI("label_message", true);
 						
-						EditUILabelText("label_message", sCharacterInfo.m_strHowToGet);
+						EditUILabelText("label_message", sCharacterInfo.strMessageIndex);
 					}
 				}
 				//stCardInfo.e_GetType.stage 가 있었는대 업적으로 통합 시켜서 사라짐.
-				else if (stCardInfo.e_GetType.price == sCharacterInfo.m_eUnlockType)
+				else if (stCardInfo.e_GetType.price == sCharacterInfo.eGetType)
 				{
 					ActiveUI("Btt_buy", true);
 
 					CShopControl pcShopControl = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
-					stShopPrice sShopPrice = pcShopControl.GetShopEtc(sCharacterInfo.m_iPurchaseIndex);
+					stShopPrice sShopPrice = pcShopControl.GetShopEtc(sCharacterInfo.nShop);
 
 					// When price text is set, it is shown with its country code. Otherwise the
 					// amount is shown in won.
-					if (!string.IsNullOrEmpty(sShopPrice.m_strTest))
+					if (!string.IsNullOrEmpty(sShopPrice.strprice))
 					{
-						EditUILabelText("USD", sShopPrice.m_strCountryCode);
-						EditUILabelText("cash", sShopPrice.m_strTest);
+						EditUILabelText("USD", sShopPrice.strPriceCurrencyCode);
+						EditUILabelText("cash", sShopPrice.strprice);
 					}
 					else
 					{
 						EditUILabelText("USD", "KRW");
-						EditUILabelText("cash", SbString("￦", InsertComma(sShopPrice.m_iDollar.ToString())));
+						EditUILabelText("cash", SbString("￦", InsertComma(sShopPrice.pricemoney.ToString())));
 					}
 				}
-				else if (stCardInfo.e_GetType.gold == sCharacterInfo.m_eUnlockType)
+				else if (stCardInfo.e_GetType.gold == sCharacterInfo.eGetType)
 				{
 					ActiveUI("Btt_gold", true);
 
 					CShopControl pcShopControl = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
-					stShopPrice sShopPrice = pcShopControl.GetShopEtc(sCharacterInfo.m_iPurchaseIndex);
+					stShopPrice sShopPrice = pcShopControl.GetShopEtc(sCharacterInfo.nShop);
 
-					EditUILabelText("label_gold", InsertComma(sShopPrice.m_iGold.ToString()));
+					EditUILabelText("label_gold", InsertComma(sShopPrice.pricegold.ToString()));
 
 					// The gold button is disabled and the no-gold label shown when the balance is
 					// below the price.
-					bool bIsEnoughGold = CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.m_iGold >= sShopPrice.m_iGold;
+					bool bIsEnoughGold = CSingleton<CClient>.Instance.eUser.eUserInfo.nGold >= sShopPrice.pricegold;
 
 					SetUIButtonEnabled("Btt_gold", bIsEnoughGold);
 
 					ActiveUI("label_nogold", !bIsEnoughGold);
 				}
-				else if (stCardInfo.e_GetType.priceNgold == sCharacterInfo.m_eUnlockType)
+				else if (stCardInfo.e_GetType.priceNgold == sCharacterInfo.eGetType)
 				{
 					ActiveUI("Btt_buy", true);
 					ActiveUI("Btt_gold", true);
 
 					CShopControl pcShopControl = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
-					stShopPrice sShopPrice = pcShopControl.GetShopEtc(sCharacterInfo.m_iPurchaseIndex);
+					stShopPrice sShopPrice = pcShopControl.GetShopEtc(sCharacterInfo.nShop);
 
-					if (!string.IsNullOrEmpty(sShopPrice.m_strTest))
+					if (!string.IsNullOrEmpty(sShopPrice.strprice))
 					{
-						EditUILabelText("USD", sShopPrice.m_strCountryCode);
-						EditUILabelText("cash", sShopPrice.m_strTest);
+						EditUILabelText("USD", sShopPrice.strPriceCurrencyCode);
+						EditUILabelText("cash", sShopPrice.strprice);
 					}
 					else
 					{
 						EditUILabelText("USD", "KRW");
-						EditUILabelText("cash", SbString("￦", InsertComma(sShopPrice.m_iDollar.ToString())));
+						EditUILabelText("cash", SbString("￦", InsertComma(sShopPrice.pricemoney.ToString())));
 					}
 
-					EditUILabelText("label_gold", InsertComma(sShopPrice.m_iGold.ToString()));
+					EditUILabelText("label_gold", InsertComma(sShopPrice.pricegold.ToString()));
 
-					bool bIsEnoughGold = CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.m_iGold >= sShopPrice.m_iGold;
+					bool bIsEnoughGold = CSingleton<CClient>.Instance.eUser.eUserInfo.nGold >= sShopPrice.pricegold;
 
 					SetUIButtonEnabled("Btt_gold", bIsEnoughGold);
 
@@ -1517,13 +1523,13 @@ public class CCharacterUI : CUI
 			bool bIsUnlock = false;
             CShopControl pcShopControl = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
 
-            if (m_bySelectCharacterShow < sCharacterInfo.m_rlistSkinPurchaseIndex.Count)
+            if (m_bySelectCharacterShow < sCharacterInfo.ShopSkinIndexs.Count)
             {
-                stShopPrice sShopPrice = pcShopControl.GetShopEtc(sCharacterInfo.m_rlistSkinPurchaseIndex[m_bySelectCharacterShow]);
+                stShopPrice sShopPrice = pcShopControl.GetShopEtc(sCharacterInfo.ShopSkinIndexs[m_bySelectCharacterShow]);
 
                 // A skin counts as unlocked when its shop index is recorded among the purchased
                 // skins.
-                bIsUnlock = CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.ExistPurchaseSkinIndex(sShopPrice.m_iIndex);
+                bIsUnlock = CSingleton<CClient>.Instance.eUser.eUserInfo.ExistPurchaseSkinIndex(sShopPrice.Index);
             }
 
             ActiveUI("label_have", bIsUnlock);
@@ -1532,27 +1538,27 @@ public class CCharacterUI : CUI
             ActiveUI("Btt_select", bIsUnlock);
 
 			//스킨 처리
-            if (bCheck && !bIsUnlock && m_bySelectCharacterShow < sCharacterInfo.m_rlistSkinPurchaseIndex.Count)
+            if (bCheck && !bIsUnlock && m_bySelectCharacterShow < sCharacterInfo.ShopSkinIndexs.Count)
 			{
 				ActiveUI("Btt_buy", true);
 				ActiveUI("Btt_gold", true);
 
-                stShopPrice sShopPrice = pcShopControl.GetShopEtc(sCharacterInfo.m_rlistSkinPurchaseIndex[m_bySelectCharacterShow]);
+                stShopPrice sShopPrice = pcShopControl.GetShopEtc(sCharacterInfo.ShopSkinIndexs[m_bySelectCharacterShow]);
 
-				if (!string.IsNullOrEmpty(sShopPrice.m_strTest))
+				if (!string.IsNullOrEmpty(sShopPrice.strprice))
 				{
-					EditUILabelText("USD", sShopPrice.m_strCountryCode);
-					EditUILabelText("cash", sShopPrice.m_strTest);
+					EditUILabelText("USD", sShopPrice.strPriceCurrencyCode);
+					EditUILabelText("cash", sShopPrice.strprice);
 				}
 				else
 				{
 					EditUILabelText("USD", "KRW");
-					EditUILabelText("cash", SbString("￦", InsertComma(sShopPrice.m_iDollar.ToString())));
+					EditUILabelText("cash", SbString("￦", InsertComma(sShopPrice.pricemoney.ToString())));
 				}
 
-				EditUILabelText("label_gold", InsertComma(sShopPrice.m_iGold.ToString()));
+				EditUILabelText("label_gold", InsertComma(sShopPrice.pricegold.ToString()));
 
-				bool bIsEnoughGold = CSingleton<CClient>.Instance.m_pcPlayer.m_pcInventory.m_iGold >= sShopPrice.m_iGold;
+				bool bIsEnoughGold = CSingleton<CClient>.Instance.eUser.eUserInfo.nGold >= sShopPrice.pricegold;
 
 				SetUIButtonEnabled("Btt_gold", bIsEnoughGold);
 

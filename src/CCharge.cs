@@ -34,7 +34,7 @@ public class CCharge : MonoBehaviour
         if (GetComponent<ParticleSystem>() == null)
             return;
         //-------------------
-        if (CSingleton<CState>.Instance.m_eEventState != CState.E_EVENT_STATES.ESTATE_PLAYING)
+        if (CSingleton<CState>.Instance.debug_current_state != CState.E_EVENT_STATES.ESTATE_PLAYING)
             return;
 
         //-------------------
@@ -68,7 +68,7 @@ public class CCharge : MonoBehaviour
 
         // Visible only when the user is not rolling and the current skill value is at least
         // byIograditionAni; for example CurSkill 2 with byIograditionAni 3 hides it.
-        bool bVisible = !(m_UnitUser.GetAnimState() == CAnimatorController.e_State.Roll) && !(m_UnitUser.m_SkillControllor.CurSkill < byIograditionAni);
+        bool bVisible = !(m_UnitUser.GetAnimState() == CAnimatorController.e_State.Roll) && !(m_UnitUser.PlayerUnit.m_bSubGaugeChargeCount < byIograditionAni);
         renderer.enabled = bVisible;
         GetComponent<ParticleSystem>().enableEmission = bVisible;
     }

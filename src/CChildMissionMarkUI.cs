@@ -13,12 +13,12 @@ public class CChildMissionMarkUI : CChildUI
 	{
 		// The new marker is cleared and saved before ActiveUI reads the flag, so the marker is
 		// always hidden, even on the first visit.
-		if (CSingleton<CClient>.Instance.m_UserInfo.myInfo.User_info.isFirstBs)
+		if (CSingleton<CClient>.Instance.eUser.eUserInfo.mainHero.bOnAlarmMissionMark)
 		{
-			CSingleton<CClient>.Instance.m_UserInfo.myInfo.User_info.isFirstBs = false;
+			CSingleton<CClient>.Instance.eUser.eUserInfo.mainHero.bOnAlarmMissionMark = false;
 			CSingleton<CFileControl>.Instance.SaveFile(false, false);
 		}
-		m_Parent.ActiveUI("new_mark_mission", CSingleton<CClient>.Instance.m_UserInfo.myInfo.User_info.isFirstBs, true);
+		m_Parent.ActiveUI("new_mark_mission", CSingleton<CClient>.Instance.eUser.eUserInfo.mainHero.bOnAlarmMissionMark, true);
 		// The popup is instantiated only once; reopening the screen reuses the existing clone.
 		if (m_Parent.GetUI("popup_hunter_mark_Panel(Clone)") == null)
 		{
@@ -69,7 +69,7 @@ public class CChildMissionMarkUI : CChildUI
 		byte Max_Relic_Garage = 7;
 		// The eighth slot exists only on the normal tab and not for clan 4, which has no case in
 		// the title switch below.
-		bool isHaveExtraSlot = !(eRelicType == 2 || CSingleton<CClient>.Instance.m_UserInfo.myInfo.User_clan == 4);
+		bool isHaveExtraSlot = !(eRelicType == 2 || CSingleton<CClient>.Instance.eUser.eUserInfo.nCharacterNo == 4);
 		m_Parent.ActiveUI("relic" + 8, isHaveExtraSlot, true);
 		if (isHaveExtraSlot)
 			Max_Relic_Garage = 8;
@@ -91,9 +91,9 @@ public class CChildMissionMarkUI : CChildUI
 		CItemControl itemControl = (CItemControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_ITEM_CONTROL);
 		CMapControl mapControl = (CMapControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_START_INIT);
 		CLanguageControl ccLangControl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-		CCharacter MyCharInfo = CSingleton<CClient>.Instance.m_UserInfo.myInfo.User_info;
+		CCharacter MyCharInfo = CSingleton<CClient>.Instance.eUser.eUserInfo.mainHero;
 		string Primary_Title = string.Empty;
-		switch (CSingleton<CClient>.Instance.m_UserInfo.myInfo.User_clan)
+		switch (CSingleton<CClient>.Instance.eUser.eUserInfo.nCharacterNo)
 		{
 			case 0:
 				Primary_Title = ccLangControl.GetText(10000023);
@@ -114,12 +114,12 @@ public class CChildMissionMarkUI : CChildUI
 		int i = 1;
 		// Slot numbers follow the key order of m_ccbinfoitem, counting only relics of the current
 		// tab's type; skipped entries do not consume a slot.
-		foreach (int MapIndex in itemControl.m_ccbinfoitem.Keys)
+		foreach (int MapIndex in itemControl.getRelicTable.Keys)
 		{
 			stMapInfo m_stmapinfo = mapControl.GetMapInfo(MapIndex);
-			if (m_stmapinfo.Reward_Item==0)
+			if (m_stmapinfo.nRewardIndex==0)
 				continue;
-			else if (m_stmapinfo.ReliftType != eRelicType)
+			else if (m_stmapinfo.nWorldIndex != eRelicType)
 				continue;
 			bool isRelicComplete=false;
 			byte isRelicRating=0;
@@ -127,23 +127,23 @@ public class CChildMissionMarkUI : CChildUI
 			// title and its badge uses the clan sprite.
 			if (i == 8)
 			{
-				m_Parent.EditUILabelText("item_name_" + i, Primary_Title + ccLangControl.GetText(itemControl.m_ccbinfoitem[MapIndex][4]._Effect1));
+				m_Parent.EditUILabelText("item_name_" + i, Primary_Title + ccLangControl.GetText(itemControl.getRelicTable[MapIndex][4].NameCode));
 			}
 			else
 			{
-				m_Parent.EditUILabelText("item_name_" + i, itemControl.m_ccbinfoitem[MapIndex][4]._Effect1);
+				m_Parent.EditUILabelText("item_name_" + i, itemControl.getRelicTable[MapIndex][4].NameCode);
 			}
 			// This map's relic is graded from the summed skill levels rather than map progress: a
 			// total of 1, 2 or 3 maps to ratings 4, 5 and 6, and any other total leaves the slot
 			// locked but still consumes slot number i.
 			if (MapIndex == 10117)
 			{
-				if (MyCharInfo.SkillInfo==null)
+				if (MyCharInfo.SkillLevel==null)
 					MyCharInfo.SetDefaultSkillLevel();
 				byte SkillCount = 0;
-				foreach (int KeyIndex in MyCharInfo.SkillInfo.Keys)
+				foreach (int KeyIndex in MyCharInfo.SkillLevel.Keys)
 				{
-					SkillCount += MyCharInfo.SkillInfo[KeyIndex];
+					SkillCount += MyCharInfo.SkillLevel[KeyIndex];
 				}
 				switch (SkillCount)
 				{
@@ -166,12 +166,12 @@ public class CChildMissionMarkUI : CChildUI
 					continue;
 				}
 			}
-			if (mapControl.m_hasProgressItem.ContainsKey(MapIndex) || MapIndex == 10117)
+			if (mapControl.MapClearInfo.ContainsKey(MapIndex) || MapIndex == 10117)
 			{
-				if (mapControl.m_hasProgressItem.ContainsKey(MapIndex))
+				if (mapControl.MapClearInfo.ContainsKey(MapIndex))
 				{
-					isRelicComplete = mapControl.m_hasProgressItem[MapIndex].m_bIsComplete;
-					isRelicRating = (byte)mapControl.m_hasProgressItem[MapIndex].m_eResult;
+					isRelicComplete = mapControl.MapClearInfo[MapIndex].IsClear;
+					isRelicRating = (byte)mapControl.MapClearInfo[MapIndex].MapResult;
 				}
 				// Ratings below 4 leave the slot as ResetRelic left it, locked and starless; i
 				// still advances so later relics keep their positions.
@@ -185,7 +185,7 @@ public class CChildMissionMarkUI : CChildUI
 				// Stars and the effect line are shown only when the relic table has an entry for
 				// this exact rating, so a completed relic with an unlisted rating shows a badge
 				// but no effect text.
-				if (isRelicComplete && itemControl.m_ccbinfoitem[MapIndex].ContainsKey(isRelicRating))
+				if (isRelicComplete && itemControl.getRelicTable[MapIndex].ContainsKey(isRelicRating))
 				{
 					m_Parent.ActiveUI("relic0" + i + "_starback01", true, true);
 					m_Parent.ActiveUI("relic0" + i + "_starback02", true, true);
@@ -194,13 +194,13 @@ public class CChildMissionMarkUI : CChildUI
 					m_Parent.ActiveUI("item_option_" + i, true, true);
 					if (i == 8)
 					{
-						m_Parent.EditUILabelText("item_option_" + i, Primary_Title + ccLangControl.GetText(itemControl.m_ccbinfoitem[MapIndex][isRelicRating]._Effect2));
-						m_Parent.EditUISprite("Rank_badge_" + i, "relic_cha_" + CSingleton<CClient>.Instance.m_UserInfo.myInfo.User_clan);
+						m_Parent.EditUILabelText("item_option_" + i, Primary_Title + ccLangControl.GetText(itemControl.getRelicTable[MapIndex][isRelicRating].OptionCode));
+						m_Parent.EditUISprite("Rank_badge_" + i, "relic_cha_" + CSingleton<CClient>.Instance.eUser.eUserInfo.nCharacterNo);
 					}
 					else
 					{
-						m_Parent.EditUILabelText("item_option_" + i, ccLangControl.GetText(itemControl.m_ccbinfoitem[MapIndex][isRelicRating]._Effect2));
-						m_Parent.EditUISprite("Rank_badge_" + i, itemControl.m_ccbinfoitem[MapIndex][isRelicRating]._Icon);
+						m_Parent.EditUILabelText("item_option_" + i, ccLangControl.GetText(itemControl.getRelicTable[MapIndex][isRelicRating].OptionCode));
+						m_Parent.EditUISprite("Rank_badge_" + i, itemControl.getRelicTable[MapIndex][isRelicRating].IconFile);
 					}
 					// The first star is always lit above; SS adds two more, S one, and A none,
 					// giving one to three stars.

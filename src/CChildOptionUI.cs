@@ -85,7 +85,7 @@ public class CChildOptionUI : CChildUI
 
 		// A graphic value outside the three listed cases leaves every graphic box as the prefab
 		// set it.
-		switch (OptionControl.m_GraphicId) {
+		switch (OptionControl.Grahpic) {
 		case COptionControl.E_GRAPHIC.GRAPHIC_HIGH: 
 			StartCoroutine (EH_btn_radio ("graphic_Checkbox01", "graphic_Checkbox0", 3, 0.02f)); break;
 		case COptionControl.E_GRAPHIC.GRAPHIC_NORMAL: 
@@ -94,31 +94,31 @@ public class CChildOptionUI : CChildUI
 			StartCoroutine (EH_btn_radio ("graphic_Checkbox03", "graphic_Checkbox0", 3, 0.02f)); break;
 		}
 
-		if (OptionControl.m_SoundId == COptionControl.E_SOUND.SOUND_ON) {
+		if (OptionControl.Sound == COptionControl.E_SOUND.SOUND_ON) {
 			StartCoroutine (EH_btn_radio ("BGM_Checkbox01", "BGM_Checkbox0", 2, 0.02f));
 		} else {
 			StartCoroutine (EH_btn_radio ("BGM_Checkbox02", "BGM_Checkbox0", 2, 0.02f));
 		}
 
-		if (OptionControl.m_FX == COptionControl.E_FX.FX_ON) {
+		if (OptionControl.FX == COptionControl.E_FX.FX_ON) {
 			StartCoroutine (EH_btn_radio ("FXS_Checkbox01", "FXS_Checkbox0", 2, 0.02f));
 		} else {
 			StartCoroutine (EH_btn_radio ("FXS_Checkbox02", "FXS_Checkbox0", 2, 0.02f));
 		}
 
-		if (OptionControl.m_AlarmId == COptionControl.E_ALARM.ALARM_ON) {
+		if (OptionControl.Alarm == COptionControl.E_ALARM.ALARM_ON) {
 			StartCoroutine (EH_btn_radio ("event_Checkbox01", "event_Checkbox0", 2, 0.02f));
 		} else {
 			StartCoroutine (EH_btn_radio ("event_Checkbox02", "event_Checkbox0", 2, 0.02f));
 		}
 
-		if (OptionControl.m_UpControlId == COptionControl.E_CONTROL.CONTROL_FIX) {
+		if (OptionControl.Control == COptionControl.E_CONTROL.CONTROL_FIX) {
 			StartCoroutine (EH_btn_radio ("control_Checkbox01", "control_Checkbox0", 2, 0.02f));
 		} else {
 			StartCoroutine (EH_btn_radio ("control_Checkbox02", "control_Checkbox0", 2, 0.02f));
 		}
 
-		if (OptionControl.m_VibrateId == COptionControl.E_VIBRATE.VIBRATE_ON) {
+		if (OptionControl.Vibrate == COptionControl.E_VIBRATE.VIBRATE_ON) {
 			StartCoroutine (EH_btn_radio ("Vibration_Checkbox01", "Vibration_Checkbox0", 2, 0.02f));
 		} else {
 			StartCoroutine (EH_btn_radio ("Vibration_Checkbox02", "Vibration_Checkbox0", 2, 0.02f));
@@ -126,7 +126,7 @@ public class CChildOptionUI : CChildUI
 
 		// The flag sprite chosen for each language must match the sprites set in
 		// EH_btn_option_value. Change both places together.
-		switch (OptionControl.m_LangId) {
+		switch (OptionControl.Lang) {
 		case COptionControl.E_LANG.LANG_KOR : 
 			m_Parent.EditUISprite ("flag", "flag_kor");
 			break;
@@ -170,7 +170,7 @@ public class CChildOptionUI : CChildUI
 	public void SetTextGoogleLogin()
 	{
 		CLanguageControl LanguageControl = (CLanguageControl)CSingleton<CClient>.Instance.Control (CControl.EControlID.CI_LANG_CONTROL);
-		if( CSingleton<CFileControl>.Instance.m_e_LoginType == CFileControl.e_LoginType.goole )
+		if( CSingleton<CFileControl>.Instance.eLoginType == CFileControl.e_LoginType.goole )
 		{
 			m_Parent.EditUILabelText ("Label_login_google", LanguageControl.GetText (10000103));
 		}
@@ -243,91 +243,91 @@ public class CChildOptionUI : CChildUI
 		switch (dataname)
 		{
 		case "graphic_Checkbox01":      
-			OptionControl.m_GraphicId = COptionControl.E_GRAPHIC.GRAPHIC_HIGH;
+			OptionControl.Grahpic = COptionControl.E_GRAPHIC.GRAPHIC_HIGH;
 			OptionControl.SetGraphic ();
 			break;
 		case "graphic_Checkbox02":
-			OptionControl.m_GraphicId = COptionControl.E_GRAPHIC.GRAPHIC_NORMAL;
+			OptionControl.Grahpic = COptionControl.E_GRAPHIC.GRAPHIC_NORMAL;
 			OptionControl.SetGraphic ();break;
 		case "graphic_Checkbox03":
-			OptionControl.m_GraphicId = COptionControl.E_GRAPHIC.GRAPHIC_LOW;
+			OptionControl.Grahpic = COptionControl.E_GRAPHIC.GRAPHIC_LOW;
 			OptionControl.SetGraphic ();break;
 		case "BGM_Checkbox01":
-			OptionControl.m_SoundId = COptionControl.E_SOUND.SOUND_ON;
+			OptionControl.Sound = COptionControl.E_SOUND.SOUND_ON;
 			OptionControl.SetSound ();break;			
 		case "BGM_Checkbox02":
-			OptionControl.m_SoundId = COptionControl.E_SOUND.SOUND_OFF;
+			OptionControl.Sound = COptionControl.E_SOUND.SOUND_OFF;
 			OptionControl.SetSound ();break;			
 		case "FXS_Checkbox01":
 			// The FX state is sent to the Android side as the string "true" or "false" before
 			// SetFX runs locally. Both sides must receive the same value.
-			OptionControl.m_FX = COptionControl.E_FX.FX_ON;
-			((AndroidManager)AndroidManager.instance).requestSetFX( OptionControl.m_FX == COptionControl.E_FX.FX_ON ? "true" : "false" );
+			OptionControl.FX = COptionControl.E_FX.FX_ON;
+			((AndroidManager)AndroidManager.Instance).requestSetFX( OptionControl.FX == COptionControl.E_FX.FX_ON ? "true" : "false" );
 			OptionControl.SetFX ();break;			
 		case "FXS_Checkbox02":
-			OptionControl.m_FX = COptionControl.E_FX.FX_OFF;
-			((AndroidManager)AndroidManager.instance).requestSetFX( OptionControl.m_FX == COptionControl.E_FX.FX_ON ? "true" : "false" );
+			OptionControl.FX = COptionControl.E_FX.FX_OFF;
+			((AndroidManager)AndroidManager.Instance).requestSetFX( OptionControl.FX == COptionControl.E_FX.FX_ON ? "true" : "false" );
 			OptionControl.SetFX ();break;			
 		case "event_Checkbox01":
-			OptionControl.m_AlarmId = COptionControl.E_ALARM.ALARM_ON;
+			OptionControl.Alarm = COptionControl.E_ALARM.ALARM_ON;
 			OptionControl.SetAlarm ();break;
 		case "event_Checkbox02":
-			OptionControl.m_AlarmId = COptionControl.E_ALARM.ALARM_OFF;
+			OptionControl.Alarm = COptionControl.E_ALARM.ALARM_OFF;
 			OptionControl.SetAlarm ();break;
 		case "Lang_Checkbox01":
 			// SetLang and the flag sprite update run only when the language actually changes.
 			// Picking the current language again is a no-op apart from the save.
-			if (OptionControl.m_LangId != COptionControl.E_LANG.LANG_KOR) {
-				OptionControl.m_LangId = COptionControl.E_LANG.LANG_KOR;
+			if (OptionControl.Lang != COptionControl.E_LANG.LANG_KOR) {
+				OptionControl.Lang = COptionControl.E_LANG.LANG_KOR;
 				m_Parent.EditUISprite ("flag", "flag_kor");
 				OptionControl.SetLang ();
 			}
 			break;
 		case "Lang_Checkbox02":
-			if (OptionControl.m_LangId != COptionControl.E_LANG.LANG_ENG) {
-				OptionControl.m_LangId = COptionControl.E_LANG.LANG_ENG;
+			if (OptionControl.Lang != COptionControl.E_LANG.LANG_ENG) {
+				OptionControl.Lang = COptionControl.E_LANG.LANG_ENG;
 				m_Parent.EditUISprite ("flag", "flag_USA");
 				OptionControl.SetLang ();
 			}
 			break;
 		case "Lang_Checkbox03":
-			if (OptionControl.m_LangId != COptionControl.E_LANG.LANG_JAP) {
-				OptionControl.m_LangId = COptionControl.E_LANG.LANG_JAP;
+			if (OptionControl.Lang != COptionControl.E_LANG.LANG_JAP) {
+				OptionControl.Lang = COptionControl.E_LANG.LANG_JAP;
 				m_Parent.EditUISprite ("flag", "flag_jpn");
 				OptionControl.SetLang ();
 			}
 			break;
 		case "Lang_Checkbox04":
-			if (OptionControl.m_LangId != COptionControl.E_LANG.LANG_CHI) {
-				OptionControl.m_LangId = COptionControl.E_LANG.LANG_CHI;
+			if (OptionControl.Lang != COptionControl.E_LANG.LANG_CHI) {
+				OptionControl.Lang = COptionControl.E_LANG.LANG_CHI;
 				m_Parent.EditUISprite ("flag", "flag_CHN");
 				OptionControl.SetLang ();
 			}
 			break;
 		case "Lang_Checkbox05":
-			if (OptionControl.m_LangId != COptionControl.E_LANG.LANG_THA) {
-				OptionControl.m_LangId = COptionControl.E_LANG.LANG_THA;
+			if (OptionControl.Lang != COptionControl.E_LANG.LANG_THA) {
+				OptionControl.Lang = COptionControl.E_LANG.LANG_THA;
 				m_Parent.EditUISprite ("flag", "back_pause");
 				OptionControl.SetLang ();
 			}	
 			break;
 		case "Lang_Checkbox06":
-			if (OptionControl.m_LangId != COptionControl.E_LANG.LANG_FRA) {
-				OptionControl.m_LangId = COptionControl.E_LANG.LANG_FRA;
+			if (OptionControl.Lang != COptionControl.E_LANG.LANG_FRA) {
+				OptionControl.Lang = COptionControl.E_LANG.LANG_FRA;
 				m_Parent.EditUISprite ("flag", "back_arrow");
 				OptionControl.SetLang ();
 			}
 			break;				
 		case "Lang_Checkbox07":
-			if (OptionControl.m_LangId != COptionControl.E_LANG.LANG_RUS) {
-				OptionControl.m_LangId = COptionControl.E_LANG.LANG_RUS;
+			if (OptionControl.Lang != COptionControl.E_LANG.LANG_RUS) {
+				OptionControl.Lang = COptionControl.E_LANG.LANG_RUS;
 				m_Parent.EditUISprite ("flag", "comment_box");
 				OptionControl.SetLang ();
 			}
 			break;				
 		case "Lang_Checkbox08":
-			if (OptionControl.m_LangId != COptionControl.E_LANG.LANG_GER) {
-				OptionControl.m_LangId = COptionControl.E_LANG.LANG_GER;
+			if (OptionControl.Lang != COptionControl.E_LANG.LANG_GER) {
+				OptionControl.Lang = COptionControl.E_LANG.LANG_GER;
 				m_Parent.EditUISprite ("flag", "icon_googleplus");
 				OptionControl.SetLang ();
 			}
@@ -335,16 +335,16 @@ public class CChildOptionUI : CChildUI
 		// Control mode and vibration only store the field. Unlike the other options, they have no
 		// Set call here, so they take effect wherever the field is read.
 		case "control_Checkbox01":
-			OptionControl.m_UpControlId = COptionControl.E_CONTROL.CONTROL_FIX;
+			OptionControl.Control = COptionControl.E_CONTROL.CONTROL_FIX;
 			break;
 		case "control_Checkbox02":
-			OptionControl.m_UpControlId = COptionControl.E_CONTROL.CONTROL_FREE;
+			OptionControl.Control = COptionControl.E_CONTROL.CONTROL_FREE;
 			break;
 		case "Vibration_Checkbox01":
-			OptionControl.m_VibrateId = COptionControl.E_VIBRATE.VIBRATE_ON;
+			OptionControl.Vibrate = COptionControl.E_VIBRATE.VIBRATE_ON;
 			break;
 		case "Vibration_Checkbox02":
-			OptionControl.m_VibrateId = COptionControl.E_VIBRATE.VIBRATE_OFF;
+			OptionControl.Vibrate = COptionControl.E_VIBRATE.VIBRATE_OFF;
 			break;
 		}
 
@@ -529,11 +529,11 @@ public class CChildOptionUI : CChildUI
 	void onLogoutGuest()
 	{
 		m_Parent.RemovePopupUI ("popup_set_ok_no(Clone)");
-		CSingleton<CFileControl>.Instance.m_e_LoginType = CFileControl.e_LoginType.none;
+		CSingleton<CFileControl>.Instance.eLoginType = CFileControl.e_LoginType.none;
 		CSingleton<CFileControl>.Instance.SaveAccount ();
 
 		CSingleton<CFileControl>.Instance.m_b_kakaoLogin = false;
-		CSingleton<CClient>.Instance.m_Admin.m_AdminControl.AdminReset ();
+		CSingleton<CClient>.Instance.eUser.eUserInfo.AdminReset ();
 
 		CLanguageControl LanguageControl = (CLanguageControl)CSingleton<CClient>.Instance.Control (CControl.EControlID.CI_LANG_CONTROL);
 		CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk (LanguageControl.GetText (10006024), "kakaoLogout", "ReStartGame", m_Parent);
@@ -542,6 +542,6 @@ public class CChildOptionUI : CChildUI
 	void EH_btn_RestorePurChases()
 	{
 		// Each restore request gets a new Guid, so repeated presses never share an id.
-		BillingManager.instance.CheckPurchase (System.Guid.NewGuid ());
+		BillingManager.Instance.CheckPurchase (System.Guid.NewGuid ());
 	}
 }

@@ -16,10 +16,10 @@ public class CChildSelectMissionUI : CChildUI
     void OnDestroy()
     {
         // There is nothing to restore once the procedure or the user data is gone.
-        if (CSingleton<CClient>.Instance.GetProcedure() == null)
+        if (CSingleton<CClient>.Instance.m_Game == null)
             return;
 
-        if (CSingleton<CClient>.Instance.GetProcedure().GetUserData() == null)
+        if (CSingleton<CClient>.Instance.eUser.eUserInfo == null)
         {
             return;
         }
@@ -59,7 +59,7 @@ public class CChildSelectMissionUI : CChildUI
         InitClearMapList();
         CSingleton<CGlobalUI>.Instance.SetUsableTopButton(true);
 
-        go = GameObject.Find(m_Parent.SbString(CSingleton<CClient>.Instance.GetProcedure().m_szSelectedSkinName, "c", CSingleton<CClient>.Instance.GetProcedure().GetUserData().m_nSelectCharacterType));
+        go = GameObject.Find(m_Parent.SbString(CSingleton<CClient>.Instance.eUser.sID, "c", CSingleton<CClient>.Instance.eUser.eUserInfo.nCharacterNo));
     }
     public override bool Escape()
     {
@@ -91,23 +91,23 @@ public class CChildSelectMissionUI : CChildUI
 
         stMapInfo MapInfo = Control.GetMapInfo(nSelectMap);
         // A unique ID of 0 marks an empty map entry, and such a map cannot be started.
-        if (0 == MapInfo.m_usUniqueID)
+        if (0 == MapInfo.nIndex)
         {
             return;
         }
 
         // All game start state is set before the analytics calls, and the scene load is started
         // last.
-        CSingleton<CClient>.Instance.GetProcedure().m_fGameStartTime = Time.time;
+        CSingleton<CClient>.Instance.m_Game.fCheckStageTime = Time.time;
         CDefine.g_nCurrentMapSkinID = MapInfo.m_usVideoAdID;
-        CSingleton<CClient>.Instance.GetProcedure().GetUserData().ResetExperience();
+        CSingleton<CClient>.Instance.eUser.eUserInfo.ResetExperience();
 
-        CSingleton<CClient>.Instance.GetProcedure().GetUserData().SetLastSelectMap(MapInfo);
+        CSingleton<CClient>.Instance.eUser.eUserInfo.SetLastSelectMap(MapInfo);
 
-        CSingleton<CClient>.Instance.GetProcedure().m_nLastGameMap = m_nBtnSelectMap;
-        CSingleton<CClient>.Instance.GetProcedure().SetMapType(MapInfo.m_ushummer, false);
+        CSingleton<CClient>.Instance.m_Game.NowMapCode = m_nBtnSelectMap;
+        CSingleton<CClient>.Instance.m_Game.SetMapType(MapInfo.eMapType, false);
 
-        CSingleton<CGlobalUI>.Instance.m_nCurrentPlayerGameMapID = MapInfo.m_usUniqueID;
+        CSingleton<CGlobalUI>.Instance.m_nCurrentPlayerGameMapID = MapInfo.nIndex;
         CSingleton<CGlobalUI>.Instance.m_setPointInfoPopup.Clear();
         CSingleton<CGlobalUI>.Instance.SetMainUI(m_Parent);
         // The same try_game event is sent through both the Android and the iOS plugin calls.
@@ -115,7 +115,7 @@ public class CChildSelectMissionUI : CChildUI
         IgaworksUnityPluginAOS.Adbrix.retention("try_game_" + CSingleton<CGlobalUI>.Instance.m_nCurrentPlayerGameMapID);
         CSingletonMono<IgaworksADPluginIOS>.Instance.AdbrixFirstTimeExperience("try_game_" + CSingleton<CGlobalUI>.Instance.m_nCurrentPlayerGameMapID);
         CSingletonMono<IgaworksADPluginIOS>.Instance.AdbrixRetention("try_game_" + CSingleton<CGlobalUI>.Instance.m_nCurrentPlayerGameMapID);
-        StartCoroutine(m_Parent.LoadScene(CDefine.GMAE_SCENE_NUMBER, 0f));
+        StartCoroutine(m_Parent.LoadScene(CDefine.SCENENAME_GAMEPLAY, 0f));
 
     }
 
@@ -125,19 +125,19 @@ public class CChildSelectMissionUI : CChildUI
         CMapControl Control = (CMapControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_START_INIT);
 
         //최초 한번만 세팅
-        foreach (int key in Control.m_loadMapList.Keys)
+        foreach (int key in Control.MapInfo.Keys)
         {
             // When no area is set yet (value 0), m_usNowZone ends up as the difficulty of
             // whichever cleared map is enumerated last. If nothing has been cleared, it stays at
             // 1.
             if (0 == CSingleton<CGlobalUI>.Instance.m_eNowArea)
             {
-                if (Control.myStageData.ContainsKey(key))
+                if (Control.MapClearInfo.ContainsKey(key))
                 {
-                    CUserInfo.e_MapResult tempResult = Control.myStageData[key].m_eResult;
-                    if (CUserInfo.e_MapResult.Clear <= tempResult)
+                    CUserInfo.e_MapResult tempResult = Control.MapClearInfo[key].MapResult;
+                    if (CUserInfo.e_MapResult.D <= tempResult)
                     {
-                        m_usNowZone = Control.m_loadMapList[key].m_usDifficulty;
+                        m_usNowZone = Control.MapInfo[key].nWorldIndex;
                     }
                 }
 
@@ -186,11 +186,11 @@ public class CChildSelectMissionUI : CChildUI
                     m_Parent.AddDynamicUI(tempObject.transform, "map_select_list_Panel", nZone.ToString());
                     m_Parent.SetLocalPosition(m_Parent.SbString("demong_stage", nZone, "_set", nZone), Vector3.zero);
 
-                    foreach (int key in Control.m_loadMapList.Keys)
+                    foreach (int key in Control.MapInfo.Keys)
                     {
-                        stMapInfo ltemp = Control.m_loadMapList[key];
+                        stMapInfo ltemp = Control.MapInfo[key];
 
-                        if (0 == ltemp.m_usUniqueID)
+                        if (0 == ltemp.nIndex)
                         {
                             continue;
                         }
@@ -198,18 +198,18 @@ public class CChildSelectMissionUI : CChildUI
                         // Only maps whose area matches the current stage set are wired here: the
                         // set loaded as demong_stage1_set takes area 0, the set for nZone 2 takes
                         // area 1, and so on.
-                        if ((int)ltemp.m_eArea != (nZone - 1))
+                        if ((int)ltemp.m_Difficulty != (nZone - 1))
                         {
                             continue;
                         }
 
-                        ushort index = ltemp.m_usDifficulty;
+                        ushort index = ltemp.nWorldIndex;
 
-                        if (ltemp.m_usOpenUniqueID > 0)
+                        if (ltemp.nNeedIndex > 0)
                         {
-                            if (Control.myStageData.ContainsKey(ltemp.m_usOpenUniqueID))
+                            if (Control.MapClearInfo.ContainsKey(ltemp.nNeedIndex))
                             {
-                                m_Parent.ActiveUI(m_Parent.SbString("Btt_mission", ltemp.m_usStage, index), Control.myStageData.ContainsKey(ltemp.m_usUniqueID), true);
+                                m_Parent.ActiveUI(m_Parent.SbString("Btt_mission", ltemp.nStageIndex, index), Control.MapClearInfo.ContainsKey(ltemp.nIndex), true);
                             }
                         }
 
@@ -220,7 +220,7 @@ public class CChildSelectMissionUI : CChildUI
                         // Difficulty 1 numbers its stages from 0 and the other difficulties from
                         // 1. The first stage of a tab is always enabled, and each later stage
                         // needs the stage before it on the same tab to be cleared.
-                        if (ltemp.m_usDifficulty == 1)
+                        if (ltemp.nWorldIndex == 1)
                         {
                             nTemp = 0;
                         }
@@ -229,13 +229,13 @@ public class CChildSelectMissionUI : CChildUI
                             nTemp = 1;
                         }
 
-                        if (ltemp.m_usStage > nTemp)
+                        if (ltemp.nStageIndex > nTemp)
                         {
                             // This reads the map key stored on the previous stage's button by an
                             // earlier pass of this loop. If that earlier entry has not been
                             // handled yet, obj is null and the stage stays locked, so the result
                             // depends on the enumeration order of m_loadMapList.
-                            object obj = m_Parent.GetUIData(m_Parent.SbString("Btt_mission", (ltemp.m_usStage - 1), index));
+                            object obj = m_Parent.GetUIData(m_Parent.SbString("Btt_mission", (ltemp.nStageIndex - 1), index));
                             if (null != obj)
                             {
                                 int i = (int)obj;
@@ -247,9 +247,9 @@ public class CChildSelectMissionUI : CChildUI
                             bCheckStageClear = true;
                         }
 
-                        m_Parent.ActiveUI(m_Parent.SbString("txt_clear", ltemp.m_usStage, index), Control.CheckStageClear(ltemp.m_usUniqueID), true);
+                        m_Parent.ActiveUI(m_Parent.SbString("txt_clear", ltemp.nStageIndex, index), Control.CheckStageClear(ltemp.nIndex), true);
 
-                        string strBtnName = (m_Parent.SbString("Btt_mission", ltemp.m_usStage, index));
+                        string strBtnName = (m_Parent.SbString("Btt_mission", ltemp.nStageIndex, index));
                         m_Parent.SetUIButtonEnabled(strBtnName, bCheckStageClear, true);
 
                         if (bCheckStageClear)
@@ -340,24 +340,24 @@ public class CChildSelectMissionUI : CChildUI
         CMapControl Control = (CMapControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_START_INIT);
         if (m_bCheckHiddenStage)
         {
-            foreach (int key in Control.m_loadMapList.Keys)
+            foreach (int key in Control.MapInfo.Keys)
             {
                 // A hidden stage is newly opened when it has an unlock requirement
                 // (m_usOpenUniqueID), that required stage has an entry in myStageData, and the
                 // hidden stage itself has none yet.
-                if (Control.m_loadMapList[key].m_usOpenUniqueID > 0 && Control.m_loadMapList[key].m_usDifficulty == i
-                                        && !Control.myStageData.ContainsKey(key) && Control.myStageData.ContainsKey(Control.m_loadMapList[key].m_usOpenUniqueID))
+                if (Control.MapInfo[key].nNeedIndex > 0 && Control.MapInfo[key].nWorldIndex == i
+                                        && !Control.MapClearInfo.ContainsKey(key) && Control.MapClearInfo.ContainsKey(Control.MapInfo[key].nNeedIndex))
                 {
-                    m_Parent.ActiveUI(m_Parent.SbString("eff_mission", Control.m_loadMapList[key].m_usStage, i), true, true);
+                    m_Parent.ActiveUI(m_Parent.SbString("eff_mission", Control.MapInfo[key].nStageIndex, i), true, true);
 
-                    m_Parent.AddFadeUI(m_Parent.SbString("mission_bg", Control.m_loadMapList[key].m_usStage, i), 0.5f, 1f, true);
-                    m_Parent.AddFadeUI(m_Parent.SbString("mission_mark", Control.m_loadMapList[key].m_usStage, i), 0.5f, 1f, true);
-                    m_Parent.AddFadeUI(m_Parent.SbString("txt_mission", Control.m_loadMapList[key].m_usStage, i), 0.5f, 1f, true);
+                    m_Parent.AddFadeUI(m_Parent.SbString("mission_bg", Control.MapInfo[key].nStageIndex, i), 0.5f, 1f, true);
+                    m_Parent.AddFadeUI(m_Parent.SbString("mission_mark", Control.MapInfo[key].nStageIndex, i), 0.5f, 1f, true);
+                    m_Parent.AddFadeUI(m_Parent.SbString("txt_mission", Control.MapInfo[key].nStageIndex, i), 0.5f, 1f, true);
 
                     // SaveOpenStage presumably records the stage in myStageData so the reveal does
                     // not repeat. The file is then saved right away so the reveal also survives a
                     // restart.
-                    Control.SaveOpenStage(Control.m_loadMapList[key].m_usUniqueID); // 저장
+                    Control.SaveOpenStage(Control.MapInfo[key].nIndex); // 저장
                     CSingleton<CFileControl>.Instance.SaveFile(false, false);       //파일 입출력 
                     m_bCheckHiddenStage = false;
                 }
@@ -373,7 +373,7 @@ public class CChildSelectMissionUI : CChildUI
         CSingleton<CGlobalUI>.Instance.m_EMapLevel = (CGlobalUI.E_DIFFICULT)i - 1;
 
         int nIndex;
-        CUser kUser = CSingleton<CClient>.Instance.GetProcedure().GetUserData();
+        CUserInfo kUser = CSingleton<CClient>.Instance.eUser.eUserInfo;
         nIndex = kUser.GetLastSelectMap(i);
 
         string strObj = "Btt_mission";
@@ -405,23 +405,23 @@ public class CChildSelectMissionUI : CChildUI
 
             // If the remembered map has no entry in myStageData, the marker falls back to stage 1
             // of that map's difficulty.
-            if (Control.myStageData.ContainsKey(kMapInfo.m_usUniqueID) == false)
+            if (Control.MapClearInfo.ContainsKey(kMapInfo.nIndex) == false)
             {
-                strObj = m_Parent.SbString("Btt_mission", 1, kMapInfo.m_usDifficulty);
+                strObj = m_Parent.SbString("Btt_mission", 1, kMapInfo.nWorldIndex);
             }
             else
             {
-                strObj = m_Parent.SbString("Btt_mission", kMapInfo.m_usStage, kMapInfo.m_usDifficulty);
+                strObj = m_Parent.SbString("Btt_mission", kMapInfo.nStageIndex, kMapInfo.nWorldIndex);
             }
         }
 
         // go is the character object found in Start. It is parented to the chosen button so the
         // marker follows it, and z = -100 places it in front of the button.
         go.transform.parent = m_Parent.GetUI(strObj).transform;
-        CDefine.g_vPos.x = 0.0f;
-        CDefine.g_vPos.y = 0.0f;
-        CDefine.g_vPos.z = -100.0f;
-        go.transform.localPosition = CDefine.g_vPos;
+        CDefine.vCacheValue.x = 0.0f;
+        CDefine.vCacheValue.y = 0.0f;
+        CDefine.vCacheValue.z = -100.0f;
+        go.transform.localPosition = CDefine.vCacheValue;
         // Only three stage sets are toggled here, so a fourth difficulty would also need this
         // bound raised.
         for (ushort j = 1; j < 4; j++)

@@ -37,7 +37,7 @@ public class CChildShopGachaUI : CChildUI
 
         m_Parent.AddPopupUI("demong_shop_set(Clone)", EChildID.shopGacha);
 
-        CSingleton<CGlobalUI>.Instance.m_shopTab = CGlobalUI.e_ShopTab.gacha;
+        CSingleton<CGlobalUI>.Instance.eShopTab = CGlobalUI.e_ShopTab.gacha;
 
         m_Parent.EditButtonLinkScript("Btt_close", m_Parent, UIButtonMessage.Trigger.OnClick);
         m_Parent.EditButtonLinkFunction("Btt_close", "RemovePopupUI", UIButtonMessage.Trigger.OnClick);

@@ -18,7 +18,7 @@ public class CChildShopGoldUI : CChildUI
 		CShopControl control = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
 		if (control != null)
 		{
-			foreach (int num in control.shopGoldList.Keys)
+			foreach (int num in control.DicGold.Keys)
 			{
 				this.m_Parent.RemoveDynamicUI(this.m_Parent.SbString(new object[]
 				{
@@ -86,7 +86,7 @@ public class CChildShopGoldUI : CChildUI
 		this.m_Parent.SetUIGridSorted("select_shop_grid", true);
 		// Elements from an earlier build are removed first, so running InitScroll again recreates
 		// each package instead of stacking duplicates.
-		foreach (int key in shopControl.shopGoldList.Keys)
+		foreach (int key in shopControl.DicGold.Keys)
 		{
 			this.m_Parent.RemoveDynamicUI(this.m_Parent.SbString(new object[]
 			{
@@ -97,9 +97,9 @@ public class CChildShopGoldUI : CChildUI
 		// Every element and its child widgets are addressed by a base name with the package key
 		// appended. For example, key 3 gives "bonus3", "num3" and "Btt_shop_cash3", so the
 		// prefab's child names must follow that pattern.
-		foreach (int key2 in shopControl.shopGoldList.Keys)
+		foreach (int key2 in shopControl.DicGold.Keys)
 		{
-			stShopPrice stShopPrice = shopControl.shopGoldList[key2];
+			stShopPrice stShopPrice = shopControl.DicGold[key2];
 			if (this.m_Parent.GetUI(this.m_Parent.SbString(new object[]
 			{
 				"shop_gold_element(Clone)",
@@ -111,7 +111,7 @@ public class CChildShopGoldUI : CChildUI
 			}
 			// A zero bonus clears the label explicitly rather than leaving whatever text the
 			// prefab holds.
-			if (stShopPrice.iBonus == 0)
+			if (stShopPrice.bonus == 0)
 			{
 				this.m_Parent.EditUILabelText(this.m_Parent.SbString(new object[]
 				{
@@ -128,7 +128,7 @@ public class CChildShopGoldUI : CChildUI
 				}), this.m_Parent.SbString(new object[]
 				{
 					"+",
-					this.m_Parent.InsertComma(stShopPrice.iBonus.ToString()),
+					this.m_Parent.InsertComma(stShopPrice.bonus.ToString()),
 					"\n보너스 추가"
 				}));
 			}
@@ -151,7 +151,7 @@ public class CChildShopGoldUI : CChildUI
 			{
 				"num",
 				key2
-			}), stShopPrice.strPrice);
+			}), stShopPrice.Name);
 			this.m_Parent.EditUILabelText(this.m_Parent.SbString(new object[]
 			{
 				"present",
@@ -159,9 +159,9 @@ public class CChildShopGoldUI : CChildUI
 			}), this.m_Parent.SbString(new object[]
 			{
 				"명예 포인트\n+ ",
-				stShopPrice.strHonor
+				stShopPrice.presentpoint
 			}));
-			switch (stShopPrice.eEvent)
+			switch (stShopPrice.eventType)
 			{
 			case e_EventType.none:
 				this.m_Parent.ActiveUI(this.m_Parent.SbString(new object[]
@@ -211,14 +211,14 @@ public class CChildShopGoldUI : CChildUI
 			// currency wins, in the order won, cash, AP. If none is positive, iUSD is shown with
 			// the USD label. For example, won 0 and cash 500 shows the cash sprite and num is 500.
 			int num = 0;
-			int num2 = stShopPrice.iPriceWon;
-			int num3 = stShopPrice.iPriceCash;
-			int num4 = stShopPrice.iPriceAP;
-			if (stShopPrice.eEvent == e_EventType.sale)
+			int num2 = stShopPrice.pricemoney;
+			int num3 = stShopPrice.pricecash;
+			int num4 = stShopPrice.pricepoint;
+			if (stShopPrice.eventType == e_EventType.sale)
 			{
-				num2 = stShopPrice.iSalePriceWon;
-				num3 = stShopPrice.iSalePriceCash;
-				num4 = stShopPrice.iSalePriceAP;
+				num2 = stShopPrice.pricemoney;
+				num3 = stShopPrice.salepricecash;
+				num4 = stShopPrice.salepricepoint;
 			}
 			if (num2 > 0)
 			{
@@ -264,7 +264,7 @@ public class CChildShopGoldUI : CChildUI
 			}
 			else
 			{
-				num = stShopPrice.iUSD;
+				num = stShopPrice.priceAndroid;
 				this.m_Parent.ActiveUI(this.m_Parent.SbString(new object[]
 				{
 					"Sprite",
@@ -278,20 +278,20 @@ public class CChildShopGoldUI : CChildUI
 			}
 			// A non-empty strComment overrides the computed price text. The USD label then shows
 			// strCurrency, and cash shows the comment.
-			if (!string.IsNullOrEmpty(stShopPrice.strComment))
+			if (!string.IsNullOrEmpty(stShopPrice.strprice))
 			{
 				this.m_Parent.EditUILabelText(this.m_Parent.SbString(new object[]
 				{
 					"USD",
 					key2
-				}), stShopPrice.strCurrency);
+				}), stShopPrice.strPriceCurrencyCode);
 				this.m_Parent.EditUILabelText(this.m_Parent.SbString(new object[]
 				{
 					"cash",
 					key2
-				}), stShopPrice.strComment);
+				}), stShopPrice.strprice);
 			}
-			else if (stShopPrice.eEvent == e_EventType.sale)
+			else if (stShopPrice.eventType == e_EventType.sale)
 			{
 				this.m_Parent.EditUILabelText(this.m_Parent.SbString(new object[]
 				{
@@ -349,15 +349,15 @@ public class CChildShopGoldUI : CChildUI
 		stShopPrice item = cshopControl.GetShopGold(num);
 		// A package with iPrice 0 never reaches billing. iPrice is also the first argument to
 		// Purchase, so it must stay non-zero for any package that can be bought.
-		if (item.iPrice == 0)
+		if (item.Index == 0)
 		{
 			return;
 		}
-		CDefine.DebugLog("sShopPrice.iIndex : " + item.iPrice);
-		CDefine.DebugLog("sShopPrice.strCodeAndroid : " + item.strCodeAndroid);
+		CDefine.DebugLog("sShopPrice.iIndex : " + item.Index);
+		CDefine.DebugLog("sShopPrice.codeAndroid : " + item.codeAndroid);
 		// Each purchase request gets a fresh Guid, so two taps on the same package produce two
 		// different request ids.
-		BillingManager.Instance.Purchase(item.iPrice, item.strCodeAndroid, Guid.NewGuid());
+		BillingManager.Instance.Purchase(item.Index, item.codeAndroid, Guid.NewGuid());
 		CSingleton<CGlobalUI>.Instance.AddSelectCardEffect(this.m_Parent, obj, null);
 	}
 
@@ -368,8 +368,8 @@ public class CChildShopGoldUI : CChildUI
 	/// </summary>
 	public void BuyAfterProcess(stShopPrice param_ShopPrice)
 	{
-		IgaworksUnityPluginAOS.Adbrix.buy(param_ShopPrice.strCodeAndroid);
-		CSingletonMono<IgaworksADPluginIOS>.Instance.AdbrixBuy(param_ShopPrice.strCodeIOS);
+		IgaworksUnityPluginAOS.Adbrix.buy(param_ShopPrice.codeAndroid);
+		CSingletonMono<IgaworksADPluginIOS>.Instance.AdbrixBuy(param_ShopPrice.codeiOS);
 		CSingleton<CGlobalUI>.Instance.SetMainUI(this.m_Parent);
 		// The purchase popup is closed before the confirmation is shown.
 		this.m_Parent.RemovePopupUI("popup_buy_item_Panel(Clone)");
@@ -378,7 +378,7 @@ public class CChildShopGoldUI : CChildUI
 		{
 			cLanguageControl.GetText(10006043),
 			"\n\n",
-			param_ShopPrice.strPrice
+			param_ShopPrice.Name
 		}), 0, "RemovePopupUI", this.m_Parent);
 	}
 }

@@ -17,7 +17,7 @@ public class CChildShopRingUI : CChildUI {
         if (Control != null) {
             // Removes one element per key in m_setEtc, including keys of non-item entries that
             // never had an element. Names are the clone name plus the key, as built in InitScroll.
-            foreach (int nIndex in Control.m_setEtc.Keys) {
+            foreach (int nIndex in Control.DicEtc.Keys) {
                 m_Parent.RemoveDynamicUI("shop_ring_element(Clone)" + nIndex.ToString());
             }
         }
@@ -40,7 +40,7 @@ public class CChildShopRingUI : CChildUI {
         m_Parent.AddPopupUI("demong_shop_set(Clone)", EChildID.shopRing);
 
         // Records this tab so the shop can reopen on it.
-        CSingleton<CGlobalUI>.Instance.m_eLastShopTab = CGlobalUI.e_ShopTab.ring;
+        CSingleton<CGlobalUI>.Instance.eShopTab = CGlobalUI.e_ShopTab.ring;
 
         m_Parent.EditButtonLinkScript("Btt_close", m_Parent, UIButtonMessage.Trigger.OnClick);
         m_Parent.EditButtonLinkFunction("Btt_close",    "RemovePopupUI",            UIButtonMessage.Trigger.OnClick);
@@ -83,7 +83,7 @@ public class CChildShopRingUI : CChildUI {
     }
 
     void EH_btn_GoBack() {
-        StartCoroutine(m_Parent.LoadScene(CDefine.ScenePrev, 0.0f));
+        StartCoroutine(m_Parent.LoadScene(CDefine.SCENENAME_MAIN, 0.0f));
     }
 
     #region menu event handlers
@@ -102,17 +102,17 @@ public class CChildShopRingUI : CChildUI {
 
         if (bRebuild) {
             // 기존 리스트 전부 제거
-            foreach (int nIndex in Control.m_setEtc.Keys) {
+            foreach (int nIndex in Control.DicEtc.Keys) {
                 m_Parent.RemoveDynamicUI("shop_ring_element(Clone)" + nIndex.ToString());
             }
         }
 
-        foreach (int nIndex in Control.m_setEtc.Keys) {
-            stShopPrice sPrice = Control.m_setEtc[nIndex];
+        foreach (int nIndex in Control.DicEtc.Keys) {
+            stShopPrice sPrice = Control.DicEtc[nIndex];
 
             // Only item-type entries get a row. Character entries are read only by the ownership
             // checks for 501.
-            if (sPrice.m_eType != stShopPrice.e_EtcType.item) {
+            if (sPrice.etcType != stShopPrice.e_EtcType.system) {
                 continue;
             }
 
@@ -128,23 +128,23 @@ public class CChildShopRingUI : CChildUI {
             }
 
             MakeItemEtc(nIndex, sPrice);
-            m_Parent.EditUISprite("item_image" + nIndex.ToString(), sPrice.m_strIcon);
-            m_Parent.EditUILabelText("name" + nIndex.ToString(), sPrice.m_strName);
+            m_Parent.EditUISprite("item_image" + nIndex.ToString(), sPrice.icon_filename);
+            m_Parent.EditUILabelText("name" + nIndex.ToString(), sPrice.Name);
             // Long press carries the entry's m_nIndex, while the buy button below carries the
             // dictionary key. Handlers look entries up by that key through GetShopEtc.
-            m_Parent.SetUIData("item_image" + nIndex.ToString(), sPrice.m_nIndex, UIButtonMessage.Trigger.OnLongPress);
+            m_Parent.SetUIData("item_image" + nIndex.ToString(), sPrice.Index, UIButtonMessage.Trigger.OnLongPress);
 
-            m_Parent.EditUILabelText("present" + nIndex.ToString(), sPrice.m_strPresent);
+            m_Parent.EditUILabelText("present" + nIndex.ToString(), sPrice.presentpoint.ToString());
             m_Parent.ActiveUI("havemessage" + nIndex.ToString(), false);
 
             // 버튼 이벤트 설정
             m_Parent.EditButtonLinkScript("Btt_buy_cash" + nIndex.ToString(), this, UIButtonMessage.Trigger.OnClick);
             // The handler is chosen by m_nIndex, but MakeItemEtc switches on the key. Both must
             // agree for the special rows to behave consistently.
-            if (sPrice.m_nIndex == 501) {
+            if (sPrice.Index == 501) {
                 m_Parent.EditButtonLinkFunction("Btt_buy_cash" + nIndex.ToString(), "EH_btn_check", UIButtonMessage.Trigger.OnClick);
             }
-            else if (sPrice.m_nIndex == 601) {
+            else if (sPrice.Index == 601) {
                 m_Parent.EditButtonLinkFunction("Btt_buy_cash" + nIndex.ToString(), "EH_btn_gold", UIButtonMessage.Trigger.OnClick);
             }
             else {
@@ -156,7 +156,7 @@ public class CChildShopRingUI : CChildUI {
 
             // An event type outside these four cases leaves effect_new in whatever state the
             // prefab or a previous refresh left it.
-            switch (sPrice.m_eEventType) {
+            switch (sPrice.eventType) {
             case e_EventType.none:
                 m_Parent.ActiveUI("effect_new" + nIndex.ToString(), false);
                 break;
@@ -175,7 +175,7 @@ public class CChildShopRingUI : CChildUI {
             }
         }
 
-        m_Parent.StartCoroutine(m_Parent.UIDraggablePanelRestrictWithinBoundsForce("select_shop_Panel"));
+        m_Parent.StartCoroutine(m_Parent.UIDraggablePanelRestrictWithinBoundsForce("select_shop_Panel", 0.0f));
         m_Parent.SetUIGridRepositionNow("select_shop_grid", true);
     }
 
@@ -183,14 +183,14 @@ public class CChildShopRingUI : CChildUI {
         bool bExist = true;
         int nPrice = 0;
         byte bKind = 0;
-        int nWone = sPrice.m_nWone;
-        int nRealMoney = sPrice.m_nGold;
-        int nGold = sPrice.m_nRealMoney;
+        int nWone = sPrice.pricemoney;
+        int nRealMoney = sPrice.pricegold;
+        int nGold = sPrice.pricecash;
         // 기간내 할인 지원
-        if (sPrice.m_eEventType == e_EventType.sale) {
-            nWone = sPrice.m_nSaleWone;
-            nRealMoney = sPrice.m_nSaleRealMoney;
-            nGold = sPrice.m_nSaleGold;
+        if (sPrice.eventType == e_EventType.sale) {
+            nWone = sPrice.pricemoney;
+            nRealMoney = sPrice.salepricecash;
+            nGold = sPrice.salepricegold;
         }
 
         // The price comes from the first positive field in the order wone, real money, gold. For
@@ -215,19 +215,19 @@ public class CChildShopRingUI : CChildUI {
             m_Parent.ActiveUI("USD" + nIndex, false);
         }
         else {
-            nPrice = sPrice.m_nPrice;
+            nPrice = sPrice.priceAndroid;
             m_Parent.ActiveUI("Sprite" + nIndex, false);
             m_Parent.ActiveUI("USD" + nIndex, true);
         }
 
         // A non-empty money resource string overrides every formatted price below. m_strPrice then
         // goes into the USD label.
-        if (!string.IsNullOrEmpty(sPrice.m_strMoneyResource)) {
-            m_Parent.EditUILabelText("USD" + nIndex, sPrice.m_strPrice); // 주어진 리소스 우선 적용
-            m_Parent.EditUILabelText("cash" + nIndex, sPrice.m_strMoneyResource);
+        if (!string.IsNullOrEmpty(sPrice.strprice)) {
+            m_Parent.EditUILabelText("USD" + nIndex, sPrice.strPriceCurrencyCode); // 주어진 리소스 우선 적용
+            m_Parent.EditUILabelText("cash" + nIndex, sPrice.strprice);
         }
         else {
-            if (sPrice.m_eEventType == e_EventType.sale) {
+            if (sPrice.eventType == e_EventType.sale) {
                 m_Parent.EditUILabelText("USD" + nIndex, "KRW");
                 m_Parent.EditUILabelText("cash" + nIndex, m_Parent.InsertComma("" + nPrice));
                 // The sale price is tinted green (0, 1, 108/255 ≈ 0.42).
@@ -259,10 +259,10 @@ public class CChildShopRingUI : CChildUI {
             bool bShopCharExist = true;
             // Stops at the first shop character not owned. With no character entries,
             // bShopCharExist stays true.
-            foreach (KeyValuePair<int, stShopPrice> kvp in ControlShop.m_setEtc) {
-                if (kvp.Value.m_eType == stShopPrice.e_EtcType.character) {
+            foreach (KeyValuePair<int, stShopPrice> kvp in ControlShop.DicEtc) {
+                if (kvp.Value.etcType == stShopPrice.e_EtcType.character) {
                     stCharacterInfo sCharinfo = ControlChar.GetCharacterInfoByShopCharacter(kvp.Key);
-                    bShopCharExist = CSingleton<CClient>.Instance.m_TestData.m_BasicCard.CheckCharacter(sCharinfo.m_nIndex);
+                    bShopCharExist = CSingleton<CClient>.Instance.eUser.eUserInfo.CheckCharacter(sCharinfo.Index);
                     if (!bShopCharExist) {
                         break;
                     }
@@ -270,24 +270,24 @@ public class CChildShopRingUI : CChildUI {
             }
             // The buy button stays visible while any of the three flags or any shop character is
             // still missing. The owned text appears only when all are present.
-            m_Parent.ActiveUI("Btt_buy_cash" + nIndex, !CSingleton<CClient>.Instance.m_TestData.m_BasicCard.m_bShopBonusATK || !CSingleton<CClient>.Instance.m_TestData.m_BasicCard.m_bShopBonusHP || !CSingleton<CClient>.Instance.m_TestData.m_BasicCard.m_bShopAutoMission || !bShopCharExist);
-            m_Parent.ActiveUI("txt_exist" + nIndex, (CSingleton<CClient>.Instance.m_TestData.m_BasicCard.m_bShopBonusATK && CSingleton<CClient>.Instance.m_TestData.m_BasicCard.m_bShopBonusHP && CSingleton<CClient>.Instance.m_TestData.m_BasicCard.m_bShopAutoMission && bShopCharExist) == bExist);
+            m_Parent.ActiveUI("Btt_buy_cash" + nIndex, !CSingleton<CClient>.Instance.eUser.eUserInfo.bFlagAdmob || !CSingleton<CClient>.Instance.eUser.eUserInfo.bExpUp || !CSingleton<CClient>.Instance.eUser.eUserInfo.bGoldUp || !bShopCharExist);
+            m_Parent.ActiveUI("txt_exist" + nIndex, (CSingleton<CClient>.Instance.eUser.eUserInfo.bFlagAdmob && CSingleton<CClient>.Instance.eUser.eUserInfo.bExpUp && CSingleton<CClient>.Instance.eUser.eUserInfo.bGoldUp && bShopCharExist) == bExist);
             m_Parent.ActiveUI("gold" + nIndex, false);
             break;
         }
             case 502:
-                m_Parent.ActiveUI("Btt_buy_cash" + nIndex, !CSingleton<CClient>.Instance.m_TestData.m_BasicCard.m_bShopBonusATK);
-                m_Parent.ActiveUI("txt_exist" + nIndex, CSingleton<CClient>.Instance.m_TestData.m_BasicCard.m_bShopBonusATK == bExist);
+                m_Parent.ActiveUI("Btt_buy_cash" + nIndex, !CSingleton<CClient>.Instance.eUser.eUserInfo.bFlagAdmob);
+                m_Parent.ActiveUI("txt_exist" + nIndex, CSingleton<CClient>.Instance.eUser.eUserInfo.bFlagAdmob == bExist);
                 m_Parent.ActiveUI("gold" + nIndex, false);
                 break;
             case 503:
-                m_Parent.ActiveUI("Btt_buy_cash" + nIndex, !CSingleton<CClient>.Instance.m_TestData.m_BasicCard.m_bShopBonusHP);
-                m_Parent.ActiveUI("txt_exist" + nIndex, CSingleton<CClient>.Instance.m_TestData.m_BasicCard.m_bShopBonusHP == bExist);
+                m_Parent.ActiveUI("Btt_buy_cash" + nIndex, !CSingleton<CClient>.Instance.eUser.eUserInfo.bExpUp);
+                m_Parent.ActiveUI("txt_exist" + nIndex, CSingleton<CClient>.Instance.eUser.eUserInfo.bExpUp == bExist);
                 m_Parent.ActiveUI("gold" + nIndex, false);
                 break;
             case 504:
-                m_Parent.ActiveUI("Btt_buy_cash" + nIndex, !CSingleton<CClient>.Instance.m_TestData.m_BasicCard.m_bShopAutoMission);
-                m_Parent.ActiveUI("txt_exist" + nIndex, CSingleton<CClient>.Instance.m_TestData.m_BasicCard.m_bShopAutoMission == bExist);
+                m_Parent.ActiveUI("Btt_buy_cash" + nIndex, !CSingleton<CClient>.Instance.eUser.eUserInfo.bGoldUp);
+                m_Parent.ActiveUI("txt_exist" + nIndex, CSingleton<CClient>.Instance.eUser.eUserInfo.bGoldUp == bExist);
                 m_Parent.ActiveUI("gold" + nIndex, false);
                 break;
             case 601:
@@ -306,7 +306,7 @@ public class CChildShopRingUI : CChildUI {
 
         stShopPrice sPrice = Control.GetShopEtc(nIndex);
 
-        if (sPrice.m_nIndex != 501) {
+        if (sPrice.Index != 501) {
             return;
         }
 
@@ -315,10 +315,10 @@ public class CChildShopRingUI : CChildUI {
         // Unlike MakeItemEtc, this loop stops at the first owned character. It stays false when
         // there are no character entries.
         bool bShopCharExist = false;
-        foreach (KeyValuePair<int, stShopPrice> kvp in Control.m_setEtc) {
-            if (kvp.Value.m_eType == stShopPrice.e_EtcType.character) {
+        foreach (KeyValuePair<int, stShopPrice> kvp in Control.DicEtc) {
+            if (kvp.Value.etcType == stShopPrice.e_EtcType.character) {
                 stCharacterInfo sCharinfo = ControlChar.GetCharacterInfoByShopCharacter(kvp.Key);
-                bShopCharExist = CSingleton<CClient>.Instance.m_TestData.m_BasicCard.CheckCharacter(sCharinfo.m_nIndex);
+                bShopCharExist = CSingleton<CClient>.Instance.eUser.eUserInfo.CheckCharacter(sCharinfo.Index);
                 if (bShopCharExist) {
                     break;
                 }
@@ -327,7 +327,7 @@ public class CChildShopRingUI : CChildUI {
 
         // Buys directly only when nothing in the bundle is owned yet. Otherwise a confirmation
         // popup is shown, and its OK calls EH_btn_etc with the same key as its data.
-        if (!CSingleton<CClient>.Instance.m_TestData.m_BasicCard.m_bShopBonusATK && !CSingleton<CClient>.Instance.m_TestData.m_BasicCard.m_bShopBonusHP && !CSingleton<CClient>.Instance.m_TestData.m_BasicCard.m_bShopAutoMission && !bShopCharExist) {
+        if (!CSingleton<CClient>.Instance.eUser.eUserInfo.bFlagAdmob && !CSingleton<CClient>.Instance.eUser.eUserInfo.bExpUp && !CSingleton<CClient>.Instance.eUser.eUserInfo.bGoldUp && !bShopCharExist) {
             EH_btn_etc(obj);
         }
         else {
@@ -346,16 +346,16 @@ public class CChildShopRingUI : CChildUI {
 
         stShopPrice sPrice = Control.GetShopEtc(nIndex);
         // GetShopEtc yields m_nIndex 0 for an unknown key, and that is treated as "no entry".
-        if (sPrice.m_nIndex == 0) {
+        if (sPrice.Index == 0) {
             return;
         }
         // Closes the confirmation popup when the purchase came through EH_btn_check.
         m_Parent.EH_btn_popup_set_ok_no_NO();
 
-        CDefine.DebugLog("sShopPrice.iIndex : " + sPrice.m_nIndex);
-        CDefine.DebugLog("sShopPrice.strCodeAndroid : " + sPrice.m_strCodeAndroid);
+        CDefine.DebugLog("sShopPrice.iIndex : " + sPrice.Index);
+        CDefine.DebugLog("sShopPrice.strCodeAndroid : " + sPrice.codeAndroid);
         // A new GUID is made for every purchase attempt.
-        BillingManager.Instance.Purchase(sPrice.m_nIndex, sPrice.m_strCodeAndroid, System.Guid.NewGuid());
+        BillingManager.Instance.Purchase(sPrice.Index, sPrice.codeAndroid, System.Guid.NewGuid());
         
         CSingleton<CGlobalUI>.Instance.AddSelectCardEffect(m_Parent, obj);
     }
@@ -368,15 +368,15 @@ public class CChildShopRingUI : CChildUI {
 
         CShopControl Control = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
         stShopPrice sPrice = Control.GetShopEtc(nIndex);
-        if (sPrice.m_nIndex == 0) {
+        if (sPrice.Index == 0) {
             return;
         }
 
-        int nGold = sPrice.m_nGold;
+        int nGold = sPrice.pricegold;
 
         // Gold is checked only here, before the confirmation popup. EH_btn_BuyOK subtracts without
         // checking again.
-        if (CSingleton<CClient>.Instance.m_TestData.m_BasicCard.m_nMoneyGold < nGold) { // 골드 부족
+        if (CSingleton<CClient>.Instance.eUser.eUserInfo.nGold < nGold) { // 골드 부족
             m_Parent.OpenNeedGoldPopup();
             return;
         }
@@ -389,7 +389,7 @@ public class CChildShopRingUI : CChildUI {
 
         stShopPrice sPrice = Control.GetShopEtc(nIndex);
 
-        if (sPrice.m_nIndex == 0) {
+        if (sPrice.Index == 0) {
             return;
         }
 
@@ -408,7 +408,7 @@ public class CChildShopRingUI : CChildUI {
         m_Parent.EditButtonLinkScript("Btt_buy_item_Q_cancel" + strKind, m_Parent, UIButtonMessage.Trigger.OnClick);
         m_Parent.EditButtonLinkFunction("Btt_buy_item_Q_cancel" + strKind, "RemovePopupUI", UIButtonMessage.Trigger.OnClick);
 
-        m_Parent.EditUILabelText("popup_txt_goods" + strKind, sPrice.m_strName);
+        m_Parent.EditUILabelText("popup_txt_goods" + strKind, sPrice.Name);
     }
 
     void EH_btn_BuyOK(object obj) {
@@ -419,14 +419,14 @@ public class CChildShopRingUI : CChildUI {
 
         CShopControl Control = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
         stShopPrice sPrice = Control.GetShopEtc(nIndex);
-        if (sPrice.m_nIndex == 0) {
+        if (sPrice.Index == 0) {
             return;
         }
        
         m_Parent.RemovePopupUI("popup_buy_item_Q_Panel(Clone)_upgrade");
 
         // Gold is subtracted first, then the main UI is refreshed and the result is saved.
-        CSingleton<CClient>.Instance.m_TestData.m_BasicCard.m_nMoneyGold -= sPrice.m_nGold;
+        CSingleton<CClient>.Instance.eUser.eUserInfo.nGold -= sPrice.pricegold;
 
         // 갱신
         CSingleton<CGlobalUI>.Instance.SetMainUI(m_Parent);
@@ -445,7 +445,7 @@ public class CChildShopRingUI : CChildUI {
         // update in place.
         StartCoroutine(InitScroll(0.0f, false));
         CLanguageControl Lang = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-        CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(Lang.GetText(10006043) + "\n\n" + sPrice.m_strMessage, 0, "RemovePopupUI", m_Parent);
+        CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(Lang.GetText(10006043) + "\n\n" + sPrice.Name, 0, "RemovePopupUI", m_Parent);
     }
 
     #endregion

@@ -41,6 +41,7 @@ public class CCollisionProcess : MonoBehaviour
     public bool m_bEnable_OnOneFrame = false;
     public float m_fDamage_Up;
     public float m_fAttackRatio;
+    public float afterEffectscale;      // 약점 링 두께
     //------ 
     CUnit m_UnitUser;
     CMissile m_MissileUser;
@@ -77,11 +78,11 @@ public class CCollisionProcess : MonoBehaviour
         enabled = bEnable;
         if (GetComponent<Collider>() != null)
             GetComponent<Collider>().enabled = bEnable;
-        if (m_UnitUser != null && m_UnitUser.m_UnitInfo != null)
+        if (m_UnitUser != null && m_UnitUser.UnitInfo != null)
         {
             // Units flagged to deactivate their collider stay off, unless this collider belongs to
             // a missile.
-            if (m_UnitUser.m_UnitInfo.m_bDeactivateCollider
+            if (m_UnitUser.UnitInfo.m_bDeactivateCollider
                 && m_MissileUser == null)
             {
                 enabled = false;
@@ -154,7 +155,7 @@ public class CCollisionProcess : MonoBehaviour
                 //-------------------
                 if (m_UnitUser != null)
                 {
-                    if (m_UnitUser.m_eUnitType == CUnit.e_UnitType.user)
+                    if (m_UnitUser.UnitType == CUnit.e_UnitType.user)
                     {
                         // For user skills 105 and 106 the hit is still recorded but shows no
                         // effect and leaves the missile alive.
@@ -163,7 +164,7 @@ public class CCollisionProcess : MonoBehaviour
                     }
                 }
 
-                pUIManager.AddDamageFX(m_MissileUser.m_MDInfo.m_vTargetPos, m_MissileUser.m_cvWorldPos.m_v3RealPos, m_MissileUser.m_MDInfo.m_fDamage);
+                pUIManager.AddDamageFX(m_MissileUser.m_MDInfo.m_vTargetPos, m_MissileUser.m_Position, m_MissileUser.m_MDInfo.m_fDamage);
                 pSoundManager.AddPlay(m_MissileUser.m_MDInfo.m_iHitSoundIndex);
                 //------------------------
                 if (m_MissileUser.m_MDInfo.m_eDestroyType != stMissileInfo.e_Destroy.impossibleImmuneWall)
@@ -172,7 +173,7 @@ public class CCollisionProcess : MonoBehaviour
                     CMissileManager pMissileManager = (CMissileManager)Manager(CManager.EManagerID.MI_MISSILE_MANAGER);
                     // Every destroy type except impossibleImmuneWall is removed on hitting
                     // geometry.
-                    pMissileManager.RemoveMissile(m_MissileUser.m_nHandle);
+                    pMissileManager.RemoveMissile(m_MissileUser.m_Key);
                 }                
             }
             //------
@@ -186,27 +187,27 @@ public class CCollisionProcess : MonoBehaviour
             if (m_MissileUser == null)
                 return false;
             //----------
-            if (m_MissileUser.m_UnitOwner == null)
+            if (m_MissileUser.m_pUnit == null)
                 return false;
             //----------
-            if (pTarget.m_MissileUser.m_UnitOwner == null)
+            if (pTarget.m_MissileUser.m_pUnit == null)
                 return false;
             //----------
-            if (pTarget.m_MissileUser.m_UnitOwner.m_iUnitHandle == m_MissileUser.m_UnitOwner.m_iUnitHandle)
+            if (pTarget.m_MissileUser.m_pUnit.UnitIndex == m_MissileUser.m_pUnit.UnitIndex)
                 return false;
 
             //--------------
             CUnitManager pUnitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
             //--------------
-            if (!pUnitManager.AttackAble(pTarget.m_MissileUser.m_UnitOwner, m_MissileUser.m_UnitOwner, false, true))
+            if (!pUnitManager.AttackAble(pTarget.m_MissileUser.m_pUnit, m_MissileUser.m_pUnit, false, true))
                 return false;
 
             //------------------------            
-            if (IsHit(cHitInfo.e_Type.missile, pTarget.m_MissileUser.m_nHandle, pTarget.m_MissileUser.m_MDInfo.m_strObjectName))
+            if (IsHit(cHitInfo.e_Type.missile, pTarget.m_MissileUser.m_Key, pTarget.m_MissileUser.m_MDInfo.m_strObjectName))
                 return false;            
             // Missile against missile only counts between different owners that AttackAble allows,
             // and each opposing missile handle is handled once.
-            AddHit(cHitInfo.e_Type.missile, pTarget.m_MissileUser.m_nHandle, pTarget.m_MissileUser.m_MDInfo.m_strObjectName);
+            AddHit(cHitInfo.e_Type.missile, pTarget.m_MissileUser.m_Key, pTarget.m_MissileUser.m_MDInfo.m_strObjectName);
 
             //------------------------            
             if (m_MissileUser.m_MDInfo.m_eDestroyType != stMissileInfo.e_Destroy.immuneMissile)
@@ -218,22 +219,22 @@ public class CCollisionProcess : MonoBehaviour
                     //--------------                
                     CUIManager pUIManager = (CUIManager)Manager(CManager.EManagerID.MI_UI_MANAGER);
                     CSoundManager pSoundManager = (CSoundManager)Manager(CManager.EManagerID.MI_SOUND_MANAGER);
-                    pUIManager.AddDamageFX(pTarget.m_MissileUser.m_MDInfo.m_vTargetPos, pTarget.m_MissileUser.m_cvWorldPos.m_v3RealPos, pTarget.m_MissileUser.m_MDInfo.m_fDamage);
+                    pUIManager.AddDamageFX(pTarget.m_MissileUser.m_MDInfo.m_vTargetPos, pTarget.m_MissileUser.m_Position, pTarget.m_MissileUser.m_MDInfo.m_fDamage);
                     pSoundManager.AddPlay(pTarget.m_MissileUser.m_MDInfo.m_iHitSoundIndex);                    
                     //----------
                     if (pTarget.m_MissileUser.m_MDInfo.m_eDestroyType == stMissileInfo.e_Destroy.possibleImmuneWall)
                     {
                         CMissileManager pMissileManager = (CMissileManager)Manager(CManager.EManagerID.MI_MISSILE_MANAGER);
-                        pMissileManager.RemoveMissile(pTarget.m_MissileUser.m_nHandle);
+                        pMissileManager.RemoveMissile(pTarget.m_MissileUser.m_Key);
                     }                    
                     //--------------                
-                    pUIManager.AddDamageFX(m_MissileUser.m_MDInfo.m_vTargetPos, m_MissileUser.m_cvWorldPos.m_v3RealPos, m_MissileUser.m_MDInfo.m_fDamage);
+                    pUIManager.AddDamageFX(m_MissileUser.m_MDInfo.m_vTargetPos, m_MissileUser.m_Position, m_MissileUser.m_MDInfo.m_fDamage);
                     pSoundManager.AddPlay(m_MissileUser.m_MDInfo.m_iHitSoundIndex);                   
                     //----------
                     if (m_MissileUser.m_MDInfo.m_eDestroyType == stMissileInfo.e_Destroy.possibleImmuneWall)
                     {
                         CMissileManager pMissileManager = (CMissileManager)Manager(CManager.EManagerID.MI_MISSILE_MANAGER);
-                        pMissileManager.RemoveMissile(m_MissileUser.m_nHandle);
+                        pMissileManager.RemoveMissile(m_MissileUser.m_Key);
                     }                    
                 }
             }
@@ -260,7 +261,7 @@ public class CCollisionProcess : MonoBehaviour
             // A missile whose handle the manager no longer returns has already been removed and
             // must not deal damage.
             CMissileManager pMissileManager = (CMissileManager)Manager(CManager.EManagerID.MI_MISSILE_MANAGER);
-            if (pMissileManager.GetMissile(m_MissileUser.m_nHandle) == null)
+            if (pMissileManager.GetMissile(m_MissileUser.m_Key) == null)
                 return false;
         }
         //-------
@@ -272,40 +273,40 @@ public class CCollisionProcess : MonoBehaviour
         }
 
         //-------
-        switch (pTarget.m_UnitUser.m_eUnitType)
+        switch (pTarget.m_UnitUser.UnitType)
         {
             case CUnit.e_UnitType.user:
             case CUnit.e_UnitType.monster:
             case CUnit.e_UnitType.mercenary:
             case CUnit.e_UnitType.Object:
                 //----------
-                if (IsHit(cHitInfo.e_Type.unit, pTarget.m_UnitUser.m_iUnitHandle, pTarget.m_UnitUser.m_NetState.m_pObject.name))
+                if (IsHit(cHitInfo.e_Type.unit, pTarget.m_UnitUser.UnitIndex, pTarget.m_UnitUser.Visual.m_fxRoot.name))
                     return false;                
                 // Unit hits are keyed by unit handle, so each target takes damage at most once per
                 // activation.
-                AddHit(cHitInfo.e_Type.unit, pTarget.m_UnitUser.m_iUnitHandle, pTarget.m_UnitUser.m_NetState.m_pObject.name);
+                AddHit(cHitInfo.e_Type.unit, pTarget.m_UnitUser.UnitIndex, pTarget.m_UnitUser.Visual.m_fxRoot.name);
 
                 bool bSilverArrow = false;
-                if( m_UnitUser.m_eUnitType == CUnit.e_UnitType.user )
+                if( m_UnitUser.UnitType == CUnit.e_UnitType.user )
                 {
                     if( m_iSkillIndex != 0 )
                     {
-                        CPlayerSkill pSkill = m_UnitUser.m_SkillControllor.GetHavePlayerSkill(m_iSkillIndex);
+                        CPlayerSkill pSkill = m_UnitUser.PlayerUnit.GetHavePlayerSkill(m_iSkillIndex);
                         if( pSkill != null )
                         {
-                            if( pSkill.m_SkillInfo.m_eSkillType == stSkillInfo.e_Type.silverArrow )
+                            if( pSkill.stSI.enumType == stSkillInfo.e_Type.silverArrow )
                             {
                                 CSkillControl pSkillControl = (CSkillControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SKILL_CONTROL);
                                 stSkillOption pSilverArrowOption = pSkillControl.GetSkillOption(stSkillOption.e_Type.silverArrow_penetrate);
                                 //--------------
-                                byte SilverArrowLevel = pSkill.m_PlayerSkillInfo.GetOptionLevel(stSkillOption.e_Type.silverArrow_penetrate);
+                                byte SilverArrowLevel = pSkill.equipSkill.GetOptionLevel(stSkillOption.e_Type.silverArrow_penetrate);
                                 if( SilverArrowLevel != 0 )
                                 {
                                     // Number of targets allowed to pass through: 1 + base +
                                     // per-level step times (level - 1); base 2, step 1 at level 3
                                     // gives 5, so the missile survives while fewer than 5 hits are
                                     // recorded.
-                                    int num = 1 + ((int)pSilverArrowOption.m_wanOption + ((int)pSilverArrowOption.m_iOptionPerLvUp * (SilverArrowLevel - 1)));
+                                    int num = 1 + ((int)pSilverArrowOption.Value + ((int)pSilverArrowOption.Value2 * (SilverArrowLevel - 1)));
                                     if( m_listHitInfo.Count < num )
                                         bSilverArrow = true;
                                 }                                
@@ -313,16 +314,16 @@ public class CCollisionProcess : MonoBehaviour
 
                             // Multi-shot keeps its own per-skill record of monsters hit, so
                             // separate arrows from one cast cannot strike the same monster twice.
-                            if( pSkill.m_SkillInfo.m_iIndex == 106 )
+                            if( pSkill.stSI.skill_index == 106 )
                             {
                                 CPlayerSkillMultiShot pMultiShot = (CPlayerSkillMultiShot)pSkill;
-                                if( pMultiShot.IsHitMonster( pTarget.m_UnitUser.m_iUnitHandle ) )
+                                if( pMultiShot.IsHitMonster( pTarget.m_UnitUser.UnitIndex ) )
                                 {
                                     return false;
                                 }
                                 else
                                 {
-                                    pMultiShot.AddHitMonster( pTarget.m_UnitUser.m_iUnitHandle );
+                                    pMultiShot.AddHitMonster( pTarget.m_UnitUser.UnitIndex );
                                 }
                             }
                         }
@@ -340,26 +341,26 @@ public class CCollisionProcess : MonoBehaviour
                 Ray RayTargetEnd = new Ray(GetComponent<Collider>().transform.position, transform.forward);
 
                 if (m_MissileUser != null
-                    && m_MissileUser.m_StartingPoint != null
-                    && m_MissileUser.m_StartingPoint.m_pObject != null
-                    && m_MissileUser.m_StartingPoint.m_Bone != null)
+                    && m_MissileUser.m_pUnit != null
+                    && m_MissileUser.m_pUnit.Visual.m_dicSocket != null
+                    && m_MissileUser.m_pUnit.Visual.m_dicSocket.ContainsKey(m_MissileUser.m_PositionType))
                 {
-                    ObjTargetPoint = m_MissileUser.m_StartingPoint.m_Bone;
-                    Vector3 v3Direction = (m_MissileUser.m_v3MyTargetPos - ObjTargetPoint.position).normalized;
+                    ObjTargetPoint = m_MissileUser.m_pUnit.Visual.m_dicSocket[m_MissileUser.m_PositionType];
+                    Vector3 v3Direction = (m_MissileUser.m_TargetPosition - ObjTargetPoint.position).normalized;
                     RayTargetEnd = new Ray(ObjTargetPoint.position, v3Direction);
                 }                                
 
                 // Each non-body, non-weapon part of the target is enabled in turn and tested
                 // against the ray, and the first one crossed becomes the damaged part.
-                for (int i = 0; i < pTarget.GetUnit().m_UnitController.Count; i++)
+                for (int i = 0; i < pTarget.GetUnit().collisionList.Count; i++)
                 {
-                    if (pTarget.GetUnit().m_UnitController[i].m_eCollisionPart != CCollisionProcess.e_CollisionPart.BODY
-                        && pTarget.GetUnit().m_UnitController[i].m_eCollisionPart != CCollisionProcess.e_CollisionPart.WEAPON)
+                    if (pTarget.GetUnit().collisionList[i].m_eCollisionPart != CCollisionProcess.e_CollisionPart.BODY
+                        && pTarget.GetUnit().collisionList[i].m_eCollisionPart != CCollisionProcess.e_CollisionPart.WEAPON)
                     {
-                        pTarget.GetUnit().EnableOnOneHitCollision(pTarget.GetUnit().m_UnitController[i].m_eCollisionPart);
-                        if (pTarget.GetUnit().m_UnitController[i].GetComponent<Collider>().bounds.IntersectRay(RayTargetEnd))
+                        pTarget.GetUnit().EnableOnOneHitCollision(pTarget.GetUnit().collisionList[i].m_eCollisionPart);
+                        if (pTarget.GetUnit().collisionList[i].GetComponent<Collider>().bounds.IntersectRay(RayTargetEnd))
                         {
-                            pTarget = pTarget.GetUnit().m_UnitController[i];                            
+                            pTarget = pTarget.GetUnit().collisionList[i];                            
                             break;
                         }
                     }
@@ -386,11 +387,11 @@ public class CCollisionProcess : MonoBehaviour
                // Hit points below half the target height are lifted to half height above the
                // target's position.
                if (v3_OnCollisonPoint.y < pTarget.m_UnitUser.GetHeight() * 0.5f)
-                    v3_OnCollisonPoint.y = pTarget.m_UnitUser.m_cvWorldPos.m_v3RealPos.y + pTarget.m_UnitUser.GetHeight() * 0.5f;
+                    v3_OnCollisonPoint.y = pTarget.m_UnitUser.move.curPos.y + pTarget.m_UnitUser.GetHeight() * 0.5f;
                 //---------
                 //자기 타격값
-                if(m_UnitUser.m_eUnitType == CUnit.e_UnitType.user)
-                    m_UnitUser.m_SkillControllor.OnHitInfo.Add(pTarget.m_UnitUser.m_iUnitHandle);
+                if(m_UnitUser.UnitType == CUnit.e_UnitType.user)
+                    m_UnitUser.PlayerUnit.m_listHitUnitNum.Add(pTarget.m_UnitUser.UnitIndex);
                 //---------
                 CUnitManager pUnitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
                 pUnitManager.DamageProcess(m_UnitUser, pTarget.m_UnitUser
@@ -403,7 +404,7 @@ public class CCollisionProcess : MonoBehaviour
                     , nComboIndex
                     , m_iSkillIndex
                     , 1f
-                    , CSingleton<CInput>.Instance.m_vPointerToWoldMouse
+                    , CSingleton<CInput>.Instance.AutoFire
                     , eDamageType);
 
                 if (m_MissileUser != null)
@@ -418,11 +419,11 @@ public class CCollisionProcess : MonoBehaviour
                         if( fElectricalPower > 10 )
                             fElectricalPower = 10;
 
-                        pUIManager.AddDamageFX(m_MissileUser.m_MDInfo.m_vTargetPos, m_MissileUser.m_cvWorldPos.m_v3RealPos, fElectricalPower);
+                        pUIManager.AddDamageFX(m_MissileUser.m_MDInfo.m_vTargetPos, m_MissileUser.m_Position, fElectricalPower);
                     }
                     else if (!m_MissileUser.m_MDInfo.m_strObjectName.Contains("은화살"))
                     {
-                        pUIManager.AddDamageFX(m_MissileUser.m_MDInfo.m_vTargetPos, m_MissileUser.m_cvWorldPos.m_v3RealPos, m_MissileUser.m_MDInfo.m_fDamage);
+                        pUIManager.AddDamageFX(m_MissileUser.m_MDInfo.m_vTargetPos, m_MissileUser.m_Position, m_MissileUser.m_MDInfo.m_fDamage);
                     }                    
 
                     pSoundManager.AddPlay(m_MissileUser.m_MDInfo.m_iHitSoundIndex);
@@ -435,7 +436,7 @@ public class CCollisionProcess : MonoBehaviour
                             || m_MissileUser.m_MDInfo.m_eDestroyType == stMissileInfo.e_Destroy.immuneMissile)
                         {
                             CMissileManager pMissileManager = (CMissileManager)Manager(CManager.EManagerID.MI_MISSILE_MANAGER);
-                            pMissileManager.RemoveMissile(m_MissileUser.m_nHandle);
+                            pMissileManager.RemoveMissile(m_MissileUser.m_Key);
                         }
                     }
                 }
@@ -462,7 +463,7 @@ public class CCollisionProcess : MonoBehaviour
         if (pMissile == null)
             return;
         //------
-        m_iSkillIndex = pMissile.m_iSkillIndex;
+        m_iSkillIndex = pMissile.m_nIndex;
     }
 
     private CManager Manager(CManager.EManagerID eManagerID)
@@ -536,4 +537,6 @@ public class CCollisionProcess : MonoBehaviour
 
         return false;
     }
+
+    public CDefine.e_STATE_COLLISION ࡴ = CDefine.e_STATE_COLLISION.none;
 };

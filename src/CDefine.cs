@@ -509,4 +509,100 @@ public class CDefine
     {
     }
     #endregion
+
+    // Nickname popup: the name being confirmed, and the handler its OK button calls (empty: NicknameChangeResult).
+    public static string mNickname = string.Empty;
+    public static string mProcFunction = string.Empty;
+    // The stage scene the Loading screen loads.
+    public static string m_szLevelName = SCENENAME_GAMEPLAY;
+
+    // The folder of the battle tables (missile_k.xml), with its trailing slash.
+    public static string GetPath_D3DData()
+    {
+        return Application.streamingAssetsPath + "/";
+    }
+
+    // A collider's state; only none is used (CItem picks items up on none).
+    public enum e_STATE_COLLISION
+    {
+        none,
+    }
+
+    // Layers of the lobby character: on the stage layer in the lobby, on its own layer while mission select shows it.
+    public enum E_STAGE_LAYER
+    {
+        UNIT = 8,
+    }
+
+    public enum E_UNIT_LAYER
+    {
+        UNIT_LOBBY = 9,
+    }
+
+    // Written when a stage starts (stMapInfo.m_usVideoAdID of the chosen map).
+    public static ushort g_nCurrentMapSkinID = 0;
+
+    #region [* 보호 값 *]
+    // The offsets the protected counters are kept at (stored = offset + value), the values
+    // randomized above: fixed for the session, so a memory scan does not find the plain value.
+    public static int nStaticValue = m_ipercentPower;
+    public static byte nStaticValueByte = m_bypercentTime;
+    public static float fStaticValue = m_fpercentspeed;
+    public static int cDefineNumber1 = m_ipercentPower;
+    public static float cDefineFloat1 = m_fpercentspeed;
+    public static int NOT_USE_CODE = m_ipercentPower;
+    public static float NOT_USE_FLOAT_ZERO = m_fpercentspeed;
+    public static int EXP_GAP_VALUE = m_ipercentPower;
+    public static float FLOAT_GAP_VALUE = m_fpercentspeed;
+    public static byte DEFAULT_VALUE = m_bypercentTime;
+    #endregion
+
+    // A table's file under StreamingAssets (VersionControl.GetStreaming reads it), e.g. "shop" -> "shop.xml".
+    public static string GetTableTextPathFile(string strTableName)
+    {
+        return strTableName + ".xml";
+    }
+
+    // The game server (version file, logs): the environment variable GAME_SERVER_URL, read once;
+    // no trailing slash.
+    public static readonly string SERVER_URL = (Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://127.0.0.1:8000").TrimEnd('/');
+
+    // Tables (P-data): the comment table's last "type" column, text parsing of the character
+    // table, and the card table's path as last read.
+    public static string s_TYPE = string.Empty;
+    public static bool bUtilDataUse = false;
+    public static string PercentDataPath = string.Empty;
+    // Lobby motion picks (CVisualControl), seeded so runs repeat.
+    public static System.Random m_random = new System.Random(0);
+
+    // BGM rotations (CSoundControl plays each list in turn).
+    public static string[] loginBGMTitle = { "BGM_title_01" };
+    public static string[] mainBGMTitle = { "BGM_main_01", "BGM_main_02" };
+    public static string[] resultBGMTitle = { "BGM_result_01" };
+    // The game states CSoundControl picks its BGM by (compared with (int)CState.GameState).
+    public const CState.GAME_STATE LOGIN_STATE = CState.GAME_STATE.GAME_STATE_PATCH;
+    public const CState.GAME_STATE DUNGEON_SELECT_STATE = CState.GAME_STATE.GAME_STATS_TITLE;
+    public const CState.GAME_STATE SLOT_STATE = CState.GAME_STATE.GAME_STATS_TITLE;
+    public const CState.GAME_STATE GAMEPLAY_STATE = CState.GAME_STATE.GAME_STATE_PLAY;
+
+    #region [* 전투 공용 값 *]
+    // The move stick as the battle screen reads it each frame, and its angle (degrees).
+    public static Vector2 JOYSTICK_VALUE = Vector2.zero;
+    public static float STICK_DEGREE = 0.0f;
+    // The action kind the last immediate-rotation trigger asked for.
+    public static string m_sQuestCharacterActionKind = string.Empty;
+    // Scratch values of the battle code (camera, animation, visuals, spawning).
+    public static float _width = 0.0f;
+    public static Vector3 _farClipPlaneHalfPos = Vector3.zero;
+    public static float m_fTempDegree = 0.0f;
+    public static Vector3 v3TempScale = Vector3.one;
+    public static Vector3 m_vecTempPos = Vector3.zero;
+    public static Vector3 m_vSpawnSuccessPosition = Vector3.zero;
+    public static string strCommonText = string.Empty;
+    public static NavMeshHit TempNavHit;
+    #endregion
+
+    // 화면 % 좌표를 UI 좌표로 바꾸는 배율과 보정값
+    public static Vector2 _PPIMultiply = new Vector2(1f, 1f);
+    public static Vector2 _PPIPlus = Vector2.zero;
 }

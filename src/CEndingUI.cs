@@ -19,9 +19,6 @@ public class CEndingUI : CUI {
     #region awake & start
 
     void Awake() {
-        // The next scene is set before the client and UI are initialized.
-        m_eNextScene = CDefine.EEndingScenePrev;
-
         CSingleton<CClient>.Instance.Init();
 
         InitUI();
@@ -30,12 +27,12 @@ public class CEndingUI : CUI {
 
     void Start() {
         CLanguageControl Lang = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-        if (CSingleton<CGlobalUI>.Instance.m_eDifficult == CGlobalUI.E_DIFFICULT.normal) {
+        if (CSingleton<CGlobalUI>.Instance.m_EMapLevel == CGlobalUI.E_DIFFICULT.normal) {
             EditUILabelText("txt_ending", Lang.GetText(10000136));
-        } else if (CSingleton<CGlobalUI>.Instance.m_eDifficult == CGlobalUI.E_DIFFICULT.hard) {
+        } else if (CSingleton<CGlobalUI>.Instance.m_EMapLevel == CGlobalUI.E_DIFFICULT.hard) {
             ActiveUI("main_bg_prejya", false);
             EditUILabelText("txt_ending", Lang.GetText(10000137));
-        } else if (CSingleton<CGlobalUI>.Instance.m_eDifficult == CGlobalUI.E_DIFFICULT.hell) {
+        } else if (CSingleton<CGlobalUI>.Instance.m_EMapLevel == CGlobalUI.E_DIFFICULT.hell) {
             ActiveUI("main_bg_prejya", false);
             EditUILabelText("txt_ending", Lang.GetText(10000211));
         }
@@ -43,8 +40,8 @@ public class CEndingUI : CUI {
         UILabel endingLabel = (UILabel)GetUI("txt_ending");
         UILabel staffLabel = (UILabel)GetUI("txt_staff");
         // Each text's travel distance is its label height plus the bottom margin.
-        float fEndTextY = endingLabel.height + CDefine.m_vec3MarginBottom.y;
-        float fStaffTextY = staffLabel.height + CDefine.m_vec3MarginBottom.y;
+        float fEndTextY = endingLabel.height + CDefine.m_vUIScreenSize.y;
+        float fStaffTextY = staffLabel.height + CDefine.m_vUIScreenSize.y;
 
         // Timing scales with the ending label's height at 0.04 per unit, so a height of 1000 gives
         // 40. The staff text's first value is that plus 1.
@@ -70,12 +67,12 @@ public class CEndingUI : CUI {
                 // timeScale is reset before the 5-second wait so that any 4x speed-up does not
                 // shorten it.
                 Time.timeScale = 1.0f;
-                StartCoroutine(LoadScene(CDefine.NextScene, 5.0f));
+                StartCoroutine(LoadScene(CDefine.SCENENAME_TITLE, 5.0f));
             }
         }
 
         // 장난입력
-        if (CSingleton<CInput>.Instance.m_bRightShift) {
+        if (CSingleton<CInput>.Instance.InputAnyButtons) {
             if (GetUI("txt_staff") != null) {
                 if (GetUI("txt_staff").transform.localPosition.y < m_fFinalTextPositionY) {
                     if (Time.timeScale < 4.0f) {

@@ -53,6 +53,24 @@ public class CEventControl : CControl {
 	}
 	
 	/// <summary>
+	/// Reads the comment table shipped in StreamingAssets.
+	/// </summary>
+	public override System.Collections.IEnumerator LoadFromFile()
+	{
+		TryLoadFromFile();
+		using (WWW www = VersionControl.GetStreaming(CDefine.GetTableTextPathFile("comment")))
+		{
+			yield return www;
+
+			XmlDocument doc = new XmlDocument();
+			doc.XmlResolver = null;
+			doc.Load(new MemoryStream(www.bytes));
+			LoadComment(doc);
+		}
+		LoadFromFileComplete();
+	}
+
+	/// <summary>
 	/// コメント情報をロードする
 	/// </summary>
 	void LoadComment( XmlDocument doc ) 
@@ -190,7 +208,7 @@ public class CEventControl : CControl {
 	public override void Update() 
 	{
 		// タッチしている場合は、自身でメンテナンス
-		if( CSingleton<CInput>.Instance.push )
+		if( CSingleton<CInput>.Instance.InputAnyButton )
 		{
 			// 更新
 			if( progrssCommentStrIndex == -1 ) { return; }
@@ -200,7 +218,7 @@ public class CEventControl : CControl {
 			
 		}
 		//タッチ解除すると止まる
-		else if( messageProc.timer.IsNowUpdateTime() && 
+		else if( messageProc.ePeriodUpdate1.IsNowUpdateTime() && 
 				progrssCommentStrIndex != -1 )
 		{
 			// 更新
@@ -222,7 +240,7 @@ public class CEventControl : CControl {
 		if (deleteListFlag)
 		{
 			// 描画オブジェクトを削除
-			ScreenData.s_Inst.RemoveDynamicUI("comment_set(Clone)");
+			pParent.RemoveDynamicUI("comment_set(Clone)");
 		}
         messageProc.ClearMessage();
         progrssCommentStrIndex = -1;
@@ -245,17 +263,17 @@ public class CEventControl : CControl {
 		stCommentInfo info = commentInfo[index];
 		
 		// 描画オブジェクトを削除		
-		ScreenData.s_Inst.RemoveDynamicUI(Path.GetFileName(info.prefabName) + "(Clone)");
+		pParent.RemoveDynamicUI(Path.GetFileName(info.prefabName) + "(Clone)");
 		
 		// コメントを生成し、リストに登録
 		GameObject work = (GameObject)UnityEngine.Object.Instantiate(ResourceSwitcher.Load(info.prefabName));
-		ScreenData.s_Inst.AddDynamicUI(work.transform, "Anchor", string.Empty);
+		pParent.AddDynamicUI(work.transform, "Anchor", string.Empty);
 		
 		// 一定時間で破棄
-		ScreenData.s_Inst.StopCoroutine( "DeleteRemoveDynamicUIToString" );
+		pParent.StopCoroutine( "DeleteRemoveDynamicUIToString" );
 		// The argument is "seconds~object name". For example, time 3.5 gives "3.5~" followed by
 		// the clone's name.
-		ScreenData.s_Inst.StartCoroutine( "DeleteRemoveDynamicUIToString", info.time + "~" + work.transform.name );
+		pParent.StartCoroutine( "DeleteRemoveDynamicUIToString", info.time + "~" + work.transform.name );
 		
 		// コメント取得
 		CLanguageControl lang = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
@@ -266,49 +284,49 @@ public class CEventControl : CControl {
 		if (emote != 0)
 		{
 			string comment2 = lang.GetText(emote);
-			comment = ScreenData.s_Inst.SbString(comment, comment2);
+			comment = pParent.SbString(comment, comment2);
 		}
 			
 		// コメント格納
 		progrssCommentStrIndex = index;
 		progrssCommentStrIndex2 = index;
 		messageProc.SetFontInterval(info.width, info.height, info.line );
-		messageProc.label = work.GetComponentInChildren(typeof(UILabel)) as UILabel;
-		messageProc.label.invisibleText = string.Empty;
-		messageProc.tTrans = messageProc.label.transform.parent;
+		messageProc.lbText1 = work.GetComponentInChildren(typeof(UILabel)) as UILabel;
+		messageProc.lbText1.invisibleText = string.Empty;
+		messageProc.xMessagePoint1 = messageProc.lbText1.transform.parent;
 		if (info.type == stCommentInfo.e_Type.ingame ||
 			info.type == stCommentInfo.e_Type.skill)
 		{
-			messageProc.label.transform.localScale = new Vector3( 14f, 14f,0f );
+			messageProc.lbText1.transform.localScale = new Vector3( 14f, 14f,0f );
 			
 			if (info.type == stCommentInfo.e_Type.skill)
 			{
 				// The comment, minus its first two characters, is set here only to measure the
 				// label. The width is then label.level + 41, so a level of 59 gives a width of 100
 				// and an x position of 150 - 50 = 100.
-				messageProc.label.invisibleText = comment.Substring(2, comment.Length - 2);
+				messageProc.lbText1.invisibleText = comment.Substring(2, comment.Length - 2);
 				
 				UISprite sprite = work.GetComponentInChildren(typeof(UISprite)) as UISprite;
-				float width = messageProc.label.level + 41f;
+				float width = messageProc.lbText1.level + 41f;
 				sprite.transform.localScale = new Vector3(width, 100f, 0f);
-				ScreenData.s_Inst.SetLocalPosition(Path.GetFileName(info.prefabName) + "(Clone)", new Vector3(150f - width / 2f, -35f, 0f));
+				pParent.SetLocalPosition(Path.GetFileName(info.prefabName) + "(Clone)", new Vector3(150f - width / 2f, -35f, 0f));
 
 				// The measuring text is cleared so it is not drawn. The visible text is fed in
 				// later through sMessageText.
-				messageProc.label.invisibleText = string.Empty;
+				messageProc.lbText1.invisibleText = string.Empty;
 			}
 			else
 			{
-				ScreenData.s_Inst.SetLocalPosition(Path.GetFileName(info.prefabName) + "(Clone)", new Vector3(0f, -15f, 0f));
+				pParent.SetLocalPosition(Path.GetFileName(info.prefabName) + "(Clone)", new Vector3(0f, -15f, 0f));
 			}
 		}
 		// These steps set the text and reset the typing state so the message starts letter by
 		// letter from empty.
-		messageProc.sMessageText = comment;
-		messageProc.mode = 0;
+		messageProc.stStringMessage = comment;
+		messageProc.nStringMessageProgress1 = 0;
 		messageProc.ResetMessageText();
-		messageProc.nowStep = messageProc.GetEmptyMessageText();
-		messageProc.nowEmptyCount = 1;
+		messageProc.eMessageText1 = messageProc.GetEmptyMessageText();
+		messageProc.lnLine1 = 1;
 		messageProc.SetBackSpriteAutoScaleHeight( true );
 		return true;
 	}
@@ -329,15 +347,15 @@ public class CEventControl : CControl {
 		string assetName = "Prefabs/UI/comment_set";
 		
 		// 描画オブジェクトを削除
-		ScreenData.s_Inst.RemoveDynamicUI(Path.GetFileName(assetName) + "(Clone)");
+		pParent.RemoveDynamicUI(Path.GetFileName(assetName) + "(Clone)");
 		
 		// コメントを生成し、リストに登録
 		GameObject work = (GameObject)UnityEngine.Object.Instantiate(ResourceSwitcher.Load(assetName));
-		ScreenData.s_Inst.AddDynamicUI(work.transform, "Anchor", string.Empty);
+		pParent.AddDynamicUI(work.transform, "Anchor", string.Empty);
 		
 		// 一定時間で破棄
-		ScreenData.s_Inst.StopCoroutine( "DeleteRemoveDynamicUIToString" );
-		ScreenData.s_Inst.StartCoroutine( "DeleteRemoveDynamicUIToString", 10f + "~" + work.transform.name );
+		pParent.StopCoroutine( "DeleteRemoveDynamicUIToString" );
+		pParent.StartCoroutine( "DeleteRemoveDynamicUIToString", 10f + "~" + work.transform.name );
 		
 		// コメント取得
 		CLanguageControl lang = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
@@ -348,14 +366,14 @@ public class CEventControl : CControl {
 		progrssCommentStrIndex = 0;
 		progrssCommentStrIndex2 = 0;
 		messageProc.SetFontInterval(260f, 20f, 3);
-		messageProc.label = work.GetComponentInChildren(typeof(UILabel)) as UILabel;
-		messageProc.label.invisibleText = string.Empty;
-		messageProc.tTrans = messageProc.label.transform.parent;
-		messageProc.sMessageText = comment;
-		messageProc.mode = 0;
+		messageProc.lbText1 = work.GetComponentInChildren(typeof(UILabel)) as UILabel;
+		messageProc.lbText1.invisibleText = string.Empty;
+		messageProc.xMessagePoint1 = messageProc.lbText1.transform.parent;
+		messageProc.stStringMessage = comment;
+		messageProc.nStringMessageProgress1 = 0;
 		messageProc.ResetMessageText();
-		messageProc.nowStep = messageProc.GetEmptyMessageText();
-		messageProc.nowEmptyCount = 1;
+		messageProc.eMessageText1 = messageProc.GetEmptyMessageText();
+		messageProc.lnLine1 = 1;
 		messageProc.SetBackSpriteAutoScaleHeight(true);
 		return true;
 	}

@@ -70,7 +70,7 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
 
     void LoadFromCloud() {
         CLanguageControl cLanguageContorl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-        CSingleton<CGlobalUI>.Instance.NGUIPopupSetEmpty(cLanguageContorl.GetText(e_localize_common.str010045_save_is_loaded), cLanguageContorl.pCCommonComponent);
+        CSingleton<CGlobalUI>.Instance.NGUIPopupSetEmpty(cLanguageContorl.GetText((int)e_localize_common.str010045_save_is_loaded), cLanguageContorl.pCCommonComponent);
 
         eFileMenu = e_FileMenu.load;
         AndroidManager.Instance.requestCheckNetworkState("File");
@@ -78,7 +78,7 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
 
     void SaveToCloud(byte[] a_byData) {
         CLanguageControl cLanguageContorl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-        CSingleton<CGlobalUI>.Instance.NGUIPopupSetEmpty(cLanguageContorl.GetText(e_localize_common.str010045_save_is_loaded), cLanguageContorl.pCCommonComponent);
+        CSingleton<CGlobalUI>.Instance.NGUIPopupSetEmpty(cLanguageContorl.GetText((int)e_localize_common.str010045_save_is_loaded), cLanguageContorl.pCCommonComponent);
 
         if (a_byData != null) {
             // The payload is copied into byData so that a retry through NetworkStateCheckTry,
@@ -107,7 +107,7 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
 
     public void NetworkStateCheckOK() {
         CLanguageControl cLanguageContorl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-        CSingleton<CGlobalUI>.Instance.NGUIPopupSetEmpty(cLanguageContorl.GetText(e_localize_common.str010045_save_is_loaded), cLanguageContorl.pCCommonComponent);
+        CSingleton<CGlobalUI>.Instance.NGUIPopupSetEmpty(cLanguageContorl.GetText((int)e_localize_common.str010045_save_is_loaded), cLanguageContorl.pCCommonComponent);
         cLanguageContorl.pCCommonComponent.PopupDelayNetworkStateCheckOK();
 
         switch (eFileMenu) {
@@ -194,7 +194,7 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
                         CompletePreShowCloudData();
                     }
                 } else {
-                    CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageContorl.GetText(e_localize_common.str010028_fail_save_load_from_cloud), null, "RemovePopupUI", cLanguageContorl.pCCommonComponent);
+                    CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageContorl.GetText((int)e_localize_common.str010028_fail_save_load_from_cloud), null, "RemovePopupUI", cLanguageContorl.pCCommonComponent);
                     Debug.LogWarning("Failed to load from cloud. Network problems?");
                 }
                 break;
@@ -221,7 +221,7 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
                     LoadFile(true, null, xmlDoc);
                     CompleteCloudLoad();
                 } else {
-                    CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageContorl.GetText(e_localize_common.str010028_fail_save_load_from_cloud), null, "RemovePopupUI", cLanguageContorl.pCCommonComponent);
+                    CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageContorl.GetText((int)e_localize_common.str010028_fail_save_load_from_cloud), null, "RemovePopupUI", cLanguageContorl.pCCommonComponent);
                     Debug.LogWarning("Failed to load from cloud. Network problems?");
                 }
                 break;
@@ -257,7 +257,7 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
                         // reported as failed.
                         if (m_iSaveID != iTempVer) {
                             eFileMenu = e_FileMenu.save;
-                            CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageContorl.GetText(e_localize_common.str010028_fail_save_load_from_cloud), null, "RemovePopupUI", cLanguageContorl.pCCommonComponent);
+                            CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageContorl.GetText((int)e_localize_common.str010028_fail_save_load_from_cloud), null, "RemovePopupUI", cLanguageContorl.pCCommonComponent);
                         } else {
                             string strTime = System.DateTime.Now.ToString("yyMMddHHmmss");
                             strkey = "dtSaveTime";
@@ -287,11 +287,11 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
                         }
                     } else {
                         eFileMenu = e_FileMenu.save;
-                        CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageContorl.GetText(e_localize_common.str010028_fail_save_load_from_cloud), null, "RemovePopupUI", cLanguageContorl.pCCommonComponent);
+                        CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageContorl.GetText((int)e_localize_common.str010028_fail_save_load_from_cloud), null, "RemovePopupUI", cLanguageContorl.pCCommonComponent);
                     }
                 } else {
                     eFileMenu = e_FileMenu.save;
-                    CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageContorl.GetText(e_localize_common.str010028_fail_save_load_from_cloud), null, "RemovePopupUI", cLanguageContorl.pCCommonComponent);
+                    CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageContorl.GetText((int)e_localize_common.str010028_fail_save_load_from_cloud), null, "RemovePopupUI", cLanguageContorl.pCCommonComponent);
                     Debug.LogWarning("Failed to load from cloud. Network problems?");
                 }
                 break;
@@ -380,7 +380,7 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
         // The state-load listener drives both load and save. The branch taken depends on
         // eLoadCloudSaveType and eFileMenu, which must be set before each request.
         if (!_success) {
-            CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageContorl.GetText(e_localize_common.str010028_fail_save_load_from_cloud), null, "RemovePopupUI", cLanguageContorl.pCCommonComponent);
+            CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageContorl.GetText((int)e_localize_common.str010028_fail_save_load_from_cloud), null, "RemovePopupUI", cLanguageContorl.pCCommonComponent);
             Debug.LogWarning("Failed to save state to the cloud.");
         } else if (m_bSaveToCloud) {
             // After a successful cloud write, the same slot is read back so that checkData can
@@ -413,13 +413,13 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
         xeS.SetAttribute("strSavedGoogleAssetBundleVersionCode", pCGlobalUI.strSavedGoogleAssetBundleVersionCode);
 
         COptionControl cOptionControl = (COptionControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_OPTION_CONTROL);
-        xeS.SetAttribute("language", ((byte)cOptionControl.eLanguage).ToString());
-        xeS.SetAttribute("graphic", ((byte)cOptionControl.eGraphic).ToString());
-        xeS.SetAttribute("bgm", ((byte)cOptionControl.eSound).ToString());
-        xeS.SetAttribute("fsx", ((byte)cOptionControl.eFX).ToString());
-        xeS.SetAttribute("event", ((byte)cOptionControl.eAlarm).ToString());
-        xeS.SetAttribute("control", ((byte)cOptionControl.eControl).ToString());
-        xeS.SetAttribute("eVibrate", ((byte)cOptionControl.eVibrate).ToString());
+        xeS.SetAttribute("language", ((byte)cOptionControl.Lang).ToString());
+        xeS.SetAttribute("graphic", ((byte)cOptionControl.Grahpic).ToString());
+        xeS.SetAttribute("bgm", ((byte)cOptionControl.Sound).ToString());
+        xeS.SetAttribute("fsx", ((byte)cOptionControl.FX).ToString());
+        xeS.SetAttribute("event", ((byte)cOptionControl.Alarm).ToString());
+        xeS.SetAttribute("control", ((byte)cOptionControl.Control).ToString());
+        xeS.SetAttribute("eVibrate", ((byte)cOptionControl.Vibrate).ToString());
 
         xeL.AppendChild(xeS);
         xeRoot.AppendChild(xeL);
@@ -503,31 +503,31 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
         XmlAttributeCollection xacOption = xnRootChildList[(int)e_XMLHeroNode.Version].Attributes;
         strkey = "language";
         if (xacOption[strkey] != null && xacOption[strkey].Value != string.Empty) {
-            cOptionControl.eLanguage = (COptionControl.E_LANG)(byte.Parse(xacOption[strkey].Value));
+            cOptionControl.Lang = (COptionControl.E_LANG)(byte.Parse(xacOption[strkey].Value));
         }
         strkey = "graphic";
         if (xacOption[strkey] != null && xacOption[strkey].Value != string.Empty) {
-            cOptionControl.eGraphic = (COptionControl.E_GRAPHIC)(byte.Parse(xacOption[strkey].Value));
+            cOptionControl.Grahpic = (COptionControl.E_GRAPHIC)(byte.Parse(xacOption[strkey].Value));
         }
         strkey = "bgm";
         if (xacOption[strkey] != null && xacOption[strkey].Value != string.Empty) {
-            cOptionControl.eSound = (COptionControl.E_SOUND)(byte.Parse(xacOption[strkey].Value));
+            cOptionControl.Sound = (COptionControl.E_SOUND)(byte.Parse(xacOption[strkey].Value));
         }
         strkey = "fsx";
         if (xacOption[strkey] != null && xacOption[strkey].Value != string.Empty) {
-            cOptionControl.eFX = (COptionControl.E_FX)(byte.Parse(xacOption[strkey].Value));
+            cOptionControl.FX = (COptionControl.E_FX)(byte.Parse(xacOption[strkey].Value));
         }
         strkey = "event";
         if (xacOption[strkey] != null && xacOption[strkey].Value != string.Empty) {
-            cOptionControl.eAlarm = (COptionControl.E_ALARM)(byte.Parse(xacOption[strkey].Value));
+            cOptionControl.Alarm = (COptionControl.E_ALARM)(byte.Parse(xacOption[strkey].Value));
         }
         strkey = "control";
         if (xacOption[strkey] != null && xacOption[strkey].Value != string.Empty) {
-            cOptionControl.eControl = (COptionControl.E_CONTROL)(byte.Parse(xacOption[strkey].Value));
+            cOptionControl.Control = (COptionControl.E_CONTROL)(byte.Parse(xacOption[strkey].Value));
         }
         strkey = "eVibrate";
         if (xacOption[strkey] != null && xacOption[strkey].Value != string.Empty) {
-            cOptionControl.eVibrate = (COptionControl.E_VIBRATE)(byte.Parse(xacOption[strkey].Value));
+            cOptionControl.Vibrate = (COptionControl.E_VIBRATE)(byte.Parse(xacOption[strkey].Value));
         }
 
         // The restored options are applied only after all of them have been read.
@@ -629,7 +629,7 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
             // during this session.
             if (!bSecurity) {
                 CLanguageControl cLanguageContorl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-                CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageContorl.GetText(e_localize_common.str000285_exception_app), null, "ApplicationQuit", cLanguageContorl.pCCommonComponent);
+                CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageContorl.GetText((int)e_localize_common.str000285_exception_app), null, "ApplicationQuit", cLanguageContorl.pCCommonComponent);
                 return;
             }
             #endregion ======================================
@@ -646,15 +646,15 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
         }
         strkey = "SelectZone";
         if (xacMainValue[strkey] != null && xacMainValue[strkey].Value != string.Empty) {
-            CSingleton<CGlobalUI>.Instance.wSelectZone = ushort.Parse(xacMainValue[strkey].Value);
+            CSingleton<CGlobalUI>.Instance.m_eNowArea = ushort.Parse(xacMainValue[strkey].Value);
         }
         strkey = "SelectMap";
         if (xacMainValue[strkey] != null && xacMainValue[strkey].Value != string.Empty) {
-            CSingleton<CGlobalUI>.Instance.iSelectMap = int.Parse(xacMainValue[strkey].Value);
+            CSingleton<CGlobalUI>.Instance.m_nCurrentPlayerGameMapID = int.Parse(xacMainValue[strkey].Value);
         }
         strkey = "SelectDifficult";
         if (xacMainValue[strkey] != null && xacMainValue[strkey].Value != string.Empty) {
-            CSingleton<CGlobalUI>.Instance.eSelectDifficult = (CGlobalUI.E_DIFFICULT)(byte.Parse(xacMainValue[strkey].Value));
+            CSingleton<CGlobalUI>.Instance.m_EMapLevel = (CGlobalUI.E_DIFFICULT)(byte.Parse(xacMainValue[strkey].Value));
         }
         string strLoginTime = string.Empty;
         strkey = "LoginTime";
@@ -684,7 +684,7 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
         // Existing user data is reset before the sections are re-added, because the sections below
         // append to lists (AddCharacter, listTutorial.Add and so on). Without the reset, a second
         // load would duplicate entries.
-        CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.AdminReset();
+        CSingleton<CClient>.Instance.eUser.eUserInfo.AdminReset();
 
         for (int i = 0; i < xnRootList.Count; i++) {
             string tagName = xnRootList[i].Name;
@@ -715,7 +715,7 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
                     case 0:
                         XmlNodeList xnMainValueList = xnRootList[i].ChildNodes;
 
-                        CUserInfo pCMainUserInfo = CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo;
+                        CUserInfo pCMainUserInfo = CSingleton<CClient>.Instance.eUser.eUserInfo;
 
                         xacMainValue = null;
 
@@ -724,16 +724,16 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
 
                             strkey = "strName";
                             if (xacMainValue[strkey] != null && xacMainValue[strkey].Value != string.Empty) {
-                                pCMainUserInfo.strName = xacMainValue[strkey].Value;
+                                pCMainUserInfo.sName = xacMainValue[strkey].Value;
                             }
 
                             strkey = "iCash";
                             if (xacMainValue[strkey] != null && xacMainValue[strkey].Value != string.Empty) {
-                                pCMainUserInfo.iCash = int.Parse(xacMainValue[strkey].Value);
+                                pCMainUserInfo.nPaidGold = int.Parse(xacMainValue[strkey].Value);
                             }
                             strkey = "iGold";
                             if (xacMainValue[strkey] != null && xacMainValue[strkey].Value != string.Empty) {
-                                pCMainUserInfo.iGold = int.Parse(xacMainValue[strkey].Value);
+                                pCMainUserInfo.nGold = int.Parse(xacMainValue[strkey].Value);
                             }
 
                             strkey = "bEventSkinUpdateComplete";
@@ -792,14 +792,14 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
                             if (xacMainValue[strkey] != null && xacMainValue[strkey].Value != string.Empty) {
                                 strTime = xacMainValue[strkey].Value;
                             }
-                            pCMainUserInfo.dtReceivedGoldTime = DateTime.ParseExact(strTime, "yyMMddHHmmss", null);
+                            pCMainUserInfo.eReceivedGoldTime = DateTime.ParseExact(strTime, "yyMMddHHmmss", null);
 
                             strTime = System.DateTime.Now.ToString("yyMMddHHmmss");
                             strkey = "dtAdPossibleOnTime";
                             if (xacMainValue[strkey] != null && xacMainValue[strkey].Value != string.Empty) {
                                 strTime = xacMainValue[strkey].Value;
                             }
-                            pCMainUserInfo.dtAdPossibleOnTime = DateTime.ParseExact(strTime, "yyMMddHHmmss", null); ;
+                            pCMainUserInfo.eAdPossibleTime = DateTime.ParseExact(strTime, "yyMMddHHmmss", null); ;
 
                             strkey = "bResetRelic";
                             if (xacMainValue[strkey] != null && xacMainValue[strkey].Value != string.Empty) {
@@ -824,33 +824,33 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
 
                             strkey = "iCharacterIndex";
                             if (xacMainValue[strkey] != null && xacMainValue[strkey].Value != string.Empty) {
-                                pCCharacter.iIndex = int.Parse(xacMainValue[strkey].Value);
+                                pCCharacter.characterClass = int.Parse(xacMainValue[strkey].Value);
                             }
                             strkey = "iExperience";
                             if (xacMainValue[strkey] != null && xacMainValue[strkey].Value != string.Empty) {
-                                pCCharacter.iExperience = int.Parse(xacMainValue[strkey].Value);
+                                pCCharacter.exp = int.Parse(xacMainValue[strkey].Value);
                             }
                             strkey = "btSkillPoint";
                             if (xacMainValue[strkey] != null && xacMainValue[strkey].Value != string.Empty) {
-                                pCCharacter.btSkillPoint = byte.Parse(xacMainValue[strkey].Value);
+                                pCCharacter.TotalSkillPoint = byte.Parse(xacMainValue[strkey].Value);
                             }
                             strkey = "btUseSkillPoint";
                             if (xacMainValue[strkey] != null && xacMainValue[strkey].Value != string.Empty) {
-                                pCCharacter.btUseSkillPoint = byte.Parse(xacMainValue[strkey].Value);
+                                pCCharacter.usedSkillPoint = byte.Parse(xacMainValue[strkey].Value);
                             }
                             strkey = "sMaxInvenSize";
                             if (xacMainValue[strkey] != null && xacMainValue[strkey].Value != string.Empty) {
-                                pCCharacter.sMaxInvenSize = short.Parse(xacMainValue[strkey].Value);
+                                pCCharacter.maxInvenSize = short.Parse(xacMainValue[strkey].Value);
                             }
 
                             strkey = "bSelected";
                             if (xacMainValue[strkey] != null && xacMainValue[strkey].Value != string.Empty) {
-                                pCCharacter.IsSelected = byte.Parse(xacMainValue[strkey].Value) == 1;
+                                pCCharacter.bCore = byte.Parse(xacMainValue[strkey].Value) == 1;
                             }
 
                             strkey = "btHunterRank";
                             if (xacMainValue[strkey] != null && xacMainValue[strkey].Value != string.Empty) {
-                                pCCharacter.btHunterRank = byte.Parse(xacMainValue[strkey].Value);
+                                pCCharacter.rank = byte.Parse(xacMainValue[strkey].Value);
                             }
 
                             strkey = "bOnAlarmMissionMark";
@@ -860,25 +860,25 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
 
                             strkey = "usStatue";
                             if (xacMainValue[strkey] != null && xacMainValue[strkey].Value != string.Empty) {
-                                pCCharacter.usStatue = ushort.Parse(xacMainValue[strkey].Value);
+                                pCCharacter.statue = ushort.Parse(xacMainValue[strkey].Value);
                             }
 
 
                             strkey = "btSkin";
                             if (xacMainValue[strkey] != null && xacMainValue[strkey].Value != string.Empty) {
-                                pCCharacter.btSkin = byte.Parse(xacMainValue[strkey].Value);
+                                pCCharacter.btClassId = byte.Parse(xacMainValue[strkey].Value);
                             }
 
-                            stCharacterInfo pCharInfo = pCCharControl.GetCharacterInfo(pCCharacter.iIndex);
+                            stCharacterInfo pCharInfo = pCCharControl.GetCharacterInfo(pCCharacter.characterClass);
 
-                            for (int k = 0; k < pCharInfo.listSkillIndex.Count; k++) {
+                            for (int k = 0; k < pCharInfo.SkillActives.Count; k++) {
                                 byte btLevel = 0;
                                 strkey = "btSkillLevel" + k;
                                 if (xacMainValue[strkey] != null && xacMainValue[strkey].Value != string.Empty) {
                                     btLevel = byte.Parse(xacMainValue[strkey].Value);
                                 }
 
-                                pCCharacter.SetSkillLevel(pCharInfo.listSkillIndex[k], btLevel);
+                                pCCharacter.SetSkillLevel(pCharInfo.SkillActives[k], btLevel);
                             }
 
                             // Passive slots 1 to 3 are read. A missing or 0 value means the slot
@@ -895,11 +895,11 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
 
                             // A rank of 0 from old or missing data is raised to 1, the lowest
                             // valid rank.
-                            if (pCCharacter.btHunterRank == 0) {
-                                pCCharacter.btHunterRank = 1;
+                            if (pCCharacter.rank == 0) {
+                                pCCharacter.rank = 1;
                             }
 
-                            CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.AddCharacter(pCCharacter);
+                            CSingleton<CClient>.Instance.eUser.eUserInfo.AddCharacter(pCCharacter);
                         }
                         break;
                     case 2:
@@ -933,7 +933,7 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
                                 btLevel2 = byte.Parse(xacMainValue[strkey].Value);
                             }
 
-                            CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.SetUpgradeItem(iCharID, iIndex, btLevel2);
+                            CSingleton<CClient>.Instance.eUser.eUserInfo.SetUpgradeItem(iCharID, iIndex, btLevel2);
                         }
                         break;
                     //Clear Map
@@ -953,7 +953,7 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
 
                             strkey = "iMapIndex";
                             if (xacMainValue[strkey] != null && xacMainValue[strkey].Value != string.Empty) {
-                                stClearMap.iMapIndex = int.Parse(xacMainValue[strkey].Value);
+                                stClearMap.MapIndex = int.Parse(xacMainValue[strkey].Value);
                             }
 
                             strkey = "iCharacter";
@@ -963,26 +963,26 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
 
                             strkey = "btClearRank";
                             if (xacMainValue[strkey] != null && xacMainValue[strkey].Value != string.Empty) {
-                                stClearMap.eClearRank = (CUserInfo.e_MapResult)(byte.Parse(xacMainValue[strkey].Value));
+                                stClearMap.MapResult = (CUserInfo.e_MapResult)(byte.Parse(xacMainValue[strkey].Value));
                             }
                             strkey = "iClearCount";
                             if (xacMainValue[strkey] != null && xacMainValue[strkey].Value != string.Empty) {
-                                stClearMap.iClearCount = int.Parse(xacMainValue[strkey].Value);
+                                stClearMap.clearPlay = int.Parse(xacMainValue[strkey].Value);
                             }
 
                             strkey = "iScore";
                             if (xacMainValue[strkey] != null && xacMainValue[strkey].Value != string.Empty) {
-                                stClearMap.nScore = int.Parse(xacMainValue[strkey].Value);
+                                stClearMap.BestScore = int.Parse(xacMainValue[strkey].Value);
                             }
 
                             strkey = "btMaxRound";
                             if (xacMainValue[strkey] != null && xacMainValue[strkey].Value != string.Empty) {
-                                stClearMap.btMaxRound = int.Parse(xacMainValue[strkey].Value);
+                                stClearMap.RoundCount = int.Parse(xacMainValue[strkey].Value);
                             }
 
                             strkey = "bMapClear";
                             if (xacMainValue[strkey] != null && xacMainValue[strkey].Value != string.Empty) {
-                                stClearMap.bMapClear = byte.Parse(xacMainValue[strkey].Value) == 1;
+                                stClearMap.IsClear = byte.Parse(xacMainValue[strkey].Value) == 1;
                             }
 
                             strkey = "lClearTime";
@@ -1007,7 +1007,7 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
 
                             strkey = "iIndex";
                             if (xacMainValue[strkey] != null && xacMainValue[strkey].Value != string.Empty) {
-                                CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.listTutorial.Add(int.Parse(xacMainValue[strkey].Value));
+                                CSingleton<CClient>.Instance.eUser.eUserInfo.listTutorial.Add(int.Parse(xacMainValue[strkey].Value));
                             }
                         }
                         break;
@@ -1072,7 +1072,7 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
                                 pCAdInfo.bReceived = byte.Parse(xacMainValue[strkey].Value) == 1;
                             }
 
-                            CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.listAdpopcornInfo.Add(pCAdInfo);
+                            CSingleton<CClient>.Instance.eUser.eUserInfo.m_lAdInfo.Add(pCAdInfo);
                         }
                         break;
                     //Purchase
@@ -1090,7 +1090,7 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
                                 strPurchase = xacMainValue[strkey].Value;
                             }
 
-                            CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.AddPurchaseInfo(strPurchase);
+                            CSingleton<CClient>.Instance.eUser.eUserInfo.AddPurchaseInfo(strPurchase);
                         }
                         break;
                     //iOSPurchase
@@ -1108,7 +1108,7 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
                                 strPurchase = xacMainValue[strkey].Value;
                             }
 
-                            CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.AddiOSPurchaseInfo(strPurchase);
+                            CSingleton<CClient>.Instance.eUser.eUserInfo.AddiOSPurchaseInfo(strPurchase);
                         }
                         break;
                     case 8:
@@ -1126,8 +1126,8 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
                             }
 
                             // Duplicate ids in the file are added only once.
-                            if (!CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.listRewardNoSkillUp.Exists(x => id == x))
-                                CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.listRewardNoSkillUp.Add(id);
+                            if (!CSingleton<CClient>.Instance.eUser.eUserInfo.listRewardNoSkillUp.Exists(x => id == x))
+                                CSingleton<CClient>.Instance.eUser.eUserInfo.listRewardNoSkillUp.Add(id);
                         }
                         break;
                     case 9:
@@ -1144,8 +1144,8 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
                                 id = int.Parse(xacMainValue[strkey].Value);
                             }
 
-                            if (!CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.listRewardNoHit.Exists(x => id == x))
-                                CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.listRewardNoHit.Add(id);
+                            if (!CSingleton<CClient>.Instance.eUser.eUserInfo.listRewardNoHit.Exists(x => id == x))
+                                CSingleton<CClient>.Instance.eUser.eUserInfo.listRewardNoHit.Add(id);
                         }
                         break;
                     case 10:
@@ -1162,8 +1162,8 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
                                 id = int.Parse(xacMainValue[strkey].Value);
                             }
 
-                            if (!CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.listRewardNoDotge.Exists(x => id == x))
-                                CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.listRewardNoDotge.Add(id);
+                            if (!CSingleton<CClient>.Instance.eUser.eUserInfo.listRewardNoDotge.Exists(x => id == x))
+                                CSingleton<CClient>.Instance.eUser.eUserInfo.listRewardNoDotge.Add(id);
                         }
                         break;
                     case 11:
@@ -1185,7 +1185,7 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
                                 index = int.Parse(xacMainValue[strkey].Value);
                             }
 
-                            CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.SetLastSelectMap(zone, index); ;
+                            CSingleton<CClient>.Instance.eUser.eUserInfo.SetLastSelectMap(zone, index); ;
                         }
                         break;
                     case 12:
@@ -1204,7 +1204,7 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
                                 iDxTemp = int.Parse(xacMainValue[strkey].Value);
                             }
 
-                            CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.AddPurchaseSkinIndex(iDxTemp);
+                            CSingleton<CClient>.Instance.eUser.eUserInfo.AddPurchaseSkinIndex(iDxTemp);
                         }
                         break;
                 }
@@ -1217,7 +1217,7 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
     }
 
     public void SaveFile(bool _bSaveToCloudSave = false, bool _bSaveForcing = false) {
-        if (CSingleton<CClient>.Instance.pCUserData == null || CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo == null) {
+        if (CSingleton<CClient>.Instance.eUser == null || CSingleton<CClient>.Instance.eUser.eUserInfo == null) {
             return;
         }
 
@@ -1253,9 +1253,9 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
         xe.SetAttribute("packageName", CEncryptor.EncryptStringToString("com.calmetro.demonghunter.pay", "packageName"));
         xe.SetAttribute("version", m_iProgramVersion.ToString());
         xe.SetAttribute("dPlayTime", CSingleton<CGlobalUI>.Instance.dPlayTime.ToString());
-        xe.SetAttribute("SelectZone", CSingleton<CGlobalUI>.Instance.wSelectZone.ToString());
-        xe.SetAttribute("SelectMap", CSingleton<CGlobalUI>.Instance.iSelectMap.ToString());
-        xe.SetAttribute("SelectDifficult", ((byte)CSingleton<CGlobalUI>.Instance.eSelectDifficult).ToString());
+        xe.SetAttribute("SelectZone", CSingleton<CGlobalUI>.Instance.m_eNowArea.ToString());
+        xe.SetAttribute("SelectMap", CSingleton<CGlobalUI>.Instance.m_nCurrentPlayerGameMapID.ToString());
+        xe.SetAttribute("SelectDifficult", ((byte)CSingleton<CGlobalUI>.Instance.m_EMapLevel).ToString());
         xe.SetAttribute("LoginTime", DateTime.Now.ToString("yyMMdd"));
 
         // dtSaveTime is what conflict resolution and the slot list sort by, so it must stay in
@@ -1272,25 +1272,25 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
         // Main Data
         xeH = xmlDoc.CreateElement("mainData");
         xe = xmlDoc.CreateElement("mainValue");
-        xe.SetAttribute("strName", CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.strName);
-        xe.SetAttribute("iCash", CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.iCash.ToString());
-        xe.SetAttribute("iGold", CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.iGold.ToString());
-        xe.SetAttribute("bEventSkinUpdateComplete", CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.bEventSkinUpdateComplete ? "1" : "0");
-        xe.SetAttribute("bExpUp", CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.bExpUp ? "1" : "0");
-        xe.SetAttribute("bGoldUp", CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.bGoldUp ? "1" : "0");
-        xe.SetAttribute("bFlagReview", CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.bFlagReview ? "1" : "0");
-        xe.SetAttribute("bFlagRename", CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.bFlagRename ? "1" : "0");
-        xe.SetAttribute("bFlagAdmob", CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.bFlagAdmob ? "1" : "0");
-        xe.SetAttribute("bFlagSpecial", CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.bFlagSpecial ? "1" : "0");
-        xe.SetAttribute("bOnAlarmGoogle", CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.bOnAlarmGoogle ? "1" : "0");
-        xe.SetAttribute("bOnAlarmAchieve", CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.bOnAlarmAchieve ? "1" : "0");
-        xe.SetAttribute("bOnAlarmLeaderBoard", CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.bOnAlarmLeaderBoard ? "1" : "0");
+        xe.SetAttribute("strName", CSingleton<CClient>.Instance.eUser.eUserInfo.sName);
+        xe.SetAttribute("iCash", CSingleton<CClient>.Instance.eUser.eUserInfo.nPaidGold.ToString());
+        xe.SetAttribute("iGold", CSingleton<CClient>.Instance.eUser.eUserInfo.nGold.ToString());
+        xe.SetAttribute("bEventSkinUpdateComplete", CSingleton<CClient>.Instance.eUser.eUserInfo.bEventSkinUpdateComplete ? "1" : "0");
+        xe.SetAttribute("bExpUp", CSingleton<CClient>.Instance.eUser.eUserInfo.bExpUp ? "1" : "0");
+        xe.SetAttribute("bGoldUp", CSingleton<CClient>.Instance.eUser.eUserInfo.bGoldUp ? "1" : "0");
+        xe.SetAttribute("bFlagReview", CSingleton<CClient>.Instance.eUser.eUserInfo.bFlagReview ? "1" : "0");
+        xe.SetAttribute("bFlagRename", CSingleton<CClient>.Instance.eUser.eUserInfo.bFlagRename ? "1" : "0");
+        xe.SetAttribute("bFlagAdmob", CSingleton<CClient>.Instance.eUser.eUserInfo.bFlagAdmob ? "1" : "0");
+        xe.SetAttribute("bFlagSpecial", CSingleton<CClient>.Instance.eUser.eUserInfo.bFlagSpecial ? "1" : "0");
+        xe.SetAttribute("bOnAlarmGoogle", CSingleton<CClient>.Instance.eUser.eUserInfo.bOnAlarmGoogle ? "1" : "0");
+        xe.SetAttribute("bOnAlarmAchieve", CSingleton<CClient>.Instance.eUser.eUserInfo.bOnAlarmAchieve ? "1" : "0");
+        xe.SetAttribute("bOnAlarmLeaderBoard", CSingleton<CClient>.Instance.eUser.eUserInfo.bOnAlarmLeaderBoard ? "1" : "0");
 
-        xe.SetAttribute("iKillBoxCount", CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.iKillBoxCount.ToString());
-        xe.SetAttribute("iKillMonsterCount", CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.iKillMonsterCount.ToString());
-        xe.SetAttribute("dtReceivedGoldTime", CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.dtReceivedGoldTime.ToString("yyMMddHHmmss"));
-        xe.SetAttribute("dtAdPossibleOnTime", CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.dtAdPossibleOnTime.ToString("yyMMddHHmmss"));
-        xe.SetAttribute("bResetRelic", CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.bResetRelic ? "1" : "0");
+        xe.SetAttribute("iKillBoxCount", CSingleton<CClient>.Instance.eUser.eUserInfo.iKillBoxCount.ToString());
+        xe.SetAttribute("iKillMonsterCount", CSingleton<CClient>.Instance.eUser.eUserInfo.iKillMonsterCount.ToString());
+        xe.SetAttribute("dtReceivedGoldTime", CSingleton<CClient>.Instance.eUser.eUserInfo.eReceivedGoldTime.ToString("yyMMddHHmmss"));
+        xe.SetAttribute("dtAdPossibleOnTime", CSingleton<CClient>.Instance.eUser.eUserInfo.eAdPossibleTime.ToString("yyMMddHHmmss"));
+        xe.SetAttribute("bResetRelic", CSingleton<CClient>.Instance.eUser.eUserInfo.bResetRelic ? "1" : "0");
 
         xeH.AppendChild(xe);
         xeRoot.AppendChild(xeH);
@@ -1299,30 +1299,30 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
 
         xeH = xmlDoc.CreateElement("listCharacter");
 
-        List<CCharacter> listCharacter = CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.listCharacterInfo;
+        List<CCharacter> listCharacter = CSingleton<CClient>.Instance.eUser.eUserInfo.liCharacter;
 
         foreach (CCharacter pCCharInfo in listCharacter) {
             xe = xmlDoc.CreateElement("characterValue");
 
-            xe.SetAttribute("iCharacterIndex", pCCharInfo.iIndex.ToString());
-            xe.SetAttribute("iExperience", pCCharInfo.iExperience.ToString());
-            xe.SetAttribute("btSkillPoint", pCCharInfo.btSkillPoint.ToString());
-            xe.SetAttribute("btUseSkillPoint", pCCharInfo.btUseSkillPoint.ToString());
-            xe.SetAttribute("sMaxInvenSize", pCCharInfo.sMaxInvenSize.ToString());
-            xe.SetAttribute("btHunterRank", pCCharInfo.btHunterRank.ToString());
+            xe.SetAttribute("iCharacterIndex", pCCharInfo.characterClass.ToString());
+            xe.SetAttribute("iExperience", pCCharInfo.exp.ToString());
+            xe.SetAttribute("btSkillPoint", pCCharInfo.TotalSkillPoint.ToString());
+            xe.SetAttribute("btUseSkillPoint", pCCharInfo.usedSkillPoint.ToString());
+            xe.SetAttribute("sMaxInvenSize", pCCharInfo.maxInvenSize.ToString());
+            xe.SetAttribute("btHunterRank", pCCharInfo.rank.ToString());
             xe.SetAttribute("bOnAlarmMissionMark", pCCharInfo.bOnAlarmMissionMark ? "1" : "0");
-            xe.SetAttribute("bSelected", pCCharInfo.IsSelected ? "1" : "0");
-            xe.SetAttribute("usStatue", pCCharInfo.usStatue.ToString());
-            xe.SetAttribute("btSkin", pCCharInfo.btSkin.ToString());
+            xe.SetAttribute("bSelected", pCCharInfo.bCore ? "1" : "0");
+            xe.SetAttribute("usStatue", pCCharInfo.statue.ToString());
+            xe.SetAttribute("btSkin", pCCharInfo.btClassId.ToString());
 
-            stCharacterInfo pCharInfo = pCCharControl.GetCharacterInfo(pCCharInfo.iIndex);
+            stCharacterInfo pCharInfo = pCCharControl.GetCharacterInfo(pCCharInfo.characterClass);
 
             // Skill levels are keyed by position in the character info's skill list, not by skill
             // id. Reordering that list shifts saved levels onto other skills.
-            for (int i = 0; i < pCharInfo.listSkillIndex.Count; i++) {
+            for (int i = 0; i < pCharInfo.SkillActives.Count; i++) {
                 byte btLevel = 0;
-                if (pCCharInfo.dictSkillLevel.ContainsKey(pCharInfo.listSkillIndex[i])) {
-                    btLevel = pCCharInfo.dictSkillLevel[pCharInfo.listSkillIndex[i]];
+                if (pCCharInfo.SkillLevel.ContainsKey(pCharInfo.SkillActives[i])) {
+                    btLevel = pCCharInfo.SkillLevel[pCharInfo.SkillActives[i]];
                 }
 
                 xe.SetAttribute("btSkillLevel" + i, btLevel.ToString());
@@ -1330,8 +1330,8 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
 
             // Passive attributes are numbered from 1, matching the 1..3 read loop in LoadFile.
             // Passives beyond the third are written but never read back.
-            for (byte i = 0; i < pCCharInfo.listSkillPassive.Count; ++i) {
-                xe.SetAttribute("iSkillPassive" + (i+1), pCCharInfo.listSkillPassive[i].iIndex.ToString());
+            for (byte i = 0; i < pCCharInfo.skillPassives.Count; ++i) {
+                xe.SetAttribute("iSkillPassive" + (i+1), pCCharInfo.skillPassives[i].skill_index.ToString());
             }
 
             xeH.AppendChild(xe);
@@ -1341,11 +1341,11 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
         xeH = xmlDoc.CreateElement("shopUpgrade");
 
         foreach (CCharacter pCCharInfo in listCharacter) {
-            foreach (CCharacter.stItemUpgrade stUpgrade in pCCharInfo.listShopItem) {
+            foreach (CCharacter.stItemUpgrade stUpgrade in pCCharInfo.ItemUpgradeList) {
                 xe = xmlDoc.CreateElement("shopItem");
-                xe.SetAttribute("iCharacter", pCCharInfo.iIndex.ToString());
-                xe.SetAttribute("iIndex", stUpgrade.iIndex.ToString());
-                xe.SetAttribute("btLevel", stUpgrade.btLevel.ToString());
+                xe.SetAttribute("iCharacter", pCCharInfo.characterClass.ToString());
+                xe.SetAttribute("iIndex", stUpgrade.itemIndex.ToString());
+                xe.SetAttribute("btLevel", stUpgrade.upgradeLevel.ToString());
                 xeH.AppendChild(xe);
             }
         }
@@ -1362,13 +1362,13 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
             foreach (stClearMapInfo stClearMap in cList) {
                 xe = xmlDoc.CreateElement("clearMap");
 
-                xe.SetAttribute("iMapIndex", stClearMap.iMapIndex.ToString());
+                xe.SetAttribute("iMapIndex", stClearMap.MapIndex.ToString());
                 xe.SetAttribute("iCharacter", stClearMap.iCharacter.ToString());
-                xe.SetAttribute("btClearRank", ((byte)stClearMap.eClearRank).ToString());
-                xe.SetAttribute("iClearCount", stClearMap.iClearCount.ToString());
-                xe.SetAttribute("iScore", stClearMap.nScore.ToString());
-                xe.SetAttribute("btMaxRound", stClearMap.btMaxRound.ToString());
-                xe.SetAttribute("bMapClear", stClearMap.bMapClear ? "1" : "0");
+                xe.SetAttribute("btClearRank", ((byte)stClearMap.MapResult).ToString());
+                xe.SetAttribute("iClearCount", stClearMap.clearPlay.ToString());
+                xe.SetAttribute("iScore", stClearMap.BestScore.ToString());
+                xe.SetAttribute("btMaxRound", stClearMap.RoundCount.ToString());
+                xe.SetAttribute("bMapClear", stClearMap.IsClear ? "1" : "0");
                 xe.SetAttribute("lClearTime", stClearMap.fClearTime.ToString());
 
                 xeH.AppendChild(xe);
@@ -1379,9 +1379,9 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
         // Tutorial
         xeH = xmlDoc.CreateElement("listTutorial");
 
-        for (int i = 0; i < CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.listTutorial.Count; ++i) {
+        for (int i = 0; i < CSingleton<CClient>.Instance.eUser.eUserInfo.listTutorial.Count; ++i) {
             xe = xmlDoc.CreateElement("clear");
-            xe.SetAttribute("iIndex", CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.listTutorial[i].ToString());
+            xe.SetAttribute("iIndex", CSingleton<CClient>.Instance.eUser.eUserInfo.listTutorial[i].ToString());
             xeH.AppendChild(xe);
         }
         xeRoot.AppendChild(xeH);
@@ -1389,8 +1389,8 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
         // Ad
         xeH = xmlDoc.CreateElement("listAdpopcorn");
 
-        if (CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.listAdpopcornInfo.Count > 0) {
-            foreach (cAdpopcornInfo pAdInfo in CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.listAdpopcornInfo) {
+        if (CSingleton<CClient>.Instance.eUser.eUserInfo.m_lAdInfo.Count > 0) {
+            foreach (cAdpopcornInfo pAdInfo in CSingleton<CClient>.Instance.eUser.eUserInfo.m_lAdInfo) {
                 xe = xmlDoc.CreateElement("Adpopcorn");
 
                 xe.SetAttribute("bIsSuccess", pAdInfo.bIsSuccess ? "1" : "0");
@@ -1413,8 +1413,8 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
         // listPurchase
         xeH = xmlDoc.CreateElement("listPurchase");
 
-        if (CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.listPurchase.Count > 0) {
-            foreach (string strPurchaseInfo in CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.listPurchase) {
+        if (CSingleton<CClient>.Instance.eUser.eUserInfo.uPurchaseData_List1.Count > 0) {
+            foreach (string strPurchaseInfo in CSingleton<CClient>.Instance.eUser.eUserInfo.uPurchaseData_List1) {
                 xe = xmlDoc.CreateElement("orderId");
                 xe.SetAttribute("orderId", strPurchaseInfo);
                 xeH.AppendChild(xe);
@@ -1426,8 +1426,8 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
         // listiOSPurchase
         xeH = xmlDoc.CreateElement("listiOSPurchase");
 
-        if (CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.listiOSPurchase.Count > 0) {
-            foreach (string strPurchaseInfo in CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.listiOSPurchase) {
+        if (CSingleton<CClient>.Instance.eUser.eUserInfo.liIOSPurchaseInfo.Count > 0) {
+            foreach (string strPurchaseInfo in CSingleton<CClient>.Instance.eUser.eUserInfo.liIOSPurchaseInfo) {
                 xe = xmlDoc.CreateElement("iOSPurchaseInfo");
                 xe.SetAttribute("iOSPurchaseInfo", strPurchaseInfo);
                 xeH.AppendChild(xe);
@@ -1438,8 +1438,8 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
 
         xeH = xmlDoc.CreateElement("noskill");
 
-        if (CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.listRewardNoSkillUp.Count > 0) {
-            foreach (int id in CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.listRewardNoSkillUp) {
+        if (CSingleton<CClient>.Instance.eUser.eUserInfo.listRewardNoSkillUp.Count > 0) {
+            foreach (int id in CSingleton<CClient>.Instance.eUser.eUserInfo.listRewardNoSkillUp) {
                 xe = xmlDoc.CreateElement("noskill");
                 xe.SetAttribute("noskill", id.ToString());
                 xeH.AppendChild(xe);
@@ -1450,8 +1450,8 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
 
         xeH = xmlDoc.CreateElement("nohit");
 
-        if (CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.listRewardNoHit.Count > 0) {
-            foreach (int id in CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.listRewardNoHit) {
+        if (CSingleton<CClient>.Instance.eUser.eUserInfo.listRewardNoHit.Count > 0) {
+            foreach (int id in CSingleton<CClient>.Instance.eUser.eUserInfo.listRewardNoHit) {
                 xe = xmlDoc.CreateElement("nohit");
                 xe.SetAttribute("nohit", id.ToString());
                 xeH.AppendChild(xe);
@@ -1462,8 +1462,8 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
 
         xeH = xmlDoc.CreateElement("nodotge");
 
-        if (CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.listRewardNoDotge.Count > 0) {
-            foreach (int id in CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.listRewardNoDotge) {
+        if (CSingleton<CClient>.Instance.eUser.eUserInfo.listRewardNoDotge.Count > 0) {
+            foreach (int id in CSingleton<CClient>.Instance.eUser.eUserInfo.listRewardNoDotge) {
                 xe = xmlDoc.CreateElement("nodotge");
                 xe.SetAttribute("nodotge", id.ToString());
                 xeH.AppendChild(xe);
@@ -1474,11 +1474,11 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
 
         xeH = xmlDoc.CreateElement("lastselectmaps");
 
-        if (CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.dictLastSelectMap.Count > 0) {
-            foreach (ushort zone in CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.dictLastSelectMap.Keys) {
+        if (CSingleton<CClient>.Instance.eUser.eUserInfo.liLastSelectMap.Count > 0) {
+            foreach (ushort zone in CSingleton<CClient>.Instance.eUser.eUserInfo.liLastSelectMap.Keys) {
                 xe = xmlDoc.CreateElement("lastselectmaps");
                 xe.SetAttribute("zone", zone.ToString());
-                xe.SetAttribute("mapindex", CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.dictLastSelectMap[zone].ToString());
+                xe.SetAttribute("mapindex", CSingleton<CClient>.Instance.eUser.eUserInfo.liLastSelectMap[zone].ToString());
                 xeH.AppendChild(xe);
             }
         }
@@ -1487,8 +1487,8 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
 
         xeH = xmlDoc.CreateElement("lstPurchaseSkinIndex");
 
-        if (CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.listPurchaseSkinIndex.Count > 0) {
-            foreach (int id in CSingleton<CClient>.Instance.pCUserData.pCMainUserInfo.listPurchaseSkinIndex) {
+        if (CSingleton<CClient>.Instance.eUser.eUserInfo.uPurchaseSkinData_List1.Count > 0) {
+            foreach (int id in CSingleton<CClient>.Instance.eUser.eUserInfo.uPurchaseSkinData_List1) {
                 xe = xmlDoc.CreateElement("lstPurchaseSkinIndex");
                 xe.SetAttribute("iPurchaseSkinIndex", id.ToString());
                 xeH.AppendChild(xe);
@@ -1552,7 +1552,7 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
             return;
         }
         CLanguageControl cLanguageContorl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-        CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageContorl.GetText(e_localize_common.str000283_save_complete), null, "RemovePopupUI", cLanguageContorl.pCCommonComponent);
+        CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageContorl.GetText((int)e_localize_common.str000283_save_complete), null, "RemovePopupUI", cLanguageContorl.pCCommonComponent);
 
         if (CSingletonMono<CMainUI>.Instance != null) {
             CSingletonMono<CMainUI>.Instance.EH_btn_Cloud(null);
@@ -1565,7 +1565,7 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
         SaveFile(false, true);
 
         CLanguageControl cLanguageContorl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-        CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageContorl.GetText(e_localize_common.str000284_load_complete), null, "EH_btn_GoTitle", cLanguageContorl.pCCommonComponent);
+        CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageContorl.GetText((int)e_localize_common.str000284_load_complete), null, "EH_btn_GoTitle", cLanguageContorl.pCCommonComponent);
     }
 
     public void StartPreShowCloudData(e_PreShowDataUI _edatashowui) {
@@ -1606,4 +1606,6 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
                 break;
         }
     }
+
+    public bool m_b_kakaoLogin;
 }

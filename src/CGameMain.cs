@@ -127,8 +127,8 @@ public class CGameMain : CManager
 	void InitGameTime()
 	{
 		//	Game start time
-		if( ( CSingleton<CState>.Instance.EventState == CState.E_EVENT_STATES.ESTATE_PLAYING ) &&
-			( CSingleton<CState>.Instance.NextEventState != CState.E_EVENT_STATES.ESTATE_RESULT ) &&
+		if( ( CSingleton<CState>.Instance.debug_current_state == CState.E_EVENT_STATES.ESTATE_PLAYING ) &&
+			( CSingleton<CState>.Instance.state_event != CState.E_EVENT_STATES.ESTATE_RESULT ) &&
 			( CSingletonMono<CGamePlay>.Instance.FadeIn < 0f ) &&
 			( 0f == m_fStartGameTime ) )
 		{
@@ -139,8 +139,8 @@ public class CGameMain : CManager
 
 	void UpdateGameTime()
 	{
-		if( ( CSingleton<CState>.Instance.EventState == CState.E_EVENT_STATES.ESTATE_PLAYING ) &&
-			( CSingleton<CState>.Instance.NextEventState != CState.E_EVENT_STATES.ESTATE_RESULT ) )
+		if( ( CSingleton<CState>.Instance.debug_current_state == CState.E_EVENT_STATES.ESTATE_PLAYING ) &&
+			( CSingleton<CState>.Instance.state_event != CState.E_EVENT_STATES.ESTATE_RESULT ) )
 		{
 			m_fGameTime	 = Time.time - m_fStartGameTime;
 		}
@@ -148,7 +148,8 @@ public class CGameMain : CManager
 
 	void StopTime()
 	{
-		if( CSingleton<CClient>.Instance.SocketAdapter.RoomInfo.GetMainPlayer().Die == true )
+		CUnit userUnit = ( (CUnitManager)Manager( EManagerID.MI_UNIT_MANAGER ) ).GetUserUnit();
+		if( userUnit != null && userUnit.die == true )
 		{
 			if( m_fStopTime == 0.0f )
 				m_fStopTime = Time.time;	

@@ -56,4 +56,16 @@ public class CGameMode
     }
 
     public stMapInfo.e_Type GetMapType() { return _eMapType; }
+
+    public int Round;
+    public bool IsResultTag;
+    public bool m_bIsSuccessStage;
+    public bool m_bIsFailStage;
+    public bool mbClearTime;
+    public int NowMapCode;              // map being played
+    public bool IsPlayingStageFirst;
+    public float fCheckStageTime;       // Time.time at the stage start
+    public int nContinueCount;          // 이어하기 횟수
+    public bool bGameWorldBoss;         // 월드 보스전
+    public bool bIsAutoFire;            // 자동 사격 사용 가능
 }

@@ -53,6 +53,9 @@ public class CGamePlay : MonoBehaviour
     // 색 진하기
     public	float		m_fBackColorAlpha	= 1.3f;	//	투명도
 
+    // 인트로 대기 시간, 0보다 작으면 로딩 후 바로 인트로
+    public float m_fIntroDelayTime = -1f;
+
     /// <summary>
     /// This is the overlay alpha, not a flag; the game clock waits for it to go below zero.
     /// </summary>
@@ -110,7 +113,7 @@ public class CGamePlay : MonoBehaviour
 		// High quality turns fog on; normal and low turn it off. Any other level leaves the fog
 		// setting unchanged.
 		COptionControl control = (COptionControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_OPTION_CONTROL);
-		switch(control.GraphicLevel)
+		switch(control.Grahpic)
 		{
 			case COptionControl.E_GRAPHIC.GRAPHIC_HIGH:
 			{
@@ -213,7 +216,7 @@ public class CGamePlay : MonoBehaviour
 		{
             // The overlay is held for three seconds after the loading time before fading or the UI
             // swap begins.
-            if (Time.time < CSingleton<CGlobalUI>.Instance.LoadingTime + 3f)
+            if (Time.time < CSingleton<CGlobalUI>.Instance.m_fCreateTime + 3f)
                 return;
 
             CUIManager pUIManager = (CUIManager)Manager(CManager.EManagerID.MI_UI_MANAGER);
@@ -229,9 +232,9 @@ public class CGamePlay : MonoBehaviour
 				// controls and checks tutorials after half a second.
 				if( !m_Initialized )
 				{
-					pUIManager.UIContainer.RemoveDynamicUI("Loading_Panel(Clone)");
-					pUIManager.UIContainer.ActiveUI( "play_base_set(Clone)", true, false );
-					pUIManager.UIContainer.ActiveUI( "play_stick_set(Clone)", true, false );
+					pUIManager.m_clUIInfo.RemoveDynamicUI("Loading_Panel(Clone)");
+					pUIManager.m_clUIInfo.ActiveUI( "play_base_set(Clone)", true, false );
+					pUIManager.m_clUIInfo.ActiveUI( "play_stick_set(Clone)", true, false );
 					StartCoroutine(CheckTutorialEvent(0.5f));
 					
 					m_Initialized = true;

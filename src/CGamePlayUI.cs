@@ -41,8 +41,8 @@ public class CGamePlayUI : CUI
 
     void Awake()
     {
-        nSceneID = CDefine.nSCENE_GAMEPLAY;
-        CSingleton<CState>.Instance.eGameState = CState.GAME_STATE.GAME_STATE_PLAY;
+        uiName = CDefine.SCENENAME_GAMEPLAY;
+        CSingleton<CState>.Instance.GameState = CState.GAME_STATE.GAME_STATE_PLAY;
         CSingleton<CClient>.Instance.Init();
 
         InitUI();
@@ -53,9 +53,9 @@ public class CGamePlayUI : CUI
         ((UISlider)GetUI("Loading_set_Progress_Bar")).sliderValue = 1f;
         EditUILabelText("Loading_set_txt_loading", "Loading...100");
 
-        Texture2D loadingTexture = ResourceSwitcher.Load(CSingleton<CGlobalUI>.Instance.szLoadingImage, typeof(Texture2D)) as Texture2D;
+        Texture2D loadingTexture = ResourceSwitcher.Load(CSingleton<CGlobalUI>.Instance.m_szLoadingBG, typeof(Texture2D)) as Texture2D;
         EditUITexture("Loading_set_bg", loadingTexture);
-        EditUILabelText("Loading_set_txt_hint", "[Tip] " + CSingleton<CGlobalUI>.Instance.szLoadingTip);
+        EditUILabelText("Loading_set_txt_hint", "[Tip] " + CSingleton<CGlobalUI>.Instance.m_szLoadingText);
 
         AndroidManager.Instance.onTelephoneStateChanged = new System.Action<string>(onTelephoneState);
     }
@@ -119,7 +119,7 @@ public class CGamePlayUI : CUI
 
         // Esc is ignored until CGamePlay finishes initialising, so the popups cannot open before
         // the managers exist.
-        if (CSingletonMono<CGamePlay>.Instance.bInitComplete)
+        if (CSingletonMono<CGamePlay>.Instance.IsInit())
         {
             GamePlayEscProcess();
         }
@@ -141,15 +141,15 @@ public class CGamePlayUI : CUI
     //////////////////////////////////////////////////
     public void UpdateAutoFire()
     {
-        if(CSingleton<CInput>.Instance.eAutoFire == CInput.e_AutoFire.none)
+        if(CSingleton<CInput>.Instance.AutoFire == CInput.e_AutoFire.none)
         {
             return;
         }
-        if(CSingleton<CState>.Instance.eGamePlay != CState.E_EVENT_STATES.ESTATE_PLAYING)
+        if(CSingleton<CState>.Instance.debug_current_state != CState.E_EVENT_STATES.ESTATE_PLAYING)
         {
             return;
         }
-        if(CSingleton<CState>.Instance.eBattle == CState.E_EVENT_STATES.ESTATE_BOSS_APPEAR)
+        if(CSingleton<CState>.Instance.debug_current_state == CState.E_EVENT_STATES.ESTATE_BOSS_APPEAR)
         {
             return;
         }
@@ -161,8 +161,8 @@ public class CGamePlayUI : CUI
             return;
         }
 
-        if(unitUser.stUnitInfo.eAttackType != stCardInfo.e_AttackType.range &&
-            unitUser.stUnitInfo.eAttackType != stCardInfo.e_AttackType.mage)
+        if(unitUser.characterInfo.AttackType != stCardInfo.e_AttackType.SHOOT &&
+            unitUser.characterInfo.AttackType != stCardInfo.e_AttackType.mage)
         {
             return;
         }
@@ -182,21 +182,21 @@ public class CGamePlayUI : CUI
                 return;
             }
 
-            if(unit.unitStatus == null)
+            if(unit.UnitInfo == null)
             {
                 ResetAutoFire();
                 return;
             }
 
-            if(unit.unitStatus.bDead)
+            if(unit.die)
             {
                 ResetAutoFire();
                 return;
             }
         }
 
-        vecAutoTarget = unit.unitInfo.vecPosition;
-        _nFireID = unit.nUnitID;
+        vecAutoTarget = unit.move.curPos;
+        _nFireID = unit.UnitIndex;
     }
 
     //////////////////////////////////////////////////
@@ -213,11 +213,11 @@ public class CGamePlayUI : CUI
     //////////////////////////////////////////////////
     private void UpdateCheckLevelUp()
     {
-        if(CSingleton<CClient>.Instance.dataClient.gameManager.CheckLevelUp())
+        if(CSingleton<CClient>.Instance.eUser.eUserInfo.CheckLevelUp())
         {
-            CSingleton<CClient>.Instance.dataClient.gameManager.pauseInfo.bIsPause = false;
-            CPlayerInfo player = CSingleton<CClient>.Instance.dataClient.gameManager.GetMainPlayer();
-            player.nLastSaveHp = player.nHp;
+            bIsPause = false;
+            CPlayerInfo player = CSingleton<CClient>.Instance.eUser.eUserInfo.GetMainPlayer();
+            player.nLastSaveHp = player.fHp;
             // Only extends the level-up window when the previous one has expired, so repeated
             // level-ups inside 2 seconds do not push it further out.
             if(player.nLevelUpChecker < Time.time)
@@ -229,7 +229,7 @@ public class CGamePlayUI : CUI
             CUnit unitUser = unitManager.GetUserUnit();
 
             GameObject effectMage = Instantiate(ResourceSwitcher.Load("Prefabs/FX/Resurrection")) as GameObject;
-            effectMage.transform.parent = unitUser.cachedObject.UnitAnchor;
+            effectMage.transform.parent = unitUser.Visual.m_fxTransform;
             effectMage.transform.localPosition = Vector3.zero;
             // The effect is parented to the unit anchor, so it follows the unit until the
             // coroutine removes it after 2 seconds.
@@ -249,12 +249,12 @@ public class CGamePlayUI : CUI
     {
         // Esc is handled only during play and never on the result screen, the same gate used by
         // the button handlers.
-        if(CSingleton<CState>.Instance.eGamePlay != CState.E_EVENT_STATES.ESTATE_PLAYING)
+        if(CSingleton<CState>.Instance.debug_current_state != CState.E_EVENT_STATES.ESTATE_PLAYING)
         {
             return;
         }
 
-        if(CSingleton<CState>.Instance.eBattle == CState.E_EVENT_STATES.ESTATE_RESULT)
+        if(CSingleton<CState>.Instance.debug_current_state == CState.E_EVENT_STATES.ESTATE_RESULT)
         {
             return;
         }
@@ -302,18 +302,18 @@ public class CGamePlayUI : CUI
     void EH_btn_Pause()
     {
         // Status Check
-        if (CSingleton<CState>.Instance.eGamePlay != CState.E_EVENT_STATES.ESTATE_PLAYING)
+        if (CSingleton<CState>.Instance.debug_current_state != CState.E_EVENT_STATES.ESTATE_PLAYING)
         {
             return;
         }
 
-        if (CSingleton<CState>.Instance.eBattle == CState.E_EVENT_STATES.ESTATE_RESULT)
+        if (CSingleton<CState>.Instance.debug_current_state == CState.E_EVENT_STATES.ESTATE_RESULT)
         {
             return;
         }
 
-        if (CSingleton<CClient>.Instance.dataGameInfo.bGameWorldBoss == false &&
-            CSingleton<CClient>.Instance.dataGameInfo.bIsBossMap == false)
+        if (CSingleton<CClient>.Instance.m_Game.bGameWorldBoss == false &&
+            CSingleton<CClient>.Instance.m_Game.bIsBossBattle == false)
         {
             OpenGiveUp();
         }
@@ -342,7 +342,7 @@ public class CGamePlayUI : CUI
         EditButtonLinkScript("Btt_giveup_cancel" + popupName, this, UIButtonMessage.Trigger.OnClick);
         EditButtonLinkFunction("Btt_giveup_cancel" + popupName, "EH_btn_Close_GiveUpPanel", UIButtonMessage.Trigger.OnClick);
 
-        if (!CSingleton<CClient>.Instance.dataClient.gameManager.bRemoveAds)
+        if (!CSingleton<CClient>.Instance.eUser.eUserInfo.bRemoveAds)
         {
             CSingletonMono<AdMobManager>.Instance.ShowBanner1();
         }
@@ -354,8 +354,7 @@ public class CGamePlayUI : CUI
 
     void EH_btn_GiveUp_OK()
     {
-        CSingleton<CClient>.Instance.dataClient.gameManager.ResetExperience();
-        CSingleton<CGlobalUI>.Instance.listStageReward.Clear();
+        CSingleton<CClient>.Instance.eUser.eUserInfo.ResetExperience();
         // Restores time before leaving the scene, since OpenGiveUp froze it and timeScale carries
         // over to the next scene.
         Time.timeScale = 1f;
@@ -367,18 +366,18 @@ public class CGamePlayUI : CUI
     //////////////////////////////////////////////////
     void EH_btn_Stop()
     {
-        if (CSingleton<CState>.Instance.eGamePlay != CState.E_EVENT_STATES.ESTATE_PLAYING)
+        if (CSingleton<CState>.Instance.debug_current_state != CState.E_EVENT_STATES.ESTATE_PLAYING)
         {
             return;
         }
 
-        if (CSingleton<CState>.Instance.eBattle == CState.E_EVENT_STATES.ESTATE_RESULT)
+        if (CSingleton<CState>.Instance.debug_current_state == CState.E_EVENT_STATES.ESTATE_RESULT)
         {
             return;
         }
 
-        if (CSingleton<CClient>.Instance.dataGameInfo.bGameWorldBoss == false &&
-            CSingleton<CClient>.Instance.dataGameInfo.bIsBossMap == false)
+        if (CSingleton<CClient>.Instance.m_Game.bGameWorldBoss == false &&
+            CSingleton<CClient>.Instance.m_Game.bIsBossBattle == false)
         {
             OpenStop();
         }
@@ -410,7 +409,7 @@ public class CGamePlayUI : CUI
         EditButtonLinkScript("Btt_stop_Community" + popupName, this, UIButtonMessage.Trigger.OnClick);
         EditButtonLinkFunction("Btt_stop_Community" + popupName, "EH_btn_Notice_Open", UIButtonMessage.Trigger.OnClick);
 
-        if (!CSingleton<CClient>.Instance.dataClient.gameManager.bRemoveAds)
+        if (!CSingleton<CClient>.Instance.eUser.eUserInfo.bRemoveAds)
         {
             CSingletonMono<AdMobManager>.Instance.ShowBanner1();
         }
@@ -447,20 +446,20 @@ public class CGamePlayUI : CUI
 
         // 공격 버튼을 안 누른 경우 (attack0 이벤트 발생 중지)...
         if(!GetUIButtonPressed("Joystick_attack0") &&
-            CSingleton<CInput>.Instance.eAutoFire != CInput.e_AutoFire.autoFire)
+            CSingleton<CInput>.Instance.AutoFire != CInput.e_AutoFire.autoFire)
         {
-            unitManager.GetUserUnit().unitController.bAttack = false;
-            unitManager.GetUserUnit().unitController.bAttack3 = false;
-            unitManager.GetUserUnit().unitController.bAttack4 = false;
-            unitManager.GetUserUnit().unitController.bAttack5 = false;
+            unitManager.GetUserUnit().PlayerUnit.attack_2 = false;
+            unitManager.GetUserUnit().PlayerUnit.attack_3 = false;
+            unitManager.GetUserUnit().PlayerUnit.attack_4 = false;
+            unitManager.GetUserUnit().PlayerUnit.attack5 = false;
         }
 
         // Shoot Weapon
-        if (unitManager.GetUserUnit().stUnitInfo.eAttackType == stCardInfo.e_AttackType.range)
+        if (unitManager.GetUserUnit().characterInfo.AttackType == stCardInfo.e_AttackType.SHOOT)
         {
             unitManager.GetUserUnit().AttackShoot();
         }
-        else if (unitManager.GetUserUnit().stUnitInfo.eAttackType == stCardInfo.e_AttackType.mage)
+        else if (unitManager.GetUserUnit().characterInfo.AttackType == stCardInfo.e_AttackType.mage)
         {
             unitManager.GetUserUnit().AttackMagic();
         }
@@ -473,11 +472,11 @@ public class CGamePlayUI : CUI
 
         // These joypad types repeat skill presses while held; other types rely only on the OnPress
         // link set in SetJoystick.
-        if(CSingleton<CInput>.Instance.eJoysticType == CInput.e_JoypadType.deerHunter ||
-            CSingleton<CInput>.Instance.eJoysticType == CInput.e_JoypadType.deerHunter_Press ||
-            CSingleton<CInput>.Instance.eJoysticType == CInput.e_JoypadType.movingShot ||
-            CSingleton<CInput>.Instance.eJoysticType == CInput.e_JoypadType.warmingUp ||
-            CSingleton<CInput>.Instance.eJoysticType == CInput.e_JoypadType.normal)
+        if(CSingleton<CInput>.Instance.JoypadType == CInput.e_JoypadType.deerHunter ||
+            CSingleton<CInput>.Instance.JoypadType == CInput.e_JoypadType.deerHunter_Press ||
+            CSingleton<CInput>.Instance.JoypadType == CInput.e_JoypadType.movingShot ||
+            CSingleton<CInput>.Instance.JoypadType == CInput.e_JoypadType.warmingUp ||
+            CSingleton<CInput>.Instance.JoypadType == CInput.e_JoypadType.normal)
         {
             if(GetUIButtonPressed("btt_skill_set0"))
             {
@@ -497,20 +496,20 @@ public class CGamePlayUI : CUI
 
         // In the normal joypad, melee units attack while any attack flag is set, and other units
         // re-enter AttackReady while bAttack holds.
-        if(CSingleton<CInput>.Instance.eJoysticType == CInput.e_JoypadType.normal &&
+        if(CSingleton<CInput>.Instance.JoypadType == CInput.e_JoypadType.normal &&
             unitManager.GetUserUnit() != null)
         {
-            if(unitManager.GetUserUnit().stUnitInfo.eAttackType == stCardInfo.e_AttackType.melee)
+            if(unitManager.GetUserUnit().characterInfo.AttackType == stCardInfo.e_AttackType.HIT)
             {
-                if(unitManager.GetUserUnit().unitController.bAttack ||
-                    unitManager.GetUserUnit().unitController.bAttack3 ||
-                    unitManager.GetUserUnit().unitController.bAttack4 ||
-                    unitManager.GetUserUnit().unitController.bAttack5)
+                if(unitManager.GetUserUnit().PlayerUnit.attack_2 ||
+                    unitManager.GetUserUnit().PlayerUnit.attack_3 ||
+                    unitManager.GetUserUnit().PlayerUnit.attack_4 ||
+                    unitManager.GetUserUnit().PlayerUnit.attack5)
                 {
                     unitManager.GetUserUnit().Attack();
                 }
             }
-            else if(unitManager.GetUserUnit().unitController.bAttack)
+            else if(unitManager.GetUserUnit().PlayerUnit.attack_2)
             {
                 unitManager.GetUserUnit().AttackReady(false);
             }    
@@ -547,7 +546,7 @@ public class CGamePlayUI : CUI
         var unitManager = Manager(CManager.EManagerID.MI_UNIT_MANAGER) as CUnitManager;
         if (unitManager.GetUserUnit() != null)
         {
-            unitManager.GetUserUnit().GetAnimatorUser().SetJoypadType(CSingleton<CInput>.Instance.eJoysticType);
+            unitManager.GetUserUnit().GetAnimatorUser().SetJoypadType(CSingleton<CInput>.Instance.JoypadType);
         }
 
         //---------------
@@ -557,7 +556,7 @@ public class CGamePlayUI : CUI
         RevertOriginalPosition("aim_set", true);
         RevertOriginalPosition("Hit_wind_001_set", true);
 
-        switch(CSingleton<CInput>.Instance.eJoysticType)
+        switch(CSingleton<CInput>.Instance.JoypadType)
         {
             case CInput.e_JoypadType.deerHunter:
             case CInput.e_JoypadType.deerHunter_Press:
@@ -646,9 +645,9 @@ public class CGamePlayUI : CUI
                         var optionControl = CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_OPTION_CONTROL) as COptionControl;
 
                         // Change Static Joystick/Floating Joystick
-                        joypad.AutoHide = (optionControl.eControl == COptionControl.E_CONTROL.CONTROL_FREE);
+                        joypad.AutoHide = (optionControl.Control == COptionControl.E_CONTROL.CONTROL_FREE);
 
-                        if(optionControl.eControl == COptionControl.E_CONTROL.CONTROL_STATIC)
+                        if(optionControl.Control == COptionControl.E_CONTROL.CONTROL_FIX)
                         {
                             SetAlpha("joystickRing", 0.2f, false);
                             joypad.fFadeOutTime = 0.2f;
@@ -677,42 +676,42 @@ public class CGamePlayUI : CUI
         //---------------
         // Auto Fire
         //---------------
-        CSingleton<CClient>.Instance.dataGameInfo.bIsAutoFire = false;
+        CSingleton<CClient>.Instance.m_Game.bIsAutoFire = false;
         var mapControl = CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_START_INIT) as CMapControl;
 
-        if (mapControl.mapInfo.ContainsKey(CSingleton<CClient>.Instance.dataGameInfo.nMapStageID) == true)
+        if (mapControl.MapClearInfo.ContainsKey(CSingleton<CClient>.Instance.m_Game.NowMapCode) == true)
         {
-            CUserInfo.e_MapResult mapResult = mapControl.mapInfo[CSingleton<CClient>.Instance.dataGameInfo.nMapStageID].eMapResult;
+            CUserInfo.e_MapResult mapResult = mapControl.MapClearInfo[CSingleton<CClient>.Instance.m_Game.NowMapCode].MapResult;
             // Clearing a stage with a result of blue or better unlocks the auto-fire option for
             // that stage.
-            if (mapResult >= CUserInfo.e_MapResult.blue)
+            if (mapResult >= CUserInfo.e_MapResult.B)
             {
-                CSingleton<CClient>.Instance.dataGameInfo.bIsAutoFire = true;
+                CSingleton<CClient>.Instance.m_Game.bIsAutoFire = true;
             }
         }
 
-        if (CSingleton<CClient>.Instance.dataClient.gameManager.GetMainPlayer().bAuto == true ||
-            CSingleton<CClient>.Instance.dataClient.gameManager.GetMainPlayer().bAutoPair == true)
+        if (CSingleton<CClient>.Instance.eUser.eUserInfo.GetMainPlayer().bAuto == true ||
+            CSingleton<CClient>.Instance.eUser.eUserInfo.GetMainPlayer().bAutoPair == true)
         {
-            CSingleton<CClient>.Instance.dataGameInfo.bIsAutoFire = true;
-            CSingleton<CInput>.Instance.eAutoFire = CInput.e_AutoFire.autoFire;
+            CSingleton<CClient>.Instance.m_Game.bIsAutoFire = true;
+            CSingleton<CInput>.Instance.AutoFire = CInput.e_AutoFire.autoFire;
         }
 
-        if (CSingleton<CClient>.Instance.dataGameInfo.bIsAutoFire == false)
+        if (CSingleton<CClient>.Instance.m_Game.bIsAutoFire == false)
         {
             ActiveUI("btt_auto_fire0_set", false, true);
         }
 
         // default AutoFire Setting
-        if (CSingleton<CClient>.Instance.dataClient.gameManager.GetMainPlayer().bAuto == false &&
-            CSingleton<CClient>.Instance.dataClient.gameManager.GetMainPlayer().bAutoPair == false)
+        if (CSingleton<CClient>.Instance.eUser.eUserInfo.GetMainPlayer().bAuto == false &&
+            CSingleton<CClient>.Instance.eUser.eUserInfo.GetMainPlayer().bAutoPair == false)
         {
             ActiveUI("btt_auto_fire1_set", true, true);
-            CSingleton<CInput>.Instance.eAutoFire = CInput.e_AutoFire.autoTarget;
+            CSingleton<CInput>.Instance.AutoFire = CInput.e_AutoFire.autoTarget;
         }
 
         // Ver1.1.0 Always On AutoFaraget
-        CSingleton<CInput>.Instance.eAutoFire = CInput.e_AutoFire.autoTarget;
+        CSingleton<CInput>.Instance.AutoFire = CInput.e_AutoFire.autoTarget;
         ActiveUI("btt_auto_fire0_set", true, true);
         ActiveUI("btt_auto_fire1_set", false, true);
 
@@ -727,33 +726,33 @@ public class CGamePlayUI : CUI
         UIAtlas uiAtlas = (UIAtlas)uiAtlasObject.GetComponent(typeof(UIAtlas));
 
         var optionCharacter = CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL) as CCharacterControl;
-        stCharacterInfo characterInfo = optionCharacter.GetCharacterInfo(CSingleton<CClient>.Instance.dataClient.gameManager.optionCharacterID);
-        CCharacter optionMageCharacter = CSingleton<CClient>.Instance.dataClient.gameManager.GetCharacter(characterInfo.eChaterTeam);
+        stCharacterInfo characterInfo = optionCharacter.GetCharacterInfo(CSingleton<CClient>.Instance.eUser.eUserInfo.nCharacterNo);
+        CCharacter optionMageCharacter = CSingleton<CClient>.Instance.eUser.eUserInfo.mainHero;
         // Slot i on screen matches listSkillID[i]; the colour sprite name counts from 1, e.g. slot
         // 0 uses "rune_color_01".
-        for (byte i = 0; i < characterInfo.listSkillID.Count; ++i)
+        for (byte i = 0; i < characterInfo.SkillActives.Count; ++i)
         {
-            stSkillInfo skillInfo = skillControl.GetSkillInfo(characterInfo.listSkillID[i]);
-            if (skillInfo.eSkillType != stSkillInfo.e_SkillType.none)
+            stSkillInfo skillInfo = skillControl.GetSkillInfo(characterInfo.SkillActives[i]);
+            if (skillInfo.skill_index != 0)
             {
-                byte skillLevel = optionMageCharacter.GetSkillLevel(skillInfo.eSkillType);
+                byte skillLevel = optionMageCharacter.GetSkillLevel(skillInfo.skill_index);
                 ActiveUI("btt_skill_set" + i, true, true);
                 ActiveUI("select_toggle_set" + i, false, true);
                 EditUISpriteFillAmount("skill_bar_fill" + i, 0.0f);
                 EditUISpriteAtlas("ui_btt_skill_icon" + i, uiAtlas);
-                ActiveUI("ui_btt_skill_icon" + i, !string.IsNullOrEmpty(skillInfo.szIconName), false);
-                EditUISprite("ui_btt_skill_icon" + i, skillInfo.szIconName);
+                ActiveUI("ui_btt_skill_icon" + i, !string.IsNullOrEmpty(skillInfo.strIconFile), false);
+                EditUISprite("ui_btt_skill_icon" + i, skillInfo.strIconFile);
                 EditUISpriteAtlas("ui_btt_skill_color" + i, uiAtlas);
                 EditUISprite("ui_btt_skill_color" + i, "rune_color_0" + (i + 1));
 
                 // Skills with charges show one back marker per charge up to four; a skill with
                 // more than four charges still shows only four.
-                if (skillInfo.dicSkillCharge[skillLevel].nCount > 0)
+                if (skillInfo.byMaxCharge > 0)
                 {
                     for (byte j = 0; j < 4; ++j)
                     {
                         ActiveUI("ui_btt_skill" + i + "_point" + (j + 1), false, true);
-                        ActiveUI("ui_btt_skill" + i + "_back" + (j + 1), j < skillInfo.dicSkillCharge[skillLevel].nCount, true);
+                        ActiveUI("ui_btt_skill" + i + "_back" + (j + 1), j < skillInfo.byMaxCharge, true);
                     }
                 }
                 else
@@ -827,12 +826,12 @@ public class CGamePlayUI : CUI
     public void EH_btn_OnPress_Attack0()
     {
         // Status Check & EntryPoint Assert
-        if(CSingleton<CState>.Instance.eGamePlay != CState.E_EVENT_STATES.ESTATE_PLAYING)
+        if(CSingleton<CState>.Instance.debug_current_state != CState.E_EVENT_STATES.ESTATE_PLAYING)
         {
             return;
         }
 
-        if(CSingleton<CState>.Instance.eBattle == CState.E_EVENT_STATES.ESTATE_RESULT)
+        if(CSingleton<CState>.Instance.debug_current_state == CState.E_EVENT_STATES.ESTATE_RESULT)
         {
             return;
         }
@@ -842,9 +841,9 @@ public class CGamePlayUI : CUI
         // With the deerHunter press type the attack fires once per press, guarded by
         // _bPressedAttackButton until release; other types attack on each call, melee units trying
         // a dash first.
-        if (unitManager.GetUserUnit().stUnitInfo.eAttackType == stCardInfo.e_AttackType.melee)
+        if (unitManager.GetUserUnit().characterInfo.AttackType == stCardInfo.e_AttackType.HIT)
         {
-            if (CSingleton<CInput>.Instance.eJoysticType == CInput.e_JoypadType.deerHunter_Press)
+            if (CSingleton<CInput>.Instance.JoypadType == CInput.e_JoypadType.deerHunter_Press)
             {
                 if (_bPressedAttackButton == false)
                 {
@@ -856,9 +855,9 @@ public class CGamePlayUI : CUI
                 unitManager.GetUserUnit().Attack();
             }   
         }
-        else if(unitManager.GetUserUnit().stUnitInfo.eAttackType == stCardInfo.e_AttackType.range)
+        else if(unitManager.GetUserUnit().characterInfo.AttackType == stCardInfo.e_AttackType.SHOOT)
         {
-            if (CSingleton<CInput>.Instance.eJoysticType == CInput.e_JoypadType.deerHunter_Press)
+            if (CSingleton<CInput>.Instance.JoypadType == CInput.e_JoypadType.deerHunter_Press)
             {
                 if (_bPressedAttackButton == false)
                 {
@@ -871,7 +870,7 @@ public class CGamePlayUI : CUI
                 unitManager.GetUserUnit().AttackReady(false);
             }    
         }
-        else if(unitManager.GetUserUnit().stUnitInfo.eAttackType == stCardInfo.e_AttackType.mage)
+        else if(unitManager.GetUserUnit().characterInfo.AttackType == stCardInfo.e_AttackType.mage)
         {
             unitManager.GetUserUnit().AttackReady(false);
         }
@@ -881,36 +880,36 @@ public class CGamePlayUI : CUI
     public void EH_btn_OnRelease_Attack0()
     {
         // Status Check & EntryPoint Assert
-        if(CSingleton<CState>.Instance.eGamePlay != CState.E_EVENT_STATES.ESTATE_PLAYING)
+        if(CSingleton<CState>.Instance.debug_current_state != CState.E_EVENT_STATES.ESTATE_PLAYING)
         {
             return;
         }
 
-        if(CSingleton<CState>.Instance.eBattle == CState.E_EVENT_STATES.ESTATE_RESULT)
+        if(CSingleton<CState>.Instance.debug_current_state == CState.E_EVENT_STATES.ESTATE_RESULT)
         {
             return;
         }
 
 
         var unitManager = Manager(CManager.EManagerID.MI_UNIT_MANAGER) as CUnitManager;
-        if(CSingleton<CInput>.Instance.eJoysticType == CInput.e_JoypadType.normal && unitManager.GetUserUnit() != null)
+        if(CSingleton<CInput>.Instance.JoypadType == CInput.e_JoypadType.normal && unitManager.GetUserUnit() != null)
         {
-            unitManager.GetUserUnit().unitController.bAttack = false;
-            unitManager.GetUserUnit().unitController.bAttack3 = false;
-            unitManager.GetUserUnit().unitController.bAttack4 = false;
-            unitManager.GetUserUnit().unitController.bAttack5 = false;
+            unitManager.GetUserUnit().PlayerUnit.attack_2 = false;
+            unitManager.GetUserUnit().PlayerUnit.attack_3 = false;
+            unitManager.GetUserUnit().PlayerUnit.attack_4 = false;
+            unitManager.GetUserUnit().PlayerUnit.attack5 = false;
         }
         else
         {
             // Releasing clears the one-shot guard so the next press can attack again.
-            if (CSingleton<CInput>.Instance.eJoysticType == CInput.e_JoypadType.deerHunter_Press)
+            if (CSingleton<CInput>.Instance.JoypadType == CInput.e_JoypadType.deerHunter_Press)
             {
                 _bPressedAttackButton = false;
             }
 
             // In the fast joypad with weapon type 0, releasing before the aim reaches 100% cancels
             // the shot instead of firing it.
-            if (CSingleton<CInput>.Instance.eJoysticType == CInput.e_JoypadType.fast && unitManager.GetUserUnit().unitController.nWeaponType == 0 &&
+            if (CSingleton<CInput>.Instance.JoypadType == CInput.e_JoypadType.fast && unitManager.GetUserUnit().characterInfo.AttackType == stCardInfo.e_AttackType.SHOOT &&
                 unitManager.GetUserUnit().GetAnimatorUser().GetAimPercent() < 1.0f)
             {
                 unitManager.GetUserUnit().GetAnimatorUser().SetAnimState(0, false);
@@ -923,12 +922,12 @@ public class CGamePlayUI : CUI
 
     public void EH_btn_OnPressAttack1()
     {
-        if (CSingleton<CState>.Instance.eGamePlay != CState.E_EVENT_STATES.ESTATE_PLAYING)
+        if (CSingleton<CState>.Instance.debug_current_state != CState.E_EVENT_STATES.ESTATE_PLAYING)
         {
             return;
         }
 
-        if (CSingleton<CState>.Instance.eBattle == CState.E_EVENT_STATES.ESTATE_RESULT)
+        if (CSingleton<CState>.Instance.debug_current_state == CState.E_EVENT_STATES.ESTATE_RESULT)
         {
             return;
         }
@@ -940,12 +939,12 @@ public class CGamePlayUI : CUI
     public void EH_btn_OnPressPotion()
     {
         // Status Check & EntryPoint Assert
-        if (CSingleton<CState>.Instance.eGamePlay != CState.E_EVENT_STATES.ESTATE_PLAYING)
+        if (CSingleton<CState>.Instance.debug_current_state != CState.E_EVENT_STATES.ESTATE_PLAYING)
         {
             return;
         }
 
-        if (CSingleton<CState>.Instance.eBattle == CState.E_EVENT_STATES.ESTATE_RESULT)
+        if (CSingleton<CState>.Instance.debug_current_state == CState.E_EVENT_STATES.ESTATE_RESULT)
         {
             return;
         }
@@ -976,12 +975,12 @@ public class CGamePlayUI : CUI
     private void OnPressSkill(object obj, byte nIndex)
     {
         // Status Check
-        if (CSingleton<CState>.Instance.eGamePlay != CState.E_EVENT_STATES.ESTATE_PLAYING)
+        if (CSingleton<CState>.Instance.debug_current_state != CState.E_EVENT_STATES.ESTATE_PLAYING)
         {
             return;
         }
 
-        if (CSingleton<CState>.Instance.eBattle == CState.E_EVENT_STATES.ESTATE_RESULT)
+        if (CSingleton<CState>.Instance.debug_current_state == CState.E_EVENT_STATES.ESTATE_RESULT)
         {
             return;
         }
@@ -991,13 +990,13 @@ public class CGamePlayUI : CUI
         bool result = true;
         // Only these joypad types must pass AttackReady first; for the others result stays true
         // and the skill is created directly.
-        if (CSingleton<CInput>.Instance.eJoysticType == CInput.e_JoypadType.deerHunter ||
-            CSingleton<CInput>.Instance.eJoysticType == CInput.e_JoypadType.deerHunter_Press ||
-            CSingleton<CInput>.Instance.eJoysticType == CInput.e_JoypadType.movingShot ||
-            CSingleton<CInput>.Instance.eJoysticType == CInput.e_JoypadType.warmingUp ||
-            CSingleton<CInput>.Instance.eJoysticType == CInput.e_JoypadType.normal)
+        if (CSingleton<CInput>.Instance.JoypadType == CInput.e_JoypadType.deerHunter ||
+            CSingleton<CInput>.Instance.JoypadType == CInput.e_JoypadType.deerHunter_Press ||
+            CSingleton<CInput>.Instance.JoypadType == CInput.e_JoypadType.movingShot ||
+            CSingleton<CInput>.Instance.JoypadType == CInput.e_JoypadType.warmingUp ||
+            CSingleton<CInput>.Instance.JoypadType == CInput.e_JoypadType.normal)
         {
-            result = user.AttackReady(true, (CAnimatorController.e_State)((int)CAnimatorController.e_State.skill0 + nIndex));
+            result = user.AttackReady(true, (CAnimatorController.e_State)((int)CAnimatorController.e_State.Skill1 + nIndex));
         }
 
         if (result)
@@ -1008,23 +1007,23 @@ public class CGamePlayUI : CUI
             {
                 // Guards the index before reading listSkillID, since the UI has three skill slots
                 // whatever the skill list holds.
-                if (nIndex < user.stUnitInfo.listSkillID.Count)
+                if (nIndex < user.characterInfo.SkillActives.Count)
                 {
                     var skillControl = CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SKILL_CONTROL) as CSkillControl;
-                    stSkillInfo skillInfo = skillControl.GetSkillInfo(user.stUnitInfo.listSkillID[nIndex]);
+                    stSkillInfo skillInfo = skillControl.GetSkillInfo(user.characterInfo.SkillActives[nIndex]);
 
                     // 애니메이션 스킬 처리
                     if (skillInfo.bAnimationSkill == false)
                     {
-                        user.AttackReady(false, (CAnimatorController.e_State)((int)CAnimatorController.e_State.skill0 + nIndex));
+                        user.AttackReady(false, (CAnimatorController.e_State)((int)CAnimatorController.e_State.Skill1 + nIndex));
                     }
 
                     // 스킬 코멘트 처리
                     bool bIsPass = false;
                     // Skills with a running duration do not replace the pending comment.
-                    if (user.unitController.GetHavePlayerSkill(nIndex) != null)
+                    if (user.PlayerUnit.GetHavePlayerSkill(nIndex) != null)
                     {
-                        if (user.unitController.GetHavePlayerSkill(nIndex).fSkillDuration > 0.0f)
+                        if (user.PlayerUnit.GetHavePlayerSkill(nIndex).m_fActionTime > 0.0f)
                         {
                             bIsPass = true;
                         }
@@ -1032,9 +1031,9 @@ public class CGamePlayUI : CUI
 
                     if (bIsPass == false)
                     {
-                        if (skillInfo.nCommentID > 0)
+                        if (skillInfo.n_commentCode > 0)
                         {
-                            _nCommentIndex = skillInfo.nCommentID;
+                            _nCommentIndex = skillInfo.n_commentCode;
                             _bCommentShown = false;
                         }
                     }                 
@@ -1059,12 +1058,12 @@ public class CGamePlayUI : CUI
     public void EH_btn_OnPressMoveLeft()
     {
         // Status Check
-        if (CSingleton<CState>.Instance.eGamePlay != CState.E_EVENT_STATES.ESTATE_PLAYING)
+        if (CSingleton<CState>.Instance.debug_current_state != CState.E_EVENT_STATES.ESTATE_PLAYING)
         {
             return;
         }
 
-        if (CSingleton<CState>.Instance.eBattle == CState.E_EVENT_STATES.ESTATE_RESULT)
+        if (CSingleton<CState>.Instance.debug_current_state == CState.E_EVENT_STATES.ESTATE_RESULT)
         {
             return;
         }
@@ -1081,12 +1080,12 @@ public class CGamePlayUI : CUI
     public void EH_btn_OnPressMoveRight()
     {
         // Status Check
-        if (CSingleton<CState>.Instance.eGamePlay != CState.E_EVENT_STATES.ESTATE_PLAYING)
+        if (CSingleton<CState>.Instance.debug_current_state != CState.E_EVENT_STATES.ESTATE_PLAYING)
         {
             return;
         }
 
-        if (CSingleton<CState>.Instance.eBattle == CState.E_EVENT_STATES.ESTATE_RESULT)
+        if (CSingleton<CState>.Instance.debug_current_state == CState.E_EVENT_STATES.ESTATE_RESULT)
         {
             return;
         }
@@ -1103,13 +1102,13 @@ public class CGamePlayUI : CUI
     /// </summary>
     public void EH_btn_ClickAutoFire0()
     {
-        if (CSingleton<CInput>.Instance.eAutoFire != CInput.e_AutoFire.autoFire)
+        if (CSingleton<CInput>.Instance.AutoFire != CInput.e_AutoFire.autoFire)
         {
-            CSingleton<CInput>.Instance.eAutoFire = CInput.e_AutoFire.autoFire;
+            CSingleton<CInput>.Instance.AutoFire = CInput.e_AutoFire.autoFire;
         }
         else
         {
-            CSingleton<CInput>.Instance.eAutoFire = CInput.e_AutoFire.autoTarget;
+            CSingleton<CInput>.Instance.AutoFire = CInput.e_AutoFire.autoTarget;
         }
 
         SetAutoFireButtonColor();
@@ -1120,13 +1119,13 @@ public class CGamePlayUI : CUI
     /// </summary>
     public void EH_btn_ClickAutoFire1()
     {
-        if (CSingleton<CInput>.Instance.eAutoFire != CInput.e_AutoFire.autoTarget)
+        if (CSingleton<CInput>.Instance.AutoFire != CInput.e_AutoFire.autoTarget)
         {
-            CSingleton<CInput>.Instance.eAutoFire = CInput.e_AutoFire.autoTarget;
+            CSingleton<CInput>.Instance.AutoFire = CInput.e_AutoFire.autoTarget;
         }
         else
         {
-            CSingleton<CInput>.Instance.eAutoFire = CInput.e_AutoFire.none;
+            CSingleton<CInput>.Instance.AutoFire = CInput.e_AutoFire.none;
         }
 
         SetAutoFireButtonColor();
@@ -1134,7 +1133,7 @@ public class CGamePlayUI : CUI
 
     void SetAutoFireButtonColor()
     {
-        switch (CSingleton<CInput>.Instance.eAutoFire)
+        switch (CSingleton<CInput>.Instance.AutoFire)
         {
             case CInput.e_AutoFire.none:
                 {
@@ -1152,7 +1151,7 @@ public class CGamePlayUI : CUI
             case CInput.e_AutoFire.autoFire:
                 {
                     Color colBack = Color.green;
-                    if (CSingleton<CClient>.Instance.dataClient.gameManager.GetMainPlayer().bAutoPair)
+                    if (CSingleton<CClient>.Instance.eUser.eUserInfo.GetMainPlayer().bAutoPair)
                     {
                         colBack = Color.cyan;
                     }
@@ -1189,7 +1188,7 @@ public class CGamePlayUI : CUI
         EditButtonLinkScript("Btt_popup_set_ok_no_ok", this, UIButtonMessage.Trigger.OnClick);
         EditButtonLinkFunction("Btt_popup_set_ok_no_ok", "EH_btn_Continue", UIButtonMessage.Trigger.OnClick);
 
-        EditUILabelText("txt_odin_pay_num", InsertComma(CSingleton<CClient>.Instance.dataClient.gameManager.nContinuePrice.ToString()));
+        EditUILabelText("txt_odin_pay_num", InsertComma(CSingleton<CClient>.Instance.eUser.eUserInfo.nContinuePrice.ToString()));
 
         // 11 seconds rather than 10 so the label first shows 10 after truncation of the remaining
         // time.
@@ -1212,7 +1211,7 @@ public class CGamePlayUI : CUI
 
         // A continue count of zero is treated as "already revived once"; any other count falls to
         // the not-enough-gems message.
-        if (CSingleton<CClient>.Instance.dataGameInfo.nContinueCount == 0)
+        if (CSingleton<CClient>.Instance.m_Game.nContinueCount == 0)
         {
             EditUILabelText("txt_popup_set_ok_contents", "이미 한 번 부활 했기 때문에 추가로 부활할 수 없습니다.");
         }
@@ -1289,9 +1288,9 @@ public class CGamePlayUI : CUI
         var unitManager = Manager(CManager.EManagerID.MI_UNIT_MANAGER) as CUnitManager;
         // On boss maps a user still alive when giving up is put into the fail animation with the
         // fail sound.
-        if (CSingleton<CClient>.Instance.dataGameInfo.bIsBossMap)
+        if (CSingleton<CClient>.Instance.m_Game.bIsBossBattle)
         {
-            if (!unitManager.GetUserUnit().unitStatus.bDead)
+            if (!unitManager.GetUserUnit().die)
             {
                 var soundControl = CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SOUND_CONTROL) as CSoundControl;
                 unitManager.GetUserUnit().SetAnimState(33, false);
@@ -1304,11 +1303,11 @@ public class CGamePlayUI : CUI
 
         // The gray background fades in unless this is a world boss game that is not also a boss
         // map.
-        if (CSingleton<CClient>.Instance.dataGameInfo.bGameWorldBoss == false ||
-            CSingleton<CClient>.Instance.dataGameInfo.bIsBossMap)
+        if (CSingleton<CClient>.Instance.m_Game.bGameWorldBoss == false ||
+            CSingleton<CClient>.Instance.m_Game.bIsBossBattle)
         {
             Object grayTexture = ResourceSwitcher.Load("Atlas/grayDot", typeof(Texture2D));
-            CSingletonMono<CGamePlay>.Instance.texBackground = (Texture2D)grayTexture;
+            CSingletonMono<CGamePlay>.Instance.m_Tex_Back = (Texture2D)grayTexture;
             CSingletonMono<CGamePlay>.Instance.BackTextureColor(Color.gray, CGamePlay.e_BackColorMode.fadeOut);
         }
 
@@ -1324,7 +1323,7 @@ public class CGamePlayUI : CUI
     private void SetJoystickAtStage()
     {
         var mapManager = Manager(CManager.EManagerID.MI_MAP_MANAGER) as CMapManager;
-        switch (mapManager.stStageData.nData)
+        switch (CSingleton<CGlobalUI>.Instance.m_nCurrentPlayerGameMapID)
         {
             case 10001:
             case 20001:
@@ -1382,7 +1381,7 @@ public class CGamePlayUI : CUI
 
         // Held back while the game-play state is boss appear and shown once that state ends.
         if (_fCommentTime < Time.time &&
-            CSingleton<CState>.Instance.eGamePlay != CState.E_EVENT_STATES.ESTATE_BOSS_APPEAR)
+            CSingleton<CState>.Instance.debug_current_state != CState.E_EVENT_STATES.ESTATE_BOSS_APPEAR)
         {
             _bCommentShown = true;
             var eventControl = CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_EVENT_CONTROL) as CEventControl;

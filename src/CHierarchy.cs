@@ -13,6 +13,8 @@ public class CHierarchy : MonoBehaviour {
 	public Camera m_MainCamera;
 	public Camera m_MinimapCamera;
 	public Camera m_BackCamera;
+	public Camera m_UICamera;
+	public GameObject m_SoundManager;    // holds the stage's preloaded AudioSources
     public GameObject    m_DamageTextObject;
 
 	private List<GameObject> CloneBody;
@@ -41,6 +43,14 @@ public class CHierarchy : MonoBehaviour {
 	// Use this for initialization
 	void Awake ()
 	{
+		// References the scene did not set are taken from the scene's objects of the same role.
+		if (m_MainCamera == null && GameObject.Find("Camera") != null)
+			m_MainCamera = GameObject.Find("Camera").GetComponent<Camera>();
+		if (m_UICamera == null && GameObject.Find("UI Camera") != null)
+			m_UICamera = GameObject.Find("UI Camera").GetComponent<Camera>();
+		if (m_SoundManager == null)
+			m_SoundManager = GameObject.Find("SoundManager") ?? new GameObject("SoundManager");
+
 		CloneBody  =  new List<GameObject>();
         	
 		// Creates one empty cache slot per body so LoadBody can index by body without a range

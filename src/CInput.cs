@@ -106,25 +106,35 @@ public class CInput
     {
         UpdateTouchInput();
     }
+    /// <summary>
+    /// The battle screen whose buttons are the game's input, while a stage plays; else null.
+    /// </summary>
+    CUI GetGamePlayUI()
+    {
+        if (CSingleton<CState>.Instance.GameState != CState.GAME_STATE.GAME_STATE_PLAY)
+            return null;
+        return (CUI)Object.FindObjectOfType(typeof(CGamePlayUI));
+    }
+
     void UpdateTouchInput()
     {
         InputEvent = false;
 
-        // Button states come from the CSoundControl demo__ object and are read only while its
-        // process__ is PROCESS_INGAME; otherwise input flags keep their last values.
-        CSoundControl soundControl = (CSoundControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SOUND_CONTROL);
-        if (soundControl != null && soundControl.demo__ != null && soundControl.demo__.process__ == CDefine.PROCESS_INGAME ) 
+        // Button states come from the battle screen and are read only while a stage plays;
+        // otherwise input flags keep their last values.
+        CUI cGameUI = GetGamePlayUI();
+        if (cGameUI != null ) 
         {
-            SetTouchInput(e_Touch.move,         soundControl.demo__.GetUIButtonPressed("Joystick_move"));
-            SetTouchInput(e_Touch.attack,       soundControl.demo__.GetUIButtonPressed("Joystick_attack0"));
-            SetTouchInput(e_Touch.roll,         soundControl.demo__.GetUIButtonPressed("btt_attack1_set"));
-            SetTouchInput(e_Touch.skill,        soundControl.demo__.GetUIButtonPressed("btt_skill_set0"));
-            SetTouchInput(e_Touch.skill2,       soundControl.demo__.GetUIButtonPressed("btt_skill_set1"));
-            SetTouchInput(e_Touch.skill3,       soundControl.demo__.GetUIButtonPressed("btt_skill_set2"));
-            SetTouchInput(e_Touch.autoFire0,    soundControl.demo__.GetUIButtonPressed("btt_auto_fire0_set"));
-            SetTouchInput(e_Touch.autoFire1,    soundControl.demo__.GetUIButtonPressed("btt_auto_fire1_set"));
-			SetTouchInput(e_Touch.buttonChat,   soundControl.demo__.GetUIButtonPressed("Btt_chat"));
-			SetTouchInput(e_Touch.buttonOption, soundControl.demo__.GetUIButtonPressed("Btt_option"));
+            SetTouchInput(e_Touch.move,         cGameUI.GetUIButtonPressed("Joystick_move"));
+            SetTouchInput(e_Touch.attack,       cGameUI.GetUIButtonPressed("Joystick_attack0"));
+            SetTouchInput(e_Touch.roll,         cGameUI.GetUIButtonPressed("btt_attack1_set"));
+            SetTouchInput(e_Touch.skill,        cGameUI.GetUIButtonPressed("btt_skill_set0"));
+            SetTouchInput(e_Touch.skill2,       cGameUI.GetUIButtonPressed("btt_skill_set1"));
+            SetTouchInput(e_Touch.skill3,       cGameUI.GetUIButtonPressed("btt_skill_set2"));
+            SetTouchInput(e_Touch.autoFire0,    cGameUI.GetUIButtonPressed("btt_auto_fire0_set"));
+            SetTouchInput(e_Touch.autoFire1,    cGameUI.GetUIButtonPressed("btt_auto_fire1_set"));
+			SetTouchInput(e_Touch.buttonChat,   cGameUI.GetUIButtonPressed("Btt_chat"));
+			SetTouchInput(e_Touch.buttonOption, cGameUI.GetUIButtonPressed("Btt_option"));
         }
 
         // Clicks last exactly one update; clearing them before the touch loop means a release in
@@ -225,7 +235,7 @@ public class CInput
         }
         // Copying input to prevInput after the touch loop is what makes the rising-edge test above
         // fire only on the frame a button first reads as pressed.
-        if (soundControl != null && soundControl.demo__ != null && soundControl.demo__.process__ == CDefine.PROCESS_INGAME ) 
+        if (cGameUI != null ) 
         {
             SetTouchPrevInput(e_Touch.move,     GetTouchInput(e_Touch.move));
             SetTouchPrevInput(e_Touch.attack,   GetTouchInput(e_Touch.attack));
@@ -962,4 +972,6 @@ public class CInput
             autoFire = value ;
         }
     }
+
+    public bool m_isHWButton;            // the hardware back button was pressed
 }

@@ -75,60 +75,60 @@ public class CInputManager : CManager
 		case CState.E_EVENT_STATES.ESTATE_PLAYING:
 			// The stick counts as held only when exactly one touch is on the move joystick, so a
 			// second finger releases it.
-			m_bLeftStick = cUIManager.dic_joystick.GetUIJoystickTabCount("Joystick_move") == 1;
-			CDefine.JOYSTICK_VALUE = cUIManager.dic_joystick.GetUIJoystickPosition("Joystick_move");
+			m_bLeftStick = cUIManager.m_clUIInfo.GetUIJoystickTabCount("Joystick_move") == 1;
+			CDefine.JOYSTICK_VALUE = cUIManager.m_clUIInfo.GetUIJoystickPosition("Joystick_move");
 			if (m_bLeftStick)
 			{
-				cUnitManager.GetUserUnit().m_stGameInfo.left_stick_pos = CDefine.JOYSTICK_VALUE;
+				cUnitManager.GetUserUnit().move.keyDir = CDefine.JOYSTICK_VALUE;
 			}
 			// The y component is negated before the angle is computed and the result is mirrored
 			// as 360 minus the angle, so the stored degree runs in the opposite rotational sense.
 			CDefine.STICK_DEGREE = 360f - CDefine.CalDegree(0f, 0f, 0f - CDefine.JOYSTICK_VALUE.y, CDefine.JOYSTICK_VALUE.x);
-			switch (CSingleton<CInput>.Instance.move_control_type)
+			switch (CSingleton<CInput>.Instance.MoveControl)
 			{
 			case CInput.e_MoveControl.normal:
 				// Horizontal input below 0.1 in magnitude is a dead zone and is treated as
 				// released.
 				if (m_bLeftStick && CDefine.JOYSTICK_VALUE.x < -0.1f)
 				{
-					cUnitManager.GetUserUnit().m_stGameInfo.after_effect_power += 0.2f;
-					if (cUnitManager.GetUserUnit().m_stGameInfo.after_effect_power > 1f)
+					cUnitManager.GetUserUnit().move.m_fCurrentMoveSpeed += 0.2f;
+					if (cUnitManager.GetUserUnit().move.m_fCurrentMoveSpeed > 1f)
 					{
-						cUnitManager.GetUserUnit().m_stGameInfo.after_effect_power = 1f;
+						cUnitManager.GetUserUnit().move.m_fCurrentMoveSpeed = 1f;
 					}
 					// Outside the attack states the horizontal move snaps to full strength at
 					// once; during attack states it ramps by 0.2 per update, reaching full after
 					// five updates.
 					if (cUnitManager.GetUserUnit().GetAnimState() != CAnimatorController.e_State.AttackReady && cUnitManager.GetUserUnit().GetAnimState() != CAnimatorController.e_State.AttackIdle && cUnitManager.GetUserUnit().GetAnimState() != CAnimatorController.e_State.AttackShoot)
 					{
-						cUnitManager.GetUserUnit().m_stGameInfo.skill_move.x = -1f;
+						cUnitManager.GetUserUnit().move.axis.x = -1f;
 					}
 					else
 					{
-						cUnitManager.GetUserUnit().m_stGameInfo.skill_move.x -= 0.2f;
-						if (cUnitManager.GetUserUnit().m_stGameInfo.skill_move.x < -1f)
+						cUnitManager.GetUserUnit().move.axis.x -= 0.2f;
+						if (cUnitManager.GetUserUnit().move.axis.x < -1f)
 						{
-							cUnitManager.GetUserUnit().m_stGameInfo.skill_move.x = -1f;
+							cUnitManager.GetUserUnit().move.axis.x = -1f;
 						}
 					}
 				}
 				else if (m_bLeftStick && 0.1f < CDefine.JOYSTICK_VALUE.x)
 				{
-					cUnitManager.GetUserUnit().m_stGameInfo.after_effect_power += 0.2f;
-					if (cUnitManager.GetUserUnit().m_stGameInfo.after_effect_power > 1f)
+					cUnitManager.GetUserUnit().move.m_fCurrentMoveSpeed += 0.2f;
+					if (cUnitManager.GetUserUnit().move.m_fCurrentMoveSpeed > 1f)
 					{
-						cUnitManager.GetUserUnit().m_stGameInfo.after_effect_power = 1f;
+						cUnitManager.GetUserUnit().move.m_fCurrentMoveSpeed = 1f;
 					}
 					if (cUnitManager.GetUserUnit().GetAnimState() != CAnimatorController.e_State.AttackReady && cUnitManager.GetUserUnit().GetAnimState() != CAnimatorController.e_State.AttackIdle && cUnitManager.GetUserUnit().GetAnimState() != CAnimatorController.e_State.AttackShoot)
 					{
-						cUnitManager.GetUserUnit().m_stGameInfo.skill_move.x = 1f;
+						cUnitManager.GetUserUnit().move.axis.x = 1f;
 					}
 					else
 					{
-						cUnitManager.GetUserUnit().m_stGameInfo.skill_move.x += 0.2f;
-						if (cUnitManager.GetUserUnit().m_stGameInfo.skill_move.x > 1f)
+						cUnitManager.GetUserUnit().move.axis.x += 0.2f;
+						if (cUnitManager.GetUserUnit().move.axis.x > 1f)
 						{
-							cUnitManager.GetUserUnit().m_stGameInfo.skill_move.x = 1f;
+							cUnitManager.GetUserUnit().move.axis.x = 1f;
 						}
 					}
 				}
@@ -136,22 +136,22 @@ public class CInputManager : CManager
 				{
 					// On release, power and move decay by 0.2 per update; values within 0.25 of
 					// zero snap to 0, so a move of 0.3 becomes 0.1 and is then cleared.
-					cUnitManager.GetUserUnit().m_stGameInfo.after_effect_power -= 0.2f;
-					if (cUnitManager.GetUserUnit().m_stGameInfo.after_effect_power < 0f)
+					cUnitManager.GetUserUnit().move.m_fCurrentMoveSpeed -= 0.2f;
+					if (cUnitManager.GetUserUnit().move.m_fCurrentMoveSpeed < 0f)
 					{
-						cUnitManager.GetUserUnit().m_stGameInfo.after_effect_power = 0f;
+						cUnitManager.GetUserUnit().move.m_fCurrentMoveSpeed = 0f;
 					}
-					if (0f < cUnitManager.GetUserUnit().m_stGameInfo.skill_move.x)
+					if (0f < cUnitManager.GetUserUnit().move.axis.x)
 					{
-						cUnitManager.GetUserUnit().m_stGameInfo.skill_move.x -= 0.2f;
+						cUnitManager.GetUserUnit().move.axis.x -= 0.2f;
 					}
-					else if (cUnitManager.GetUserUnit().m_stGameInfo.skill_move.x < 0f)
+					else if (cUnitManager.GetUserUnit().move.axis.x < 0f)
 					{
-						cUnitManager.GetUserUnit().m_stGameInfo.skill_move.x += 0.2f;
+						cUnitManager.GetUserUnit().move.axis.x += 0.2f;
 					}
-					if (-0.25f < cUnitManager.GetUserUnit().m_stGameInfo.skill_move.x && cUnitManager.GetUserUnit().m_stGameInfo.skill_move.x < 0.25f)
+					if (-0.25f < cUnitManager.GetUserUnit().move.axis.x && cUnitManager.GetUserUnit().move.axis.x < 0.25f)
 					{
-						cUnitManager.GetUserUnit().m_stGameInfo.skill_move.x = 0f;
+						cUnitManager.GetUserUnit().move.axis.x = 0f;
 					}
 				}
 				break;
@@ -162,87 +162,87 @@ public class CInputManager : CManager
 				{
 					if (CDefine.JOYSTICK_VALUE.x < -0.1f)
 					{
-						cUnitManager.GetUserUnit().m_stGameInfo.after_effect_power += 0.2f;
-						if (cUnitManager.GetUserUnit().m_stGameInfo.after_effect_power > 1f)
+						cUnitManager.GetUserUnit().move.m_fCurrentMoveSpeed += 0.2f;
+						if (cUnitManager.GetUserUnit().move.m_fCurrentMoveSpeed > 1f)
 						{
-							cUnitManager.GetUserUnit().m_stGameInfo.after_effect_power = 1f;
+							cUnitManager.GetUserUnit().move.m_fCurrentMoveSpeed = 1f;
 						}
-						cUnitManager.GetUserUnit().m_stGameInfo.skill_move.x -= 0.2f;
-						if (cUnitManager.GetUserUnit().m_stGameInfo.skill_move.x < -1f)
+						cUnitManager.GetUserUnit().move.axis.x -= 0.2f;
+						if (cUnitManager.GetUserUnit().move.axis.x < -1f)
 						{
-							cUnitManager.GetUserUnit().m_stGameInfo.skill_move.x = -1f;
+							cUnitManager.GetUserUnit().move.axis.x = -1f;
 						}
 					}
 					else if (0.1f < CDefine.JOYSTICK_VALUE.x)
 					{
-						cUnitManager.GetUserUnit().m_stGameInfo.after_effect_power += 0.2f;
-						if (cUnitManager.GetUserUnit().m_stGameInfo.after_effect_power > 1f)
+						cUnitManager.GetUserUnit().move.m_fCurrentMoveSpeed += 0.2f;
+						if (cUnitManager.GetUserUnit().move.m_fCurrentMoveSpeed > 1f)
 						{
-							cUnitManager.GetUserUnit().m_stGameInfo.after_effect_power = 1f;
+							cUnitManager.GetUserUnit().move.m_fCurrentMoveSpeed = 1f;
 						}
-						cUnitManager.GetUserUnit().m_stGameInfo.skill_move.x += 0.2f;
-						if (cUnitManager.GetUserUnit().m_stGameInfo.skill_move.x > 1f)
+						cUnitManager.GetUserUnit().move.axis.x += 0.2f;
+						if (cUnitManager.GetUserUnit().move.axis.x > 1f)
 						{
-							cUnitManager.GetUserUnit().m_stGameInfo.skill_move.x = 1f;
+							cUnitManager.GetUserUnit().move.axis.x = 1f;
 						}
 					}
 					else if (CDefine.JOYSTICK_VALUE.y < -0.1f)
 					{
-						cUnitManager.GetUserUnit().m_stGameInfo.after_effect_power += 0.2f;
-						if (cUnitManager.GetUserUnit().m_stGameInfo.after_effect_power > 1f)
+						cUnitManager.GetUserUnit().move.m_fCurrentMoveSpeed += 0.2f;
+						if (cUnitManager.GetUserUnit().move.m_fCurrentMoveSpeed > 1f)
 						{
-							cUnitManager.GetUserUnit().m_stGameInfo.after_effect_power = 1f;
+							cUnitManager.GetUserUnit().move.m_fCurrentMoveSpeed = 1f;
 						}
-						cUnitManager.GetUserUnit().m_stGameInfo.skill_move.y -= 0.2f;
-						if (cUnitManager.GetUserUnit().m_stGameInfo.skill_move.y < -1f)
+						cUnitManager.GetUserUnit().move.axis.y -= 0.2f;
+						if (cUnitManager.GetUserUnit().move.axis.y < -1f)
 						{
-							cUnitManager.GetUserUnit().m_stGameInfo.skill_move.y = -1f;
+							cUnitManager.GetUserUnit().move.axis.y = -1f;
 						}
 					}
 					else if (0.1f < CDefine.JOYSTICK_VALUE.y)
 					{
-						cUnitManager.GetUserUnit().m_stGameInfo.after_effect_power += 0.2f;
-						if (cUnitManager.GetUserUnit().m_stGameInfo.after_effect_power > 1f)
+						cUnitManager.GetUserUnit().move.m_fCurrentMoveSpeed += 0.2f;
+						if (cUnitManager.GetUserUnit().move.m_fCurrentMoveSpeed > 1f)
 						{
-							cUnitManager.GetUserUnit().m_stGameInfo.after_effect_power = 1f;
+							cUnitManager.GetUserUnit().move.m_fCurrentMoveSpeed = 1f;
 						}
-						cUnitManager.GetUserUnit().m_stGameInfo.skill_move.y += 0.2f;
-						if (cUnitManager.GetUserUnit().m_stGameInfo.skill_move.y > 1f)
+						cUnitManager.GetUserUnit().move.axis.y += 0.2f;
+						if (cUnitManager.GetUserUnit().move.axis.y > 1f)
 						{
-							cUnitManager.GetUserUnit().m_stGameInfo.skill_move.y = 1f;
+							cUnitManager.GetUserUnit().move.axis.y = 1f;
 						}
 					}
 				}
 				else
 				{
-					cUnitManager.GetUserUnit().m_stGameInfo.after_effect_power -= 0.2f;
-					if (cUnitManager.GetUserUnit().m_stGameInfo.after_effect_power < 0f)
+					cUnitManager.GetUserUnit().move.m_fCurrentMoveSpeed -= 0.2f;
+					if (cUnitManager.GetUserUnit().move.m_fCurrentMoveSpeed < 0f)
 					{
-						cUnitManager.GetUserUnit().m_stGameInfo.after_effect_power = 0f;
+						cUnitManager.GetUserUnit().move.m_fCurrentMoveSpeed = 0f;
 					}
-					if (0f < cUnitManager.GetUserUnit().m_stGameInfo.skill_move.x)
+					if (0f < cUnitManager.GetUserUnit().move.axis.x)
 					{
-						cUnitManager.GetUserUnit().m_stGameInfo.skill_move.x -= 0.2f;
+						cUnitManager.GetUserUnit().move.axis.x -= 0.2f;
 					}
-					else if (cUnitManager.GetUserUnit().m_stGameInfo.skill_move.x < 0f)
+					else if (cUnitManager.GetUserUnit().move.axis.x < 0f)
 					{
-						cUnitManager.GetUserUnit().m_stGameInfo.skill_move.x += 0.2f;
+						cUnitManager.GetUserUnit().move.axis.x += 0.2f;
 					}
-					if (-0.25f < cUnitManager.GetUserUnit().m_stGameInfo.skill_move.x && cUnitManager.GetUserUnit().m_stGameInfo.skill_move.x < 0.25f)
+					if (-0.25f < cUnitManager.GetUserUnit().move.axis.x && cUnitManager.GetUserUnit().move.axis.x < 0.25f)
 					{
-						cUnitManager.GetUserUnit().m_stGameInfo.skill_move.x = 0f;
+						cUnitManager.GetUserUnit().move.axis.x = 0f;
 					}
-					if (0f < cUnitManager.GetUserUnit().m_stGameInfo.skill_move.y)
+					if (0f < cUnitManager.GetUserUnit().move.axis.y)
 					{
-						cUnitManager.GetUserUnit().m_stGameInfo.skill_move.y -= 0.2f;
+						cUnitManager.GetUserUnit().move.axis.y -= 0.2f;
 					}
-					else if (cUnitManager.GetUserUnit().m_stGameInfo.skill_move.y < 0f)
+					else if (cUnitManager.GetUserUnit().move.axis.y < 0f)
 					{
-						cUnitManager.GetUserUnit().m_stGameInfo.skill_move.y += 0.2f;
+						cUnitManager.GetUserUnit().move.axis.y += 0.2f;
 					}
-					if (-0.25f < cUnitManager.GetUserUnit().m_stGameInfo.skill_move.y && cUnitManager.GetUserUnit().m_stGameInfo.skill_move.y < 0.25f)
+					if (-0.25f < cUnitManager.GetUserUnit().move.axis.y && cUnitManager.GetUserUnit().move.axis.y < 0.25f)
 					{
-						cUnitManager.GetUserUnit().m_stGameInfo.skill_move.y = 0f;
+						cUnitManager.GetUserUnit().move.axis.y = 0f;
 					}
 				}
 				break;
@@ -250,17 +250,17 @@ public class CInputManager : CManager
 			// In drag mode any pressed, usable skill slot, a pending streak arrow missile, an
 			// upcoming attack-ready state or an active move skill cancels all drag movement for
 			// this update.
-			if (CSingleton<CInput>.Instance.move_control_type == CInput.e_MoveControl.drag)
+			if (CSingleton<CInput>.Instance.MoveControl == CInput.e_MoveControl.drag)
 			{
 				bool flag = false;
-				for (byte b = 0; b < cUnitManager.GetUserUnit().m_stRecord.skill_data.Count; b++)
+				for (byte b = 0; b < cUnitManager.GetUserUnit().PlayerUnit.m_listEquipSkill.Count; b++)
 				{
-					CPlayerInfo.cEquipSkill cEquipSkill = cUnitManager.GetUserUnit().m_stRecord.skill_data[(int)b];
+					CPlayerInfo.cEquipSkill cEquipSkill = cUnitManager.GetUserUnit().PlayerUnit.m_listEquipSkill[(int)b];
 					if (cEquipSkill == null)
 					{
 						continue;
 					}
-					switch (cEquipSkill.position)
+					switch (cEquipSkill.m_bSlotIndex)
 					{
 					case 0:
 						if (flag)
@@ -269,9 +269,9 @@ public class CInputManager : CManager
 						}
 						// A slot is usable when its current cooldown has not exceeded the cooldown
 						// length, or when it has a usage limit and a positive use count.
-						if (cEquipSkill.cool_time_cur_in_sec <= cEquipSkill.cool_time_in_sec || (0 < cEquipSkill.usage_limit && 0 < cEquipSkill.use_count))
+						if (cEquipSkill.m_fGauge_Max <= cEquipSkill.m_fGauge_Current || (0 < cEquipSkill.m_bHitCountDecreaseActiveUseSkillHitCount && 0 < cEquipSkill.m_bHitCountDecreaseActiveCount))
 						{
-							if (Input.GetKey(KeyCode.Alpha1) || cUIManager.dic_joystick.GetUIButtonPressed("btt_skill_set0"))
+							if (Input.GetKey(KeyCode.Alpha1) || cUIManager.m_clUIInfo.GetUIButtonPressed("btt_skill_set0"))
 							{
 								flag = true;
 							}
@@ -282,9 +282,9 @@ public class CInputManager : CManager
 						{
 							break;
 						}
-						if (cEquipSkill.cool_time_cur_in_sec <= cEquipSkill.cool_time_in_sec || (0 < cEquipSkill.usage_limit && 0 < cEquipSkill.use_count))
+						if (cEquipSkill.m_fGauge_Max <= cEquipSkill.m_fGauge_Current || (0 < cEquipSkill.m_bHitCountDecreaseActiveUseSkillHitCount && 0 < cEquipSkill.m_bHitCountDecreaseActiveCount))
 						{
-							if (Input.GetKey(KeyCode.Alpha2) || cUIManager.dic_joystick.GetUIButtonPressed("btt_skill_set1"))
+							if (Input.GetKey(KeyCode.Alpha2) || cUIManager.m_clUIInfo.GetUIButtonPressed("btt_skill_set1"))
 							{
 								flag = true;
 							}
@@ -295,9 +295,9 @@ public class CInputManager : CManager
 						{
 							break;
 						}
-						if (cEquipSkill.cool_time_cur_in_sec <= cEquipSkill.cool_time_in_sec || (0 < cEquipSkill.usage_limit && 0 < cEquipSkill.use_count))
+						if (cEquipSkill.m_fGauge_Max <= cEquipSkill.m_fGauge_Current || (0 < cEquipSkill.m_bHitCountDecreaseActiveUseSkillHitCount && 0 < cEquipSkill.m_bHitCountDecreaseActiveCount))
 						{
-							if (Input.GetKey(KeyCode.Alpha3) || cUIManager.dic_joystick.GetUIButtonPressed("btt_skill_set2"))
+							if (Input.GetKey(KeyCode.Alpha3) || cUIManager.m_clUIInfo.GetUIButtonPressed("btt_skill_set2"))
 							{
 								flag = true;
 							}
@@ -307,7 +307,7 @@ public class CInputManager : CManager
 				}
 				// Skill 105 is cast to CPlayerSkillStreakArrow; this cast throws if that id holds
 				// another skill type.
-				CPlayerSkill havePlayerSkill = cUnitManager.GetUserUnit().m_stPlayerSkill.GetHavePlayerSkill(105);
+				CPlayerSkill havePlayerSkill = cUnitManager.GetUserUnit().PlayerUnit.GetHavePlayerSkill(105);
 				if (havePlayerSkill != null)
 				{
 					CPlayerSkillStreakArrow cPlayerSkillStreakArrow = (CPlayerSkillStreakArrow)havePlayerSkill;
@@ -321,20 +321,20 @@ public class CInputManager : CManager
 				{
 					flag2 = true;
 				}
-				if (flag2 || flag || cUnitManager.GetUserUnit().m_stPlayerSkill.move_skill)
+				if (flag2 || flag || cUnitManager.GetUserUnit().PlayerUnit.ActivePlayerSkill())
 				{
-					cUnitManager.GetUserUnit().m_stGameInfo.after_effect_power = 0f;
-					cUnitManager.GetUserUnit().m_stGameInfo.skill_move.x = 0f;
-					cUnitManager.GetUserUnit().m_stGameInfo.skill_move.y = 0f;
-					cUnitManager.GetUserUnit().m_stGameInfo.left_stick_pos = Vector2.zero;
+					cUnitManager.GetUserUnit().move.m_fCurrentMoveSpeed = 0f;
+					cUnitManager.GetUserUnit().move.axis.x = 0f;
+					cUnitManager.GetUserUnit().move.axis.y = 0f;
+					cUnitManager.GetUserUnit().move.keyDir = Vector2.zero;
 				}
 			}
 			// Movement is cleared while the result state is pending, even though the current state
 			// is still playing.
 			if (CSingleton<CState>.Instance.state_event == CState.E_EVENT_STATES.ESTATE_RESULT)
 			{
-				cUnitManager.GetUserUnit().m_stGameInfo.after_effect_power = 0f;
-				cUnitManager.GetUserUnit().m_stGameInfo.skill_move = Vector3.zero;
+				cUnitManager.GetUserUnit().move.m_fCurrentMoveSpeed = 0f;
+				cUnitManager.GetUserUnit().move.axis = Vector2.zero;
 			}
 			break;
 		case CState.E_EVENT_STATES.ESTATE_END_GAME:
@@ -345,4 +345,6 @@ public class CInputManager : CManager
 	public void ConvertTouchto2D(ref Vector3 touch_pos, ref Vector3 result_pos)
 	{
 	}
+
+	public bool m_bIsPossibleSkip = false;
 }

@@ -74,18 +74,18 @@ public class CItem : MonoBehaviour
 	private bool		 isMoving;
 	private bool		 isRendered;
 
-	public float		 ࡨ;
-	public Vector3		 ࠀ = Vector3.zero;	
+	public float		 m_fStartTime;
+	public Vector3		 m_vecTargetPos = Vector3.zero;	
 
 	public float		 bsz;
 	public float		 bta;
 	public int			 ࢌ;
-	public int			 ࡔ;
+	public int			 color;
 	public int			 btb;
-	public bool			 btc;
+	public bool			 m_bVisible;
 
-	public e_ItemSection btd;
-	public e_ItemType	 bte;
+	public e_ItemSection move_of_section;
+	public e_ItemType	 type;
 
 	private Ray			 moveRay = new Ray();
 	private CVisual		 visual;
@@ -105,21 +105,21 @@ public class CItem : MonoBehaviour
 
 	private void UpdateActive()
 	{
-		if(!btc)
+		if(!m_bVisible)
 			return;
 
 		// Once picked up, the pickup time is reset to the moment of pickup, so the first branch
 		// fires on the next frame after collection; otherwise the item vanishes MOVE_OBJECT_TIME
 		// (8s) after its time stamp.
-		if((isGotten && (Time.time - ࡨ) > 0f) ||
-			(Time.time - ࡨ) > MOVE_OBJECT_TIME)
+		if((isGotten && (Time.time - m_fStartTime) > 0f) ||
+			(Time.time - m_fStartTime) > MOVE_OBJECT_TIME)
 		{
-			btc = false;
+			m_bVisible = false;
 			CVisualManager cVisualManager = (CVisualManager)Manager(CManager.EManagerID.MI_START_INIT);
-			cVisualManager.SetUseVisual(ࠓ.ࢎ, false);
-			cVisualManager.SetUseVisual(dvz.ࢎ, false);
+			cVisualManager.SetUseVisual(my_visual.nVisualIndex, false);
+			cVisualManager.SetUseVisual(m_cotShadow.nVisualIndex, false);
 		}
-		else if((Time.time - ࡨ) > BLINK_OBJECT_TIME)
+		else if((Time.time - m_fStartTime) > BLINK_OBJECT_TIME)
 		{
 			blinkElapsed += Time.deltaTime;
 			blinkSpeedUp += BLINK_SPEED_TIME;
@@ -141,13 +141,13 @@ public class CItem : MonoBehaviour
 			isRendered = !isRendered;
 
 			CVisualManager cVisualManager = (CVisualManager)Manager(CManager.EManagerID.MI_START_INIT);
-			cVisualManager.RendererEnable(ࠓ.ࢎ, isRendered);
+			cVisualManager.RendererEnable(my_visual.nVisualIndex, isRendered);
 		}
 	}
 
 	private void UpdateMovePosition()
 	{
-		if(!btc)
+		if(!m_bVisible)
 			return;
 
 		if(!isMoving)
@@ -159,7 +159,7 @@ public class CItem : MonoBehaviour
 
 		// For the first 0.2s after the ray is set the item rises at JUMP_POWER units per second,
 		// then falls at the same rate, never going below a height of 1.
-		if((Time.time - ࡨ) > 0.2)
+		if((Time.time - m_fStartTime) > 0.2)
 		{
 			newPosition.y = (transform.position.y - (JUMP_POWER * Time.deltaTime));
 
@@ -173,14 +173,14 @@ public class CItem : MonoBehaviour
 
 		// Only x and z are snapped to the nearest navmesh point within 100 units; y keeps the jump
 		// arc. If no point is found, movement stops where it is.
-		if(NavMesh.SamplePosition(newPosition, out CDefine.ࡲ, 100f, -1))
+		if(NavMesh.SamplePosition(newPosition, out CDefine.navhitValue, 100f, -1))
 		{
-			newPosition.x = CDefine.ࡲ.position.x;
-			newPosition.z = CDefine.ࡲ.position.z;
+			newPosition.x = CDefine.navhitValue.position.x;
+			newPosition.z = CDefine.navhitValue.position.z;
 			transform.position = newPosition;
 
 			CUIManager cUIManager = (CUIManager)Manager(CManager.EManagerID.MI_UI_MANAGER);
-			cUIManager.UpdatePositionToShadow(dvz, ࠓ);
+			cUIManager.UpdatePositionToShadow(m_cotShadow, my_visual);
 		}
 		else
 		{
@@ -188,7 +188,7 @@ public class CItem : MonoBehaviour
 		}
 
 		// Flight always ends 0.4s after SetTargetRay, whatever distance was covered.
-		if((Time.time - ࡨ) > 0.4)
+		if((Time.time - m_fStartTime) > 0.4)
 		{
 			isMoving = false;
 		}
@@ -201,7 +201,7 @@ public class CItem : MonoBehaviour
 
 		// Ignores touches during the first TRIGGER_TERM (0.5s) so a freshly dropped item is not
 		// grabbed at the spawn point.
-		if((Time.time - ࡨ) < triggerTerm)
+		if((Time.time - m_fStartTime) < triggerTerm)
 			return;
 
 		// Guards against granting the item twice, since more than one collider can enter before
@@ -225,7 +225,7 @@ public class CItem : MonoBehaviour
 		if(cUnit == null)
 			return;
 
-		if(cUnit.ࠉ != CUnit.e_UnitType.User)
+		if(cUnit.UnitType != CUnit.e_UnitType.user)
 			return;
 
 		CUIManager cUIManager = (CUIManager)Manager(CManager.EManagerID.MI_UI_MANAGER);
@@ -234,7 +234,7 @@ public class CItem : MonoBehaviour
 
 		string effectText = string.Empty;
 
-		switch(bte)
+		switch(type)
 		{
 			case e_ItemType.upgrade:
 				CLanguageControl cLanguageControl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
@@ -243,14 +243,14 @@ public class CItem : MonoBehaviour
 
 				// A zero gacha id means nothing is granted: the method returns before any effect,
 				// sound or isGotten is set, so the item stays collectable.
-				if(sShopPrice.avb == 0)
+				if(sShopPrice.Index == 0)
 					return;
 
 				// The last two digits of the gacha id select the part (1 to 5); the upgrade id
 				// prefixes it with the current level plus one, e.g. level 2 and id 103 give 303.
-				int itemId = sShopPrice.avb % 100;
-				int upgradeId = (int)(CSingleton<CClient>.Instance.dsv.bap.bbi + 1) * 100 + itemId;
-				cUnit.dyy.bap.SetUpgradeItem(upgradeId, false);
+				int itemId = sShopPrice.Index % 100;
+				int upgradeId = (int)(CSingleton<CClient>.Instance.eUser.eUserInfo.nCharacterNo + 1) * 100 + itemId;
+				cUnit.User.eUserInfo.SetUpgradeItem(upgradeId, false);
 
 				// Any item id outside 1 to 5 falls back to weapon for the achievement lookup.
 				e_ItemPart e_ItemPart = e_ItemPart.weapon;
@@ -284,12 +284,12 @@ public class CItem : MonoBehaviour
 				if(Social.localUser.authenticated)
 				{
 					CAchieveControl cAchieveControl = (CAchieveControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_ACHIEVE_CONTROL);
-					byte nowLevel = CSingleton<CClient>.Instance.dsv.bap.GetUpgradeLevel(sShopPrice.avb);
-					string achieveID = cAchieveControl.GetAchieveID(cAchieveControl.ItemPartToAchieveType(e_ItemPart), (byte)CSingleton<CClient>.Instance.dsv.bap.bbi, nowLevel + 1);
+					byte nowLevel = CSingleton<CClient>.Instance.eUser.eUserInfo.GetUpgradeLevel(sShopPrice.Index);
+					string achieveID = cAchieveControl.GetAchieveID(cAchieveControl.ItemPartToAchieveType(e_ItemPart), (byte)CSingleton<CClient>.Instance.eUser.eUserInfo.nCharacterNo, nowLevel + 1);
 					if(!string.IsNullOrEmpty(achieveID))
 					{
-						CSingleton<CClient>.Instance.dsv.bap.ࠈ = true;
-						CSingleton<CClient>.Instance.dsv.bap.ࢵ = true;
+						CSingleton<CClient>.Instance.eUser.eUserInfo.bOnAlarmGoogle = true;
+						CSingleton<CClient>.Instance.eUser.eUserInfo.bOnAlarmAchieve = true;
 						Social.ReportProgress(achieveID, 100d, (bool success) =>
 						{
 						});
@@ -299,27 +299,27 @@ public class CItem : MonoBehaviour
 
 			case e_ItemType.gold:
 				cUIManager.AddDamageFX("Prefabs/FX/obj_Coin_02", transform.localPosition, 3, 2, false, false);
-				cUnit.dyy.bap.AddHunterGold(ࡔ);
-				cUIManager.dvs.AddEditUILabelTextNumber("txt_gold", 0f, 1f, cUnit.dyy.bap.GetPrevHunterGold(), cUnit.dyy.bap.GetHunterGold(), 0f, "x", string.Empty);
-				effectText = "+" + ࡔ + " GOLD";
+				cUnit.User.eUserInfo.AddHunterGold(color);
+				cUIManager.m_clUIInfo.AddEditUILabelTextNumber("txt_gold", 0f, 1f, cUnit.User.eUserInfo.GetPrevHunterGold(), cUnit.User.eUserInfo.GetHunterGold(), 0f, "x", string.Empty);
+				effectText = "+" + color + " GOLD";
 				break;
 
 			case e_ItemType.fever:
 				CTriggerManager cTriggerManager = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
-				CTriggerFever cTriggerFever = new CTriggerFever(Time.time, bsz, cUnit.dyv);
+				CTriggerFever cTriggerFever = new CTriggerFever(Time.time, bsz, cUnit.UnitIndex);
 				cTriggerManager.CreateTrigger(cTriggerFever);
 				effectText = "FEVER TIME";
 				break;
 
 			case e_ItemType.recoverHp:
 				CTriggerManager cTriggerManager2 = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
-				CTriggerRecoverHp cTriggerRecoverHp = new CTriggerRecoverHp(Time.time, bta, cUnit.dyv, ࢌ);
+				CTriggerRecoverHp cTriggerRecoverHp = new CTriggerRecoverHp(Time.time, bta, cUnit.UnitIndex, ࢌ);
 				cTriggerManager2.CreateTrigger(cTriggerRecoverHp);
 				effectText = "+"+ ࢌ + " HP";
 				break;
 		}
 
-		cUIManager.AddGetItemFx("Prefabs/FX/Get_item", cUnit.dzc.cnm.position, 1);
+		cUIManager.AddGetItemFx("Prefabs/FX/Get_item", cUnit.Visual.m_fxTransform.position, 1);
 		cUIManager.AddText2DUI("Prefabs/UI/txt_object", cUnit, CUIManager.cGameText.e_Type.text, effectText);
 
 		CSoundManager cSound = (CSoundManager)Manager(CManager.EManagerID.MI_SOUND_MANAGER);
@@ -327,7 +327,7 @@ public class CItem : MonoBehaviour
 
 		// Setting the time stamp here makes UpdateActive hide the item on the next frame.
 		isGotten = true;
-		ࡨ = Time.time;
+		m_fStartTime = Time.time;
 	}
 
 	private CManager Manager(CManager.EManagerID e_EManagerID)
@@ -342,45 +342,45 @@ public class CItem : MonoBehaviour
 
 	public void Clear()
 	{
-		btc = false;
+		m_bVisible = false;
 		CVisualManager cVisualManager = (CVisualManager)Manager(CManager.EManagerID.MI_START_INIT);
-		cVisualManager.SetUseVisual(ࠓ.ࢎ, false);
-		cVisualManager.SetUseVisual(dvz.ࢎ, false);
+		cVisualManager.SetUseVisual(my_visual.nVisualIndex, false);
+		cVisualManager.SetUseVisual(m_cotShadow.nVisualIndex, false);
 	}
 
 	public void Reset()
 	{
-		ࡨ				 = Time.time;
+		m_fStartTime				 = Time.time;
 		blinkElapsed	 = 0f;
 		moveDistance	 = 0f;
 		blinkSpeedUp	 = 0f;
 
-		btc				 = false;
+		m_bVisible				 = false;
 		isGotten		 = false;
 		isMoving		 = false;
 		isRendered		 = false;
 	}
 
 	/// <summary>
-	/// Moves the item along the direction from ࠀ to its current position, starting now; this also
+	/// Moves the item along the direction from m_vecTargetPos to its current position, starting now; this also
 	/// resets the time used by blink, lifetime and the pickup delay.
 	/// </summary>
 	public void SetTargetRay()
 	{
-		Vector3 vecNormal = (transform.position - ࠀ).normalized;
+		Vector3 vecNormal = (transform.position - m_vecTargetPos).normalized;
 		moveRay = new Ray(transform.position, vecNormal);
 		isMoving = true;
 
-		ࡨ = Time.time;
+		m_fStartTime = Time.time;
 	}
 
-	public CVisual ࠓ
+	public CVisual my_visual
 	{
 		get { return visual; }
 		set { visual = value; }
 	}
 
-	public CVisual dvz
+	public CVisual m_cotShadow
 	{
 		get { return shadowVisual; }
 		set { shadowVisual = value; }

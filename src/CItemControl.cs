@@ -11,6 +11,7 @@ using System;
 /// </summary>
 public class CItemControl : CControl
 {
+    private CSecurityData m_Encrypt = new CSecurityData();
 
     private Dictionary<int, stDropItem> m_DropItem = new Dictionary<int, stDropItem>();
     public Dictionary<int, Dictionary<byte, stRelic>> getRelicTable { get { return m_RelicItem; } }
@@ -44,6 +45,7 @@ public class CItemControl : CControl
     /// </summary>
     public override IEnumerator LoadFromFile()
     {
+        TryLoadFromFile();
         string filepath = string.Format("{0}{1}", RequestFromServer.GetServerURL(), Common.FILE_ITEM);
         string pFile = string.Format("{0}{1}", RequestFromServer.GetServerURL(), Common.EXT_FILE_ITEM);
         
@@ -68,6 +70,7 @@ public class CItemControl : CControl
 
             LoadItemTable( xmldoc );
         }
+        LoadFromFileComplete();
     }
 
     /// <summary>

@@ -9,6 +9,7 @@ using UnityEngine;
 /// </summary>
 public class CLanguageControl : CControl
 {
+    private CSecurityData m_Encrypt = new CSecurityData();
     private Dictionary<string, COptionControl.E_LANG> m_LangCodeTable = new Dictionary<string, COptionControl.E_LANG>();
 
     private Dictionary<COptionControl.E_LANG, Dictionary<int, string>> m_TextList = new Dictionary<COptionControl.E_LANG, Dictionary<int, string>>();
@@ -42,6 +43,7 @@ public class CLanguageControl : CControl
     /// </summary>
     public override IEnumerator LoadFromFile()
     {
+        TryLoadFromFile();
         string filepath = string.Format("{0}{1}", RequestFromServer.GetServerURL(), Common.FILE_LANGUAGE);
         string pFile = string.Format("{0}{1}", RequestFromServer.GetServerURL(), Common.EXT_FILE_LANGUAGE);
         
@@ -62,6 +64,7 @@ public class CLanguageControl : CControl
 
             LoadLanguageTable( xmldoc );
         }
+        LoadFromFileComplete();
     }
 
     
@@ -206,4 +209,9 @@ public class CLanguageControl : CControl
     {
         return m_isSwitch;
     }
+
+    /// <summary>
+    /// The screen now shown: the owner of the popups that code without a screen (CFileControl, billing) opens.
+    /// </summary>
+    public CUI pCCommonComponent;
 }

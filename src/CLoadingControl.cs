@@ -11,6 +11,7 @@ using System;
 /// </summary>
 public class CLoadingControl : CControl
 {
+    private CSecurityData m_Encrypt = new CSecurityData();
     private List<string> m_LoadingText = new List<string>();
     private List<int> m_LoadingCode = new List<int>();
     private List<string> m_LoadingBG = new List<string>();
@@ -35,6 +36,7 @@ public class CLoadingControl : CControl
     /// </summary>
     public override IEnumerator LoadFromFile()
     {
+        TryLoadFromFile();
         string filepath = string.Format("{0}{1}", RequestFromServer.GetServerURL(), Common.FILE_LOADING);
         string pFile = string.Format("{0}{1}", RequestFromServer.GetServerURL(), Common.EXT_FILE_LOADING);
         
@@ -55,6 +57,7 @@ public class CLoadingControl : CControl
 
             LoadItem( xmldoc );
         }
+        LoadFromFileComplete();
     }
 
 

@@ -12,7 +12,7 @@ public class CLoadingUI : CUI
     /// </summary>
 	void OnDestroy()
     {
-   		base.OnDestroy();
+   		baseOnDestroy();
     }
     /// <summary>
     /// Awake this instance.
@@ -20,13 +20,12 @@ public class CLoadingUI : CUI
     /// </summary>
     void Awake()
     {
-        m_size = CDefine.nHeight;
 		//The setting of state machine.
-		CState.GAME_STATE __state = CSingleton<CState>.Instance.GetGameState();
+		CState.GAME_STATE __state = CSingleton<CState>.Instance.GameState;
 		// The current state is read but always replaced. The game is put in the loading state
 		// before the client is initialised.
 		__state = CState.GAME_STATE.GAME_STATE_LOADING;
-		CSingleton<CState>.Instance.SetGameState(__state);
+		CSingleton<CState>.Instance.GameState = __state;
         //Initializes the.
 		CSingleton<CClient>.Instance.Init();
         //Init UI.
@@ -68,9 +67,9 @@ public class CLoadingUI : CUI
 
         // Clears the main player's hit count at every load. This assumes a main player already
         // exists.
-        CSingleton<CClient>.Instance.m_Game.m_PlayerManager.GetMainPlayer().ClearHitCount();
+        CSingleton<CClient>.Instance.eUser.eUserInfo.GetMainPlayer().ClearHitCount();
 
-        if(ResourceSwitcher.m_eLoadMode == ResourceSwitcher.eMode.eAssetbundle)
+        if(ResourceSwitcher.Mode == ResourceSwitcher.eMode.eAssetbundle)
         {
             SetSceneLoad();
         }
@@ -95,7 +94,7 @@ public class CLoadingUI : CUI
     {
         CSingleton<CClient>.Instance.Update();
         UpdateUI();
-        if (ResourceSwitcher.m_eLoadMode == ResourceSwitcher.eMode.eAssetbundle)
+        if (ResourceSwitcher.Mode == ResourceSwitcher.eMode.eAssetbundle)
         {  
             // SetSceneLoad runs once when the level download finishes. m_bDownLoadLevelsOK keeps
             // it from starting again on later frames.
@@ -154,11 +153,11 @@ public class CLoadingUI : CUI
                 }                
             }           
         }
-        if (async != null)
+        if (asyncOperation != null)
         {
             // From 0.8 on, the bar shows full. For example, progress 0.85 displays as 100, while
             // 0.5 displays as 50.
-            hpHandle.setvalue = (async.progress >= 0.8f ? 1.0f : async.progress);
+            hpHandle.setvalue = (asyncOperation.progress >= 0.8f ? 1.0f : asyncOperation.progress);
             EditUILabelText("Loading_set_txt_loading", "Loading..." + CDefine.FloorPoint(hpHandle.setvalue * 100.0f,0).ToString());
         }
     }

@@ -218,7 +218,7 @@ public partial class CMainUI : CUI
                     // Statues appear only for purchased characters with a statue level above 0.
                     // Each material whose slot has a texture name gets the name with the level
                     // appended, so level 3 appends "3".
-                    GameObject model = (GameObject)Instantiate(ResourceSwitcher.Load("Prefabs/Object/obj_statue_" + data.bcu, typeof(GameObject)));
+                    GameObject model = (GameObject)Instantiate(ResourceSwitcher.Load("Prefabs/Object/obj_statue_" + data.Index, typeof(GameObject)));
                     if (model.GetComponent<Renderer>() != null && model.GetComponent<Renderer>().materials != null && model.GetComponent<Renderer>().materials.Length > 0)
                     {
                         for (int j = 0; j < model.GetComponent<Renderer>().materials.Length; j++)
@@ -850,7 +850,7 @@ public partial class CMainUI : CUI
         {
             ActiveUI("txt_group", true, true);
             float playAim = user.eUserInfo.GetMainPlayer().AIM_ORIGIN * 100;
-            float playMove = user.eUserInfo.GetMainPlayer().ࣇ * 100;
+            float playMove = user.eUserInfo.GetMainPlayer().m_flMoveRange * 100;
 
             if (mLastWorldNo == 2)
             {
@@ -870,9 +870,9 @@ public partial class CMainUI : CUI
             EditUILabelText("playDef", InsertComma(Mathf.RoundToInt(user.eUserInfo.GetMainPlayer().fDefence).ToString()));
             EditUILabelText("playAim", Mathf.RoundToInt(playAim).ToString());
             EditUILabelText("playMove", Mathf.RoundToInt(playMove).ToString());
-            EditUILabelText("playCri", CDefine.ToHalfAdjust(user.eUserInfo.GetMainPlayer().ࡽ, 2) + "%");
+            EditUILabelText("playCri", CDefine.ToHalfAdjust(user.eUserInfo.GetMainPlayer().m_flCriChance, 2) + "%");
             EditUILabelText("playRecover", InsertComma(Mathf.FloorToInt(user.eUserInfo.GetMainPlayer().duw).ToString()));
-            EditUILabelText("playCool", InsertComma(Mathf.FloorToInt(user.eUserInfo.GetMainPlayer().dxq).ToString()));
+            EditUILabelText("playCool", InsertComma(Mathf.FloorToInt(user.eUserInfo.GetMainPlayer().m_flConstCool).ToString()));
 
             user.eUserInfo.mainHero.isUpdated = false;
         }
@@ -956,7 +956,7 @@ public partial class CMainUI : CUI
         // check lets each window switch the comment only once.
         if (touch_time + 180.0f <= Time.time && Time.time < touch_time + 300.0f)
         {
-            if (event_control.GetCommentInfo(event_control.CurrentCommentIndex).IndexType != stCommentInfo.e_Type.min3)
+            if (event_control.GetCommentInfo(event_control.s_ProgrssCommentStrIndex2).type != stCommentInfo.e_Type.min3)
             {
                 CSingleton<CGlobalUI>.Instance.ࣆ = Time.time;
 
@@ -966,7 +966,7 @@ public partial class CMainUI : CUI
 
         if (touch_time + 300.0f <= Time.time && Time.time < touch_time + 600.0f)
         {
-            if (event_control.GetCommentInfo(event_control.CurrentCommentIndex).IndexType != stCommentInfo.e_Type.min5)
+            if (event_control.GetCommentInfo(event_control.s_ProgrssCommentStrIndex2).type != stCommentInfo.e_Type.min5)
             {
                 CSingleton<CGlobalUI>.Instance.ࣆ = Time.time;
 
@@ -976,7 +976,7 @@ public partial class CMainUI : CUI
 
         if (touch_time + 600.0f < Time.time)
         {
-            if (event_control.GetCommentInfo(event_control.CurrentCommentIndex).IndexType != stCommentInfo.e_Type.min10)
+            if (event_control.GetCommentInfo(event_control.s_ProgrssCommentStrIndex2).type != stCommentInfo.e_Type.min10)
             {
                 CSingleton<CGlobalUI>.Instance.ࣆ = Time.time;
 
@@ -1118,7 +1118,7 @@ public partial class CMainUI : CUI
         }
 
         // Boss Stage Quest Info 에 대한 초기화 진행
-        CDefine.daj = maxStageInfo.bdx;
+        CDefine.g_nCurrentMapSkinID = maxStageInfo.m_usVideoAdID;
 
         CSingleton<CClient>.Instance.eUser.eUserInfo.ResetExperience();
 
@@ -1151,7 +1151,7 @@ public partial class CMainUI : CUI
             if (Mathf.Abs(unit.Visual.m_fxTransform.position.y - CDefine.vCacheValue.y) > 0.1f)
             {
                 // 실제 미니멥 이동과 캐릭터 위치 이동을 조정하기 위한 처리
-                unit.mBaseTransformInfo.bzq.y = CDefine.vCacheValue.y;
+                unit.move.curPos.y = CDefine.vCacheValue.y;
                 var target_pos = unit.Visual.m_fxTransform.position;
                 target_pos.y = CDefine.vCacheValue.y;
 

@@ -13,7 +13,7 @@ public class CMapActChangeStats : CMapAction
 	
 	public CMapActChangeStats( List< int > rIndex, List< stMonsterSkill.e_Stats > rStats, float fRate )
 	{
-		meAction = CMapAction.e_Action.changeStats;
+		actionType = CMapAction.e_Action.changeStats;
 		mvList = rIndex;
 		mvStats = rStats;
 		mfChangeRate = fRate;
@@ -21,10 +21,10 @@ public class CMapActChangeStats : CMapAction
 	
 	public override void Clear()
 	{
-		bExcute = false;
-		fStartTime = 0;
-		bComplete = false;
-		bExcuteEnd = false;
+		isStarted = false;
+		startTime = 0;
+		isEnd = false;
+		isRunning = false;
 	}
 	
 	/// <summary>
@@ -32,23 +32,23 @@ public class CMapActChangeStats : CMapAction
 	/// destroyed ones.
 	/// </summary>
 	public override void Action( CGameMain rCGameMain ) {
-		if(bExcute == false) {
-			bExcute = true;
-			fStartTime = rCGameMain.GameTime();
+		if(isStarted == false) {
+			isStarted = true;
+			startTime = rCGameMain.GameTime();
 		}
 		CUnitManager rUnitManager = (CUnitManager)rCGameMain.Manager(CManager.EManagerID.MI_UNIT_MANAGER);
 		
 		CUnit rUnit = null;
-		for(int i=0; i<rUnitManager.mvUnit.Count; i++) {
-			rUnit = rUnitManager.mvUnit[i];
+		for(int i=0; i<rUnitManager.UnitList.Count; i++) {
+			rUnit = rUnitManager.UnitList[i];
 			if(rUnit == null)continue;
-			if(rUnit.miUnitID == 0)continue;
-			if(rUnit.mcObject == null)continue;
-			if(rUnit.mcObject.mbDestroyed)continue;
+			if(rUnit.UnitIndex == 0)continue;
+			if(rUnit.MonsterUnit == null)continue;
+			if(rUnit.die)continue;
 			// A unit matching several list entries (e.g. its own id plus 0) gets the change
 			// applied once per match.
 			for(int j=0; j<mvList.Count; j++) {
-				if(rUnit.mcObject.mWaveMonster.mId == mvList[j] || mvList[j] == 0)
+				if(rUnit.MonsterUnit.monsterCardInfo.Card_index == mvList[j] || mvList[j] == 0)
 				{
 					for(int k=0; k<mvStats.Count; k++) {
 						rUnit.ChangeStatsMonster(mvStats[k], mfChangeRate);
@@ -64,7 +64,7 @@ public class CMapActChangeStats : CMapAction
 	/// </summary>
 	public void Action( CUnit rUnit ) {
 		for(int j=0; j<mvList.Count; j++) {
-			if(rUnit.mcObject.mWaveMonster.mId == mvList[j] || mvList[j] == 0)
+			if(rUnit.MonsterUnit.monsterCardInfo.Card_index == mvList[j] || mvList[j] == 0)
 			{
 				for(int k=0; k<mvStats.Count; k++) {
 					rUnit.ChangeStatsMonster(mvStats[k], mfChangeRate);

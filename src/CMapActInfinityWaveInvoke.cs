@@ -24,7 +24,7 @@ public class CMapActInfinityWaveInvoke : CMapAction
 	public CMapActInfinityWaveInvoke( int iMinWaveID, int iMaxWaveID,
 			int iWaveInvokeCount, int iFirstInvokeCount, int iInvokeCycle, List<string> rBGM, float fAttackRate, float fHPRate )
 	{
-		meAction = CMapAction.e_Action.infinityWaveInvoke;
+		actionType = CMapAction.e_Action.infinityWaveInvoke;
 		
 		mvEndWave.Clear();
 		// An inclusive range, e.g. 3..5 gives waves 3, 4, 5; a min above the max leaves the list
@@ -40,16 +40,16 @@ public class CMapActInfinityWaveInvoke : CMapAction
 	
 	public override void Clear()
 	{
-		bExcute = false;
-		fStartTime = 0;
-		bComplete = false;
-		bExcuteEnd = false;
+		isStarted = false;
+		startTime = 0;
+		isEnd = false;
+		isRunning = false;
 	}
 	
 	public override void Action( CGameMain rCGameMain ) {
-		if(bExcute == false) {
-			bExcute = true;
-			fStartTime = rCGameMain.GameTime();
+		if(isStarted == false) {
+			isStarted = true;
+			startTime = rCGameMain.GameTime();
 		}
 		
 		CMapManager rMapManager = (CMapManager)rCGameMain.Manager(CManager.EManagerID.MI_MAP_MANAGER);
@@ -63,7 +63,7 @@ public class CMapActInfinityWaveInvoke : CMapAction
 		// With a non-empty list the plain background track name is emptied so it does not compete
 		// with the action BGM.
 		if(mvBGM.Count != 0) {
-			rSoundControl.msBGSoundFilename = string.Empty;
+			rSoundControl.curGamePlayBGM = string.Empty;
 		}
 		
 		mvActionIndex.Clear();
@@ -74,7 +74,7 @@ public class CMapActInfinityWaveInvoke : CMapAction
 			
 			
 			CMapActWaveInvoke rActInvoke = new CMapActWaveInvoke(mvEndWave[(int)iInvokeIndex]);
-			stWaveInfo stWave = rMapManager.mvWaveInfo[rActInvoke.miWaveIndex];
+			stWaveInfo stWave = rMapManager.mvWaveInfo[rActInvoke.m_iActionWave];
 			
 			// Probes upward from the last used index until the map manager accepts the action; the
 			// counter is never reset, so later calls keep counting up.

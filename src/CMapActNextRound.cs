@@ -3,15 +3,15 @@ using System;
 public class CMapActNextRound : CMapAction
 {
 	public CMapActNextRound() {
-		meAction = CMapAction.e_Action.nextRound;
+		actionType = CMapAction.e_Action.nextRound;
 	}
 	
 	public override void Clear()
 	{
-		bExcute = false;
-		fStartTime = 0;
-		bComplete = false;
-		bExcuteEnd = false;
+		isStarted = false;
+		startTime = 0;
+		isEnd = false;
+		isRunning = false;
 	}
 	
 	/// <summary>
@@ -19,9 +19,9 @@ public class CMapActNextRound : CMapAction
 	/// final shot again.
 	/// </summary>
 	public override void Action( CGameMain rCGameMain ) {
-		if(bExcute == false) {
-			bExcute = true;
-			fStartTime = rCGameMain.GameTime();
+		if(isStarted == false) {
+			isStarted = true;
+			startTime = rCGameMain.GameTime();
 		}
 		
 		CMapManager rMapManager = (CMapManager)rCGameMain.Manager(CManager.EManagerID.MI_MAP_MANAGER);

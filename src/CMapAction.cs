@@ -32,18 +32,18 @@ public abstract class CMapAction
 
 	protected e_Action actionType	= e_Action.win;
 
-	public	 int	 btj;
+	public	 int	 m_iIndex;
 	protected bool	 isStarted;
 	protected bool	 isRunning		= false;
-	public	 bool    ࣇ				= false;
+	public	 bool    m_bIsKeep				= false;
 	protected bool	 isChecked		= false;
 	protected float	 startTime;
 	protected bool	 isEnd			= false;
-	public e_AndOr	 ࢰ				= e_AndOr.and;
+	public e_AndOr	 m_eAndOr				= e_AndOr.and;
 
-	public List<int> ࢻ				= new List<int>();
+	public List<int> m_lstCondition				= new List<int>();
 
-	public e_Action dwa
+	public e_Action m_eAction
 	{
 		get { return actionType; }
 		set { actionType = value; }
@@ -54,7 +54,7 @@ public abstract class CMapAction
 		get { return isStarted; }
 	}
 
-	public bool dwc
+	public bool m_bIsLive
 	{
 		get { return isRunning; }
 	}
@@ -64,7 +64,7 @@ public abstract class CMapAction
 		get { return isChecked; }
 	}
 
-	public bool ࡠ
+	public bool m_bIsDone
 	{
 		get { return isEnd; }
 		set { isEnd = value; }
@@ -97,8 +97,8 @@ public class CMapActWin : CMapAction
 			startTime = cGameMain.GameTime();
 		}
 
-		CSingleton<CClient>.Instance.dsw.ࡱ = true;
-		CSingleton<CClient>.Instance.dsw.dbl = true;
+		CSingleton<CClient>.Instance.m_Game.IsResultTag = true;
+		CSingleton<CClient>.Instance.m_Game.m_bIsSuccessStage = true;
 		CSingleton<CState>.Instance.ChangeEventState(CState.E_EVENT_STATES.ESTATE_RESULT);
 		CSingleton<CState>.Instance.AddEventStateChangeTime(1f, true);
 	}
@@ -127,8 +127,8 @@ public class CMapActLose : CMapAction
 			startTime = cGameMain.GameTime();
 		}
 
-		CSingleton<CClient>.Instance.dsw.ࡱ = true;
-		CSingleton<CClient>.Instance.dsw.dbm = true;
+		CSingleton<CClient>.Instance.m_Game.IsResultTag = true;
+		CSingleton<CClient>.Instance.m_Game.m_bIsFailStage = true;
 		CSingleton<CState>.Instance.ChangeEventState(CState.E_EVENT_STATES.ESTATE_RESULT);
 		CSingleton<CState>.Instance.AddEventStateChangeTime(1f, true);
 	}
@@ -147,7 +147,7 @@ public class CMapActCreateMonster : CMapAction
 	private int						savedUnitId;
 	private float					lastCheckTime;
 
-	public List<int> dwe
+	public List<int> m_lstTargetMonster
 	{
 		get { return monsterCards; }
 	}
@@ -218,7 +218,7 @@ public class CMapActCreateMonster : CMapAction
 
 					// A missing unit counts as dead, so a despawned monster also starts the revive
 					// timer.
-					if(cUnit == null || (cUnit != null && cUnit.ࢉ != null && cUnit.ࢉ.bal))
+					if(cUnit == null || (cUnit != null && cUnit.UnitInfo != null && cUnit.die))
 					{
 						isWaitingRevive = true;
 						regenCheckTime = cGameMain.GameTime();
@@ -252,7 +252,7 @@ public class CMapActCreateMonster : CMapAction
 
 			// An unknown card skips this spawn, and for once mode isRunning stays true, so it is
 			// retried on the next check.
-			if(sCardInfo.bbv == 0)
+			if(sCardInfo.Card_index == 0)
 				return;
 
 			CUnitManager cUnitManager = (CUnitManager)cGameMain.Manager(CManager.EManagerID.MI_UNIT_MANAGER);
@@ -261,7 +261,7 @@ public class CMapActCreateMonster : CMapAction
 			randomCardId = CSingleton<CRandomTable>.Instance.GetRandom(16, 0, monsterRegens.Count);
 			List<stMapRegen> lstMapRegen = cMapManager.GetlstMapRegen(monsterRegens[randomCardId], null);
 
-			cUnitManager.ReserveCreateMonster(btj, 0, sCardInfo.bbv, lstMapRegen[0].bly, 0f); 
+			cUnitManager.ReserveCreateMonster(m_iIndex, 0, sCardInfo.Card_index, lstMapRegen[0].regenId, 0f); 
 
 			// Once mode stops after one successful spawn; spawn and waitRevive keep running.
 			if(regenType == stMapRegen.e_RegenType.once)
@@ -303,40 +303,40 @@ public class CMapActDestroyMonster : CMapAction
 
 		CUnitManager cUnitManager = (CUnitManager)cGameMain.Manager(CManager.EManagerID.MI_UNIT_MANAGER);
 		CUnit cUnit = null;
-		for(int i = 0; i < cUnitManager.ࡺ.Count; i++)
+		for(int i = 0; i < cUnitManager.UnitList.Count; i++)
 		{
-			cUnit = cUnitManager.ࡺ[i];
+			cUnit = cUnitManager.UnitList[i];
 			if(cUnit == null)
 				continue;
-			if(cUnit.ࠉ == CUnit.e_UnitType.User)
+			if(cUnit.UnitType == CUnit.e_UnitType.user)
 				continue;
-			if(cUnit.dyz == null)
+			if(cUnit.MonsterUnit == null)
 				continue;
-			if(cUnit.dyz.bal == true)
+			if(cUnit.die == true)
 				continue;
 
 			for(int j = 0; j < targetCards.Count; j++)
 			{
 				// A unit matching several entries in the list gets its removal triggers queued
 				// once per match.
-				if(cUnit.dyz.bwf.bbv == targetCards[j])
+				if(cUnit.MonsterUnit.monsterCardInfo.Card_index == targetCards[j])
 				{
-					cUnit.dyz.ࡍ = true;
+					cUnit.MonsterUnit.ࡍ = true;
 
 					cUnit.Idle(false);
 
 					float flagTime = 1.3f;
-					if(cUnit.ࠉ == CUnit.e_UnitType.Object)
+					if(cUnit.UnitType == CUnit.e_UnitType.Object)
 						flagTime = 1.3f;
 
 					CTriggerManager cTriggerManager = (CTriggerManager)cGameMain.Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
 
 					// The unit is removed 1.3s from now, and its fade-out starts 0.3s from now and
 					// lasts 1s, so it ends as the removal fires.
-					CTriggerRemoveUnitAddRemoveCount cTriggerRemoveUnitAddRemoveCount = new CTriggerRemoveUnitAddRemoveCount(Time.time + flagTime, 0f, cUnit.dyv);
+					CTriggerRemoveUnitAddRemoveCount cTriggerRemoveUnitAddRemoveCount = new CTriggerRemoveUnitAddRemoveCount(Time.time + flagTime, 0f, cUnit.UnitIndex);
 					cTriggerManager.CreateTrigger(cTriggerRemoveUnitAddRemoveCount);
 					
-					CTriggerSetSkinnedMeshTextureAlphaFadeOut cTriggerSetSkinnedMeshTextureAlphaFadeOut = new CTriggerSetSkinnedMeshTextureAlphaFadeOut(Time.time + flagTime - 1f, 1f, cUnit.dyx, "_Color");
+					CTriggerSetSkinnedMeshTextureAlphaFadeOut cTriggerSetSkinnedMeshTextureAlphaFadeOut = new CTriggerSetSkinnedMeshTextureAlphaFadeOut(Time.time + flagTime - 1f, 1f, cUnit.Visual.nVisualIndex, "_Color");
 					cTriggerManager.CreateTrigger(cTriggerSetSkinnedMeshTextureAlphaFadeOut);
 				}
 			}
@@ -359,11 +359,13 @@ public class CMapActWaveInvoke : CMapAction
 	private bool		 isReady;
 	private float		 lastCheckTime;
 
-	public List<int>	 btw = new List<int>();
+	public List<int>	 m_listActionIdx = new List<int>();
 
-	public string		 btx = string.Empty;
+	public string		 m_sActMapMoveID = string.Empty;
+	public bool			 bIsFirstBossWaveInvoke = false;
+	public bool			 m_bControlledByDivide = false;
 
-	public int dwg
+	public int m_iActionWave
 	{
 		get { return waveId; }
 	}
@@ -409,10 +411,10 @@ public class CMapActWaveInvoke : CMapAction
 	{
 		CMapManager cMapManager = (CMapManager)cGameMain.Manager(CManager.EManagerID.MI_MAP_MANAGER);
 
-		if(!cMapManager.dvr.ContainsKey(waveId))
+		if(!cMapManager.mvWaveInfo.ContainsKey(waveId))
 			return;
 
-		stWaveInfo sStartWaveInfo = cMapManager.dvr[waveId];
+		stWaveInfo sStartWaveInfo = cMapManager.mvWaveInfo[waveId];
 
 		if(!isStarted)
 		{
@@ -420,17 +422,17 @@ public class CMapActWaveInvoke : CMapAction
 			startTime = cGameMain.GameTime();
 			isRunning = true;
 
-			for(int i = 0; i < btw.Count; i++)
+			for(int i = 0; i < m_listActionIdx.Count; i++)
 			{
-				CMapAction cMapAction = cMapManager.GetMapAction(btw[i]);
+				CMapAction cMapAction = cMapManager.GetMapAction(m_listActionIdx[i]);
 
-				if(cMapAction.dwa == e_Action.waveInvoke)
+				if(cMapAction.m_eAction == e_Action.waveInvoke)
 					cMapAction.Action(cGameMain);
 			}
 		}
 
 		// 몬스터 생성 텀 체크.
-		if((Time.time < (lastCheckTime + 1f)) && string.IsNullOrEmpty(btx))
+		if((Time.time < (lastCheckTime + 1f)) && string.IsNullOrEmpty(m_sActMapMoveID))
 			return;
 		lastCheckTime = Time.time;
 
@@ -438,35 +440,35 @@ public class CMapActWaveInvoke : CMapAction
 		{
 			if(!isWaveStarted)
 			{
-				if(startTime + sStartWaveInfo.bmk < cGameMain.GameTime())
+				if(startTime + sStartWaveInfo.m_fFirstRegenTime < cGameMain.GameTime())
 				{
 					isWaveStarted = true;
 					isReady = true;
 
 					// Tracking arrays are sized at the first wave start; Clear only resets their
 					// contents.
-					usedCards = new bool[sStartWaveInfo.bmj];
+					usedCards = new bool[sStartWaveInfo.m_byRegenCount];
 
-					unitIds = new int[sStartWaveInfo.bmj];
-					usedRegens = new bool[sStartWaveInfo.bmh.Count];
+					unitIds = new int[sStartWaveInfo.m_byRegenCount];
+					usedRegens = new bool[sStartWaveInfo.m_lstRegen.Count];
 
 					waveTime = cGameMain.GameTime();
 				}
 			}
 			else
 			{
-				if(sStartWaveInfo.bml == stWaveInfo.e_RemoveMonster.dieAll)
+				if(sStartWaveInfo.m_eRemoveMonster == stWaveInfo.e_RemoveMonster.dieAll)
 				{
 					isReady = true;
 
 					CUnitManager cUnitManager = (CUnitManager)cGameMain.Manager(CManager.EManagerID.MI_UNIT_MANAGER);
 					CUnit cUnit = null;
 					// For dieAll the next wave is only armed when every tracked unit is gone or
-					// dead; the delay ࡄ then counts from that moment.
-					for(ushort i = 0; i < sStartWaveInfo.bmj; i++)
+					// dead; the delay m_fNextRegenTime then counts from that moment.
+					for(ushort i = 0; i < sStartWaveInfo.m_byRegenCount; i++)
 					{
 						cUnit = cUnitManager.GetUnit(unitIds[i]);
-						if (cUnit != null && cUnit.ࢉ.bal == false) 
+						if (cUnit != null && cUnit.die == false) 
 						{
 							isReady = false;
 							break;
@@ -474,39 +476,39 @@ public class CMapActWaveInvoke : CMapAction
 					}
 
 					if (isReady == true) 
-						waveTime = cGameMain.GameTime() + sStartWaveInfo.ࡄ;
+						waveTime = cGameMain.GameTime() + sStartWaveInfo.m_fNextRegenTime;
 				}
-				else if(waveTime + sStartWaveInfo.ࡄ < cGameMain.GameTime()) 
+				else if(waveTime + sStartWaveInfo.m_fNextRegenTime < cGameMain.GameTime()) 
 				{
 					waveTime = cGameMain.GameTime();
 					isReady = true;
 
 					CUnitManager cUnitManager = (CUnitManager)cGameMain.Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-					if(sStartWaveInfo.bml == stWaveInfo.e_RemoveMonster.remove)
+					if(sStartWaveInfo.m_eRemoveMonster == stWaveInfo.e_RemoveMonster.remove)
 					{
 						for(int i = 0; i < unitIds.Length; i++)
 						{
 							CUnit cUnit = cUnitManager.GetUnit(unitIds[i]);
 							if(cUnit == null)
 								continue;
-							if(cUnit.ࠉ == CUnit.e_UnitType.User)
+							if(cUnit.UnitType == CUnit.e_UnitType.user)
 								continue;
-							if(cUnit.dyz == null)
+							if(cUnit.MonsterUnit == null)
 								continue;
 
-							cUnit.dyz.ࡍ = true;
+							cUnit.MonsterUnit.ࡍ = true;
 							cUnit.Idle(false);
 
 							float flagTime = 1.3f;
-							if(cUnit.ࠉ == CUnit.e_UnitType.Object)
+							if(cUnit.UnitType == CUnit.e_UnitType.Object)
 								flagTime = 1.3f;
 
 							CTriggerManager cTriggerManager = (CTriggerManager)cGameMain.Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
 
-							CTriggerRemoveUnitAddRemoveCount cTriggerRemoveUnitAddRemoveCount = new CTriggerRemoveUnitAddRemoveCount(Time.time + flagTime, 0f, cUnit.dyv);
+							CTriggerRemoveUnitAddRemoveCount cTriggerRemoveUnitAddRemoveCount = new CTriggerRemoveUnitAddRemoveCount(Time.time + flagTime, 0f, cUnit.UnitIndex);
 							cTriggerManager.CreateTrigger(cTriggerRemoveUnitAddRemoveCount);
 
-							CTriggerSetSkinnedMeshTextureAlphaFadeOut cTriggerSetSkinnedMeshTextureAlphaFadeOut = new CTriggerSetSkinnedMeshTextureAlphaFadeOut(Time.time + flagTime - 1f, 1f, cUnit.dyx, "_Color");
+							CTriggerSetSkinnedMeshTextureAlphaFadeOut cTriggerSetSkinnedMeshTextureAlphaFadeOut = new CTriggerSetSkinnedMeshTextureAlphaFadeOut(Time.time + flagTime - 1f, 1f, cUnit.Visual.nVisualIndex, "_Color");
 							cTriggerManager.CreateTrigger(cTriggerSetSkinnedMeshTextureAlphaFadeOut);
 						}
 
@@ -522,13 +524,13 @@ public class CMapActWaveInvoke : CMapAction
 			// 다음 웨이브 몬스터 러쉬 생성.
 			isReady = false;
 
-			for(ushort i = 0; i < sStartWaveInfo.bmj; i++)
+			for(ushort i = 0; i < sStartWaveInfo.m_byRegenCount; i++)
 				usedCards[i] = false;
-			for(int i = 0; i < sStartWaveInfo.bmh.Count; i++)
+			for(int i = 0; i < sStartWaveInfo.m_lstRegen.Count; i++)
 				usedRegens[i] = false;
 
-			// A wave limit of 0 means endless waves; otherwise the action ends after ࡸ waves.
-			if(waveCount < sStartWaveInfo.ࡸ || sStartWaveInfo.ࡸ == 0)
+			// A wave limit of 0 means endless waves; otherwise the action ends after m_wWaveCount waves.
+			if(waveCount < sStartWaveInfo.m_wWaveCount || sStartWaveInfo.m_wWaveCount == 0)
 			{
 				waveCount++;
 
@@ -536,33 +538,33 @@ public class CMapActWaveInvoke : CMapAction
 				List<stMapRegen> lstMapRegen = null;
 				int randomCardId = 0;
 				int randomMapRegenId = 0;
-				for(byte i = 0; i < sStartWaveInfo.bmj; i++)
+				for(byte i = 0; i < sStartWaveInfo.m_byRegenCount; i++)
 				{
-					switch(sStartWaveInfo.bmg)
+					switch(sStartWaveInfo.m_eRandomPlace)
 					{
 						case stWaveInfo.e_RandomPlace.locked:
-							if(sStartWaveInfo.bmi.Count <= i)
-								randomCardId = sStartWaveInfo.bmi[0];
+							if(sStartWaveInfo.m_lstMonster.Count <= i)
+								randomCardId = sStartWaveInfo.m_lstMonster[0];
 							else
-								randomCardId = sStartWaveInfo.bmi[i];
+								randomCardId = sStartWaveInfo.m_lstMonster[i];
 
 							randomMapRegenId = 0;
 							break;
 
 						case stWaveInfo.e_RandomPlace.random:
-							randomCardId = sStartWaveInfo.bmi[CSingleton<CRandomTable>.Instance.GetRandom(17 + i, 0, sStartWaveInfo.bmi.Count)];
+							randomCardId = sStartWaveInfo.m_lstMonster[CSingleton<CRandomTable>.Instance.GetRandom(17 + i, 0, sStartWaveInfo.m_lstMonster.Count)];
 							// The range shrinks by i because each pick marks one regen as used, so
 							// the index counts only free slots.
-							randomMapRegenId = CSingleton<CRandomTable>.Instance.GetRandom(18 + i, 0, sStartWaveInfo.bmh.Count - i);
+							randomMapRegenId = CSingleton<CRandomTable>.Instance.GetRandom(18 + i, 0, sStartWaveInfo.m_lstRegen.Count - i);
 							break;
 
 						case stWaveInfo.e_RandomPlace.random_place:
-							if(sStartWaveInfo.bmm == 1) // 순서대로 반복 생성
+							if(sStartWaveInfo.m_bySpin == 1) // 순서대로 반복 생성
 							{
-								int randomIndex = CSingleton<CRandomTable>.Instance.GetRandom(17 + i, 0, sStartWaveInfo.bmi.Count - i);
+								int randomIndex = CSingleton<CRandomTable>.Instance.GetRandom(17 + i, 0, sStartWaveInfo.m_lstMonster.Count - i);
 
 								int freeCardCount = 0;
-								for(int k = 0; k < sStartWaveInfo.bmj; k++)
+								for(int k = 0; k < sStartWaveInfo.m_byRegenCount; k++)
 								{
 									if(usedCards[k] == false)
 										freeCardCount++;
@@ -572,17 +574,17 @@ public class CMapActWaveInvoke : CMapAction
 									if(randomIndex == freeCardCount - 1)
 									{
 										usedCards[k]	 = true;
-										randomCardId	 = sStartWaveInfo.bmi[k];
+										randomCardId	 = sStartWaveInfo.m_lstMonster[k];
 										break;
 									}
 								}
 
 								if(freeCardCount == 0)
 								{
-									for(int k = 0; k < sStartWaveInfo.bmj; k++)
+									for(int k = 0; k < sStartWaveInfo.m_byRegenCount; k++)
 										usedCards[k] = false;
 
-									for(int k = 0; k < sStartWaveInfo.bmj; k++)
+									for(int k = 0; k < sStartWaveInfo.m_byRegenCount; k++)
 									{
 										if(usedCards[k] == false)
 											freeCardCount++;
@@ -590,7 +592,7 @@ public class CMapActWaveInvoke : CMapAction
 										if(randomIndex == freeCardCount - 1)
 										{
 											usedCards[k]	 = true;
-											randomCardId	 = sStartWaveInfo.bmi[k];
+											randomCardId	 = sStartWaveInfo.m_lstMonster[k];
 											break;
 										}
 									}
@@ -598,19 +600,19 @@ public class CMapActWaveInvoke : CMapAction
 							}
 							else // 한번에 생성
 							{
-								if(sStartWaveInfo.bmi.Count <= i)
-									randomCardId = sStartWaveInfo.bmi[0];
+								if(sStartWaveInfo.m_lstMonster.Count <= i)
+									randomCardId = sStartWaveInfo.m_lstMonster[0];
 								else
-									randomCardId = sStartWaveInfo.bmi[i];
+									randomCardId = sStartWaveInfo.m_lstMonster[i];
 							}
 
-							randomMapRegenId = CSingleton<CRandomTable>.Instance.GetRandom(19 + i, 0, sStartWaveInfo.bmh.Count - i);
+							randomMapRegenId = CSingleton<CRandomTable>.Instance.GetRandom(19 + i, 0, sStartWaveInfo.m_lstRegen.Count - i);
 							break;
 					}
 
 					stCardInfo sCardInfo = cCardControl.GetCardInfo(randomCardId);
 
-					if(sCardInfo.bbv == 0)
+					if(sCardInfo.Card_index == 0)
 					{
 						CDefine.DebugLogError("sCardInfo null: " + randomCardId);
 						// An unknown card or missing regen list stops spawning the rest of this
@@ -619,7 +621,7 @@ public class CMapActWaveInvoke : CMapAction
 					}
 
 					int freeRegenCount = 0;
-					for(int k = 0; k < sStartWaveInfo.bmh.Count; k++)
+					for(int k = 0; k < sStartWaveInfo.m_lstRegen.Count; k++)
 					{
 						if(usedRegens[k] == false)
 							freeRegenCount++;
@@ -627,10 +629,10 @@ public class CMapActWaveInvoke : CMapAction
 						if(randomMapRegenId == freeRegenCount - 1)
 						{
 							usedRegens[k] = true;
-							if(!string.IsNullOrEmpty(btx))
-								lstMapRegen = cMapManager.GetlstMapRegen(btx, null);
+							if(!string.IsNullOrEmpty(m_sActMapMoveID))
+								lstMapRegen = cMapManager.GetlstMapRegen(m_sActMapMoveID, null);
 							else
-								lstMapRegen = cMapManager.GetlstMapRegen(sStartWaveInfo.bmh[k], null);
+								lstMapRegen = cMapManager.GetlstMapRegen(sStartWaveInfo.m_lstRegen[k], null);
 
 							break;
 						}
@@ -638,10 +640,10 @@ public class CMapActWaveInvoke : CMapAction
 
 					if(freeRegenCount == 0)
 					{
-						for(int k = 0; k < sStartWaveInfo.bmh.Count; k++)
+						for(int k = 0; k < sStartWaveInfo.m_lstRegen.Count; k++)
 							usedRegens[k] = false;
 
-						for(int k = 0; k < sStartWaveInfo.bmh.Count; k++)
+						for(int k = 0; k < sStartWaveInfo.m_lstRegen.Count; k++)
 						{
 							if(usedRegens[k] == false)
 								freeRegenCount++;
@@ -649,10 +651,10 @@ public class CMapActWaveInvoke : CMapAction
 							if(randomMapRegenId == freeRegenCount - 1)
 							{
 								usedRegens[k] = true;
-								if(!string.IsNullOrEmpty(btx))
-									lstMapRegen = cMapManager.GetlstMapRegen(btx, null);
+								if(!string.IsNullOrEmpty(m_sActMapMoveID))
+									lstMapRegen = cMapManager.GetlstMapRegen(m_sActMapMoveID, null);
 								else
-									lstMapRegen = cMapManager.GetlstMapRegen(sStartWaveInfo.bmh[k], null);
+									lstMapRegen = cMapManager.GetlstMapRegen(sStartWaveInfo.m_lstRegen[k], null);
 
 								break;
 							}
@@ -668,19 +670,19 @@ public class CMapActWaveInvoke : CMapAction
 					CUnitManager cUnitManager = (CUnitManager)cGameMain.Manager(CManager.EManagerID.MI_UNIT_MANAGER);
 					float regenPower = 0.0f; 
 
-					if(sStartWaveInfo.bmm == 1) // 원꼴로 펼쳐서 생성
+					if(sStartWaveInfo.m_bySpin == 1) // 원꼴로 펼쳐서 생성
 					{
 						// Spreads the monsters evenly around a circle, e.g. 4 monsters get 1, 91,
 						// 181 and 271 degrees.
-						regenPower = (360f * ((float)i / (float)sStartWaveInfo.bmj)) + 1; 
+						regenPower = (360f * ((float)i / (float)sStartWaveInfo.m_byRegenCount)) + 1; 
 					}
 
-					cUnitManager.ReserveCreateMonster(btj, i, sCardInfo.bbv, lstMapRegen[0].bly , regenPower);
+					cUnitManager.ReserveCreateMonster(m_iIndex, i, sCardInfo.Card_index, lstMapRegen[0].regenId , regenPower);
 				}
 			}
 			else
 			{
-				if(0 < sStartWaveInfo.ࡸ)
+				if(0 < sStartWaveInfo.m_wWaveCount)
 				{
 					isEnd = true;
 					return;
@@ -707,22 +709,22 @@ public class CMapActWaveInvoke : CMapAction
 			return false;
 
 		CMapManager cMapManager = (CMapManager)cGameMain.Manager(CManager.EManagerID.MI_MAP_MANAGER);
-		if(!cMapManager.dvr.ContainsKey(waveId))
+		if(!cMapManager.mvWaveInfo.ContainsKey(waveId))
 			return false;
 
-		stWaveInfo sStartWaveInfo = cMapManager.dvr[waveId];
-		if (sStartWaveInfo.bmj == 0)
+		stWaveInfo sStartWaveInfo = cMapManager.mvWaveInfo[waveId];
+		if (sStartWaveInfo.m_byRegenCount == 0)
 			return false;
 			
 		CUnitManager cUnitManager = (CUnitManager)cGameMain.Manager(CManager.EManagerID.MI_UNIT_MANAGER);
 		CUnit cUnit = null;
 		bool isAlive = false;
 
-		for(ushort i = 0; i < sStartWaveInfo.bmj; i++)
+		for(ushort i = 0; i < sStartWaveInfo.m_byRegenCount; i++)
 		{
 			// deadCount is added to, not reset, so callers must start it at zero.
 			cUnit = cUnitManager.GetUnit(unitIds[i]);
-			if (cUnit != null && cUnit.ࢉ.bal == false) 
+			if (cUnit != null && cUnit.die == false) 
 				isAlive = true; 
 			else
 				deadCount ++;
@@ -738,7 +740,7 @@ public class CMapActWaveInvoke : CMapAction
 public class CMapActWaveStop : CMapAction 
 {
 	private int				waveId;
-	public List<int>		btz = new List<int>();
+	public List<int>		m_listStopIdx = new List<int>();
 
 	public CMapActWaveStop(int nWaveID)
 	{
@@ -764,11 +766,11 @@ public class CMapActWaveStop : CMapAction
 			startTime	 = cGameMain.GameTime();
 
 			// Linked actions are only run if they are also wave stops, and only on the first call.
-			for(int i = 0; i < btz.Count; i++)
+			for(int i = 0; i < m_listStopIdx.Count; i++)
 			{
-				CMapAction cMapAction = cMapManager.GetMapAction(btz[i]);
+				CMapAction cMapAction = cMapManager.GetMapAction(m_listStopIdx[i]);
 
-				if(cMapAction.dwa == e_Action.waveStop)
+				if(cMapAction.m_eAction == e_Action.waveStop)
 					cMapAction.Action(cGameMain);
 			}
 		}
@@ -809,22 +811,22 @@ public class CMapActSkillMonster : CMapAction
 
 		CUnitManager cUnitManager = (CUnitManager)cGameMain.Manager(CManager.EManagerID.MI_UNIT_MANAGER);
 		CUnit cUnit = null;
-		for(int i = 0; i < cUnitManager.ࡺ.Count; i++)
+		for(int i = 0; i < cUnitManager.UnitList.Count; i++)
 		{
-			cUnit = cUnitManager.ࡺ[i];
+			cUnit = cUnitManager.UnitList[i];
 			if(cUnit == null)
 				continue;
-			if(cUnit.ࠉ == CUnit.e_UnitType.User)
+			if(cUnit.UnitType == CUnit.e_UnitType.user)
 				continue;
-			if(cUnit.dyz == null)
+			if(cUnit.MonsterUnit == null)
 				continue;
-			if(cUnit.dyz.bal == true)
+			if(cUnit.die == true)
 				continue;
 
 			for(int j = 0; j < monsterCards.Count; j++)
 			{
 				// A card id of 0 in the list matches every living non-user unit.
-				if(cUnit.dyz.bwf.bbv == monsterCards[j] || monsterCards[j] == 0)
+				if(cUnit.MonsterUnit.monsterCardInfo.Card_index == monsterCards[j] || monsterCards[j] == 0)
 				{
 					for(int k = 0; k < monsterSkills.Count; k++)
 						cAIManager.CreateMonsterSkill(cUnit, monsterSkills[k], true, true, false, false);
@@ -857,26 +859,26 @@ public class CMapActPVPResult : CMapAction
 			startTime		 = cGameMain.GameTime();
 		}
 
-		CSingleton<CClient>.Instance.dsw.ࡱ = true;
+		CSingleton<CClient>.Instance.m_Game.IsResultTag = true;
 
 		CUnitManager cUnitManager = (CUnitManager)cGameMain.Manager(CManager.EManagerID.MI_UNIT_MANAGER);
 		CUnit cUnit_My = cUnitManager.GetUserUnit();
-		CUnit cUnit_Other = cUnitManager.GetOtherUserUnit(CSingleton<CClient>.Instance.dsv.ࡿ);
+		CUnit cUnit_Other = cUnitManager.GetOtherUserUnit(CSingleton<CClient>.Instance.eUser.nHashCode);
 		// A missing opponent counts as a win; equal HP percentages set neither the win nor the
 		// loss flag.
 		if(cUnit_Other == null)
 		{
-			CSingleton<CClient>.Instance.dsw.dbl = true;
+			CSingleton<CClient>.Instance.m_Game.m_bIsSuccessStage = true;
 		}
 		else
 		{
-			float my_hpPercent = CDefine.CalPercent(cUnit_My.ࢉ.ࠓ, cUnit_My.ࢉ.duu);
-			float other_hpPercent = CDefine.CalPercent(cUnit_Other.ࢉ.ࠓ, cUnit_Other.ࢉ.duu);
+			float my_hpPercent = CDefine.CalPercent(cUnit_My.UnitInfo.fHp, cUnit_My.UnitInfo.fMaxHP);
+			float other_hpPercent = CDefine.CalPercent(cUnit_Other.UnitInfo.fHp, cUnit_Other.UnitInfo.fMaxHP);
 
 			if(my_hpPercent > other_hpPercent)
-				CSingleton<CClient>.Instance.dsw.dbl = true;
+				CSingleton<CClient>.Instance.m_Game.m_bIsSuccessStage = true;
 			else if(my_hpPercent < other_hpPercent)
-				CSingleton<CClient>.Instance.dsw.dbm = true;
+				CSingleton<CClient>.Instance.m_Game.m_bIsFailStage = true;
 		}
 
 		CSingleton<CState>.Instance.ChangeEventState(CState.E_EVENT_STATES.ESTATE_RESULT);

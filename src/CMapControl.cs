@@ -43,6 +43,7 @@ public class CMapControl : CControl {
 	
 	public override IEnumerator LoadFromFile()
 	{
+		TryLoadFromFile();
 		string filePath = "maptb_ver01";
 
 		Stream file = null;
@@ -50,7 +51,7 @@ public class CMapControl : CControl {
 		filePath = CGameData.LoadFilderPath + filePath + ".bin";
 		using (Stream tmpFile = File.Open( filePath ,FileMode.Open))
 		{ 
-			using (Stream memoryStream = new MemoryStream())
+			using (MemoryStream memoryStream = new MemoryStream())
 			{
 				tmpFile.CopyTo(memoryStream);
 				// The whole file is read into memory because the decryption takes a byte array.
@@ -70,6 +71,7 @@ public class CMapControl : CControl {
 
 		file.Close();
 		file.Dispose();
+		LoadFromFileComplete();
 		yield break;
 	}
 
@@ -113,25 +115,25 @@ public class CMapControl : CControl {
 					if (TryGetAttribute(attrs, "index", out value))
 						member.nIndex = int.Parse(value);
 					if (TryGetAttribute(attrs, "이름", out value))
-						member.Name = value;
+						member.map_name = value;
 					if (TryGetAttribute(attrs, "지역번호", out value))
-						member.MapX = ushort.Parse(value);
+						member.nWorldIndex = ushort.Parse(value);
 					if (TryGetAttribute(attrs, "맵번호", out value))
-						member.MapY = ushort.Parse(value);
+						member.nStageIndex = ushort.Parse(value);
 					if (TryGetAttribute(attrs, "조건맵번호", out value))
 						member.nNeedIndex = int.Parse(value);
 					if (TryGetAttribute(attrs, "맵파일", out value))
-						member.MapAssetBundle = value;
+						member.prefebname = value;
 					if (TryGetAttribute(attrs, "UISprite", out value))
 						member.UISpriteAssetBundle = value;
 					if (TryGetAttribute(attrs, "Scene", out value))
 						member.SceneName = value;
 					if (TryGetAttribute(attrs, "타입", out value))
-						member.byType = (stMapInfo.e_Type)byte.Parse(value);
+						member.eMapType = (stMapInfo.e_Type)byte.Parse(value);
 					if (TryGetAttribute(attrs, "난이도", out value))
-						member.byDifficult = (CGlobalUI.E_DIFFICULT)byte.Parse(value);
+						member.m_Difficulty = (CGlobalUI.E_DIFFICULT)byte.Parse(value);
 					if (TryGetAttribute(attrs, "최소레벨", out value))
-						member.wMinLevel = short.Parse(value);
+						member.nNeedLevel = short.Parse(value);
 					if (TryGetAttribute(attrs, "행동력", out value))
 						member.byActionPoint = byte.Parse(value);
 					if (TryGetAttribute(attrs, "pointWin", out value))
@@ -153,11 +155,11 @@ public class CMapControl : CControl {
 					if (TryGetAttribute(attrs, "first_clear", out value))
 						member.nFirstClear = int.Parse(value);
 					if (TryGetAttribute(attrs, "startX", out value))
-						member.stStart1.x = float.Parse(value);
+						member.map_start.x = float.Parse(value);
 					if (TryGetAttribute(attrs, "startY", out value))
-						member.stStart1.y = float.Parse(value);
+						member.map_start.y = float.Parse(value);
 					if (TryGetAttribute(attrs, "startZ", out value))
-						member.stStart1.z = float.Parse(value);
+						member.map_start.z = float.Parse(value);
 					if (TryGetAttribute(attrs, "startX2", out value))
 						member.stStart2.x = float.Parse(value);
 					if (TryGetAttribute(attrs, "startY2", out value))
@@ -220,8 +222,8 @@ public class CMapControl : CControl {
 					else
 						CDefine.DebugLog("맵 중복키:" + member.nIndex);
 					
-					if (!MapList.Contains(member.MapX))
-						MapList.Add(member.MapX);
+					if (!MapList.Contains(member.nWorldIndex))
+						MapList.Add(member.nWorldIndex);
 				}
 				break;
 			}
@@ -262,10 +264,10 @@ public class CMapControl : CControl {
 
 		// Only type 0 stages can end a zone; the next index decides, and an absent next stage has
 		// MapX 0, so the last stage of any nonzero zone counts as last.
-		if (cur.byType != 0) return false;
+		if (cur.eMapType != 0) return false;
 		
 		stMapInfo next = GetMapInfo(stageNumber + 1);
-		return (cur.MapX != next.MapX);
+		return (cur.nWorldIndex != next.nWorldIndex);
 	}
 
 	public void SetClearMap(stClearMapInfo cinfo) {
@@ -321,8 +323,8 @@ public class CMapControl : CControl {
 		}
 		if (isClear) {
 			stMapInfo cur = GetMapInfo(realStageNum);
-			zone = cur.MapX;
-			stage = cur.MapY;
+			zone = cur.nWorldIndex;
+			stage = cur.nStageIndex;
 		}
 	}
 
@@ -357,7 +359,7 @@ public class CMapControl : CControl {
 	public void SaveOpenStage(int idx) {
 		stClearMapInfo cinfo = new stClearMapInfo();
 		cinfo.MapIndex = idx;
-		cinfo.Nick = CSingleton<CClient>.Instance.GameInfo.UserInfo.Nick;
+		cinfo.Nick = CSingleton<CClient>.Instance.eUser.eUserInfo.sName;
 		cinfo.BestScore = 0;
 		cinfo.RoundCount = 1;
 		cinfo.IsClear = false;
@@ -384,4 +386,23 @@ public class CMapControl : CControl {
 		return cnt;
 	}
 	
+
+	// The map of the stage being played, as the map bundles name it.
+	public string CurrentEntryID {
+		get { return CSingleton<CGlobalUI>.Instance.m_nCurrentPlayerGameMapID.ToString(); }
+	}
+
+	public string CurrentUniqueID {
+		get { return CurrentEntryID; }
+	}
+
+	// Null when the map table has no such map.
+	public CMapItemBase GetMapItem(string id) {
+		int nIndex = 0;
+		if (!int.TryParse(id, out nIndex) || GetMapInfo(nIndex).nIndex != nIndex)
+			return null;
+		CMapItemBase item = new CMapItemBase();
+		item.UniqueId = id;
+		return item;
+	}
 }

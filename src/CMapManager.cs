@@ -5,8 +5,8 @@ using System.Xml;
 
 public class CMapManager : CManager
 {
-	public stMapInfo				dvq {get { return m_MapInfo; }}
-	public Dictionary<int, stWaveInfo> dvr { get { return m_dicWaveInfo; } }
+	public stMapInfo				m_stPlayingMapInfo {get { return m_MapInfo; }}
+	public Dictionary<int, stWaveInfo> mvWaveInfo { get { return m_dicWaveInfo; } }
 	
 	stMapInfo						m_MapInfo;
 	stMapPageInfo					m_MapPageInfo;
@@ -49,14 +49,14 @@ public class CMapManager : CManager
 
     public override IEnumerator LoadFromFile()
     {
-    	CMapControl mapControl = (CMapControl)Control(CControl.EControlID.CI_MAP_CONTROL);
+    	CMapControl mapControl = (CMapControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_MAP_CONTROL);
     	string id = mapControl.CurrentEntryID;
 		string uniqueid = mapControl.CurrentUniqueID;
 		
 		XmlDocument MapInfoXmlDoc=null;
 		XmlDocument WaveTableXmlDoc=null;
 		
-		CMapItemBase item = CMapControl.Instance.GetMapItem(id);
+		CMapItemBase item = mapControl.GetMapItem(id);
 		if(item == null) {
 			CDefine.DebugLog("맵아이템 id="+id);
 			yield break;
@@ -126,12 +126,15 @@ public class CMapManager : CManager
     	
     	// This drops the first child of the root element before parsing. The map info parser never
     	// sees that node.
-    	MapInfoXmlDoc.RemoveChild(MapInfoXmlDoc.DocumentElement.FirstChild);
+    	MapInfoXmlDoc.DocumentElement.RemoveChild(MapInfoXmlDoc.DocumentElement.FirstChild);
     	
 		// These load methods are not coroutines. They run to completion here, after both bundles
 		// have arrived.
 		LoadMapInfo(MapInfoXmlDoc);
 		LoadWaveTable(WaveTableXmlDoc);
+
+		CGameMain gameMain = (CGameMain)Manager(EManagerID.MI_GAME_MAIN);
+		gameMain.AddManagerLoadComplete();
     }
 
 	/// <summary>
@@ -141,7 +144,7 @@ public class CMapManager : CManager
 	/// </summary>
 	public IEnumerator LoadMapInfo(string id, float gameflowtime)
     {
-    	CMapControl mapControl = (CMapControl)Control(CControl.EControlID.CI_MAP_CONTROL);
+    	CMapControl mapControl = (CMapControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_MAP_CONTROL);
     	string uniqueid = mapControl.GetMapItem(id).UniqueId;
 
         XmlDocument MapInfoXmlDoc = new XmlDocument();
@@ -174,11 +177,11 @@ public class CMapManager : CManager
 			bundle = null;
         }
         
-        MapInfoXmlDoc.RemoveChild(MapInfoXmlDoc.DocumentElement.FirstChild);
+        MapInfoXmlDoc.DocumentElement.RemoveChild(MapInfoXmlDoc.DocumentElement.FirstChild);
         
         LoadMapInfo(MapInfoXmlDoc);
     
-        CMapControl.Instance.LoadMapConAction(gameflowtime);
+        UpdateMapCondition();
     }
     
     public void ClearAllCount()
@@ -362,7 +365,7 @@ public class CMapManager : CManager
                             tempStr = "action" + byTarget;
                             while (attr[tempStr] != null && attr[tempStr].Value!=string.Empty)
                             {
-                                mp.m_lstPlayAction.Add(int.Parse(attr[tempStr].Value));
+                                mp.mvActionIndex.Add(int.Parse(attr[tempStr].Value));
                                 tempStr = "action" + (++byTarget);
                             }
 
@@ -691,7 +694,7 @@ public class CMapManager : CManager
 
                             tempStr = "index";
                             if (attr[tempStr] != null && attr[tempStr].Value!=string.Empty)
-                                mr.m_strRegen = attr[tempStr].Value;
+                                mr.regenId = attr[tempStr].Value;
 
                             tempStr = "child";
                             if (attr[tempStr] != null && attr[tempStr].Value!=string.Empty)
@@ -699,24 +702,24 @@ public class CMapManager : CManager
 
                             tempStr = "이동AI";
                             if (attr[tempStr] != null && attr[tempStr].Value!=string.Empty)
-                                mr.m_eMoveAI = (stMapRegen.e_MoveAI)byte.Parse(attr[tempStr].Value);
+                                mr.moveAI = (stMapRegen.e_MoveAI)byte.Parse(attr[tempStr].Value);
 
                             tempStr = "pos_x";
                             if (attr[tempStr] != null && attr[tempStr].Value!=string.Empty)
-                                mr.m_vPos.x = float.Parse(attr[tempStr].Value);
+                                mr.position.x = float.Parse(attr[tempStr].Value);
 
                             tempStr = "pos_z";
                             if (attr[tempStr] != null && attr[tempStr].Value!=string.Empty)
-                                mr.m_vPos.z = float.Parse(attr[tempStr].Value);
+                                mr.position.z = float.Parse(attr[tempStr].Value);
 
                             tempStr = "pos_y";
                             if (attr[tempStr] != null && attr[tempStr].Value!=string.Empty)
-                                mr.m_vPos.y = float.Parse(attr[tempStr].Value);
+                                mr.position.y = float.Parse(attr[tempStr].Value);
 
                             // range
                             tempStr = "범위";
                             if (attr[tempStr] != null && attr[tempStr].Value!=string.Empty)
-                                mr.m_fRange = float.Parse(attr[tempStr].Value);
+                                mr.regenRange = float.Parse(attr[tempStr].Value);
                             
                             tempStr = "배회범위m";
                             if (attr[tempStr] != null && attr[tempStr].Value!=string.Empty)
@@ -724,11 +727,11 @@ public class CMapManager : CManager
 
                             tempStr = "path_action";
                             if (attr[tempStr] != null && attr[tempStr].Value!=string.Empty)
-                                mr.m_eActionPath = (stMapRegen.e_PathAction)byte.Parse(attr[tempStr].Value);
+                                mr.pathAction = (stMapRegen.e_PathAction)byte.Parse(attr[tempStr].Value);
 
                             tempStr = "p_action_time";
                             if (attr[tempStr] != null && attr[tempStr].Value!=string.Empty)
-                                mr.m_fPathActionTime = float.Parse(attr[tempStr].Value);
+                                mr.actionTime = float.Parse(attr[tempStr].Value);
 
                             tempStr = "re_target_time";
                             if (attr[tempStr] != null && attr[tempStr].Value!=string.Empty)
@@ -736,7 +739,7 @@ public class CMapManager : CManager
 
                             tempStr = "path이동AI";
                             if (attr[tempStr] != null && attr[tempStr].Value!=string.Empty)
-                                mr.m_eMoveAIPath = (stMapRegen.e_MoveAI)byte.Parse(attr[tempStr].Value);
+                                mr.changeMoveAI = (stMapRegen.e_MoveAI)byte.Parse(attr[tempStr].Value);
 
                             tempStr = "re_target";
                             if (attr[tempStr] != null && attr[tempStr].Value!=string.Empty)
@@ -765,7 +768,7 @@ public class CMapManager : CManager
                             // A regen index that starts with 'w' marks a wave regen point. The
                             // lookups that choose a random point skip any key containing "w". An
                             // index that passed the required check above is never empty here.
-                            if(mr.m_strRegen[0] == 'w') {
+                            if(mr.regenId[0] == 'w') {
                             	mr.m_isWave = true;
                             }
                             
@@ -774,7 +777,7 @@ public class CMapManager : CManager
 
                         for (int i = 0; i < lstRegen.Count; )
                         {
-                            int iIndex = CDefine.ParseIntRemoveW(lstRegen[i].m_strRegen);
+                            int iIndex = CDefine.ParseIntRemoveW(lstRegen[i].regenId);
                             int iChild = CDefine.ParseIntRemoveW(lstRegen[i].m_strChildRegen);
                             
                             // Entries whose index number divided by 1000 is zero or less, or that
@@ -786,7 +789,7 @@ public class CMapManager : CManager
                             {
                                 List<stMapRegen> lstMapRegenTemp = new List<stMapRegen>();
                                 lstMapRegenTemp.Add(lstRegen[i]);
-                                m_dicRegen.Add(lstRegen[i].m_strRegen, lstMapRegenTemp);
+                                m_dicRegen.Add(lstRegen[i].regenId, lstMapRegenTemp);
                                 // The loop counter is not advanced after a removal, because
                                 // RemoveAt moves the next entry down into slot i.
                                 lstRegen.RemoveAt(i);
@@ -815,11 +818,11 @@ public class CMapManager : CManager
                                     bool bIsExcute = false;
                                     List<stMapRegen> lstMapRegenTemp = m_dicRegen[str];
 
-                                    if (lstMapRegenTemp[0].m_strChildRegen == lstRegen[i].m_strRegen)
+                                    if (lstMapRegenTemp[0].m_strChildRegen == lstRegen[i].regenId)
                                         bIsExcute = true;
 
-                                    int iCheckPre = CDefine.ParseIntRemoveW(lstMapRegenTemp[lstMapRegenTemp.Count - 1].m_strRegen);
-                                    int iCheckNow = CDefine.ParseIntRemoveW(lstRegen[i].m_strRegen);
+                                    int iCheckPre = CDefine.ParseIntRemoveW(lstMapRegenTemp[lstMapRegenTemp.Count - 1].regenId);
+                                    int iCheckNow = CDefine.ParseIntRemoveW(lstRegen[i].regenId);
                                     
                                     if (iCheckPre == iCheckNow - 1)
                                     {
@@ -955,8 +958,9 @@ public class CMapManager : CManager
     /// per target entry, so a model that appears twice counts 2. Across actions the larger count
     /// wins; counts are not summed.
     /// </summary>
-    public void CalcCountPreMonster(ref Dictionary<string, int> dicPreMonster, ref Dictionary<string, int> dicMonster, ref List<int> lstDoneAction, ref List<int> lstPreMonster)
+    public void CalcCountPreMonster(ref Dictionary<string, int> dicPreMonster, ref Dictionary<string, int> dicMonster, ref List<int> lstDoneAction)
     {
+        List<int> lstPreMonster = new List<int>();
         CCardControl cardControl = (CCardControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CARD_CONTROL);
 
         CMapAction mapAction = null;
@@ -971,15 +975,15 @@ public class CMapManager : CManager
 
             if (mapCondition.m_iRound <= 1) { 
 	            // 액션 실행
-	            for (int iAction = 0; iAction < mapCondition.m_lstPlayAction.Count; iAction++)
+	            for (int iAction = 0; iAction < mapCondition.mvActionIndex.Count; iAction++)
 	            {
-	                if (!m_dicAction.ContainsKey(mapCondition.m_lstPlayAction[iAction]))
+	                if (!m_dicAction.ContainsKey(mapCondition.mvActionIndex[iAction]))
 	                {
-	                    CDefine.DebugLog("error pMapCondition.lstPlayAction[iAction]:" + mapCondition.m_lstPlayAction[iAction]);
+	                    CDefine.DebugLog("error pMapCondition.lstPlayAction[iAction]:" + mapCondition.mvActionIndex[iAction]);
 	                    continue;
 	                }
 	                
-	                mapAction = m_dicAction[mapCondition.m_lstPlayAction[iAction]];
+	                mapAction = m_dicAction[mapCondition.mvActionIndex[iAction]];
 	                
 	                if(mapAction == null)
 	                	continue;
@@ -995,13 +999,13 @@ public class CMapManager : CManager
 	                            lstDoneAction.Add(cm.m_lstTargetMonster[f]);
 	
 	                        stCardInfo info = cardControl.GetCardInfo(cm.m_lstTargetMonster[f]);
-	                        if (!dicTemp.ContainsKey(info.szModelIndex))
+	                        if (!dicTemp.ContainsKey(info.prefab))
 	                        {
-	                            dicTemp.Add(info.szModelIndex, 1);
+	                            dicTemp.Add(info.prefab, 1);
 	                        }
 	                        else
 	                        {
-	                            dicTemp[info.szModelIndex]++;
+	                            dicTemp[info.prefab]++;
 	                        }
 	                    }
 	
@@ -1069,9 +1073,9 @@ public class CMapManager : CManager
                 lstDoneAction.Add(info.m_lstMonster[f]);
 
             stCardInfo cardInfo = cardControl.GetCardInfo(info.m_lstMonster[f]);
-            if (!dicTemp.ContainsKey(cardInfo.szModelIndex))
+            if (!dicTemp.ContainsKey(cardInfo.prefab))
             {
-                dicTemp.Add(cardInfo.szModelIndex, iCountPer);
+                dicTemp.Add(cardInfo.prefab, iCountPer);
             }
         }
 
@@ -1100,10 +1104,10 @@ public class CMapManager : CManager
         if (!lstDoneAction.Exists(delegate(int i) { return iCard == i; }))
             lstDoneAction.Add(iCard);
 
-        if (!dicPreMonster.ContainsKey(cardInfo.szModelIndex))
-            dicPreMonster.Add(cardInfo.szModelIndex, 1);
+        if (!dicPreMonster.ContainsKey(cardInfo.prefab))
+            dicPreMonster.Add(cardInfo.prefab, 1);
         else
-            dicPreMonster[cardInfo.szModelIndex] = 1;
+            dicPreMonster[cardInfo.prefab] = 1;
     }
 
     /// <summary>
@@ -1119,10 +1123,10 @@ public class CMapManager : CManager
         if (!lstDoneAction.Exists(delegate(int i) { return iCard == i; }))
             lstDoneAction.Add(iCard);
 
-        if (!dicMonster.ContainsKey(cardInfo.szModelIndex))
-            dicMonster.Add(cardInfo.szModelIndex, 1);
+        if (!dicMonster.ContainsKey(cardInfo.prefab))
+            dicMonster.Add(cardInfo.prefab, 1);
         else
-            dicMonster[cardInfo.szModelIndex]++;
+            dicMonster[cardInfo.prefab]++;
     }
 
     void CalcCountPreSpawnMonster(ref Dictionary<string, int> dicPreMonster, ref Dictionary<string, int> dicMonster, ref List<int> lstDoneAction, ref List<int> lstPreMonster)
@@ -1139,51 +1143,51 @@ public class CMapManager : CManager
         {
             stCardInfo cardTest = cardControl.GetCardInfo(lstDoneAction[i]);
 
-            if (cardTest.nEnemySkillSet == 0)
+            if (cardTest.Card_index == 0)
                 continue;
 
             // Skill sets are read by slot from 0 up to 98, stopping at the first slot whose
             // enable_ is 0.
             for (int n = 0; n < 99; n++)
             {
-                stMonsterSkillSet set = cardControl.GetMonsterSkillSet(cardTest.nEnemySkillSet, n);
+                stMonsterSkillSet set = cardControl.GetMonsterSkillSet(cardTest.Card_index, n);
 
-                if (set.enable_ == 0)
+                if (set.nIndex == 0)
                     break;
 
-                if(set.activeskill != null)
+                if(set.ActiveSkills != null)
                 {
-                    for(int j = 0; j< set.activeskill.Count; j++)
+                    for(int j = 0; j< set.ActiveSkills.Count; j++)
                     {
-                        if(set.activeskill[j].charge_skills != null)
+                        if(set.ActiveSkills[j].indexs != null)
                         {
-                            for (int m = 0; m < set.activeskill[j].charge_skills.Count; m++)
+                            for (int m = 0; m < set.ActiveSkills[j].indexs.Count; m++)
                             {
-                                CalcCountPreMonsterSkill(cardTest.nEnemySkillSet, ref dicPreMonster, ref dicMonster, ref lstDoneAction, ref lstPreMonster, set.activeskill[j].charge_skills[m]);
+                                CalcCountPreMonsterSkill(cardTest.Card_index, ref dicPreMonster, ref dicMonster, ref lstDoneAction, ref lstPreMonster, set.ActiveSkills[j].indexs[m]);
                             }
                         }
                     }
                 }
 
-                if(set.linkskill != null)
+                if(set.HitSkills != null)
                 {
-                    for(int j = 0; j < set.linkskill.Count; j++)
+                    for(int j = 0; j < set.HitSkills.Count; j++)
                     {
-                        CalcCountPreMonsterSkill(cardTest.nEnemySkillSet, ref dicPreMonster, ref dicMonster, ref lstDoneAction, ref lstPreMonster, set.linkskill[j].linkskill);
+                        CalcCountPreMonsterSkill(cardTest.Card_index, ref dicPreMonster, ref dicMonster, ref lstDoneAction, ref lstPreMonster, set.HitSkills[j]);
                     }
                 }
 
-                if(set.backup_skills != null)
+                if(set.HPSkills != null)
                 {
-                    for(int j = 0; j < set.backup_skills.Length; j++)
+                    for(int j = 0; j < set.HPSkills.Count; j++)
                     {
-                        CalcCountPreMonsterSkill(cardTest.nEnemySkillSet, ref dicPreMonster, ref dicMonster, ref lstDoneAction, ref lstPreMonster, set.backup_skills[j].add_skill);
+                        CalcCountPreMonsterSkill(cardTest.Card_index, ref dicPreMonster, ref dicMonster, ref lstDoneAction, ref lstPreMonster, set.HPSkills[j].index);
                     }
                 }
 
-                CalcCountPreMonsterSkill(cardTest.nEnemySkillSet, ref dicPreMonster, ref dicMonster, ref lstDoneAction, ref lstPreMonster, set.lifedrainskill);
-                CalcCountPreMonsterSkill(cardTest.nEnemySkillSet, ref dicPreMonster, ref dicMonster, ref lstDoneAction, ref lstPreMonster, set.death_blow);
-                CalcCountPreMonsterSkill(cardTest.nEnemySkillSet, ref dicPreMonster, ref dicMonster, ref lstDoneAction, ref lstPreMonster, set.short_attack_counter);
+                CalcCountPreMonsterSkill(cardTest.Card_index, ref dicPreMonster, ref dicMonster, ref lstDoneAction, ref lstPreMonster, set.Delay);
+                CalcCountPreMonsterSkill(cardTest.Card_index, ref dicPreMonster, ref dicMonster, ref lstDoneAction, ref lstPreMonster, set.NextChange);
+                CalcCountPreMonsterSkill(cardTest.Card_index, ref dicPreMonster, ref dicMonster, ref lstDoneAction, ref lstPreMonster, set.unbeatable);
 
             }
         }
@@ -1198,48 +1202,48 @@ public class CMapManager : CManager
         CCardControl cardControl = (CCardControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CARD_CONTROL);
         stMonsterSkill skill = cardControl.GetMonsterSkill(iSkillIndex);
 
-        if (skill.index_ == 0)
+        if (skill.nCode == 0)
             return;
 
-        if(skill.skill_type_ == stMonsterSkill.e_Type.waveInvoke)
+        if(skill.Type == stMonsterSkill.e_Type.waveInvoke)
         {
-            if (skill.wave_skills_ != null)
+            if (skill.summon_wave_index != null)
             {
-                foreach(int wave in skill.wave_skills_)
+                foreach(int wave in skill.summon_wave_index)
                 {
                     CalcCountPreWaveMonster(ref dicMonster, ref lstDoneAction, ref lstPreMonster, wave);
                 }
             }
         }
-        else if(skill.skill_type_ == stMonsterSkill.e_Type.metamorphosis)
+        else if(skill.Type == stMonsterSkill.e_Type.metamorphosis)
         {
-            CalcCountPreMetaMonster(ref dicMonster, ref lstDoneAction, skill.card_index_);
+            CalcCountPreMetaMonster(ref dicMonster, ref lstDoneAction, skill.transformation_target_index);
         }
-        else if(skill.skill_type_ == stMonsterSkill.e_Type.afterEffectOn)
+        else if(skill.Type == stMonsterSkill.e_Type.afterEffectOn)
         {
             CalcCountPreAfterEffect(ref dicPreMonster, ref lstDoneAction, iCardNum);
 
         }
 
-        skill = cardControl.GetMonsterSkill(skill.next_skill_);
-        if (skill.index_ == 0)
+        skill = cardControl.GetMonsterSkill(skill.child);
+        if (skill.nCode == 0)
             return;
 
-        if (skill.skill_type_ == stMonsterSkill.e_Type.waveInvoke)
+        if (skill.Type == stMonsterSkill.e_Type.waveInvoke)
         {
-            if (skill.wave_skills_ != null)
+            if (skill.summon_wave_index != null)
             {
-                foreach (int wave in skill.wave_skills_)
+                foreach (int wave in skill.summon_wave_index)
                 {
                     CalcCountPreWaveMonster(ref dicMonster, ref lstDoneAction, ref lstPreMonster, wave);
                 }
             }
         }
-        else if (skill.skill_type_ == stMonsterSkill.e_Type.metamorphosis)
+        else if (skill.Type == stMonsterSkill.e_Type.metamorphosis)
         {
-            CalcCountPreMetaMonster(ref dicMonster, ref lstDoneAction, skill.card_index_);
+            CalcCountPreMetaMonster(ref dicMonster, ref lstDoneAction, skill.transformation_target_index);
         }
-        else if (skill.skill_type_ == stMonsterSkill.e_Type.afterEffectOn)
+        else if (skill.Type == stMonsterSkill.e_Type.afterEffectOn)
         {
             CalcCountPreAfterEffect(ref dicPreMonster, ref lstDoneAction, iCardNum);
         }
@@ -1289,7 +1293,7 @@ public class CMapManager : CManager
 
     public override void Update()
     {
-        if (CSingleton<CState>.Instance.EventState == CSingleton<CState>.Instance.PlayingState)
+        if (CSingleton<CState>.Instance.debug_current_state == CState.E_EVENT_STATES.ESTATE_PLAYING)
             UpdateEventState();
     }
 
@@ -1336,7 +1340,7 @@ public class CMapManager : CManager
 
             // Infinity conditions are checked in every round. All other conditions only run in the
             // round they were given.
-            if (mapCondition.m_iRound != m_iRound && mapCondition.m_eCondition != CMapCondition.e_Condition.infinity)
+            if (mapCondition.m_iRound != m_iRound && mapCondition.Condition_ != CMapCondition.e_Condition.infinity)
                 continue;
 
             if (mapCondition.m_bIsExcute)
@@ -1351,14 +1355,14 @@ public class CMapManager : CManager
 
                 // When an infinity condition fires, it skips its action list and starts the
                 // final-shot and next-round triggers. It also ends this frame's scan.
-                if (mapCondition.m_eCondition == CMapCondition.e_Condition.infinity)
+                if (mapCondition.Condition_ == CMapCondition.e_Condition.infinity)
                 {
                     PlayFinalShoot();
                     break;
                 }
                 else
                 {
-                    foreach (int i in mapCondition.m_lstPlayAction)
+                    foreach (int i in mapCondition.mvActionIndex)
                     {
                         if (m_dicAction.ContainsKey(i))
                         {
@@ -1477,7 +1481,7 @@ public class CMapManager : CManager
     /// </summary>
     void UpdateEventState()
     {
-        switch (CSingleton<CState>.Instance.EventState)
+        switch (CSingleton<CState>.Instance.debug_current_state)
         {
             case CState.E_EVENT_STATES.ESTATE_INIT:
                 break;
@@ -1651,9 +1655,9 @@ public class CMapManager : CManager
 
             if (pUser != null)
             {
-                m_sMapRegen.m_strRegen = "player";
-                m_sMapRegen.m_eMoveAI = stMapRegen.e_MoveAI.moveDown;
-                m_sMapRegen.m_vPos = pUser.mTransform.Position;
+                m_sMapRegen.regenId = "player";
+                m_sMapRegen.moveAI = stMapRegen.e_MoveAI.moveDown;
+                m_sMapRegen.position = pUser.move.curPos;
 
                 m_listMapRegen.Clear();
                 m_listMapRegen.Add(m_sMapRegen);
@@ -1697,7 +1701,7 @@ public class CMapManager : CManager
         {
             // A unit with its own regen list is copied, and only the first entry is moved to the
             // player's position.
-            if (pUnit != null && pUnit.Record.lstRegen.Count!=0)
+            if (pUnit != null && pUnit.MonsterUnit.lstRegen.Count!=0)
             {
                 CUnitManager unitMgr = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
                 CUnit pUser = unitMgr.GetUserUnit();
@@ -1705,13 +1709,13 @@ public class CMapManager : CManager
                 if (pUser != null)
                 {
                     List<stMapRegen> listMapRegen = new List<stMapRegen>();
-                    for (int i = 0; i < pUnit.Record.lstRegen.Count; i++)
+                    for (int i = 0; i < pUnit.MonsterUnit.lstRegen.Count; i++)
                     {
                         stMapRegen sMapRegen;
 						sMapRegen = new stMapRegen();
-						sMapRegen.Copy(pUnit.Record.lstRegen[i]);
+						sMapRegen.Copy(pUnit.MonsterUnit.lstRegen[i]);
 						if(i == 0) {
-							sMapRegen.m_vPos = pUser.mTransform.Position;
+							sMapRegen.position = pUser.move.curPos;
 						}
 						
                         listMapRegen.Add(sMapRegen);
@@ -1730,9 +1734,9 @@ public class CMapManager : CManager
                     List<stMapRegen> listMapRegen = new List<stMapRegen>();
                     stMapRegen sMapRegen;
                     sMapRegen = new stMapRegen();
-                    sMapRegen.m_strRegen = "player";
-                    sMapRegen.m_eMoveAI = stMapRegen.e_MoveAI.moveDown;
-                    sMapRegen.m_vPos = pUser.mTransform.Position;
+                    sMapRegen.regenId = "player";
+                    sMapRegen.moveAI = stMapRegen.e_MoveAI.moveDown;
+                    sMapRegen.position = pUser.move.curPos;
                     listMapRegen.Add(sMapRegen);
 
                     return listMapRegen;
@@ -1745,8 +1749,8 @@ public class CMapManager : CManager
             stMapRegen sMapRegen;
             sMapRegen = new stMapRegen();
             // "self" requires pUnit to have at least one regen entry.
-            sMapRegen.Copy(pUnit.Record.lstRegen[0]);
-            sMapRegen.m_vPos = pUnit.mTransform.Position;
+            sMapRegen.Copy(pUnit.MonsterUnit.lstRegen[0]);
+            sMapRegen.position = pUnit.move.curPos;
             listMapRegen.Add(sMapRegen);
 
             return listMapRegen;
@@ -1792,15 +1796,15 @@ public class CMapManager : CManager
         }
         else if (strRegen == "player")
         {
-            if (pUnit != null && pUnit.Record.lstRegen.Count != 0)
+            if (pUnit != null && pUnit.MonsterUnit.lstRegen.Count != 0)
             {
                 CUnitManager unitMgr = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
                 CUnit pUser = unitMgr.GetUserUnit();
 
                 if (pUser != null)
                 {
-                    m_sMapRegen.Copy(pUnit.Record.lstRegen[0]);
-                    m_sMapRegen.m_vPos = pUser.mTransform.Position;
+                    m_sMapRegen.Copy(pUnit.MonsterUnit.lstRegen[0]);
+                    m_sMapRegen.position = pUser.move.curPos;
 
                     return m_sMapRegen;
                 }
@@ -1812,9 +1816,9 @@ public class CMapManager : CManager
 
                 if (pUser != null)
                 {
-                    m_sMapRegen.m_strRegen = "player";
-                    m_sMapRegen.m_eMoveAI = stMapRegen.e_MoveAI.moveDown;
-                    m_sMapRegen.m_vPos = pUser.mTransform.Position;                    
+                    m_sMapRegen.regenId = "player";
+                    m_sMapRegen.moveAI = stMapRegen.e_MoveAI.moveDown;
+                    m_sMapRegen.position = pUser.move.curPos;                    
 
                     return m_sMapRegen;
                 }
@@ -1822,8 +1826,8 @@ public class CMapManager : CManager
         }
         else if (strRegen == "self" && pUnit != null)
         {
-            m_sMapRegen.Copy(pUnit.Record.lstRegen[0]);
-            m_sMapRegen.m_vPos = pUnit.mTransform.Position;
+            m_sMapRegen.Copy(pUnit.MonsterUnit.lstRegen[0]);
+            m_sMapRegen.position = pUnit.move.curPos;
 
             return m_sMapRegen;
         }
@@ -1832,7 +1836,7 @@ public class CMapManager : CManager
         {
             foreach (stMapRegen regen in m_dicRegen[str])
             {
-                if (regen.m_strRegen == strRegen)
+                if (regen.regenId == strRegen)
                     return regen;
             }
         }
@@ -1846,7 +1850,7 @@ public class CMapManager : CManager
         {
             foreach (stMapRegen regen in m_dicRegen[str])
             {
-                return regen.m_strRegen;
+                return regen.regenId;
             }
         }
 
@@ -1919,20 +1923,20 @@ public class CMapManager : CManager
             if (cond == null)
                 continue;
 
-            if (cond.m_eCondition == CMapCondition.e_Condition.time)
+            if (cond.Condition_ == CMapCondition.e_Condition.time)
             {
                 CMapConTime mcondTime = (CMapConTime)cond;
-                for (int i = 0; i < mcondTime.m_lstPlayAction.Count; i++)
+                for (int i = 0; i < mcondTime.mvActionIndex.Count; i++)
                 {
-                    if (!m_dicAction.ContainsKey(mcondTime.m_lstPlayAction[i]))
+                    if (!m_dicAction.ContainsKey(mcondTime.mvActionIndex[i]))
                         continue;
 
-                    CMapAction act = m_dicAction[mcondTime.m_lstPlayAction[i]];
+                    CMapAction act = m_dicAction[mcondTime.mvActionIndex[i]];
                     if (act == null)
                         continue;
 
                     if (act.m_eAction == CMapAction.e_Action.win)
-                        return mcondTime.m_fCondition;
+                        return mcondTime.fTime;
                 }
             }
         }
@@ -1950,15 +1954,15 @@ public class CMapManager : CManager
             if (cond == null)
                 continue;
 
-            if (cond.m_eCondition == CMapCondition.e_Condition.destroy)
+            if (cond.Condition_ == CMapCondition.e_Condition.destroy)
             {
                 CMapConDestroy mcondTime = (CMapConDestroy)cond;
-                for (int i = 0; i < mcondTime.m_lstPlayAction.Count; i++)
+                for (int i = 0; i < mcondTime.mvActionIndex.Count; i++)
                 {
-                    if (!m_dicAction.ContainsKey(mcondTime.m_lstPlayAction[i]))
+                    if (!m_dicAction.ContainsKey(mcondTime.mvActionIndex[i]))
                         continue;
 
-                    CMapAction act = m_dicAction[mcondTime.m_lstPlayAction[i]];
+                    CMapAction act = m_dicAction[mcondTime.mvActionIndex[i]];
                     if (act == null)
                         continue;
 
@@ -1981,20 +1985,20 @@ public class CMapManager : CManager
             if (cond == null)
                 continue;
 
-            if (cond.m_eCondition == CMapCondition.e_Condition.destroy)
+            if (cond.Condition_ == CMapCondition.e_Condition.destroy)
             {
                 CMapConDestroy mcondTime = (CMapConDestroy)cond;
-                for (int i = 0; i < mcondTime.m_lstPlayAction.Count; i++)
+                for (int i = 0; i < mcondTime.mvActionIndex.Count; i++)
                 {
-                    if (!m_dicAction.ContainsKey(mcondTime.m_lstPlayAction[i]))
+                    if (!m_dicAction.ContainsKey(mcondTime.mvActionIndex[i]))
                         continue;
 
-                    CMapAction act = m_dicAction[mcondTime.m_lstPlayAction[i]];
+                    CMapAction act = m_dicAction[mcondTime.mvActionIndex[i]];
                     if (act == null)
                         continue;
 
                     if (act.m_eAction == CMapAction.e_Action.win)
-                        return mcondTime.m_iCount;
+                        return mcondTime.Destroy;
                 }
             }
         }
@@ -2147,7 +2151,7 @@ public class CMapManager : CManager
             if (mapCondition == null)
                 continue;
 
-            if (mapCondition.m_eCondition != CMapCondition.e_Condition.time)
+            if (mapCondition.Condition_ != CMapCondition.e_Condition.time)
                 continue;
 
             // 시간조건일 경우만 처리
@@ -2174,7 +2178,7 @@ public class CMapManager : CManager
 
 
         // //////////////////////////////////////////////////////////////
-        if (m_MapInfo.m_eMapType == stMapInfo.e_Type.infinity)
+        if (m_MapInfo.eMapType == stMapInfo.e_Type.infinity)
         {
             // This finds the first infinity condition and resets it so it can fire again. If none
             // exists, mapCondition ends up as the last condition seen, which is then reset
@@ -2185,7 +2189,7 @@ public class CMapManager : CManager
                 if (mapCondition == null)
                     continue;
 
-                if (mapCondition.m_eCondition != CMapCondition.e_Condition.infinity)
+                if (mapCondition.Condition_ != CMapCondition.e_Condition.infinity)
                 {
                     continue;
                 }
@@ -2215,7 +2219,7 @@ public class CMapManager : CManager
 
         // //////////////////////////////////////////////////////////////
         // 라운드 표시 및 텍스트 표시
-        CSingleton<CClient>.Instance.Data.Battle.Round = m_iRound;
+        CSingleton<CClient>.Instance.m_Game.Round = m_iRound;
         CUIManager pUIManager = (CUIManager)Manager(CManager.EManagerID.MI_UI_MANAGER);
         // The round banner is first cleared, then shown 1.1 seconds later with the new round. The
         // target text is refreshed after 1.0 second.
@@ -2335,9 +2339,9 @@ public class CMapManager : CManager
 
         // A regen list is registered under its first entry's index, and only if that key is not
         // already present.
-        if (!m_dicRegen.ContainsKey(lstRegen[0].m_strRegen))
+        if (!m_dicRegen.ContainsKey(lstRegen[0].regenId))
         {
-            m_dicRegen.Add(lstRegen[0].m_strRegen, lstRegen);
+            m_dicRegen.Add(lstRegen[0].regenId, lstRegen);
         }
     }
 

@@ -62,7 +62,7 @@ public class CMessageProcess
             // turns the page.
             if (btMaxLine <= lnLine && lnLine % 2 == 0)
             {
-                if (CSingleton<CInput>.Instance.bMouseLeft)
+                if (CSingleton<CInput>.Instance.InputAnyButton)
                 {
                     // Raising lnLine to an odd value before NextPage is what lets NextPage hide
                     // the old lines.
@@ -73,7 +73,7 @@ public class CMessageProcess
             }
             lnLine++;
             COptionControl ePopt = (COptionControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_OPTION_CONTROL);
-            if (ePopt.eLanguageType == ELanguageType.KOREAN)
+            if (ePopt.Lang == COptionControl.E_LANG.LANG_KOR)
             {
                 // Reads the character before the cursor, so wrapping assumes at least one
                 // character was already typed on this page.
@@ -115,10 +115,10 @@ public class CMessageProcess
             {
                 eMessageText = GetEmptyMessageText();
                 eMessageText.lnLine = lnLine;
-                CDefine.vBuffer = lbText.transform.localPosition;
-                CDefine.vBuffer.x += GetNextLineWidth(eMessageText);
-                CDefine.vBuffer.y -= fFontIntervalY * (eMessageText.lnLine - 1);
-                eMessageText.lbText.transform.localPosition = CDefine.vBuffer;
+                CDefine.vCacheValue = lbText.transform.localPosition;
+                CDefine.vCacheValue.x += GetNextLineWidth(eMessageText);
+                CDefine.vCacheValue.y -= fFontIntervalY * (eMessageText.lnLine - 1);
+                eMessageText.lbText.transform.localPosition = CDefine.vCacheValue;
                 eMessageText.lbText.text = "..";
             }
             return false;
@@ -166,10 +166,10 @@ public class CMessageProcess
         }
         eMessageText.lnLine = lnLine;
         // 라인 조정
-        CDefine.vBuffer = lbText.transform.localPosition;
-        CDefine.vBuffer.x += GetNextLineWidth(eMessageText);
-        CDefine.vBuffer.y -= fFontIntervalY * (eMessageText.lnLine - 1);
-        eMessageText.lbText.transform.localPosition = CDefine.vBuffer;
+        CDefine.vCacheValue = lbText.transform.localPosition;
+        CDefine.vCacheValue.x += GetNextLineWidth(eMessageText);
+        CDefine.vCacheValue.y -= fFontIntervalY * (eMessageText.lnLine - 1);
+        eMessageText.lbText.transform.localPosition = CDefine.vCacheValue;
         // The label's text starts after the characters held by all earlier labels in the list, so
         // list order must follow the text order.
         int nProgresLengthCount = GetProgresLengthCount(eMessageText);

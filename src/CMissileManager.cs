@@ -9,6 +9,7 @@ public class CMissileManager : CManager
 {
 	private GameObject m_ParentMissile;
 	private int m_nNewMissileKey;
+	private long m_nUserKey;
 	private List<CMissile> m_MissileList;
 	private Dictionary<int, stMissileInfo> m_MissileData = new Dictionary<int, stMissileInfo>();
 
@@ -46,6 +47,7 @@ public class CMissileManager : CManager
 	public override void Init()
 	{
 		m_ParentMissile = GameObject.Find("ModelMissile");
+		m_nUserKey = CSingleton<CClient>.Instance.eUser.nHashCode;
 	}
 	
 	public override IEnumerator LoadFromFile()
@@ -68,6 +70,9 @@ public class CMissileManager : CManager
 		xmlMissile.Load(strPath);
 #endif
 		LoadMissileTable(xmlMissile);
+
+		CGameMain gameMain = (CGameMain)Manager(EManagerID.MI_GAME_MAIN);
+		gameMain.AddManagerLoadComplete();
 		yield break;
 	}
 	
@@ -317,21 +322,21 @@ public class CMissileManager : CManager
 			AddPreSoundCount(ref dicSound, missileInfo.m_SoundEnd, 1);
 
 			//대기사운드
-			stCharacterInfo characterInfo = characterControl.GetCharacterInfo(CSingleton<CClient>.Instance.cUser.m_Max.m_nCharacterKey);
-			stSoundTable soundTable = soundControl.GetSoundTable(characterInfo.m_nUseSoundTable);
-			foreach(string strKey in soundTable.m_Sound.Keys)
-				AddPreSoundCount(ref dicSound, soundTable.m_Sound[strKey], 1);
+			stCharacterInfo characterInfo = characterControl.GetCharacterInfo(CSingleton<CClient>.Instance.eUser.eUserInfo.nCharacterNo);
+			stSoundTable soundTable = soundControl.GetSoundTable(characterInfo.Index);
+			foreach(string strKey in soundTable.dicSNDfile.Keys)
+				AddPreSoundCount(ref dicSound, soundTable.dicSNDfile[strKey], 1);
 
-			for (byte nCard = 0; nCard < characterInfo.m_UseCards.Count; ++nCard)
+			for (byte nCard = 0; nCard < characterInfo.SkillActives.Count; ++nCard)
 			{
-				stSkillInfo skillInfo = skillControl.GetSkillInfo(characterInfo.m_UseCards[nCard]); //사용할 카드 id
+				stSkillInfo skillInfo = skillControl.GetSkillInfo(characterInfo.SkillActives[nCard]); //사용할 카드 id
 				//카드별 자료
-				missileInfo = GetMissileInfo(skillInfo.m_nMissileKey);
-				AddPreMissileCount(ref dicMissile, skillInfo.m_ActiveEffect, 1);
-				AddPreMissileCount(ref dicMissile, skillInfo.m_HitEffect, 1);
+				missileInfo = GetMissileInfo(skillInfo.nMissileIndex);
+				AddPreMissileCount(ref dicMissile, skillInfo.strStartEffect, 1);
+				AddPreMissileCount(ref dicMissile, skillInfo.strArrowEffect, 1);
 				AddPreMissileCount(ref dicMissile, missileInfo.m_ModelNo, missileInfo.m_Count);
 				AddPreMissileCount(ref dicMissile, missileInfo.m_EffectName, 1);
-				AddPreSoundCount(ref dicSound, skillInfo.m_ActiveSound, 1);
+				AddPreSoundCount(ref dicSound, skillInfo.strStartSound, 1);
 				AddPreSoundCount(ref dicSound, missileInfo.m_SoundStart, 1);
 				AddPreSoundCount(ref dicSound, missileInfo.m_SoundEnd, 1);
 			}
@@ -340,18 +345,18 @@ public class CMissileManager : CManager
 		for (int ii = 0; ii < cardList.Count; ++ii)
 		{
 			stCardInfo cardInfo = cardControl.GetCardInfo(cardList[ii]);
-			if (cardInfo.m_nMonsterKey == 0)
+			if (cardInfo.Card_index == 0)
 				continue;
 
 			//몬스터 사운드를 참조할경우
-			stSoundTable monsterSound = soundControl.GetSoundTable(cardInfo.m_nSoundMonsterUseKey);
-			if (monsterSound.m_ID == 0)
+			stSoundTable monsterSound = soundControl.GetSoundTable(cardInfo.Card_index);
+			if (monsterSound.iID == 0)
 				continue;
 
-			foreach (string strKey in monsterSound.m_Sound.Keys)
-				AddPreSoundCount(ref dicSound, monsterSound.m_Sound[strKey], 1);
+			foreach (string strKey in monsterSound.dicSNDfile.Keys)
+				AddPreSoundCount(ref dicSound, monsterSound.dicSNDfile[strKey], 1);
 
-			stMissileInfo cardMissile = GetMissileInfo(cardInfo.m_nMissileKey);
+			stMissileInfo cardMissile = GetMissileInfo(cardInfo.MssileNo);
 			AddPreMissileCount(ref dicMissile, cardMissile.m_ModelNo, cardMissile.m_Count);
 			AddPreMissileCount(ref dicMissile, cardMissile.m_EffectName, 1);
 			AddPreSoundCount(ref dicSound, cardMissile.m_SoundStart, 1);
@@ -359,39 +364,39 @@ public class CMissileManager : CManager
 			
 			for (int nSkill = 0; nSkill < 99; ++nSkill)
 			{
-				stMonsterSkillSet skillSet = cardControl.GetMonsterSkillSet(cardInfo.m_nMonsterKey, nSkill);
-				if (skillSet.m_MonsterSkillKey == 0)
+				stMonsterSkillSet skillSet = cardControl.GetMonsterSkillSet(cardInfo.Card_index, nSkill);
+				if (skillSet.nIndex == 0)
 					break;
 
-                if (skillSet.m_NormalAtkMissile != null)
+                if (skillSet.ActiveSkills != null)
                 {
-                    for (int ll = 0; ll < skillSet.m_NormalAtkMissile.Count; ll++)
+                    for (int ll = 0; ll < skillSet.ActiveSkills.Count; ll++)
                     {
-                        if (skillSet.m_NormalAtkMissile[ll].m_MissileKey != null)
+                        if (skillSet.ActiveSkills[ll].indexs != null)
                         {
-                            for (int i = 0; i < skillSet.m_NormalAtkMissile[ll].m_MissileKey.Count; i++)
+                            for (int i = 0; i < skillSet.ActiveSkills[ll].indexs.Count; i++)
                             {
-                                CalcCountPreMonsterSkill(ref dicMissile, ref dicSound, skillSet.m_NormalAtkMissile[ll].m_MissileKey[i]);
+                                CalcCountPreMonsterSkill(ref dicMissile, ref dicSound, skillSet.ActiveSkills[ll].indexs[i]);
                             }
                         }
                     }
                 }
 
-				if (skillSet.m_BossSkillMissile != null)
+				if (skillSet.HPSkills != null)
 				{
-					for (int jj = 0; jj < skillSet.m_BossSkillMissile.Count; ++jj)
-						CalcCountPreMonsterSkill(ref dicMissile, ref dicSound, skillSet.m_BossSkillMissile[jj].m_nMonsterSkillKey);
+					for (int jj = 0; jj < skillSet.HPSkills.Count; ++jj)
+						CalcCountPreMonsterSkill(ref dicMissile, ref dicSound, skillSet.HPSkills[jj].index);
 				}
 
-				if (skillSet.m_DefaultSkillKey != null)
+				if (skillSet.TimeSkills != null)
 				{
-					for (int kk = 0; kk < skillSet.m_DefaultSkillKey.Length; ++kk)
-						CalcCountPreMonsterSkill(ref dicMissile, ref dicSound, skillSet.m_DefaultSkillKey[kk].m_nMonsterSkillKey);
+					for (int kk = 0; kk < skillSet.TimeSkills.Count; ++kk)
+						CalcCountPreMonsterSkill(ref dicMissile, ref dicSound, skillSet.TimeSkills[kk].count);
 				}
 
-				CalcCountPreMonsterSkill(ref dicMissile, ref dicSound, skillSet.m_nHitSkillKey);
-				CalcCountPreMonsterSkill(ref dicMissile, ref dicSound, skillSet.m_nDelaySkillKey);
-				CalcCountPreMonsterSkill(ref dicMissile, ref dicSound, skillSet.m_nDyingSkillKey);
+				CalcCountPreMonsterSkill(ref dicMissile, ref dicSound, skillSet.NextChange);
+				CalcCountPreMonsterSkill(ref dicMissile, ref dicSound, skillSet.Delay);
+				CalcCountPreMonsterSkill(ref dicMissile, ref dicSound, skillSet.unbeatable);
 			}
 		}
 	}
@@ -402,15 +407,15 @@ public class CMissileManager : CManager
 		
 		//몬스터 스킬
 		stMonsterSkill monsterSkill = cardControl.GetMonsterSkill(nMonsterSkillKey);
-		if (monsterSkill.m_nKey == 0)
+		if (monsterSkill.nCode == 0)
 			return;
 		
 		stMissileInfo missileInfo;
-		if (monsterSkill.m_nMonsterSkillType == stMonsterSkill.e_Type.throwStone && monsterSkill.m_FireMissile != null)
+		if (monsterSkill.Type == stMonsterSkill.e_Type.throwStone && monsterSkill.card_index != null)
 		{
-			for (int ii = 0; ii < monsterSkill.m_FireMissile.Count; ++ii)
+			for (int ii = 0; ii < monsterSkill.card_index.Count; ++ii)
 			{
-				missileInfo = GetMissileInfo(monsterSkill.m_FireMissile[ii]);
+				missileInfo = GetMissileInfo(monsterSkill.card_index[ii]);
 				AddPreMissileCount(ref dicMissile, missileInfo.m_ModelNo, missileInfo.m_Count);
 				AddPreMissileCount(ref dicMissile, missileInfo.m_EffectName, 1);
 				AddPreSoundCount(ref dicSound, missileInfo.m_SoundStart, 1);
@@ -419,15 +424,15 @@ public class CMissileManager : CManager
 		}
 
 		//체력별
-		monsterSkill = cardControl.GetMonsterSkill(monsterSkill.m_nReferenceKey);
-		if (monsterSkill.m_nKey == 0)
+		monsterSkill = cardControl.GetMonsterSkill(monsterSkill.child);
+		if (monsterSkill.nCode == 0)
 			return;
 
-		if (monsterSkill.m_nMonsterSkillType == stMonsterSkill.e_Type.throwStone && monsterSkill.m_FireMissile != null)
+		if (monsterSkill.Type == stMonsterSkill.e_Type.throwStone && monsterSkill.card_index != null)
 		{
-			for (int ii = 0; ii < monsterSkill.m_FireMissile.Count; ++ii)
+			for (int ii = 0; ii < monsterSkill.card_index.Count; ++ii)
 			{
-				missileInfo = GetMissileInfo(monsterSkill.m_FireMissile[ii]);
+				missileInfo = GetMissileInfo(monsterSkill.card_index[ii]);
 				AddPreMissileCount(ref dicMissile, missileInfo.m_ModelNo, missileInfo.m_Count);
 				AddPreMissileCount(ref dicMissile, missileInfo.m_EffectName, 1);
 				AddPreSoundCount(ref dicSound, missileInfo.m_SoundStart, 1);
@@ -497,15 +502,15 @@ public class CMissileManager : CManager
 			    //경고 생성
                 if (pMissile.m_missileInfo.m_Type == stMissileInfo.e_Type.trajectory)
 			    {
-				    CDefine.m_vTemp = pMissile.m_MoveToPosi;
-				    CDefine.m_vTemp.y = 0;
+				    CDefine.vValue = pMissile.m_MoveToPosi;
+				    CDefine.vValue.y = 0;
 				    CTriggerManager TTTMgr = (CTriggerManager)Manager(EManagerID.MI_TRIGGER_MANAGER);
-				    TTTMgr.CreateTrigger(new CTriggerWarningTime(pMissile.m_pUnit.m_nIndex, //unitKey
+				    TTTMgr.CreateTrigger(new CTriggerWarningTime(pMissile.m_pUnit.UnitIndex, //unitKey
 														pMissile.m_Key, //key
 														pMissile.m_WarningStartTime, //발동
 														0, //발동 인터벌
 														"Prefabs/FX/Fx_warning",
-														CDefine.m_vTemp, //경고장소
+														CDefine.vValue, //경고장소
 														pMissile.m_missileInfo.m_WarningScale, //경고크기
 														pMissile.m_FlyTime + pMissile.m_missileInfo.m_WarningTime+0.1f, //지속시간
 														false,
@@ -513,15 +518,15 @@ public class CMissileManager : CManager
 			    }
 			    else
 			    {
-				    CDefine.m_vTemp = pMissile.m_MoveToPosi;
-				    CDefine.m_vTemp.y = 0;
+				    CDefine.vValue = pMissile.m_MoveToPosi;
+				    CDefine.vValue.y = 0;
 				    CTriggerManager TTTMgr = (CTriggerManager)Manager(EManagerID.MI_TRIGGER_MANAGER);
-				    TTTMgr.CreateTrigger(new CTriggerWarningTime(pMissile.m_pUnit.m_nIndex, //unitKey
+				    TTTMgr.CreateTrigger(new CTriggerWarningTime(pMissile.m_pUnit.UnitIndex, //unitKey
 														pMissile.m_Key, //key
 														pMissile.m_WarningStartTime, //발동
 														0, //발동 인터벌
 														"Prefabs/FX/Fx_warning",
-														CDefine.m_vTemp, //경고장소
+														CDefine.vValue, //경고장소
 														pMissile.m_missileInfo.m_WarningScale, //경고크기
 														pMissile.m_missileInfo.m_WarningTime+0.1f, //지속시간
 														false,
@@ -535,9 +540,9 @@ public class CMissileManager : CManager
 			    //발사된 시점에만 초기화
 			    if (pMissile.m_IsLaunch == false)
 			    {
-				    pMissile.m_pVisual.Enable(true, true);
+				    pMissile.m_pVisual.m_fxRoot.SetActive(true);
 				    VVVMgr.SetParticleScale(pMissile.m_ObjectID, pMissile.m_missileInfo.m_ModelSize);
-				    if (optionControl.m_GraphicQuality == COptionControl.E_GRAPHIC.GRAPHIC_LOW)
+				    if (optionControl.Grahpic == COptionControl.E_GRAPHIC.GRAPHIC_LOW)
 					    VVVMgr.SetLowGraphicParticle(pMissile.m_ObjectID);
 
 				    //궤적시에는 all collider false
@@ -548,23 +553,23 @@ public class CMissileManager : CManager
 
 				    if (pMissile.m_pShadow != null)
 				    {
-					    pMissile.m_pShadow.Enable(true, true);
+					    pMissile.m_pShadow.m_fxRoot.SetActive(true);
 				    }
 
-                    if (pMissile.m_pVisual.m_pEffect.name.Contains("FX_Tentacle_02") || pMissile.m_pVisual.m_pEffect.name.Contains("FX_Tentacle_03"))
+                    if (pMissile.m_pVisual.m_fxRoot.name.Contains("FX_Tentacle_02") || pMissile.m_pVisual.m_fxRoot.name.Contains("FX_Tentacle_03"))
                     {
-                        VVVMgr.AnimationPlay(pMissile.m_pVisual.m_ObjectIndex, "Tentacle_up02");
+                        VVVMgr.AnimationPlay(pMissile.m_pVisual.nVisualIndex, "Tentacle_up02");
                         for (int i = 0; i < pMissile.m_FlyTime * 5; i++)
                         {
-                            VVVMgr.AnimationPlayQueued(pMissile.m_pVisual.m_ObjectIndex, "Tentacle_idle02");
+                            VVVMgr.AnimationPlayQueued(pMissile.m_pVisual.nVisualIndex, "Tentacle_idle02");
                         }
                     }
-                    else if (pMissile.m_pVisual.m_pEffect.name.Contains("FX_Tentacle"))
+                    else if (pMissile.m_pVisual.m_fxRoot.name.Contains("FX_Tentacle"))
                     {
-                        VVVMgr.AnimationPlay(pMissile.m_pVisual.m_ObjectIndex, "Tentacle_up");
+                        VVVMgr.AnimationPlay(pMissile.m_pVisual.nVisualIndex, "Tentacle_up");
                         for (int i = 0; i < pMissile.m_FlyTime * 5; i++)
                         {
-                            VVVMgr.AnimationPlayQueued(pMissile.m_pVisual.m_ObjectIndex, "Tentacle_idle");
+                            VVVMgr.AnimationPlayQueued(pMissile.m_pVisual.nVisualIndex, "Tentacle_idle");
                         }
                     }
 
@@ -576,7 +581,7 @@ public class CMissileManager : CManager
 					    pMissile.m_missileInfo.m_FirePosition != "world_position")
 				    {
 					    //캐릭터 기준의 상대 위치로 발사위치 잡음
-					    pMissile.CalcTime(CalcRelativeLocation(pMissile.m_pUnit.m_move.m_Position, pMissile.m_pUnit.m_move.m_Rotation.y, pMissile.m_StartPosition));
+					    pMissile.CalcTime(CalcRelativeLocation(pMissile.m_pUnit.move.curPos, pMissile.m_pUnit.move.m_vec3Rotate.y, pMissile.m_StartPosition));
 				    }
 				    else if (pMissile.m_TargetPosition != Vector3.zero &&
 					    pMissile.m_missileInfo.m_FirePosition != "local_position" &&
@@ -625,10 +630,10 @@ public class CMissileManager : CManager
 			    pMissile.m_LaunchStartTime + pMissile.m_missileInfo.m_ExplosionTime < Time.time))
 		    {
 			    if (pMissile.m_MissileAlertEffect != null)
-					VVVMgr.SetUseVisual(pMissile.m_MissileAlertEffect.m_ObjectIndex, false);
+					VVVMgr.SetUseVisual(pMissile.m_MissileAlertEffect.nVisualIndex, false);
 
 			    if (pMissile.m_pShadow != null)
-					VVVMgr.SetUseVisual(pMissile.m_pShadow.m_ObjectIndex, false);
+					VVVMgr.SetUseVisual(pMissile.m_pShadow.nVisualIndex, false);
 
 			    //오브젝트 삭제 & 미사일 폭발 존재유무
 			    VVVMgr.SetUseVisual(pMissile.m_ObjectID, false);
@@ -671,7 +676,7 @@ public class CMissileManager : CManager
 			Vector3 vInterval = mMissileInfo.m_Interval;
 			vInterval = vInterval * (float)nOrder;
 
-			CreateMissile(pMissile.m_pUnit, pMissile.m_move.m_Position, mMissileInfo.m_nKey, mMissileInfo.m_SoundStart, pMissile.m_nIndex,
+			CreateMissile(pMissile.m_pUnit, pMissile.m_move.curPos, mMissileInfo.m_nKey, mMissileInfo.m_SoundStart, pMissile.m_nIndex,
 				Time.time + mMissileInfo.m_StartDelay + (ii * mMissileInfo.m_IntervalDelay),
 				mMissileInfo.m_FirePosition,
 				mMissileInfo.m_StartPosition, Vector3.zero, CUnit.e_UnitType.user, vInterval, false);
@@ -680,7 +685,7 @@ public class CMissileManager : CManager
 
 	private void UpdateEventState()
 	{
-		switch (CSingleton<CState>.Instance.m_eEventState)
+		switch (CSingleton<CState>.Instance.debug_current_state)
 		{
 		case CState.E_EVENT_STATES.ESTATE_INIT:
 			break;
@@ -699,9 +704,9 @@ public class CMissileManager : CManager
 	{
 		if (pUnit == null)
 			return;
-        if (pUnit.m_csm == null)
+        if (pUnit.AnimatorController == null)
             return;
-        if (pUnit.m_move == null)
+        if (pUnit.move == null)
 			return;
 			
 		CSingleton<CRandomTable>.Instance.CreateSeed();
@@ -712,7 +717,7 @@ public class CMissileManager : CManager
 			return;
 
 		//공격자방향
-		Vector3 fromPosition = new Vector3(pUnit.m_move.m_Position.x, pUnit.m_move.m_Position.y + 0.5f, pUnit.m_move.m_Position.z);
+		Vector3 fromPosition = new Vector3(pUnit.move.curPos.x, pUnit.move.curPos.y + 0.5f, pUnit.move.curPos.z);
 
 		if (!string.IsNullOrEmpty(strPositionType))
 		{
@@ -721,7 +726,7 @@ public class CMissileManager : CManager
 				case "local_position":
 					{
 						CUnitManager uumgr = (CUnitManager)Manager(EManagerID.MI_UNIT_MANAGER);
-						fromPosition = uumgr.GetUserUnit().m_move.m_Position + vStartPosition;
+						fromPosition = uumgr.GetUserUnit().move.curPos + vStartPosition;
 					}
 					break;
 				case "world_position":
@@ -730,9 +735,9 @@ public class CMissileManager : CManager
 					}
 					break;
 				default:
-					if (pUnit.m_Combat.m_nodeMap.ContainsKey(strPositionType))
+					if (pUnit.Visual.m_dicSocket.ContainsKey(strPositionType))
 					{
-						fromPosition = pUnit.m_Combat.m_nodeMap[strPositionType].position;
+						fromPosition = pUnit.Visual.m_dicSocket[strPositionType].position;
 					}
 					break;
 			}
@@ -753,7 +758,7 @@ public class CMissileManager : CManager
 				if (missileInfo.m_Type == stMissileInfo.e_Type.straight || missileInfo.m_Type == stMissileInfo.e_Type.guided)
 				{
 					//0(앞), 1(뒤)
-					if (pUnit.m_nAttackerDirectionState != 0)
+					if (pUnit.UnitType != 0)
 					{
 						moveToPosition.x = moveToPosition.x - (15 * Mathf.Cos(fRadian));
 						moveToPosition.z = moveToPosition.z + (15 * Mathf.Sin(fRadian));
@@ -764,11 +769,11 @@ public class CMissileManager : CManager
 				if (vInterval.x != 0 || missileInfo.m_TargetPosition != Vector3.zero)
 				{
 					float fDistance = Vector3.Distance(fromPosition, moveToPosition);
-					CDefine.m_fTemp = 360 - CDefine.CalDegree(fromPosition.x, fromPosition.z, moveToPosition.x, moveToPosition.z) + vInterval.x;
-					CDefine.m_vTemp = moveToPosition;
-					CDefine.m_vTemp.x = (-(fDistance + missileInfo.m_TargetPosition.x) * Mathf.Cos(CDefine.m_fTemp * Mathf.Deg2Rad)) + fromPosition.x;
-					CDefine.m_vTemp.z = ((fDistance + missileInfo.m_TargetPosition.x) * Mathf.Sin(CDefine.m_fTemp * Mathf.Deg2Rad)) + fromPosition.z;
-					moveToPosition = CDefine.m_vTemp;
+					CDefine.fTempValue = 360 - CDefine.CalDegree(fromPosition.x, fromPosition.z, moveToPosition.x, moveToPosition.z) + vInterval.x;
+					CDefine.vValue = moveToPosition;
+					CDefine.vValue.x = (-(fDistance + missileInfo.m_TargetPosition.x) * Mathf.Cos(CDefine.fTempValue * Mathf.Deg2Rad)) + fromPosition.x;
+					CDefine.vValue.z = ((fDistance + missileInfo.m_TargetPosition.x) * Mathf.Sin(CDefine.fTempValue * Mathf.Deg2Rad)) + fromPosition.z;
+					moveToPosition = CDefine.vValue;
 				}
 			}
 				break;
@@ -782,9 +787,9 @@ public class CMissileManager : CManager
                     missileInfo.m_Type == stMissileInfo.e_Type.guided)
 				{
 					//0(앞), 1(뒤)
-					if (pUnit.m_nAttackerDirectionState != 0)
+					if (pUnit.UnitType != 0)
 					{
-                        moveToPosition.z = moveToPosition.z - pUnit.m_Card.m_fOffSetZ;
+                        moveToPosition.z = moveToPosition.z - pUnit.GetRadius();
 					}   
 				}
 
@@ -797,49 +802,49 @@ public class CMissileManager : CManager
 			{
 				moveToPosition = vDestPosition;
 				
-				if (pUnit.m_nAttackerDirectionState != 0 && missileInfo.m_TargetPosition != Vector3.zero)
+				if (pUnit.UnitType != 0 && missileInfo.m_TargetPosition != Vector3.zero)
 					moveToPosition = missileInfo.m_TargetPosition;
 
 				//사거리가 있다면...
 				if (vInterval.x != 0)
 				{
 					float fDistance = Vector3.Distance(fromPosition, moveToPosition);
-					CDefine.m_fTemp = 360 - CDefine.CalDegree(fromPosition.x, fromPosition.z, moveToPosition.x, moveToPosition.z) + vInterval.x;
-					CDefine.m_vTemp = moveToPosition;
-					CDefine.m_vTemp.x = (-fDistance * Mathf.Cos(CDefine.m_fTemp * Mathf.Deg2Rad)) + fromPosition.x;
-					CDefine.m_vTemp.z = (fDistance * Mathf.Sin(CDefine.m_fTemp * Mathf.Deg2Rad)) + fromPosition.z;
-					moveToPosition = CDefine.m_vTemp;
+					CDefine.fTempValue = 360 - CDefine.CalDegree(fromPosition.x, fromPosition.z, moveToPosition.x, moveToPosition.z) + vInterval.x;
+					CDefine.vValue = moveToPosition;
+					CDefine.vValue.x = (-fDistance * Mathf.Cos(CDefine.fTempValue * Mathf.Deg2Rad)) + fromPosition.x;
+					CDefine.vValue.z = (fDistance * Mathf.Sin(CDefine.fTempValue * Mathf.Deg2Rad)) + fromPosition.z;
+					moveToPosition = CDefine.vValue;
 				}
 
-				if (pUnit.m_nAttackerDirectionState != 0)
-					pUnit.m_State.m_vTarget_pos = moveToPosition;
+				if (pUnit.UnitType != 0)
+					pUnit.MonsterUnit.m_vTarget_pos = moveToPosition;
 			}
 				break;
 			case stMissileInfo.e_Direction.selfPosition:
 			{
 				if (strPositionType != "local_position" && strPositionType != "world_position")
 				{
-					fromPosition = pUnit.m_move.m_Position;
-					moveToPosition = pUnit.m_move.m_Position;
+					fromPosition = pUnit.move.curPos;
+					moveToPosition = pUnit.move.curPos;
 				}
 				else
 				{
-					float flocalFix = pUnit.m_move.m_Position.x;
+					float flocalFix = pUnit.move.curPos.x;
 					fromPosition.x = flocalFix;
 					moveToPosition.x = flocalFix;
-					flocalFix = pUnit.m_move.m_Position.z;
+					flocalFix = pUnit.move.curPos.z;
 					fromPosition.z = flocalFix;
 					moveToPosition.z = flocalFix;
-					moveToPosition.y = pUnit.m_move.m_Position.y;
+					moveToPosition.y = pUnit.move.curPos.y;
 				}
 
 				if (vInterval.x != 0 || missileInfo.m_TargetPosition != Vector3.zero)
 				{
-					CDefine.m_fTemp = 360 - CDefine.CalDegree(pUnit.m_move.m_Position.x, pUnit.m_move.m_Position.z, vDestPosition.x, vDestPosition.z) + vInterval.x;
+					CDefine.fTempValue = 360 - CDefine.CalDegree(pUnit.move.curPos.x, pUnit.move.curPos.z, vDestPosition.x, vDestPosition.z) + vInterval.x;
 					moveToPosition.y += missileInfo.m_TargetPosition.y;
 					fromPosition.y += missileInfo.m_TargetPosition.y;
-					moveToPosition.x = (-missileInfo.m_TargetPosition.x * Mathf.Cos(CDefine.m_fTemp * Mathf.Deg2Rad)) + pUnit.m_move.m_Position.x;
-					moveToPosition.z = (missileInfo.m_TargetPosition.x * Mathf.Sin(CDefine.m_fTemp * Mathf.Deg2Rad)) + pUnit.m_move.m_Position.z;
+					moveToPosition.x = (-missileInfo.m_TargetPosition.x * Mathf.Cos(CDefine.fTempValue * Mathf.Deg2Rad)) + pUnit.move.curPos.x;
+					moveToPosition.z = (missileInfo.m_TargetPosition.x * Mathf.Sin(CDefine.fTempValue * Mathf.Deg2Rad)) + pUnit.move.curPos.z;
 					if (missileInfo.m_Type == stMissileInfo.e_Type.straight)
 					{
 						fromPosition.x = moveToPosition.x;
@@ -868,11 +873,11 @@ public class CMissileManager : CManager
 
 				if (vInterval.x != 0 || missileInfo.m_TargetPosition != Vector3.zero)
 				{
-					CDefine.m_fTemp = 360 - CDefine.CalDegree(vDestPosition.x, vDestPosition.z, pUnit.m_move.m_Position.x, pUnit.m_move.m_Position.z) + vInterval.x;
+					CDefine.fTempValue = 360 - CDefine.CalDegree(vDestPosition.x, vDestPosition.z, pUnit.move.curPos.x, pUnit.move.curPos.z) + vInterval.x;
 					moveToPosition.y += missileInfo.m_TargetPosition.y;
 					fromPosition.y += missileInfo.m_TargetPosition.y;
-					moveToPosition.x = (-missileInfo.m_TargetPosition.x * Mathf.Cos(CDefine.m_fTemp * Mathf.Deg2Rad)) + vDestPosition.x;
-					moveToPosition.z = ((missileInfo.m_TargetPosition.x * Mathf.Sin(CDefine.m_fTemp * Mathf.Deg2Rad)) + vDestPosition.z);
+					moveToPosition.x = (-missileInfo.m_TargetPosition.x * Mathf.Cos(CDefine.fTempValue * Mathf.Deg2Rad)) + vDestPosition.x;
+					moveToPosition.z = ((missileInfo.m_TargetPosition.x * Mathf.Sin(CDefine.fTempValue * Mathf.Deg2Rad)) + vDestPosition.z);
 					if (missileInfo.m_Type == stMissileInfo.e_Type.straight)
 					{
 						fromPosition.x = moveToPosition.x;
@@ -887,11 +892,11 @@ public class CMissileManager : CManager
 		if (missileInfo.m_KeepType == stMissileInfo.e_KeepType.ground)
 		{
 			float fDistance = Vector3.Distance(fromPosition, moveToPosition);
-			CDefine.m_fTemp = 360 - CDefine.CalDegree(fromPosition.x, fromPosition.z, moveToPosition.x, moveToPosition.z);
-			CDefine.m_vTemp = Vector3.zero;
-			CDefine.m_vTemp.x = (-(fDistance * missileInfo.m_KeepGroundPosition) * Mathf.Cos(CDefine.m_fTemp * Mathf.Deg2Rad)) + fromPosition.x;
-			CDefine.m_vTemp.z = ((fDistance * missileInfo.m_KeepGroundPosition) * Mathf.Sin(CDefine.m_fTemp * Mathf.Deg2Rad)) + fromPosition.z;
-			moveToPosition = CDefine.m_vTemp;
+			CDefine.fTempValue = 360 - CDefine.CalDegree(fromPosition.x, fromPosition.z, moveToPosition.x, moveToPosition.z);
+			CDefine.vValue = Vector3.zero;
+			CDefine.vValue.x = (-(fDistance * missileInfo.m_KeepGroundPosition) * Mathf.Cos(CDefine.fTempValue * Mathf.Deg2Rad)) + fromPosition.x;
+			CDefine.vValue.z = ((fDistance * missileInfo.m_KeepGroundPosition) * Mathf.Sin(CDefine.fTempValue * Mathf.Deg2Rad)) + fromPosition.z;
+			moveToPosition = CDefine.vValue;
 		}
 
 		if (missileInfo.m_Type == stMissileInfo.e_Type.straight || missileInfo.m_Type == stMissileInfo.e_Type.guided)
@@ -949,10 +954,10 @@ public class CMissileManager : CManager
 			case stMissileInfo.e_Type.guided:
 			{
 				CUnitManager uUVMgr = (CUnitManager)Manager(EManagerID.MI_UNIT_MANAGER);
-				int sIndex = uUVMgr.GetUserUnit().m_nIndex;
+				int sIndex = uUVMgr.GetUserUnit().UnitIndex;
 
 				//몬스터 미사일의 경우...(몬스터의 경우 코드에서 별도 타겟지정...)
-				if (pUnit.m_nAttackerDirectionState == 0)
+				if (pUnit.UnitType == 0)
 				{
 					if (nTargetIndex != 0)
 						sIndex = nTargetIndex;
@@ -960,7 +965,7 @@ public class CMissileManager : CManager
 					{
 						CUnit nMntIndex = uUVMgr.SearchToNearestEnemy(pUnit, false, true);
 						if (nMntIndex != null)
-							sIndex = nMntIndex.m_nIndex;
+							sIndex = nMntIndex.UnitIndex;
 						else
 							sIndex = 0;
 					}
@@ -972,17 +977,17 @@ public class CMissileManager : CManager
 			case stMissileInfo.e_Type.follow:
 			{
 				if (missileInfo.m_Direction == stMissileInfo.e_Direction.selfPosition)
-					pMissile = CreateMissile(missileInfo, new CMissileFollow(pUnit.m_nIndex));
+					pMissile = CreateMissile(missileInfo, new CMissileFollow(pUnit.UnitIndex));
 				else
 				{
 					CUnitManager uUVMgr = (CUnitManager)Manager(EManagerID.MI_UNIT_MANAGER);
-					pMissile = CreateMissile(missileInfo, new CMissileFollow(uUVMgr.GetUserUnit().m_nIndex));
+					pMissile = CreateMissile(missileInfo, new CMissileFollow(uUVMgr.GetUserUnit().UnitIndex));
 				}
 				break;
 			}
 			case stMissileInfo.e_Type.turnguided:
 			{
-				pMissile = CreateMissile(missileInfo, new CMissileTurnGuidUnit(missileInfo.m_Degree, pUnit.m_nIndex, missileInfo.m_TargetPosition.x));
+				pMissile = CreateMissile(missileInfo, new CMissileTurnGuidUnit(missileInfo.m_Degree, pUnit.UnitIndex, missileInfo.m_TargetPosition.x));
 				break;
 			}
 		}
@@ -1004,6 +1009,12 @@ public class CMissileManager : CManager
 
 			pMissile.m_missileInfo = missileInfo;
 			pMissile.m_move = new CMove();
+			pMissile.m_MDInfo.m_vTargetPos = missileInfo.m_EffectName;
+			pMissile.m_MDInfo.m_fDamage = missileInfo.m_AtkScale;
+			pMissile.m_MDInfo.m_iHitSoundIndex = missileInfo.m_SoundEnd;
+			pMissile.m_MDInfo.m_eDestroyType = missileInfo.m_Destroy;
+			pMissile.m_MDInfo.m_strObjectName = missileInfo.m_ModelName;
+			pMissile.m_MDInfo.m_eDamageType = missileInfo.m_damageType;
 			if (pMissile.m_missileInfo.m_Speed == 0 && pMissile.m_missileInfo.m_SpeedMeter == 0)
 				pMissile.m_FlyTime = 1;
 			else
@@ -1034,7 +1045,7 @@ public class CMissileManager : CManager
 					fromPosition.x += fRandomX;
 					fromPosition.z += fRandomZ;
 					pMissile.m_Position = fromPosition;
-					pMissile.m_move.m_Position = fromPosition;
+					pMissile.m_move.curPos = fromPosition;
 				}
 
 				//직선의 경우 이동거리 고정...
@@ -1054,7 +1065,7 @@ public class CMissileManager : CManager
 			CDefine.IsNanFloat(ref moveToPosition.z);
 
 			pMissile.m_Position = fromPosition;
-			pMissile.m_move.m_Position = fromPosition;
+			pMissile.m_move.curPos = fromPosition;
 			pMissile.m_MoveToPosi = moveToPosition;
 			
 			//위험영역지정
@@ -1081,7 +1092,7 @@ public class CMissileManager : CManager
 			pMissile.m_fSpeed = pMissile.m_fLength / pMissile.m_FlyTime;
 
 			//공격방향과 상태방향에 따라 바라보는 방향을 수정...
-			if (pUnit.m_nAttackerDirectionState != 0 && fromPosition == pMissile.m_MoveToPosi)
+			if (pUnit.UnitType != 0 && fromPosition == pMissile.m_MoveToPosi)
 			{
 				pMissile.m_IsNonRotation = true;
 				moveToPosition.y += 0.01f;
@@ -1113,13 +1124,13 @@ public class CMissileManager : CManager
             {
                 CUIManager uuumgr = (CUIManager)Manager(EManagerID.MI_UI_MANAGER);
                 pMissile.m_pShadow = uuumgr.CreateAttachShadow(null, pMissile, missileInfo.m_ShadowScale);
-                pMissile.m_pShadow.Enable(false, true);
+                pMissile.m_pShadow.m_fxRoot.SetActive(false);
             }
 
-            pMissile.m_pVisual.Enable(false, true);
-			pMissile.m_ObjectID = pMissile.m_pVisual.m_ObjectIndex;
-			pMissile.m_pVisual.m_pTransform.parent = m_ParentMissile.transform;
-			pCollisionProcess = pMissile.m_pVisual.m_pEffect.GetComponentsInChildren<CCollisionProcess>(true);
+            pMissile.m_pVisual.m_fxRoot.SetActive(false);
+			pMissile.m_ObjectID = pMissile.m_pVisual.nVisualIndex;
+			pMissile.m_pVisual.m_fxTransform.parent = m_ParentMissile.transform;
+			pCollisionProcess = pMissile.m_pVisual.m_fxRoot.GetComponentsInChildren<CCollisionProcess>(true);
 			for (int ii = 0; ii < pCollisionProcess.Length; ++ii)
 			{
 				pCollisionProcess[ii].SetUnit(pMissile.m_pUnit);
@@ -1127,14 +1138,14 @@ public class CMissileManager : CManager
 				pMissile.AddCollisionProcess(pCollisionProcess[ii]);
 			}
 			pMissile.EnableAllCollision(false); //기본값은 false이고 미사일에 의해 set적용
-			pMissile.m_pVisual.m_pTransform.position = pMissile.m_Position;
-			pMissile.m_pVisual.m_pTransform.localScale = pMissile.m_pVisual.m_vScale;
+			pMissile.m_pVisual.m_fxTransform.position = pMissile.m_Position;
+			pMissile.m_pVisual.m_fxTransform.localScale = pMissile.m_pVisual.m_vecDefaultLocalScale;
 
 			if (pMissile.m_missileInfo.m_ModelSize != 0)
-				pMissile.m_pVisual.m_pTransform.localScale = (pMissile.m_pVisual.m_vScale) * (pMissile.m_missileInfo.m_ModelSize);
+				pMissile.m_pVisual.m_fxTransform.localScale = (pMissile.m_pVisual.m_vecDefaultLocalScale) * (pMissile.m_missileInfo.m_ModelSize);
 
 			//몬스터가 쓰는 경우
-			if (pUnit.m_nAttackerDirectionState != 0)
+			if (pUnit.UnitType != 0)
 			{
 				CUIManager UIIMgr = (CUIManager)Manager(EManagerID.MI_UI_MANAGER);
 				pMissile.m_MissileAlertEffect = UIIMgr.CreateAttachDangerMark(null, pMissile);
@@ -1142,9 +1153,9 @@ public class CMissileManager : CManager
 
 			if (!pMissile.m_IsNonRotation && pMissile.m_Position != Vector3.zero && pMissile.m_MoveToPosi != Vector3.zero && (pMissile.m_MoveToPosi - pMissile.m_Position) != Vector3.zero)
 			{
-				pMissile.m_move.m_Rotation = Quaternion.LookRotation(pMissile.m_MoveToPosi - pMissile.m_Position).eulerAngles;
+				pMissile.m_move.m_vec3Rotate = Quaternion.LookRotation(pMissile.m_MoveToPosi - pMissile.m_Position).eulerAngles;
 				VVVMgr.ResetRotation(pMissile.m_ObjectID);
-				VVVMgr.SetRotation(pMissile.m_ObjectID, pMissile.m_move.m_Rotation);
+				VVVMgr.SetRotation(pMissile.m_ObjectID, pMissile.m_move.m_vec3Rotate);
 			}
 		}
 	}
@@ -1191,10 +1202,10 @@ public class CMissileManager : CManager
 			if (pMissile.m_Key == nKey)
 			{
 				if (pMissile.m_MissileAlertEffect != null)
-					VVVMgr.SetUseVisual(pMissile.m_MissileAlertEffect.m_ObjectIndex, false);
+					VVVMgr.SetUseVisual(pMissile.m_MissileAlertEffect.nVisualIndex, false);
 
 				if (pMissile.m_pShadow != null)
-					VVVMgr.SetUseVisual(pMissile.m_pShadow.m_ObjectIndex, false);
+					VVVMgr.SetUseVisual(pMissile.m_pShadow.nVisualIndex, false);
 
 				VVVMgr.SetUseVisual(pMissile.m_ObjectID, false);
 
@@ -1221,10 +1232,10 @@ public class CMissileManager : CManager
 			if (pMissile.GetType() == missileType && pMissile.m_Key == nKey)
 			{
 				if (pMissile.m_MissileAlertEffect != null)
-					VVVMgr.SetUseVisual(pMissile.m_MissileAlertEffect.m_ObjectIndex, false);
+					VVVMgr.SetUseVisual(pMissile.m_MissileAlertEffect.nVisualIndex, false);
 				
 				if (pMissile.m_pShadow != null)
-					VVVMgr.SetUseVisual(pMissile.m_pShadow.m_ObjectIndex, false);
+					VVVMgr.SetUseVisual(pMissile.m_pShadow.nVisualIndex, false);
 				
 				VVVMgr.SetUseVisual(pMissile.m_ObjectID, false);
 				
@@ -1251,17 +1262,17 @@ public class CMissileManager : CManager
                 continue;
             }
 
-            if (pMissile.m_pUnit.m_nIndex == pUnit.m_nIndex)
+            if (pMissile.m_pUnit.UnitIndex == pUnit.UnitIndex)
             {
                 //발사전 여부
                 if ((pMissile.m_WarningStartTime == 0 && Time.time < pMissile.m_LaunchStartTime) ||
                     (pMissile.m_WarningStartTime != 0 && Time.time < pMissile.m_WarningStartTime))
                 {
                     if (pMissile.m_MissileAlertEffect != null)
-                        VVVMgr.SetUseVisual(pMissile.m_MissileAlertEffect.m_ObjectIndex, false);
+                        VVVMgr.SetUseVisual(pMissile.m_MissileAlertEffect.nVisualIndex, false);
 
                     if (pMissile.m_pShadow != null)
-                        VVVMgr.SetUseVisual(pMissile.m_pShadow.m_ObjectIndex, false);
+                        VVVMgr.SetUseVisual(pMissile.m_pShadow.nVisualIndex, false);
 
                     VVVMgr.SetUseVisual(pMissile.m_ObjectID, false);
 
@@ -1291,7 +1302,7 @@ public class CMissileManager : CManager
                 continue;
             }
             
-            if (pMissile.m_pUnit.m_nIndex == pUnit.m_nIndex)
+            if (pMissile.m_pUnit.UnitIndex == pUnit.UnitIndex)
             {
                 //발사전 여부
                 if ((pMissile.m_WarningStartTime == 0 && Time.time < pMissile.m_LaunchStartTime) ||
@@ -1300,10 +1311,10 @@ public class CMissileManager : CManager
                     pMissile.m_missileInfo.m_Direction == stMissileInfo.e_Direction.selfPosition))
                 {
                     if (pMissile.m_MissileAlertEffect != null)
-                        VVVMgr.SetUseVisual(pMissile.m_MissileAlertEffect.m_ObjectIndex, false);
+                        VVVMgr.SetUseVisual(pMissile.m_MissileAlertEffect.nVisualIndex, false);
 
                     if (pMissile.m_pShadow != null)
-                        VVVMgr.SetUseVisual(pMissile.m_pShadow.m_ObjectIndex, false);
+                        VVVMgr.SetUseVisual(pMissile.m_pShadow.nVisualIndex, false);
 
                     VVVMgr.SetUseVisual(pMissile.m_ObjectID, false);
 
@@ -1331,7 +1342,7 @@ public class CMissileManager : CManager
 			if (pMissile.m_pUnit == null)
 				continue;
 
-			if (pMissile.m_pUnit.m_nIndex == nKey)
+			if (pMissile.m_pUnit.UnitIndex == nKey)
 			{
 				if ((pMissile.m_WarningStartTime == 0 && Time.time < pMissile.m_LaunchStartTime) ||
 					(pMissile.m_WarningStartTime != 0 && Time.time < pMissile.m_WarningStartTime))
@@ -1360,39 +1371,39 @@ public class CMissileManager : CManager
                 continue;
 
             missile.m_move.TargetRotation();
-			if (missile.m_move.m_Position - missile.m_move.m_BeforePosition == Vector3.zero)
+			if (missile.m_move.curPos - missile.m_move.m_BeforePosition == Vector3.zero)
 			{
 				//자신의 캐릭터의 경우 바인딩 되어짐...
-				if (missile.m_pUnit.m_csm != null && missile.m_pUnit.m_csm.m_bUseMachine == false)
+				if (missile.m_pUnit.AnimatorController != null && missile.m_pUnit.UnitType == CUnit.e_UnitType.user)
 					if (!string.IsNullOrEmpty(missile.m_PositionType) && missile.m_PositionType != "local_position" && missile.m_PositionType != "world_position")
 					{
 						if (missile.m_missileInfo.m_Direction != stMissileInfo.e_Direction.selfPosition)
 						{
 							if (missile.m_missileInfo.m_Direction != stMissileInfo.e_Direction.targetPosition)
 							{
-								missile.m_move.m_Position = VVVMgr.GetPositionBip(missile.m_pUnit.m_ObjectID, missile.m_PositionType);
-								missile.m_move.m_Rotation = VVVMgr.GetRotationBip(missile.m_pUnit.m_ObjectID, missile.m_PositionType);
-								missile.CalcTime(missile.m_move.m_Position);
+								missile.m_move.curPos = VVVMgr.GetPositionBip(missile.m_pUnit.Visual.nVisualIndex, missile.m_PositionType);
+								missile.m_move.m_vec3Rotate = VVVMgr.GetRotationBip(missile.m_pUnit.Visual.nVisualIndex, missile.m_PositionType);
+								missile.CalcTime(missile.m_move.curPos);
 							}
 						}
 					}
 			}
 
-            if (CDefine.IsNanFloat(ref missile.m_move.m_Position.x))
-                missile.m_move.m_Position.x = missile.m_move.m_BeforePosition.x;
-            if (CDefine.IsNanFloat(ref missile.m_move.m_Position.y))
-                missile.m_move.m_Position.y = missile.m_move.m_BeforePosition.y;
-            if (CDefine.IsNanFloat(ref missile.m_move.m_Position.z))
-                missile.m_move.m_Position.z = missile.m_move.m_BeforePosition.z;
+            if (CDefine.IsNanFloat(ref missile.m_move.curPos.x))
+                missile.m_move.curPos.x = missile.m_move.m_BeforePosition.x;
+            if (CDefine.IsNanFloat(ref missile.m_move.curPos.y))
+                missile.m_move.curPos.y = missile.m_move.m_BeforePosition.y;
+            if (CDefine.IsNanFloat(ref missile.m_move.curPos.z))
+                missile.m_move.curPos.z = missile.m_move.m_BeforePosition.z;
 
-			VVVMgr.SetPosition(missile.m_ObjectID, missile.m_move.m_Position);
+			VVVMgr.SetPosition(missile.m_ObjectID, missile.m_move.curPos);
 			VVVMgr.ResetRotation(missile.m_ObjectID);
-            VVVMgr.SetRotation(missile.m_ObjectID, missile.m_move.m_Rotation);
+            VVVMgr.SetRotation(missile.m_ObjectID, missile.m_move.m_vec3Rotate);
 
             UIIMgr.UpdatePositionToDangerMark(missile.m_MissileAlertEffect, missile.m_move, missile.m_pVisual, null, missile);
             UIIMgr.UpdatePositionToShadow(missile.m_pShadow, missile.m_pVisual);
 
-            missile.m_move.m_BeforePosition = missile.m_move.m_Position;
+            missile.m_move.m_BeforePosition = missile.m_move.curPos;
 		}
 	}
 }

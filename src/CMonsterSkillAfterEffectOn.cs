@@ -10,11 +10,11 @@ public class CMonsterSkillAfterEffectOn : CMonsterSkill
 		CSimulationManager kSimulationManager = (CSimulationManager)this.Manager(CManager.EManagerID.MI_SIMULATION_MANAGER);
 
 		// 몬스터에 잔상 안 붙어 있을 경우, 추가한다.
-		kSimulationManager.CreateAfterEffect(this.m_StandMonster, 5);
+		kSimulationManager.CreateAfterEffect(this.monster, 5);
 		
 		// 몬스터에서 잔상의 종료는 투명화와 이동 부분에서 설정 함
 		CTriggerManager kTriggerManager = (CTriggerManager)this.Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
-		kTriggerManager.CreateTrigger(new CTriggerAfterEffect(UnityEngine.Time.time, float.MaxValue, this.m_StandMonster.m_uiUnitKey, 0.1f, 0.5f));
+		kTriggerManager.CreateTrigger(new CTriggerAfterEffect(UnityEngine.Time.time, float.MaxValue, this.monster.UnitIndex, 0.1f, 0.5f));
 	}
 
 	public override void Update()

@@ -17,14 +17,14 @@ public class CMonsterSkillChangeMoveAI : CMonsterSkill
 
         // 이거 생성 안하면 몬스터의 ID 위치 그룹 까지만 생성됨.
         kRegenSelf = new stMapRegen();
-        kRegenSelf.Copy( this.m_StandMonster.m_PathActionMonster.m_aRegenVector[0] );
-        kRegenSelf.m_strName = "ChangeMoveAI" + this.m_StandMonster.m_uiUnitKey + ":" + (++s_iCreateRandomCount);
-        kRegenSelf.m_vtRendererCenter = this.m_StandMonster.m_Move.m_vec3moveDirection;
-        kRegenSelf.m_sExtraData1 = string.Empty;
+        kRegenSelf.Copy( this.monster.MonsterUnit.lstRegen[0] );
+        kRegenSelf.regenId = "ChangeMoveAI" + this.monster.UnitIndex + ":" + (++s_iCreateRandomCount);
+        kRegenSelf.m_vRotation = this.monster.move.m_vec3moveDirection;
+        kRegenSelf.m_sRegenEffect = string.Empty;
 
         // 방향 설정
-        kRegenSelf.m_fPotate = this.m_Skill.m_fNewRotate;
-        kRegenSelf.m_iPath = this.m_Skill.m_iNewWayPointIndex;    
+        kRegenSelf.m_vRotation.y = this.skillInfo.value;
+        kRegenSelf.pathName = this.skillInfo.regen_index;    
 
         System.Collections.Generic.List<stMapRegen> kSelfList = new System.Collections.Generic.List<stMapRegen>();
         kSelfList.Add( kRegenSelf );
@@ -36,7 +36,7 @@ public class CMonsterSkillChangeMoveAI : CMonsterSkill
         CAIManager kAIManager = (CAIManager)this.Manager( CManager.EManagerID.MI_AI_MANAGER );
         // The path move looks up the regen point by name, so it must be registered before this
         // call.
-        kAIManager.PathActionMoveRegenPoint( this.m_StandMonster, kRegenSelf.m_strName );
+        kAIManager.PathActionMoveRegenPoint( this.monster, kRegenSelf.regenId );
         this.OnDestroy();
     }
 

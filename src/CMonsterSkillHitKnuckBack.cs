@@ -20,7 +20,7 @@ public class CMonsterSkillHitKnuckBack : CMonsterSkill
 	/// </summary>
 	public override void Update()
 	{
-		if( this.m_StandMonster.m_Status.m_bDieMotion )
+		if( this.monster.die )
 			return;
 
 		// 넉백 시간에서 일정 시간이 경과하면 추가 이동 속도 하향 조정 시킴
@@ -34,8 +34,8 @@ public class CMonsterSkillHitKnuckBack : CMonsterSkill
 		if( this.m_bNormalSpeed && UnityEngine.Time.time - this.m_fWaitAfterSpeedTime > 2.0f )
 		{
 			this.m_bNormalSpeed = false;
-			this.m_StandMonster.m_PathActionMonster.m_fSkillMoveSpeed = 0.0f;
-			this.m_StandMonster.SetMonsterCurrentMotionSpeed( CAnimatorController.e_State.Walk );
+			this.monster.MonsterUnit.m_fPlusMoveSpeed = 0.0f;
+			this.monster.SetMonsterCurrentMotionSpeed( CAnimatorController.e_State.Walk );
 
 			// Timeline에 스킬의 종료를 알림
 			this.OnDestroy();
@@ -43,7 +43,7 @@ public class CMonsterSkillHitKnuckBack : CMonsterSkill
 
 		// When the game time scale changes, the knockback is applied again and both timers
 		// restart.
-		if( this.m_fPreGameTimeScale != this.m_StandMonster.m_Status.m_sGameTimeScale )
+		if( this.m_fPreGameTimeScale != UnityEngine.Time.timeScale )
 			this.HitKnuckBack();
 	}
 
@@ -57,17 +57,17 @@ public class CMonsterSkillHitKnuckBack : CMonsterSkill
 		CUnit kUserUnit = kManager.GetUserUnit();
 
 		// 나와 USER의 방향 벡터
-		UnityEngine.Vector3 vDirection = ( this.m_StandMonster.m_Visual.m_goDummy.transform.position - kUserUnit.m_Visual.m_goDummy.transform.position ).normalized;
+		UnityEngine.Vector3 vDirection = ( this.monster.Visual.m_fxRoot.transform.position - kUserUnit.Visual.m_fxRoot.transform.position ).normalized;
 
 		// USER로부터 떨어질 grid 좌표를 구한다.
-		UnityEngine.Ray kRay = new UnityEngine.Ray( this.m_StandMonster.m_Visual.m_goDummy.transform.position, vDirection );
+		UnityEngine.Ray kRay = new UnityEngine.Ray( this.monster.Visual.m_fxRoot.transform.position, vDirection );
 
 		// USER에게 스킬을 사용함.
-		kManager.SkillHitAfterOption( this.m_StandMonster, this.m_StandMonster.m_uiUnitKey, stMonsterSkill.e_Option.knockBack, 0.3f, kRay.GetPoint( -5.0f ), 3.0f, 0, 0.0f );
+		kManager.SkillHitAfterOption( this.monster, this.monster.UnitIndex, stMonsterSkill.e_Option.knockBack, 0.3f, kRay.GetPoint( -5.0f ), 3.0f, 0, 0.0f );
 
 		this.m_bNormalSpeed = false;
-		this.m_StandMonster.m_PathActionMonster.m_fSkillMoveSpeed = 0.0f;
-		this.m_StandMonster.SetMonsterCurrentMotionSpeed( CAnimatorController.e_State.Walk );
+		this.monster.MonsterUnit.m_fPlusMoveSpeed = 0.0f;
+		this.monster.SetMonsterCurrentMotionSpeed( CAnimatorController.e_State.Walk );
 
 		// 속도를 하향 조정 시킨 후, 정상 이동 속도로 돌리기 위한 시점을 기록함. (MoveSpeed = 0)
 		// 넉백 시간에 따라서 이동이 멈춤. 결국 Time.time - this.m_fWaitUntilHitTime 만큼 멈춘 효과
@@ -75,7 +75,7 @@ public class CMonsterSkillHitKnuckBack : CMonsterSkill
 		this.m_fWaitAfterSpeedTime = 0.0f;
 		this.m_fWaitUntilHitTime = UnityEngine.Time.time;
 
-		this.m_fPreGameTimeScale = this.m_StandMonster.m_Status.m_sGameTimeScale;
+		this.m_fPreGameTimeScale = UnityEngine.Time.timeScale;
 	}
 
 	/// <summary>
@@ -88,7 +88,7 @@ public class CMonsterSkillHitKnuckBack : CMonsterSkill
 		this.m_bNormalSpeed = true;
 
 		// 속도 하향 조정 시킴
-		this.m_StandMonster.m_PathActionMonster.m_fSkillMoveSpeed = 2.0f;
-		this.m_StandMonster.SetMonsterCurrentMotionSpeed( CAnimatorController.e_State.Walk );
+		this.monster.MonsterUnit.m_fPlusMoveSpeed = 2.0f;
+		this.monster.SetMonsterCurrentMotionSpeed( CAnimatorController.e_State.Walk );
 	}
 }

@@ -12,7 +12,7 @@ public class CMonsterSkillMovePoisonOn : CMonsterSkill
 
 	public override void Update()
 	{
-		if (this.m_StandMonster.m_Status.m_bDieMotion)
+		if (this.monster.die)
 			return;
 
 		// 일정 시간 마다 독 투사체 발사
@@ -25,7 +25,7 @@ public class CMonsterSkillMovePoisonOn : CMonsterSkill
 			this.m_fPoisonIntervalTime = 0.0f;
 
 			// 미사일 발사
-			this.LaunchMissile(this.m_StandMonster.m_Move.m_vec3moveDirection);
+			this.LaunchMissile(this.monster.move.m_vec3moveDirection);
 		}
 	}
 }

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class CMonsterSkillRun : CMonsterSkill {
     public override void Start() {
-        m_mySelf.EnemyData.WalkState = CMonsterInfo.e_WalkState.run;
+        monster.MonsterUnit.walkState = CMonsterInfo.e_WalkState.run;
     }
 
     public override void Update() {

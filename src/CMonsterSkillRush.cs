@@ -18,33 +18,33 @@ public class CMonsterSkillRush : CMonsterSkill {
     public override void Start() {
         // 스킬시작
         CUnitManager mUnitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-        CUnit mEnemy = mUnitManager.SearchToNearestEnemy(m_mySelf, false, false);
+        CUnit mEnemy = mUnitManager.SearchToNearestEnemy(monster, false, false);
         if (mEnemy == null) return;
-        if (mEnemy.UnitData == null) return;
-        if (mEnemy.UnitData.bIsDead) return;
-        m_mySelf.EnemyData.EnemyTarget = mEnemy.UnitID;
+        if (mEnemy.UnitInfo == null) return;
+        if (mEnemy.die) return;
+        monster.MonsterUnit.EnemyTarget = mEnemy.UnitIndex;
         // 도착지점을 정해준다.
-        CDefine.m_fRot = 360 - CDefine.CalDegree(
-            m_mySelf.State.Destination.x, m_mySelf.State.Destination.z
-            , mEnemy.State.Destination.x, mEnemy.State.Destination.z);
-        CDefine.m_vTemp = Vector3.zero;
+        CDefine.fTempValue = 360 - CDefine.CalDegree(
+            monster.move.curPos.x, monster.move.curPos.z
+            , mEnemy.move.curPos.x, mEnemy.move.curPos.z);
+        CDefine.vValue = Vector3.zero;
         // The point lies m_fMoveLength beyond the enemy along the line from the monster, so the
         // charge overshoots its target. 0.017453292 converts degrees to radians (pi / 180).
-        CDefine.m_vTemp.x = -mRushSkillInfo.m_fMoveLength * Mathf.Cos(CDefine.m_fRot * 0.017453292f) + mEnemy.State.Destination.x;
-        CDefine.m_vTemp.z = mRushSkillInfo.m_fMoveLength * Mathf.Sin(CDefine.m_fRot * 0.017453292f) + mEnemy.State.Destination.z;
-        vHeading = CDefine.m_vTemp;
+        CDefine.vValue.x = -skillInfo.range_power * Mathf.Cos(CDefine.fTempValue * 0.017453292f) + mEnemy.move.curPos.x;
+        CDefine.vValue.z = skillInfo.range_power * Mathf.Sin(CDefine.fTempValue * 0.017453292f) + mEnemy.move.curPos.z;
+        vHeading = CDefine.vValue;
         // If no navmesh point is found within 100 units, vSkillDestination keeps its previous
         // value, which is zero on the first call.
-        if (UnityEngine.NavMesh.SamplePosition(CDefine.m_vTemp, out CDefine.m_mNavigationHit, 100, -1)) {
-            vSkillDestination = CDefine.m_mNavigationHit.position;
+        if (UnityEngine.NavMesh.SamplePosition(CDefine.vValue, out CDefine.navhitValue, 100, -1)) {
+            vSkillDestination = CDefine.navhitValue.position;
         }
         // Charge origin is frozen here so later recomputations aim along the same starting line.
-        vTemp = m_mySelf.State.Destination;
+        vTemp = monster.move.curPos;
     }
 
     public override void Update() {
         bool bTrue = true;
-        if(m_mySelf.UnitData.bIsDead) {
+        if(monster.die) {
             return;
         }
 
@@ -52,51 +52,51 @@ public class CMonsterSkillRush : CMonsterSkill {
         // moves before that.
         if(!bAttacked) {
             // 준비모션이 끝나면
-            CAnimatorController.e_State eState = m_mySelf.GetAnimState();
+            CAnimatorController.e_State eState = monster.GetAnimState();
             if(eState == CAnimatorController.e_State.mon_attackready) {
                 bAttacked = true;
             }
             else {
-                m_mySelf.SetAnimState(CAnimatorController.e_State.Attack2, true);
+                monster.SetAnimState((int)CAnimatorController.e_State.Attack2, true);
             }
             return;
         }
         if (!bNormalAttack) {
             CUnitManager mUnitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-            CUnit mEnemy = mUnitManager.SearchToNearestEnemy(m_mySelf, false, false);
+            CUnit mEnemy = mUnitManager.SearchToNearestEnemy(monster, false, false);
             if (mEnemy == null) return;
-            if (mEnemy.UnitData == null) return;
-            if (mEnemy.UnitData.bIsDead) return;
+            if (mEnemy.UnitInfo == null) return;
+            if (mEnemy.die) return;
             // 적이 사망한 것이 아니라면
             // 사정거리에 적을 해두어야 한다
-            m_mySelf.EnemyData.EnemyTarget = mEnemy.UnitID;
+            monster.MonsterUnit.EnemyTarget = mEnemy.UnitIndex;
             // 몬스터가 보고있는 각도를 확인하여 몬스터의 위치를 최대 스킬위치 범위만큼 확인한다.
-            if (mRushSkillInfo.m_nDirectionFixed == 0) {
+            if (skillInfo.charge_time != 0) {
                 // With m_nDirectionFixed == 0 the target point follows the enemy each frame, still
                 // measured from the frozen origin.
-                CDefine.m_fRot = 360 - CDefine.CalDegree(
+                CDefine.fTempValue = 360 - CDefine.CalDegree(
                  vTemp.x, vTemp.z
-                 , mEnemy.State.Destination.x, mEnemy.State.Destination.z);
-                CDefine.m_vTemp = Vector3.zero;
-                CDefine.m_vTemp.x = -mRushSkillInfo.m_fMoveLength * Mathf.Cos(CDefine.m_fRot * 0.017453292f) + mEnemy.State.Destination.x;
-                CDefine.m_vTemp.z = mRushSkillInfo.m_fMoveLength * Mathf.Sin(CDefine.m_fRot * 0.017453292f) + mEnemy.State.Destination.z;
-                vHeading = CDefine.m_vTemp;
-                if (UnityEngine.NavMesh.SamplePosition(CDefine.m_vTemp, out CDefine.m_mNavigationHit, 100, -1))
+                 , mEnemy.move.curPos.x, mEnemy.move.curPos.z);
+                CDefine.vValue = Vector3.zero;
+                CDefine.vValue.x = -skillInfo.range_power * Mathf.Cos(CDefine.fTempValue * 0.017453292f) + mEnemy.move.curPos.x;
+                CDefine.vValue.z = skillInfo.range_power * Mathf.Sin(CDefine.fTempValue * 0.017453292f) + mEnemy.move.curPos.z;
+                vHeading = CDefine.vValue;
+                if (UnityEngine.NavMesh.SamplePosition(CDefine.vValue, out CDefine.navhitValue, 100, -1))
                 {
-                    vSkillDestination = CDefine.m_mNavigationHit.position;
+                    vSkillDestination = CDefine.navhitValue.position;
                 }
             }
             // 이동시 달리기로 설정
-            m_mySelf.EnemyData.WalkState = CMonsterInfo.e_WalkState.run;
-            m_mySelf.SetDestination(vSkillDestination);
-            m_mySelf.Walk(true);
+            monster.MonsterUnit.walkState = CMonsterInfo.e_WalkState.run;
+            monster.SetDestination(vSkillDestination);
+            monster.Walk(true);
 
             // 도착했는지 검토하여 도달한후에는 다음의 동작으로 바꾼다
             if (!bPlayAnim) {
-                CAnimatorController.e_State eState = m_mySelf.GetAnimState();
+                CAnimatorController.e_State eState = monster.GetAnimState();
                 if (eState == CAnimatorController.e_State.Run) {
-                    m_mySelf.EnableCollision(CCollisionProcess.e_CollisionPart.WEAPON, true);
-                    m_mySelf.SetCollisionSkillIndex(CCollisionProcess.e_CollisionPart.WEAPON, skill_index);
+                    monster.EnableCollision(CCollisionProcess.e_CollisionPart.WEAPON, true);
+                    monster.SetCollisionSkillIndex(CCollisionProcess.e_CollisionPart.WEAPON, skillIndex);
                     bPlayAnim = true;
                 }
             }
@@ -104,25 +104,25 @@ public class CMonsterSkillRush : CMonsterSkill {
             CAIManager mAIMgr = (CAIManager)Manager(CManager.EManagerID.MI_AI_MANAGER);
             // Arrival ends the charge and drops back to walk; the speed lock expires on the next
             // frame because fSpeedFixedTime is now.
-            if (mAIMgr.ArrivalDestination(m_mySelf, Vector3.zero)) {
+            if (mAIMgr.ArrivalDestination(monster, Vector3.zero)) {
                 // 다돌진했음
                 bNormalAttack = true;
-                m_mySelf.EnableCollision(CCollisionProcess.e_CollisionPart.WEAPON, false);
-                m_mySelf.EnemyData.WalkState = CMonsterInfo.e_WalkState.walk;
-                m_mySelf.Walk(true);
+                monster.EnableCollision(CCollisionProcess.e_CollisionPart.WEAPON, false);
+                monster.MonsterUnit.walkState = CMonsterInfo.e_WalkState.walk;
+                monster.Walk(true);
                 bTemporarySpeedFixed = true;
                 fSpeedFixedTime = Time.time;
             }
-            CCollisionProcess failCollisionProcess = m_mySelf.GetCCollisionProcess(CCollisionProcess.e_CollisionPart.WEAPON);
-            bool isHit = failCollisionProcess != null ? failCollisionProcess.IsHit(CCollisionProcess.cHitInfo.e_Type.unit, mEnemy.UnitID, string.Empty) == bTrue : false;
+            CCollisionProcess failCollisionProcess = monster.GetCCollisionProcess(CCollisionProcess.e_CollisionPart.WEAPON);
+            bool isHit = failCollisionProcess != null ? failCollisionProcess.IsHit(CCollisionProcess.cHitInfo.e_Type.unit, mEnemy.UnitIndex, string.Empty) == bTrue : false;
             // True only after arrival when the navmesh snapped the destination away from the
             // computed point, so an end against an edge also counts as a hit.
             bool isTrue = !CDefine.IsSame2D(vSkillDestination, vHeading) && bNormalAttack == bTrue;
             // 충돌체크
-            if (mRushSkillInfo.m_nHitCheckType == 0 && ((isHit == true) || isTrue)) {
+            if (skillInfo.charge_type == 0 && ((isHit == true) || isTrue)) {
                 bNormalAttack = true;
-                m_mySelf.EnableCollision(CCollisionProcess.e_CollisionPart.WEAPON, false);
-                m_mySelf.SetAnimState(CAnimatorController.e_State.Attack3, true);
+                monster.EnableCollision(CCollisionProcess.e_CollisionPart.WEAPON, false);
+                monster.SetAnimState((int)CAnimatorController.e_State.Attack3, true);
 
                 bTemporarySpeedFixed = true;
                 fSpeedFixedTime = Time.time + 0.8f;
@@ -132,27 +132,27 @@ public class CMonsterSkillRush : CMonsterSkill {
                 mCameraManager.StartLeftRightShake(0.3f);
 
                 CTriggerManager mTriggerManager = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
-                mTriggerManager.CreateTrigger(new CTriggerAnimStateChange(Time.time + 1f, 0f, m_mySelf.UnitID, (int)CAnimatorController.e_State.Attack5, true));
-                LaunchMissile(mEnemy.State.Destination);
+                mTriggerManager.CreateTrigger(new CTriggerAnimStateChange(Time.time + 1f, 0f, monster.UnitIndex, (int)CAnimatorController.e_State.Attack5, true));
+                LaunchMissile(mEnemy.move.curPos);
             }
         }
         if(bTemporarySpeedFixed && fSpeedFixedTime < Time.time) {
             bTemporarySpeedFixed = false;
             // The nav agent stays off until an idle or moving state is reached, so the attack
             // animations are not dragged along by pathing.
-            m_mySelf.NavMeshAgentEnable(false);
+            monster.NavMeshAgentEnable(false);
         }
         if(!bTemporarySpeedFixed && bNormalAttack) {
-            CAnimatorController.e_State eState = m_mySelf.GetAnimState();
+            CAnimatorController.e_State eState = monster.GetAnimState();
             // Targeting its own current position stops the unit in place before the skill ends and
             // AI pathing resumes.
             if(eState == CAnimatorController.e_State.Idle || eState == CAnimatorController.e_State.Walk || eState == CAnimatorController.e_State.Run) {
-                m_mySelf.NavMeshAgentEnable(true);
-                m_mySelf.EnemyData.WalkState = CMonsterInfo.e_WalkState.walk;
-                m_mySelf.SetDestination(m_mySelf.State.Destination);
+                monster.NavMeshAgentEnable(true);
+                monster.MonsterUnit.walkState = CMonsterInfo.e_WalkState.walk;
+                monster.SetDestination(monster.move.curPos);
                 CAIManager pAIManager = (CAIManager)Manager(CManager.EManagerID.MI_AI_MANAGER);
-                pAIManager.UpdatePath(m_mySelf);
-                m_mySelf.Walk(true);
+                pAIManager.UpdatePath(monster);
+                monster.Walk(true);
                 OnDestroy();
             }
         }

@@ -13,15 +13,15 @@ public class CMonsterSkillUnbeatAbleKey : CMonsterSkill
 		string hr = string.Empty;
 		// The effect attaches to "Bip01 HeadNub" when that bone exists. Otherwise the bone name
 		// stays empty.
-		if (this.m_StandMonster.m_Visual.m_dicBoneList.ContainsKey("Bip01 HeadNub"))
+		if (this.monster.Visual.m_dicSocket.ContainsKey("Bip01 HeadNub"))
 			hr = "Bip01 HeadNub";
 
 		float fLargeScaleUp = 1.0f;
 		// For tall monsters the effect is scaled up. For example, a height of 6 gives a scale of
 		// 2, and heights of 3 or less keep a scale of 1.
-		if ((this.m_StandMonster.GetHeight() / 3.0f) > 1.0f)
-			fLargeScaleUp = this.m_StandMonster.GetHeight() / 3.0f;
-		this.m_sFxID = kUIManager.AddHeadFx(this.m_StandMonster, "Prefabs/FX/FX_UnbeatAbleKey", hr, fLargeScaleUp, true);
+		if ((this.monster.GetHeight() / 3.0f) > 1.0f)
+			fLargeScaleUp = this.monster.GetHeight() / 3.0f;
+		this.m_sFxID = kUIManager.AddHeadFx(this.monster, "Prefabs/FX/FX_UnbeatAbleKey", hr, fLargeScaleUp, true);
 		CVisualManager kVisualManager = (CVisualManager)this.Manager(CManager.EManagerID.MI_START_INIT);
 		this.m_kColor = kVisualManager.GetShaderColor(this.m_sFxID, "_TintColor");      
 	}
@@ -29,7 +29,7 @@ public class CMonsterSkillUnbeatAbleKey : CMonsterSkill
 	public override void Update()
 	{
 		CVisualManager kVisualManager = (CVisualManager)this.Manager(CManager.EManagerID.MI_START_INIT);
-		float fAlpha = kVisualManager.GetSkinnedMeshTextureAlpha(this.m_StandMonster.m_uiRendererKey);
+		float fAlpha = kVisualManager.GetSkinnedMeshTextureAlpha(this.monster.Visual.nVisualIndex);
 		this.m_kColor.a = fAlpha;
 
 		// At full alpha the original shader is restored. Otherwise an unlit shader carries the

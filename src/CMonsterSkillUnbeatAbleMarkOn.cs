@@ -14,8 +14,8 @@ public class CMonsterSkillUnbeatAbleMarkOn : CMonsterSkill
 		string ml = "Bip01";
 
 		// 추가로 켜지는 이펙트는 몬스터 크기보다 조금 크게 보이게 조정
-		float fSacle = this.m_StandMonster.m_Visual.m_goDummy.transform.localScale.x + 0.2f;
-		this.m_sFxID = kUIManager.AddHeadFx(this.m_StandMonster, "Prefabs/FX/FX_UnbeatAbleOn",	ml, fSacle, false );
+		float fSacle = this.monster.Visual.m_fxRoot.transform.localScale.x + 0.2f;
+		this.m_sFxID = kUIManager.AddHeadFx(this.monster, "Prefabs/FX/FX_UnbeatAbleOn",	ml, fSacle, false );
 
 		CVisualManager kVisualManager = (CVisualManager)this.Manager( CManager.EManagerID.MI_START_INIT );
 		kVisualManager.ChangeShaderColor(this.m_sFxID, "Mobile/Particles/Additive Culled", "_TintColor",
@@ -28,7 +28,7 @@ public class CMonsterSkillUnbeatAbleMarkOn : CMonsterSkill
 	{
 		CVisualManager kVisualManager = (CVisualManager)this.Manager( CManager.EManagerID.MI_START_INIT );
 
-		float texAlpha = kVisualManager.GetSkinnedMeshTextureAlpha(this.m_StandMonster.m_uiRendererKey);
+		float texAlpha = kVisualManager.GetSkinnedMeshTextureAlpha(this.monster.Visual.nVisualIndex);
 
 		if(texAlpha > 0.6f)
 		{ texAlpha = 0.6f; }

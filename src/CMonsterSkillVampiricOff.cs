@@ -6,7 +6,7 @@ public class CMonsterSkillVampiricOff : CMonsterSkill
 	public override void Start()
 	{
 		// MonsterSkill스킬 리스트 map에서 HACK_TERROR_VAMPIRIC_ON 동적으로 생성된 스킬을 찾는다
-		CMonsterSkill kPrevSkill = this.m_StandMonster.m_PathActionMonster.GetHaveMonsterSkill(stMonsterSkill.e_Type.vampiricOn);
+		CMonsterSkill kPrevSkill = this.monster.MonsterUnit.GetHaveMonsterSkill(stMonsterSkill.e_Type.vampiricOn);
 		if (null != kPrevSkill)
 			kPrevSkill.OnDestroy(); // 켜져 있는 스킬을 종료 상태로 만들어서 스킬을 종료시킨다.
 		

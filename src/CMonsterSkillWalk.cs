@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class CMonsterSkillWalk : CMonsterSkill {
     public override void Start() {
-        m_mySelf.EnemyData.WalkState = CMonsterInfo.e_WalkState.walk;
+        monster.MonsterUnit.walkState = CMonsterInfo.e_WalkState.walk;
     }
 
     public override void Update() {

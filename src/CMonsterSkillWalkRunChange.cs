@@ -21,14 +21,14 @@ public class CMonsterSkillWalkRunChange : CMonsterSkill
 	{
 		elapsedTime += Time.deltaTime;
 		// 변경 주기가 이미 됬으면
-		if ( skillInfo.changeCycle < elapsedTime )
+		if ( skillInfo.time < elapsedTime )
 		{
 			elapsedTime = 0;
 			// 상태를 변경해줌
 			switch ( walkState )
 			{
-			case CMonsterInfo.e_WalkState.walk : monster.monsterInfo.walkState = walkState = CMonsterInfo.e_WalkState.run; break;
-			case CMonsterInfo.e_WalkState.run : monster.monsterInfo.walkState = walkState = CMonsterInfo.e_WalkState.walk; break;
+			case CMonsterInfo.e_WalkState.walk : monster.MonsterUnit.walkState = walkState = CMonsterInfo.e_WalkState.run; break;
+			case CMonsterInfo.e_WalkState.run : monster.MonsterUnit.walkState = walkState = CMonsterInfo.e_WalkState.walk; break;
 			}
 		}
 	}

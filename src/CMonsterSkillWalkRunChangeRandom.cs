@@ -17,12 +17,12 @@ public class CMonsterSkillWalkRunChangeRandom : CMonsterSkill
 	{
 		elapsedTime += Time.deltaTime;
 		// 변경 주기가 이미 됬으면
-		if ( skillInfo.changeCycle < elapsedTime )
+		if ( skillInfo.time < elapsedTime )
 		{
 			elapsedTime = 0;
 			// The random value in 0 to 2 is cast straight to a walk state, so the same state may
 			// be picked again.
-			monster.monsterInfo.walkState = walkState = ( CMonsterInfo.e_WalkState )CSingleton<CRandomTable>.Instance.GetRandom( 47, 0, 2 );
+			monster.MonsterUnit.walkState = walkState = ( CMonsterInfo.e_WalkState )CSingleton<CRandomTable>.Instance.GetRandom( 47, 0, 2 );
 		}
 	}
 }

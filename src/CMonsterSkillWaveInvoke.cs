@@ -15,26 +15,26 @@ public class CMonsterSkillWaveInvoke : CMonsterSkill {
     public override void Start() {
         // 웨이져의 경우 스킬 시작시 웨이브 발현
         CVisualControl mVisualControl = (CVisualControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_VISUAL_CONTROL);
-        eWaveState = mVisualControl.GetAnimAtString(m_mySkillInfo.m_sAnimName);
+        eWaveState = mVisualControl.GetAnimAtString(skillInfo.animation);
         CMapManager pMapManager = (CMapManager)Manager(CManager.EManagerID.MI_MAP_MANAGER);
-        foreach (int _waveIdx in m_mySkillInfo.m_nActionWaveIndexArray) {
+        foreach (int _waveIdx in skillInfo.summon_wave_index) {
             CMapActWaveInvoke pInvokeWave = new CMapActWaveInvoke(_waveIdx);
-            stWaveInfo _waveInfo = pMapManager.mWaveInfo[pInvokeWave.m_nWaveIndex];
+            stWaveInfo _waveInfo = pMapManager.mvWaveInfo[pInvokeWave.m_iActionWave];
             // A "self" wave gets a regen entry copied from this monster's first regen slot but
             // placed at its current position, named by unit and wave index so each is distinct.
-            if (_waveInfo.m_sParameter[0] == "self") {
-                pInvokeWave.m_sActMapMoveID = "self" + m_mySelf.UnitID + ":" + _waveIdx + "";
+            if (_waveInfo.m_lstRegen[0] == "self") {
+                pInvokeWave.m_sActMapMoveID = "self" + monster.UnitIndex + ":" + _waveIdx + "";
                 stMapRegen addReg = new stMapRegen();
-                addReg.Copy(m_mySelf.EnemyData.RegenArray[0]);
-                addReg.m_sEventName = pInvokeWave.m_sActMapMoveID;
-                addReg.pos = m_mySelf.State.Destination;
+                addReg.Copy(monster.MonsterUnit.lstRegen[0]);
+                addReg.regenId = pInvokeWave.m_sActMapMoveID;
+                addReg.position = monster.move.curPos;
                 System.Collections.Generic.List<stMapRegen> pList = new System.Collections.Generic.List<stMapRegen>();
                 pList.Add(addReg);
                 pMapManager.AddMapRegenList(pList);
             }
             // These enemy indices mark the wave as the first boss wave.
-            if (m_mySelf.MonsterTable.nEnemyIndex == 997 || m_mySelf.MonsterTable.nEnemyIndex == 998 || m_mySelf.MonsterTable.nEnemyIndex == 999
-                || m_mySelf.MonsterTable.nEnemyIndex == 2997 || m_mySelf.MonsterTable.nEnemyIndex == 2998 || m_mySelf.MonsterTable.nEnemyIndex == 2999) {
+            if (monster.MonsterUnit.monsterCardInfo.Card_index == 997 || monster.MonsterUnit.monsterCardInfo.Card_index == 998 || monster.MonsterUnit.monsterCardInfo.Card_index == 999
+                || monster.MonsterUnit.monsterCardInfo.Card_index == 2997 || monster.MonsterUnit.monsterCardInfo.Card_index == 2998 || monster.MonsterUnit.monsterCardInfo.Card_index == 2999) {
                 pInvokeWave.bIsFirstBossWaveInvoke = true;
             }
             while (!pMapManager.AddMapAction(nWaveStartIdx, pInvokeWave)) {
@@ -46,7 +46,7 @@ public class CMonsterSkillWaveInvoke : CMonsterSkill {
     }
     public override void Update() {
         if (!bWaveInvoke) {
-            CAnimatorController.e_State eState = m_mySelf.GetAnimState();
+            CAnimatorController.e_State eState = monster.GetAnimState();
             // First waits for the skill animation to begin; the skill ends once the animator
             // leaves it.
             if (eState == eWaveState) {
@@ -56,7 +56,7 @@ public class CMonsterSkillWaveInvoke : CMonsterSkill {
                 SetSkillAnimation();
             }
         } else {
-            CAnimatorController.e_State eState = m_mySelf.GetAnimState();
+            CAnimatorController.e_State eState = monster.GetAnimState();
             if (eState != eWaveState) {
                 OnDestroy();
             }

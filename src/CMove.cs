@@ -127,4 +127,6 @@ public class CMove
 		this.m_vec3TempLerpMovePosition = UnityEngine.Vector3.zero;
 		this.m_fDeceleration = 0.0f;
 	}
+
+	public UnityEngine.Vector3 m_BeforePosition = UnityEngine.Vector3.zero;		// 지난 프레임의 위치 (미사일)
 }

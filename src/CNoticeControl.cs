@@ -69,6 +69,7 @@ public class CNoticeControl : CControl
 
     public override IEnumerator LoadFromFile()
     {
+        TryLoadFromFile();
         yield return 0;
 
         // The completion flag makes loading run only once, even if this coroutine is started more
@@ -102,7 +103,7 @@ public class CNoticeControl : CControl
 
     public void DeactivateWebView()
     {
-        m_UIManager.RemovePopupUI("popup_notice");
+        pParent.RemovePopupUI("popup_notice");
         WebMediator.Hide();
         // Loading a blank page after hiding stops the old page from staying loaded in the hidden
         // web view.
@@ -213,13 +214,13 @@ public class CNoticeControl : CControl
         if (string.IsNullOrEmpty(_strKey)) return;
         if (string.IsNullOrEmpty(_strURL)) return;
 
-        if (null == m_UIManager) return;
+        if (null == pParent) return;
 
         // A texture already in memory is applied again instead of being reloaded, so calling this
         // twice with the same key never adds a duplicate entry to the dictionary.
         if (m_TextureList.ContainsKey(_strKey)) // 해당 키와 일치하는 텍스쳐 존재여부 확인
         {
-            m_UIManager.EditUITexture(_strKey, m_TextureList[_strKey]);
+            pParent.EditUITexture(_strKey, m_TextureList[_strKey]);
             return;
         }
 
@@ -240,13 +241,13 @@ public class CNoticeControl : CControl
             texture.LoadImage(aPic);
 
             m_TextureList.Add(_strKey, texture);
-            m_UIManager.EditUITexture(_strKey, m_TextureList[_strKey]);
+            pParent.EditUITexture(_strKey, m_TextureList[_strKey]);
             return;
         }
 
         // The download runs as a coroutine on the UI manager, because this control is not a
         // MonoBehaviour and cannot start coroutines itself.
-        m_UIManager.StartCoroutine(DownloadNoticeImage(_strKey, _strURL));
+        pParent.StartCoroutine(DownloadNoticeImage(_strKey, _strURL));
     }
 
     private IEnumerator DownloadNoticeImage(String _strKey, String _strURL)
@@ -265,7 +266,7 @@ public class CNoticeControl : CControl
             // The texture is cached in memory and shown before the bytes are written to disk, so
             // the picture appears even if the file write fails.
             m_TextureList.Add(_strKey, tex);
-            m_UIManager.EditUITexture(_strKey, m_TextureList[_strKey]);
+            pParent.EditUITexture(_strKey, m_TextureList[_strKey]);
 
             // OpenOrCreate does not truncate an existing file, so a shorter download written over
             // a longer file would leave its old tail bytes behind.
@@ -285,57 +286,57 @@ public class CNoticeControl : CControl
     public void ShowNoticePopup(int _iIndex = 0)
     {
         GameObject resourceNotice = (GameObject)GameObject.Instantiate(ResourceSwitcher.Load("Prefabs/UI/popup_notice"));
-        m_UIManager.AddDynamicUI(resourceNotice.transform, "Anchor");
-        m_UIManager.AddPopupUI("popup_notice(Clone)", CChildUI.EChildID.none);
-        m_UIManager.EditButtonLinkScript("Btt_notice_close", m_UIManager, UIButtonMessage.Trigger.OnClick);
-        m_UIManager.EditButtonLinkFunction("Btt_notice_close", "EH_btn_Notice_close", UIButtonMessage.Trigger.OnClick);
+        pParent.AddDynamicUI(resourceNotice.transform, "Anchor");
+        pParent.AddPopupUI("popup_notice(Clone)", CChildUI.EChildID.none);
+        pParent.EditButtonLinkScript("Btt_notice_close", pParent, UIButtonMessage.Trigger.OnClick);
+        pParent.EditButtonLinkFunction("Btt_notice_close", "EH_btn_Notice_close", UIButtonMessage.Trigger.OnClick);
 
         // ScrollView를 통해 팝업 구성
         if (_iIndex < m_WebNotice.Count)
         {
             GameObject resourceNoticeContents = (GameObject)GameObject.Instantiate(ResourceSwitcher.Load("Prefabs/UI/notice_title_element"));
-            m_UIManager.AddDynamicUI(resourceNoticeContents.transform, "notice_item_element", "");
-            m_UIManager.EditUILabelText("txt_notice_title", m_WebNotice[_iIndex].strTitle);
-            m_UIManager.EditUILabelText("txt_notice_date", m_WebNotice[_iIndex].strDate);
+            pParent.AddDynamicUI(resourceNoticeContents.transform, "notice_item_element", "");
+            pParent.EditUILabelText("txt_notice_title", m_WebNotice[_iIndex].strTitle);
+            pParent.EditUILabelText("txt_notice_date", m_WebNotice[_iIndex].strDate);
 
-            m_UIManager.EditUILabelText("txt_ok_detail", "목록보기");
-            m_UIManager.EditButtonLinkFunction("Btt_ok_detail", "EH_btn_Notice", UIButtonMessage.Trigger.OnClick);
-            m_UIManager.EditButtonLinkScript("Btt_ok_detail", m_UIManager, UIButtonMessage.Trigger.OnClick);
-            m_UIManager.SetLocalPosition("notice_title_element(Clone)", new Vector3(-3f, 147f, 3f), null);
+            pParent.EditUILabelText("txt_ok_detail", "목록보기");
+            pParent.EditButtonLinkFunction("Btt_ok_detail", "EH_btn_Notice", UIButtonMessage.Trigger.OnClick);
+            pParent.EditButtonLinkScript("Btt_ok_detail", pParent, UIButtonMessage.Trigger.OnClick);
+            pParent.SetLocalPosition("notice_title_element(Clone)", new Vector3(-3f, 147f, 3f), null);
 
 
             GameObject resourceNoticeContents2 = (GameObject)GameObject.Instantiate(ResourceSwitcher.Load("Prefabs/UI/notice_txt"));
-            m_UIManager.AddDynamicUI(resourceNoticeContents2.transform, "notice_item_element", "content");
-            m_UIManager.EditUILabelText("notice_txt(Clone)content", m_WebNotice[_iIndex].strInfo);
-            m_UIManager.EditScale("notice_txt(Clone)content", new Vector3(16, 16));
+            pParent.AddDynamicUI(resourceNoticeContents2.transform, "notice_item_element", "content");
+            pParent.EditUILabelText("notice_txt(Clone)content", m_WebNotice[_iIndex].strInfo);
+            pParent.EditScale("notice_txt(Clone)content", new Vector3(16, 16));
 
-            m_UIManager.SetLocalPosition("notice_txt(Clone)content", new Vector3(-338f, 107f, 0), null);
+            pParent.SetLocalPosition("notice_txt(Clone)content", new Vector3(-338f, 107f, 0), null);
 
             // The body label's height plus a 50-unit gap is where the first picture starts.
             // Example: a 300-high label gives 350, and a 200-high picture is then centred at 147 -
             // (350 + 100) = -303.
-            float fLabelHeight = m_UIManager.GetUILabelHeight("notice_txt(Clone)content");
+            float fLabelHeight = pParent.GetUILabelHeight("notice_txt(Clone)content");
             fLabelHeight += 50.0f;
 
             for (int i = 0; i < m_WebNotice[_iIndex].strImageInfo.Count; i++)
             {
                 GameObject resourceNoticePic = (GameObject)GameObject.Instantiate(ResourceSwitcher.Load("Prefabs/UI/notice_pic"));
-                m_UIManager.AddDynamicUI(resourceNoticePic.transform, "notice_item_element", i.ToString());
+                pParent.AddDynamicUI(resourceNoticePic.transform, "notice_item_element", i.ToString());
                 if (m_TextureList.ContainsKey(m_WebNotice[_iIndex].strImageInfo[i].strName))
                 {
                     Texture2D texture = m_TextureList[m_WebNotice[_iIndex].strImageInfo[i].strName];
-                    m_UIManager.EditUITexture("notice_pic(Clone)" + i, texture);
+                    pParent.EditUITexture("notice_pic(Clone)" + i, texture);
                     // The sprite is scaled to the texture's pixel size, so the picture keeps its
                     // source dimensions.
-                    m_UIManager.EditScale("notice_pic(Clone)" + i, new Vector3(texture.width, texture.height, 0));
-                    m_UIManager.SetLocalPosition("notice_pic(Clone)" + i, new Vector3(-3.0f, 147f - (fLabelHeight + (texture.height / 2)), 0), null);
+                    pParent.EditScale("notice_pic(Clone)" + i, new Vector3(texture.width, texture.height, 0));
+                    pParent.SetLocalPosition("notice_pic(Clone)" + i, new Vector3(-3.0f, 147f - (fLabelHeight + (texture.height / 2)), 0), null);
                     // Each picture moves the running height down by its own height plus a 10-unit
                     // gap; pictures whose texture is not loaded yet take no space.
                     fLabelHeight += (texture.height + 10);
                 }
             }
 
-            GameObject collider = m_UIManager.GetUI("notice_item_element").gameObject;
+            GameObject collider = pParent.GetUI("notice_item_element").gameObject;
             BoxCollider boxCollider = (BoxCollider)collider.GetComponent(typeof(BoxCollider));
             // The collider is sized to the total content height and its centre is moved down by
             // half of it, so the collider reaches from the top of the item down over all the
@@ -344,33 +345,33 @@ public class CNoticeControl : CControl
             boxCollider.center = new Vector3(boxCollider.center.x, -(fLabelHeight / 2f), boxCollider.center.z);
         }
 
-        m_UIManager.SetUIGridRepositionNow("notice_grid", true);
+        pParent.SetUIGridRepositionNow("notice_grid", true);
     }
 
     private void ShowNoticeListPopup()
     {
         GameObject resourceNoticeList = (GameObject)GameObject.Instantiate(ResourceSwitcher.Load("Prefabs/UI/popup_notice_list"));
-        m_UIManager.AddDynamicUI(resourceNoticeList.transform, "Anchor");
-        m_UIManager.AddPopupUI("popup_notice_list(Clone)", CChildUI.EChildID.none);
+        pParent.AddDynamicUI(resourceNoticeList.transform, "Anchor");
+        pParent.AddPopupUI("popup_notice_list(Clone)", CChildUI.EChildID.none);
 
-        m_UIManager.EditButtonLinkScript("Btt_notice_close", m_UIManager, UIButtonMessage.Trigger.OnClick);
-        m_UIManager.EditButtonLinkFunction("Btt_notice_close", "EH_btn_Notice_close", UIButtonMessage.Trigger.OnClick);
+        pParent.EditButtonLinkScript("Btt_notice_close", pParent, UIButtonMessage.Trigger.OnClick);
+        pParent.EditButtonLinkFunction("Btt_notice_close", "EH_btn_Notice_close", UIButtonMessage.Trigger.OnClick);
 
 
         for (int i = 0; i < m_WebNotice.Count; i++)
         {
             GameObject resourceNoticeList2 = (GameObject)GameObject.Instantiate(ResourceSwitcher.Load("Prefabs/UI/notice_title_element"));
-            m_UIManager.AddDynamicUI(resourceNoticeList2.transform, "notice_grid", i.ToString());
-            m_UIManager.EditUILabelText("txt_notice_title" + i, m_WebNotice[i].strTitle);
-            m_UIManager.EditUILabelText("txt_notice_date" + i, m_WebNotice[i].strDate);
-            m_UIManager.EditButtonLinkFunction("Btt_ok_detail" + i, "EH_btn_Detail", UIButtonMessage.Trigger.OnClick);
-            m_UIManager.EditButtonLinkScript("Btt_ok_detail" + i, m_UIManager, UIButtonMessage.Trigger.OnClick);
+            pParent.AddDynamicUI(resourceNoticeList2.transform, "notice_grid", i.ToString());
+            pParent.EditUILabelText("txt_notice_title" + i, m_WebNotice[i].strTitle);
+            pParent.EditUILabelText("txt_notice_date" + i, m_WebNotice[i].strDate);
+            pParent.EditButtonLinkFunction("Btt_ok_detail" + i, "EH_btn_Detail", UIButtonMessage.Trigger.OnClick);
+            pParent.EditButtonLinkScript("Btt_ok_detail" + i, pParent, UIButtonMessage.Trigger.OnClick);
             // The row index is stored on each detail button so that one handler can tell which
             // notice row was clicked.
-            m_UIManager.SetUIData("Btt_ok_detail" + i, i, UIButtonMessage.Trigger.OnClick);
+            pParent.SetUIData("Btt_ok_detail" + i, i, UIButtonMessage.Trigger.OnClick);
         }
 
-        m_UIManager.SetUIGridRepositionNow("notice_grid", true);
+        pParent.SetUIGridRepositionNow("notice_grid", true);
     }
 
     public void ShowEventPopup(int _iIndex = 0)
@@ -379,17 +380,17 @@ public class CNoticeControl : CControl
         if (_iIndex < m_WebEvent.Count)
         {
             GameObject resourceNoticeList = (GameObject)GameObject.Instantiate(ResourceSwitcher.Load("Prefabs/UI/popup_notice_list"));
-            m_UIManager.AddDynamicUI(resourceNoticeList.transform, "Anchor");
+            pParent.AddDynamicUI(resourceNoticeList.transform, "Anchor");
             // The instance name is used here instead of a fixed "(Clone)" string, so this follows
             // whatever name Instantiate gives the object.
-            m_UIManager.AddPopupUI(resourceNoticeList.transform.name, CChildUI.EChildID.none);
-            m_UIManager.EditButtonLinkScript("Btt_event_close", m_UIManager, UIButtonMessage.Trigger.OnClick);
-            m_UIManager.EditButtonLinkFunction("Btt_event_close", "EH_btn_Event_close", UIButtonMessage.Trigger.OnClick);
+            pParent.AddPopupUI(resourceNoticeList.transform.name, CChildUI.EChildID.none);
+            pParent.EditButtonLinkScript("Btt_event_close", pParent, UIButtonMessage.Trigger.OnClick);
+            pParent.EditButtonLinkFunction("Btt_event_close", "EH_btn_Event_close", UIButtonMessage.Trigger.OnClick);
 
             // The dictionary indexer throws if the banner has not finished downloading yet, and
             // the popup has already been added by then.
             Texture2D texture = m_TextureList[m_WebEvent[_iIndex].strImageName];
-            m_UIManager.EditUITexture("popup_bg_event", texture);
+            pParent.EditUITexture("popup_bg_event", texture);
         }
     }
 }

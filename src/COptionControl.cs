@@ -106,6 +106,7 @@ public class COptionControl : CControl
 
     public override IEnumerator LoadFromFile()
     {
+        TryLoadFromFile();
         yield return 0;
 
         if( false == GetLoadFromFileComplete())
@@ -129,20 +130,20 @@ public class COptionControl : CControl
         switch (m_eSound)
         {
             case E_SOUND.SOUND_ON: // 사운드
-                if (null != m_UIManager) m_UIManager.EditUILabelText("txt_sound", "켜짐");
+                if (null != pParent) pParent.EditUILabelText("txt_sound", "켜짐");
                 break;
             case E_SOUND.SOUND_OFF:
-                if (null != m_UIManager) m_UIManager.EditUILabelText("txt_sound", "꺼짐");
+                if (null != pParent) pParent.EditUILabelText("txt_sound", "꺼짐");
                 break;
         }
 
         switch (m_eMessage)
         {
             case E_MESSAGE.MESSAGE_ON:
-                if (null != m_UIManager) m_UIManager.EditUILabelText("txt_message", "켜짐");
+                if (null != pParent) pParent.EditUILabelText("txt_message", "켜짐");
                 break;
             case E_MESSAGE.MESSAGE_OFF:
-                if (null != m_UIManager) m_UIManager.EditUILabelText("txt_message", "꺼짐");
+                if (null != pParent) pParent.EditUILabelText("txt_message", "꺼짐");
                 break;
         }
     }
@@ -217,9 +218,9 @@ public class COptionControl : CControl
         CSoundControl cSound = (CSoundControl)CSingleton<CClient>.Instance.Control(EControlID.CI_SOUND_CONTROL);
         cSound.FXMute(!GetFXSoundOn());
 
-        if (null != m_UIManager)
+        if (null != pParent)
         {
-            m_UIManager.SetAllAudioSourceMute(!GetFXSoundOn());
+            pParent.SetAllAudioSourceMute(!GetFXSoundOn());
         }
     }
 
@@ -259,7 +260,7 @@ public class COptionControl : CControl
     {
         CLanguageControl cLang = (CLanguageControl)CSingleton<CClient>.Instance.Control(EControlID.CI_LANG_CONTROL);
         cLang.SetDefaultLang(m_eLang);
-        if (null != m_UIManager) m_UIManager.EditLanguageText();
+        if (null != pParent) pParent.EditLanguageText();
     }
 
     public void SetMessage()

@@ -23,9 +23,7 @@ public class CPatchUI : CUI
 		IgaworksUnityPluginAOS.Adpopcorn.setAdpopcornOfferwallEventListener();
 		IgaworksUnityPluginAOS.Adpopcorn.setSensorLandscapeEnable(true);
 		
-		m_kClient = CDefine.ClientInstance;
-
-		CSingleton<CState>.Instance.m_GameState = CState.GAME_STATE.GAME_STATE_PATCH;
+		CSingleton<CState>.Instance.GameState = CState.GAME_STATE.GAME_STATE_PATCH;
 		ResourceSwitcher.Init();
 
 		InitUI();
@@ -36,28 +34,28 @@ public class CPatchUI : CUI
 
 		// Load Language
 		CLanguageControl kLC = ( CLanguageControl )CSingleton<CClient>.Instance.Control( CControl.EControlID.CI_LANG_CONTROL );
-		kLC.m_CallSystem = this;
+		kLC.pParent = this;
 		StartCoroutine( kLC.LoadFromFile() );
 		
 		CShopControl kSC = ( CShopControl )CSingleton<CClient>.Instance.Control( CControl.EControlID.CI_SHOP_CONTROL );
-		kSC.m_CallSystem = this;
+		kSC.pParent = this;
 		StartCoroutine( kSC.LoadFromFile() );
 		
 		// Load Sound
 		CSoundControl kAC = ( CSoundControl )CSingleton<CClient>.Instance.Control( CControl.EControlID.CI_SOUND_CONTROL );
-		kAC.m_CallSystem = this;
+		kAC.pParent = this;
 		
 		COptionControl kOC = ( COptionControl )CSingleton<CClient>.Instance.Control( CControl.EControlID.CI_OPTION_CONTROL );
-		kOC.m_CallSystem = this;
+		kOC.pParent = this;
 
 		kOC.SetLang();
 
-		AndroidManager.Instance.onDefaultLanguageEvent     =       onDefaultLanguage;
-		AndroidManager.Instance.onCheckNetworkStateEvent     =      onCheckNetworkStatePatch;
-		AndroidManager.Instance.onCheckVersionEvent     =      onCheckVersion;
-		AndroidManager.Instance.onCheckSignEvent        =      onCheckSign;
-		AndroidManager.Instance.onCheckLVLEvent         =      onCheckLVL;
-		AndroidManager.Instance.onCheckLicenseNaverEvent =      onCheckLicenseNaver;
+		AndroidManager.Instance.onDefaultLanguageAction     =       onDefaultLanguage;
+		AndroidManager.Instance.netWorkPatchAction     =      onCheckNetworkStatePatch;
+		AndroidManager.Instance.onCheckVersionAction     =      onCheckVersion;
+		AndroidManager.Instance.onCheckSignAction        =      onCheckSign;
+		AndroidManager.Instance.onCheckLVLAction         =      onCheckLVL;
+		AndroidManager.Instance.onCheckAuthAction =      onCheckLicenseNaver;
 	}
 
 	void Start () 
@@ -71,15 +69,15 @@ public class CPatchUI : CUI
 		float fRatio = (float)Screen.height / (float)Screen.width;
 		if (fRatio > 0.6f)
 		{
-			float fWidh = Screen.width / CDefine.UIDefaultScreenSize.x;
+			float fWidh = Screen.width / CDefine.m_vUIScreenSize.x;
 			int width = Screen.width;
-			int height = (int)(CDefine.UIDefaultScreenSize.y * fWidh);
+			int height = (int)(CDefine.m_vUIScreenSize.y * fWidh);
 			Screen.SetResolution(width, height, false);
 		}
 		else if (fRatio < 0.6f)
 		{
-			float fHeight = Screen.height / CDefine.UIDefaultScreenSize.y;
-			int width = (int)(CDefine.UIDefaultScreenSize.x * fHeight);
+			float fHeight = Screen.height / CDefine.m_vUIScreenSize.y;
+			int width = (int)(CDefine.m_vUIScreenSize.x * fHeight);
 			int height = Screen.height;
 			Screen.SetResolution(width, height, false);
 		}
@@ -137,7 +135,7 @@ public class CPatchUI : CUI
 
 				case CState.E_PATCH_STATE.termsCheck: 
 				{
-					if( CSingleton<CGlobalUI>.Instance.m_bTerms == false ) 
+					if( CSingleton<CGlobalUI>.Instance.bAccountTermAgree == false ) 
 					{
 						ActiveUI("term_Panel", true, true);
 						CSingleton<CState>.Instance.m_eNewPatchState = CState.E_PATCH_STATE.max;
@@ -162,7 +160,7 @@ public class CPatchUI : CUI
 								if(!CSingleton<CState>.Instance.GetTryDeviceCheck(CState.e_deviceCheck.defaultLanguage))
 								{
 									CSingleton<CState>.Instance.SetTryDeviceCheck(CState.e_deviceCheck.defaultLanguage, true, this);
-									if(!CSingleton<CGlobalUI>.Instance.m_bDefaultLanguage)
+									if(!CSingleton<CGlobalUI>.Instance.bDefaultSystemLanguage)
 									{
 										AndroidManager.Instance.requestDefaultLanguage();
 									}
@@ -271,7 +269,7 @@ public class CPatchUI : CUI
 				
 				case CState.E_PATCH_STATE.versionCheck: 
 				{
-					if(ResourceSwitcher.eMode.eAssetbundle == ResourceSwitcher._mode)
+					if(ResourceSwitcher.eMode.eAssetbundle == ResourceSwitcher.Mode)
 					{
 						CLanguageControl kLC = ( CLanguageControl )CSingleton<CClient>.Instance.Control( CControl.EControlID.CI_LANG_CONTROL );
 
@@ -304,7 +302,7 @@ public class CPatchUI : CUI
 								{
 									_prevProgressTime = Time.time;
 
-									if( _prevLoadingString != string.Empty && _prevProgress == ResourceSwitcher._progress && _prevLoadingString == ResourceSwitcher._strId )
+									if( _prevLoadingString != string.Empty && _prevProgress == ResourceSwitcher.CompletedProccessValue && _prevLoadingString == ResourceSwitcher._strId )
 									{
 										StopAllCoroutines();
 										isDoneVersionCheck = false;
@@ -315,7 +313,7 @@ public class CPatchUI : CUI
 									}
 									else
 									{
-										_prevProgress = ResourceSwitcher._progress;
+										_prevProgress = ResourceSwitcher.CompletedProccessValue;
 										_prevLoadingString = ResourceSwitcher._strId;
 									}
 								}
@@ -340,7 +338,7 @@ public class CPatchUI : CUI
 						_prevProgress = 0;
 						_prevLoadingString = string.Empty;
 
-						if(ResourceSwitcher.eMode.eAssetbundle == ResourceSwitcher._mode)
+						if(ResourceSwitcher.eMode.eAssetbundle == ResourceSwitcher.Mode)
 							ActiveUI("progress_bar_set", true, true);
 
 						EditUILabelText("txt_loading", ResourceSwitcher._message);
@@ -352,7 +350,7 @@ public class CPatchUI : CUI
 
 				case CState.E_PATCH_STATE.fileCheck: 
 				{
-					if(ResourceSwitcher.eMode.eAssetbundle == ResourceSwitcher._mode)
+					if(ResourceSwitcher.eMode.eAssetbundle == ResourceSwitcher.Mode)
 					{
 						CLanguageControl kLC = ( CLanguageControl )CSingleton<CClient>.Instance.Control( CControl.EControlID.CI_LANG_CONTROL );
 						
@@ -386,7 +384,7 @@ public class CPatchUI : CUI
 								{
 									_prevProgressTime = Time.time;
 									
-									if( _prevLoadingString != string.Empty && _prevProgress == ResourceSwitcher._progress&& _prevLoadingString == ResourceSwitcher._strId )
+									if( _prevLoadingString != string.Empty && _prevProgress == ResourceSwitcher.CompletedProccessValue&& _prevLoadingString == ResourceSwitcher._strId )
 									{
 										StopAllCoroutines();
 										isDonePatch = false;
@@ -397,14 +395,14 @@ public class CPatchUI : CUI
 									}
 									else
 									{
-										_prevProgress = ResourceSwitcher._progress;
+										_prevProgress = ResourceSwitcher.CompletedProccessValue;
 										_prevLoadingString = ResourceSwitcher._strId;
 									}
 								}
 							}
 
-							EditUISpriteFillAmount("progress_bar", ResourceSwitcher._progress);
-							EditUISpriteFillAmount("progress_bar_total", ResourceSwitcher._totalProgress);
+							EditUISpriteFillAmount("progress_bar", ResourceSwitcher.CompletedProccessValue);
+							EditUISpriteFillAmount("progress_bar_total", ResourceSwitcher.TotalProccessValue);
 							EditUILabelText("txt_loading", ResourceSwitcher._message);
 						}
 					}
@@ -418,7 +416,7 @@ public class CPatchUI : CUI
 					// if complete patch download
 					if ( ResourceSwitcher._bdoneDownloadPatch == true )
 					{
-						if(ResourceSwitcher.eMode.eAssetbundle == ResourceSwitcher._mode)
+						if(ResourceSwitcher.eMode.eAssetbundle == ResourceSwitcher.Mode)
 							ActiveUI("progress_bar_set", false, true);
 
 						CSingleton<CState>.Instance.m_eNewPatchState = CState.E_PATCH_STATE.kakao;
@@ -439,7 +437,7 @@ public class CPatchUI : CUI
 					
 					CSingleton<CGlobalUI>.Instance.NGUIPopupSetEmpty( kLC.GetText( 10006045 ), this );
 
-					CFileControl.e_LoginType _loginType = CSingleton<CFileControl>.Instance.m_eLoginType;
+					CFileControl.e_LoginType _loginType = CSingleton<CFileControl>.Instance.eLoginType;
 					switch( _loginType )
 					{
 						case CFileControl.e_LoginType.goole:
@@ -480,7 +478,7 @@ public class CPatchUI : CUI
 	void Login_Guest_OK()
 	{
 		RemovePopupUI("popup_set_ok_no(Clone)");
-		CSingleton<CFileControl>.Instance.m_eLoginType = CFileControl.e_LoginType.guest;
+		CSingleton<CFileControl>.Instance.eLoginType = CFileControl.e_LoginType.guest;
 		CSingleton<CFileControl>.Instance.SaveAccount();
 
 		onFriendsComplete();
@@ -491,9 +489,9 @@ public class CPatchUI : CUI
 	void EH_btn_AccountOK()
 	{
 		bool bCheck = true;
-		CSingleton<CGlobalUI>.Instance.m_bTerms = GetUICheckbox( "terms_Checkbox" ) == true && GetUICheckbox( "users_Checkbox" ) == bCheck;
+		CSingleton<CGlobalUI>.Instance.bAccountTermAgree = GetUICheckbox( "terms_Checkbox" ) == true && GetUICheckbox( "users_Checkbox" ) == bCheck;
 		
-		if( CSingleton<CGlobalUI>.Instance.m_bTerms == true )
+		if( CSingleton<CGlobalUI>.Instance.bAccountTermAgree == true )
 		{
 			ActiveUI("term_Panel", false, true);
 			CSingleton<CState>.Instance.m_eNewPatchState = CState.E_PATCH_STATE.versionCheck;
@@ -520,7 +518,7 @@ public class CPatchUI : CUI
 		CLanguageControl kLC = ( CLanguageControl )CSingleton<CClient>.Instance.Control( CControl.EControlID.CI_LANG_CONTROL );
 		CSingleton<CGlobalUI>.Instance.NGUIPopupSetEmpty( kLC.GetText( 10006045 ), this );
 
-		StartCoroutine( LoadScene( CDefine.TargetSceneObject, 0.0f ) );
+		StartCoroutine( LoadScene( CDefine.SCENENAME_TITLE, 0.0f ) );
 	}
 
 	void OpenQuitPopup()
@@ -556,11 +554,11 @@ public class CPatchUI : CUI
 	{
 		CLanguageControl kLC = ( CLanguageControl )CSingleton<CClient>.Instance.Control( CControl.EControlID.CI_LANG_CONTROL );
 		COptionControl kOC = ( COptionControl )CSingleton<CClient>.Instance.Control( CControl.EControlID.CI_OPTION_CONTROL );
-		kOC.m_eLanguageCode = kLC.GetLanguageCode(name);
-		kOC.m_CallSystem = this;
+		kOC.Lang = kLC.GetLanguageCode(name);
+		kOC.pParent = this;
 		kOC.SetLang();
 
-		CSingleton<CGlobalUI>.Instance.m_bDefaultLanguage = true;
+		CSingleton<CGlobalUI>.Instance.bDefaultSystemLanguage = true;
 		CSingleton<CState>.Instance.SetReceiveDeviceCheck(CState.e_deviceCheck.defaultLanguage, true, this);
 	}
 
@@ -653,7 +651,7 @@ public class CPatchUI : CUI
 			testForm.AddField("platform", Application.platform.ToString());
 			testForm.AddField("identifier", "com.calmetro.demonghunter.pay");
 			
-			WWW testData = new WWW ("http://203.0.113.10/log/lvl.php", testForm);
+			WWW testData = new WWW (CDefine.SERVER_URL + "/log/lvl.php", testForm);
 		}else{
 			CSingleton<CState>.Instance.SetReceiveDeviceCheck(CState.e_deviceCheck.checkLVL, true, this);
 		}
@@ -688,7 +686,7 @@ public class CPatchUI : CUI
 			testForm.AddField("platform", Application.platform.ToString());
 			testForm.AddField("identifier", "com.calmetro.demonghunter.pay_naver");
 			
-			WWW testData = new WWW ("http://203.0.113.10/log/lvl.php", testForm);
+			WWW testData = new WWW (CDefine.SERVER_URL + "/log/lvl.php", testForm);
 		}else{
 			CSingleton<CState>.Instance.SetReceiveDeviceCheck(CState.e_deviceCheck.checkLVL, true, this);
 		}

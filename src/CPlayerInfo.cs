@@ -32,6 +32,27 @@ public class CPlayerInfo : CUnitInfo
     public bool m_bTriggerHPDecreaseBoundaryFlag;
     public bool m_bOriginalTriggerHPDecreaseBoundaryFlag;
     public bool m_bHPDecreaseDelayHealOneTime;
+    public bool m_bTriggerHPDecreaseBoundaryFlagState;
+
+    /// <summary>
+    /// The hero's stats and bonuses as CCharacter.ResetStatsPoint sets them from its level, upgrades
+    /// and relics.
+    /// </summary>
+    public float buffDamage, magicDefenseRate, mobilityRate, skillDamage, otherDamage, effectRate, escapeCount, buffTime;
+    public byte skillPoint;
+    public float criticalDmg, hpPotionLevel, skillDmgReduce, skillDmgUp, criticalUp, hpBurning, meleeDamageReduce, rangeDamageReduce, damageReduce, bloodHp, spDecrease;
+    public float escapeSubtract, buffTimeUp, avoidCoolDown, hpPotionIncrease, spMaxUp, spRegen, attackPointUp, magicPointUp, defenseRateUp, hpMaxUp, attackUp, defenseUp, damageReflect;
+    public bool IsSpUpgrade, Score;
+    public float scoreUpgrade, goldIncUpgrade, combDamageTime, healingTime, cloakskillUpgrade;
+    public bool cloak, berserker, ars, avoid;
+    /// <summary>
+    /// Gold before the last gain (the gold counter counts up from it).
+    /// </summary>
+    public int perGold;
+    /// <summary>
+    /// Rates the lobby shows: aim, move range, critical chance (%), HP recovery and cool time.
+    /// </summary>
+    public float AIM_ORIGIN, m_flMoveRange, m_flCriChance, duw, m_flConstCool;
 
     /// <summary>
     /// Exp, gold, gauges and other run values are stored offset by the CDefine base (NOT_USE_CODE
@@ -537,9 +558,9 @@ public class CPlayerInfo : CUnitInfo
     {
         for (int i = 0; i < m_listSkillPassive.Count; i++)
         {
-            if (m_listSkillPassive[i].m_eInvokeType == eType)
+            if (m_listSkillPassive[i].invokeType == eType)
             {
-                if (m_listSkillPassive[i].m_iInvokeValue >= value)
+                if (m_listSkillPassive[i].nArgument >= value)
                 {
                     return m_listSkillPassive[i];
                 }
@@ -955,4 +976,38 @@ public class CPlayerInfo : CUnitInfo
             m_fMaxMP = CDefine.NOT_USE_FLOAT_ZERO + value;
         }
     }
+
+    public float CriticalDamage;        // 크리티컬 데미지 (물약으로 오름)
+    public float MonsterDef;            // 몬스터 공격 방어 (물약으로 오름)
+    public float dxr;
+
+    // 연속 공격 예약 (공격 모션 40% 이후 입력)
+    public bool attack_2, attack_3, attack_4, attack5;
+    public bool isNormalAttack;         // 일반 공격중
+    public float mp;                    // 현재 마나
+    public float elapsedAttackTime;     // 공격 후 경과 시간
+    public float elapsedRollCount;      // 구르기 쿨 (rollMaxCount 이상이면 가능)
+    public float rollMaxCount;
+    public float dashApplyMaxDistance;  // 대쉬 가능 최대 거리
+    public int dashMonsterUID;          // 대쉬 대상
+    // 클리어 조건 (스킬 미사용, 무피격, 대쉬만)
+    public bool m_bNoSkillFlag, m_bNoDamageFlag, m_bNoJumpDodgeFlag;
+
+    // 유저 유닛 동작 (CAnimatorUser)
+    public float m_fSpeed = 1f;                     // 기본 모션 속도
+    public float m_fUserUnitRunningSpeed;           // 달리기 모션 속도 (0: 기본)
+    public float m_fUserUnitRollSpeed = 1f;         // 구르기 모션 배율
+    public bool m_bRollMoveX;
+    public bool m_bStop;
+    public byte m_iArrowCount;                      // 남은 화살
+    public float m_fShootingRange;                  // 자동 조준 거리
+    public int m_iAttackCount;
+    public bool m_bMagicBarrierAbsorbed;
+    public List<int> m_listHitUnitNum = new List<int>();   // 이번 공격에 맞은 유닛
+    public float m_fHitInvincibilityEndTime;
+    public float m_fDamageInvincibilityEndTime;
+    public float m_fRecoverHP;                      // 10초마다 회복
+    public bool bAuto, bAutoPair;                   // 자동 전투
+    public float nLastSaveHp;                       // 레벨업 직전 HP
+    public float nLevelUpChecker;                   // 레벨업 연출 끝 시간
 }

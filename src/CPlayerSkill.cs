@@ -124,18 +124,18 @@ public abstract class CPlayerSkill
         m_stSI          = stSI;
         m_EquipSkill    = cES;
 
-        if (m_cOwnerUnit.m_eType == CUnit.e_UnitType.user)
+        if (m_cOwnerUnit.UnitType == CUnit.e_UnitType.user)
         {
             m_stSL = new stSkillLevel();
-            if (m_cOwnerUnit.m_cManager.m_cPlayData.CheckCharacter(m_cOwnerUnit.m_cInfo.Kind))
+            if (m_cOwnerUnit.User.eUserInfo.CheckCharacter(m_cOwnerUnit.User.eUserInfo.nCharacterNo))
             {
-                CCharacter o = m_cOwnerUnit.m_cManager.m_cPlayData.GetCharacter(m_cOwnerUnit.m_cInfo.Kind);
+                CCharacter o = m_cOwnerUnit.User.eUserInfo.GetCharacter(m_cOwnerUnit.User.eUserInfo.nCharacterNo);
 
-                byte level = o.GetSkillLevel(stSI.m_iID);
+                byte level = o.GetSkillLevel(stSI.skill_index);
 
                 // The level value is used directly as the list index, so m_listSkillLevel needs an
                 // entry for every level a character can reach.
-                m_stSL = stSI.m_listSkillLevel[level];
+                m_stSL = stSI.bonusInfo[level];
             }
         }
     }
@@ -143,10 +143,10 @@ public abstract class CPlayerSkill
     public void StartEffect()
     {
         CVisualManager cVM = (CVisualManager)Manager(CManager.EManagerID.MI_START_INIT);
-        CVisual cV = cVM.AddNotUseVisual(m_stSI.m_iSkillEffectActive, false);
+        CVisual cV = cVM.AddNotUseVisual(m_stSI.strStartEffect, false);
         if (cV != null)
         {
-            cVM.Attach(m_cOwnerUnit.m_iObjectIndex, cV.m_iObjectIndex, m_cOwnerUnit.m_cPreObject.m_cModel.name);
+            cVM.Attach(m_cOwnerUnit.Visual.nVisualIndex, cV.nVisualIndex, m_cOwnerUnit.Visual.m_fxRoot.name);
 
             CTriggerManager cTM = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
             float useTime = 0.0f;
@@ -154,7 +154,7 @@ public abstract class CPlayerSkill
             // duration falls back to 2 seconds.
             if (useTime == 0.0f)
             {
-                useTime = cVM.GetParticleDurationTime(cV.m_iObjectIndex);
+                useTime = cVM.GetParticleDurationTime(cV.nVisualIndex);
             }
 
             if (useTime == 0.0f)
@@ -163,24 +163,24 @@ public abstract class CPlayerSkill
             }
 
             // The trigger turns the one-shot active effect off after its duration.
-            cTM.CreateTrigger(new CTriggerSetUseVisual(Time.time + useTime, 0.0f, cV.m_iObjectIndex, false));
+            cTM.CreateTrigger(new CTriggerSetUseVisual(Time.time + useTime, 0.0f, cV.nVisualIndex, false));
         }
 
         CSoundManager cSM = (CSoundManager)Manager(CManager.EManagerID.MI_SOUND_MANAGER);
-        cSM.Play(m_stSI.m_iSound, false);
+        cSM.Play(m_stSI.strStartSound, false);
 
-        cV = cVM.AddNotUseVisual(m_stSI.m_iSkillEffectLoop, false);
+        cV = cVM.AddNotUseVisual(m_stSI.strArrowEffect, false);
         if (cV != null)
         {
             // The collider on the loop effect is disabled so the attached visual does not take
             // part in collisions.
-            if (cV.m_cModel.GetComponent<Collider>() != null)
+            if (cV.m_fxRoot.GetComponent<Collider>() != null)
             {
-                cV.m_cModel.GetComponent<Collider>().enabled = false;
+                cV.m_fxRoot.GetComponent<Collider>().enabled = false;
             }
 
-            cVM.Attach(m_cOwnerUnit.m_iObjectIndex, cV.m_iObjectIndex, "ArrowSocket");
-            m_nVisualArrow = cV.m_iObjectIndex;
+            cVM.Attach(m_cOwnerUnit.Visual.nVisualIndex, cV.nVisualIndex, "ArrowSocket");
+            m_nVisualArrow = cV.nVisualIndex;
         }
     }
 
@@ -201,15 +201,15 @@ public abstract class CPlayerSkill
     {
         CMissileManager cMM = (CMissileManager)Manager(CManager.EManagerID.MI_MISSILE_MANAGER);
 
-        stMissileInfo stMI = cMM.GetMissileInfo(m_stSL.m_iDamageIndex);
-        if( stMI.m_iModelID == 0 )
+        stMissileInfo stMI = cMM.GetMissileInfo(m_stSL.nMissileIndex);
+        if( stMI.m_nKey == 0 )
         {
             return;
         }
 
         // The missile is aimed 100 units along the ray from its origin.
-        cMM.CreateMissile(m_cOwnerUnit, ray.origin + ray.direction * 100.0f, stMI.m_iModelID, stMI.m_fDeletionSpeed, 
-            m_stSI.m_iID, Time.time, "ArrowSocket", Vector3.zero, ray.origin, CUnit.e_UnitType.user);
+        cMM.CreateMissile(m_cOwnerUnit, ray.origin + ray.direction * 100.0f, stMI.m_nKey, stMI.m_SoundStart, 
+            m_stSI.skill_index, Time.time, "ArrowSocket", Vector3.zero, ray.origin, CUnit.e_UnitType.user);
     }
 
     /// <summary>
@@ -218,12 +218,12 @@ public abstract class CPlayerSkill
     /// </summary>
     public void ShootAfterProcess()
     {
-        if (m_cOwnerUnit.m_iPlayerIndex == CSingleton<CClient>.Instance.m_cPlayer.m_iPlayerIndex)
+        if (m_cOwnerUnit.User == CSingleton<CClient>.Instance.eUser)
         {
             CUIManager cUI = (CUIManager)Manager(CManager.EManagerID.MI_UI_MANAGER);
-            cUI.m_cUI_SkillButton.RevertOriginalColor("round_ring" + m_EquipSkill.m_bSlotIndex + "_0", true);
-            cUI.m_cUI_SkillButton.RevertOriginalColor("round_ring" + m_EquipSkill.m_bSlotIndex + "_1", true);
-            cUI.m_cUI_SkillButton.RevertOriginalColor("skill_bar_fill" + m_EquipSkill.m_bSlotIndex, true);
+            cUI.m_clUIInfo.RevertOriginalColor("round_ring" + m_EquipSkill.m_bSlotIndex + "_0", true);
+            cUI.m_clUIInfo.RevertOriginalColor("round_ring" + m_EquipSkill.m_bSlotIndex + "_1", true);
+            cUI.m_clUIInfo.RevertOriginalColor("skill_bar_fill" + m_EquipSkill.m_bSlotIndex, true);
 
         }
 
@@ -260,30 +260,30 @@ public abstract class CPlayerSkill
         }
 
         // 0xff means no slot is in use, matching the field's initial value.
-        m_cOwnerUnit.m_cPlayerInfo.m_bUseSkillSlot = 0xff;
+        m_cOwnerUnit.PlayerUnit.m_bUseSkillSlot = 0xff;
     }
 
     public void ShootFailProcess()
     {
         // Skills with the extent-ready flag keep their button and slot state when the shot fails.
-        if (m_stSI.m_bExtentReady)
+        if (m_stSI.bAvoidInactive)
             return;
 
-        if (m_cOwnerUnit.m_iPlayerIndex == CSingleton<CClient>.Instance.m_cPlayer.m_iPlayerIndex)
+        if (m_cOwnerUnit.User == CSingleton<CClient>.Instance.eUser)
         {
             CUIManager cUI = (CUIManager)Manager(CManager.EManagerID.MI_UI_MANAGER);
-            cUI.m_cUI_SkillButton.RevertOriginalColor("round_ring" + m_EquipSkill.m_bSlotIndex + "_0", true);
-            cUI.m_cUI_SkillButton.RevertOriginalColor("round_ring" + m_EquipSkill.m_bSlotIndex + "_1", true);
-            cUI.m_cUI_SkillButton.RevertOriginalColor("skill_bar_fill" + m_EquipSkill.m_bSlotIndex, true);
+            cUI.m_clUIInfo.RevertOriginalColor("round_ring" + m_EquipSkill.m_bSlotIndex + "_0", true);
+            cUI.m_clUIInfo.RevertOriginalColor("round_ring" + m_EquipSkill.m_bSlotIndex + "_1", true);
+            cUI.m_clUIInfo.RevertOriginalColor("skill_bar_fill" + m_EquipSkill.m_bSlotIndex, true);
         }
 
         CVisualManager cVM = (CVisualManager)Manager(CManager.EManagerID.MI_START_INIT);
         cVM.SetUseVisual(m_nVisualArrow, false);
         m_nVisualArrow = 0;
 
-        m_cOwnerUnit.m_cPlayerInfo.m_bUseSkillSlot = 0xff;
+        m_cOwnerUnit.PlayerUnit.m_bUseSkillSlot = 0xff;
 
-        if (m_cOwnerUnit.m_cInfo.Kind == 1)
+        if (m_cOwnerUnit.User.eUserInfo.nCharacterNo == 1)
         {
             m_cOwnerUnit.SetAnimSubState(0.0f);
         }

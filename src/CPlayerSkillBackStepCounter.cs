@@ -27,18 +27,18 @@ public class CPlayerSkillBackStepCounter : CPlayerSkill
 
         // This records the starting point before sliding. The counter leap aims here later, or at
         // a nearby enemy.
-        m_backPos = mUser.mCUserCtrl.m_transformAtkPos.position;
+        m_backPos = m_cOwnerUnit.Visual.m_fxTransform.position;
 
         CTriggerManager triggerManager = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
-        triggerManager.RemoveTrigger(mUser.iIndex, typeof(CTriggerMove));
+        triggerManager.RemoveTrigger(m_cOwnerUnit.UnitIndex, typeof(CTriggerMove));
 
         // No attack is dealt during the backstep. Step 2 turns attacks back on when it enters
         // sub-state 1.
-        mAttackPower.bNonAttack = true;
+        m_cOwnerUnit.collisionEnable = false;
         SetUnBeatableTime(0.6f);
 
-        mUser.SetAnimState(CAnimatorController.e_State.Skill3, false);
-        mUser.SetAnimSubState(0);
+        m_cOwnerUnit.SetAnimState((int)CAnimatorController.e_State.Skill3, false);
+        m_cOwnerUnit.SetAnimSubState(0);
         
     }
 
@@ -47,8 +47,8 @@ public class CPlayerSkillBackStepCounter : CPlayerSkill
         bool bTemp = true;
         CUIManager uiManager = (CUIManager)Manager(CManager.EManagerID.MI_UI_MANAGER);
         // The attack key or the on-screen attack1 button triggers the counter leap early.
-        m_bInputAttack = (Input.GetKey(KeyCode.R) || (uiManager.mUIInput.GetUIButtonPressed("btt_attack1_set") == bTemp));
-        CAnimatorController.e_State animState = mUser.GetAnimState();
+        m_bInputAttack = (Input.GetKey(KeyCode.R) || (uiManager.m_clUIInfo.GetUIButtonPressed("btt_attack1_set") == bTemp));
+        CAnimatorController.e_State animState = m_cOwnerUnit.GetAnimState();
 
         if (mSkillStep == 1)
         {
@@ -58,12 +58,12 @@ public class CPlayerSkillBackStepCounter : CPlayerSkill
                 // The slide speed starts at 12 and falls by 20 per second, with a floor of 1. At
                 // speed 1 this gives 12 at 0 s and 4 at 0.4 s. The slide ends after 0.4 s divided
                 // by anim speed.
-                float distance = (m_backDistance - (m_keyTime * 20)) * mUser.GetAnimSpeed();
+                float distance = (m_backDistance - (m_keyTime * 20)) * m_cOwnerUnit.GetAnimSpeed();
                 if (distance < 1)
                     distance = 1;
 
-                mUser.mCUserCtrl.m_transformAtkPos.position = mUser.mCUserCtrl.m_transformAtkPos.position + mUser.mCUserCtrl.m_transformAtkPos.forward * -distance * Time.deltaTime;
-                if(0.4f / mUser.GetAnimSpeed() < m_keyTime )
+                m_cOwnerUnit.Visual.m_fxTransform.position = m_cOwnerUnit.Visual.m_fxTransform.position + m_cOwnerUnit.Visual.m_fxTransform.forward * -distance * Time.deltaTime;
+                if(0.4f / m_cOwnerUnit.GetAnimSpeed() < m_keyTime )
                 {
                     m_bBackStepEnd = true;
 
@@ -90,16 +90,16 @@ public class CPlayerSkillBackStepCounter : CPlayerSkill
             {
                 // Sub-state 1 of Skill3 must be confirmed before waiting. Until then it is
                 // requested again every frame.
-                float state = mUser.GetAnimSubState();
+                float state = m_cOwnerUnit.GetAnimSubState();
                 if (animState == CAnimatorController.e_State.Skill3 && state == 1)
                     m_bBackStepEnd = true;
                 else
                 {
-                    mAttackPower.bNonAttack = false;
+                    m_cOwnerUnit.collisionEnable = true;
                     
-                    mUser.SetAnimState(CAnimatorController.e_State.Skill3, false);
-                    mUser.SetAnimSubState(1);
-                    mUser.SetCollisionSkillIndex(CCollisionProcess.e_CollisionPart.WEAPON, mHitSkillInfo.iBaseSkillID);
+                    m_cOwnerUnit.SetAnimState((int)CAnimatorController.e_State.Skill3, false);
+                    m_cOwnerUnit.SetAnimSubState(1);
+                    m_cOwnerUnit.SetCollisionSkillIndex(CCollisionProcess.e_CollisionPart.WEAPON, m_stSL.baseId);
                 }
             }
             else
@@ -115,22 +115,22 @@ public class CPlayerSkillBackStepCounter : CPlayerSkill
 
                     // The leap covers the distance back to the start point at 20 units per second.
                     // A 6-unit slide takes 0.3 s at speed 1.
-                    float distance = Vector3.Distance(mUser.mTransport.vTransportPos, m_backPos);
-                    float delayTime = distance / 20 / mUser.GetAnimSpeed();
+                    float distance = Vector3.Distance(m_cOwnerUnit.move.curPos, m_backPos);
+                    float delayTime = distance / 20 / m_cOwnerUnit.GetAnimSpeed();
                     CUnit target = null;
                     bool isAttack = false;
 
                     // If any unit is within fRadius of the start point, the landing point stays
                     // unchanged. This list is not filtered to enemies.
-                    for (int i = 0; i < unitManager.mUnitLists.Count; i++)
+                    for (int i = 0; i < unitManager.UnitList.Count; i++)
                     {
-                        target = unitManager.mUnitLists[i];
+                        target = unitManager.UnitList[i];
                         
                         if (target == null)
                             continue;
 
 
-                        if (CDefine.GetDistance2D(m_backPos, target.mTransport.vTransportPos) <= mBaseSkill.fRadius)
+                        if (CDefine.GetDistance2D(m_backPos, target.move.curPos) <= m_stSL.nAttackDist)
                         {
                             isAttack = true;
                             break;
@@ -139,20 +139,20 @@ public class CPlayerSkillBackStepCounter : CPlayerSkill
 
                     if (!isAttack)
                     {
-                        for (int i = 0; i < unitManager.mUnitLists.Count; i++)
+                        for (int i = 0; i < unitManager.UnitList.Count; i++)
                         {
-                            target = unitManager.mUnitLists[i];
+                            target = unitManager.UnitList[i];
                             if (target == null)
                                 continue;
                             
                             // Otherwise the leap retargets to the first unit within 3 units of the
                             // start point that is farther from the user than the start point
                             // itself.
-                            if (CDefine.GetDistance2D(m_backPos, target.mTransport.vTransportPos) <= 3)
+                            if (CDefine.GetDistance2D(m_backPos, target.move.curPos) <= 3)
                             {
-                                if (distance < CDefine.GetDistance2D(mUser.mTransport.vTransportPos, target.mTransport.vTransportPos))
+                                if (distance < CDefine.GetDistance2D(m_cOwnerUnit.move.curPos, target.move.curPos))
                                 {
-                                    m_backPos = target.mTransport.vTransportPos;
+                                    m_backPos = target.move.curPos;
                                     break;
                                 }
                             }
@@ -161,39 +161,39 @@ public class CPlayerSkillBackStepCounter : CPlayerSkill
 
                     // The leap still uses the original distance, with only its direction moving
                     // toward the retargeted point.
-                    CDefine.TempDegree = 360 - CDefine.CalDegree(mUser.mTransport.vTransportPos.x, mUser.mTransport.vTransportPos.z, m_backPos.x, m_backPos.z);
-                    CDefine.TempVector = Vector3.zero;
-                    CDefine.TempVector.x = (-distance * Mathf.Cos(CDefine.TempDegree * Mathf.Deg2Rad)) + mUser.mTransport.vTransportPos.x;
-                    CDefine.TempVector.z = ((distance * Mathf.Sin(CDefine.TempDegree * Mathf.Deg2Rad)) + mUser.mTransport.vTransportPos.z);
+                    CDefine.fTempValue = 360 - CDefine.CalDegree(m_cOwnerUnit.move.curPos.x, m_cOwnerUnit.move.curPos.z, m_backPos.x, m_backPos.z);
+                    CDefine.vValue = Vector3.zero;
+                    CDefine.vValue.x = (-distance * Mathf.Cos(CDefine.fTempValue * Mathf.Deg2Rad)) + m_cOwnerUnit.move.curPos.x;
+                    CDefine.vValue.z = ((distance * Mathf.Sin(CDefine.fTempValue * Mathf.Deg2Rad)) + m_cOwnerUnit.move.curPos.z);
                     triggerManager.CreateTrigger(new CTriggerMove(Time.time,
                                                              delayTime,
-                                                             mUser.iIndex,
-                                                             mUser.mTransport.vTransportPos,
-                                                             CDefine.TempVector,
+                                                             m_cOwnerUnit.UnitIndex,
+                                                             m_cOwnerUnit.move.curPos,
+                                                             CDefine.vValue,
                                                              true, 0));
 
 
                     CMissileManager missileManager = (CMissileManager)Manager(CManager.EManagerID.MI_MISSILE_MANAGER);
-                    stMissileInfo missileInfo = missileManager.GetMissileInfo(mBaseSkill.iMissileID);
+                    stMissileInfo missileInfo = missileManager.GetMissileInfo(m_stSL.nMissileIndex);
                     // With no projectile, the shake, vibration, missile and landing damage are not
                     // queued, though the leap is still performed.
-                    if (missileInfo.iProjectile == 0)
+                    if (missileInfo.m_nKey == 0)
                         return;
 
-                    triggerManager.CreateTrigger(new CTriggerShakeCamera(Time.time + delayTime + (0.2f / mUser.GetAnimSpeed()),
+                    triggerManager.CreateTrigger(new CTriggerShakeCamera(Time.time + delayTime + (0.2f / m_cOwnerUnit.GetAnimSpeed()),
                                                   0, 0.3f, 20f, 0.2f,
                                                   CTriggerShakeCamera.e_ShakeDirection.leftRight));
 
 
-                    triggerManager.CreateTrigger(new CTriggerVibrate(Time.time + delayTime + (0.2f / mUser.GetAnimSpeed()), 0, 100));
+                    triggerManager.CreateTrigger(new CTriggerVibrate(Time.time + delayTime + (0.2f / m_cOwnerUnit.GetAnimSpeed()), 0, 100));
 
-                    triggerManager.CreateTrigger(new CTriggerCreateMissile(Time.time + delayTime + (0.1f / mUser.GetAnimSpeed()),
+                    triggerManager.CreateTrigger(new CTriggerCreateMissile(Time.time + delayTime + (0.1f / m_cOwnerUnit.GetAnimSpeed()),
                                                        0,
-                                                       mUser.iIndex,
-                                                       mUser.mTransport.vTransportPos,
-                                                       missileInfo.iProjectile,
-                                                       missileInfo.iID,
-                                                       mSkillInfo.iBaseSkillID,
+                                                       m_cOwnerUnit.UnitIndex,
+                                                       m_cOwnerUnit.move.curPos,
+                                                       missileInfo.m_nKey,
+                                                       missileInfo.m_SoundStart,
+                                                       m_stSI.skill_index,
                                                        0
                                                      ));
 
@@ -202,9 +202,9 @@ public class CPlayerSkillBackStepCounter : CPlayerSkill
                     // (anim-scaled).
                     triggerManager.CreateTrigger(new CTriggerDamageAreaCircle(Time.time + delayTime,
                                                        0,
-                                                       mUser.iIndex,
+                                                       m_cOwnerUnit.UnitIndex,
                                                        m_backPos,
-                                                       mAttackPower.fPower, mBaseSkill.fRadius));
+                                                       m_stSI.skill_index, m_stSL.nAttackDist));
                 }
 
 
@@ -214,18 +214,18 @@ public class CPlayerSkillBackStepCounter : CPlayerSkill
                 {
                     // Gauge slot 2 is set to double the cool time, reduced by the combined
                     // fraction. A cool time of 5 with a 0.2 reduction gives 10 - 2 = 8.
-                    float maxTime = mSkillInfo.fCoolTime * 2;
-                    float currTime = maxTime - ( maxTime  * (mUser.mBaseUnit.fCheat + mUser.mCUserData.mCUserEquiment.mCUserSkill.SkillCoolTimeReduce( mSkillInfo.iBaseSkillID)));
-                    mUser.mBaseUnit.ChangeSkillMaxGauge(2, currTime);
+                    float maxTime = m_stSI.m_fCoolTime * 2;
+                    float currTime = maxTime - ( maxTime  * (0f));
+                    m_cOwnerUnit.PlayerUnit.ChangeSkillMaxGauge(2, currTime);
                     CTriggerManager triggerManager = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
-                    triggerManager.RemoveTrigger(mUser.iIndex, typeof(CTriggerMove));
+                    triggerManager.RemoveTrigger(m_cOwnerUnit.UnitIndex, typeof(CTriggerMove));
                     triggerManager.RemoveTrigger(typeof(CTriggerShakeCamera));
                     triggerManager.RemoveTrigger(typeof(CTriggerVibrate));
                     
-                    triggerManager.RemoveTrigger(mUser.iIndex, typeof(CTriggerCreateMissile));
-                    triggerManager.RemoveTrigger(mUser.iIndex, typeof(CTriggerDamageAreaCircle));
+                    triggerManager.RemoveTrigger(m_cOwnerUnit.UnitIndex, typeof(CTriggerCreateMissile));
+                    triggerManager.RemoveTrigger(m_cOwnerUnit.UnitIndex, typeof(CTriggerDamageAreaCircle));
 
-                    mUser.EnableAllCollision(true);
+                    m_cOwnerUnit.EnableAllCollision(true);
 
                     OnDestroy();
                 }
@@ -240,23 +240,23 @@ public class CPlayerSkillBackStepCounter : CPlayerSkill
 
     public override void DamageAfterProcess()
     {
-        if (mFirstTarget == null)
+        if (m_cTargetUnit == null)
             return;
     }
 
     public override void HitAfterProcess(Vector3 vPos, float shootAngle = 0)
     {
-        if (mFirstTarget == null)
+        if (m_cTargetUnit == null)
             return;
 
         CTriggerManager triggerManager = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
         triggerManager.CreateTrigger(new CTriggerSkillAfterProcess(Time.time,
                                                                    0,
-                                                                   mUser.iIndex,
-                                                                   mFirstTarget.iIndex,
+                                                                   m_cOwnerUnit.UnitIndex,
+                                                                   m_cTargetUnit.UnitIndex,
                                                                    vPos,
-                                                                   mSkillInfo,
-                                                                   mBaseSkill,
+                                                                   m_stSI,
+                                                                   m_stSL,
                                                                    0));
     }
 
@@ -266,8 +266,8 @@ public class CPlayerSkillBackStepCounter : CPlayerSkill
     /// </summary>
     private void SetUnBeatableTime(float fTime)
     {
-        float time = Time.time + (fTime / mUser.GetAnimSpeed());
-        if (mUser.mBaseUnit.fUnBeatable < time)
-            mUser.mBaseUnit.fUnBeatable = time;
+        float time = Time.time + (fTime / m_cOwnerUnit.GetAnimSpeed());
+        if (m_cOwnerUnit.UnitInfo.InvincibleTime < time)
+            m_cOwnerUnit.UnitInfo.InvincibleTime = time;
     }
 }

@@ -21,7 +21,7 @@ public class CPlayerSkillDashAttack : CPlayerSkill
         timer = 0f;
         // Base hit delay of 0.2s scaled by animation speed; the jump time is added once the
         // animation starts.
-        animTimer = 0.2f / m_Player.GetAnimSpeed();
+        animTimer = 0.2f / m_cOwnerUnit.GetAnimSpeed();
         startAnimation = false;
         shootCondition = false;
         skillStartTimer = Time.time;
@@ -30,13 +30,13 @@ public class CPlayerSkillDashAttack : CPlayerSkill
         skillState = CAnimatorController.e_State.Skill3;
 
         CUnitManager unitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-        nearUnit = unitManager.SearchToNearestEnemy(m_Player, false, true);
+        nearUnit = unitManager.SearchToNearestEnemy(m_cOwnerUnit, false, true);
         // Skill1 is chosen only when the nearest enemy is inside the user's lock-on distance; the
         // same test is repeated when the jump starts.
         if (nearUnit != null)
         {
-            float distance = Vector3.Distance(unitManager.GetUserUnit().m_Motion.m_Position, nearUnit.m_Motion.m_Position);
-            if (distance < unitManager.GetUserUnit().m_Info.lockOnDistance)
+            float distance = Vector3.Distance(unitManager.GetUserUnit().move.curPos, nearUnit.move.curPos);
+            if (distance < unitManager.GetUserUnit().UnitInfo.nMaxDistance)
             {
                 skillState = CAnimatorController.e_State.Skill1;
             }
@@ -47,20 +47,20 @@ public class CPlayerSkillDashAttack : CPlayerSkill
         timer += Time.deltaTime;
         if(startAnimation == false)
         {
-            CAnimatorController.e_State nextAnimState = m_Player.GetNextAnimState();
+            CAnimatorController.e_State nextAnimState = m_cOwnerUnit.GetNextAnimState();
             if(nextAnimState == skillState)
             {
                 startAnimation = true;
             }
             else
             {
-                m_Player.SetAnimState((int)skillState, false);
+                m_cOwnerUnit.SetAnimState((int)skillState, false);
                 if(skillState == CAnimatorController.e_State.Skill3)
                 {
                     // Skill3 needs sub-state 1 set alongside the state request.
-                    m_Player.SetAnimSubState(1f);
+                    m_cOwnerUnit.SetAnimSubState(1f);
                 }
-                m_Player.SetCollisionSkillIndex(CCollisionProcess.e_CollisionPart.WEAPON, m_NormalInfo.index);
+                m_cOwnerUnit.SetCollisionSkillIndex(CCollisionProcess.e_CollisionPart.WEAPON, m_stSI.skill_index);
             }
         }
         else
@@ -69,35 +69,35 @@ public class CPlayerSkillDashAttack : CPlayerSkill
             {
                 shootCondition = true;
                 CUnitManager unitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-                Vector3 position = m_Player.m_Motion.m_Position + (m_Player.m_YPivot.m_Transform.forward * 4.5f);
+                Vector3 position = m_cOwnerUnit.move.curPos + (m_cOwnerUnit.Visual.m_fxTransform.forward * 4.5f);
                 if (nearUnit != null)
                 {
-                    float distance = Vector3.Distance(unitManager.GetUserUnit().m_Motion.m_Position, nearUnit.m_Motion.m_Position);
-                    if (distance < unitManager.GetUserUnit().m_Info.lockOnDistance)
+                    float distance = Vector3.Distance(unitManager.GetUserUnit().move.curPos, nearUnit.move.curPos);
+                    if (distance < unitManager.GetUserUnit().UnitInfo.nMaxDistance)
                     {
-                        skillGetObjID = nearUnit.idNumber;
-                        position = nearUnit.m_Motion.m_Position;
+                        skillGetObjID = nearUnit.UnitIndex;
+                        position = nearUnit.move.curPos;
                     }
                 }
 
-                m_Player.SetTargetRotation(m_Player.m_Motion.m_Position, position);
-                m_Player.m_Motion.m_MoveVector = Vector2.zero;
+                m_cOwnerUnit.SetTargetRotation(m_cOwnerUnit.move.curPos, position);
+                m_cOwnerUnit.move.m_vec3moveDirection = Vector2.zero;
 
                 // The dash stops 1 unit short of the target; at 20 units per second, a target 9
                 // units away gives (9 - 1) / 20 = 0.4s at speed 1.
-                float distance2 = Vector3.Distance(unitManager.GetUserUnit().m_Motion.m_Position, position) - 1f;
-                float jumpTimer = ((distance2 / 20f) / m_Player.GetAnimSpeed());
+                float distance2 = Vector3.Distance(unitManager.GetUserUnit().move.curPos, position) - 1f;
+                float jumpTimer = ((distance2 / 20f) / m_cOwnerUnit.GetAnimSpeed());
                 animTimer += jumpTimer;
                 // The landing point is rebuilt from an angle and distance2 rather than taken from
                 // position, so it lies on the 1-unit-short line.
-                CDefine.TempDegree = 360 - CDefine.CalDegree(m_Player.m_Motion.m_Position.x, m_Player.m_Motion.m_Position.z, position.x, position.z);
-                CDefine.TempPosition = Vector3.zero;
-                CDefine.TempPosition.x = -distance2 * Mathf.Cos(CDefine.TempDegree * Mathf.Deg2Rad)  + m_Player.m_Motion.m_Position.x;
-                CDefine.TempPosition.z = distance2 * Mathf.Sin(CDefine.TempDegree * Mathf.Deg2Rad) + m_Player.m_Motion.m_Position.z;
+                CDefine.fTempValue = 360 - CDefine.CalDegree(m_cOwnerUnit.move.curPos.x, m_cOwnerUnit.move.curPos.z, position.x, position.z);
+                CDefine.vValue = Vector3.zero;
+                CDefine.vValue.x = -distance2 * Mathf.Cos(CDefine.fTempValue * Mathf.Deg2Rad)  + m_cOwnerUnit.move.curPos.x;
+                CDefine.vValue.z = distance2 * Mathf.Sin(CDefine.fTempValue * Mathf.Deg2Rad) + m_cOwnerUnit.move.curPos.z;
 
                 CTriggerManager triggerManager = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
-                triggerManager.CreateTrigger(new CTriggerMove(Time.time, jumpTimer, m_Player.idNumber,
-                                            m_Player.m_Motion.m_Position, CDefine.TempPosition, true, 0f));
+                triggerManager.CreateTrigger(new CTriggerMove(Time.time, jumpTimer, m_cOwnerUnit.UnitIndex,
+                                            m_cOwnerUnit.move.curPos, CDefine.vValue, true, 0f));
             }
             // The 0.1s margin fires the impact slightly before the computed landing time.
             if(shootFinish == false && skillStartTimer + animTimer <= Time.time + 0.1f)
@@ -108,24 +108,24 @@ public class CPlayerSkillDashAttack : CPlayerSkill
                 triggerManager.CreateTrigger(new CTriggerShakeCamera(Time.time, 0f, 0.3f, 20f, 0.2f, CTriggerShakeCamera.e_ShakeDirection.leftRight));
                 triggerManager.CreateTrigger(new CTriggerVibrate(Time.time, 0f, 50));
                 // 데미지 처리
-                triggerManager.CreateTrigger(new CTriggerDamageAreaAngle(Time.time, 0f, m_Player.idNumber, m_Player.m_Motion.m_Position,
-                                                        m_UserInfo.attackPower, m_Info.range, m_Info.range2, skillGetObjID, 0f, true, 0f));
+                triggerManager.CreateTrigger(new CTriggerDamageAreaAngle(Time.time, 0f, m_cOwnerUnit.UnitIndex, m_cOwnerUnit.move.curPos,
+                                                        m_stSI.skill_index, m_stSI.fArgument1, m_stSI.fArgument2, skillGetObjID, 0f, true, 0f));
             }
 
-            CAnimatorController.e_State animState = m_Player.GetAnimState();
-            CAnimatorController.e_State nextAnimState = m_Player.GetNextAnimState();
+            CAnimatorController.e_State animState = m_cOwnerUnit.GetAnimState();
+            CAnimatorController.e_State nextAnimState = m_cOwnerUnit.GetNextAnimState();
             // When the skill animation ends early, pending move, shake, vibrate and damage
             // triggers are removed so none fire after the skill is gone.
             if (animState != skillState &&
                 nextAnimState != skillState)
             {
                 CTriggerManager triggerManager = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
-                triggerManager.RemoveTrigger(m_Player.idNumber, typeof(CTriggerMove));
+                triggerManager.RemoveTrigger(m_cOwnerUnit.UnitIndex, typeof(CTriggerMove));
                 // Shake and vibrate are removed by type alone, which clears them for every owner,
                 // not only this player.
                 triggerManager.RemoveTrigger(typeof(CTriggerShakeCamera));
                 triggerManager.RemoveTrigger(typeof(CTriggerVibrate));
-                triggerManager.RemoveTrigger(m_Player.idNumber, typeof(CTriggerDamageAreaAngle));
+                triggerManager.RemoveTrigger(m_cOwnerUnit.UnitIndex, typeof(CTriggerDamageAreaAngle));
                 OnDestroy();
             }
         }
@@ -137,7 +137,7 @@ public class CPlayerSkillDashAttack : CPlayerSkill
     }
     public override void DamageAfterProcess()
     {
-        if (m_Unit == null)
+        if (m_cTargetUnit == null)
             return;
     }
     /// <summary>
@@ -146,6 +146,6 @@ public class CPlayerSkillDashAttack : CPlayerSkill
     public override void HitAfterProcess(Vector3 _Pos, float _Offset = 0f)
     {
         CUnitManager unitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-        unitManager.SkillHitAfterOption(m_Unit, m_Player.idNumber, stMonsterSkill.e_Option.knockBack, 0.2f, m_Player.m_Motion.m_Position, 3f, m_Info.index, _Offset);
+        unitManager.SkillHitAfterOption(m_cTargetUnit, m_cOwnerUnit.UnitIndex, stMonsterSkill.e_Option.knockBack, 0.2f, m_cOwnerUnit.move.curPos, 3f, m_stSI.skill_index, _Offset);
     }
 }

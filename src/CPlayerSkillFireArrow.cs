@@ -36,17 +36,17 @@ public class CPlayerSkillFireArrow : CPlayerSkill
         // Targets are collected before any damage is applied, so changes made by DamageProcess do
         // not affect which units are selected.
         List<CUnit>     list = new List<CUnit>();
-        for (int i = 0; i < cUM.m_listUnit.Count; i++)
+        for (int i = 0; i < cUM.UnitList.Count; i++)
         {
-            cU = cUM.m_listUnit[i];
+            cU = cUM.UnitList[i];
 
-            if (m_cTargetUnit.m_iUnitIndex == cU.m_iUnitIndex)
+            if (m_cTargetUnit.UnitIndex == cU.UnitIndex)
                 continue;
 
             if (cUM.AttackAble(m_cOwnerUnit, cU, true, true))
             {
-                float distance = CDefine.GetDistance2D(m_cTargetUnit.m_cState.Position, cU.m_cState.Position);
-                if (distance < m_stSI.m_fDamageDistance)
+                float distance = CDefine.GetDistance2D(m_cTargetUnit.move.curPos, cU.move.curPos);
+                if (distance < m_stSI.fArgument1)
                 {
                     list.Add(cU);
                 }
@@ -58,15 +58,15 @@ public class CPlayerSkillFireArrow : CPlayerSkill
 
         for (int i = 0; i < list.Count; i++)
         {
-            cUM.DamageProcess(m_cOwnerUnit, list[i], list[i].m_cState.Position, 0f, false, CCollisionProcess.e_CollisionPart.BODY, 0.0f, 0.0f, stSI.m_iDamageIndex, m_EquipSkill.m_iSkillIndex, 1.0f, CSingleton<CInput>.Instance.vecMousePosition, stMissileInfo.e_damageType.NONE);
+            cUM.DamageProcess(m_cOwnerUnit, list[i], list[i].move.curPos, 0f, false, CCollisionProcess.e_CollisionPart.BODY, 0.0f, 0.0f, stSI.nMissileIndex, m_EquipSkill.m_iSkillIndex, 1.0f, CSingleton<CInput>.Instance.AutoFire, stMissileInfo.e_damageType.NONE);
 
             CMissileManager cMM = (CMissileManager)Manager(CManager.EManagerID.MI_MISSILE_MANAGER);
-            stMissileInfo stMI = cMM.GetMissileInfo(stSI.m_iDamageIndex);
-            if (stMI.m_iModelID != 0)
+            stMissileInfo stMI = cMM.GetMissileInfo(stSI.nMissileIndex);
+            if (stMI.m_nKey != 0)
             {
-                cUI.AddDamageFX(stMI.m_iImpactFx, list[i].m_cState.Position, stMI.m_iImpactFxOption, 0, false, false);
+                cUI.AddDamageFX(stMI.m_EffectName, list[i].move.curPos, stMI.m_EffectSize, 0, false, false);
 
-                cSM.AddPlay(stMI.m_iImpactSound);
+                cSM.AddPlay(stMI.m_SoundEnd);
             }
         }
     }

@@ -19,13 +19,13 @@ public class CPlayerSkillFireBall : CPlayerSkill
         shootFinish = false;
         fireTime = 0f;
 
-        // fireCount is fixed at skill start; a later BombCount change does not apply to this cast.
-        fireCount = m_UserInfo.BombCount;
+        // m_bBulletCount is fixed at skill start; a later BombCount change does not apply to this cast.
+        m_bBulletCount = m_stSL.nMissileCount;
     }
     public override void Update()
     {
-        CAnimatorController.e_State animState = m_Player.GetAnimState();
-        CAnimatorController.e_State nextAnimState = m_Player.GetNextAnimState();
+        CAnimatorController.e_State animState = m_cOwnerUnit.GetAnimState();
+        CAnimatorController.e_State nextAnimState = m_cOwnerUnit.GetNextAnimState();
         if (startAnimation == false)
         {
             if (nextAnimState == CAnimatorController.e_State.Skill1)
@@ -35,13 +35,13 @@ public class CPlayerSkillFireBall : CPlayerSkill
             }
             else
             {
-                m_Player.SetAnimState(41, false);
+                m_cOwnerUnit.SetAnimState(41, false);
                 return;
             }
         }
         else
         {
-            if(shootFinish == false && fireTime + (0.5f/ m_Player.GetAnimSpeed()) < Time.time)
+            if(shootFinish == false && fireTime + (0.5f/ m_cOwnerUnit.GetAnimSpeed()) < Time.time)
             {
                 shootFinish = true;
 
@@ -49,15 +49,15 @@ public class CPlayerSkillFireBall : CPlayerSkill
 
                 CUnit unit = null;
                 List<CUnit> monsters = new List<CUnit>();
-                for (int i = 0; i < unitManager.unitList.Count; i++)
+                for (int i = 0; i < unitManager.UnitList.Count; i++)
                 {
-                    unit = unitManager.unitList[i];
-                    if (unitManager.AttackAble(m_Player, unit, true, true))
+                    unit = unitManager.UnitList[i];
+                    if (unitManager.AttackAble(m_cOwnerUnit, unit, true, true))
                     {
-                        float distance = CDefine.GetDistance2D(m_Player.m_Motion.m_Position, unit.m_Motion.m_Position);
+                        float distance = CDefine.GetDistance2D(m_cOwnerUnit.move.curPos, unit.move.curPos);
                         // The list keeps unit list order, not distance order, so monsters[0] is
                         // the first listed enemy in range, not the nearest.
-                        if (distance < m_Skill.range2)
+                        if (distance < m_stSL.nAngle)
                         {
                             monsters.Add(unit);
                         }
@@ -67,29 +67,29 @@ public class CPlayerSkillFireBall : CPlayerSkill
                 if (animState != CAnimatorController.e_State.Roll &&
                     nextAnimState != CAnimatorController.e_State.Roll)
                 {
-                    Vector3 shootTargetPos = m_Player.m_YPivot.m_Transform.position + (m_Player.m_YPivot.m_Transform.forward * 50f);
+                    Vector3 shootTargetPos = m_cOwnerUnit.Visual.m_fxTransform.position + (m_cOwnerUnit.Visual.m_fxTransform.forward * 50f);
 
                     if(monsters.Count > 0)
                     {
-                        shootTargetPos = monsters[0].m_Motion.m_Position;
+                        shootTargetPos = monsters[0].move.curPos;
                     }
 
-                    m_Player.SetTargetRotation(m_Player.m_Motion.m_Position, shootTargetPos);
-                    m_Player.m_Motion.m_MoveVector = Vector2.zero;
+                    m_cOwnerUnit.SetTargetRotation(m_cOwnerUnit.move.curPos, shootTargetPos);
+                    m_cOwnerUnit.move.m_vec3moveDirection = Vector2.zero;
                 }
 
                 CMissileManager missileManager = (CMissileManager)Manager(CManager.EManagerID.MI_MISSILE_MANAGER);
-                stMissileInfo stMissile = missileManager.GetMissileInfo(m_Skill.missileIndex);
-                if (stMissile.index != 0)
+                stMissileInfo stMissile = missileManager.GetMissileInfo(m_stSL.nMissileIndex);
+                if (stMissile.m_nKey != 0)
                 {
                     int index = 0;
                     int objID = 0;
                     Vector3 shootPos = Vector3.zero;
                     float delay = 0f;
 
-                    // A byte counter wraps past 255, so fireCount must stay at most 255 or the
+                    // A byte counter wraps past 255, so m_bBulletCount must stay at most 255 or the
                     // loop never ends.
-                    for (byte i = 0; i < fireCount; i++)
+                    for (byte i = 0; i < m_bBulletCount; i++)
                     {
                         if (monsters.Count > 0)
                         {
@@ -105,33 +105,33 @@ public class CPlayerSkillFireBall : CPlayerSkill
                             }
 
                             unit = monsters[index];
-                            shootPos = unit.m_Motion.m_Position;
-                            objID = unit.idNumber;
+                            shootPos = unit.move.curPos;
+                            objID = unit.UnitIndex;
                         }
                         else
                         {
-                            shootPos = m_Player.m_YPivot.m_Transform.position + (m_Player.m_YPivot.m_Transform.forward * 50f);
+                            shootPos = m_cOwnerUnit.Visual.m_fxTransform.position + (m_cOwnerUnit.Visual.m_fxTransform.forward * 50f);
                             objID = 0;
                         }
 
 
-                        Vector3 from = m_Player.m_YPivot.m_Sockets["ArrowSocket"].position;
+                        Vector3 from = m_cOwnerUnit.Visual.m_dicSocket["ArrowSocket"].position;
                         Vector3 _Dir = (shootPos - from).normalized;
 
                         Ray shootRay = new Ray(from, _Dir);
 
                         // The missile spawns 10 units along the ray from the ArrowSocket, not at
                         // the socket.
-                        missileManager.CreateMissile(m_Player, shootRay.origin + (shootRay.direction * 10f), stMissile.index, stMissile.speed, m_Info.index, Time.time + delay,
+                        missileManager.CreateMissile(m_cOwnerUnit, shootRay.origin + (shootRay.direction * 10f), stMissile.m_nKey, stMissile.m_SoundStart, m_stSI.skill_index, Time.time + delay,
                             "ArrowSocket", Vector3.zero, Vector3.zero, CUnit.e_UnitType.monster, Vector3.zero, false, objID);
 
-                        delay += m_Skill.delay;
+                        delay += m_stSL.nHitDelay;
                     }
                 }
 
                 CUIManager uiManager = (CUIManager)Manager(CManager.EManagerID.MI_UI_MANAGER);
                 // The cast effect plays at the player even when no missile could be created.
-                uiManager.AddDamageFX(m_Skill.damageFXindex, m_Player.m_Motion.m_Position, 0, 2f, false, false);
+                uiManager.AddDamageFX(m_stSL.strEffect1, m_cOwnerUnit.move.curPos, 0, 2f, false, false);
             }
 
             if (animState != CAnimatorController.e_State.Skill1 &&
@@ -148,20 +148,20 @@ public class CPlayerSkillFireBall : CPlayerSkill
     }
     public override void DamageAfterProcess()
     {
-        if (m_Unit == null)
+        if (m_cTargetUnit == null)
             return;
 
         CUnitManager unitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
 
         CUnit unit = null;
         List<CUnit> monsters = new List<CUnit>();
-        for (int i = 0; i < unitManager.unitList.Count; i++)
+        for (int i = 0; i < unitManager.UnitList.Count; i++)
         {
-            unit = unitManager.unitList[i];
-            if (m_Unit.idNumber != unit.idNumber && unitManager.AttackAble(m_Player, unit, true, true))
+            unit = unitManager.UnitList[i];
+            if (m_cTargetUnit.UnitIndex != unit.UnitIndex && unitManager.AttackAble(m_cOwnerUnit, unit, true, true))
             {
-                float distance = CDefine.GetDistance2D(m_Unit.m_Motion.m_Position, unit.m_Motion.m_Position);
-                if (distance < m_Info.range)
+                float distance = CDefine.GetDistance2D(m_cTargetUnit.move.curPos, unit.move.curPos);
+                if (distance < m_stSI.fArgument1)
                 {
                     monsters.Add(unit);
                 }
@@ -173,27 +173,27 @@ public class CPlayerSkillFireBall : CPlayerSkill
         {
             // Unlike the ice splash this passes 0.5 where ice passes 0, and uses range rather than
             // range2.
-            unitManager.DamageProcess(m_Player, monsters[i], monsters[i].m_Motion.m_Position, 0f, false,
+            unitManager.DamageProcess(m_cOwnerUnit, monsters[i], monsters[i].move.curPos, 0f, false,
                                                 CCollisionProcess.e_CollisionPart.BODY, 0.5f, 0f,
-                                                m_Info.NormalMissileIndex, m_UserInfo.attackPower, 1f, CSingleton<CInput>.Instance.AttackPowerPercent, stMissileInfo.e_damageType.NONE);
+                                                m_stSI.nMissileIndex, m_stSI.skill_index, 1f, CSingleton<CInput>.Instance.AutoFire, stMissileInfo.e_damageType.NONE);
 
             CMissileManager missileManager = (CMissileManager)Manager(CManager.EManagerID.MI_MISSILE_MANAGER);
-            stMissileInfo stMissile = missileManager.GetMissileInfo(m_Info.NormalMissileIndex);
+            stMissileInfo stMissile = missileManager.GetMissileInfo(m_stSI.nMissileIndex);
 
-            if (stMissile.index != 0)
+            if (stMissile.m_nKey != 0)
             {
-                uiManager.AddDamageFX(stMissile.damageFXPos, monsters[i].m_Motion.m_Position, stMissile.damageFXDelay, 0f, false, false);
-                soundManager.AddPlay(stMissile.impactSound);
+                uiManager.AddDamageFX(stMissile.m_FirePosition, monsters[i].move.curPos, stMissile.m_ExplosionTime, 0f, false, false);
+                soundManager.AddPlay(stMissile.m_SoundEnd);
             }
         }
     }
     public override void HitAfterProcess(Vector3 _Pos, float _Offset = 0f)
     {
-        if (m_Unit == null)
+        if (m_cTargetUnit == null)
             return;
 
         CTriggerManager triggerManager = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
-        triggerManager.CreateTrigger(new CTriggerSkillAfterProcess(Time.time, 0f, m_Player.idNumber, m_Unit.idNumber, _Pos,
-                                                                        m_Info, m_Skill, 0f));
+        triggerManager.CreateTrigger(new CTriggerSkillAfterProcess(Time.time, 0f, m_cOwnerUnit.UnitIndex, m_cTargetUnit.UnitIndex, _Pos,
+                                                                        m_stSI, m_stSL, 0f));
     }
 }

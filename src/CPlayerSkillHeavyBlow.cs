@@ -32,7 +32,7 @@ public class CPlayerSkillHeavyBlow : CPlayerSkill
 
         CUnitManager cOM = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
         // Knocks the directly hit target back away from the owner's current position.
-        cOM.SkillHitAfterOption(m_cTargetUnit, m_cOwnerUnit.m_iUnitIndex, stMonsterSkill.e_Option.knockBack,
-            0.1f, m_cOwnerUnit.m_cState.Position, stSI.m_iSkillEffectHit, stSI.m_iID, extraValue);
+        cOM.SkillHitAfterOption(m_cTargetUnit, m_cOwnerUnit.UnitIndex, stMonsterSkill.e_Option.knockBack,
+            0.1f, m_cOwnerUnit.move.curPos, stSI.fArgument1, stSI.skill_index, extraValue);
     }
 }

@@ -34,7 +34,7 @@ public class CPlayerSkillIceArrow : CPlayerSkill
         m_eSkillAnimState = CAnimatorController.e_State.Skill1;
 
         // Any level above 0 uses the upgraded animation state.
-        if (m_stSL.m_bLevel > 0)
+        if (m_stSL.nLevel > 0)
         {
             m_eSkillAnimState = CAnimatorController.e_State.Upgrade1;
         }
@@ -65,27 +65,27 @@ public class CPlayerSkillIceArrow : CPlayerSkill
             m_bExecutedActiveShoot = true;
             CMissileManager cMM = (CMissileManager)Manager(CManager.EManagerID.MI_MISSILE_MANAGER);
 
-            stMissileInfo stMI = cMM.GetMissileInfo(stSL.m_iDamageIndex);
+            stMissileInfo stMI = cMM.GetMissileInfo(stSL.nMissileIndex);
             // Without a missile model, m_bExecutedActiveShoot is already true and the reservation
             // time stays 0, so a shot is still attempted on the same frame. ShootNormalMissile
             // fails the same model check, so nothing is fired.
-            if (stMI.m_iModelID == 0)
+            if (stMI.m_nKey == 0)
             {
                 return;
             }
 
-            Vector3 ransorminPosition = m_cOwnerUnit.m_cState.Position;
+            Vector3 ransorminPosition = m_cOwnerUnit.move.curPos;
             // Shots start half a unit above the owner's position.
             ransorminPosition.y += 0.5f;
 
             CUIManager   cUI = (CUIManager)Manager(CManager.EManagerID.MI_UI_MANAGER);
-            cUI.m_cUI_SkillButton.UpdateAutoFire();
-            Vector3 targetPosition = cUI.m_cUI_SkillButton.GetAutoTarget();
+            cUI.m_clUIInfo.UpdateAutoFire();
+            Vector3 targetPosition = cUI.m_clUIInfo.GetAutoTarget();
             // A zero auto-target means no target was found, so the shot aims 50 units straight
             // ahead of the model.
             if (targetPosition == Vector3.zero)
             {
-                targetPosition = m_cOwnerUnit.m_cState.Position + (m_cOwnerUnit.m_cPreObject.m_cTransform.forward * 50.0f);
+                targetPosition = m_cOwnerUnit.move.curPos + (m_cOwnerUnit.Visual.m_fxTransform.forward * 50.0f);
             }
 
             Vector3 dir = (targetPosition - ransorminPosition).normalized;
@@ -97,15 +97,15 @@ public class CPlayerSkillIceArrow : CPlayerSkill
             if (nowState != CAnimatorController.e_State.Roll
                 && nextState != CAnimatorController.e_State.Roll)
             {
-                m_cOwnerUnit.SetTargetRotation(m_cOwnerUnit.m_cState.Position, targetPosition);
-                m_cOwnerUnit.m_cState.Direction = Vector2.zero;
+                m_cOwnerUnit.SetTargetRotation(m_cOwnerUnit.move.curPos, targetPosition);
+                m_cOwnerUnit.move.axis = Vector2.zero;
             }
 
-            if (stSL.m_fDelayBetweenBullets > 0.0f)
+            if (stSL.m_fMissileDelay > 0.0f)
             {
                 // The first shot's delay is scaled by animation speed. Example: a 0.2 delay at
                 // speed 2 waits 0.1 seconds, while later shots use the unscaled delay.
-                m_fReservationWhenShootCondition = Time.time + (stSL.m_fDelayBetweenBullets / m_cOwnerUnit.GetAnimSpeed());
+                m_fReservationWhenShootCondition = Time.time + (stSL.m_fMissileDelay / m_cOwnerUnit.GetAnimSpeed());
             }
             else
             {
@@ -123,10 +123,10 @@ public class CPlayerSkillIceArrow : CPlayerSkill
 
                 // m_iExtraValue is the total number of shots: a value of 3 fires once here and
                 // then re-arms twice. A value of 0 or 1 fires a single shot.
-                if (stSL.m_iExtraValue > m_bRunShootCount + 1)
+                if (stSL.nAddDamage > m_bRunShootCount + 1)
                 {
                     m_bRunShootCount++;
-                    m_fReservationWhenShootCondition = Time.time + stSL.m_fDelayBetweenBullets;
+                    m_fReservationWhenShootCondition = Time.time + stSL.m_fMissileDelay;
                     m_bFinishShootCondition = false;
                 }
             }
@@ -154,19 +154,19 @@ public class CPlayerSkillIceArrow : CPlayerSkill
         CUnitManager cUM = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
         CUnit cU = null;
         List<CUnit> list = new List<CUnit>();
-        for (int i = 0; i < cUM.m_listUnit.Count; i++)
+        for (int i = 0; i < cUM.UnitList.Count; i++)
         {
-            cU = cUM.m_listUnit[i];
+            cU = cUM.UnitList[i];
 
-            if (m_cTargetUnit.m_iUnitIndex == cU.m_iUnitIndex)
+            if (m_cTargetUnit.UnitIndex == cU.UnitIndex)
                 continue;
 
             if (cUM.AttackAble(m_cOwnerUnit, cU, true, true))
             {
-                float distance = CDefine.GetDistance2D(m_cTargetUnit.m_cState.Position, cU.m_cState.Position);
+                float distance = CDefine.GetDistance2D(m_cTargetUnit.move.curPos, cU.move.curPos);
                 // The splash radius here comes from the level data (m_fDamageDistanceTot), not
                 // from the skill info as in the fire arrow.
-                if (distance < m_stSL.m_fDamageDistanceTot)
+                if (distance < m_stSL.nAttackDist)
                 {
                     list.Add(cU);
                 }
@@ -178,15 +178,15 @@ public class CPlayerSkillIceArrow : CPlayerSkill
 
         for (int i = 0; i < list.Count; i++)
         {
-            cUM.DamageProcess(m_cOwnerUnit, list[i], list[i].m_cState.Position, 0f, false, CCollisionProcess.e_CollisionPart.BODY, 0.0f, 0.0f, stSI.m_iDamageIndex, m_EquipSkill.m_iSkillIndex, 1.0f, CSingleton<CInput>.Instance.vecMousePosition, stMissileInfo.e_damageType.NONE);
+            cUM.DamageProcess(m_cOwnerUnit, list[i], list[i].move.curPos, 0f, false, CCollisionProcess.e_CollisionPart.BODY, 0.0f, 0.0f, stSI.nMissileIndex, m_EquipSkill.m_iSkillIndex, 1.0f, CSingleton<CInput>.Instance.AutoFire, stMissileInfo.e_damageType.NONE);
 
             CMissileManager cMM = (CMissileManager)Manager(CManager.EManagerID.MI_MISSILE_MANAGER);
-            stMissileInfo stMI = cMM.GetMissileInfo(stSI.m_iDamageIndex);
-            if (stMI.m_iModelID != 0)
+            stMissileInfo stMI = cMM.GetMissileInfo(stSI.nMissileIndex);
+            if (stMI.m_nKey != 0)
             {
-                cUI.AddDamageFX(stMI.m_iImpactFx, list[i].m_cState.Position, stMI.m_iImpactFxOption, 0, false, false);
+                cUI.AddDamageFX(stMI.m_EffectName, list[i].move.curPos, stMI.m_EffectSize, 0, false, false);
 
-                cSM.AddPlay(stMI.m_iImpactSound);
+                cSM.AddPlay(stMI.m_SoundEnd);
             }
         }
     }
@@ -199,6 +199,6 @@ public class CPlayerSkillIceArrow : CPlayerSkill
         CTriggerManager cTM = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
         // Hit handling runs through a trigger that starts at the current time and receives the
         // random shoot delay chosen in Start.
-        cTM.CreateTrigger(new CTriggerSkillAfterProcess(Time.time, 0.0f, m_cOwnerUnit.m_iUnitIndex, m_cTargetUnit.m_iUnitIndex, hitPosition, stSI, stSL, m_fShootDelay));
+        cTM.CreateTrigger(new CTriggerSkillAfterProcess(Time.time, 0.0f, m_cOwnerUnit.UnitIndex, m_cTargetUnit.UnitIndex, hitPosition, stSI, stSL, m_fShootDelay));
     }
 }

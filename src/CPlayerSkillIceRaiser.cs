@@ -21,8 +21,8 @@ public class CPlayerSkillIceRaiser : CPlayerSkill
     }
     public override void Update()
     {
-        CAnimatorController.e_State animState = m_Player.GetAnimState();
-        CAnimatorController.e_State nextAnimState = m_Player.GetNextAnimState();
+        CAnimatorController.e_State animState = m_cOwnerUnit.GetAnimState();
+        CAnimatorController.e_State nextAnimState = m_cOwnerUnit.GetNextAnimState();
         // Until the animator reports Skill2 as the next state, the state request is repeated each
         // frame and nothing else runs.
         if (startAnimation == false)
@@ -33,7 +33,7 @@ public class CPlayerSkillIceRaiser : CPlayerSkill
             }
             else
             {
-                m_Player.SetAnimState(42, false);
+                m_cOwnerUnit.SetAnimState(42, false);
                 return;
             }
         }
@@ -44,30 +44,30 @@ public class CPlayerSkillIceRaiser : CPlayerSkill
                 shootCondition = true;
 
                 CMissileManager missileManager = (CMissileManager)Manager(CManager.EManagerID.MI_MISSILE_MANAGER);
-                stMissileInfo stMissile = missileManager.GetMissileInfo(m_Info.NormalMissileIndex);
+                stMissileInfo stMissile = missileManager.GetMissileInfo(m_stSI.nMissileIndex);
 
                 // With no missile info the skill stops here with shootCondition already true and
                 // the timer still 0, so the fire check below passes and the unset ray is shot.
-                if (stMissile.index == 0) return;
+                if (stMissile.m_nKey == 0) return;
 
                 CUnitManager unitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-                CUnit targetUnit = unitManager.SearchToNearestEnemy(m_Player, false, true);
+                CUnit targetUnit = unitManager.SearchToNearestEnemy(m_cOwnerUnit, false, true);
                 Vector3 shootTargetPos = Vector3.zero;
                 // Only an enemy within 5 units is aimed at; farther or no enemy falls back to
                 // straight ahead.
-                if (targetUnit != null && Vector3.Distance(m_Player.m_Motion.m_Position, targetUnit.m_Motion.m_Position) < 5f)
+                if (targetUnit != null && Vector3.Distance(m_cOwnerUnit.move.curPos, targetUnit.move.curPos) < 5f)
                 {
-                    shootTargetPos = targetUnit.m_Motion.m_Position;
+                    shootTargetPos = targetUnit.move.curPos;
                 }
 
-                Vector3 from = m_Player.m_Motion.m_Position;
+                Vector3 from = m_cOwnerUnit.move.curPos;
                 from.y += 0.5f;
 
                 // Vector3.zero doubles as "no target", so an enemy standing exactly at the origin
                 // is treated as none.
                 if (shootTargetPos == Vector3.zero)
                 {
-                    shootTargetPos = m_Player.m_Motion.m_Position + m_Player.m_YPivot.m_Transform.forward * 50f;
+                    shootTargetPos = m_cOwnerUnit.move.curPos + m_cOwnerUnit.Visual.m_fxTransform.forward * 50f;
                 }
 
                 Vector3 _Dir = (shootTargetPos - from).normalized;
@@ -78,17 +78,17 @@ public class CPlayerSkillIceRaiser : CPlayerSkill
                 if (animState != CAnimatorController.e_State.Roll &&
                     nextAnimState != CAnimatorController.e_State.Roll)
                 {
-                    m_Player.SetTargetRotation(m_Player.m_Motion.m_Position, shootTargetPos);
-                    m_Player.m_Motion.m_MoveVector = Vector2.zero;
+                    m_cOwnerUnit.SetTargetRotation(m_cOwnerUnit.move.curPos, shootTargetPos);
+                    m_cOwnerUnit.move.m_vec3moveDirection = Vector2.zero;
                 }
 
 
-                float animSpeed = m_Player.GetAnimSpeed();
+                float animSpeed = m_cOwnerUnit.GetAnimSpeed();
                 // Speeds below 1 are replaced by attackSpeed, so slow animations do not stretch
                 // the delay; for example speed 2 gives 0.4 / 2 = 0.2s.
                 if (animSpeed < 1f)
                 {
-                    animSpeed = m_Player.m_Info.attackSpeed;
+                    animSpeed = m_cOwnerUnit.UnitInfo.fAps;
                 }
                 timer = Time.time + (0.4f / animSpeed);
             }
@@ -118,21 +118,21 @@ public class CPlayerSkillIceRaiser : CPlayerSkill
     /// </summary>
     public override void DamageAfterProcess()
     {
-        if (m_Unit == null)
+        if (m_cTargetUnit == null)
             return;
 
         CUnitManager unitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
 
         CUnit unit = null;
         List<CUnit> monsters = new List<CUnit>();
-        for (int i = 0; i < unitManager.unitList.Count; i++)
+        for (int i = 0; i < unitManager.UnitList.Count; i++)
         {
-            unit = unitManager.unitList[i];
+            unit = unitManager.UnitList[i];
             // The hit unit is skipped because the missile already damaged it.
-            if (m_Unit.idNumber != unit.idNumber && unitManager.AttackAble(m_Player, unit, true, true))
+            if (m_cTargetUnit.UnitIndex != unit.UnitIndex && unitManager.AttackAble(m_cOwnerUnit, unit, true, true))
             {
-                float distance = CDefine.GetDistance2D(m_Unit.m_Motion.m_Position, unit.m_Motion.m_Position);
-                if (distance < m_Info.range2)
+                float distance = CDefine.GetDistance2D(m_cTargetUnit.move.curPos, unit.move.curPos);
+                if (distance < m_stSI.fArgument2)
                 {
                     monsters.Add(unit);
                 }
@@ -142,23 +142,23 @@ public class CPlayerSkillIceRaiser : CPlayerSkill
         CSoundManager soundManager = (CSoundManager)Manager(CManager.EManagerID.MI_SOUND_MANAGER);
         for (int i = 0; i < monsters.Count; i++)
         {
-            unitManager.DamageProcess(m_Player, monsters[i], monsters[i].m_Motion.m_Position, 0f, false,
+            unitManager.DamageProcess(m_cOwnerUnit, monsters[i], monsters[i].move.curPos, 0f, false,
                                                 CCollisionProcess.e_CollisionPart.BODY, 0f, 0f,
-                                                m_Info.NormalMissileIndex, m_UserInfo.attackPower, 1f, CSingleton<CInput>.Instance.AttackPowerPercent, stMissileInfo.e_damageType.NONE);
+                                                m_stSI.nMissileIndex, m_stSI.skill_index, 1f, CSingleton<CInput>.Instance.AutoFire, stMissileInfo.e_damageType.NONE);
 
             CMissileManager missileManager = (CMissileManager)Manager(CManager.EManagerID.MI_MISSILE_MANAGER);
-            stMissileInfo stMissile = missileManager.GetMissileInfo(m_Info.NormalMissileIndex);
+            stMissileInfo stMissile = missileManager.GetMissileInfo(m_stSI.nMissileIndex);
 
-            if (stMissile.index != 0)
+            if (stMissile.m_nKey != 0)
             {
-                uiManager.AddDamageFX(stMissile.damageFXPos, monsters[i].m_Motion.m_Position, stMissile.damageFXDelay, 0f, false, false);
-                soundManager.AddPlay(stMissile.impactSound);
+                uiManager.AddDamageFX(stMissile.m_FirePosition, monsters[i].move.curPos, stMissile.m_ExplosionTime, 0f, false, false);
+                soundManager.AddPlay(stMissile.m_SoundEnd);
             }
         }
     }
     public override void HitAfterProcess(Vector3 _Pos, float _Offset = 0f)
     {
-        if (m_Unit == null)
+        if (m_cTargetUnit == null)
             return;
     }
 }

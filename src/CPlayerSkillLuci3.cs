@@ -31,7 +31,7 @@ public class CPlayerSkillLuci3 : CPlayerSkill
     public override void Update()
     {
         CTime += Time.deltaTime;
-        CAnimatorController.e_State animState = mUser.GetAnimState();
+        CAnimatorController.e_State animState = m_cOwnerUnit.GetAnimState();
 
         // Until m_bCreateCopy is set, this branch keeps requesting the start animation each frame.
         // The launch block below runs only once that flag is true.
@@ -39,13 +39,13 @@ public class CPlayerSkillLuci3 : CPlayerSkill
         {
             // When bPreShoot > 0 the skill first plays Upgrade3 with two attached particles. Once
             // iDelay (scaled by anim speed) has passed, it switches to Skill3.
-            if (mBaseSkill.bPreShoot > 0)
+            if (m_stSL.byMotionLevel > 0)
             {
                 if (m_bCopySkillIn)
                 {
                     // iDelay is divided by anim speed, so at speed 2 a delay of 1 fires after 0.5
                     // s of CTime.
-                    if (CTime > mBaseSkill.iDelay / mUser.GetAnimSpeed())
+                    if (CTime > m_stSL.nHitDelay / m_cOwnerUnit.GetAnimSpeed())
                     {
                         m_bCreateCopy = true;
 
@@ -53,48 +53,48 @@ public class CPlayerSkillLuci3 : CPlayerSkill
                         // Each circle is queued 0.1 s after the previous one. With iShootCount 3
                         // and iDelay 1, they fire at +1.0, +1.1 and +1.2 s. A byte counter assumes
                         // iShootCount stays within the byte range.
-                        for (byte j = 0; j < mBaseSkill.iShootCount; j++)
+                        for (byte j = 0; j < m_stSL.nAttackCount; j++)
                         {
-                            triggerManager.CreateTrigger(new CTriggerDamageAreaCircle(Time.time + mBaseSkill.iDelay + (j * 0.1f),
+                            triggerManager.CreateTrigger(new CTriggerDamageAreaCircle(Time.time + m_stSL.nHitDelay + (j * 0.1f),
                                                        0,
-                                                       mUser.iIndex,
-                                                       mUser.mTransport.vTransportPos,
-                                                       mAttackPower.fPower, mBaseSkill.fRadius));
+                                                       m_cOwnerUnit.UnitIndex,
+                                                       m_cOwnerUnit.move.curPos,
+                                                       m_stSI.skill_index, m_stSL.nAttackDist));
                         }
-                        mUser.SetAnimState(CAnimatorController.e_State.Skill3, false);
-                        mUser.SetCollisionSkillIndex(CCollisionProcess.e_CollisionPart.WEAPON, mHitSkillInfo.iBaseSkillID);
+                        m_cOwnerUnit.SetAnimState((int)CAnimatorController.e_State.Skill3, false);
+                        m_cOwnerUnit.SetCollisionSkillIndex(CCollisionProcess.e_CollisionPart.WEAPON, m_stSL.baseId);
 
                         CVisualManager visualManager = (CVisualManager)Manager(CManager.EManagerID.MI_START_INIT);
                         // The two pre-shoot particles are released here. This is the only place
                         // that releases them, so they are only cleared when the delay path is
                         // reached.
-                        visualManager.SetUseVisual(m_luciMoveParticle.m_iIndexCode, false);
-                        visualManager.SetUseVisual(m_maskParticleM.m_iIndexCode, false);
+                        visualManager.SetUseVisual(m_luciMoveParticle.nVisualIndex, false);
+                        visualManager.SetUseVisual(m_maskParticleM.nVisualIndex, false);
                     }
                 }
                 else
                 {
-                    mUser.SetAnimState(CAnimatorController.e_State.Upgrade3, false);
+                    m_cOwnerUnit.SetAnimState((int)CAnimatorController.e_State.Upgrade3, false);
                     m_bCopySkillIn = true;
 
                     CVisualManager visualManager = (CVisualManager)Manager(CManager.EManagerID.MI_START_INIT);
-                    m_luciMoveParticle = visualManager.AddNotUseVisual(mBaseSkill.iEffectIndex3, false, mUser.mTransport.vTransportPos);
-                    visualManager.SetParticleScale(m_luciMoveParticle.m_iIndexCode, mBaseSkill.fSize);
+                    m_luciMoveParticle = visualManager.AddNotUseVisual(m_stSL.strEffect2, false, m_cOwnerUnit.move.curPos);
+                    visualManager.SetParticleScale(m_luciMoveParticle.nVisualIndex, m_stSL.fEffectScale);
                     // A CShadowPosition is added and the particle is reparented only the first
                     // time. A pooled visual that already has the component keeps whatever parent
                     // it had.
-                    if (m_luciMoveParticle.m_goVisual.GetComponent(typeof(CShadowPosition)) == null)
+                    if (m_luciMoveParticle.m_fxRoot.GetComponent(typeof(CShadowPosition)) == null)
                     {
-                        m_luciMoveParticle.m_goVisual.AddComponent(typeof(CShadowPosition));
-                        m_luciMoveParticle.m_transformParticle.parent = mUser.mCUserCtrl.m_transformAtkPos;
+                        m_luciMoveParticle.m_fxRoot.AddComponent(typeof(CShadowPosition));
+                        m_luciMoveParticle.m_fxTransform.parent = m_cOwnerUnit.Visual.m_fxTransform;
                     }
 
-                    m_maskParticleM = visualManager.AddNotUseVisual(mBaseSkill.iEffectIndex4, false, mUser.mTransport.vTransportPos);
-                    visualManager.SetParticleScale(m_maskParticleM.m_iIndexCode, mBaseSkill.fSize);
-                    if (m_maskParticleM.m_goVisual.GetComponent(typeof(CShadowPosition)) == null)
+                    m_maskParticleM = visualManager.AddNotUseVisual(m_stSL.strEffect3, false, m_cOwnerUnit.move.curPos);
+                    visualManager.SetParticleScale(m_maskParticleM.nVisualIndex, m_stSL.fEffectScale);
+                    if (m_maskParticleM.m_fxRoot.GetComponent(typeof(CShadowPosition)) == null)
                     {
-                        m_maskParticleM.m_goVisual.AddComponent(typeof(CShadowPosition));
-                        m_maskParticleM.m_transformParticle.parent = mUser.mCUserCtrl.m_transformAtkPos;
+                        m_maskParticleM.m_fxRoot.AddComponent(typeof(CShadowPosition));
+                        m_maskParticleM.m_fxTransform.parent = m_cOwnerUnit.Visual.m_fxTransform;
                     }
                 }
             }
@@ -104,8 +104,8 @@ public class CPlayerSkillLuci3 : CPlayerSkill
             }
             else
             {
-                mUser.SetAnimState(CAnimatorController.e_State.Skill3, false);
-                mUser.SetCollisionSkillIndex(CCollisionProcess.e_CollisionPart.WEAPON, mHitSkillInfo.iBaseSkillID);
+                m_cOwnerUnit.SetAnimState((int)CAnimatorController.e_State.Skill3, false);
+                m_cOwnerUnit.SetCollisionSkillIndex(CCollisionProcess.e_CollisionPart.WEAPON, m_stSL.baseId);
             }
         }
         else
@@ -114,7 +114,7 @@ public class CPlayerSkillLuci3 : CPlayerSkill
             // the launch waits for the next frame.
             if (animState == CAnimatorController.e_State.Upgrade3)
             {
-                mUser.SetAnimState(CAnimatorController.e_State.Skill3, false);
+                m_cOwnerUnit.SetAnimState((int)CAnimatorController.e_State.Skill3, false);
                 return;
             }
 
@@ -125,57 +125,57 @@ public class CPlayerSkillLuci3 : CPlayerSkill
                 m_bSoundOut = true;
 
                 CSoundManager soundManager = (CSoundManager)Manager(CManager.EManagerID.MI_SOUND_MANAGER);
-                soundManager.PlayMotionSound(mUser.mCMotionSound.motion1, "공격1", false, 0);
+                soundManager.PlayMotionSound(m_cOwnerUnit.characterInfo.Index, "공격1", false, 0);
 
                 CUnitManager unitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-                CUnit enemyUnit = unitManager.SearchToNearestEnemy(mUser, false, true);
+                CUnit enemyUnit = unitManager.SearchToNearestEnemy(m_cOwnerUnit, false, true);
                 if (enemyUnit != null)
                 {
                     // The unit only turns toward the nearest enemy when it is within 3 units.
                     // Farther enemies are left to the aim logic below.
-                    if (Vector3.Distance(mUser.mTransport.vTransportPos, enemyUnit.mTransport.vTransportPos) < 3)
+                    if (Vector3.Distance(m_cOwnerUnit.move.curPos, enemyUnit.move.curPos) < 3)
                     {
-                        mUser.SetTargetRotation(mUser.mTransport.vTransportPos, enemyUnit.mTransport.vTransportPos);
-                        mUser.mTransport.vMoveDirection = Vector2.zero;
+                        m_cOwnerUnit.SetTargetRotation(m_cOwnerUnit.move.curPos, enemyUnit.move.curPos);
+                        m_cOwnerUnit.move.m_vec3moveDirection = Vector2.zero;
                     }
                 }
 
                 CMissileManager missileManager = (CMissileManager)Manager(CManager.EManagerID.MI_MISSILE_MANAGER);
-                stMissileInfo missileInfo = missileManager.GetMissileInfo(mBaseSkill.iMissileID);
-                if (missileInfo.iProjectile == 0)
+                stMissileInfo missileInfo = missileManager.GetMissileInfo(m_stSL.nMissileIndex);
+                if (missileInfo.m_nKey == 0)
                     return;
 
                 // The default landing point is fAutoAim units straight ahead. The unit snaps onto
                 // the enemy only when the enemy is closer than fCollisionSize.
-                Vector3 targetpos = mUser.mTransport.vTransportPos + mUser.mCUserCtrl.m_transformAtkPos.forward * mSkillInfo.fAutoAim;
+                Vector3 targetpos = m_cOwnerUnit.move.curPos + m_cOwnerUnit.Visual.m_fxTransform.forward * m_stSI.fArgument2;
                 if (enemyUnit != null)
                 {
-                    float distance = Vector3.Distance(unitManager.GetUserUnit().mTransport.vTransportPos, enemyUnit.mTransport.vTransportPos);
-                    if (distance < mSkillInfo.fCollisionSize)
-                        targetpos = enemyUnit.mTransport.vTransportPos;
+                    float distance = Vector3.Distance(unitManager.GetUserUnit().move.curPos, enemyUnit.move.curPos);
+                    if (distance < m_stSI.fArgument3)
+                        targetpos = enemyUnit.move.curPos;
                 }
 
-                mUser.SetTargetRotation(mUser.mTransport.vTransportPos, targetpos);
-                mUser.mTransport.vMoveDirection = Vector2.zero;
+                m_cOwnerUnit.SetTargetRotation(m_cOwnerUnit.move.curPos, targetpos);
+                m_cOwnerUnit.move.m_vec3moveDirection = Vector2.zero;
                 // Slow anim speeds (< 1) take their timing from move speed instead. Without
                 // bPreShoot, the rise uses 0.7 of the anim-scaled time.
-                if (mUser.GetAnimSpeed() < 1.0f)
+                if (m_cOwnerUnit.GetAnimSpeed() < 1.0f)
                 {
-                    if (mBaseSkill.bPreShoot > 0)
+                    if (m_stSL.byMotionLevel > 0)
                     {
-                        m_intervalRotate = 0.4f / mUser.mBaseUnit.fMoveSpeed;
-                        m_intervalRaise = 0.4f / mUser.mBaseUnit.fMoveSpeed;
+                        m_intervalRotate = 0.4f / m_cOwnerUnit.MonsterUnit.MovementSpeed;
+                        m_intervalRaise = 0.4f / m_cOwnerUnit.MonsterUnit.MovementSpeed;
                     }
                     else
                     {
-                        m_intervalRotate = 0.4f / mUser.mBaseUnit.fMoveSpeed;
-                        m_intervalRaise = 0.4f / mUser.GetAnimSpeed() * 0.7f;
+                        m_intervalRotate = 0.4f / m_cOwnerUnit.MonsterUnit.MovementSpeed;
+                        m_intervalRaise = 0.4f / m_cOwnerUnit.GetAnimSpeed() * 0.7f;
                     }
                 }
                 else
                 {
-                    m_intervalRotate = 0.4f / mUser.GetAnimSpeed();
-                    m_intervalRaise = 0.4f / mUser.GetAnimSpeed();
+                    m_intervalRotate = 0.4f / m_cOwnerUnit.GetAnimSpeed();
+                    m_intervalRaise = 0.4f / m_cOwnerUnit.GetAnimSpeed();
                 }
                 // RiseFinTime marks the landing. With anim speed 2 both intervals are 0.2 s, so
                 // the landing is Time.time + 0.4. HitAfterProcess ignores hits before it.
@@ -183,20 +183,20 @@ public class CPlayerSkillLuci3 : CPlayerSkill
 
                 // The leap stops 0.5 units short of the target. The point is rebuilt from the
                 // angle, with negative cos and 360 - degree matching CalDegree's convention.
-                float distance2 = Vector3.Distance(mUser.mTransport.vTransportPos, targetpos) - 0.5f;
-                CDefine.TempDegree = 360 - CDefine.CalDegree(mUser.mTransport.vTransportPos.x, mUser.mTransport.vTransportPos.z, targetpos.x, targetpos.z);
+                float distance2 = Vector3.Distance(m_cOwnerUnit.move.curPos, targetpos) - 0.5f;
+                CDefine.fTempValue = 360 - CDefine.CalDegree(m_cOwnerUnit.move.curPos.x, m_cOwnerUnit.move.curPos.z, targetpos.x, targetpos.z);
                 Vector3 tVecPos = Vector3.zero;
-                tVecPos.x = (-distance2 * Mathf.Cos(CDefine.TempDegree * Mathf.Deg2Rad)) + mUser.mTransport.vTransportPos.x;
-                tVecPos.z = ((distance2 * Mathf.Sin(CDefine.TempDegree * Mathf.Deg2Rad)) + mUser.mTransport.vTransportPos.z);
-                tVecPos.y = mUser.mTransport.vTransportPos.y;
+                tVecPos.x = (-distance2 * Mathf.Cos(CDefine.fTempValue * Mathf.Deg2Rad)) + m_cOwnerUnit.move.curPos.x;
+                tVecPos.z = ((distance2 * Mathf.Sin(CDefine.fTempValue * Mathf.Deg2Rad)) + m_cOwnerUnit.move.curPos.z);
+                tVecPos.y = m_cOwnerUnit.move.curPos.y;
                 CTriggerManager triggerManager = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
 
                 // An immediate circle hit at the take-off position, before the move starts.
                 triggerManager.CreateTrigger(new CTriggerDamageAreaCircle(Time.time + 0,
                                                           0,
-                                                          mUser.iIndex,
-                                                          mUser.mTransport.vTransportPos,
-                                                          mAttackPower.fPower, mBaseSkill.fRadius));
+                                                          m_cOwnerUnit.UnitIndex,
+                                                          m_cOwnerUnit.move.curPos,
+                                                          m_stSI.skill_index, m_stSL.nAttackDist));
 
                 // Shake, missile and landing damage all share the landing time m_intervalRotate +
                 // m_intervalRaise. The vibration comes 0.15 s later.
@@ -205,37 +205,37 @@ public class CPlayerSkillLuci3 : CPlayerSkill
                                               CTriggerShakeCamera.e_ShakeDirection.upDown));
                 triggerManager.CreateTrigger(new CTriggerVibrate(Time.time + m_intervalRotate + m_intervalRaise + 0.15f, 0, 100));
 
-                mUser.GetAnimatorUser().PlayRaise();
+                m_cOwnerUnit.GetAnimatorUser().PlayRaise();
                 // The move starts after the rotate interval and lasts the raise interval, so it
                 // ends exactly at the landing time.
                 triggerManager.CreateTrigger(new CTriggerMove(Time.time + m_intervalRotate,
                                                            m_intervalRaise,
-                                                           mUser.iIndex,
-                                                           mUser.mTransport.vTransportPos,
+                                                           m_cOwnerUnit.UnitIndex,
+                                                           m_cOwnerUnit.move.curPos,
                                                            tVecPos,
                                                            true, 0));
 
                 triggerManager.CreateTrigger(new CTriggerCreateMissile(Time.time + m_intervalRotate + m_intervalRaise,
                                                                        0,
-                                                                       mUser.iIndex,
+                                                                       m_cOwnerUnit.UnitIndex,
                                                                        tVecPos,
-                                                                       missileInfo.iProjectile,
-                                                                       missileInfo.iID,
-                                                                       mSkillInfo.iBaseSkillID,
+                                                                       missileInfo.m_nKey,
+                                                                       missileInfo.m_SoundStart,
+                                                                       m_stSI.skill_index,
                                                                        0
                                                                      ));
 
                 // A missile fTargetTime above 1 widens the landing circle. For example, radius 2
                 // with fTargetTime 1.5 gives 3.
-                float size = mBaseSkill.fRadius;
-                if (missileInfo.fTargetTime > 1f)
-                    size = mBaseSkill.fRadius * missileInfo.fTargetTime;
+                float size = m_stSL.nAttackDist;
+                if (missileInfo.m_WarningTime > 1f)
+                    size = m_stSL.nAttackDist * missileInfo.m_WarningTime;
 
                 triggerManager.CreateTrigger(new CTriggerDamageAreaCircle(Time.time + m_intervalRotate + m_intervalRaise,
                                                      0,
-                                                     mUser.iIndex,
+                                                     m_cOwnerUnit.UnitIndex,
                                                      tVecPos,
-                                                     mAttackPower.fPower, size));
+                                                     m_stSI.skill_index, size));
             }
 
             // OnDestroy is delayed until more than 0.1 s has accumulated outside Skill3, so brief
@@ -250,14 +250,14 @@ public class CPlayerSkillLuci3 : CPlayerSkill
 
         // Rolling cancels the skill. Every trigger it may have queued is removed first, so no
         // damage or move fires after the cancel. Shake and vibrate are removed for all units.
-        if (mUser.GetAnimState() == CAnimatorController.e_State.Roll)
+        if (m_cOwnerUnit.GetAnimState() == CAnimatorController.e_State.Roll)
         {
             CTriggerManager triggerManager = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
-            triggerManager.RemoveTrigger(mUser.iIndex, typeof(CTriggerDamageAreaCircle));
+            triggerManager.RemoveTrigger(m_cOwnerUnit.UnitIndex, typeof(CTriggerDamageAreaCircle));
             triggerManager.RemoveTrigger(typeof(CTriggerShakeCamera));
             triggerManager.RemoveTrigger(typeof(CTriggerVibrate));
-            triggerManager.RemoveTrigger(mUser.iIndex, typeof(CTriggerMove));
-            triggerManager.RemoveTrigger(mUser.iIndex, typeof(CTriggerCreateMissile));
+            triggerManager.RemoveTrigger(m_cOwnerUnit.UnitIndex, typeof(CTriggerMove));
+            triggerManager.RemoveTrigger(m_cOwnerUnit.UnitIndex, typeof(CTriggerCreateMissile));
             OnDestroy();
         }
     }
@@ -269,7 +269,7 @@ public class CPlayerSkillLuci3 : CPlayerSkill
 
     public override void DamageAfterProcess()
     {
-        if (mFirstTarget == null)
+        if (m_cTargetUnit == null)
             return;
     }
 
@@ -285,11 +285,11 @@ public class CPlayerSkillLuci3 : CPlayerSkill
         CTriggerManager triggerManager = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
         triggerManager.CreateTrigger(new CTriggerSkillAfterProcess(Time.time,
                                                                    0,
-                                                                   mUser.iIndex,
-                                                                   mFirstTarget.iIndex,
+                                                                   m_cOwnerUnit.UnitIndex,
+                                                                   m_cTargetUnit.UnitIndex,
                                                                    vPos,
-                                                                   mSkillInfo,
-                                                                   mBaseSkill,
+                                                                   m_stSI,
+                                                                   m_stSL,
                                                                    0));
     }
 }

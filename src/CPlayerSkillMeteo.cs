@@ -22,8 +22,8 @@ public class CPlayerSkillMeteo : CPlayerSkill
     }
     public override void Update()
     {
-        CAnimatorController.e_State animState = m_Player.GetAnimState();
-        CAnimatorController.e_State nextAnimState = m_Player.GetNextAnimState();
+        CAnimatorController.e_State animState = m_cOwnerUnit.GetAnimState();
+        CAnimatorController.e_State nextAnimState = m_cOwnerUnit.GetNextAnimState();
         if (startAnimation == false)
         {
             if (nextAnimState == CAnimatorController.e_State.Skill3)
@@ -33,7 +33,7 @@ public class CPlayerSkillMeteo : CPlayerSkill
             }
             else
             {
-                m_Player.SetAnimState(43, false);
+                m_cOwnerUnit.SetAnimState(43, false);
                 return;
             }
         }
@@ -41,18 +41,18 @@ public class CPlayerSkillMeteo : CPlayerSkill
         {
             // Aiming waits 0.3s into the animation, so the facing used is the one held at that
             // moment.
-            if (shootCondition == false && timer2 + (0.3f / m_Player.GetAnimSpeed()) < Time.time)
+            if (shootCondition == false && timer2 + (0.3f / m_cOwnerUnit.GetAnimSpeed()) < Time.time)
             {
                 shootCondition = true;
 
                 CMissileManager missileManager = (CMissileManager)Manager(CManager.EManagerID.MI_MISSILE_MANAGER);
-                stMissileInfo stMissile = missileManager.GetMissileInfo(m_Skill.missileIndex);
+                stMissileInfo stMissile = missileManager.GetMissileInfo(m_stSL.nMissileIndex);
 
-                if (stMissile.index == 0) return;
+                if (stMissile.m_nKey == 0) return;
 
-                Vector3 from = m_Player.m_Motion.m_Position;
+                Vector3 from = m_cOwnerUnit.move.curPos;
                 from.y += 0.5f;
-                Vector3 shootTargetPos = m_Player.m_Motion.m_Position + m_Player.m_YPivot.m_Transform.forward * 50f;
+                Vector3 shootTargetPos = m_cOwnerUnit.move.curPos + m_cOwnerUnit.Visual.m_fxTransform.forward * 50f;
 
                 Vector3 _Dir = (shootTargetPos - from).normalized;
 
@@ -61,18 +61,18 @@ public class CPlayerSkillMeteo : CPlayerSkill
                 if (animState != CAnimatorController.e_State.Roll &&
                     nextAnimState != CAnimatorController.e_State.Roll)
                 {
-                    m_Player.SetTargetRotation(m_Player.m_Motion.m_Position, shootTargetPos);
-                    m_Player.m_Motion.m_MoveVector = Vector2.zero;
+                    m_cOwnerUnit.SetTargetRotation(m_cOwnerUnit.move.curPos, shootTargetPos);
+                    m_cOwnerUnit.move.m_vec3moveDirection = Vector2.zero;
                 }
 
-                float animSpeed = m_Player.GetAnimSpeed();
+                float animSpeed = m_cOwnerUnit.GetAnimSpeed();
                 // Speeds below 1 fall back to attackSpeed; delay 0.6 at speed 1.5 gives a 0.4s
                 // wait.
                 if (animSpeed < 1f)
                 {
-                    animSpeed = m_Player.m_Info.attackSpeed;
+                    animSpeed = m_cOwnerUnit.UnitInfo.fAps;
                 }
-                timer = Time.time + (m_Skill.delay / animSpeed);
+                timer = Time.time + (m_stSL.nHitDelay / animSpeed);
             }
 
             if(shootCondition == true && shootFinish == false && timer < Time.time)
@@ -84,22 +84,22 @@ public class CPlayerSkillMeteo : CPlayerSkill
                 Vector3 pos = ray.GetPoint(5f);
 
                 CMissileManager missileManager = (CMissileManager)Manager(CManager.EManagerID.MI_MISSILE_MANAGER);
-                stMissileInfo stMissile = missileManager.GetMissileInfo(m_Skill.missileIndex);
+                stMissileInfo stMissile = missileManager.GetMissileInfo(m_stSL.nMissileIndex);
 
-                if (stMissile.index == 0) return;
+                if (stMissile.m_nKey == 0) return;
 
                 ray.GetPoint(5f);
 
-                missileManager.CreateMissile(m_Player, pos , stMissile.index, stMissile.speed, m_Info.index, Time.time, "world_position", Vector3.zero, Vector3.zero, CUnit.e_UnitType.user, Vector3.zero, false, 0);
+                missileManager.CreateMissile(m_cOwnerUnit, pos , stMissile.m_nKey, stMissile.m_SoundStart, m_stSI.skill_index, Time.time, "world_position", Vector3.zero, Vector3.zero, CUnit.e_UnitType.user, Vector3.zero, false, 0);
 
                 CTriggerManager triggerManager = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
                 // Shake starts 0.6s and vibration 0.45s after impactDelay, so they follow the
                 // visible impact.
-                triggerManager.CreateTrigger(new CTriggerShakeCamera(Time.time + stMissile.impactDelay + 0.6f, 0.2f, 0.4f, 20f, 0.2f, CTriggerShakeCamera.e_ShakeDirection.leftRight));
-                triggerManager.CreateTrigger(new CTriggerVibrate(Time.time + stMissile.impactDelay + 0.45f, 0f, 100));
+                triggerManager.CreateTrigger(new CTriggerShakeCamera(Time.time + stMissile.m_StartDelay + 0.6f, 0.2f, 0.4f, 20f, 0.2f, CTriggerShakeCamera.e_ShakeDirection.leftRight));
+                triggerManager.CreateTrigger(new CTriggerVibrate(Time.time + stMissile.m_StartDelay + 0.45f, 0f, 100));
 
                 CUIManager uiManager = (CUIManager)Manager(CManager.EManagerID.MI_UI_MANAGER);
-                uiManager.AddDamageFX(m_Skill.damageFXindex, pos, stMissile.impactFXDelay, stMissile.impactDelay, false, false);
+                uiManager.AddDamageFX(m_stSL.strEffect1, pos, stMissile.m_ExplosionTime, stMissile.m_StartDelay, false, false);
             }
 
             if (animState != CAnimatorController.e_State.Skill3 &&
@@ -116,16 +116,16 @@ public class CPlayerSkillMeteo : CPlayerSkill
     }
     public override void DamageAfterProcess()
     {
-        if (m_Unit == null)
+        if (m_cTargetUnit == null)
             return;
     }
     public override void HitAfterProcess(Vector3 _Pos, float _Offset = 0f)
     {
-        if (m_Unit == null)
+        if (m_cTargetUnit == null)
             return;
 
         CTriggerManager triggerManager = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
-        triggerManager.CreateTrigger(new CTriggerSkillAfterProcess(Time.time, 0f, m_Player.idNumber, m_Unit.idNumber, _Pos,
-                                                                        m_Info, m_Skill, 0f));
+        triggerManager.CreateTrigger(new CTriggerSkillAfterProcess(Time.time, 0f, m_cOwnerUnit.UnitIndex, m_cTargetUnit.UnitIndex, _Pos,
+                                                                        m_stSI, m_stSL, 0f));
     }
 }

@@ -26,12 +26,12 @@ public class CPlayerSkillPunchRush : CPlayerSkill
         CUIManager uiManager = (CUIManager)Manager(CManager.EManagerID.MI_UI_MANAGER);
         // The effect lasts 2 s divided by anim speed. Its index is kept so the effect can be
         // hidden when the skill ends early.
-        CVisual damageFX = uiManager.AddDamageFX(mBaseSkill.iEffectIndex3, mUser.mTransport.vTransportPos, 0f, 2f / mUser.GetAnimSpeed(), false, false);
-        m_effectIndex = damageFX.m_iIndexCode;
+        CVisual damageFX = uiManager.AddDamageFX(m_stSL.strEffect2, m_cOwnerUnit.move.curPos, 0f, 2f / m_cOwnerUnit.GetAnimSpeed(), false, false);
+        m_effectIndex = damageFX.nVisualIndex;
 
         // The pull reaches 1 unit beyond the damage radius, so pulled units end up inside the hit
         // arc.
-        m_distanceImpact = (mBaseSkill.fRadius + 1);
+        m_distanceImpact = (m_stSL.nAttackDist + 1);
     }
 
     public override void Update()
@@ -39,9 +39,9 @@ public class CPlayerSkillPunchRush : CPlayerSkill
         mTimer += Time.deltaTime;
         // The timer is compared in anim-scaled time and reset after each hit. No hits are counted
         // until the Skill2 start has been confirmed.
-        if (mActiveBaseSkill.iDelay <= mTimer * mUser.GetAnimSpeed())
+        if (m_stSL.nHitDelay <= mTimer * m_cOwnerUnit.GetAnimSpeed())
         {
-            if (m_delayCount < mBaseSkill.iShootCount && m_bCreateCopy)
+            if (m_delayCount < m_stSL.nAttackCount && m_bCreateCopy)
             {
                 m_delayCount++;
                 mTimer = 0;
@@ -50,24 +50,24 @@ public class CPlayerSkillPunchRush : CPlayerSkill
                 triggerManager.CreateTrigger(new CTriggerPullUnit(Time.time, 0, m_distanceImpact, 0.2f));
 
                 triggerManager.CreateTrigger(new CTriggerDamageAreaAngle(Time.time, 0.1f,
-                                  mUser.iIndex,
-                                  mUser.mTransport.vTransportPos,
-                                  mAttackPower.fPower, mBaseSkill.fRadius, mBaseSkill.fSkillAngle, 0, 0f, true, 0f));
+                                  m_cOwnerUnit.UnitIndex,
+                                  m_cOwnerUnit.move.curPos,
+                                  m_stSI.skill_index, m_stSL.nAttackDist, m_stSL.nAngle, 0, 0f, true, 0f));
 
                 // The finisher triggers at count iShootCount - 1, not at the last count. With
                 // iShootCount 1 it never triggers.
-                if (m_delayCount == mBaseSkill.iShootCount - 1)
+                if (m_delayCount == m_stSL.nAttackCount - 1)
                 {
                     CMissileManager missileManager = (CMissileManager)Manager(CManager.EManagerID.MI_MISSILE_MANAGER);
-                    stMissileInfo missileInfo = missileManager.GetMissileInfo(mBaseSkill.iMissileID);
+                    stMissileInfo missileInfo = missileManager.GetMissileInfo(m_stSL.nMissileIndex);
 
-                    if(mBaseSkill.bPreShoot > 0)
+                    if(m_stSL.byMotionLevel > 0)
                     {
-                        mUser.SetAnimState(CAnimatorController.e_State.Upgrade2, false);
+                        m_cOwnerUnit.SetAnimState((int)CAnimatorController.e_State.Upgrade2, false);
 
                         // The upgraded finisher lands three delay periods later. For example,
                         // iDelay 0.1 at speed 1 gives +0.3 s.
-                        float time = (mActiveBaseSkill.iDelay * 3) / mUser.GetAnimSpeed();
+                        float time = (m_stSL.nHitDelay * 3) / m_cOwnerUnit.GetAnimSpeed();
 
                         triggerManager.CreateTrigger(new CTriggerShakeCamera(Time.time + time,
                           0, 0.3f, 20f, 0.2f,
@@ -76,15 +76,15 @@ public class CPlayerSkillPunchRush : CPlayerSkill
                         triggerManager.CreateTrigger(new CTriggerVibrate(Time.time + time, 0, 50));
 
                         triggerManager.CreateTrigger(new CTriggerDamageAreaAngle(Time.time + time, 0.1f,
-                             mUser.iIndex,
-                             mUser.mTransport.vTransportPos,
-                             mAttackPower.fPower, mBaseSkill.fRadius, mBaseSkill.fSkillAngle, 0, 0f, true, 0f));
+                             m_cOwnerUnit.UnitIndex,
+                             m_cOwnerUnit.move.curPos,
+                             m_stSI.skill_index, m_stSL.nAttackDist, m_stSL.nAngle, 0, 0f, true, 0f));
                     }
                     else
                     {
                         // The missile finisher needs a projectile. Its return also skips the
                         // Skill2 start and end checks for this frame.
-                        if (missileInfo.iProjectile == 0)
+                        if (missileInfo.m_nKey == 0)
                             return;
 
                         triggerManager.CreateTrigger(new CTriggerShakeCamera(Time.time,
@@ -95,11 +95,11 @@ public class CPlayerSkillPunchRush : CPlayerSkill
 
                         triggerManager.CreateTrigger(new CTriggerCreateMissile(Time.time,
                                                                                0,
-                                                                               mUser.iIndex,
-                                                                               mUser.mTransport.vTransportPos,
-                                                                               missileInfo.iProjectile,
-                                                                               missileInfo.iID,
-                                                                               mSkillInfo.iBaseSkillID,
+                                                                               m_cOwnerUnit.UnitIndex,
+                                                                               m_cOwnerUnit.move.curPos,
+                                                                               missileInfo.m_nKey,
+                                                                               missileInfo.m_SoundStart,
+                                                                               m_stSI.skill_index,
                                                                                0
                                                                              ));
                     }
@@ -112,13 +112,13 @@ public class CPlayerSkillPunchRush : CPlayerSkill
 
         if (!m_bCreateCopy)
         {
-            CAnimatorController.e_State state = mUser.GetAnimState();
+            CAnimatorController.e_State state = m_cOwnerUnit.GetAnimState();
             if (state == CAnimatorController.e_State.Skill2)
                 m_bCreateCopy = true;
             else
             {
-                mUser.SetAnimState(CAnimatorController.e_State.Skill2, false);
-                mUser.SetCollisionSkillIndex(CCollisionProcess.e_CollisionPart.WEAPON, mHitSkillInfo.iBaseSkillID);
+                m_cOwnerUnit.SetAnimState((int)CAnimatorController.e_State.Skill2, false);
+                m_cOwnerUnit.SetCollisionSkillIndex(CCollisionProcess.e_CollisionPart.WEAPON, m_stSL.baseId);
             }
         }
         else
@@ -128,27 +128,27 @@ public class CPlayerSkillPunchRush : CPlayerSkill
                 m_bStartSkill = true;
 
                 CUnitManager unitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-                CUnit enemyUnit = unitManager.SearchToNearestEnemy(mUser, false, true);
+                CUnit enemyUnit = unitManager.SearchToNearestEnemy(m_cOwnerUnit, false, true);
                 if (enemyUnit != null)
                 {
-                    if (Vector3.Distance(mUser.mTransport.vTransportPos, enemyUnit.mTransport.vTransportPos) < 3)
+                    if (Vector3.Distance(m_cOwnerUnit.move.curPos, enemyUnit.move.curPos) < 3)
                     {
-                        mUser.SetTargetRotation(mUser.mTransport.vTransportPos, enemyUnit.mTransport.vTransportPos);
-                        mUser.mTransport.vMoveDirection = Vector2.zero;
+                        m_cOwnerUnit.SetTargetRotation(m_cOwnerUnit.move.curPos, enemyUnit.move.curPos);
+                        m_cOwnerUnit.move.m_vec3moveDirection = Vector2.zero;
                     }
                 }
             }
 
-            CAnimatorController.e_State state = mUser.GetAnimState();
+            CAnimatorController.e_State state = m_cOwnerUnit.GetAnimState();
             // Any state other than Skill2 or Upgrade2 ends the rush. It stops the loop sound,
             // removes the move and hides the effect. Queued damage triggers are left in place.
             if (state != CAnimatorController.e_State.Skill2 && state != CAnimatorController.e_State.Upgrade2)
             {
                 CSoundManager soundManager = (CSoundManager)Manager(CManager.EManagerID.MI_SOUND_MANAGER);
-                soundManager.Stop(mSkillInfo.iSound3);
+                soundManager.Stop(m_stSI.strStartSound);
 
                 CTriggerManager triggerManager = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
-                triggerManager.RemoveTrigger(mUser.iIndex, typeof(CTriggerMove));
+                triggerManager.RemoveTrigger(m_cOwnerUnit.UnitIndex, typeof(CTriggerMove));
 
                 CVisualManager visualManager = (CVisualManager)Manager(CManager.EManagerID.MI_START_INIT);
                 visualManager.SetUseVisual(m_effectIndex, false);
@@ -165,7 +165,7 @@ public class CPlayerSkillPunchRush : CPlayerSkill
 
     public override void DamageAfterProcess()
     {
-        if (mFirstTarget == null)
+        if (m_cTargetUnit == null)
             return;
     }
 

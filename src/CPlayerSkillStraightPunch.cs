@@ -27,9 +27,9 @@ public class CPlayerSkillStraightPunch : CPlayerSkill
 
         // Below anim speed 1, move speed scales the base delay. For example, move speed 2 gives
         // 0.2 / 2 = 0.1 s.
-        float speed = mUser.GetAnimSpeed();
+        float speed = m_cOwnerUnit.GetAnimSpeed();
         if (speed < 1f)
-            speed = mUser.mBaseUnit.fMoveSpeed;
+            speed = m_cOwnerUnit.MonsterUnit.MovementSpeed;
 
         m_targetTimeDelay = 0.2f / speed;
 
@@ -50,7 +50,7 @@ public class CPlayerSkillStraightPunch : CPlayerSkill
     public override void Update()
     {
         m_skillTime += Time.deltaTime;
-        CAnimatorController.e_State animState = mUser.GetAnimState();
+        CAnimatorController.e_State animState = m_cOwnerUnit.GetAnimState();
 
         if (!m_bCreateCopy)
         {
@@ -58,8 +58,8 @@ public class CPlayerSkillStraightPunch : CPlayerSkill
                 m_bCreateCopy = true;
             else
             {
-                mUser.SetAnimState(CAnimatorController.e_State.Skill1, false);
-                mUser.SetCollisionSkillIndex(CCollisionProcess.e_CollisionPart.WEAPON, mHitSkillInfo.iBaseSkillID);
+                m_cOwnerUnit.SetAnimState((int)CAnimatorController.e_State.Skill1, false);
+                m_cOwnerUnit.SetCollisionSkillIndex(CCollisionProcess.e_CollisionPart.WEAPON, m_stSL.baseId);
             }
         }
         else
@@ -69,46 +69,46 @@ public class CPlayerSkillStraightPunch : CPlayerSkill
                 m_bMoveSkill = true;
 
                 CUnitManager unitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-                CUnit enemyUnit = unitManager.SearchToNearestEnemy(mUser, false, true);
+                CUnit enemyUnit = unitManager.SearchToNearestEnemy(m_cOwnerUnit, false, true);
                 // 4.5 units ahead is the default. An enemy only becomes the target within the
                 // user's iHitRadius, and m_targetUnitIndex stays 0 otherwise.
-                Vector3 targetPos = mUser.mTransport.vTransportPos + mUser.mCUserCtrl.m_transformAtkPos.forward * 4.5f;
+                Vector3 targetPos = m_cOwnerUnit.move.curPos + m_cOwnerUnit.Visual.m_fxTransform.forward * 4.5f;
                 if (enemyUnit != null)
                 {
-                    float distance = Vector3.Distance(unitManager.GetUserUnit().mTransport.vTransportPos, enemyUnit.mTransport.vTransportPos);
-                    if (distance < (unitManager.GetUserUnit().mBaseUnit.iHitRadius))
+                    float distance = Vector3.Distance(unitManager.GetUserUnit().move.curPos, enemyUnit.move.curPos);
+                    if (distance < (unitManager.GetUserUnit().GetRadius()))
                     {
-                        m_targetUnitIndex = enemyUnit.iIndex;
-                        targetPos = enemyUnit.mTransport.vTransportPos;
+                        m_targetUnitIndex = enemyUnit.UnitIndex;
+                        targetPos = enemyUnit.move.curPos;
                     }
                 }
 
-                mUser.SetTargetRotation(mUser.mTransport.vTransportPos, targetPos);
-                mUser.mTransport.vMoveDirection = Vector2.zero;
+                m_cOwnerUnit.SetTargetRotation(m_cOwnerUnit.move.curPos, targetPos);
+                m_cOwnerUnit.move.m_vec3moveDirection = Vector2.zero;
                 m_vAtkTargetPos = targetPos;
 
                 // The dash stops 1 unit short and covers 20 units per second at speed 1. A 5-unit
                 // gap gives a 4-unit move over 0.2 s, which is added to the damage delay.
-                float fDistance = Vector3.Distance(unitManager.GetUserUnit().mTransport.vTransportPos, targetPos) - 1;
-                float delayTime = fDistance / 20 / mUser.GetAnimSpeed();
+                float fDistance = Vector3.Distance(unitManager.GetUserUnit().move.curPos, targetPos) - 1;
+                float delayTime = fDistance / 20 / m_cOwnerUnit.GetAnimSpeed();
                 m_targetTimeDelay += delayTime;
-                CDefine.TempDegree = 360 - CDefine.CalDegree(mUser.mTransport.vTransportPos.x, mUser.mTransport.vTransportPos.z, targetPos.x, targetPos.z);
-                CDefine.TempVector = Vector3.zero;
-                CDefine.TempVector.x = (-fDistance * Mathf.Cos(CDefine.TempDegree * Mathf.Deg2Rad)) + mUser.mTransport.vTransportPos.x;
-                CDefine.TempVector.z = ((fDistance * Mathf.Sin(CDefine.TempDegree * Mathf.Deg2Rad)) + mUser.mTransport.vTransportPos.z);
+                CDefine.fTempValue = 360 - CDefine.CalDegree(m_cOwnerUnit.move.curPos.x, m_cOwnerUnit.move.curPos.z, targetPos.x, targetPos.z);
+                CDefine.vValue = Vector3.zero;
+                CDefine.vValue.x = (-fDistance * Mathf.Cos(CDefine.fTempValue * Mathf.Deg2Rad)) + m_cOwnerUnit.move.curPos.x;
+                CDefine.vValue.z = ((fDistance * Mathf.Sin(CDefine.fTempValue * Mathf.Deg2Rad)) + m_cOwnerUnit.move.curPos.z);
                 CTriggerManager triggerManager = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
                 triggerManager.CreateTrigger(new CTriggerMove( Time.time,
                                                          delayTime,
-                                                         mUser.iIndex,
-                                                         mUser.mTransport.vTransportPos,
-                                                         CDefine.TempVector,
+                                                         m_cOwnerUnit.UnitIndex,
+                                                         m_cOwnerUnit.move.curPos,
+                                                         CDefine.vValue,
                                                          true, 0));
 
                 // Only the upgraded variant switches to Upgrade1 and refreshes invulnerability
                 // once the dash begins.
-                if (mActiveBaseSkill.bPreShoot > 0)
+                if (m_stSL.byMotionLevel > 0)
                 {
-                    mUser.SetAnimState(CAnimatorController.e_State.Upgrade1, false);
+                    m_cOwnerUnit.SetAnimState((int)CAnimatorController.e_State.Upgrade1, false);
                     SetUnBeatableTime(0.4f);
                 }
             }
@@ -122,20 +122,20 @@ public class CPlayerSkillStraightPunch : CPlayerSkill
                 float time = 0;
 
                 CTriggerManager triggerManager = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
-                if (mActiveBaseSkill.bPreShoot > 0)
+                if (m_stSL.byMotionLevel > 0)
                 {
                     // The upgraded variant hits immediately, with slow. The main hit and missile
                     // follow 0.2 s later (anim-scaled). The plain variant uses time = 0.
-                    time = 0.2f / mUser.GetAnimSpeed();
+                    time = 0.2f / m_cOwnerUnit.GetAnimSpeed();
                     triggerManager.CreateTrigger(new CTriggerShakeCamera(Time.time,
                            0, 0.2f, 20f, 0.2f,
                            CTriggerShakeCamera.e_ShakeDirection.leftRight));
 
                     triggerManager.CreateTrigger(new CTriggerDamageAreaAngle(Time.time,
                                                               0,
-                                                              mUser.iIndex,
-                                                              mUser.mTransport.vTransportPos,
-                                                              mAttackPower.fPower, mBaseSkill.fRadius, mSkillInfo.fCollisionSize, m_targetUnitIndex, 1f, false, mBaseSkill.iSlow));
+                                                              m_cOwnerUnit.UnitIndex,
+                                                              m_cOwnerUnit.move.curPos,
+                                                              m_stSI.skill_index, m_stSL.nAttackDist, m_stSI.fArgument3, m_targetUnitIndex, 1f, false, m_stSL.nAfterIcePer));
                 }
 
                 // Hits arriving before this time are ignored by HitAfterProcess, so the early
@@ -143,18 +143,18 @@ public class CPlayerSkillStraightPunch : CPlayerSkill
                 m_missileShootTime = Time.time + time;
 
                 CMissileManager missileManager = (CMissileManager)Manager(CManager.EManagerID.MI_MISSILE_MANAGER);
-                stMissileInfo missileInfo = missileManager.GetMissileInfo(mBaseSkill.iMissileID);
+                stMissileInfo missileInfo = missileManager.GetMissileInfo(m_stSL.nMissileIndex);
 
                 // With no projectile configured, the missile, the second shake and the main damage
                 // area are all skipped.
-                if (missileInfo.iProjectile == 0)
+                if (missileInfo.m_nKey == 0)
                     return;
 
-                missileManager.CreateMissile(this.mUser,
+                missileManager.CreateMissile(this.m_cOwnerUnit,
                                       m_vAtkTargetPos,
-                                      missileInfo.iProjectile,
-                                       missileInfo.iID,
-                                       mSkillInfo.iBaseSkillID,
+                                      missileInfo.m_nKey,
+                                       missileInfo.m_SoundStart,
+                                       m_stSI.skill_index,
                                        Time.time + time,
                                       string.Empty,
                                       Vector3.zero,
@@ -168,9 +168,9 @@ public class CPlayerSkillStraightPunch : CPlayerSkill
 
                 triggerManager.CreateTrigger(new CTriggerDamageAreaAngle(Time.time + time,
                                                           0,
-                                                          mUser.iIndex,
-                                                          mUser.mTransport.vTransportPos,
-                                                          mAttackPower.fPower, mBaseSkill.fRadius, mSkillInfo.fCollisionSize, m_targetUnitIndex, 1f, true, 0f));
+                                                          m_cOwnerUnit.UnitIndex,
+                                                          m_cOwnerUnit.move.curPos,
+                                                          m_stSI.skill_index, m_stSL.nAttackDist, m_stSI.fArgument3, m_targetUnitIndex, 1f, true, 0f));
             }
 
             // Cleanup runs only after damage has been queued or when rolling. Even then it waits
@@ -180,10 +180,10 @@ public class CPlayerSkillStraightPunch : CPlayerSkill
                 if (animState != CAnimatorController.e_State.Upgrade1 && animState != CAnimatorController.e_State.Skill1)
                 {
                     CTriggerManager triggerManager = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
-                    triggerManager.RemoveTrigger(mUser.iIndex, typeof(CTriggerMove));
+                    triggerManager.RemoveTrigger(m_cOwnerUnit.UnitIndex, typeof(CTriggerMove));
                     triggerManager.RemoveTrigger(typeof(CTriggerShakeCamera));
                     triggerManager.RemoveTrigger(typeof(CTriggerVibrate));
-                    triggerManager.RemoveTrigger(mUser.iIndex, typeof(CTriggerDamageAreaAngle));
+                    triggerManager.RemoveTrigger(m_cOwnerUnit.UnitIndex, typeof(CTriggerDamageAreaAngle));
                     OnDestroy();
                 }
             }
@@ -197,7 +197,7 @@ public class CPlayerSkillStraightPunch : CPlayerSkill
 
     public override void DamageAfterProcess()
     {
-        if (mFirstTarget == null)
+        if (m_cTargetUnit == null)
             return;
     }
 
@@ -211,11 +211,11 @@ public class CPlayerSkillStraightPunch : CPlayerSkill
         CTriggerManager triggerManager = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
         triggerManager.CreateTrigger(new CTriggerSkillAfterProcess(Time.time,
                                                                    0,
-                                                                   mUser.iIndex,
-                                                                   mFirstTarget.iIndex,
+                                                                   m_cOwnerUnit.UnitIndex,
+                                                                   m_cTargetUnit.UnitIndex,
                                                                    vPos,
-                                                                   mSkillInfo,
-                                                                   mBaseSkill,
+                                                                   m_stSI,
+                                                                   m_stSL,
                                                                    0));
 
         // Vibration is triggered only on the first accepted hit of this cast, while the
@@ -233,8 +233,8 @@ public class CPlayerSkillStraightPunch : CPlayerSkill
     /// </summary>
     private void SetUnBeatableTime(float delay)
     {
-        float time = Time.time + (delay / mUser.GetAnimSpeed());
-        if (mUser.mBaseUnit.fUnBeatable < time)
-            mUser.mBaseUnit.fUnBeatable = time;
+        float time = Time.time + (delay / m_cOwnerUnit.GetAnimSpeed());
+        if (m_cOwnerUnit.UnitInfo.InvincibleTime < time)
+            m_cOwnerUnit.UnitInfo.InvincibleTime = time;
     }
 }

@@ -57,9 +57,9 @@ public class CResultUI : CUI
 
     private void Awake()
     {
-        m_strSceneName = CDefine.SCENE_RESULT;
+        uiName = CDefine.SCENENAME_RESULT;
 
-        CSingleton<CState>.Instance.m_ecState = CState.GAME_STATE.GAME_STATE_RESULT;
+        CSingleton<CState>.Instance.GameState = CState.GAME_STATE.GAME_STATE_RESULT;
 
         CSingleton<CClient>.Instance.Init();
 
@@ -85,7 +85,7 @@ public class CResultUI : CUI
         EditButtonLinkScript("Btt_close", this, UIButtonMessage.Trigger.OnClick);
         EditButtonLinkFunction("Btt_close", "ThisRemovePopupUI", UIButtonMessage.Trigger.OnClick);
 
-        CUserInfo userInfo = CSingleton<CClient>.Instance.m_User.user;
+        CUserInfo userInfo = CSingleton<CClient>.Instance.eUser.eUserInfo;
 
         // 추가: 경험치 관련
         m_isLvUp = userInfo.ResultLevelUp();
@@ -95,14 +95,14 @@ public class CResultUI : CUI
 
         // afterEXP is the total exp minus the exp gained in this run, so it is the exp held before
         // the stage. nLv and testFloat describe where the bar starts.
-        int afterEXP = userInfo.m_stHunter.nExp - baseExp;
+        int afterEXP = userInfo.mainHero.exp - baseExp;
         short nLv = unitControl.ExpToLevel(afterEXP);
         int testEXP = unitControl.LevelToGainExp(afterEXP);
         int testEXP2 = unitControl.LevelNeedExp(nLv);
         float testFloat = CDefine.CalPercent(testEXP2, testEXP);
 
-        short nLv2 = unitControl.ExpToLevel(userInfo.m_stHunter.nExp);
-        int testEXP3 = unitControl.LevelToGainExp(userInfo.m_stHunter.nExp);
+        short nLv2 = unitControl.ExpToLevel(userInfo.mainHero.exp);
+        int testEXP3 = unitControl.LevelToGainExp(userInfo.mainHero.exp);
         int testEXP4 = unitControl.LevelNeedExp(nLv2);
         float testFloat2 = CDefine.CalPercent(testEXP4, testEXP3);
 
@@ -125,12 +125,12 @@ public class CResultUI : CUI
             // Level reports happen only when the two differ.
             if (nLv != nLv2)
             {
-                string id = ac.GetRankingID(stRanking.e_Type.level, (byte)CSingleton<CClient>.Instance.m_User.user.m_nCharacterType, 0);
+                string id = ac.GetRankingID(stRanking.e_Type.level, (byte)CSingleton<CClient>.Instance.eUser.eUserInfo.nCharacterNo, 0);
 
                 if (!string.IsNullOrEmpty(id))
                 {
-                    CSingleton<CClient>.Instance.m_User.user.m_isAchieve = true;
-                    CSingleton<CClient>.Instance.m_User.user.m_isLeaderboard = true;
+                    CSingleton<CClient>.Instance.eUser.eUserInfo.bOnAlarmGoogle = true;
+                    CSingleton<CClient>.Instance.eUser.eUserInfo.bOnAlarmLeaderBoard = true;
                     Social.ReportScore(nLv2, id, delegate(bool success) { return; });
                 }
 
@@ -138,12 +138,12 @@ public class CResultUI : CUI
                 // reported again together with every level up to the new one.
                 for (short i = nLv; i <= nLv2; i++)
                 {
-                    string id2 = ac.GetAchieveID(stAchieve.e_Type.level, (byte)CSingleton<CClient>.Instance.m_User.user.m_nCharacterType, i);
+                    string id2 = ac.GetAchieveID(stAchieve.e_Type.level, (byte)CSingleton<CClient>.Instance.eUser.eUserInfo.nCharacterNo, i);
 
                     if (!string.IsNullOrEmpty(id2))
                     {
-                        CSingleton<CClient>.Instance.m_User.user.m_isAchieve = true;
-                        CSingleton<CClient>.Instance.m_User.user.m_isAchieveIng = true;
+                        CSingleton<CClient>.Instance.eUser.eUserInfo.bOnAlarmGoogle = true;
+                        CSingleton<CClient>.Instance.eUser.eUserInfo.bOnAlarmAchieve = true;
                         Social.ReportProgress(id2, 100, delegate(bool success) { return; });
                     }
                 }
@@ -162,9 +162,9 @@ public class CResultUI : CUI
         int finalStage = CSingleton<CClient>.Instance.m_Game.NowMapCode;
 
         int lv = userInfo.GetHunterGold();
-        int round = userInfo.m_nMaxRound;
+        int round = CSingleton<CClient>.Instance.m_Game.Round;
 
-        byte hunterLevel = userInfo.m_stHunter.bLevel;
+        byte hunterLevel = userInfo.mainHero.GetLevel();
 
         CUserInfo.e_MapResult result = CUserInfo.e_MapResult.F;
         // 20170704 추가 - 인피니티 표시
@@ -172,16 +172,16 @@ public class CResultUI : CUI
         // ~20170704 추가
 
         stMapInfo stClearMap = mapControl.GetMapInfo(stageNum);
-        m_ObtainItemWeightCode = stClearMap.nWeight;
+        m_ObtainItemWeightCode = stClearMap.nStageIndex;
 
         //무한이면
-        if (stClearMap.eType == stMapInfo.e_Type.infinity)
+        if (stClearMap.eMapType == stMapInfo.e_Type.infinity)
         {
             round = m_IngameStartRound = mapControl.GetInfinityRound();
 
-            if (m_IngameStartRound < userInfo.m_nMaxRound)
+            if (m_IngameStartRound < CSingleton<CClient>.Instance.m_Game.Round)
             {
-                round = userInfo.m_nMaxRound;
+                round = CSingleton<CClient>.Instance.m_Game.Round;
             }
         }
         else
@@ -191,40 +191,40 @@ public class CResultUI : CUI
             // This walks dicDevMap for keys above the current stage and carries the round of each
             // one it finds. finalStage ends as the higher clear record used for the second round
             // line.
-            foreach (int val in mapControl.dicDevMap.Keys)
+            foreach (int val in mapControl.MapClearInfo.Keys)
             {
                 if (val > compareStage)
                 {
-                    round = mapControl.dicDevMap[val].nRound;
+                    round = mapControl.MapClearInfo[val].RoundCount;
                     compareStage = finalStage;
                     finalStage = val;
                 }
             }
 
-            if (mapControl.dicDevMap.ContainsKey(stageNum))
+            if (mapControl.MapClearInfo.ContainsKey(stageNum))
             {
-                if (mapControl.dicDevMap[stageNum].isFirst)
+                if (mapControl.MapClearInfo[stageNum].IsClear)
                 {
                     m_newRecord = true;
-                    newTime = mapControl.dicDevMap[stageNum].nTime;
-                    result = mapControl.dicDevMap[stageNum].result;
+                    newTime = mapControl.MapClearInfo[stageNum].fClearTime;
+                    result = mapControl.MapClearInfo[stageNum].MapResult;
                 }
 
-                oneMore = mapControl.dicDevMap[stageNum].nOneMore;
+                oneMore = mapControl.MapClearInfo[stageNum].clearPlay;
 
                 if (finalStage <= stageNum)
                 {
                     finalStage = stageNum;
 
-                    if (mapControl.dicDevMap[stageNum].nRound > userInfo.m_nMaxRound)
+                    if (mapControl.MapClearInfo[stageNum].RoundCount > CSingleton<CClient>.Instance.m_Game.Round)
                     {
-                        round = mapControl.dicDevMap[stageNum].nRound;
+                        round = mapControl.MapClearInfo[stageNum].RoundCount;
                     }
                 }
 
                 // The entry for the current stage is removed here. SetClearMap below is then given
                 // the merged values taken from it.
-                mapControl.dicDevMap.Remove(stageNum);
+                mapControl.MapClearInfo.Remove(stageNum);
             }
         }
 
@@ -247,12 +247,12 @@ public class CResultUI : CUI
                 if (Social.localUser.authenticated)
                 {
                     CAchieveControl ac = (CAchieveControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_ACHIEVE_CONTROL);
-                    string id = ac.GetRankingID(stRanking.e_Type.stage, (byte)CSingleton<CClient>.Instance.m_User.user.m_nCharacterType, (stClearMap.stageMain * 10) + stClearMap.nWeight);
+                    string id = ac.GetRankingID(stRanking.e_Type.stage, (byte)CSingleton<CClient>.Instance.eUser.eUserInfo.nCharacterNo, (stClearMap.nWorldIndex * 10) + stClearMap.nStageIndex);
 
                     if (!string.IsNullOrEmpty(id))
                     {
-                        CSingleton<CClient>.Instance.m_User.user.m_isAchieve = true;
-                        CSingleton<CClient>.Instance.m_User.user.m_isLeaderboard = true;
+                        CSingleton<CClient>.Instance.eUser.eUserInfo.bOnAlarmGoogle = true;
+                        CSingleton<CClient>.Instance.eUser.eUserInfo.bOnAlarmLeaderBoard = true;
                         Social.ReportScore(newTime, id, delegate(bool success) { return; });
                     }
                 }
@@ -275,21 +275,21 @@ public class CResultUI : CUI
         if (m_isLvUp)
         {
             // 지속 진행 시간 재화 추적
-            IgaworksUnityPluginAOS.Adbrix.retention("levelup_" + CSingleton<CClient>.Instance.m_User.user.m_nCharacterType, nLv2.ToString());
+            IgaworksUnityPluginAOS.Adbrix.retention("levelup_" + CSingleton<CClient>.Instance.eUser.eUserInfo.nCharacterNo, nLv2.ToString());
             #region 어드벅스 IOS
-            CSingletonMono<IgaworksADPluginIOS>.Instance.AdbrixRetentionWithParam("levelup_" + CSingleton<CClient>.Instance.m_User.user.m_nCharacterType, nLv2.ToString());
+            CSingletonMono<IgaworksADPluginIOS>.Instance.AdbrixRetentionWithParam("levelup_" + CSingleton<CClient>.Instance.eUser.eUserInfo.nCharacterNo, nLv2.ToString());
             #endregion
         }
         // ~어드밥 2P
 
         stClearMapInfo clear = new stClearMapInfo();
-        clear.mapCode = CSingleton<CClient>.Instance.m_Game.NowMapCode;
-        clear.charType = CSingleton<CClient>.Instance.m_User.user.m_nCharacterType;
-        clear.nOneMore = oneMore;
-        clear.nRound = round;
-        clear.isFirst = m_newRecord || CSingleton<CClient>.Instance.m_Game.IsPlayingStageFirst;
-        clear.dtTime = System.DateTime.Now;
-        clear.nTime = newTime;
+        clear.MapIndex = CSingleton<CClient>.Instance.m_Game.NowMapCode;
+        clear.iCharacter = CSingleton<CClient>.Instance.eUser.eUserInfo.nCharacterNo;
+        clear.clearPlay = oneMore;
+        clear.RoundCount = round;
+        clear.IsClear = m_newRecord || CSingleton<CClient>.Instance.m_Game.IsPlayingStageFirst;
+        clear.ClearTime = System.DateTime.Now;
+        clear.fClearTime = newTime;
 
         string timeH, timeM;
 
@@ -310,33 +310,33 @@ public class CResultUI : CUI
         }
 
         CCharacterControl characterControl = (CCharacterControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
-        stCharacterInfo ci = characterControl.GetCharacterInfo(CSingleton<CClient>.Instance.m_User.user.m_nCharacterType);
+        stCharacterInfo ci = characterControl.GetCharacterInfo(CSingleton<CClient>.Instance.eUser.eUserInfo.nCharacterNo);
         System.Collections.Generic.Dictionary<int, byte> dicPassive = new System.Collections.Generic.Dictionary<int, byte>();
         byte bySkillLv = 0;
 
         //성공
-        if (clear.isFirst)
+        if (clear.IsClear)
         {
-            CCharacter characters = CSingleton<CClient>.Instance.m_User.user.m_stHunter;
+            CCharacter characters = CSingleton<CClient>.Instance.eUser.eUserInfo.mainHero;
 
             // The HP percent is floored. For example, 749 of 1000 HP gives 74, which misses SS.
-            int per = Mathf.FloorToInt(characters.m_nCurrent * 100.0f / characters.m_nMaxHP);
+            int per = Mathf.FloorToInt(characters.GetMainPlayer().HitPoint * 100.0f / characters.GetMainPlayer().MaxHP);
 
             // Grades come from remaining HP and play time. SS needs at least 75% HP within 300 s.
             // S needs at least 50% HP within 600 s. Anything else is A.
             if (per >= 75 && nPlayTime <= 300)
             {
-                clear.result = CUserInfo.e_MapResult.SS;
+                clear.MapResult = CUserInfo.e_MapResult.SS;
                 bySkillLv = 3;
             }
             else if (per >= 50 && nPlayTime <= 600)
             {
-                clear.result = CUserInfo.e_MapResult.S;
+                clear.MapResult = CUserInfo.e_MapResult.S;
                 bySkillLv = 2;
             }
             else
             {
-                clear.result = CUserInfo.e_MapResult.A;
+                clear.MapResult = CUserInfo.e_MapResult.A;
                 bySkillLv = 1;
             }
 
@@ -356,33 +356,33 @@ public class CResultUI : CUI
 
                     // Dictionary.Add throws on a duplicate key, so the first three skill codes in
                     // listSkill must be distinct.
-                    dicPassive.Add(ci.listSkill[i], byPassive);
+                    dicPassive.Add(ci.SkillActives[i], byPassive);
                 }
             }
 
-            if (result < clear.result)
+            if (result < clear.MapResult)
             {
                 bBetterResult = true;
             }
         }
         else
         {
-            clear.result = CUserInfo.e_MapResult.F;
+            clear.MapResult = CUserInfo.e_MapResult.F;
         }
         //실패 성공햇던거가 있으면 보상
-        m_ecTryResult = clear.result;
+        m_ecTryResult = clear.MapResult;
 
         // m_ecTryResult keeps this run's own grade for the reward popup. The stored clear keeps
         // the better of this run and the earlier result.
-        if (result > clear.result)
+        if (result > clear.MapResult)
         {
-            clear.result = result;
+            clear.MapResult = result;
         }
 
         //한번쯤은 높은순위를 받아보자.
         if (m_newRecord && !CSingleton<CClient>.Instance.m_Game.IsPlayingStageFirst && result == CUserInfo.e_MapResult.F)
         {
-            clear.result = CUserInfo.e_MapResult.F;
+            clear.MapResult = CUserInfo.e_MapResult.F;
         }
 
         mapControl.SetClearMap(clear);
@@ -395,44 +395,44 @@ public class CResultUI : CUI
         {
             // Only these three map codes unlock the character statue and trigger the relic and
             // ending flow.
-            m_upCharacter = (stClearMap.nMapCode == 10117) || (stClearMap.nMapCode == 20117) || (stClearMap.nMapCode == 30117);
+            m_upCharacter = (stClearMap.nIndex == 10117) || (stClearMap.nIndex == 20117) || (stClearMap.nIndex == 30117);
 
             if (m_upCharacter)
             {
-                CSingleton<CClient>.Instance.m_User.user.SetStatue(stClearMap.stageMain);
+                CSingleton<CClient>.Instance.eUser.eUserInfo.SetStatue(stClearMap.nWorldIndex);
 
                 // The passive relic is granted only on 20117, and only when the character has a
                 // passive skill.
-                if (stClearMap.nMapCode == 20117 && ci.listPassiveSkill.Count > 0)
+                if (stClearMap.nIndex == 20117 && ci.SkillPassives.Count > 0)
                 {
-                    m_upRelic = CSingleton<CClient>.Instance.m_User.user.AddSkillPassive(ci.listPassiveSkill[0]);
+                    m_upRelic = CSingleton<CClient>.Instance.eUser.eUserInfo.AddSkillPassive(ci.SkillPassives[0]);
                 }
             }
 
             if (!m_newRecord)
             {
-                CSingleton<CClient>.Instance.m_User.user.SetHunterRank();
+                CSingleton<CClient>.Instance.eUser.eUserInfo.SetHunterRank();
 
                 if (Social.localUser.authenticated)
                 {
                     CAchieveControl ac = (CAchieveControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_ACHIEVE_CONTROL);
-                    string id = ac.GetRankingID(stRanking.e_Type.hunterRank, (byte)CSingleton<CClient>.Instance.m_User.user.m_nCharacterType, 0);
+                    string id = ac.GetRankingID(stRanking.e_Type.hunterRank, (byte)CSingleton<CClient>.Instance.eUser.eUserInfo.nCharacterNo, 0);
 
                     if (!string.IsNullOrEmpty(id))
                     {
-                        CSingleton<CClient>.Instance.m_User.user.m_isAchieve = true;
-                        CSingleton<CClient>.Instance.m_User.user.m_isLeaderboard = true;
-                        Social.ReportScore(CSingleton<CClient>.Instance.m_User.user.m_stHunter.bLevel, id, delegate(bool success) { return; });
+                        CSingleton<CClient>.Instance.eUser.eUserInfo.bOnAlarmGoogle = true;
+                        CSingleton<CClient>.Instance.eUser.eUserInfo.bOnAlarmLeaderBoard = true;
+                        Social.ReportScore(CSingleton<CClient>.Instance.eUser.eUserInfo.mainHero.GetLevel(), id, delegate(bool success) { return; });
                     }
                 }
             }
 
-            m_checkCharaterUnlockForPromotedStage2 = CSingleton<CClient>.Instance.m_User.user.CheckCharacter(2);
+            m_checkCharaterUnlockForPromotedStage2 = CSingleton<CClient>.Instance.eUser.eUserInfo.CheckCharacter(2);
 
             //챕터1 카드를 처음클리어 하면
             if (!m_newRecord || (m_newRecord && bBetterResult))
             {
-                if (stClearMap.stageMain == 1 || stClearMap.stageMain == 2)
+                if (stClearMap.nWorldIndex == 1 || stClearMap.nWorldIndex == 2)
                 {
                     // The reward popup is deferred only when no character is being unlocked, or
                     // when character 2 is not yet owned. Clearing m_buttonInput keeps the buttons
@@ -440,7 +440,7 @@ public class CResultUI : CUI
                     if (!m_upCharacter || m_upCharacter && !m_checkCharaterUnlockForPromotedStage2)
                     {
                         // For character type 4 on an unlock stage, no weight-item popup is queued.
-                        if (CSingleton<CClient>.Instance.m_User.user.m_nCharacterType == 4 && m_upCharacter)
+                        if (CSingleton<CClient>.Instance.eUser.eUserInfo.nCharacterNo == 4 && m_upCharacter)
                         {
                             m_bytGetItemWeight = false;
                         }
@@ -453,33 +453,33 @@ public class CResultUI : CUI
 
                         if (m_upCharacter && !m_checkCharaterUnlockForPromotedStage2)
                         {
-                            CSingleton<CClient>.Instance.m_User.user.NewCharacter(2, false);
+                            CSingleton<CClient>.Instance.eUser.eUserInfo.NewCharacter(2, false);
                         }
                     }
 
                     ActiveUI("Fx_02", true, true, 2.8f);
-                    CSingleton<CClient>.Instance.m_User.user.m_stHunter.m_checkStage = true;
+                    CSingleton<CClient>.Instance.eUser.eUserInfo.mainHero.m_checkStage = true;
                 }
             }
 
-            if (m_upCharacter && stClearMap.stageMain == 1)
+            if (m_upCharacter && stClearMap.nWorldIndex == 1)
             {
-                CCharacter target = CSingleton<CClient>.Instance.m_User.user.m_stHunter;
+                CCharacter target = CSingleton<CClient>.Instance.eUser.eUserInfo.mainHero;
 
                 // dicSkillPossession can be null here, so it is filled with defaults before it is
                 // indexed below.
-                if (target.dicSkillPossession == null)
+                if (target.SkillLevel == null)
                 {
                     target.SetDefaultSkillLevel();
                 }
 
                 CSkillControl skillControl = (CSkillControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SKILL_CONTROL);
 
-                for (int i = 0; i < ci.listSkill.Count; i++)
+                for (int i = 0; i < ci.SkillActives.Count; i++)
                 {
-                    int nSkillCode = ci.listSkill[i];
+                    int nSkillCode = ci.SkillActives[i];
 
-                    if (target.dicSkillPossession.ContainsKey(nSkillCode))
+                    if (target.SkillLevel.ContainsKey(nSkillCode))
                     {
                         if (dicPassive.ContainsKey(nSkillCode))
                         {
@@ -487,21 +487,21 @@ public class CResultUI : CUI
                             
                             // Skills with type 0, or with fewer than two levels, are never raised
                             // by the grade.
-                            if (skill.bySkillType == 0)
+                            if (skill.enumType == 0)
                             {
                                 continue;
                             }
                             else
                             {
-                                if (skill.dicLevel.Count < 2)
+                                if (skill.bonusInfo.Count < 2)
                                 {
                                     continue;
                                 }
                             }
                             // A skill level is only ever raised here, never lowered.
-                            if (target.dicSkillPossession[nSkillCode] < dicPassive[nSkillCode])
+                            if (target.SkillLevel[nSkillCode] < dicPassive[nSkillCode])
                             {
-                                target.dicSkillPossession[nSkillCode] = dicPassive[nSkillCode];
+                                target.SkillLevel[nSkillCode] = dicPassive[nSkillCode];
                                 m_upCharacterSkill = true;
                             }
                         }
@@ -530,35 +530,35 @@ public class CResultUI : CUI
         result_round.Remove(0, result_round.Length);
         result_round_2.Remove(0, result_round_2.Length);
 
-        if (stClearMap.eType == stMapInfo.e_Type.infinity)
+        if (stClearMap.eMapType == stMapInfo.e_Type.infinity)
         {
             result_round.AppendFormat("{0} ", languageControl.GetText(10000257));
             result_round_2.AppendFormat("{0} ", languageControl.GetText(10000257));
-            result_round.AppendFormat("{0} {1}", userInfo.m_nMaxRound, Round_testK);
-            result_round_2.AppendFormat("{0} {1}", clear.nRound, Round_testK);
+            result_round.AppendFormat("{0} {1}", CSingleton<CClient>.Instance.m_Game.Round, Round_testK);
+            result_round_2.AppendFormat("{0} {1}", clear.RoundCount, Round_testK);
         }
         else
         {
-            if (stClearMap.stageMain == 2)
+            if (stClearMap.nWorldIndex == 2)
             {
                 result_round.AppendFormat("{0} ", languageControl.GetText(10000153));
             }
-            else if (stClearMap.stageMain == 3)
+            else if (stClearMap.nWorldIndex == 3)
             {
                 result_round.AppendFormat("{0} ", languageControl.GetText(10000212));
             }
 
-            if (finalMap.stageMain == 2)
+            if (finalMap.nWorldIndex == 2)
             {
                 result_round_2.AppendFormat("{0} ", languageControl.GetText(10000153));
             }
-            else if (finalMap.stageMain == 3)
+            else if (finalMap.nWorldIndex == 3)
             {
                 result_round_2.AppendFormat("{0} ", languageControl.GetText(10000212));
             }
 
-            result_round.AppendFormat("{0}-{1} {2}", stClearMap.nWeight, userInfo.m_nMaxRound, Round_testK);
-            result_round_2.AppendFormat("{0}-{1} {2}", finalMap.nWeight, round, Round_testK);
+            result_round.AppendFormat("{0}-{1} {2}", stClearMap.nStageIndex, CSingleton<CClient>.Instance.m_Game.Round, Round_testK);
+            result_round_2.AppendFormat("{0}-{1} {2}", finalMap.nStageIndex, round, Round_testK);
         }
 
         EditUILabelText("txt_result01", SbString("+ ", InsertComma(lv.ToString())));
@@ -580,7 +580,7 @@ public class CResultUI : CUI
         ActiveUI("txt_result08", true, true, 3.2f);
 
         // This animates txt_result06 starting at 2.2 s. It is timed to match m_lvUpExpTime.
-        AddEditUILabelTextNumber("txt_result06", 2.2f, 1.0f, nLv, userInfo.m_stHunter.nSkillPoint, 0f, string.Empty, string.Empty);
+        AddEditUILabelTextNumber("txt_result06", 2.2f, 1.0f, nLv, userInfo.mainHero.skillPoint, 0f, string.Empty, string.Empty);
         
         m_upcheckUpstatue = true;
 
@@ -590,12 +590,12 @@ public class CResultUI : CUI
         m_lvUpExpTime = Time.time + 2.2f;
         m_fxPopTime = Time.time + 3.2f;
         m_nBefore = afterEXP;
-        m_nAfter = userInfo.m_stHunter.nExp;
+        m_nAfter = userInfo.mainHero.exp;
 
         // Gold is added only after the label shows it, and is then saved by SaveFile below.
-        userInfo.m_nGold += lv;
+        userInfo.nGold += lv;
 
-        if (stClearMap.eType == stMapInfo.e_Type.infinity)
+        if (stClearMap.eMapType == stMapInfo.e_Type.infinity)
         {
             int infinityRound = 1;
             infinityRound = mapControl.GetInfinityRound();
@@ -608,12 +608,12 @@ public class CResultUI : CUI
                 if (Social.localUser.authenticated)
                 {
                     CAchieveControl ac = (CAchieveControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_ACHIEVE_CONTROL);
-                    string id = ac.GetRankingID(stRanking.e_Type.infinity, (byte)CSingleton<CClient>.Instance.m_User.user.m_nCharacterType, 0);
+                    string id = ac.GetRankingID(stRanking.e_Type.infinity, (byte)CSingleton<CClient>.Instance.eUser.eUserInfo.nCharacterNo, 0);
 
                     if (!string.IsNullOrEmpty(id))
                     {
-                        CSingleton<CClient>.Instance.m_User.user.m_isAchieve = true;
-                        CSingleton<CClient>.Instance.m_User.user.m_isLeaderboard = true;
+                        CSingleton<CClient>.Instance.eUser.eUserInfo.bOnAlarmGoogle = true;
+                        CSingleton<CClient>.Instance.eUser.eUserInfo.bOnAlarmLeaderBoard = true;
                         long m_highscore = infinityRound;
 
                         Social.ReportScore(m_highscore, id, delegate(bool success) { return; });
@@ -638,12 +638,12 @@ public class CResultUI : CUI
                 if (Social.localUser.authenticated)
                 {
                     CAchieveControl ac = (CAchieveControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_ACHIEVE_CONTROL);
-                    string id = ac.GetRankingID(stRanking.e_Type.round, (byte)CSingleton<CClient>.Instance.m_User.user.m_nCharacterType, 0);
+                    string id = ac.GetRankingID(stRanking.e_Type.round, (byte)CSingleton<CClient>.Instance.eUser.eUserInfo.nCharacterNo, 0);
 
                     if (!string.IsNullOrEmpty(id))
                     {
-                        CSingleton<CClient>.Instance.m_User.user.m_isAchieve = true;
-                        CSingleton<CClient>.Instance.m_User.user.m_isLeaderboard = true;
+                        CSingleton<CClient>.Instance.eUser.eUserInfo.bOnAlarmGoogle = true;
+                        CSingleton<CClient>.Instance.eUser.eUserInfo.bOnAlarmLeaderBoard = true;
 
                         // The packed score is zone*1000 + weight*100 + round. For example, zone 2,
                         // weight 3, round 15 gives 2315. A round of 100 or more spills into the
@@ -737,9 +737,9 @@ public class CResultUI : CUI
             {
                 stMapInfo clearedMap = mapControl.GetMapInfo(CSingleton<CClient>.Instance.m_Game.NowMapCode);
 
-                if ((clearedMap.nMapCode == 10117) ||  // 이젠 병약, 병약각성
-                    (clearedMap.nMapCode == 20117) ||  // 니아, 대악마
-                    (clearedMap.nMapCode == 30117))    // 노엘, 광기각성
+                if ((clearedMap.nIndex == 10117) ||  // 이젠 병약, 병약각성
+                    (clearedMap.nIndex == 20117) ||  // 니아, 대악마
+                    (clearedMap.nIndex == 30117))    // 노엘, 광기각성
                 {
                     if (CSingleton<CClient>.Instance.m_Game.IsPlayingStageFirst)
                     {
@@ -754,7 +754,7 @@ public class CResultUI : CUI
 
             if (mapControl.CheckStageClear(10110))
             {
-                if (!CSingleton<CClient>.Instance.m_User.user.m_isReview)
+                if (!CSingleton<CClient>.Instance.eUser.eUserInfo.bFlagReview)
                 {
                     ActiveUI("Btt_review", true, true);
                     EditButtonLinkScript("Btt_review", this, UIButtonMessage.Trigger.OnClick);
@@ -763,13 +763,13 @@ public class CResultUI : CUI
 
                 // The ad button needs the ad cooldown to have passed and the energy-ad flag to be
                 // set. The gold shown is 300 + level*100, so level 5 gives 800.
-                if (CSingleton<CClient>.Instance.m_User.user.GetRemineAdPossibleOnTime() < 0 && CSingleton<CClient>.Instance.m_User.user.m_isEnergyDependAd)
+                if (CSingleton<CClient>.Instance.eUser.eUserInfo.GetRemineAdPossibleOnTime() < 0 && CSingleton<CClient>.Instance.eUser.eUserInfo.m_isEnergyDependAd)
                 {
                     ActiveUI("Btt_movie_ad", true, true);
                     EditButtonLinkScript("Btt_movie_ad", this, UIButtonMessage.Trigger.OnClick);
                     EditButtonLinkFunction("Btt_movie_ad", "EH_btn_Movie_Ad", UIButtonMessage.Trigger.OnClick);
 
-                    int nAdGold = 300 + CSingleton<CClient>.Instance.m_User.user.m_stHunter.bLevel * 100;
+                    int nAdGold = 300 + CSingleton<CClient>.Instance.eUser.eUserInfo.mainHero.GetLevel() * 100;
                     EditUILabelText("Label_movie_ad_gold", "+" + InsertComma(nAdGold.ToString()));
                 }
             }
@@ -785,7 +785,7 @@ public class CResultUI : CUI
 
             // The weight-box reward appears only for grades above A, that is S or SS. This relies
             // on the enum order.
-            if (itemControl.dicWeightBoxFormfactor.ContainsKey(mapCode) && m_ecTryResult > CUserInfo.e_MapResult.A)
+            if (itemControl.getRelicTable.ContainsKey(mapCode) && m_ecTryResult > CUserInfo.e_MapResult.A)
             {
                 m_upTryPopup = true;
 
@@ -797,7 +797,7 @@ public class CResultUI : CUI
                 {
                     string characterName = string.Empty;
 
-                    switch (CSingleton<CClient>.Instance.m_User.user.m_nCharacterType)
+                    switch (CSingleton<CClient>.Instance.eUser.eUserInfo.nCharacterNo)
                     {
                         case 0:
                             characterName = languageControl.GetText(10000023);
@@ -816,15 +816,15 @@ public class CResultUI : CUI
                             break;
                     }
 
-                    iconName = SbString("relic_cha_", CSingleton<CClient>.Instance.m_User.user.m_nCharacterType);
-                    itemName = SbString(characterName, " ", languageControl.GetText(itemControl.dicWeightBoxFormfactor[mapCode][(byte)m_ecTryResult].txtLocate));
-                    desc = SbString(characterName, languageControl.GetText(itemControl.dicWeightBoxFormfactor[mapCode][(byte)m_ecTryResult].descLocate));
+                    iconName = SbString("relic_cha_", CSingleton<CClient>.Instance.eUser.eUserInfo.nCharacterNo);
+                    itemName = SbString(characterName, " ", languageControl.GetText(itemControl.getRelicTable[mapCode][(byte)m_ecTryResult].NameCode));
+                    desc = SbString(characterName, languageControl.GetText(itemControl.getRelicTable[mapCode][(byte)m_ecTryResult].OptionCode));
                 }
                 else
                 {
-                    iconName = itemControl.dicWeightBoxFormfactor[mapCode][(byte)m_ecTryResult].name;
-                    itemName = languageControl.GetText(itemControl.dicWeightBoxFormfactor[mapCode][(byte)m_ecTryResult].txtLocate);
-                    desc = languageControl.GetText(itemControl.dicWeightBoxFormfactor[mapCode][(byte)m_ecTryResult].descLocate);
+                    iconName = itemControl.getRelicTable[mapCode][(byte)m_ecTryResult].IconFile;
+                    itemName = languageControl.GetText(itemControl.getRelicTable[mapCode][(byte)m_ecTryResult].NameCode);
+                    desc = languageControl.GetText(itemControl.getRelicTable[mapCode][(byte)m_ecTryResult].OptionCode);
                 }
 
                 GameObject go = Instantiate(ResourceSwitcher.Load("Prefabs/FX/get_relic_set")) as GameObject;
@@ -856,7 +856,7 @@ public class CResultUI : CUI
 
                 // The two labels are set only if the box table has an entry for this grade. The
                 // lookups above already index that entry.
-                if (itemControl.dicWeightBoxFormfactor[mapCode].ContainsKey((byte)m_ecTryResult))
+                if (itemControl.getRelicTable[mapCode].ContainsKey((byte)m_ecTryResult))
                 {
                     EditUILabelText("txt_get_relic", itemName);
                     EditUILabelText("txt_get_relic03", desc);
@@ -911,15 +911,15 @@ public class CResultUI : CUI
             m_upRelic = false;
             m_upTryPopup = true;
             CCharacterControl characterControl = (CCharacterControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
-            stCharacterInfo ci = characterControl.GetCharacterInfo(CSingleton<CClient>.Instance.m_User.user.m_nCharacterType);
+            stCharacterInfo ci = characterControl.GetCharacterInfo(CSingleton<CClient>.Instance.eUser.eUserInfo.nCharacterNo);
 
-            if (ci.listPassiveSkill.Count > 0)
+            if (ci.SkillPassives.Count > 0)
             {
                 CSkillControl skillControl = (CSkillControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SKILL_CONTROL);
 
-                stSkillPassive ps = skillControl.GetSkillPassive(ci.listPassiveSkill[0]);
+                stSkillPassive ps = skillControl.GetSkillPassive(ci.SkillPassives[0]);
 
-                if (ps.nSkillCode != 0)
+                if (ps.skill_index != 0)
                 {
                     GameObject go = Instantiate(ResourceSwitcher.Load("Prefabs/FX/get_relic_set")) as GameObject;
 
@@ -927,7 +927,7 @@ public class CResultUI : CUI
 
                     m_fxPopTime = Time.time + GetTweenTime(go.name);
 
-                    EditUISprite("get_relic_txt", ps.spriteLocate);
+                    EditUISprite("get_relic_txt", ps.strIconFile);
 
                     for (int i = 1; i < 4; i++)
                     {
@@ -937,8 +937,8 @@ public class CResultUI : CUI
 
                     CLanguageControl languageControl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
 
-                    EditUILabelText("txt_get_relic", languageControl.GetText(ps.txtLocate));
-                    EditUILabelText("txt_get_relic03", languageControl.GetText(ps.descriptionLocate));
+                    EditUILabelText("txt_get_relic", languageControl.GetText(ps.nCodeSkillName));
+                    EditUILabelText("txt_get_relic03", languageControl.GetText(ps.n_commentCode));
                 }
             }
         }
@@ -953,7 +953,7 @@ public class CResultUI : CUI
             {
                 AddFadeUI("blackscreen", 0f, 0.5f, true);
                 m_isSkipLobby = true;
-                StartCoroutine(LoadScene(CDefine.SCENE_ENDING, 1f));
+                StartCoroutine(LoadScene(CDefine.SCENENAME_CUTSCENE, 1f));
             }
             else
             {
@@ -976,7 +976,7 @@ public class CResultUI : CUI
                 
                 // Returning from the store counts as reviewed and is saved, so the button does not
                 // appear again.
-                CSingleton<CClient>.Instance.m_User.user.m_isReview = true;
+                CSingleton<CClient>.Instance.eUser.eUserInfo.bFlagReview = true;
                 CSingleton<CFileControl>.Instance.SaveFile(false, false);
             }
             else if (m_eReview == e_Review.ad)
@@ -992,7 +992,7 @@ public class CResultUI : CUI
     /// </summary>
     private bool SetReview()
     {
-        if (CSingleton<CClient>.Instance.m_User.user.m_isReview)
+        if (CSingleton<CClient>.Instance.eUser.eUserInfo.bFlagReview)
         {
             return false;
         }
@@ -1071,7 +1071,7 @@ public class CResultUI : CUI
 
                             EH_btn_popup_empty();
 
-                            int nGold = 300 + CSingleton<CClient>.Instance.m_User.user.m_stHunter.bLevel * 100;
+                            int nGold = 300 + CSingleton<CClient>.Instance.eUser.eUserInfo.mainHero.GetLevel() * 100;
 
                             string _popName = "adpop";
 
@@ -1089,7 +1089,7 @@ public class CResultUI : CUI
                                 AddPopupUI(_go.name, CChildUI.EChildID.none);
                             }
 
-                            CSingleton<CClient>.Instance.m_User.user.m_nGold += nGold;
+                            CSingleton<CClient>.Instance.eUser.eUserInfo.nGold += nGold;
 
                             CSoundControl soundControl = (CSoundControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SOUND_CONTROL);
                             soundControl.Play("fx_Get_item");
@@ -1099,8 +1099,8 @@ public class CResultUI : CUI
 
                             // The ad cooldown restarts from now, and the energy-ad flag is cleared
                             // so the button stays hidden.
-                            CSingleton<CClient>.Instance.m_User.user.m_dtEnergyPossible = System.DateTime.Now;
-                            CSingleton<CClient>.Instance.m_User.user.m_isEnergyDependAd = false;
+                            CSingleton<CClient>.Instance.eUser.eUserInfo.eAdPossibleTime = System.DateTime.Now;
+                            CSingleton<CClient>.Instance.eUser.eUserInfo.m_isEnergyDependAd = false;
 
                             COptionControl optionControl = (COptionControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_OPTION_CONTROL);
                             optionControl.requestAd();
@@ -1121,7 +1121,7 @@ public class CResultUI : CUI
 
 	protected void EH_btn_TryPopupFailYesOrNoMain()
 	{
-		StartCoroutine(LoadScene(CDefine.SCENE_LOBBY, 0f));
+		StartCoroutine(LoadScene(CDefine.SCENENAME_MAIN, 0f));
 	}
 	
 	protected void EH_btn_TryPopupFailYesOrNoOneMore()
@@ -1133,7 +1133,7 @@ public class CResultUI : CUI
 	{
         AddFadeUI("blackscreen", 0f, 0.5f, true);
         m_isSkipLobby = true;
-        StartCoroutine(LoadScene(CDefine.SCENE_ENDING, 1f));
+        StartCoroutine(LoadScene(CDefine.SCENENAME_CUTSCENE, 1f));
 	}
 
     private void OneMore()
@@ -1143,23 +1143,23 @@ public class CResultUI : CUI
 		
 		// Map code 0 means the map lookup found nothing, so the game returns to the lobby instead
 		// of retrying.
-		if(tempMapInfo.nMapCode == 0)
+		if(tempMapInfo.nIndex == 0)
 		{
-			StartCoroutine(LoadScene(CDefine.SCENE_LOBBY, 0f));
+			StartCoroutine(LoadScene(CDefine.SCENENAME_MAIN, 0f));
 			return;
 		}
 
         // The stage timer is reset before reloading, since the result time is measured from
         // fCheckStageTime.
         CSingleton<CClient>.Instance.m_Game.fCheckStageTime = Time.time;
-        CDefine.strLoadMapName = tempMapInfo.dbgname;
+        CDefine.g_nCurrentMapSkinID = tempMapInfo.m_usVideoAdID;
 
-        CSingleton<CClient>.Instance.m_User.user.ResetExperience();
+        CSingleton<CClient>.Instance.eUser.eUserInfo.ResetExperience();
 
-        CSingleton<CClient>.Instance.m_Game.SetMapType(tempMapInfo.eType, false);
+        CSingleton<CClient>.Instance.m_Game.SetMapType(tempMapInfo.eMapType, false);
 
-        CSingleton<CGlobalUI>.Instance.m_checkFirstLoadScene = tempMapInfo.nMapCode;
-        CSingleton<CGlobalUI>.Instance.m_listObjInst.Clear();
+        CSingleton<CGlobalUI>.Instance.m_nCurrentPlayerGameMapID = tempMapInfo.nIndex;
+        CSingleton<CGlobalUI>.Instance.m_setPointInfoPopup.Clear();
 
         CSingleton<CGlobalUI>.Instance.SetMainUI(this);
 
@@ -1167,14 +1167,14 @@ public class CResultUI : CUI
         // 첫 번째 유니크 런칭 시간 분배
         IgaworksUnityPluginAOS.Adbrix.firstTimeExperience("retry_game_" + CSingleton<CClient>.Instance.m_Game.NowMapCode.ToString());
         // 지속 진행 시간 분배
-        IgaworksUnityPluginAOS.Adbrix.retention("retry_game_" + CSingleton<CGlobalUI>.Instance.m_checkFirstLoadScene);
+        IgaworksUnityPluginAOS.Adbrix.retention("retry_game_" + CSingleton<CGlobalUI>.Instance.m_nCurrentPlayerGameMapID);
         #region 어드벅스 IOS
         CSingletonMono<IgaworksADPluginIOS>.Instance.AdbrixFirstTimeExperience("retry_game_" + CSingleton<CClient>.Instance.m_Game.NowMapCode.ToString());
-        CSingletonMono<IgaworksADPluginIOS>.Instance.AdbrixRetention("retry_game_" + CSingleton<CGlobalUI>.Instance.m_checkFirstLoadScene);
+        CSingletonMono<IgaworksADPluginIOS>.Instance.AdbrixRetention("retry_game_" + CSingleton<CGlobalUI>.Instance.m_nCurrentPlayerGameMapID);
         #endregion
         // ~어드밥 2P
 
-        StartCoroutine(LoadScene(CDefine.SCENE_INGAME, 0f));
+        StartCoroutine(LoadScene(CDefine.SCENENAME_GAMEPLAY, 0f));
     }
 
 	/// <summary>

@@ -39,6 +39,7 @@ public class CShopControl : CControl {
     /// synchronously in the same frame.
     /// </summary>
     public override IEnumerator LoadFromFile() {
+        TryLoadFromFile();
         string strFile = CDefine.GetTableTextPathFile("shop");
                 
         Stream stmEvent;
@@ -60,6 +61,7 @@ public class CShopControl : CControl {
             byte_arrString = null;
             stmEvent.Dispose();
         }
+        LoadFromFileComplete();
     }
 
     /// <summary>

@@ -24,8 +24,8 @@ public class CSimulationManager : CManager
 	//-------------------------------------------------------------------
 	public override void Init()
 	{
-		CState.Get().ChangeEventState( CState.E_EVENT_STATES.ESTATE_INIT );
-		CState.Get().AddEventStateChangeTime( 0f  );
+		CSingleton<CState>.Instance.ChangeEventState( CState.E_EVENT_STATES.ESTATE_INIT );
+		CSingleton<CState>.Instance.AddEventStateChangeTime( 0f  );
 	}
 
 	// ----------------------------------------------------------------------------
@@ -62,7 +62,7 @@ public class CSimulationManager : CManager
 	public override void Update()
 	{
 		// 이벤터 상태에 상관없이 항상 작동하려면 여기서 옵션추가 하시오.
-		if(  CState.Get().m_eEvent != CState.E_EVENT_STATES.ESTATE_BOSS_APPEAR )
+		if(  CSingleton<CState>.Instance.debug_current_state != CState.E_EVENT_STATES.ESTATE_BOSS_APPEAR )
 		{
 			CUnitManager unitManager = (CUnitManager)Manager( EManagerID.MI_UNIT_MANAGER );
 			unitManager.UpdatePosition();
@@ -75,14 +75,14 @@ public class CSimulationManager : CManager
 
 		// The state machine only advances once the current event equals its backup, which keeps a
 		// change from acting until the delay set by AddEventStateChangeTime has passed.
-		if( CState.Get().m_eEvent == CState.Get().m_eEventBackup )
+		if( CSingleton<CState>.Instance.debug_current_state == CSingleton<CState>.Instance.state_event )
 			UpdateEventState();
 	}
 
 	//-------------------------------------------------------------------
 	void UpdateEventState()
 	{
-		switch( CState.Get().m_eEvent )
+		switch( CSingleton<CState>.Instance.debug_current_state )
 		{
 		case CState.E_EVENT_STATES.ESTATE_INIT:
 			CGameMain gameMain = (CGameMain)Manager( EManagerID.MI_GAME_MAIN );
@@ -92,22 +92,22 @@ public class CSimulationManager : CManager
 				CreateGame();	// 씬에 게임 오브젝트 등록.
 				// A negative intro delay starts the intro right away; otherwise the move to intro
 				// is left to other code.
-				if( CGamePlay.Get().m_fIntroDelayTime < 0f )
+				if( CSingletonMono<CGamePlay>.Instance.m_fIntroDelayTime < 0f )
 				{
-					CState.Get().ChangeEventState( CState.E_EVENT_STATES.ESTATE_INTRO ); 
-					CState.Get().AddEventStateChangeTime( 0f  );
+					CSingleton<CState>.Instance.ChangeEventState( CState.E_EVENT_STATES.ESTATE_INTRO ); 
+					CSingleton<CState>.Instance.AddEventStateChangeTime( 0f  );
 				}
 			}
 			break;
 		case CState.E_EVENT_STATES.ESTATE_INTRO:
 			CSoundManager soundMgr = (CSoundManager)Manager( EManagerID.MI_SOUND_MANAGER );
 			CUnitManager unitMgr = (CUnitManager)Manager( EManagerID.MI_UNIT_MANAGER );
-			soundMgr.PlayMotionSound( unitMgr.GetUserUnit().m_stCharacterInfo.dwUnitId, "시작대사", false  );
+			soundMgr.PlayMotionSound( unitMgr.GetUserUnit().characterInfo.Index, "시작대사", false  );
 			CUIManager recordCount = (CUIManager)Manager(EManagerID.MI_UI_MANAGER);
-			recordCount.m_3DUI.ActiveUI("Btt_search", false );
-			recordCount.m_3DUI.ActiveUI("select_toggle_search", false);
-			CState.Get().ChangeEventState( CState.E_EVENT_STATES.ESTATE_PLAYING );
-			CState.Get().AddEventStateChangeTime( 0f );
+			recordCount.m_clUIInfo.ActiveUI("Btt_search", false );
+			recordCount.m_clUIInfo.ActiveUI("select_toggle_search", false);
+			CSingleton<CState>.Instance.ChangeEventState( CState.E_EVENT_STATES.ESTATE_PLAYING );
+			CSingleton<CState>.Instance.AddEventStateChangeTime( 0f );
 			break;
 		case CState.E_EVENT_STATES.ESTATE_BOSS_APPEAR :
 			// nothing.
@@ -119,29 +119,29 @@ public class CSimulationManager : CManager
 		{
 			CCameraManager cameraManager = (CCameraManager)Manager( EManagerID.MI_CAMERA_MANAGER );
 			cameraManager.SetPlayingCameraView( CCameraManager.e_PlayingCameraView.normal  );
-			CState.Get().ChangeEventState( CState.E_EVENT_STATES.ESTATE_END_GAME );
+			CSingleton<CState>.Instance.ChangeEventState( CState.E_EVENT_STATES.ESTATE_END_GAME );
 			// End-game follows after a 2 second delay so the win or lose motion and effect can
 			// play.
-			CState.Get().AddEventStateChangeTime( 2f );
+			CSingleton<CState>.Instance.AddEventStateChangeTime( 2f );
 
 			CUnitManager unitManager = (CUnitManager)Manager( EManagerID.MI_UNIT_MANAGER );
 			unitManager.AllMonsterMotionStop();
 
 			CSoundControl sndControl = (CSoundControl)CSingleton<CClient>.Instance.Control( CControl.EControlID.CI_SOUND_CONTROL );
-			if(CSingleton<CClient>.Instance.m_tempDatas.m_bIsSuccessStage)
+			if(CSingleton<CClient>.Instance.m_Game.m_bIsSuccessStage)
 			{
 				// A dead player unit keeps its death pose; the win motion plays only while it is
 				// alive. The success sound plays in any case.
-				if(!unitManager.GetUserUnit().m_unitFlag.m_bDieFlag)
+				if(!unitManager.GetUserUnit().die)
                     unitManager.GetUserUnit().SetAnimState(32, false); 
 				sndControl.Play("fx_ui_success");
 			}
 
-			if(CSingleton<CClient>.Instance.m_tempDatas.m_bIsFailStage)
+			if(CSingleton<CClient>.Instance.m_Game.m_bIsFailStage)
 			{
 				// On a fail with the player already dead, neither the fail motion nor the fail
 				// sound is played.
-				if(!unitManager.GetUserUnit().m_unitFlag.m_bDieFlag)
+				if(!unitManager.GetUserUnit().die)
 				{
                     unitManager.GetUserUnit().SetAnimState(33, false);
 					sndControl.Play("fx_ui_fail");
@@ -151,19 +151,19 @@ public class CSimulationManager : CManager
 			// Any result that is not a plain success counts as failure here, and in hell mode
 			// (module id non-zero) the failure screen is skipped and the clear branch runs
 			// instead.
-			if( ( CSingleton<CClient>.Instance.m_tempDatas.m_bIsSuccessStage == false || CSingleton<CClient>.Instance.m_tempDatas.m_bIsFailStage )
-				&& CSingleton<CClient>.Instance.m_PlayerInfo.m_userInfo.m_nHellModeModuleId == 0 )
+			if( ( CSingleton<CClient>.Instance.m_Game.m_bIsSuccessStage == false || CSingleton<CClient>.Instance.m_Game.m_bIsFailStage )
+				)
 			{
 				UnityEngine.Object o = ResourceSwitcher.Load("Atlas/grayDot", typeof(Texture2D));
-				CGamePlay.Get().BackTexture = (Texture2D)o;
-				CGamePlay.Get().BackTextureColor(Color.gray, CGamePlay.e_BackColorMode.fadeOut);
+				CSingletonMono<CGamePlay>.Instance.m_Tex_Back = (Texture2D)o;
+				CSingletonMono<CGamePlay>.Instance.BackTextureColor(Color.gray, CGamePlay.e_BackColorMode.fadeOut);
 
 				CUIManager uimanager = (CUIManager)Manager(EManagerID.MI_UI_MANAGER);
 				uimanager.Add2DInGameUI("Prefabs/FX/stage_fail_set", UITweener.Style.Once);
 			}
 			else
 			{
-				sndControl.m_bIsSuccessStage = true;		
+				CSingleton<CClient>.Instance.m_Game.m_bIsSuccessStage = true;		
 				sndControl.StopLastBGM();
 
 				CUIManager uimanager = (CUIManager)Manager(EManagerID.MI_UI_MANAGER);
@@ -175,10 +175,10 @@ public class CSimulationManager : CManager
 
 				// Each flag gets its own record and achievement report, so one clear can grant
 				// several achievements.
-				if(unitManager.GetUserUnit().m_userFlag.m_bNoSkillFlag)
+				if(unitManager.GetUserUnit().PlayerUnit.m_bNoSkillFlag)
 				{
 					// 스킬 안쓰고 클리어 했으면
-					if( CSingleton<CClient>.Instance.m_PlayerInfo.m_userInfo.m_listNoSkillClearStageUnitID.Exists( ( int id ) => { return mapMgr.m_stPlayingMapInfo.nId * 10 + mapMgr.m_stPlayingMapInfo.nStep == id; } ))
+					if( CSingleton<CClient>.Instance.eUser.eUserInfo.m_listNoSkillClearStageUnitID.Exists( ( int id ) => { return mapMgr.m_stPlayingMapInfo.nIndex == id; } ))
 					{
 						
 					}
@@ -187,20 +187,20 @@ public class CSimulationManager : CManager
 						// Stage key is map id times 10 plus step, e.g. map 12 step 3 gives 123.
 						// The key is added only once, so a repeat clear leaves the list unchanged.
 						// Ids from steps of 10 or more would collide with the next map id.
-						CSingleton<CClient>.Instance.m_PlayerInfo.m_userInfo.m_listNoSkillClearStageUnitID.Add( mapMgr.m_stPlayingMapInfo.nId * 10 + mapMgr.m_stPlayingMapInfo.nStep );
+						CSingleton<CClient>.Instance.eUser.eUserInfo.m_listNoSkillClearStageUnitID.Add( mapMgr.m_stPlayingMapInfo.nIndex );
 					}
 					
 					if(Social.localUser.authenticated)
 					{
 						CAchieveControl achiveControl = (CAchieveControl)CSingleton<CClient>.Instance.Control( CControl.EControlID.CI_ACHIEVE_CONTROL );
-						string strAchieveID = achiveControl.GetAchieveID( stAchieve.e_Type.noskill, ( byte )CSingleton<CClient>.Instance.m_PlayerInfo.m_userInfo.m_nSelectedCharID, mapMgr.m_stPlayingMapInfo.nId * 10 + mapMgr.m_stPlayingMapInfo.nStep );
+						string strAchieveID = achiveControl.GetAchieveID( stAchieve.e_Type.noskill, ( byte )CSingleton<CClient>.Instance.eUser.eUserInfo.nCharacterNo, mapMgr.m_stPlayingMapInfo.nIndex );
 						// An empty id means no achievement matches this character and stage, so
 						// nothing is reported.
 						if( !string.IsNullOrEmpty(strAchieveID) )
 						{
 							// 업적추가
-							CSingleton<CClient>.Instance.m_PlayerInfo.m_userInfo.m_bIsFulfilledAchievement = true;
-							CSingleton<CClient>.Instance.m_PlayerInfo.m_userInfo.m_bIsSendAchievement = true;
+							CSingleton<CClient>.Instance.eUser.eUserInfo.m_bIsFulfilledAchievement = true;
+							CSingleton<CClient>.Instance.eUser.eUserInfo.m_bIsSendAchievement = true;
 							Social.ReportProgress(strAchieveID, 100.0f, (bool success) => 
 							{
 							});
@@ -208,27 +208,27 @@ public class CSimulationManager : CManager
 					}
 				}
 				
-				if(unitManager.GetUserUnit().m_userFlag.m_bNoDamageFlag)
+				if(unitManager.GetUserUnit().PlayerUnit.m_bNoDamageFlag)
 				{
 					// 무피격 했으면
-					if( CSingleton<CClient>.Instance.m_PlayerInfo.m_userInfo.m_listNoHitClearStageUnitID.Exists( ( int id ) => { return mapMgr.m_stPlayingMapInfo.nId * 10 + mapMgr.m_stPlayingMapInfo.nStep == id; } ))
+					if( CSingleton<CClient>.Instance.eUser.eUserInfo.m_listNoHitClearStageUnitID.Exists( ( int id ) => { return mapMgr.m_stPlayingMapInfo.nIndex == id; } ))
 					{
 
 					}
 					else
 					{
-						CSingleton<CClient>.Instance.m_PlayerInfo.m_userInfo.m_listNoHitClearStageUnitID.Add( mapMgr.m_stPlayingMapInfo.nId * 10 + mapMgr.m_stPlayingMapInfo.nStep );
+						CSingleton<CClient>.Instance.eUser.eUserInfo.m_listNoHitClearStageUnitID.Add( mapMgr.m_stPlayingMapInfo.nIndex );
 					}
 
 					if(Social.localUser.authenticated)
 					{
 						CAchieveControl achiveControl = (CAchieveControl)CSingleton<CClient>.Instance.Control( CControl.EControlID.CI_ACHIEVE_CONTROL );
-						string strAchieveID = achiveControl.GetAchieveID( stAchieve.e_Type.nohit, ( byte )CSingleton<CClient>.Instance.m_PlayerInfo.m_userInfo.m_nSelectedCharID, mapMgr.m_stPlayingMapInfo.nId * 10 + mapMgr.m_stPlayingMapInfo.nStep );
+						string strAchieveID = achiveControl.GetAchieveID( stAchieve.e_Type.nohit, ( byte )CSingleton<CClient>.Instance.eUser.eUserInfo.nCharacterNo, mapMgr.m_stPlayingMapInfo.nIndex );
 						if( !string.IsNullOrEmpty(strAchieveID) )
 						{
 							// 업적추가
-							CSingleton<CClient>.Instance.m_PlayerInfo.m_userInfo.m_bIsFulfilledAchievement = true;
-							CSingleton<CClient>.Instance.m_PlayerInfo.m_userInfo.m_bIsSendAchievement = true;
+							CSingleton<CClient>.Instance.eUser.eUserInfo.m_bIsFulfilledAchievement = true;
+							CSingleton<CClient>.Instance.eUser.eUserInfo.m_bIsSendAchievement = true;
 							Social.ReportProgress(strAchieveID, 100.0f, (bool success) => 
 							{
 							});
@@ -236,27 +236,27 @@ public class CSimulationManager : CManager
 					}
 				}
 				
-				if(unitManager.GetUserUnit().m_userFlag.m_bNoJumpDodgeFlag)
+				if(unitManager.GetUserUnit().PlayerUnit.m_bNoJumpDodgeFlag)
 				{
 					// 대쉬로만 클리어 했으면 
-					if( CSingleton<CClient>.Instance.m_PlayerInfo.m_userInfo.m_listOnlyDashClearStageUnitID.Exists( ( int id ) => { return mapMgr.m_stPlayingMapInfo.nId * 10 + mapMgr.m_stPlayingMapInfo.nStep == id; } ))
+					if( CSingleton<CClient>.Instance.eUser.eUserInfo.m_listOnlyDashClearStageUnitID.Exists( ( int id ) => { return mapMgr.m_stPlayingMapInfo.nIndex == id; } ))
 					{
 
 					}
 					else
 					{
-						CSingleton<CClient>.Instance.m_PlayerInfo.m_userInfo.m_listOnlyDashClearStageUnitID.Add( mapMgr.m_stPlayingMapInfo.nId * 10 + mapMgr.m_stPlayingMapInfo.nStep );
+						CSingleton<CClient>.Instance.eUser.eUserInfo.m_listOnlyDashClearStageUnitID.Add( mapMgr.m_stPlayingMapInfo.nIndex );
 					}
 
 					if(Social.localUser.authenticated)
 					{
 						CAchieveControl achiveControl = (CAchieveControl)CSingleton<CClient>.Instance.Control( CControl.EControlID.CI_ACHIEVE_CONTROL );
-						string strAchieveID = achiveControl.GetAchieveID( stAchieve.e_Type.nodotge, ( byte )CSingleton<CClient>.Instance.m_PlayerInfo.m_userInfo.m_nSelectedCharID, mapMgr.m_stPlayingMapInfo.nId * 10 + mapMgr.m_stPlayingMapInfo.nStep );
+						string strAchieveID = achiveControl.GetAchieveID( stAchieve.e_Type.nodotge, ( byte )CSingleton<CClient>.Instance.eUser.eUserInfo.nCharacterNo, mapMgr.m_stPlayingMapInfo.nIndex );
 						if( !string.IsNullOrEmpty(strAchieveID) )
 						{
 							// 업적추가
-							CSingleton<CClient>.Instance.m_PlayerInfo.m_userInfo.m_bIsFulfilledAchievement = true;
-							CSingleton<CClient>.Instance.m_PlayerInfo.m_userInfo.m_bIsSendAchievement = true;
+							CSingleton<CClient>.Instance.eUser.eUserInfo.m_bIsFulfilledAchievement = true;
+							CSingleton<CClient>.Instance.eUser.eUserInfo.m_bIsSendAchievement = true;
 							Social.ReportProgress(strAchieveID, 100.0f, (bool success) => 
 							{
 							});
@@ -273,9 +273,9 @@ public class CSimulationManager : CManager
 			CUIManager uiMgr = (CUIManager)Manager( EManagerID.MI_UI_MANAGER );
 			// The result screen coroutine waits 1.5 seconds, matching the delay before the state
 			// drops to none.
-			uiMgr.m_3DUI.StartCoroutine( uiMgr.m_3DUI.GoResult( 1.5f ) );
-			CState.Get().ChangeEventState( CState.E_EVENT_STATES.ESTATE_NONE );
-			CState.Get().AddEventStateChangeTime( 1.5f  );
+			uiMgr.m_clUIInfo.StartCoroutine( uiMgr.m_clUIInfo.GoResult( 1.5f ) );
+			CSingleton<CState>.Instance.ChangeEventState( CState.E_EVENT_STATES.ESTATE_NONE );
+			CSingleton<CState>.Instance.AddEventStateChangeTime( 1.5f  );
 		}
 			break;
 		case CState.E_EVENT_STATES.ESTATE_CONTINUE:
@@ -293,18 +293,18 @@ public class CSimulationManager : CManager
 
 		// Only the shortfall is created: with 2 existing and count 5, three copies are added, and
 		// a count at or below the current size adds none.
-		for (int i = unit.m_listAfterEffect.Count; i < count; ++i)
+		for (int i = unit.AfterEffectList.Count; i < count; ++i)
 		{
-			CVisual visual = visualMgr.AddNotUseVisual(unit.m_visual.m_prefab);
-			visual.m_trans.parent = unitMgr.m_transRoot.transform;
-			visual.m_trans.localScale = unit.m_visual.m_trans.localScale;
+			CVisual visual = visualMgr.AddNotUseVisual(unit.Visual.m_strName);
+			visual.m_fxTransform.parent = unitMgr.m_transRoot.transform;
+			visual.m_fxTransform.localScale = unit.Visual.m_fxTransform.localScale;
 
-			Animator anim = (Animator)visual.m_gameObject.GetComponent(typeof(Animator));
-			unit.m_listAfterEffect.Add(new CTriggerAfterEffect.cAfterEffect(visual, anim));
+			Animator anim = (Animator)visual.m_fxRoot.GetComponent(typeof(Animator));
+			unit.AfterEffectList.Add(new CTriggerAfterEffect.cAfterEffect(visual, anim));
 
 			// Copies sit at 30% alpha, parked at y -100 out of view until they are used.
-			visualMgr.SetSkinnedMeshTextureAlpha(visual.m_nInstanceID, "_Color", 0.3f  );
-			visualMgr.SetLocalPosition(visual.m_nInstanceID, new Vector3( 0f, -100f, 0f ) );
+			visualMgr.SetSkinnedMeshTextureAlpha(visual.nVisualIndex, "_Color", 0.3f  );
+			visualMgr.SetLocalPosition(visual.nVisualIndex, new Vector3( 0f, -100f, 0f ) );
 		}
 	}
 
@@ -324,85 +324,60 @@ public class CSimulationManager : CManager
 		
 		CUIManager		uiMgr = (CUIManager)Manager( EManagerID.MI_UI_MANAGER );
 	
-		uiMgr.m_3DUI.ActiveUI("team_hp_bar", false );
+		uiMgr.m_clUIInfo.ActiveUI("team_hp_bar", false );
 		
 		//-------------------------------- find "User" -------------------------------//
 		CUnitManager	unitMgr = (CUnitManager)Manager( EManagerID.MI_UNIT_MANAGER );
 		CUser user = null;
 
 		// A null entry in the user map is skipped, so no unit is created for it.
-		foreach (long key in userCtl.m_mapUser.Keys)
+		foreach (CUser key in new CUser[] { CSingleton<CClient>.Instance.eUser })
 		{
-			user = userCtl.m_mapUser[key];
+			user = key;
 			if (user == null)	continue;
 
-			unitMgr.CreateUser( user.m_userInfo.GetMainPlayer(), user.m_UserIndex, user.m_userInfo.m_nSelectedCharID, user.m_userInfo.m_nSelectedChipOption );
-			stCharacterInfo info = charCtl.GetCharacterInfo( user.m_userInfo.m_nSelectedCharID );
-			CUnit unit = unitMgr.GetUnit( user.m_UserIndex );
-			CCharacter mainCharacter = unit.m_userInfo.m_userInfo.GetCharacter(unit.m_stCharacterInfo.dwUnitId);
+			CUnit unit = unitMgr.CreateUser( user, 0, user.eUserInfo.nCharacterNo );
+			stCharacterInfo info = charCtl.GetCharacterInfo( user.eUserInfo.nCharacterNo );
 
-			unit.m_userFlag.ClearHitCount();
-			unit.m_userFlag.ClearKillPoint();
-			unit.m_userFlag.m_listEquipSkill.Clear();
+			unit.PlayerUnit.ClearHitCount();
+			unit.PlayerUnit.ClearKillPoint();
+			unit.PlayerUnit.m_listEquipSkill.Clear();
 
 			byte index = 0;
 			// A slot whose skill id resolves to 0 is skipped but still uses up its index, so
 			// nEquipIndex stays equal to the slot position.
-			for (index = 0; index < info.vecSlotSkillID.Count; ++index)
+			for (index = 0; info.SkillActives != null && index < info.SkillActives.Count; ++index)
 			{
-				stSkillInfo skillinfo = skillCtl.GetSkillInfo(info.vecSlotSkillID[index]);
-				if (skillinfo.dwID == 0) continue;
-				byte nSkillLv = mainCharacter.GetSkillLevel(skillinfo.dwID);
+				stSkillInfo skillinfo = skillCtl.GetSkillInfo(info.SkillActives[index]);
+				if (skillinfo.skill_index == 0) continue;
 
 				CPlayerInfo.cEquipSkill equipSkill = new CPlayerInfo.cEquipSkill();
-				equipSkill.dwSkillID		=	skillinfo.dwID;
-				equipSkill.nEquipIndex		=	index;
-				equipSkill.fCoolTime		=	0f;
-				equipSkill.nWarmingCount	=	0;
-				// The casting time is indexed by skill level, so beCastingTime needs an entry for
-				// every level the character can reach.
-				equipSkill.fCastingTime		=	skillinfo.beCastingTime[nSkillLv].fDuration;
-				equipSkill.fChargingTime	=	skillinfo.fChargingTime;
-				equipSkill.fOverChargingTime =	skillinfo.fOverChargingTime;
-				equipSkill.nEffectBoneIdx	=	skillinfo.nEffectBoneIdx;
-				// Duration is cut by the summed ratios, e.g. 10s with 0.1 + 0.2 gives 7s. A sum of
-				// 1 or more gives zero or a negative value.
-				equipSkill.fDurationTime	=	skillinfo.fDurationTime - skillinfo.fDurationTime * (unit.m_userFlag.m_DecreaseCoolTimeRatio + user.m_userInfo.m_userEquipEnchant.SkillCoolTimeReduce( skillinfo.dwID ) );
+				equipSkill.m_iSkillIndex		=	skillinfo.skill_index;
+				equipSkill.m_bSlotIndex		=	index;
+				equipSkill.m_fGauge_Current	=	0f;
+				equipSkill.m_fGauge_Max		=	skillinfo.m_fCoolTime;
 
-				for(byte i=0; i < skillinfo.beOptions.Count; ++i)
-				{
-					equipSkill.skillEnchant.Add(skillinfo.beOptions[i], user.m_userInfo.m_userEquipEnchant.GetOptionLevel(skillinfo.dwID, skillinfo.beOptions[i]));
-				}
-
-				unit.m_userFlag.m_listEquipSkill.Add( equipSkill );
+				unit.PlayerUnit.m_listEquipSkill.Add( equipSkill );
 			}
 		}
 		
 		// This is set after all users have been created.
-		CSingleton<CClient>.Instance.m_PlayerInfo.m_userInfo.m_nModuleCalc = 1;
 		
 		CCameraManager	CameraMgr = (CCameraManager)Manager( EManagerID.MI_CAMERA_MANAGER );
 
 		// 극도로 느려서 Object.Find 를 깊이 넣을때
-		CameraMgr.m_camera3rdPerson.m_CameraTarget = (Transform)GameObject.Find("CameraTarget").GetComponent(typeof(Transform));
-		CameraMgr.m_camera3rdPerson.m_TargetUnit	  = unitMgr.GetUserUnit().m_visual.m_trans;
-		CameraMgr.m_camera3rdPerson.m_KeyInputCamera	  = CameraMgr.GetCamera( CCameraManager.E_CAMERA.CAMERA_MAIN );
-
-		// Start is called only after all three targets are assigned.
-		CameraMgr.m_camera3rdPerson.Start();
+		CameraMgr.STDGroup_CM.m_vTrackingUnitPosition = unitMgr.GetUserUnit().Visual.m_fxTransform.position;
 
 		// 이벤트 일시중지 해제
-		CSingleton<CClient>.Instance.m_tempDatas.ClearMode();
+		CSingleton<CClient>.Instance.m_Game.ClearMode();
 
 		CSoundControl sndControl = (CSoundControl)CSingleton<CClient>.Instance.Control( CControl.EControlID.CI_SOUND_CONTROL );
-		// Clearing the last BGM id means the next stage BGM is not taken as already playing.
-		sndControl.m_nLastBgmID = "";
 
 		COptionControl optionControl = (COptionControl)CSingleton<CClient>.Instance.Control( CControl.EControlID.CI_OPTION_CONTROL );
-		COptionControl.E_FX eRememberFxOption = optionControl.m_eFxOption;
+		COptionControl.E_FX eRememberFxOption = optionControl.FX;
 		// FX are forced off while the preload monsters are spawned and killed so no hit or death
 		// effects show; the saved option is put back once the loop is done.
-		optionControl.m_eFxOption = COptionControl.E_FX.FX_OFF;
+		optionControl.FX = COptionControl.E_FX.FX_OFF;
 		optionControl.SetFX();
 
 		foreach( string sndId in m_PreMissileCountList.Keys )
@@ -434,7 +409,7 @@ public class CSimulationManager : CManager
 			stCardInfo cardInfo = cardCtl.GetCardInfo(m_listPreMonster[i]);
 			CDefine.m_vSpawnSuccessPosition.x = CDefine.m_vSpawnSuccessPosition.y
 				= CDefine.m_vSpawnSuccessPosition.z = 1f;
-			CUnit monster = unitMgr.CreateMonster(0,0, cardInfo.dwUnitID, regen, CDefine.m_vSpawnSuccessPosition, 0.0f);
+			CUnit monster = unitMgr.CreateMonster(0,0, cardInfo.Card_index, regen, CDefine.m_vSpawnSuccessPosition, 0.0f);
 			if(monster == null)
 				continue;
             
@@ -447,7 +422,7 @@ public class CSimulationManager : CManager
 					monster.GetAnimatorMonster().SetDoDieMotion( false );
 				// Units are removed with the death motion turned off so the preloaded monsters
 				// never play a visible death.
-				unitMgr.RemoveUnit(monster.m_nInstanceID, true);
+				unitMgr.RemoveUnit(monster.UnitIndex, true);
 			}
 		}
 		m_listPreMonster.Clear();
@@ -456,17 +431,16 @@ public class CSimulationManager : CManager
 		unitMgr.ClearReserveCreateMonster();
 
 		itemManager.ClearDropItem();
-		uiMgr.m_3DUI.ActiveUI("play_bossHP(Clone)boss", false );
-		CGlobalUI.Get().m_vecTarget.Clear();
+		uiMgr.m_clUIInfo.ActiveUI("play_bossHP(Clone)boss", false );
 
 		// The preload kills above run through the normal damage and death processing, so hit
 		// count, kill points and map counts are reset again here; otherwise the stage would start
 		// with those throwaway kills counted.
-		userUnit.m_userFlag.ClearHitCount();
-		userUnit.m_userFlag.ClearKillPoint();
+		userUnit.PlayerUnit.ClearHitCount();
+		userUnit.PlayerUnit.ClearKillPoint();
 		mapManager.ClearAllCount();
 
-		optionControl.m_eFxOption = eRememberFxOption;
+		optionControl.FX = eRememberFxOption;
 		optionControl.SetFX();
 		// Unused assets are unloaded and memory collected once, after all preloading, so the cost
 		// falls before play begins.

@@ -54,11 +54,25 @@ public class CSkillControl : CControl
 	{
 
 	}
+
+	/// <summary>
+	/// Where the downloaded skill table is read from.
+	/// </summary>
+	string basePath
+	{
+		get { return RequestFromServer.GetServerURL(); }
+	}
+
+	Stream CreateMemoryStream(int iSize)
+	{
+		return new MemoryStream(iSize);
+	}
 	/// <summary>
 	/// Loads the skill table, either from a local file or from a downloaded zipped copy of it.
 	/// </summary>
 	public override IEnumerator LoadFromFile()
 	{
+		TryLoadFromFile();
 		string localPath = "./" + Def.DOCUMENT_DIRECTIORY + "skill_level.xml";
 		string url =  basePath + Def.DOCUMENT_DIRECTIORY + "skill_level" + Def.DOCUMENT_EXTENTION;
 		
@@ -73,7 +87,8 @@ public class CSkillControl : CControl
 			
 			LoadSkillTable(objDocument);
 			
-			CLoadingBar.instance.AddLog("CSkillControl::LoadFromFile()::Complete!");
+			CDefine.DebugLog("CSkillControl::LoadFromFile()::Complete!");
+			LoadFromFileComplete();
 			// The local branch ends here, so it never reaches the download path.
 			yield break;
 			
@@ -113,8 +128,9 @@ public class CSkillControl : CControl
 			
 				LoadSkillTable(objDocument);
 			
-				CLoadingBar.instance.AddLog("CSkillControl::LoadFromFile()::Complete!");
+				CDefine.DebugLog("CSkillControl::LoadFromFile()::Complete!");
 			}
+			LoadFromFileComplete();
 		}
 			
 	}
@@ -324,29 +340,29 @@ public class CSkillControl : CControl
 						
 						stSkillOption info = new stSkillOption();
 						
-						info.strName = string.Empty;
-						info.strIconFile = string.Empty;
-						info.sComment = string.Empty;
+						info.Name = string.Empty;
+						info.Icon = string.Empty;
+						info.Caption = string.Empty;
 						
 						strToken = "index";
 						if( Attr[strToken] != null && Attr[strToken].Value != string.Empty) 
 						{
-							info.nIndex = int.Parse( Attr[strToken].Value );
+							info.ID = int.Parse( Attr[strToken].Value );
 						}
 						// Same rule as for active skills: the type is the index minus 1.
 						// GetSkillOption(e_Type) adds the 1 back.
-						info.enumType = (stSkillOption.e_Type)(info.nIndex - 1 );
+						info.Type = (stSkillOption.e_Type)(info.ID - 1 );
 
 				        strToken = "이름"; 
 				        if( Attr[strToken] != null && Attr[strToken].Value != string.Empty) 
 						{
-                            info.strName = Attr[strToken].Value;
+                            info.Name = Attr[strToken].Value;
                         }
 						
 						strToken = "맥스레벨"; 
 				        if( Attr[strToken] != null && Attr[strToken].Value != string.Empty) 
 						{
-                            info.byMaxlevel = byte.Parse(Attr[strToken].Value);
+                            info.MaxLevel = byte.Parse(Attr[strToken].Value);
                         }
 
                         strToken = "필요옵션";    
@@ -358,37 +374,37 @@ public class CSkillControl : CControl
                         strToken = "필요레벨";    
 				        if( Attr[strToken] != null && Attr[strToken].Value != string.Empty) 
 						{
-							info.nNeedLevel = byte.Parse(Attr[strToken].Value);
+							info.MinLevel = byte.Parse(Attr[strToken].Value);
                         }
 						
                         strToken = "스킬포인트";    
 				        if( Attr[strToken] != null && Attr[strToken].Value != string.Empty) 
 						{
-							info.nSP = byte.Parse(Attr[strToken].Value);
+							info.NeedPoint = byte.Parse(Attr[strToken].Value);
                         }
 						
 						strToken = "IconFile"; 
 						if( Attr[strToken] != null && Attr[strToken].Value != string.Empty) 
 						{
-							info.strIconFile = Attr[strToken].Value;
+							info.Icon = Attr[strToken].Value;
 						}
 					
 	                    strToken = "효과기본값1";       
 				        if( Attr[strToken] != null && Attr[strToken].Value != string.Empty) 
 						{
-							info.nArgument1 = float.Parse(Attr[strToken].Value);
+							info.Value = float.Parse(Attr[strToken].Value);
                         }
 
 						strToken = "효과기본값2";       
 				        if( Attr[strToken] != null && Attr[strToken].Value != string.Empty) 
 						{
-							info.nArgument2 = float.Parse(Attr[strToken].Value);
+							info.Value2 = float.Parse(Attr[strToken].Value);
                         }
 
 						strToken = "효과기본값3";       
 				        if( Attr[strToken] != null && Attr[strToken].Value != string.Empty) 
 						{
-							info.nArgument3 = float.Parse(Attr[strToken].Value);
+							info.Value3 = float.Parse(Attr[strToken].Value);
                         }
 					
 						strToken = "효과증가값1";       
@@ -424,11 +440,11 @@ public class CSkillControl : CControl
 						strToken = "설명"; 
 				        if( Attr[strToken] != null && Attr[strToken].Value != string.Empty) 
 						{
-                            info.sComment = Attr[strToken].Value;
+                            info.Caption = Attr[strToken].Value;
                         }
 	
 						// A repeated option index throws here and stops the rest of the load.
-						skillOption.Add( info.nIndex, info );
+						skillOption.Add( info.ID, info );
 					}
 					break;
 					case "passive":
@@ -839,7 +855,7 @@ public class CSkillControl : CControl
 		foreach( int option in a_options.Keys )
 		{
 			stSkillOption skillOption = GetSkillOption( option );
-			switch( skillOption.enumType )
+			switch( skillOption.Type )
 			{
 				case stSkillOption.e_Type.flareLoad_attack:
 				case stSkillOption.e_Type.silverArrow_attack:
@@ -855,7 +871,7 @@ public class CSkillControl : CControl
 						// value and each further level adds the step once. The table holds
 						// percentages, so the result is a fraction. For example, base 10, step 2,
 						// level 3: (10 + 2 * 2) * 0.01 = 0.14.
-						return (skillOption.nArgument1 + skillOption.nAddArgument1 * (a_options[option] -1)) * 0.01f;	
+						return (skillOption.Value + skillOption.nAddArgument1 * (a_options[option] -1)) * 0.01f;	
 					}	
 				// Options that are not attack types, or are missing from the table, are skipped. A
 				// missing one comes back as a default option, whose type is the enum's zero value.

@@ -47,4 +47,6 @@ public class CSoldierCamera
 		camera.transform.position = vPosition + m_fFormation_Rotation * m_vOffset;
 		camera.transform.rotation = Quaternion.LookRotation( vPosition - camera.transform.position );
 	}
+
+	public Vector3		m_vEuler				= Vector3.zero;
 }

@@ -73,6 +73,14 @@ public class CSoundControl : CControl
 
     public CSoundControl(EControlID id, float initializeTime) : base(id, initializeTime) { }
 
+    /// <summary>
+    /// The game's current state, as the number the BGM rotation compares with.
+    /// </summary>
+    private int curUpdateState
+    {
+        get { return (int)CSingleton<CState>.Instance.GameState; }
+    }
+
     public override void OnDestroy()
     {
         // Delayed sounds are cleared before the list is nulled. Reversing the order would call
@@ -105,6 +113,24 @@ public class CSoundControl : CControl
     }
 
     public override void Init() { }
+
+    /// <summary>
+    /// Reads the sound table shipped in StreamingAssets.
+    /// </summary>
+    public override System.Collections.IEnumerator LoadFromFile()
+    {
+        TryLoadFromFile();
+        using (WWW www = VersionControl.GetStreaming(CDefine.GetTableTextPathFile("sound")))
+        {
+            yield return www;
+
+            XmlDocument doc = new XmlDocument();
+            doc.XmlResolver = null;
+            doc.Load(new System.IO.MemoryStream(www.bytes));
+            LoadSoundTable(doc);
+        }
+        LoadFromFileComplete();
+    }
 
     /// <summary>
     /// Reads "pc" and "mon" children of the root. Each child needs a non-empty "index" attribute or
@@ -459,9 +485,9 @@ public class CSoundControl : CControl
             if ((curUpdateState == (int)CDefine.DUNGEON_SELECT_STATE) ||
                 (curUpdateState == (int)CDefine.SLOT_STATE))
             {
-                // On the dungeon select state, title BGM rotates only when curActiveState is above
+                // On the dungeon select state, title BGM rotates only when GameState is above
                 // 1.
-                if (curUpdateState == (int)CDefine.DUNGEON_SELECT_STATE && (1 < (int)CSingleton<CState>.Instance.curActiveState))
+                if (curUpdateState == (int)CDefine.DUNGEON_SELECT_STATE && (1 < (int)CSingleton<CState>.Instance.GameState))
                 {
                     UpdateTitleBGM();
                 }
@@ -470,7 +496,7 @@ public class CSoundControl : CControl
                     UpdateTitleBGM();
                 }
             }
-            else if (curUpdateState == (int)CDefine.GAMEPLAY_STATE && (CSingletonMono<CGamePlay>.Instance != null) && CSingletonMono<CGamePlay>.Instance.isEnableManager == true)
+            else if (curUpdateState == (int)CDefine.GAMEPLAY_STATE && (CSingletonMono<CGamePlay>.Instance != null) && CSingletonMono<CGamePlay>.Instance.IsInit() == true)
             {
                 // 액션 효과가 있는 맵은 우선순위를 높게준다 ( 맵 브금과 별개 )
                 if (_SoundEffectControl == false && UpdateActionBGM() == false)
@@ -1119,21 +1145,21 @@ public class CSoundControl : CControl
         if (IsPlaying(curGamePlayBGM) == false)
         {
             CMapControl cc = (CMapControl)CSingleton<CClient>.Instance.Control(EControlID.CI_START_INIT);
-            stMapInfo mapInfo = cc.GetMapInfo(CSingleton<CClient>.Instance.curDungeonInfo.dungeonID);
+            stMapInfo mapInfo = cc.GetMapInfo(CSingleton<CGlobalUI>.Instance.m_nCurrentPlayerGameMapID);
 
             // With no current track, a random one is picked, but the loop below then advances one
             // step. The track that plays is the one after the random pick.
             if (curGamePlayBGM == string.Empty)
-                curGamePlayBGM = mapInfo.listBGM[UnityEngine.Random.Range(0, mapInfo.listBGM.Count)];
+                curGamePlayBGM = mapInfo.listBgm[UnityEngine.Random.Range(0, mapInfo.listBgm.Count)];
 
-            for (int i = 0; i < mapInfo.listBGM.Count; ++i)
+            for (int i = 0; i < mapInfo.listBgm.Count; ++i)
             {
-                if (mapInfo.listBGM[i] == curGamePlayBGM)
+                if (mapInfo.listBgm[i] == curGamePlayBGM)
                 {
-                    if ((mapInfo.listBGM.Count - 1) == i)
-                        curGamePlayBGM = mapInfo.listBGM[0];
+                    if ((mapInfo.listBgm.Count - 1) == i)
+                        curGamePlayBGM = mapInfo.listBgm[0];
                     else
-                        curGamePlayBGM = mapInfo.listBGM[i + 1];
+                        curGamePlayBGM = mapInfo.listBgm[i + 1];
 
                     PlayBGM(curGamePlayBGM);
                     break;
@@ -1261,4 +1287,6 @@ public class CSoundControl : CControl
 
         return dic_soundTable[id_];
     }
+
+    public bool IsNextPlayingPlayerBGM;
 }

@@ -43,10 +43,10 @@ public class CSoundManager : CManager
         m_SoundControl = (CSoundControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SOUND_CONTROL);
 
         // 최초 사운드파일 로딩,, 일단 파일단위 일괄로딩
-        m_SoundControl.AddFile(CSingletonMono<CHierarchy>.Instance.SoundManager);
+        m_SoundControl.AddFile(CSingletonMono<CHierarchy>.Instance.m_SoundManager);
         
         // 프리로딩사운드는 따로 리스트를 만들어둔다. 이후 사운드 로드해제시에 사용된다.
-        AudioSource[] sound_sources = CSingletonMono<CHierarchy>.Instance.SoundManager.GetComponentsInChildren<AudioSource>(true);
+        AudioSource[] sound_sources = CSingletonMono<CHierarchy>.Instance.m_SoundManager.GetComponentsInChildren<AudioSource>(true);
         for(int i=0; i< sound_sources.Length; ++i)
             m_SoundList.Add(sound_sources[i].name);
 

@@ -130,7 +130,7 @@ public class CSystemMessageControl : CControl
 		message.lifeTime = ltime;
 		message.eType = type;
 		message.messageNumber = uniqueInstanceNumber;
-		message.parentUI = ParentUI;
+		message.parentUI = pParent;
 
 		if( dicServerMessageGroup.ContainsKey(type) == false )
 		{

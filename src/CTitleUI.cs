@@ -29,9 +29,7 @@ public class CTitleUI : CUI {
 
 	void Awake(){
 		
-		LogoDataIn = CDefine.m_LogoFadeInTime;
-
-		CSingleton<CState>.Instance.m_eState = CState.GAME_STATE.GAME_STATS_TITLE;
+		CSingleton<CState>.Instance.GameState = CState.GAME_STATE.GAME_STATS_TITLE;
 		
 		CSingleton<CClient>.Instance.Init ();
 		InitUI ();
@@ -59,7 +57,7 @@ public class CTitleUI : CUI {
 	IEnumerator CheckUpdateVersion()
 	{
 
-		WWW www = new WWW("http://203.0.113.10/version.pay.html");
+		WWW www = new WWW(CDefine.SERVER_URL + "/version.pay.html");
 		yield return www;
 
 		if ( www.text != null)
@@ -99,10 +97,10 @@ public class CTitleUI : CUI {
 		}
 
 
-		if(m_state == E_TITLE_STATE.LOADWAIT && CSingleton<CFileControl>.Instance.m_bLoadComplete )
+		if(m_state == E_TITLE_STATE.LOADWAIT && CSingleton<CFileControl>.Instance.bLoadComplete )
 		{
 			
-			if (CSingleton<CClient>.Instance.m_UserInfo.m_jRoot.m_bRenameExecFirst == false)
+			if (CSingleton<CClient>.Instance.eUser.eUserInfo.bFlagRename == false)
 			{
 				m_state = E_TITLE_STATE.RENAMEWAIT;
 				
@@ -146,13 +144,13 @@ public class CTitleUI : CUI {
 					DeleteMovingUI("opening_text");
 					AddFadeUI("opening_text", 3.0f, 1.0f, false);
 					
-					StartCoroutine(LoadScene(CDefine.m_InGameScene, 4.5f));
+					StartCoroutine(LoadScene(CDefine.SCENENAME_MAIN, 4.5f));
 					
 				}
 				
 			}
 
-			if(GetUI("opening_text") != null && CSingleton<CInput>.Instance.m_bUITouchDown && !m_Finish)
+			if(GetUI("opening_text") != null && CSingleton<CInput>.Instance.InputAnyButton && !m_Finish)
 			{
 				if(GetUI("opening_text").transform.localPosition.y < m_locate)
 				{
@@ -170,7 +168,7 @@ public class CTitleUI : CUI {
 					DeleteMovingUI("opening_text");
 					AddFadeUI("opening_text", 3.0f, 1.0f, false);
 					
-					StartCoroutine(LoadScene(CDefine.m_InGameScene, 4.5f));
+					StartCoroutine(LoadScene(CDefine.SCENENAME_MAIN, 4.5f));
 					
 				}
 			}
@@ -191,78 +189,29 @@ public class CTitleUI : CUI {
 		SetUIButtonEnabled("Btt_hard", false, true);
 		SetUIButtonEnabled("Btt_normal", false, true);
 		SetUIButtonEnabled("Btt_hell", false, true);
-		CSingleton<CGlobalUI>.Instance.m_eDiff = diff;
+		CSingleton<CGlobalUI>.Instance.m_EMapLevel = diff;
 		
 		
-		if(CSingleton<CClient>.Instance.m_UserInfo.m_jRoot.m_CharNumbers.Count == 0)
+		if(CSingleton<CClient>.Instance.eUser.eUserInfo.liCharacter.Count == 0)
 		{
 			
-			CSingleton<CClient>.Instance.m_UserInfo.m_jRoot.NewCharacter(0, true);
-            CSingleton<CClient>.Instance.m_UserInfo.m_jRoot.m_AdTimer = System.DateTime.Now.AddMilliseconds(-(3.0 * 60.0 * 60.0 * 1000.0));
-            CSingleton<CClient>.Instance.m_UserInfo.m_jRoot.m_bAdTimerFisrt = true;
-            CSingleton<CClient>.Instance.m_UserInfo.m_jRoot.m_TodayAdTimer = System.DateTime.Now.AddMilliseconds(-(60.0 * 10.0 * 1000.0));
-            CSingleton<CClient>.Instance.m_UserInfo.m_jRoot.m_bTodayAdTimerFirst = true;
-
-            CSingleton<CClient>.Instance.m_UserInfo.m_jRoot.m_bBossDogeButton = true;
-            CSingleton<CClient>.Instance.m_UserInfo.m_jRoot.m_bBossDogeButton_Mini = true;
-            CSingleton<CClient>.Instance.m_UserInfo.m_jRoot.m_bPetButton = true;
-            CSingleton<CClient>.Instance.m_UserInfo.m_jRoot.m_bSpawnButton = true;
+			CSingleton<CClient>.Instance.eUser.eUserInfo.NewCharacter(0, true);
+            CSingleton<CClient>.Instance.eUser.eUserInfo.eAdPossibleTime = System.DateTime.Now.AddMilliseconds(-(3.0 * 60.0 * 60.0 * 1000.0));
+            CSingleton<CClient>.Instance.eUser.eUserInfo.eReceivedGoldTime = System.DateTime.Now.AddMilliseconds(-(60.0 * 10.0 * 1000.0));
 
 
-            CSingleton<CClient>.Instance.m_UserInfo.m_jRoot.NewCharacter(1, false);
-			CSingleton<CClient>.Instance.m_UserInfo.m_jRoot.NewCharacter(3, false);
-			CSingleton<CClient>.Instance.m_UserInfo.m_jRoot.NewCharacter(4, false);
+
+            CSingleton<CClient>.Instance.eUser.eUserInfo.NewCharacter(1, false);
+			CSingleton<CClient>.Instance.eUser.eUserInfo.NewCharacter(3, false);
+			CSingleton<CClient>.Instance.eUser.eUserInfo.NewCharacter(4, false);
 			
-			CSingleton<CClient>.Instance.m_UserInfo.m_jRoot.AddPurchaseSkinIndex(705);
+			CSingleton<CClient>.Instance.eUser.eUserInfo.AddPurchaseSkinIndex(705);
 			
-			CSingleton<CClient>.Instance.m_UserInfo.m_jRoot.NewCharacter(5, false);
+			CSingleton<CClient>.Instance.eUser.eUserInfo.NewCharacter(5, false);
 			
 			CSingleton<CFileControl>.Instance.SaveFile (false, false);
 		}
 		
-		
-		if(CSingleton<CClient>.Instance.m_UserInfo.m_jRoot.m_bExtend_Stage1_01	== false )
-		{
-			List<int> lst = new List<int>();
-			
-			CMapControl mapctrl = (CMapControl)CSingleton<CClient>.Instance.Control (CControl.EControlID.CI_START_INIT);
-			
-			foreach(int key in mapctrl.m_dicClearMapInfo.Keys)
-			{
-				if (mapctrl.m_dicClearMapInfo[key].m_bClear)
-				{
-					if(mapctrl.m_dicClearMapInfo[key].m_eResult >= CUserInfo.e_MapResult.D)
-					{
-						var info = mapctrl.GetMapInfo(mapctrl.m_dicClearMapInfo[key].m_MapIndex);
-						
-						if (info.m_MapStage == 2)
-							lst.Add(mapctrl.m_dicClearMapInfo[key].m_MapIndex);
-						
-					}	
-				}								
-			}
-			
-			if ( lst.Count > 0)
-			{
-				
-				for ( int q = 0; q < lst.Count; q++)
-				{
-					
-					if (mapctrl.m_dicClearMapInfo.ContainsKey(lst[q]) )
-					{
-						stClearMapInfo info = mapctrl.m_dicClearMapInfo[lst[q]];
-						info.m_eResult = CUserInfo.e_MapResult.F;
-						mapctrl.AddClearMapInfo(info);
-					}
-				}
-			}
-			
-			CSingleton<CClient>.Instance.m_UserInfo.m_jRoot.m_bExtend_Stage1_01	= true;
-			
-			CSingleton<CFileControl>.Instance.SaveFile (false, false);
-			
-			
-		}		
 		
 		if (m_LastLogo)
 		{
@@ -277,7 +226,7 @@ public class CTitleUI : CUI {
 			Time.timeScale = 1.0f;
 			
 			UILabel label = (UILabel)GetUI("opening_text");
-			float yPosHight = (label.maxHeight + ( CDefine.m_ResolutionSize.y - label.maxHeight)/2);
+			float yPosHight = (label.maxHeight + ( CDefine.m_vUIScreenSize.y - label.maxHeight)/2);
 			m_locate = GetLocalPosition("opening_text").y + yPosHight;
 
 			AddMovingUI("opening_text", 1.0f, label.maxHeight * 0.04f, CUI.E_MOVING_UI_POSITION.E_TOP_CENTER, yPosHight, false, true, true);
@@ -285,7 +234,7 @@ public class CTitleUI : CUI {
 			
 		}else{
 		
-			StartCoroutine(LoadScene(CDefine.m_InGameScene, 0.0f));
+			StartCoroutine(LoadScene(CDefine.SCENENAME_MAIN, 0.0f));
 		}
 	}
 	
@@ -320,14 +269,8 @@ public class CTitleUI : CUI {
 	{
 		RemoveDynamicUI("popup_set_ok_no(Clone)");
 
-		CSingleton<CClient>.Instance.m_UserInfo.m_iOnceLogin = 1;
-
-		CSingleton<CClient>.Instance.m_UserInfo.m_jRoot.m_strNickName = CDefine.m_strCheckPolicyNickName;
-		CSingleton<CClient>.Instance.m_UserInfo.m_jRoot.m_iNickChange = 0;
-		CSingleton<CClient>.Instance.m_UserInfo.m_jRoot.m_iNickChangeCash = 0;
-		CSingleton<CClient>.Instance.m_UserInfo.m_jRoot.m_bBossDogeButton = false;
-		CSingleton<CClient>.Instance.m_UserInfo.m_jRoot.m_bForceNameFirst = false;
-		CSingleton<CClient>.Instance.m_UserInfo.m_jRoot.m_bRenameExecFirst = true;
+		CSingleton<CClient>.Instance.eUser.eUserInfo.sName = CDefine.mNickname;
+		CSingleton<CClient>.Instance.eUser.eUserInfo.bFlagRename = true;
 
 		CSingleton<CFileControl>.Instance.SaveFile (false, false);
 
@@ -378,10 +321,10 @@ public class CTitleUI : CUI {
 	{
 		
 		CSingleton<CState>.Instance.m_ePatchState = CState.E_PATCH_STATE.companyLogo;
-		CSingleton<CState>.Instance.m_ePreviousPatchState = CState.E_PATCH_STATE.companyLogo;
-		CSingleton<CState>.Instance.m_fPatchFrameTime = 0.0f;
+		CSingleton<CState>.Instance.m_eNewPatchState = CState.E_PATCH_STATE.companyLogo;
+		CSingleton<CState>.Instance.m_fSkipLogoTime = 0.0f;
 		
-		StartCoroutine(LoadScene(CDefine.m_PatchScene, 0.0f));
+		StartCoroutine(LoadScene(CDefine.SCENENAME_PATCH, 0.0f));
 
 	}
 

@@ -32,12 +32,12 @@ public class CTriggerAddStunStar : CTrigger {
 	public override void Update() {
 
 		CUnitManager pUnitManager = (CUnitManager)Manager( CManager.EManagerID.MI_UNIT_MANAGER );
-		CUnit pUnit = pUnitManager.GetUnit( m_iEntityID );
+		CUnit pUnit = pUnitManager.GetUnit( m_iID );
 		
 		if( pUnit != null ) {
 			CUIManager pUiManager = (CUIManager)Manager( CManager.EManagerID.MI_UI_MANAGER );
 			// The unit's position is passed as it is at this frame.
-			pUiManager.AddStunStar( pUnit, m_strBoneName, pUnit.NetData.m_vCurrPos,
+			pUiManager.AddStunStar( pUnit, m_strBoneName, pUnit.move.curPos,
                                     m_fRadius, m_EffTexturePath, m_fEffScale );
 		}
 	}

@@ -33,9 +33,9 @@ public class CTriggerAfterDamage : CTrigger
         CUnit _cTarget = _cUnitManager.GetUnit(m_nTargetID);
         if(_cTarget == null) { return; }
 
-        _cUnitManager.DamageProcess(_cAttacker, _cTarget, _cTarget.m_cState.m_vPos, m_fTotalDamage, false 
+        _cUnitManager.DamageProcess(_cAttacker, _cTarget, _cTarget.move.curPos, m_fTotalDamage, false 
             , CCollisionProcess.e_CollisionPart.BODY, 0.0f, 0.0f, m_nSkillID, 0, 1.0f
-            , CSingleton<CInput>.Instance.m_eInputAutoFire, stMissileInfo.e_damageType.NONE);
+            , CSingleton<CInput>.Instance.AutoFire, stMissileInfo.e_damageType.NONE);
 
         CUIManager      _cUIManager     = (CUIManager)Manager(CManager.EManagerID.MI_UI_MANAGER);
         CSoundManager   _cSoundManager  = (CSoundManager)Manager(CManager.EManagerID.MI_SOUND_MANAGER);
@@ -44,10 +44,10 @@ public class CTriggerAfterDamage : CTrigger
         // receives the missile table index.
         stMissileInfo   _cMissileInfo   = _cMissileManager.GetMissileInfo(m_nSkillID);
 
-        if(_cMissileInfo.m_nDieFXTableIdx != 0)
+        if(!string.IsNullOrEmpty(_cMissileInfo.m_EffectName))
         {
-            _cUIManager.AddDamageFX(_cMissileInfo.m_strDeleteFX, _cTarget.m_cState.m_vPos, _cMissileInfo.m_fDieFXScale, 0.0f, false);
-            _cSoundManager.AddPlay(_cMissileInfo.m_eDieSound);
+            _cUIManager.AddDamageFX(_cMissileInfo.m_EffectName, _cTarget.move.curPos, _cMissileInfo.m_EffectSize, 0.0f, false, false);
+            _cSoundManager.AddPlay(_cMissileInfo.m_SoundEnd);
         }
     }
 

@@ -46,15 +46,15 @@ public class CTriggerAfterEffect : CTrigger
     public override void Start()
     {
         CUnitManager _cUnitManager  = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-        CUnit        _cUnit         = _cUnitManager.GetUnit(m_nTargetID);
+        CUnit        _cUnit         = _cUnitManager.GetUnit(m_iID);
 
         if(_cUnit != null)
         {
             // Each dummy gets one slot in both lists: a wait timestamp and a target state hash,
             // both starting at zero (idle).
-            m_nInstanceCount    = _cUnit.m_arrayDummyForAfterEffect.Count;
+            m_nInstanceCount    = _cUnit.AfterEffectList.Count;
 
-            for(int i = 0; i < _cUnit.m_arrayDummyForAfterEffect.Count; i++)
+            for(int i = 0; i < _cUnit.AfterEffectList.Count; i++)
             {
                 m_arrayWaits.Add(0.0f);
                 m_arrayAfterEffect.Add(0);
@@ -69,7 +69,7 @@ public class CTriggerAfterEffect : CTrigger
 
         CTriggerManager _cTriggerManager    = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
 
-        CUnit           _cUnit              = _cUnitManager.GetUnit(m_nTargetID);
+        CUnit           _cUnit              = _cUnitManager.GetUnit(m_iID);
 
         if(_cUnit != null)
         {
@@ -79,8 +79,8 @@ public class CTriggerAfterEffect : CTrigger
             {
                 // Cancels any pending hide timer before releasing each dummy, so a late timer
                 // cannot act on a released visual.
-                _cTriggerManager.RemoveTrigger(_cUnit.m_arrayDummyForAfterEffect[i].m_cEffect.DummyId, typeof(CTriggerRendererEnable));
-                _cVisualManager.SetUseVisual(_cUnit.m_arrayDummyForAfterEffect[i].m_cEffect.DummyId, false);
+                _cTriggerManager.RemoveTrigger(_cUnit.AfterEffectList[i].m_cEffect.nVisualIndex, typeof(CTriggerRendererEnable));
+                _cVisualManager.SetUseVisual(_cUnit.AfterEffectList[i].m_cEffect.nVisualIndex, false);
             }
         }
     }
@@ -90,11 +90,11 @@ public class CTriggerAfterEffect : CTrigger
         CUnitManager    _cUnitManager   = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
         CVisualManager  _cVisualManager = (CVisualManager)Manager(CManager.EManagerID.MI_START_INIT);
 
-        CUnit _cUnit = _cUnitManager.GetUnit(m_nTargetID);
+        CUnit _cUnit = _cUnitManager.GetUnit(m_iID);
 
         if(_cUnit != null)
         {
-            Animator _sourceAnimator = _cUnit.m_cAnimatorController.GetAnimator();
+            Animator _sourceAnimator = _cUnit.AnimatorController.GetAnimator();
             
             if(_sourceAnimator == null)
             {
@@ -117,7 +117,7 @@ public class CTriggerAfterEffect : CTrigger
                     continue;
                 }
 
-                Animator _animator = _cUnit.m_arrayDummyForAfterEffect[_instantAnimatorCount].m_Animator;
+                Animator _animator = _cUnit.AfterEffectList[_instantAnimatorCount].m_Animator;
 
                 if(_animator == null)
                 {
@@ -144,11 +144,11 @@ public class CTriggerAfterEffect : CTrigger
 
                     CTriggerManager _cTriggerManager    = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
 
-                    _cVisualManager.RendererEnable(_cUnit.m_arrayDummyForAfterEffect[_instantAnimatorCount].m_cEffect.DummyId, true);
+                    _cVisualManager.RendererEnable(_cUnit.AfterEffectList[_instantAnimatorCount].m_cEffect.nVisualIndex, true);
                     // Any earlier hide timer is removed first, so only one hide timer runs per
                     // dummy. The new one hides the dummy after the wait time.
-                    _cTriggerManager.RemoveTrigger(_cUnit.m_arrayDummyForAfterEffect[_instantAnimatorCount].m_cEffect.DummyId, typeof(CTriggerRendererEnable));
-                    _cTriggerManager.CreateTrigger(new CTriggerRendererEnable(Time.time + m_fWaitTime, 0.0f, _cUnit.m_arrayDummyForAfterEffect[_instantAnimatorCount].m_cEffect.DummyId, false));
+                    _cTriggerManager.RemoveTrigger(_cUnit.AfterEffectList[_instantAnimatorCount].m_cEffect.nVisualIndex, typeof(CTriggerRendererEnable));
+                    _cTriggerManager.CreateTrigger(new CTriggerRendererEnable(Time.time + m_fWaitTime, 0.0f, _cUnit.AfterEffectList[_instantAnimatorCount].m_cEffect.nVisualIndex, false));
                 }
             }
 
@@ -164,7 +164,7 @@ public class CTriggerAfterEffect : CTrigger
                 // slot is tried again on the next interval.
                 if(m_nAnimatorIndex < m_nInstanceCount && m_arrayWaits[m_nAnimatorIndex] == 0.0f)
                 {
-                    Animator _animator = _cUnit.m_arrayDummyForAfterEffect[m_nAnimatorIndex].m_Animator;
+                    Animator _animator = _cUnit.AfterEffectList[m_nAnimatorIndex].m_Animator;
 
                     if(_animator != null)
                     {

@@ -20,13 +20,13 @@ public class CTriggerAnimStateChange : CTrigger {
 
 	public override void Update() {
 		CUnitManager pUnitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-		CUnit pUnit = pUnitManager.GetUnit(EntityID);
+		CUnit pUnit = pUnitManager.GetUnit(m_iID);
 		
-		if(pUnit != null && pUnit.m_kAnimController != null) {
+		if(pUnit != null && pUnit.AnimatorController != null) {
 			// 강성, 강공 용 임시.
-			if(pUnit.CharInfo.m_fHP <= 0.0f) {
+			if(pUnit.UnitInfo.fHp <= 0.0f) {
 				return;
-			}else if(m_iAnimState == (int)pUnit.m_kAnimController.GetAnimState() ) {
+			}else if(m_iAnimState == (int)pUnit.AnimatorController.GetAnimState() ) {
 				return;
 			}
 

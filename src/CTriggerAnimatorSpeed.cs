@@ -16,7 +16,7 @@ public class CTriggerAnimatorSpeed : CTrigger
     public override void Start()
     {    
         CUnitManager unitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-        CUnit unit = unitManager.GetUnit(UnitID);
+        CUnit unit = unitManager.GetUnit(m_iID);
         if (unit == null)
         {
             return;
@@ -27,7 +27,7 @@ public class CTriggerAnimatorSpeed : CTrigger
     public override void OnDestroy()
     {
         CUnitManager unitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-        CUnit unit = unitManager.GetUnit(UnitID);
+        CUnit unit = unitManager.GetUnit(m_iID);
         if (unit == null)
         {
             return;
@@ -42,7 +42,7 @@ public class CTriggerAnimatorSpeed : CTrigger
     public override void Update()
     {
         CUnitManager unitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-        CUnit unit = unitManager.GetUnit(UnitID);
+        CUnit unit = unitManager.GetUnit(m_iID);
         if (unit == null)
         {
             return;

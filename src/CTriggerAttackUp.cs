@@ -23,8 +23,8 @@ public class CTriggerAttackUp : CTrigger {
             return;
         }
 
-        inBeforeAtt = userUnit.ࡄ.duv;
-        userUnit.ࡄ.duv += userUnit.ࡄ.duv * plusAtt;
+        inBeforeAtt = userUnit.PlayerUnit.AttackPoint;
+        userUnit.PlayerUnit.AttackPoint += userUnit.PlayerUnit.AttackPoint * plusAtt;
     }
 
     public override void OnDestroy() {
@@ -40,7 +40,7 @@ public class CTriggerAttackUp : CTrigger {
 
         // Restores the saved value from Start, which undoes any other attack change made in
         // between.
-        userUnit.ࡄ.duv = inBeforeAtt;
+        userUnit.PlayerUnit.AttackPoint = inBeforeAtt;
     }
 
     public override void Update() {

@@ -28,7 +28,7 @@ public class CTriggerChangeShaderColor : CTrigger {
 	/// </summary>
 	public override void OnDestroy() {
 		CVisualManager pVisualManager = (CVisualManager)Manager( CManager.EManagerID.MI_START_INIT );
-		pVisualManager.RestoreShader( nHandleID );
+		pVisualManager.RestoreShader( m_iEntityID );
 	}
 
 	/// <summary>
@@ -36,7 +36,7 @@ public class CTriggerChangeShaderColor : CTrigger {
 	/// </summary>
 	public override void Update() {
 		CVisualManager pVisualManager = (CVisualManager)Manager( CManager.EManagerID.MI_START_INIT );
-		pVisualManager.ChangeShaderColor( nHandleID, m_strTextureName, m_strColorName,
+		pVisualManager.ChangeShaderColor( m_iEntityID, m_strTextureName, m_strColorName,
 			                              m_kBaseColor, m_strPetternTextureName, m_kPatternColor, string.Empty, 0.0f );
 	}
 }

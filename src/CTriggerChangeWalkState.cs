@@ -16,24 +16,24 @@ public class CTriggerChangeWalkState : CTrigger
 	public override void Start()
     {
 		CUnitManager unitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-		CUnit unit = unitManager.GetUnit(UnitID);
+		CUnit unit = unitManager.GetUnit(m_iID);
 		if (unit == null)
         {
 			return;
 		}
 
-		if (unit.UnitType == CUnit.e_UnitType.USER)
+		if (unit.UnitType == CUnit.e_UnitType.user)
         {
 			return;
 		}
 
-		if (unit.MonsterInfo == null)
+		if (unit.MonsterUnit == null)
         {
 			return;
 		}
 		
 		// The state is not restored when the trigger ends.
-		unit.MonsterInfo.WalkState = this.walkState;
+		unit.MonsterUnit.walkState = this.walkState;
 	}
 	public override void OnDestroy()
     {

@@ -15,7 +15,7 @@ public class CTriggerCreateMissile : CTrigger
     private Vector3     m_vPosOffset                = Vector3.zero;
     private Vector3     m_vRotOffset                = Vector3.zero;
 
-    private CUnit.e_UnitType    m_eOwnerType        = CUnit.e_UnitType.USER;
+    private CUnit.e_UnitType    m_eOwnerType        = CUnit.e_UnitType.user;
 
     private bool        m_bSummoned                 = false;
 
@@ -23,7 +23,7 @@ public class CTriggerCreateMissile : CTrigger
 
     public CTriggerCreateMissile(float _fStartTime, float _fEndTime, int _nTargetID, Vector3 _vStartPos, int _nOwnerID, 
         string _strMissilePath, int _nMissileID, float _fDelayTime, string _strBoneName = "", Vector3 _vPosOffset = default(Vector3), 
-        Vector3 vHitPos = default(Vector3), CUnit.e_UnitType _eOwnerType = CUnit.e_UnitType.USER,  Vector3 _vSummonPos = default(Vector3), bool _bSummoned = false) : base(_fStartTime, _fEndTime, _nTargetID)
+        Vector3 vHitPos = default(Vector3), CUnit.e_UnitType _eOwnerType = CUnit.e_UnitType.user,  Vector3 _vSummonPos = default(Vector3), bool _bSummoned = false) : base(_fStartTime, _fEndTime, _nTargetID)
     {
         m_vStartPos         = _vStartPos;
         m_nOwnerID          = _nOwnerID;
@@ -51,7 +51,7 @@ public class CTriggerCreateMissile : CTrigger
 
         // The target unit may be null if the target id no longer resolves. CreateMissile receives
         // it as is.
-        _cMissileManager.CreateMissile(_cUnitManager.GetUnit(m_nTargetID), m_vStartPos, m_nOwnerID, m_strMissilePath, m_nMissileID, m_fDelayTime, m_strBoneName, 
+        _cMissileManager.CreateMissile(_cUnitManager.GetUnit(m_iID), m_vStartPos, m_nOwnerID, m_strMissilePath, m_nMissileID, m_fDelayTime, m_strBoneName, 
             m_vPosOffset, m_vRotOffset, m_eOwnerType, m_vSummonPos, m_bSummoned);
     }
 

@@ -29,11 +29,11 @@ public class CTriggerCreateMonsterSkill : CTrigger {
 
 	public override void Update() {
 		CUnitManager pUnitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-		CUnit pUnit = pUnitManager.GetUnit(EntityID);
+		CUnit pUnit = pUnitManager.GetUnit(m_iID);
 		
 		// Player units are skipped. A non-zero skill ID takes precedence over the skill type; the
 		// type is only used when the ID is 0.
-		if(pUnit != null && pUnit.m_iUnitType != CUnit.e_UnitType.Player) {
+		if(pUnit != null && pUnit.UnitType != CUnit.e_UnitType.user) {
 			CAIManager pAIManager = (CAIManager)Manager(CManager.EManagerID.MI_AI_MANAGER);
 			if(m_iSkillID != 0) {
 				pAIManager.CreateMonsterSkill(pUnit, m_iSkillID, m_bIsContinue, m_bPlaySndSkill, true, false);

@@ -23,8 +23,8 @@ public class CTriggerCriticalUp : CTrigger {
             return;
         }
 
-        inBeforeDamage = userUnit.ࡄ.CriticalDamage;
-        userUnit.ࡄ.CriticalDamage = userUnit.ࡄ.CriticalDamage + (userUnit.ࡄ.CriticalDamage * changeCriticalDamage);
+        inBeforeDamage = userUnit.PlayerUnit.CriticalDamage;
+        userUnit.PlayerUnit.CriticalDamage = userUnit.PlayerUnit.CriticalDamage + (userUnit.PlayerUnit.CriticalDamage * changeCriticalDamage);
     }
 
     public override void OnDestroy() {
@@ -40,7 +40,7 @@ public class CTriggerCriticalUp : CTrigger {
 
         // Writes back the saved value, which discards any other critical change made while this
         // trigger ran.
-        userUnit.ࡄ.CriticalDamage = inBeforeDamage;
+        userUnit.PlayerUnit.CriticalDamage = inBeforeDamage;
     }
 
     public override void Update() {

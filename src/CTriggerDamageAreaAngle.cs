@@ -63,30 +63,30 @@ public class CTriggerDamageAreaAngle : CTrigger
         stSkillInfo   _sSkillInfo       = _cSkillControl.GetSkillInfo(m_nSkillID);
 
         // A zero index means no skill entry was found, so nothing is damaged.
-        if(_sSkillInfo.m_nIndex == 0)
+        if(_sSkillInfo.skill_index == 0)
         {
             return;
         }
 
         CUnitManager    _cUnitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER); 
-        CUnit           _cMyUnit      = _cUnitManager.GetUnit(m_nTargetID);
+        CUnit           _cMyUnit      = _cUnitManager.GetUnit(m_iID);
 
         if(_cMyUnit == null) { return; }
 
         CUnit   _cTargetUnit    = null;
         float   _fTargetDistance = 0.0f;
 
-        for(int i = 0; i < _cUnitManager.m_listUnit.Count; i++)
+        for(int i = 0; i < _cUnitManager.UnitList.Count; i++)
         {
-            _cTargetUnit = _cUnitManager.m_listUnit[i];
+            _cTargetUnit = _cUnitManager.UnitList[i];
 
             if(_cTargetUnit == null){
                 continue;
             }
 
             bool    _bOK            = false;
-            Vector3 _vTargetPos     = _cTargetUnit.m_cState.m_vPos;
-            _fTargetDistance        = CDefine.GetDistance2D(m_vEffectedPos, _cTargetUnit.m_cState.m_vPos);
+            Vector3 _vTargetPos     = _cTargetUnit.move.curPos;
+            _fTargetDistance        = CDefine.GetDistance2D(m_vEffectedPos, _cTargetUnit.move.curPos);
 
             // A unit is in range if its centre or any non-weapon collider is within the 2D range.
             // In the collider case, the hit point becomes that collider's position.
@@ -99,9 +99,9 @@ public class CTriggerDamageAreaAngle : CTrigger
             {
                 CCollisionProcess _cLocalCollision = null;
 
-                for(int j = 0; j < _cTargetUnit.m_arrCollision.Count; j++)
+                for(int j = 0; j < _cTargetUnit.collisionList.Count; j++)
                 {
-                    _cLocalCollision = _cTargetUnit.m_arrCollision[j];
+                    _cLocalCollision = _cTargetUnit.collisionList[j];
 
                     if(_cLocalCollision == null) { continue; }
                     if(_cLocalCollision.m_eCollisionPart == CCollisionProcess.e_CollisionPart.WEAPON) { continue; }
@@ -126,8 +126,8 @@ public class CTriggerDamageAreaAngle : CTrigger
                 {
                     if(m_fJustHitAngle > 0.0f)
                     {
-                        Vector3 _vDirection     = _cTargetUnit.m_cState.m_vPos - _cMyUnit.m_cState.m_vPos;
-                        float   _fAngle         = Vector3.Angle(_vDirection, _cMyUnit.m_cVisual.m_cTransform.forward);
+                        Vector3 _vDirection     = _cTargetUnit.move.curPos - _cMyUnit.move.curPos;
+                        float   _fAngle         = Vector3.Angle(_vDirection, _cMyUnit.Visual.m_fxTransform.forward);
 
                         if(_fAngle > m_fJustHitAngle)
                         {
@@ -141,12 +141,12 @@ public class CTriggerDamageAreaAngle : CTrigger
                 // The hit effect position is shifted by a fraction of the target's height for
                 // these effect paths. For a height of 3 with the first path, the offset is y 0.75
                 // and z -1.
-                if(_sSkillInfo.m_strEffectPath.Contains("폭격") ) 
+                if(_sSkillInfo.strStartEffect.Contains("폭격") ) 
                 {
                     _vCorrectPos.y          = _cTargetUnit.GetHeight() / 4.0f;
                     _vCorrectPos.z          = _cTargetUnit.GetHeight() / -3.0f;
                 }
-                else if(_sSkillInfo.m_strEffectPath.Contains("산성") ) 
+                else if(_sSkillInfo.strStartEffect.Contains("산성") ) 
                 {
                     _vCorrectPos.y          = _cTargetUnit.GetHeight() / 5.0f;
                     _vCorrectPos.z          = _cTargetUnit.GetHeight() / -3.0f;
@@ -157,7 +157,7 @@ public class CTriggerDamageAreaAngle : CTrigger
                 float _fAttackRate = 1.0f;
                 if(m_fAreaDamageRate == 0.0f)
                 {
-                    if(_sSkillInfo.m_strEffectPath.Contains("기가 스트레이트") && _cTargetUnit.m_nUnitID != m_nMainTargetID )
+                    if(_sSkillInfo.strStartEffect.Contains("기가 스트레이트") && _cTargetUnit.UnitIndex != m_nMainTargetID )
                     {
                         _fAttackRate = 0.5f;
                     }
@@ -168,17 +168,17 @@ public class CTriggerDamageAreaAngle : CTrigger
                 }
                 
                 _cUnitManager.DamageProcess(_cMyUnit, _cTargetUnit, _vTargetPos + _vCorrectPos, 0.0f, m_bReProcess, CCollisionProcess.e_CollisionPart.BODY
-                    , _fAttackRate, 0.0f, _sSkillInfo.m_nDamageMissileTableIndex, m_nSkillID, 1.0f, CInput.e_AutoFire.none, stMissileInfo.e_damageType.NONE);
+                    , _fAttackRate, 0.0f, _sSkillInfo.nMissileIndex, m_nSkillID, 1.0f, CInput.e_AutoFire.none, stMissileInfo.e_damageType.NONE);
 
                 if(m_bMissileEffect == true)
                 {
                     CMissileManager _cMissileManager    = (CMissileManager)Manager(CManager.EManagerID.MI_MISSILE_MANAGER);
-                    stMissileInfo   _cMissileInfo       = _cMissileManager.GetMissileInfo(_sSkillInfo.m_nDamageMissileTableIndex);
+                    stMissileInfo   _cMissileInfo       = _cMissileManager.GetMissileInfo(_sSkillInfo.nMissileIndex);
 
-                    if(_cMissileInfo.m_nDieFXTableIdx != 0)
+                    if(!string.IsNullOrEmpty(_cMissileInfo.m_EffectName))
                     {
-                        _cUIManager.AddDamageFX(_cMissileInfo.m_strDeleteFX, _vTargetPos + _vCorrectPos, _cMissileInfo.m_fDieFXScale, 0.0f, false);
-                        _cSoundManager.AddPlay(_cMissileInfo.m_eDieSound);
+                        _cUIManager.AddDamageFX(_cMissileInfo.m_EffectName, _vTargetPos + _vCorrectPos, _cMissileInfo.m_EffectSize, 0.0f, false, false);
+                        _cSoundManager.AddPlay(_cMissileInfo.m_SoundEnd);
                     }
                 }
 

@@ -54,13 +54,13 @@ public class CTriggerDamageAreaCircle : CTrigger
 
         CSkillControl skillControl = (CSkillControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SKILL_CONTROL);
         stSkillInfo skillInfo = skillControl.GetSkillInfo(skillIndex);
-        if (skillInfo.SkillType == 0)
+        if (skillInfo.enumType == 0)
         {
             return;
         }
 
         CUnitManager unitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-        CUnit attacker = unitManager.GetUnit(UnitID); 
+        CUnit attacker = unitManager.GetUnit(m_iID); 
         if (attacker == null)
         {
             return;
@@ -78,10 +78,10 @@ public class CTriggerDamageAreaCircle : CTrigger
             }
 
             bool inRange = false;
-            Vector3 hitPosition =  target.Path.Position;
+            Vector3 hitPosition =  target.move.curPos;
 
             // Always calculate distance by path position not collider position
-            if (CDefine.GetDistance2D(center, target.Path.Position) <= range)
+            if (CDefine.GetDistance2D(center, target.move.curPos) <= range)
             {
                 inRange = true;
             }
@@ -92,10 +92,10 @@ public class CTriggerDamageAreaCircle : CTrigger
             if (!inRange)
             {
                 // If unit distance is out of range, check each collider of unit 
-                for (int j = 0; j < target.Colliders.Count; j++)
+                for (int j = 0; j < target.collisionList.Count; j++)
                 {
-                    CCollisionProcess collider = target.Colliders[j];
-                    if (collider != null && collider.Part != CCollisionProcess.e_CollisionPart.WEAPON && CDefine.GetDistance2D(center, collider.transform.position) <= range)
+                    CCollisionProcess collider = target.collisionList[j];
+                    if (collider != null && collider.m_eCollisionPart != CCollisionProcess.e_CollisionPart.WEAPON && CDefine.GetDistance2D(center, collider.transform.position) <= range)
                     {
                         inRange = true;
                         hitPosition = collider.transform.position;
@@ -114,26 +114,26 @@ public class CTriggerDamageAreaCircle : CTrigger
                     Vector3 offset = Vector3.zero;
                     // The offset scales with unit height. For a height of 6, the first branch
                     // gives y 1.5 and z -2, and the second gives y 1.2 and z -2.
-                    if (skillInfo.SkillPath.Contains("폭격"))
+                    if (skillInfo.strStartEffect.Contains("폭격"))
                     {
                         offset.y = target.GetHeight() / 4f;
                         offset.z = -target.GetHeight() / 3f;
                     }
-                    else if (skillInfo.SkillPath.Contains("산성"))
+                    else if (skillInfo.strStartEffect.Contains("산성"))
                     {
                         offset.y = target.GetHeight() / 5f;
                         offset.z = -target.GetHeight() / 3f;
                     }
                     // Damage is passed as 0 with the missile and skill indexes, so DamageProcess
                     // works out the amount from the skill.
-                    unitManager.DamageProcess(attacker, target, hitPosition + offset, 0f, firstHit, CCollisionProcess.e_CollisionPart.BODY, 0f, 0f, skillInfo.MissileIndex, skillIndex, 1f, CInput.e_AutoFire.none, stMissileInfo.e_damageType.NONE);
+                    unitManager.DamageProcess(attacker, target, hitPosition + offset, 0f, firstHit, CCollisionProcess.e_CollisionPart.BODY, 0f, 0f, skillInfo.nMissileIndex, skillIndex, 1f, CInput.e_AutoFire.none, stMissileInfo.e_damageType.NONE);
 
                     CMissileManager missileManager = (CMissileManager)Manager(CManager.EManagerID.MI_MISSILE_MANAGER);
-                    stMissileInfo missileInfo = missileManager.GetMissileInfo(skillInfo.MissileIndex); 
-                    if (missileInfo.IdentifierIndex != 0)
+                    stMissileInfo missileInfo = missileManager.GetMissileInfo(skillInfo.nMissileIndex); 
+                    if (missileInfo.m_nKey != 0)
                     {
-                        uiManager.AddDamageFX(missileInfo.Fx, hitPosition + offset, missileInfo.Lifetime, 0f, false, false);
-                        soundManager.AddPlay(missileInfo.SoundPath);
+                        uiManager.AddDamageFX(missileInfo.m_ModelNo, hitPosition + offset, missileInfo.m_Speed, 0f, false, false);
+                        soundManager.AddPlay(missileInfo.m_SoundStart);
                     }
 
                     firstHit = false;

@@ -23,8 +23,8 @@ public class CTriggerDefenceUp : CTrigger {
             return;
         }
 
-        inBeforeDefence = userUnit.ࡄ.MonsterDef;
-        userUnit.ࡄ.MonsterDef = userUnit.ࡄ.MonsterDef + (userUnit.ࡄ.MonsterDef * plusDefence);
+        inBeforeDefence = userUnit.PlayerUnit.MonsterDef;
+        userUnit.PlayerUnit.MonsterDef = userUnit.PlayerUnit.MonsterDef + (userUnit.PlayerUnit.MonsterDef * plusDefence);
     }
 
     public override void OnDestroy() {
@@ -39,7 +39,7 @@ public class CTriggerDefenceUp : CTrigger {
         }
 
         // Restores the snapshot from Start, which overwrites any defence change made in between.
-        userUnit.ࡄ.MonsterDef = inBeforeDefence;
+        userUnit.PlayerUnit.MonsterDef = inBeforeDefence;
     }
 
     public override void Update() {

@@ -18,7 +18,7 @@ public class CTriggerDirectDamage : CTrigger
     public override void Start()
     {
         CUnitManager unitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-        CUnit attacker = unitManager.GetUnit(UnitID); 
+        CUnit attacker = unitManager.GetUnit(m_iID); 
         if (attacker == null)
         {
             return;

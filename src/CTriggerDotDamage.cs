@@ -27,7 +27,7 @@ public class CTriggerDotDamage : CTrigger
     {
         // The base id is switched to the target, so the trigger tracks the target rather than the
         // attacker.
-        UnitID = targetID;
+        m_iID = targetID;
         this.attackerID = attackerID;
         this.targetID = targetID;
         // totalDamage is spread over duration at a rate of one tick per interval. For example, 30
@@ -49,9 +49,9 @@ public class CTriggerDotDamage : CTrigger
             return;
         }
 
-        VisualID = target.VisualID;
+        m_iEntityID = target.Visual.nVisualIndex;
         CVisualManager visualManager = (CVisualManager)Manager(CManager.EManagerID.MI_START_INIT);
-        visualManager.ChangeShaderColor(target.VisualID, "Transparent/Cutout/VertexLit", "_Color", Color.green, string.Empty, default(Color), string.Empty, 0f);
+        visualManager.ChangeShaderColor(target.Visual.nVisualIndex, "Transparent/Cutout/VertexLit", "_Color", Color.green, string.Empty, default(Color), string.Empty, 0f);
         // Starting the timer above the interval makes the first tick land on the first Update.
         damageTimer = damageInterval + 0.1f;
     }
@@ -66,9 +66,9 @@ public class CTriggerDotDamage : CTrigger
             target = unitManager.GetUserUnit();
         }
         CVisualManager visualManager = (CVisualManager)Manager(CManager.EManagerID.MI_START_INIT);
-        visualManager.ChangeShaderColor(target.VisualID, "Transparent/Cutout/VertexLit", "_Color", Color.white, string.Empty, default(Color), string.Empty, 0f);
+        visualManager.ChangeShaderColor(target.Visual.nVisualIndex, "Transparent/Cutout/VertexLit", "_Color", Color.white, string.Empty, default(Color), string.Empty, 0f);
 
-        displayDotDamage(target.Visual.CachedTransform.position);
+        displayDotDamage(target.Visual.m_fxTransform.position);
     }
     public override void Update()
     {
@@ -96,7 +96,7 @@ public class CTriggerDotDamage : CTrigger
         colorValue += colorDelta;
 
         CVisualManager visualManager = (CVisualManager)Manager(CManager.EManagerID.MI_START_INIT);
-        visualManager.ChangeShaderColor(target.VisualID, "Transparent/Cutout/VertexLit", "_Color", new Color(0f, colorValue / 255f, 0f), string.Empty, default(Color), string.Empty, 0f);
+        visualManager.ChangeShaderColor(target.Visual.nVisualIndex, "Transparent/Cutout/VertexLit", "_Color", new Color(0f, colorValue / 255f, 0f), string.Empty, default(Color), string.Empty, 0f);
 
         displayTimer += Time.deltaTime;
         if (displayTimer >= 1f)
@@ -104,9 +104,9 @@ public class CTriggerDotDamage : CTrigger
             displayTimer = 0f;
             // Per-second popups appear only when the attacker is not the user. The final popup in
             // OnDestroy is shown for every attacker.
-            if (attacker.UnitType != CUnit.e_UnitType.USER)
+            if (attacker.UnitType != CUnit.e_UnitType.user)
             {
-                displayDotDamage(target.Visual.CachedTransform.position);
+                displayDotDamage(target.Visual.m_fxTransform.position);
             }
         }
 

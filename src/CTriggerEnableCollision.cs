@@ -25,7 +25,7 @@ public class CTriggerEnableCollision : CTrigger {
 
 	public override void Update() {
 		CUnitManager pUnitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-		CUnit pTarget = pUnitManager.GetUnit(EntityID);
+		CUnit pTarget = pUnitManager.GetUnit(m_iID);
 
 		if(pTarget != null) {
 			pTarget.EnableCollision(m_eCollisionPart, m_bEnable, m_iUnitTeam);

@@ -48,17 +48,17 @@ public class CTriggerEndSkillHit : CTrigger {
             unit = unitManager.UnitList[i];
 
             // 가해자가 아니면
-            if (assailantUID != unit.dyv) {
+            if (assailantUID != unit.UnitIndex) {
                 // 공격 할수 있는지 여부
                 if (!unitManager.AttackAble(userUnit, unit, true, true)) {
                     continue;
                 }
 
                 // 거리 체크
-                float fDiff = CDefine.GetDistance2D(vStandPos, unit.ࢿ.bzq);
+                float fDiff = CDefine.GetDistance2D(vStandPos, unit.move.curPos);
 
                 // 거리 보다 작으면
-                if (fDiff < skillInfo.fRange) {
+                if (fDiff < skillInfo.fArgument1) {
                     // 히트 체크 리스트에 추가
                     listHitCheck.Add(unit);
                 }

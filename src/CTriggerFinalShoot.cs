@@ -24,18 +24,18 @@ public class CTriggerFinalShoot : CTrigger
         CTriggerManager _cTriggerManager    = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
         CUnitManager    _cUnitManager       = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
 
-        for(int i = 0; i < _cUnitManager.m_listUnit.Count; i++)
+        for(int i = 0; i < _cUnitManager.UnitList.Count; i++)
         {
             // The slow triggers are created before DelayTriggerAll and are excluded from it, so
             // they start now instead of being delayed.
-            _cTriggerManager.CreateTrigger(new CTriggerUnitSlow(Time.time, m_fInitGap, _cUnitManager.m_listUnit[i].m_nUnitID, 0.2f));
+            _cTriggerManager.CreateTrigger(new CTriggerUnitSlow(Time.time, m_fInitGap, _cUnitManager.UnitList[i].UnitIndex, 0.2f));
 
             // User units stay invulnerable until at least 1 second after this trigger ends. An
             // existing longer invulnerability is kept.
-            if(_cUnitManager.m_listUnit[i].m_eUnitType == CUnit.e_UnitType.USER
-                && _cUnitManager.m_listUnit[i].m_cState.m_fUnbeatableTime < m_fEndTime + 1.0f)
+            if(_cUnitManager.UnitList[i].UnitType == CUnit.e_UnitType.user
+                && _cUnitManager.UnitList[i].UnitInfo.InvincibleTime < m_fEndTime + 1.0f)
             {
-                _cUnitManager.m_listUnit[i].m_cState.m_fUnbeatableTime = m_fEndTime + 1.0f;
+                _cUnitManager.UnitList[i].UnitInfo.InvincibleTime = m_fEndTime + 1.0f;
             }
         }
 

@@ -10,6 +10,7 @@ using System.Collections.Generic;
 public class CTriggerManager : CManager
 {
     private List<CTrigger> m_TriggerList = null;
+    private int m_iSceneId = 0;
 
     public CTriggerManager(EManagerID eManagerID, float fDepth) : base(eManagerID, fDepth)
 	{

@@ -20,22 +20,22 @@ public class CTriggerMonsterSkillAfterProcess : CTrigger
     public override void Start()
     {
         CUnitManager        _cUnitManager   = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-        CUnit               _cUnit          = _cUnitManager.GetUnit(m_nTargetID);
+        CUnit               _cUnit          = _cUnitManager.GetUnit(m_iID);
 
         if(_cUnit == null) { return; }
 
         // User units are never affected.
-        if(_cUnit.m_eUnitType == CUnit.e_UnitType.USER) { return; }
+        if(_cUnit.UnitType == CUnit.e_UnitType.user) { return; }
 
         CCardControl        _cCardControl   = (CCardControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CARD_CONTROL);
         stMonsterSkill        _sTable         = _cCardControl.GetMonsterSkill(m_nMonsterSkillID);
 
         // Any other type does nothing.
-        switch(_sTable.m_nType)
+        switch((int)_sTable.Type)
         {
             case 1:
                 {
-                    CMonsterSkill   _cMonsterSkill = _cUnit.m_cMonsterSkill.GetHaveMonsterSkill(stMonsterSkill.e_Type.superArmor);
+                    CMonsterSkill   _cMonsterSkill = _cUnit.MonsterUnit.GetHaveMonsterSkill(stMonsterSkill.e_Type.superArmor);
                     if(_cMonsterSkill != null && _cMonsterSkill.m_bOption == true)
                     {
                         _cMonsterSkill.OnDestroy();
@@ -45,13 +45,13 @@ public class CTriggerMonsterSkillAfterProcess : CTrigger
 
             case 2:
                 {
-                    CMonsterSkill   _cMonsterSkill = _cUnit.m_cMonsterSkill.GetHaveMonsterSkill(stMonsterSkill.e_Type.superArmor);
+                    CMonsterSkill   _cMonsterSkill = _cUnit.MonsterUnit.GetHaveMonsterSkill(stMonsterSkill.e_Type.superArmor);
                     if(_cMonsterSkill != null && _cMonsterSkill.m_bOption == true)
                     {
                         _cMonsterSkill.OnDestroy();
                     }
 
-                    _cMonsterSkill  = _cUnit.m_cMonsterSkill.GetHaveMonsterSkill(stMonsterSkill.e_Type.optionImmune);
+                    _cMonsterSkill  = _cUnit.MonsterUnit.GetHaveMonsterSkill(stMonsterSkill.e_Type.optionImmune);
                     if(_cMonsterSkill != null && _cMonsterSkill.m_bOption == true)
                     {
                         _cMonsterSkill.OnDestroy();
@@ -61,13 +61,13 @@ public class CTriggerMonsterSkillAfterProcess : CTrigger
 
             case 3:
                 {
-                    CMonsterSkill   _cMonsterSkill   = _cUnit.m_cMonsterSkill.GetHaveMonsterSkill(stMonsterSkill.e_Type.superArmor);
+                    CMonsterSkill   _cMonsterSkill   = _cUnit.MonsterUnit.GetHaveMonsterSkill(stMonsterSkill.e_Type.superArmor);
                     if(_cMonsterSkill != null && _cMonsterSkill.m_bOption == true)
                     {
                         _cMonsterSkill.OnDestroy();
                     }
 
-                    _cMonsterSkill = _cUnit.m_cMonsterSkill.GetHaveMonsterSkill(stMonsterSkill.e_Type.stunOptionImmune);
+                    _cMonsterSkill = _cUnit.MonsterUnit.GetHaveMonsterSkill(stMonsterSkill.e_Type.stunOptionImmune);
                     if(_cMonsterSkill != null && _cMonsterSkill.m_bOption == true)
                     {
                         _cMonsterSkill.OnDestroy();
@@ -77,13 +77,13 @@ public class CTriggerMonsterSkillAfterProcess : CTrigger
 
             case 4:
                 {
-                    CMonsterSkill   _cMonsterSkill = _cUnit.m_cMonsterSkill.GetHaveMonsterSkill(stMonsterSkill.e_Type.superArmor);
+                    CMonsterSkill   _cMonsterSkill = _cUnit.MonsterUnit.GetHaveMonsterSkill(stMonsterSkill.e_Type.superArmor);
                     if(_cMonsterSkill != null && _cMonsterSkill.m_bOption == true)
                     {
                         _cMonsterSkill.OnDestroy();
                     }
 
-                    _cMonsterSkill = _cUnit.m_cMonsterSkill.GetHaveMonsterSkill(stMonsterSkill.e_Type.unbeatableOn);
+                    _cMonsterSkill = _cUnit.MonsterUnit.GetHaveMonsterSkill(stMonsterSkill.e_Type.unbeatableOn);
                     if(_cMonsterSkill != null && _cMonsterSkill.m_bOption == true)
                     {
                         _cMonsterSkill.OnDestroy();

@@ -129,35 +129,35 @@ public class CTriggerMove : CTrigger {
 	public override void Start() {
 
 		// EntityID takes precedence; nHandleID is only used when EntityID is zero.
-		if( EntityID != 0 ) {
+		if( m_iID != 0 ) {
 			CUnitManager pUnitManager = (CUnitManager)Manager( CManager.EManagerID.MI_UNIT_MANAGER );
-			CUnit pTarget = pUnitManager.GetUnit( EntityID );
+			CUnit pTarget = pUnitManager.GetUnit( m_iID );
 			
 			if( pTarget != null ) {
 				// Polar mode moves relative to the current position every frame, so no source
 				// point is needed, only the base height.
 				if( m_Distance != 0.0f ) {
 					if( m_Height != 0.0f ) {
-						m_OldPositionY = pTarget.NetData.m_vCurrPos.y;
+						m_OldPositionY = pTarget.move.curPos.y;
 					}
 				}else {
 					// A caller-supplied source of exactly Vector3.zero cannot be told apart from
 					// "not given" and is replaced by the current position.
 					if( m_Src.Equals( Vector3.zero ) ) {
-						m_Src = pTarget.NetData.m_vCurrPos;
+						m_Src = pTarget.move.curPos;
 					}
 					
 					if(m_Height != 0.0f) {
-						m_OldPositionY = pTarget.NetData.m_vCurrPos.y;
+						m_OldPositionY = pTarget.move.curPos.y;
 					}
 				}
 			}
-		}else if( nHandleID != 0 ) {
+		}else if( m_iEntityID != 0 ) {
 			CVisualManager pVisualManager = (CVisualManager)Manager( CManager.EManagerID.MI_START_INIT );
-			CVisual pTarget = pVisualManager.GetVisual( nHandleID );
+			CVisual pTarget = pVisualManager.GetVisual( m_iEntityID );
 
 			if( pTarget != null ) {
-				Vector3 vPos = pTarget.transform.position;
+				Vector3 vPos = pTarget.m_fxTransform.position;
 
 				if( m_Distance != 0.0f ) {
 					if( m_Height != 0.0f ) {
@@ -188,7 +188,7 @@ public class CTriggerMove : CTrigger {
 			// Triangle arc over the trigger's duration: Y rises to base plus m_Height at the
 			// midpoint, then falls back. With base 0, height 2 and percent 0.25, Y is 1; at 0.5 it
 			// is 2; at 0.75 it is 1.
-			float fPercent = CDefine.CalPercent( m_EndTime - m_StartTime, Time.time - m_StartTime );
+			float fPercent = CDefine.CalPercent( m_fEndTime - m_fStartTime, Time.time - m_fStartTime );
 
 			if( fPercent < 0.5f ) {
 				fHeight = m_OldPositionY + ( fPercent * 2.0f * m_Height);
@@ -197,136 +197,136 @@ public class CTriggerMove : CTrigger {
 			}
 		}
 
-		if( EntityID != 0 ) {
+		if( m_iID != 0 ) {
 			CUnitManager pUnitManager = (CUnitManager)Manager( CManager.EManagerID.MI_UNIT_MANAGER );
-			CUnit pTarget = pUnitManager.GetUnit( EntityID );
+			CUnit pTarget = pUnitManager.GetUnit( m_iID );
 			
 			if( pTarget != null ) {
 				if( m_Distance != 0.0f ) {
-					CDefine.g_vTempPos = pTarget.NetData.m_vCurrPos;
+					CDefine.vValue = pTarget.move.curPos;
 					// X is decremented and Z incremented, so direction 0 moves toward -X. Example:
 					// distance 5, direction 0, deltaTime 0.02 gives a step of 0.1 toward -X.
-					CDefine.g_vTempPos.x = pTarget.NetData.m_vCurrPos.x - m_Distance * Mathf.Cos( m_Direction ) * Time.deltaTime;
-					CDefine.g_vTempPos.z = pTarget.NetData.m_vCurrPos.z + m_Distance * Mathf.Sin( m_Direction ) * Time.deltaTime;
+					CDefine.vValue.x = pTarget.move.curPos.x - m_Distance * Mathf.Cos( m_Direction ) * Time.deltaTime;
+					CDefine.vValue.z = pTarget.move.curPos.z + m_Distance * Mathf.Sin( m_Direction ) * Time.deltaTime;
 
 					if( m_IsCheckNavMesh == true ) {
 						NavMeshHit MeshHit;
 						// Searches up to 100 units from the point on all areas (mask -1); the
 						// sampled point's Y replaces the computed one unless the arc overrides it.
-						if( NavMesh.SamplePosition( CDefine.g_vTempPos, out MeshHit, 100.0f, -1 ) ) {
-							CDefine.g_vTempPos = MeshHit.position;
+						if( NavMesh.SamplePosition( CDefine.vValue, out MeshHit, 100.0f, -1 ) ) {
+							CDefine.vValue = MeshHit.position;
 							
 							if( fHeight != 0.0f ) {
-								CDefine.g_vTempPos.y = fHeight;
+								CDefine.vValue.y = fHeight;
 							}
 
 							// The chained assignment keeps the visual transform and the net
 							// position identical.
-							pTarget.m_kVisualController.transform.position = 
-							pTarget.NetData.m_vCurrPos = CDefine.g_vTempPos;
+							pTarget.Visual.m_fxTransform.position = 
+							pTarget.move.curPos = CDefine.vValue;
 
 							// The nav stop point is reset so the unit's own pathing does not pull
 							// it back to where it was before.
-							pTarget.SetNavStopPosition( pTarget.m_kVisualController.transform.position );
+							pTarget.SetNavStopPosition( pTarget.Visual.m_fxTransform.position );
 						}else {
 							// No NavMesh nearby: the end time is pulled to now so the move stops
 							// this frame, and the unit stays put.
-							m_EndTime = Time.time;
+							m_fEndTime = Time.time;
 						}
 					}else {
 						if( fHeight != 0.0f ) {
-							CDefine.g_vTempPos.y = fHeight;
+							CDefine.vValue.y = fHeight;
 						}
 
-						pTarget.m_kVisualController.transform.position = 
-						pTarget.NetData.m_vCurrPos = CDefine.g_vTempPos;
+						pTarget.Visual.m_fxTransform.position = 
+						pTarget.move.curPos = CDefine.vValue;
 					}
 				}else {
 					// Linear interpolation from m_Src to m_Dest by the fraction of elapsed time.
-					float fPercent = CDefine.CalPercent( m_EndTime - m_StartTime, Time.time - m_StartTime );
-					CDefine.g_vTempPos = m_Src + ( (m_Dest - m_Src) * fPercent );
+					float fPercent = CDefine.CalPercent( m_fEndTime - m_fStartTime, Time.time - m_fStartTime );
+					CDefine.vValue = m_Src + ( (m_Dest - m_Src) * fPercent );
 
 					if( m_IsCheckNavMesh == true ) {
 						NavMeshHit MeshHit;
-						if( NavMesh.SamplePosition( CDefine.g_vTempPos, out MeshHit, 100.0f, -1 ) ) {
-							CDefine.g_vTempPos = MeshHit.position;
+						if( NavMesh.SamplePosition( CDefine.vValue, out MeshHit, 100.0f, -1 ) ) {
+							CDefine.vValue = MeshHit.position;
 
 							if( fHeight != 0.0f ) {
-								CDefine.g_vTempPos.y = fHeight;
+								CDefine.vValue.y = fHeight;
 							}
 
-							pTarget.m_kVisualController.transform.position = 
-							pTarget.NetData.m_vCurrPos = CDefine.g_vTempPos;
+							pTarget.Visual.m_fxTransform.position = 
+							pTarget.move.curPos = CDefine.vValue;
 
-							pTarget.SetNavStopPosition( pTarget.m_kVisualController.transform.position );
+							pTarget.SetNavStopPosition( pTarget.Visual.m_fxTransform.position );
 						}else {
-							m_EndTime = Time.time;
+							m_fEndTime = Time.time;
 						}
 					}else {
 						if( fHeight != 0.0f ) {
-							CDefine.g_vTempPos.y = fHeight;
+							CDefine.vValue.y = fHeight;
 						}
 
-						pTarget.m_kVisualController.transform.position = 
-						pTarget.NetData.m_vCurrPos = CDefine.g_vTempPos;
+						pTarget.Visual.m_fxTransform.position = 
+						pTarget.move.curPos = CDefine.vValue;
 					}
 				}
 			}
-		}else if( nHandleID != 0 ) {
+		}else if( m_iEntityID != 0 ) {
 			CVisualManager pVisualManager = (CVisualManager)Manager( CManager.EManagerID.MI_START_INIT );
-			CVisual pTarget = pVisualManager.GetVisual( nHandleID );
+			CVisual pTarget = pVisualManager.GetVisual( m_iEntityID );
 			
 			if( pTarget != null ) {
-				Vector3 vPos = pTarget.transform.position;
+				Vector3 vPos = pTarget.m_fxTransform.position;
 				
 				if( m_Distance != 0.0f ) {
-					CDefine.g_vTempPos = vPos;
-					CDefine.g_vTempPos.x = vPos.x - m_Distance * Mathf.Cos( m_Direction ) * Time.deltaTime;
-					CDefine.g_vTempPos.z = vPos.z + m_Distance * Mathf.Sin( m_Direction ) * Time.deltaTime;
+					CDefine.vValue = vPos;
+					CDefine.vValue.x = vPos.x - m_Distance * Mathf.Cos( m_Direction ) * Time.deltaTime;
+					CDefine.vValue.z = vPos.z + m_Distance * Mathf.Sin( m_Direction ) * Time.deltaTime;
 
 					if( m_IsCheckNavMesh == true ) {
 						NavMeshHit MeshHit;
-						if( NavMesh.SamplePosition( CDefine.g_vTempPos, out MeshHit, 100.0f, -1) ) {
-							CDefine.g_vTempPos = MeshHit.position;
+						if( NavMesh.SamplePosition( CDefine.vValue, out MeshHit, 100.0f, -1) ) {
+							CDefine.vValue = MeshHit.position;
 
 							if( fHeight != 0.0f ) {
-								CDefine.g_vTempPos.y = fHeight;
+								CDefine.vValue.y = fHeight;
 							}
 
-							pTarget.transform.position = CDefine.g_vTempPos;
+							pTarget.m_fxTransform.position = CDefine.vValue;
 						}else {
-							m_EndTime = Time.time;
+							m_fEndTime = Time.time;
 						}
 					}else {
 						if( fHeight != 0.0f ) {
-							CDefine.g_vTempPos.y = fHeight;
+							CDefine.vValue.y = fHeight;
 						}
 
-						pTarget.transform.position = CDefine.g_vTempPos;
+						pTarget.m_fxTransform.position = CDefine.vValue;
 					}
 				}else {
-					float fPercent = CDefine.CalPercent( m_EndTime - m_StartTime, Time.time - m_StartTime );
-					CDefine.g_vTempPos = m_Src + ( (m_Dest - m_Src) * fPercent );
+					float fPercent = CDefine.CalPercent( m_fEndTime - m_fStartTime, Time.time - m_fStartTime );
+					CDefine.vValue = m_Src + ( (m_Dest - m_Src) * fPercent );
 
 					if( m_IsCheckNavMesh == true ) {
 						NavMeshHit MeshHit;
-						if( NavMesh.SamplePosition( CDefine.g_vTempPos, out MeshHit, 100.0f, -1 ) ) {
-							CDefine.g_vTempPos = MeshHit.position;
+						if( NavMesh.SamplePosition( CDefine.vValue, out MeshHit, 100.0f, -1 ) ) {
+							CDefine.vValue = MeshHit.position;
 
 							if( fHeight != 0.0f ) {
-								CDefine.g_vTempPos.y = fHeight;
+								CDefine.vValue.y = fHeight;
 							}
 
-							pTarget.transform.position = CDefine.g_vTempPos;
+							pTarget.m_fxTransform.position = CDefine.vValue;
 						}else {
-							m_EndTime = Time.time;
+							m_fEndTime = Time.time;
 						}
 					}else {
 						if( fHeight != 0.0f ) {
-							CDefine.g_vTempPos.y = fHeight;
+							CDefine.vValue.y = fHeight;
 						}
 
-						pTarget.transform.position = CDefine.g_vTempPos;
+						pTarget.m_fxTransform.position = CDefine.vValue;
 					}
 				}
 			}

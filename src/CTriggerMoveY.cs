@@ -16,21 +16,21 @@ public class CTriggerMoveY : CTrigger {
 
 	public override void Update() {
 		CUnitManager pUnitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-		CUnit pTarget = pUnitManager.GetUnit(EntityID);
+		CUnit pTarget = pUnitManager.GetUnit(m_iID);
 		
 		if(pTarget != null) {
 			// 초기 화면 Y.
 			if(m_Src.Equals(Vector3.zero)) {
-				m_Src = pTarget.NetData.m_vCurrPos;
+				m_Src = pTarget.move.curPos;
 			}
 
 			// Height.
-			float fPercent = CDefine.CalPercent(m_EndTime - m_StartTime, Time.time - m_StartTime);
-			CDefine.g_vTempPos = m_Src + ((m_Dest - m_Src) * fPercent);
+			float fPercent = CDefine.CalPercent(m_fEndTime - m_fStartTime, Time.time - m_fStartTime);
+			CDefine.vValue = m_Src + ((m_Dest - m_Src) * fPercent);
 
 			// Only monster visuals are moved; the net position is never written here.
-			if(pTarget.m_iUnitType == CUnit.e_UnitType.monster) {
-				pTarget.m_kVisualController.transform.position = CDefine.g_vTempPos;
+			if(pTarget.UnitType == CUnit.e_UnitType.monster) {
+				pTarget.Visual.m_fxTransform.position = CDefine.vValue;
 			}
 		}
 	}

@@ -15,7 +15,7 @@ public class CTriggerNavMeshAgentEnable : CTrigger
     public override void Start()
     {
         CUnitManager unitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-        CUnit unit = unitManager.GetUnit(UnitID);
+        CUnit unit = unitManager.GetUnit(m_iID);
         if (unit == null)
         {
             return;

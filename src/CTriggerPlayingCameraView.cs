@@ -9,7 +9,7 @@ public class CTriggerPlayingCameraView : CTrigger
     CCameraManager.e_PlayingCameraView cameraView;
     bool resetAlphaChild;
 
-    public CTriggerPlayingCameraView(float startTime, float duration, CCameraManager.e_PlayingCameraView cameraView, bool resetAlphaChild) : base(startTime, duration)
+    public CTriggerPlayingCameraView(float startTime, float duration, CCameraManager.e_PlayingCameraView cameraView, bool resetAlphaChild = false) : base(startTime, duration)
     {
         this.cameraView = cameraView;
         this.resetAlphaChild = resetAlphaChild;

@@ -38,26 +38,26 @@ public class CTriggerPullPosition : CTrigger {
             if (unit == null) {
                 continue;
             }
-            else if (unit.ࠉ == 0) {
+            else if (unit.UnitType == 0) {
                 continue;
             }
-            else if (unit.ࢉ.bal) {
+            else if (unit.die) {
                 continue;
             }
 
             // 끌어당기기 면역 스킬 갖고 있으면
-            if (unit.dyz.GetHaveMonsterSkill(stMonsterSkill.e_Type.pullImmune) != null) {
+            if (unit.MonsterUnit.GetHaveMonsterSkill(stMonsterSkill.e_Type.pullImmune) != null) {
                 continue;
             }
             else if (unit.GetNavMeshAgentSpeed() == 0f) {
                 continue;
             }
-            else if (unit.dyz.bwl == stMapRegen.e_MoveAI.path && unit.dyz.ࢭ) {
+            else if (unit.MonsterUnit.m_eMoveAI == stMapRegen.e_MoveAI.path && unit.MonsterUnit.m_bPathContinue) {
                 continue;
             }
 
             // 무적 점프린 몬스터가 있는지 찾는다
-            CMonsterSkillJump skillJump = (CMonsterSkillJump)unit.dyz.GetHaveMonsterSkill(stMonsterSkill.e_Type.jump);
+            CMonsterSkillJump skillJump = (CMonsterSkillJump)unit.MonsterUnit.GetHaveMonsterSkill(stMonsterSkill.e_Type.jump);
             // Stops the whole pass, not just this unit, so units later in the list are not pulled
             // either.
             if (skillJump != null) {
@@ -66,29 +66,29 @@ public class CTriggerPullPosition : CTrigger {
             }
 
             // 거리 구하기
-            float fDistance = CDefine.GetDistance2D(vNowPos, unit.ࢿ.bzq);
+            float fDistance = CDefine.GetDistance2D(vNowPos, unit.move.curPos);
 
             // 범위 안에 있으면
             if (fPullRange > fDistance && fDistance > fPullIgnoreRange) {
                 // 방향 벡터
-                Vector3 vViewVector = unit.ࢿ.bzq - vNowPos;
+                Vector3 vViewVector = unit.move.curPos - vNowPos;
                 // Safe to divide here: the range check guarantees the distance exceeds the ignore
                 // range, so the magnitude is not zero.
                 Vector3 vNormalize = vViewVector / vViewVector.magnitude;
 
                 // 이동 위치 구하기
-                Vector3 vMovePos = unit.ࢿ.bzq + (vNormalize * -fDistance * Time.deltaTime);
+                Vector3 vMovePos = unit.move.curPos + (vNormalize * -fDistance * Time.deltaTime);
 
                 // 각도 구하기
-                CDefine.dap = 360f - CDefine.CalDegree(unit.ࢿ.bzq.x, unit.ࢿ.bzq.z, vMovePos.x, vMovePos.z);
+                CDefine.fTempValue = 360f - CDefine.CalDegree(unit.move.curPos.x, unit.move.curPos.z, vMovePos.x, vMovePos.z);
 
                 // 위치 구하기
-                CDefine.dav = Vector3.zero;
+                CDefine.vValue = Vector3.zero;
                 // The target is distance × force away along the computed angle. For example,
                 // distance 4 and force 0.5 moves the unit 2 units.
-                CDefine.dav.x = -fDistance * fPullForce * Mathf.Cos(CDefine.dap * Mathf.Deg2Rad) + unit.ࢿ.bzq.x;
-                CDefine.dav.z = fDistance * fPullForce * Mathf.Sin(CDefine.dap * Mathf.Deg2Rad) + unit.ࢿ.bzq.z;
-                ((CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER)).CreateTrigger(new CTriggerMove(Time.time, 0.1f, unit.dyv, unit.ࢿ.bzq, CDefine.dav, true, 0f));
+                CDefine.vValue.x = -fDistance * fPullForce * Mathf.Cos(CDefine.fTempValue * Mathf.Deg2Rad) + unit.move.curPos.x;
+                CDefine.vValue.z = fDistance * fPullForce * Mathf.Sin(CDefine.fTempValue * Mathf.Deg2Rad) + unit.move.curPos.z;
+                ((CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER)).CreateTrigger(new CTriggerMove(Time.time, 0.1f, unit.UnitIndex, unit.move.curPos, CDefine.vValue, true, 0f));
             }
         }
     }

@@ -23,42 +23,42 @@ public class CTriggerPullUnit : CTrigger
         if(_cMyUnit == null) { return; }
 
         CUnit _cTargetUnit = null;
-        for(int j = 0; j < _cUnitManager.m_listUnit.Count; j++)
+        for(int j = 0; j < _cUnitManager.UnitList.Count; j++)
         {
-            _cTargetUnit = _cUnitManager.m_listUnit[j];
+            _cTargetUnit = _cUnitManager.UnitList[j];
 
             if(_cTargetUnit == null)                                                  { continue; }
-            if(_cTargetUnit.m_eUnitType == CUnit.e_UnitType.USER)                     { continue; }
-            if(_cTargetUnit.m_cState.m_bDie == true)                                  { continue; }
-            if(_cTargetUnit.m_cMonsterSkill.GetHaveMonsterSkill(stMonsterSkill.e_Type.pullImmune) != null) { continue; }
+            if(_cTargetUnit.UnitType == CUnit.e_UnitType.user)                     { continue; }
+            if(_cTargetUnit.die == true)                                  { continue; }
+            if(_cTargetUnit.MonsterUnit.GetHaveMonsterSkill(stMonsterSkill.e_Type.pullImmune) != null) { continue; }
             if(_cTargetUnit.GetNavMeshAgentSpeed() == 0.0f)                           { continue; }
 
-            if(_cTargetUnit.m_sInfo.m_eMoveAI == stMapRegen.e_MoveAI.path && _cTargetUnit.m_sInfo.m_bPathContinue == true) { continue; }
+            if(_cTargetUnit.MonsterUnit.m_eMoveAI == stMapRegen.e_MoveAI.path && _cTargetUnit.MonsterUnit.m_bPathContinue == true) { continue; }
 
-            float _fDistance = CDefine.GetDistance2D(_cMyUnit.m_cState.m_vPos, _cTargetUnit.m_cState.m_vPos);
+            float _fDistance = CDefine.GetDistance2D(_cMyUnit.move.curPos, _cTargetUnit.move.curPos);
 
             // Units within 1 unit of the user are not pulled, which avoids overshooting and a
             // zero-length direction.
             if(m_fSearchRange > _fDistance && _fDistance > 1.0f)
             {
-                Vector3 _vMyPos     = _cMyUnit.m_cState.m_vPos;
-                Vector3 _vDirection = _cTargetUnit.m_cState.m_vPos - _vMyPos;
+                Vector3 _vMyPos     = _cMyUnit.move.curPos;
+                Vector3 _vDirection = _cTargetUnit.move.curPos - _vMyPos;
                 Vector3 _vLocalDir  = _vDirection / _vDirection.magnitude;
 
                 // The expected position is only used to get the angle from the monster toward the
                 // user. It is stored in a shared global.
-                Vector3 _cExpectPos = _cTargetUnit.m_cState.m_vPos + (_vLocalDir * (-_fDistance * Time.deltaTime));
-                CDefine.g_fAngleY = 360.0f - CDefine.CalDegree(_cTargetUnit.m_cState.m_vPos.x, _cTargetUnit.m_cState.m_vPos.z, _cExpectPos.x, _cExpectPos.z);
+                Vector3 _cExpectPos = _cTargetUnit.move.curPos + (_vLocalDir * (-_fDistance * Time.deltaTime));
+                CDefine.fTempValue = 360.0f - CDefine.CalDegree(_cTargetUnit.move.curPos.x, _cTargetUnit.move.curPos.z, _cExpectPos.x, _cExpectPos.z);
 
                 // 즉시
-                CDefine.g_vTemp  = Vector3.zero;
+                CDefine.vValue  = Vector3.zero;
                 // The pull distance is the current distance times the rate. For a distance of 5
                 // and a rate of 0.4, the monster moves 2 units toward the user over 0.1 seconds.
-                CDefine.g_vTemp.x = -_fDistance * m_fPullSpeedRate * Mathf.Cos(CDefine.g_fAngleY * CDefine.D2R) + _cTargetUnit.m_cState.m_vPos.x;
-                CDefine.g_vTemp.z = _fDistance * m_fPullSpeedRate * Mathf.Sin(CDefine.g_fAngleY * CDefine.D2R) + _cTargetUnit.m_cState.m_vPos.z;
+                CDefine.vValue.x = -_fDistance * m_fPullSpeedRate * Mathf.Cos(CDefine.fTempValue * Mathf.Deg2Rad) + _cTargetUnit.move.curPos.x;
+                CDefine.vValue.z = _fDistance * m_fPullSpeedRate * Mathf.Sin(CDefine.fTempValue * Mathf.Deg2Rad) + _cTargetUnit.move.curPos.z;
 
                 CTriggerManager     _cTriggerManager    = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
-                _cTriggerManager.CreateTrigger(new CTriggerMove(Time.time, 0.1f, _cTargetUnit.m_nUnitID, _cTargetUnit.m_cState.m_vPos, CDefine.g_vTemp, true, 0.0f));
+                _cTriggerManager.CreateTrigger(new CTriggerMove(Time.time, 0.1f, _cTargetUnit.UnitIndex, _cTargetUnit.move.curPos, CDefine.vValue, true, 0.0f));
             }
         }
     }

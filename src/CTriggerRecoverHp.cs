@@ -35,7 +35,7 @@ public class CTriggerRecoverHp : CTrigger
         // tick.
         recoverPerTick = totalHp / (duration * 10f);
         CUnitManager unitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-        CUnit unit = unitManager.GetUnit(UnitID);
+        CUnit unit = unitManager.GetUnit(m_iID);
         if (unit == null)
         {
             return;
@@ -44,7 +44,7 @@ public class CTriggerRecoverHp : CTrigger
         wasLowHp = false;
         // This is only checked at Start. A unit that drops below 30% during the heal will not have
         // the blood effect cleared.
-        if (unit.Status.Hp / unit.Info.MaxHp * 100f <= 30f)
+        if (unit.UnitInfo.fHp / unit.UnitInfo.fMaxHP * 100f <= 30f)
         {
             wasLowHp = true;
         }
@@ -73,29 +73,29 @@ public class CTriggerRecoverHp : CTrigger
     void UpdateUserHp(float hp)
     {
         CUnitManager unitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-        CUnit unit = unitManager.GetUnit(UnitID);
+        CUnit unit = unitManager.GetUnit(m_iID);
         if (unit == null)
         {
             return;
         }
         // Non-user units are never healed here.
-        if (unit.UnitType != CUnit.e_UnitType.USER)
+        if (unit.UnitType != CUnit.e_UnitType.user)
         {
             return;
         }
 
-        unit.Status.Hp += hp;
+        unit.UnitInfo.fHp += hp;
         // Hp is capped at Status.MaxHp, while the percentage checks divide by Info.MaxHp.
-        if (unit.Status.MaxHp < unit.Status.Hp)
+        if (unit.UnitInfo.fMaxHP < unit.UnitInfo.fHp)
         {
-            unit.Status.Hp = unit.Status.MaxHp;
+            unit.UnitInfo.fHp = unit.UnitInfo.fMaxHP;
         }
 
         CUIManager uiManager = (CUIManager)Manager(CManager.EManagerID.MI_UI_MANAGER);
         uiManager.UpdateHPBarLabel(unit, 0f);
 
         // If user recover over 30 percent, clear fx blood
-        if (unit.Status.Hp / unit.Info.MaxHp * 100f > 30f && wasLowHp == true)
+        if (unit.UnitInfo.fHp / unit.UnitInfo.fMaxHP * 100f > 30f && wasLowHp == true)
         {
             uiManager.UpdateFXBlood(unit);
         }

@@ -16,6 +16,6 @@ public class CTriggerRemoveUnit : CTrigger {
 	/// </summary>
 	public override void Update() {
 		CUnitManager pUnitManager =  (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-		pUnitManager.RemoveUnit(m_iEntityID, false);
+		pUnitManager.RemoveUnit(m_iID, false);
 	}
 }

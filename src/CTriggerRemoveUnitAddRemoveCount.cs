@@ -15,7 +15,7 @@ public class CTriggerRemoveUnitAddRemoveCount : CTrigger {
 
 	public override void Update() {
 		CUnitManager pUnitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-		CUnit pUnit = pUnitManager.GetUnit(m_iEntityID);
+		CUnit pUnit = pUnitManager.GetUnit(m_iID);
 		
 		if(pUnit == null) {
 			return;
@@ -24,9 +24,9 @@ public class CTriggerRemoveUnitAddRemoveCount : CTrigger {
 		CMapManager pMapManager = (CMapManager)Manager(CManager.EManagerID.MI_MAP_MANAGER);
 		// The count is added before removal because CharInfo is read from the unit. Once the unit
 		// is gone, GetUnit returns null and later frames stop here.
-		pMapManager.AddRemoveCount(pUnit.CharInfo.m_iCharKind, 1);
+		pMapManager.AddRemoveCount(pUnit.MonsterUnit.monsterCardInfo.Card_index, 1);
 		
 		// 처리.
-		pUnitManager.RemoveUnit(m_iEntityID, false);
+		pUnitManager.RemoveUnit(m_iID, false);
 	}
 }

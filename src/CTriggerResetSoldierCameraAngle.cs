@@ -20,8 +20,8 @@ public class CTriggerResetSoldierCameraAngle : CTrigger
     {
         CCameraManager _cCameraManager = (CCameraManager)Manager(CManager.EManagerID.MI_CAMERA_MANAGER);
 
-        _cCameraManager.m_cSoldierCamera.m_vEuler = m_vEulerAngles;
-        _cCameraManager.m_cSoldierCamera.m_cTransform.rotation = Quaternion.Euler(m_vEulerAngles.y, m_vEulerAngles.x, 0.0f);
+        _cCameraManager.STDGroup_CM.m_vEuler = m_vEulerAngles;
+        _cCameraManager.STDGroup_CM.m_fFormation_Rotation = Quaternion.Euler(m_vEulerAngles.y, m_vEulerAngles.x, 0.0f);
     }
 
     public override void OnDestroy()

@@ -18,6 +18,6 @@ public class CTriggerRestoreShader : CTrigger {
 	/// </summary>
 	public override void Update() {
 		CVisualManager pVisualManager = (CVisualManager)Manager( CManager.EManagerID.MI_START_INIT );
-		pVisualManager.RestoreShader( nHandleID );
+		pVisualManager.RestoreShader( m_iEntityID );
 	}
 }

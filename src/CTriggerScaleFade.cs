@@ -36,7 +36,7 @@ public class CTriggerScaleFade : CTrigger
 
         if(_cVisual == null) { return; }
 
-        m_fScale        = _cVisual.m_cTransform.localScale.x;
+        m_fScale        = _cVisual.m_fxTransform.localScale.x;
         // The per-step deltas come from the trigger duration. With a scale of 1 and a duration of
         // 2, each step adds 0.025 to the scale and removes 0.025 from the alpha. The duration must
         // not be 0.

@@ -18,10 +18,10 @@ public class CTriggerSetSkinnedMeshTextureAlphaFadeOut : CTrigger {
 
 	public override void Update() {
 		// 경과 시간.
-		float fElapsedTime = this.m_EndTime - this.m_StartTime;
-		float fAlpha = CDefine.CalPercent( fElapsedTime, fElapsedTime - ( Time.time - this.m_StartTime ) );
+		float fElapsedTime = this.m_fEndTime - this.m_fStartTime;
+		float fAlpha = CDefine.CalPercent( fElapsedTime, fElapsedTime - ( Time.time - this.m_fStartTime ) );
 
 		CVisualManager pVisualManager = (CVisualManager)Manager( CManager.EManagerID.MI_START_INIT );
-		pVisualManager.SetSkinnedMeshTextureAlpha( nHandleID, m_strMaterialName, fAlpha );
+		pVisualManager.SetSkinnedMeshTextureAlpha( m_iEntityID, m_strMaterialName, fAlpha );
 	}
 }

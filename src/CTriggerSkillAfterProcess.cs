@@ -44,56 +44,56 @@ public class CTriggerSkillAfterProcess : CTrigger
         if(_cTargetUnit == null) { return; }
 
         // 스턴
-        if(m_sSkillLevel.m_bStun == true)
+        if(m_sSkillLevel.bAfterStun == true)
         {
             _cUnitManager.SkillHitAfterOption(_cTargetUnit, m_nAttackerID, stMonsterSkill.e_Option.stune, 
-                m_sSkillLevel.m_fStunTime, m_vSkillPos, 0.0f, m_sSkillInfo.m_nIndex, 0.0f);
+                m_sSkillLevel.nAfterStunTime, m_vSkillPos, 0.0f, m_sSkillInfo.skill_index, 0.0f);
         }
 
         // 넉백
-        if(m_sSkillLevel.m_bKnockback == true)
+        if(m_sSkillLevel.bAfterKnockback == true)
         {
             _cUnitManager.SkillHitAfterOption(_cTargetUnit, m_nAttackerID, stMonsterSkill.e_Option.knockBack,
-                0.3f, _cMyUnit.m_cState.m_vPos, m_sSkillLevel.m_fknockbackPower, m_sSkillInfo.m_nIndex, 0.0f);
+                0.3f, _cMyUnit.move.curPos, m_sSkillLevel.nAfterKnockbackDist, m_sSkillInfo.skill_index, 0.0f);
         }
 
         // 스톤
-        if(m_sSkillLevel.m_bStone == true)
+        if(m_sSkillLevel.bAfterIce == true)
         {
             // A stone freezes the target only if the hit came before the stun start time.
             // Otherwise, it falls back to a slow of double the duration.
-            if(m_fPassedTime < m_sSkillLevel.m_fStunStartTime)
+            if(m_fPassedTime < m_sSkillLevel.nHitDelay)
             {
                 _cUnitManager.SkillHitAfterOption(_cTargetUnit, 0, stMonsterSkill.e_Option.freeze, 
-                    m_sSkillLevel.m_fStoneTime, m_vSkillPos, 0.0f, m_sSkillInfo.m_nIndex, 0.0f);
+                    m_sSkillLevel.nAfterIceTime, m_vSkillPos, 0.0f, m_sSkillInfo.skill_index, 0.0f);
 
-                if(m_sSkillLevel.m_fAfterDamage > 0.0f)
+                if(m_sSkillLevel.nAfterIceDamage > 0.0f)
                 {
                     CTriggerManager _cTriggerManager    = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
 
                     float _fDamage = _cUnitManager.CalcDamage(_cMyUnit, _cTargetUnit, 0.0f, CUnitManager.e_CriticalType.none, 
-                        m_sSkillLevel.m_fAfterDamage, m_sSkillInfo.m_nDamageMissileTableIndex, m_sSkillInfo.m_nIndex, 1.0f);
+                        m_sSkillLevel.nAfterIceDamage, m_sSkillInfo.nMissileIndex, m_sSkillInfo.skill_index, 1.0f);
 
                     // The follow-up damage is computed now but lands when the freeze ends.
-                    _cTriggerManager.CreateTrigger(new CTriggerAfterDamage(Time.time + m_sSkillLevel.m_fStoneTime, 0.0f,
-                        m_nAttackerID, m_nTargetID, m_sSkillInfo.m_nDamageMissileTableIndex, _fDamage));
+                    _cTriggerManager.CreateTrigger(new CTriggerAfterDamage(Time.time + m_sSkillLevel.nAfterIceTime, 0.0f,
+                        m_nAttackerID, m_nTargetID, m_sSkillInfo.nMissileIndex, _fDamage));
                 }
             }
             else
             {
                 _cUnitManager.SkillHitAfterOption(_cTargetUnit, 0, stMonsterSkill.e_Option.slow, 
-                    m_sSkillLevel.m_fStoneTime * 2.0f, m_vSkillPos, 30.0f, m_sSkillInfo.m_nIndex, 0.0f);
+                    m_sSkillLevel.nAfterIceTime * 2.0f, m_vSkillPos, 30.0f, m_sSkillInfo.skill_index, 0.0f);
             }
         }
 
         // 독
-        if(m_sSkillLevel.m_bPoision == true)
+        if(m_sSkillLevel.bAfterPoison == true)
         {
             CTriggerManager    _cTriggerManager = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
 
             // Unit types 1 and 8 get no poison. The return also ends Start, so the poison must
             // stay the last step.
-            if(_cTargetUnit.m_sInfo.m_nUnitType == 1 || _cTargetUnit.m_sInfo.m_nUnitType == 8)
+            if((int)_cTargetUnit.cardInfo.enName == 1 || (int)_cTargetUnit.cardInfo.enName == 8)
             {
                 return;
             }
@@ -102,11 +102,11 @@ public class CTriggerSkillAfterProcess : CTrigger
             // running.
             if(_cTriggerManager.IsExistTrigger(m_nTargetID,  typeof(CTriggerDotDamage)) == false)
             {
-                float _fTotalDamage = _cUnitManager.CalcDamage(_cMyUnit, _cTargetUnit, 0.0f, CUnitManager.e_CriticalType.none, m_sSkillLevel.m_fDotDamage, 
-                    m_sSkillInfo.m_nDamageMissileTableIndex, m_sSkillInfo.m_nIndex, 1.0f);
+                float _fTotalDamage = _cUnitManager.CalcDamage(_cMyUnit, _cTargetUnit, 0.0f, CUnitManager.e_CriticalType.none, m_sSkillLevel.nAfterPoisonDamage, 
+                    m_sSkillInfo.nMissileIndex, m_sSkillInfo.skill_index, 1.0f);
 
-                _cTriggerManager.CreateTrigger(new CTriggerDotDamage(Time.time, m_sSkillLevel.m_fEffectTime, 
-                    m_nAttackerID, m_nTargetID, _fTotalDamage, m_vSkillPos, m_sSkillLevel.m_fEffectInterver
+                _cTriggerManager.CreateTrigger(new CTriggerDotDamage(Time.time, m_sSkillLevel.nAfterPoisonTime, 
+                    m_nAttackerID, m_nTargetID, _fTotalDamage, m_vSkillPos, m_sSkillLevel.nAfterPoisonDelay
                     , false));
             }
         }

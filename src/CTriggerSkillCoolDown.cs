@@ -27,18 +27,18 @@ public class CTriggerSkillCoolDown : CTrigger {
         }
 
         // 장착한 스킬 개수 만큼 돌리기
-        for (byte i = 0; i < userUnit.ࡄ.cbn.Count; ++i) {
-            CPlayerInfo.cEquipSkill playerSkill = userUnit.ࡄ.cbn[i];
+        for (byte i = 0; i < userUnit.PlayerUnit.m_listEquipSkill.Count; ++i) {
+            CPlayerInfo.cEquipSkill playerSkill = userUnit.PlayerUnit.m_listEquipSkill[i];
 
             if (playerSkill != null) {
                 // Each slot is backed up only once, so the original value survives if Start runs
                 // again, and the scale is never applied twice.
                 if (!baseSkillCoolDownList.ContainsKey(i)) {
                     // 기존 스킬 쿨타임 백업
-                    baseSkillCoolDownList.Add(i, playerSkill.cbu);
+                    baseSkillCoolDownList.Add(i, playerSkill.m_fGauge_Max);
 
                     // 스킬 최대 게이지 변경 시켜주기
-                    userUnit.ࡄ.ChangeSkillMaxGauge(i, playerSkill.cbu * baseSkillCoolDown);
+                    userUnit.PlayerUnit.ChangeSkillMaxGauge(i, playerSkill.m_fGauge_Max * baseSkillCoolDown);
                 }
             }
         }
@@ -60,13 +60,13 @@ public class CTriggerSkillCoolDown : CTrigger {
         }
 
         // 장착한 스킬 개수 만큼 돌리기
-        for (byte i = 0; i < userUnit.ࡄ.cbn.Count; ++i) {
-            CPlayerInfo.cEquipSkill playerSkill = userUnit.ࡄ.cbn[i];
+        for (byte i = 0; i < userUnit.PlayerUnit.m_listEquipSkill.Count; ++i) {
+            CPlayerInfo.cEquipSkill playerSkill = userUnit.PlayerUnit.m_listEquipSkill[i];
 
             if (playerSkill != null) {
                 if (baseSkillCoolDownList.ContainsKey(i)) {
                     // 스킬 최대 게이지 변경 시켜주기
-                    userUnit.ࡄ.ChangeSkillMaxGauge(i, baseSkillCoolDownList[i]);
+                    userUnit.PlayerUnit.ChangeSkillMaxGauge(i, baseSkillCoolDownList[i]);
                 }
             }
         }

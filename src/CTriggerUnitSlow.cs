@@ -19,7 +19,7 @@ public class CTriggerUnitSlow : CTrigger
     public override void Start()
     {
         CUnitManager _cUnitManager  = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER); 
-        CUnit        _cUnit         = _cUnitManager.GetUnit(m_nTargetID);
+        CUnit        _cUnit         = _cUnitManager.GetUnit(m_iID);
 
         if(_cUnit == null) { return; }
 
@@ -29,13 +29,13 @@ public class CTriggerUnitSlow : CTrigger
     public override void OnDestroy()
     {
         CUnitManager _cUnitManager  = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER); 
-        CUnit        _cUnit         = _cUnitManager.GetUnit(m_nTargetID);
+        CUnit        _cUnit         = _cUnitManager.GetUnit(m_iID);
 
         if(_cUnit == null) { return; }
 
         // On end, the speed is restored from the unit's current motion, using the user or the
         // monster rule, rather than to a fixed 1.0.
-        if(_cUnit.m_eUnitType == CUnit.e_UnitType.USER)
+        if(_cUnit.UnitType == CUnit.e_UnitType.user)
         {
             _cUnit.SetUserCurrentMotionSpeed();
         }
@@ -48,7 +48,7 @@ public class CTriggerUnitSlow : CTrigger
     public override void Update()
     {
         CUnitManager _cUnitManager  = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER); 
-        CUnit        _cUnit         = _cUnitManager.GetUnit(m_nTargetID);
+        CUnit        _cUnit         = _cUnitManager.GetUnit(m_iID);
 
         if(_cUnit == null) { return; }
 

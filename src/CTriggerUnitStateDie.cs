@@ -14,11 +14,11 @@ public class CTriggerUnitStateDie : CTrigger
     public override void Start()
     {
         CUnitManager _cUnitManager  = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-        CUnit        _cUnit         = _cUnitManager.GetUnit(m_nTargetID);
+        CUnit        _cUnit         = _cUnitManager.GetUnit(m_iID);
 
         if(_cUnit == null) { return; }
 
-        _cUnit.m_cState.m_bDie = true;
+        _cUnit.die = true;
     }
 
     public override void OnDestroy()

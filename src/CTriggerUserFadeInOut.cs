@@ -28,7 +28,7 @@ public class CTriggerUserFadeInOut : CTrigger {
         CVisualManager visualManager = ((CVisualManager)Manager(CManager.EManagerID.MI_START_INIT));
         // Switches to a shader that has a _Color alpha before fading. OnDestroy restores the
         // original shader.
-        visualManager.ChangeShaderColor(userUnit.dzc.ࢎ, "Mobile/Unlit Culled", "_Color", Color.white, string.Empty, Color.clear, string.Empty, 0f);
+        visualManager.ChangeShaderColor(userUnit.Visual.nVisualIndex, "Mobile/Unlit Culled", "_Color", Color.white, string.Empty, Color.clear, string.Empty, 0f);
     }
 
     public override void OnDestroy() {
@@ -38,7 +38,7 @@ public class CTriggerUserFadeInOut : CTrigger {
 
         // 비주얼 매니져 가져오기
         CVisualManager visualManager = ((CVisualManager)Manager(CManager.EManagerID.MI_START_INIT));
-        visualManager.RestoreShader(userUnit.dzc.ࢎ);
+        visualManager.RestoreShader(userUnit.Visual.nVisualIndex);
     }
 
     public override void Update() {
@@ -50,14 +50,14 @@ public class CTriggerUserFadeInOut : CTrigger {
         CVisualManager visualManager = ((CVisualManager)Manager(CManager.EManagerID.MI_START_INIT));
 
         // 유저 유닛 안보이게
-        visualManager.SetSkinnedMeshTextureAlpha(userUnit.dzc.ࢎ, "_Color", fOutInValue);
+        visualManager.SetSkinnedMeshTextureAlpha(userUnit.Visual.nVisualIndex, "_Color", fOutInValue);
 
         // The alpha changes by 0.1 per frame, not per second. From 1 it reaches 0 in about 10
         // frames, whatever the frame rate.
-        if (fEndTime - 0.1f >= Time.time && fOutInValue > 0f) {
+        if (m_fEndTime - 0.1f >= Time.time && fOutInValue > 0f) {
             fOutInValue -= 0.1f;
         }
-        else if (fEndTime - 0.1f < Time.time && fOutInValue < 1f) {
+        else if (m_fEndTime - 0.1f < Time.time && fOutInValue < 1f) {
             fOutInValue += 0.1f;
         }
     }

@@ -15,44 +15,44 @@ public class CTriggerUserSlow : CTrigger
     public override void Start()
     {
         CUnitManager unitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-        CUnit unit = unitManager.GetUnit(UnitID);
+        CUnit unit = unitManager.GetUnit(m_iID);
         if (unit == null)
         {
             return;
         }
-        if (unit.UnitType != CUnit.e_UnitType.USER)
+        if (unit.UnitType != CUnit.e_UnitType.user)
         {
             return;
         }
-        unit.Status.AnimSpeed = slowSpeed;
+        unit.UnitInfo.AnimSpeed = slowSpeed;
         unit.SetAnimSpeed(slowSpeed);
     }
     public override void OnDestroy()
     {
         CUnitManager unitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-        CUnit unit = unitManager.GetUnit(UnitID);
+        CUnit unit = unitManager.GetUnit(m_iID);
         if (unit == null)
         {
             return;
         }
-        if (unit.UnitType != CUnit.e_UnitType.USER)
+        if (unit.UnitType != CUnit.e_UnitType.user)
         {
             return;
         }
         // A Status.AnimSpeed of 0 clears the override, and the current motion then decides the
         // speed.
-        unit.Status.AnimSpeed = 0f;
+        unit.UnitInfo.AnimSpeed = 0f;
         unit.SetUserCurrentMotionSpeed(CAnimatorController.e_State.None);
     }
     public override void Update()
     {
         CUnitManager unitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-        CUnit unit = unitManager.GetUnit(UnitID);
+        CUnit unit = unitManager.GetUnit(m_iID);
         if (unit == null)
         {
             return;
         }
-        if (unit.UnitType != CUnit.e_UnitType.USER)
+        if (unit.UnitType != CUnit.e_UnitType.user)
         {
             return;
         }

@@ -20,7 +20,7 @@ public class CTriggerVibrate : CTrigger {
         }
 
         // 진동 재생
-        AndroidManager.GetInstance().requestVibrate(lVibrateTime);
+        AndroidManager.Instance.requestVibrate(lVibrateTime);
     }
 
     public override void OnDestroy() {

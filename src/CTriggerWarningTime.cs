@@ -48,7 +48,7 @@ public class CTriggerWarningTime : CTrigger
         {
             // The scale tween's duration is matched to the effect lifetime and restarted, so the
             // growth finishes exactly as the effect expires.
-            TweenScale _TweenScale  = (TweenScale)_cWarningFX.m_cEffect.GetComponentInChildren(typeof(TweenScale));
+            TweenScale _TweenScale  = (TweenScale)_cWarningFX.m_fxRoot.GetComponentInChildren(typeof(TweenScale));
             
             if(_TweenScale != null)
             {

@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Xml;
 using UnityEngine;
-using Cryptography;
 
 /// <summary>
 /// Runs table-driven tutorial steps tied to scenes, and records finished step indexes in the saved
@@ -36,12 +35,17 @@ public class CTutorialControl : CControl
 
 	public override IEnumerator LoadFromFile()
 	{
-		while( GetLoadFromFileComplete() == false )
+		TryLoadFromFile();
+		using (WWW www = VersionControl.GetStreaming(CDefine.GetTableTextPathFile("tutorial")))
 		{
-			TryLoadFromFile();
-			LoadFromFileComplete();
+			yield return www;
+
+			XmlDocument doc = new XmlDocument();
+			doc.XmlResolver = null;
+			doc.Load(new System.IO.MemoryStream(www.bytes));
+			LoadTutorialTable(doc);
 		}
-		yield break;
+		LoadFromFileComplete();
 	}
 
 	private void LoadTutorialTable(XmlDocument document)
@@ -122,10 +126,10 @@ public class CTutorialControl : CControl
 					return;
 				// Fires once any equipped skill has cooltime no greater than cooltimeMax.
 				// checkEvent is cleared first so it cannot fire twice.
-				for (byte i = 0; i < pUnitMgr.GetUserUnit().battleInfo.equipSkillList.Count; ++i)
+				for (byte i = 0; i < pUnitMgr.GetUserUnit().PlayerUnit.m_listEquipSkill.Count; ++i)
 				{
-					CPlayerInfo.cEquipSkill skill = pUnitMgr.GetUserUnit().battleInfo.equipSkillList[i];
-					if (skill != null && skill.cooltime <= skill.cooltimeMax)
+					CPlayerInfo.cEquipSkill skill = pUnitMgr.GetUserUnit().PlayerUnit.m_listEquipSkill[i];
+					if (skill != null && skill.m_fGauge_Max <= skill.m_fGauge_Current)
 					{
 						checkEvent = eTutorialEvent.none;
 						proc_explain_skill();
@@ -142,16 +146,16 @@ public class CTutorialControl : CControl
 					return;
 				if (pUnitMgr.GetUserUnit() == null)
 					return; 
-				CPlayerInfo pInfo = pUnitMgr.GetUserUnit().battleInfo;
+				CPlayerInfo pInfo = pUnitMgr.GetUserUnit().PlayerUnit;
 				if (pInfo == null)
 					return;
-				// Triggers once roundCount moves away from roundLimit.
-				if (pInfo.roundLimit != pInfo.roundCount)
+				// Triggers once a roll has been used (its count moves away from the maximum).
+				if (pInfo.rollMaxCount != pInfo.elapsedRollCount)
 				{
 					checkEvent = eTutorialEvent.none;
 
 					// The coroutine delays the evade prefab by 0.2s.
-					ParentUI.StartCoroutine(proc_explain_evade(0.2f));
+					pParent.StartCoroutine(proc_explain_evade(0.2f));
 				}
 				break;
 			}
@@ -165,22 +169,22 @@ public class CTutorialControl : CControl
 
 		// Compares counts only, so the check can pass or fail wrongly if the saved list contains
 		// indexes missing from the table.
-		if (dicTutorial.Count == CSingleton<CClient>.Instance.userInfo.tutorial.didTutorialList.Count)
+		if (dicTutorial.Count == CSingleton<CClient>.Instance.eUser.eUserInfo.listTutorial.Count)
 			return;
 
 		foreach (int index in dicTutorial.Keys)
 		{
-			if( ParentUI.lastExecutivedSceneList.Contains(dicTutorial[index].scene) == false)
+			if( pParent.lastExecutivedSceneList.Contains(dicTutorial[index].scene) == false)
 				continue;
 
 			// A child value of 0 means the step does not require any child UI.
-			if(dicTutorial[index].child != 0 && ParentUI.GetChildUI(dicTutorial[index].child) == false)
+			if(dicTutorial[index].child != 0 && pParent.GetChildUI(dicTutorial[index].child) == false)
 				continue;
 
 			bool bHas = false;
-			for(int i=0; i<CSingleton<CClient>.Instance.userInfo.tutorial.didTutorialList.Count; ++i)
+			for(int i=0; i<CSingleton<CClient>.Instance.eUser.eUserInfo.listTutorial.Count; ++i)
 			{
-				if(CSingleton<CClient>.Instance.userInfo.tutorial.didTutorialList[i] == index)
+				if(CSingleton<CClient>.Instance.eUser.eUserInfo.listTutorial[i] == index)
 				{
 					bHas = true;
 					break;
@@ -215,8 +219,8 @@ public class CTutorialControl : CControl
 			string[] pre_path = dicTutorial[loadTutorialNumber].prefab.Split(new char[] {'/'} );
 			string prefabName = pre_path[pre_path.Length - 1] + "(Clone)";
 
-			if( ParentUI.GetUI(prefabName) )
-				ParentUI.RemoveDynamicUI(prefabName);
+			if( pParent.GetUI(prefabName) )
+				pParent.RemoveDynamicUI(prefabName);
 		}
 
 		if( dicTutorial[loadTutorialNumber].eevent == eTutorialEvent.explain_move ||
@@ -250,9 +254,9 @@ public class CTutorialControl : CControl
 
 				if (tutorial.eevent == eEvent)
 				{
-					for(int i=0; i<CSingleton<CClient>.Instance.userInfo.tutorial.didTutorialList.Count; ++i)
+					for(int i=0; i<CSingleton<CClient>.Instance.eUser.eUserInfo.listTutorial.Count; ++i)
 					{
-						if(CSingleton<CClient>.Instance.userInfo.tutorial.didTutorialList[i] == index)
+						if(CSingleton<CClient>.Instance.eUser.eUserInfo.listTutorial[i] == index)
 						{
 							return true;
 						}
@@ -271,7 +275,7 @@ public class CTutorialControl : CControl
 	private IEnumerator RemoveTutorialPrefab(float f, string prefabName) 
 	{ 
 		yield return new WaitForSeconds(f);
-		ParentUI.RemoveDynamicUI(prefabName);
+		pParent.RemoveDynamicUI(prefabName);
 	}
 
 	private void SaveTutorialEvent()
@@ -279,9 +283,9 @@ public class CTutorialControl : CControl
 		checkEvent = eTutorialEvent.none;
 
 		bool hasIt = false;
-		for(int i=0; i<CSingleton<CClient>.Instance.userInfo.tutorial.didTutorialList.Count; ++i)
+		for(int i=0; i<CSingleton<CClient>.Instance.eUser.eUserInfo.listTutorial.Count; ++i)
 		{
-			if(CSingleton<CClient>.Instance.userInfo.tutorial.didTutorialList[i] == loadTutorialNumber)
+			if(CSingleton<CClient>.Instance.eUser.eUserInfo.listTutorial[i] == loadTutorialNumber)
 			{
 				hasIt = true;
 				break;
@@ -290,7 +294,7 @@ public class CTutorialControl : CControl
 
 		if (!hasIt)
 		{
-			CSingleton<CClient>.Instance.userInfo.tutorial.didTutorialList.Add(loadTutorialNumber);
+			CSingleton<CClient>.Instance.eUser.eUserInfo.listTutorial.Add(loadTutorialNumber);
 			// Saves only when the index is new, so a repeated save does not write the file again.
 			CSingleton<CFileControl>.Instance.SaveFile(false, false);
 		}
@@ -316,7 +320,7 @@ public class CTutorialControl : CControl
 			{
 				// The shop step shows only when cash is above 50. Otherwise nothing is shown or
 				// saved, and the step is picked again on the next check.
-				if (CSingleton<CClient>.Instance.userInfo.tutorial.cash > 50)
+				if (CSingleton<CClient>.Instance.eUser.eUserInfo.nPaidGold > 50)
 				{
 					LoadTutorialPrefab();
 				}
@@ -351,12 +355,12 @@ public class CTutorialControl : CControl
 		// The prefab path from the table is loaded, and its last path segment plus "(Clone)" is
 		// the name EndTutorialEvent uses to remove it.
 		GameObject obj = (GameObject)UnityEngine.Object.Instantiate(ResourceSwitcher.Load( dicTutorial[loadTutorialNumber].prefab ));
-		ParentUI.AddDynamicUI(obj.transform, dicTutorial[loadTutorialNumber].root, string.Empty);
+		pParent.AddDynamicUI(obj.transform, dicTutorial[loadTutorialNumber].root, string.Empty);
 
 		if(!string.IsNullOrEmpty(dicTutorial[loadTutorialNumber].button))
 		{
-			ParentUI.EditButtonLinkScript(dicTutorial[loadTutorialNumber].button, ParentUI, UIButtonMessage.Trigger.OnClick);
-			ParentUI.EditButtonLinkFunction(dicTutorial[loadTutorialNumber].button, "tutorial_touch", UIButtonMessage.Trigger.OnClick);
+			pParent.EditButtonLinkScript(dicTutorial[loadTutorialNumber].button, pParent, UIButtonMessage.Trigger.OnClick);
+			pParent.EditButtonLinkFunction(dicTutorial[loadTutorialNumber].button, "tutorial_touch", UIButtonMessage.Trigger.OnClick);
 		}
 		
 		preTutorialTime = CSingleton<CClock>.Instance.ProcessTime();

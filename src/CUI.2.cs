@@ -23,10 +23,10 @@ public partial class CUI: MonoBehaviour
     {
         yield return new WaitForSeconds(time);
 
-        var desObj = CSingleton<CGlobalUI>.Instance.GetUI("Equipment_up_set(Clone)");
+        var desObj = GameObject.Find("Equipment_up_set(Clone)");
         DestroyImmediate(desObj);
 
-        var Obj = CSingleton<CGlobalUI>.Instance.GetUI("GameObject");
+        var Obj = GameObject.Find("GameObject");
         NGUITools.SetActiveSelf(Obj, true);
     }
 
@@ -174,7 +174,7 @@ public partial class CUI: MonoBehaviour
             CChildUI.EChildID child = popupUIs[popupUIs.Count - 1].m_ChildID;
             if (child == CChildUI.EChildID.shopGacha || child == CChildUI.EChildID.shopGold || child == CChildUI.EChildID.shopRing)
             {
-                CSingleton<CGlobalUI>.Instance.m_shopTab = CGlobalUI.e_ShopTab.none;
+                CSingleton<CGlobalUI>.Instance.eShopTab = CGlobalUI.e_ShopTab.none;
             }
 
             DestroyChildUI(child);
@@ -1038,10 +1038,10 @@ public partial class CUI: MonoBehaviour
                             case 501: // free pass OLD
                                 CSingletonMono<AdMobManager>.Instance.HideBanner1();
 
-                                CSingleton<CClient>.Instance.eUser.eUserInfo.free_shopgold = true;
-                                CSingleton<CClient>.Instance.eUser.eUserInfo.free_shopcoin = true;
+                                CSingleton<CClient>.Instance.eUser.eUserInfo.bGoldUp = true;
+                                CSingleton<CClient>.Instance.eUser.eUserInfo.bExpUp = true;
                                 CSingleton<CClient>.Instance.eUser.eUserInfo.bFlagAdmob = true;
-                                CSingleton<CClient>.Instance.eUser.eUserInfo.free_pass_auto = true;
+                                CSingleton<CClient>.Instance.eUser.eUserInfo.bFlagSpecial = true;
                                 CCharacterControl character2 = (CCharacterControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
                                 CShopControl shop_140 = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
                                 foreach (var shop_key in shop_140.DicEtc.Keys)
@@ -1050,13 +1050,13 @@ public partial class CUI: MonoBehaviour
                                     stCharacterInfo temp = character2.GetCharacterInfoByShopCharacter(shop_key);
 
                                     // 캐릭터 생성 대기 중에 구입 했는가?
-                                    if (lastText == CDefine.ManagedUIKeyList)
+                                    if (uiName == CDefine.SCENENAME_SELECTCHAR)
                                     {
-                                        CSingleton<CClient>.Instance.eUser.eUserInfo.NewCharacter(temp.characterIndex, temp.characterIndex == CSingletonMono<CCharacterUI>.Instance.oldIndex);
+                                        CSingleton<CClient>.Instance.eUser.eUserInfo.NewCharacter(temp.Index, temp.Index == CSingletonMono<CCharacterUI>.Instance.m_iSelectCharacter);
                                     }
                                     else
                                     {
-                                        CSingleton<CClient>.Instance.eUser.eUserInfo.NewCharacter(temp.characterIndex, false);
+                                        CSingleton<CClient>.Instance.eUser.eUserInfo.NewCharacter(temp.Index, false);
                                     }
                                 }
                                 break;
@@ -1066,10 +1066,10 @@ public partial class CUI: MonoBehaviour
                                 CSingleton<CClient>.Instance.eUser.eUserInfo.bFlagAdmob = true;
                                 break;
                             case 503: // emcoin 2x auto get OLD
-                                CSingleton<CClient>.Instance.eUser.eUserInfo.free_shopcoin = true;
+                                CSingleton<CClient>.Instance.eUser.eUserInfo.bExpUp = true;
                                 break;
                             case 504: // gold 2x auto get OLD
-                                CSingleton<CClient>.Instance.eUser.eUserInfo.free_shopgold = true;
+                                CSingleton<CClient>.Instance.eUser.eUserInfo.bGoldUp = true;
                                 break;
                         }
                         break;
@@ -1079,7 +1079,7 @@ public partial class CUI: MonoBehaviour
                         CCharacterControl character = (CCharacterControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
                         stCharacterInfo info_character = character.GetCharacterInfoByShopCharacter(_buyPrice.Index);
 
-                        CSingleton<CClient>.Instance.eUser.eUserInfo.NewCharacter(info_character.characterIndex, lastText == CDefine.ManagedUIKeyList);
+                        CSingleton<CClient>.Instance.eUser.eUserInfo.NewCharacter(info_character.Index, uiName == CDefine.SCENENAME_SELECTCHAR);
 
                         break;
 
@@ -1199,19 +1199,19 @@ public partial class CUI: MonoBehaviour
             EditUILabelText("popup_txt_help", 10008542);
         }
 
-        CDefine.ChangeNickName = _Nickname;
+        CDefine.mProcFunction = _Nickname;
     }
 
     private void change_nickname_cancel()
     {
         RemoveDynamicUI("popup_set_ok_no(Clone)");
-        Nickname_Change(CDefine.ChangeNickName);
+        Nickname_Change(CDefine.mProcFunction);
     }
 
     private void ProcError()
     {
         RemoveDynamicUI("popup_set_ok(Clone)");
-        Nickname_Change(CDefine.ChangeNickName);
+        Nickname_Change(CDefine.mProcFunction);
     }
     #endregion
 }

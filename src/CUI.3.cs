@@ -9,7 +9,6 @@ using ICSharpCode.SharpZipLib.Zip;
 using LitJson;
 
 using Table;
-using PacketDefine;
 
 public partial class CUI : MonoBehaviour
 {

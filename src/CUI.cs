@@ -56,7 +56,8 @@ public partial class CUI : MonoBehaviour
     private Dictionary<string, Texture2D> textures = new Dictionary<string, Texture2D>();
     private Dictionary<string, CUI.COriginalUIInfo> originalUIInfos = new Dictionary<string, CUI.COriginalUIInfo>();
     private List<CUI.cPopupUI> popupUIs = new List<CUI.cPopupUI>();
-    protected string uiName = string.Empty;
+    public List<string> lastExecutivedSceneList = new List<string>();
+    public string uiName = string.Empty;
     private StringBuilder stringBuilder = new StringBuilder();
     private string loadingLevel = string.Empty;
     private Dictionary<string, Dictionary<UIButtonMessage.Trigger, object>> uiDatas = new Dictionary<string, Dictionary<UIButtonMessage.Trigger, object>>();
@@ -178,7 +179,7 @@ public partial class CUI : MonoBehaviour
         // Session end and exit events are sent only when this screen's uiName differs from the
         // name held by CGlobalUI, so a screen that matches it tears down without ending the
         // client.
-        if (uiName != CSingleton<CGlobalUI>.Instance.ࠌ)
+        if (uiName != CSingleton<CGlobalUI>.Instance.m_LoadLevel)
         {
             IgaworksUnityPluginAOS.Common.endSession();
             IgaworksUnityPluginAOS.Adbrix.firstTimeExperience("exitApplication");
@@ -907,7 +908,7 @@ public partial class CUI : MonoBehaviour
         www.AddField("language", array[2]);
         www.AddField("identifier", "com.example.demonghunter.pay");
 
-        WWW postData = new WWW("http://203.0.113.10/log/logger.php", www);
+        WWW postData = new WWW(CDefine.SERVER_URL + "/log/logger.php", www);
     }
 
     public void onCheckEarphoneOn(string state)
@@ -1049,6 +1050,17 @@ public partial class CUI : MonoBehaviour
             if (current.Value != null)
             {
                 current.Value.gameObject.SetActive(true);
+            }
+        }
+    }
+
+    public void HideAll()
+    {
+        foreach (KeyValuePair<string, Component> current in uiComponents)
+        {
+            if (current.Value != null)
+            {
+                current.Value.gameObject.SetActive(false);
             }
         }
     }
@@ -1237,19 +1249,20 @@ public partial class CUI : MonoBehaviour
 
     private void UpdateActiveUI()
     {
-        for (int i = activeUIKeys.Count - 1; i >= 0; i--)
+        // Due changes run in the order they were asked for, so a later hide of a child wins.
+        List<string> keys = new List<string>(activeUIKeys);
+        for (int i = 0; i < keys.Count; i++)
         {
-            CUI.CActiveUI activeUI = activeUIs[activeUIKeys[i]];
+            CUI.CActiveUI activeUI = activeUIs[keys[i]];
             activeUI.delay -= Time.deltaTime;
             if (activeUI.delay > 0f)
             {
                 continue;
             }
-            string name = activeUIKeys[i];
             activeUI.isDone = true;
-            activeUIs.Remove(name);
-            activeUIKeys.RemoveAt(i);
-            ActiveUI(name, activeUI.isActive, true, 0f);
+            activeUIs.Remove(keys[i]);
+            activeUIKeys.Remove(keys[i]);
+            ActiveUI(keys[i], activeUI.isActive, true, 0f);
         }
     }
 
@@ -1873,6 +1886,40 @@ public partial class CUI : MonoBehaviour
         if (long.TryParse(result, out ticks))
         {
             lastTicks = ticks;
+        }
+    }
+
+    // Mutes or unmutes every audio source of this screen (the FX option; COptionControl.SetFX).
+    public void SetAllAudioSourceMute(bool isMute)
+    {
+        foreach (AudioSource audioSource in audioSources.Values)
+        {
+            if (audioSource != null)
+            {
+                audioSource.mute = isMute;
+            }
+        }
+    }
+
+    // The screen's hero model; a child screen falls back to it for the hero it moves.
+    public GameObject m_objCharacter;
+
+    // Every material of the model takes the shader, then the colours and the float the properties name
+    // (the character screen greys out the heroes not owned).
+    public void ChangeShaderColor(CVisual visual, string strShader, string strProperty, Color color, string strProperty1, Color color1, string strProperty2, float fValue)
+    {
+        foreach (Renderer renderer in visual.m_fxRoot.GetComponentsInChildren<Renderer>(true))
+        {
+            foreach (Material material in renderer.materials)
+            {
+                material.shader = (Shader)ResourceSwitcher.Load(strShader, typeof(Shader));
+                if (material.HasProperty(strProperty))
+                    material.SetColor(strProperty, color);
+                if (material.HasProperty(strProperty1))
+                    material.SetColor(strProperty1, color1);
+                if (material.HasProperty(strProperty2))
+                    material.SetFloat(strProperty2, fValue);
+            }
         }
     }
 }

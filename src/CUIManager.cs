@@ -15,6 +15,7 @@ public class CUIManager : CManager
 			none,
 			text,
 			damage,
+			hpbar,
 		}
 	}
 
@@ -68,6 +69,16 @@ public class CUIManager : CManager
 			trMgr.CreateTrigger( new CTriggerSetUseVisual( Time.time + fLifeTime, 0f, visual.nVisualIndex, false ) );
 		}
 		return visual;
+	}
+
+	/// <summary>
+	/// A hit: its effect at the position and, when there is damage, the damage number.
+	/// </summary>
+	public CVisual AddDamageFX( string strPath, Vector3 vecPosition, float fDamage )
+	{
+		if( fDamage > 0f )
+			AddDamageText( vecPosition, (int)fDamage );
+		return AddDamageFX( strPath, vecPosition, 0f, 2f, false, false );
 	}
 
 	/// <summary>
@@ -247,5 +258,48 @@ public class CUIManager : CManager
 	{
 		yield return new WaitForSeconds( fDelay );
 		m_clUIInfo.ActiveUI( "battle_target_set", true, true );
+	}
+
+	/// <summary>
+	/// A shadow of fScale for a unit, a missile or (both null) an item; the caller moves it.
+	/// </summary>
+	public CVisual CreateAttachShadow( CUnit unit, CMissile missile, float fScale )
+	{
+		Vector3 vecPosition = Vector3.zero;
+		if( missile != null )
+			vecPosition = missile.m_Position;
+		else if( unit != null && unit.move != null )
+			vecPosition = unit.move.curPos;
+		vecPosition.y = 0f;
+		CVisual visual = VisualManager.AddNotUseVisual( "Prefabs/FX/FX_shadow", false, vecPosition, Quaternion.identity );
+		if( visual != null )
+			VisualManager.SetScale( visual.nVisualIndex, fScale );
+		return visual;
+	}
+
+	/// <summary>
+	/// The danger mark on the ground where a monster's missile lands.
+	/// </summary>
+	public CVisual CreateAttachDangerMark( CUnit unit, CMissile missile )
+	{
+		Vector3 vecPosition = ( missile != null ) ? missile.m_MoveToPosi : ( unit != null && unit.move != null ? unit.move.curPos : Vector3.zero );
+		vecPosition.y = 0f;
+		return VisualManager.AddNotUseVisual( "Prefabs/UI/danger_mark", false, vecPosition, Quaternion.identity );
+	}
+
+	/// <summary>
+	/// Keeps the danger mark on the ground under the missile's target (or the mover's position).
+	/// </summary>
+	public void UpdatePositionToDangerMark( CVisual mark, CMove move, CVisual owner, CUnit unit, CMissile missile )
+	{
+		if( mark == null )
+			return;
+		Vector3 vecPosition = mark.m_fxTransform.position;
+		if( missile != null )
+			vecPosition = missile.m_MoveToPosi;
+		else if( move != null )
+			vecPosition = move.curPos;
+		vecPosition.y = 0f;
+		mark.m_fxTransform.position = vecPosition;
 	}
 }

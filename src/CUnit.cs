@@ -17,6 +17,7 @@ public class CUnit
     private short           m_LodLevel;
     private e_UnitType      m_UnitType;
     public  short           m_iForcePower = 0;
+    public  bool            b_FirstNetwork = false;    // 첫 동기화 대기
 
     private CVisual         m_LodVisual;
     private CMove           m_Move;
@@ -73,7 +74,7 @@ public class CUnit
                     m_User = ctrUser.GetUser(m_accountID);
 
                     if ( m_User != null ) 
-                        m_User.zPCharacterTableInfo.ResetStatsPoint();
+                        m_User.eUserInfo.mainHero.ResetStatsPoint();
                 }
                 break;
             case e_UnitType.monster:
@@ -81,53 +82,53 @@ public class CUnit
             case e_UnitType.Object:
                 {
                     CMapControl ctrMap = (CMapControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_START_INIT);
-                    stMapInfo info = ctrMap.GetMapInfo(CSingleton<CClient>.Instance.nGameInfo.nMapID);
+                    stMapInfo info = ctrMap.GetMapInfo(CSingleton<CGlobalUI>.Instance.m_nCurrentPlayerGameMapID);
 
                     // When the map is endless but no CGamePlay instance exists, neither branch
                     // runs, so HP and attack are left as they were and only defence and speeds are
                     // set below.
-                    if (info.eType == stMapInfo.e_Type.infinity)
+                    if (info.eMapType == stMapInfo.e_Type.infinity)
                     {
                         if (CSingletonMono<CGamePlay>.Instance != null)
                         {
                             CMapManager mgrMAP = (CMapManager)CSingletonMono<CGamePlay>.Instance.Manager(CManager.EManagerID.MI_MAP_MANAGER);
-                            if (cardInfo.animationType != 1 && cardInfo.animationType != 8)
+                            if (cardInfo.animNum != 1 && cardInfo.animNum != 8)
                             {
                                 
                                 // In endless maps HP grows linearly with the round: with fMaxHP
                                 // 1000, round 3 and GetInfinityHP 0.1 the result is 1000 +
                                 // 1000*3*0.1 = 1300. Units whose animationType is 1 or 8 skip this
                                 // scaling and keep their card values.
-                                float fHP = cardInfo.fMaxHP + cardInfo.fMaxHP * mgrMAP.GetRound() * mgrMAP.GetInfinityHP();
+                                float fHP = cardInfo.heal + cardInfo.heal * mgrMAP.GetRound() * mgrMAP.GetInfinityHP();
 
                                 m_UnitInfo.fMaxHP = m_UnitInfo.fHp = fHP;
-                                m_UnitInfo.AttackPoint = cardInfo.attackPoint + cardInfo.attackPoint * mgrMAP.GetRound() * mgrMAP.GetInfinityAttack();
+                                m_UnitInfo.AttackPoint = cardInfo.att + cardInfo.att * mgrMAP.GetRound() * mgrMAP.GetInfinityAttack();
                             }
                             else
                             {
-                                float fHP = cardInfo.fMaxHP;
+                                float fHP = cardInfo.heal;
 
                                 m_UnitInfo.fMaxHP = m_UnitInfo.fHp = fHP;
-                                m_UnitInfo.AttackPoint = cardInfo.attackPoint;
+                                m_UnitInfo.AttackPoint = cardInfo.att;
                             }
                             
                         }
                     }
                     else
                     {
-                        float fHP = cardInfo.fMaxHP;
+                        float fHP = cardInfo.heal;
 
                         m_UnitInfo.fMaxHP = m_UnitInfo.fHp = fHP;
-                        m_UnitInfo.AttackPoint = cardInfo.attackPoint;
+                        m_UnitInfo.AttackPoint = cardInfo.att;
                     } 
 
 
 
 
-                    m_UnitInfo.fDefence = cardInfo.defense;
+                    m_UnitInfo.fDefence = cardInfo.def;
 
-                    MonsterUnit.MovementSpeed = cardInfo.moveSpeed;
-                    MonsterUnit.MovementRunSpeed = cardInfo.moveRunSpeed;
+                    MonsterUnit.MovementSpeed = cardInfo.movespeed_m_s;
+                    MonsterUnit.MovementRunSpeed = cardInfo.multiple_move_speed;
 
                 }
                 break;
@@ -175,7 +176,7 @@ public class CUnit
         get
         {
             if (m_UnitType == e_UnitType.user && (PlayerUnit != null))
-                return PlayerUnit.zCharacterInfo;
+                return PlayerUnit.m_stCI;
             else
                 return new stCharacterInfo();
         }
@@ -214,7 +215,7 @@ public class CUnit
     {
         for( int i = 0 ; i < m_CollisionList.Count ; i++ )
         {
-            if( m_CollisionList[i].bodyPart == eBody )
+            if( m_CollisionList[i].m_eCollisionPart == eBody )
             {
                 m_CollisionList[i].EnableCollider(bEnable, iState); 
             }
@@ -227,7 +228,7 @@ public class CUnit
         {
             // Only the first part of the given kind is checked; other parts of the same kind do
             // not affect the result.
-            if (m_CollisionList[i].bodyPart == eBody)
+            if (m_CollisionList[i].m_eCollisionPart == eBody)
             {
                 return m_CollisionList[i].IsEnableCollider();
             }
@@ -240,7 +241,7 @@ public class CUnit
     {
         for( int i = 0 ; i < m_CollisionList.Count ; i++ )
         {
-            if( m_CollisionList[i].bodyPart == ePart )
+            if( m_CollisionList[i].m_eCollisionPart == ePart )
             {
                 return m_CollisionList[i];
             }
@@ -266,11 +267,11 @@ public class CUnit
     {
         for (int i = 0; i < m_CollisionList.Count; i++)
         {
-            if (m_CollisionList[i].bodyPart == eBody )
+            if (m_CollisionList[i].m_eCollisionPart == eBody )
             {
                 m_CollisionList[i].EnableCollider(true, 0);  
             }
-            else if( m_CollisionList[i].bodyPart != CCollisionProcess.e_CollisionPart.WEAPON )
+            else if( m_CollisionList[i].m_eCollisionPart != CCollisionProcess.e_CollisionPart.WEAPON )
             {
                 m_CollisionList[i].EnableCollider(false, 0);   
             }
@@ -289,7 +290,7 @@ public class CUnit
     {
         for (int i = 0; i < m_CollisionList.Count; i++)
         {
-            if (m_CollisionList[i].bodyPart == eBody)
+            if (m_CollisionList[i].m_eCollisionPart == eBody)
             {
                 m_CollisionList[i].SetSkillIndex(nSkillIndex);
             }
@@ -305,7 +306,7 @@ public class CUnit
         GameObject gameObjUnit = null;
         List<CCollisionProcess> list = new List<CCollisionProcess>();
 
-        gameObjUnit = m_Visual.obj;
+        gameObjUnit = m_Visual.m_fxRoot;
 
 
         CCollisionProcess[] colProcess = gameObjUnit.GetComponentsInChildren<CCollisionProcess>(true);
@@ -317,11 +318,11 @@ public class CUnit
         {
             foreach (CCollisionProcess col in list)
             {
-                if (col.bodyPart != CCollisionProcess.e_CollisionPart.WEAPON)
+                if (col.m_eCollisionPart != CCollisionProcess.e_CollisionPart.WEAPON)
                 {
-                    col.bodyPart = CCollisionProcess.e_CollisionPart.BODY;
+                    col.m_eCollisionPart = CCollisionProcess.e_CollisionPart.BODY;
                 }
-                col.damageRatio = 0f;
+                col.m_fDamage_Up = 0f;
             }
         }
 
@@ -329,9 +330,9 @@ public class CUnit
         {
             // WEAK_POINT parts are turned into BODY before they are registered, so the weak point
             // ring block below is not reached after this reassignment.
-            if (col.bodyPart == CCollisionProcess.e_CollisionPart.WEAK_POINT)
+            if (col.m_eCollisionPart == CCollisionProcess.e_CollisionPart.WEAK_POINT)
             { 
-                col.bodyPart = CCollisionProcess.e_CollisionPart.BODY;
+                col.m_eCollisionPart = CCollisionProcess.e_CollisionPart.BODY;
             }
 
 
@@ -340,7 +341,7 @@ public class CUnit
             AddCollisionProcess(col);
 
 
-            if (col.bodyPart == CCollisionProcess.e_CollisionPart.WEAK_POINT)
+            if (col.m_eCollisionPart == CCollisionProcess.e_CollisionPart.WEAK_POINT)
             {
                 UISprite ui_sprite_weak_point = (UISprite)col.gameObject.GetComponentInChildren(typeof(UISprite));
 
@@ -360,9 +361,9 @@ public class CUnit
 
                     // A weakpointRadiusRatio of 0 means no ratio is set, so the ring keeps unit
                     // scale.
-                    if(cardInfo.weakpointRadiusRatio != 0)
+                    if(cardInfo.WK_uiSize != 0)
                     {
-                        weakpoint_set_instance.transform.localScale = Vector3.one * cardInfo.weakpointRadiusRatio;
+                        weakpoint_set_instance.transform.localScale = Vector3.one * cardInfo.WK_uiSize;
                     }
                     else
                     {
@@ -406,7 +407,7 @@ public class CUnit
     {
         for (int i = 0; i < m_CollisionList.Count; i++)
         {
-            if (m_CollisionList[i].bodyPart == CCollisionProcess.e_CollisionPart.WEAK_POINT)
+            if (m_CollisionList[i].m_eCollisionPart == CCollisionProcess.e_CollisionPart.WEAK_POINT)
             {
                 CCollisionProcess col = m_CollisionList[i];
 
@@ -511,7 +512,7 @@ public class CUnit
             return Quaternion.identity;
         }
 
-        if( m_Visual.obj == null )
+        if( m_Visual.m_fxRoot == null )
         {
             return Quaternion.identity;
         }
@@ -526,9 +527,9 @@ public class CUnit
         Quaternion rotation = Quaternion.LookRotation(target-start);
         euler = rotation.eulerAngles;
         euler.x = euler.z = 0;
-        m_Visual.m_dummyActor.rotation = Quaternion.Euler(euler);
+        m_Visual.m_fxTransform.rotation = Quaternion.Euler(euler);
         
-        return m_Visual.m_dummyActor.rotation;
+        return m_Visual.m_fxTransform.rotation;
     }
 
     public float GetStoppingDistance()
@@ -686,18 +687,18 @@ public class CUnit
                 // Skill stat changes are always computed from the card base value, not the current
                 // one, so repeated calls do not stack: a factor of 1.2 twice still gives 1.2 times
                 // the card attack.
-                MonsterUnit.AttackPoint = MonsterUnit.monsterCardInfo.attackPoint * fValue;
+                MonsterUnit.AttackPoint = MonsterUnit.monsterCardInfo.att * fValue;
             }
             break;
             case stMonsterSkill.e_Stats.defence:
             {
-                MonsterUnit.fDefence = MonsterUnit.monsterCardInfo.defense * fValue;
+                MonsterUnit.fDefence = MonsterUnit.monsterCardInfo.def * fValue;
             }
             break;
             case stMonsterSkill.e_Stats.maxHP:
             {
                 float prevMaxHP = UnitInfo.fMaxHP;
-                UnitInfo.fMaxHP = MonsterUnit.monsterCardInfo.fMaxHP*fValue;
+                UnitInfo.fMaxHP = MonsterUnit.monsterCardInfo.heal*fValue;
 
                 // MaxHP가 증가하면 HP도 증가해 줘본다.
                 if( prevMaxHP < UnitInfo.fMaxHP )
@@ -717,7 +718,7 @@ public class CUnit
             break;
             case stMonsterSkill.e_Stats.speedMS:
             {
-                MonsterUnit.MovementSpeed = MonsterUnit.monsterCardInfo.moveSpeed * fValue;
+                MonsterUnit.MovementSpeed = MonsterUnit.monsterCardInfo.movespeed_m_s * fValue;
                 // Move speed changes must be pushed to the animator so the motion playback speed
                 // matches the new movement speed.
                 SetMonsterCurrentMotionSpeed(CAnimatorController.e_State.None);
@@ -725,7 +726,7 @@ public class CUnit
             break;
             case stMonsterSkill.e_Stats.runSpeedMS:
             {
-                MonsterUnit.MovementRunSpeed = MonsterUnit.monsterCardInfo.moveRunSpeed * fValue;
+                MonsterUnit.MovementRunSpeed = MonsterUnit.monsterCardInfo.multiple_move_speed * fValue;
                 SetMonsterCurrentMotionSpeed(CAnimatorController.e_State.None);
             }
 
@@ -738,9 +739,9 @@ public class CUnit
     {
         float h = GetNavMeshAgentHeight();
 
-        if ( cardInfo.model_scale != 0.0f )
+        if ( cardInfo.model_size != 0.0f )
         {
-            h *= cardInfo.model_scale;
+            h *= cardInfo.model_size;
         }
 
         // Users have no agent height, so they fall back to 1.5 here; a card model_scale of 0 means
@@ -757,9 +758,9 @@ public class CUnit
     {
         float r =  GetNavMeshAgentRadius();
 
-        if ( cardInfo.model_scale != 0.0f )
+        if ( cardInfo.model_size != 0.0f )
         {
-            r *= cardInfo.model_scale;
+            r *= cardInfo.model_size;
         }
 
         if (r == 0)
@@ -823,7 +824,7 @@ public class CUnit
                 {
                     // 대쉬가 가능해 보여
                     PlayerUnit.dashMonsterUID = monster.UnitIndex;
-                    SetAnimState( (int)CAnimatorController.e_State.Dash );
+                    SetAnimState( (int)CAnimatorController.e_State.DashStart );
                     return true;
                 }                
             }
@@ -912,7 +913,7 @@ public class CUnit
             }
         }
         else if (curState == CAnimatorController.e_State.Attack4 && m_UnitType == e_UnitType.user
-                                                && User.zPCharacterTableInfo.job == 3)
+                                                && characterInfo.Index == 3)
         {
             if (m_fAttackTimeMax * 0.6f < m_fCurrentMotionSpeed *
                 GetAnimatorUser().GetSpeed())
@@ -1116,7 +1117,7 @@ public class CUnit
 
             // A skill flagged noRoll blocks rolling only while its sub state is 0; later sub
             // states of the same skill allow the roll.
-            if (ppSkill != null && GetAnimSubState() == 0.0f && ppSkill.dataValues.noRoll)
+            if (ppSkill != null && GetAnimSubState() == 0.0f && ppSkill.stSI.bAvoidInactive)
             {
                 return false;
             }
@@ -1126,7 +1127,7 @@ public class CUnit
         // mage branch.
         PlayerUnit.elapsedRollCount = 0.0f;
 
-        if ( characterInfo.attackType == stCardInfo.e_AttackType.mage )
+        if ( characterInfo.AttackType == stCardInfo.e_AttackType.mage )
         {
             CTriggerManager trMgr = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
 
@@ -1141,7 +1142,7 @@ public class CUnit
             CVisual fx =  uiMgr.AddDamageFX("Prefabs/FX/FX_teleport2", move.curPos, 0.0f, 2.0f, false, false );
 
             // The teleport effect is switched off at the same moment the fade trigger ends.
-            trMgr.CreateTrigger(new CTriggerSetUseVisual( (Time.time + (0.5f / GetAnimSpeed())), 0.0f, fx.idx, false));
+            trMgr.CreateTrigger(new CTriggerSetUseVisual( (Time.time + (0.5f / GetAnimSpeed())), 0.0f, fx.nVisualIndex, false));
         }
 
 
@@ -1233,7 +1234,7 @@ public class CUnit
 
             if( skill != null )
             {
-                switch (skill.monsterSkillStruct.eType)
+                switch (skill.SkillInfo.Type)
                 {
                     case stMonsterSkill.e_Type.unbeatableMarkOn:
                     {
@@ -1243,8 +1244,8 @@ public class CUnit
                         {
                             // A render index of 0 means the skill has no marker renderer to
                             // toggle.
-                            if( unbeatAbleSkillOn.renderIndex != 0 )
-                                visualMgr.RendererEnable( unbeatAbleSkillOn.renderIndex, bEnable );
+                            if( unbeatAbleSkillOn.m_sFxID != 0 )
+                                visualMgr.RendererEnable( unbeatAbleSkillOn.m_sFxID, bEnable );
                         }
                     }
                     break;
@@ -1254,8 +1255,8 @@ public class CUnit
 
                         if( unbeatAbleSkillKey != null )
                         {
-                            if( unbeatAbleSkillKey.renderIndex != 0 )
-                                visualMgr.RendererEnable( unbeatAbleSkillKey.renderIndex, bEnable );
+                            if( unbeatAbleSkillKey.m_sFxID != 0 )
+                                visualMgr.RendererEnable( unbeatAbleSkillKey.m_sFxID, bEnable );
 
                         }
                     }
@@ -1275,4 +1276,7 @@ public class CUnit
         Npc,
         Pet
     }
+
+    // True once the unit has its animator controller (the lobby waits for it).
+    public bool mCreateCompleteAnimator { get { return m_AnimatorController != null; } }
 }

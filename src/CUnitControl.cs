@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using NetworkCommon;
 
 
 /// <summary>
@@ -30,7 +29,17 @@ public class CUnitControl : CControl
 
 	public override IEnumerator LoadFromFile()
 	{
-		yield break;
+		TryLoadFromFile();
+		using (WWW www = VersionControl.GetStreaming(CDefine.GetTableTextPathFile("arrow")))
+		{
+			yield return www;
+
+			XmlDocument doc = new XmlDocument();
+			doc.XmlResolver = null;
+			doc.Load(new System.IO.MemoryStream(www.bytes));
+			LoadArrowTable(doc);
+		}
+		LoadFromFileComplete();
 	}
 
 

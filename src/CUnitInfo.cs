@@ -85,4 +85,8 @@ public class CUnitInfo
     public bool isForseState;           // 강제 상태중
     public bool bLimitActive;           // 행동 제한중
     public bool IsLodState;             // LOD 상태
+    public bool m_bDeactivateCollider;  // 충돌체 끔
+    public float AnimSpeed;             // 애니 속도 덮어쓰기 (0: 동작이 정함)
+    public float InvincibleTime;        // 무적 끝 시간
+    public bool MotionStop;             // 동작 정지중
 }

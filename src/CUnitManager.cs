@@ -19,7 +19,7 @@ public class CUnitManager : CManager
 	/// </summary>
 	class cReserveMonster
 	{
-		public int		m_iWaveId;
+		public int		m_iActionId;
 		public int		m_iIndex;
 		public int		m_iCardId;
 		public string	m_strRegen;
@@ -89,14 +89,22 @@ public class CUnitManager : CManager
 			if( reserve.m_fRegenPower != 0f )
 				vecPos += Quaternion.Euler( 0f, reserve.m_fRegenPower, 0f ) * Vector3.forward * 2f;
 
-			CreateMonster( reserve.m_iWaveId, reserve.m_iIndex, reserve.m_iCardId, reserve.m_strRegen, vecPos, 0f );
+			CUnit unit = CreateMonster( reserve.m_iActionId, reserve.m_iIndex, reserve.m_iCardId, reserve.m_strRegen, vecPos, 0f );
+			if( unit == null )
+				continue;
+			// The map action that reserved it keeps the unit, to know when its monsters are dead.
+			CMapAction action = mapMgr.GetMapAction( reserve.m_iActionId );
+			if( action is CMapActCreateMonster )
+				( (CMapActCreateMonster)action ).SetSaveUnit( unit.UnitIndex );
+			else if( action is CMapActWaveInvoke )
+				( (CMapActWaveInvoke)action ).SetSaveUnit( unit.UnitIndex, (byte)reserve.m_iIndex );
 		}
 	}
 
-	public void ReserveCreateMonster( int iWaveId, int iIndex, int iCardId, string strRegen, float fRegenPower )
+	public void ReserveCreateMonster( int iActionId, int iIndex, int iCardId, string strRegen, float fRegenPower )
 	{
 		cReserveMonster reserve = new cReserveMonster();
-		reserve.m_iWaveId		= iWaveId;
+		reserve.m_iActionId		= iActionId;
 		reserve.m_iIndex		= iIndex;
 		reserve.m_iCardId		= iCardId;
 		reserve.m_strRegen		= strRegen;
@@ -118,18 +126,21 @@ public class CUnitManager : CManager
 		stCharacterInfo info = charCtl.GetCharacterInfo( nCharacterNo );
 		string strModel = ( info.m_ModelNames != null && info.m_ModelNames.Count > 0 ) ? info.m_ModelNames[0] : nCharacterNo.ToString();
 
-		CPlayerInfo playerInfo = new CPlayerInfo();
+		CPlayerInfo playerInfo = user.eUserInfo.GetMainPlayer();
 		playerInfo.m_stCI = info;
 
-		CUnit unit = CreateUnit( nUnitIndex, CUnit.e_UnitType.user, playerInfo, "Prefabs/Character/" + strModel, Vector3.zero );
-		unit.User = user;
+		CUserControl userCtl = (CUserControl)CSingleton<CClient>.Instance.Control( CControl.EControlID.CI_USER_CONTROL );
+		userCtl.AddUser( user );
+		CUnit unit = CreateUnit( nUnitIndex, user.nHashCode, CUnit.e_UnitType.user, playerInfo, "Prefabs/Character/" + strModel, Vector3.zero );
+		// InitUnit has set the hero's stats (ResetStatsPoint); the unit's max HP is the hero's.
+		playerInfo.fMaxHP = playerInfo.MaxHP;
 		return unit;
 	}
 
 	/// <summary>
 	/// Creates a monster of that card at the position; null when the card is unknown.
 	/// </summary>
-	public CUnit CreateMonster( int iWaveId, int iIndex, int iCardId, string strRegen, Vector3 vecPosition, float fRotation = 0f )
+	public CUnit CreateMonster( int iActionId, int iIndex, int iCardId, string strRegen, Vector3 vecPosition, float fRotation = 0f )
 	{
 		CCardControl cardCtl = (CCardControl)CSingleton<CClient>.Instance.Control( CControl.EControlID.CI_CARD_CONTROL );
 		stCardInfo cardInfo = cardCtl.GetCardInfo( iCardId );
@@ -139,20 +150,22 @@ public class CUnitManager : CManager
 		CMonsterInfo monsterInfo = new CMonsterInfo();
 		monsterInfo.monsterCardInfo = cardInfo;
 
-		CUnit unit = CreateUnit( m_iNextUnitIndex++, CUnit.e_UnitType.monster, monsterInfo, "Prefabs/Monster/" + cardInfo.prefab, vecPosition );
+		CUnit unit = CreateUnit( m_iNextUnitIndex++, 0, CUnit.e_UnitType.monster, monsterInfo, "Prefabs/Monster/" + cardInfo.prefab, vecPosition );
 		unit.Visual.m_fxTransform.rotation = Quaternion.Euler( 0f, fRotation, 0f );
 		return unit;
 	}
 
-	CUnit CreateUnit( int nUnitIndex, CUnit.e_UnitType eType, CUnitInfo unitInfo, string strPath, Vector3 vecPosition )
+	CUnit CreateUnit( int nUnitIndex, long lAccountID, CUnit.e_UnitType eType, CUnitInfo unitInfo, string strPath, Vector3 vecPosition )
 	{
 		CVisualManager visualMgr = (CVisualManager)Manager( EManagerID.MI_START_INIT );
 
 		CUnit unit = new CUnit();
 		unit.UnitIndex	= nUnitIndex;
+		unit.AccountID	= lAccountID;
 		unit.UnitType	= eType;
 		unit.UnitInfo	= unitInfo;
 		unit.Visual		= visualMgr.AddNotUseVisual( strPath, true, vecPosition, Quaternion.identity );
+		unit.Visual.bIsUnitBody = true;
 		if( m_transRoot != null )
 			unit.Visual.m_fxTransform.parent = m_transRoot.transform;
 		unit.Visual.m_fxTransform.position = vecPosition;
@@ -160,6 +173,9 @@ public class CUnitManager : CManager
 		GameObject goUnit = unit.Visual.m_fxRoot;
 		if( goUnit.GetComponent<Animator>() == null )
 			goUnit.AddComponent<Animator>();
+		unit.NavMeshAgent = goUnit.GetComponent<NavMeshAgent>();
+		if( unit.NavMeshAgent == null )
+			unit.NavMeshAgent = goUnit.AddComponent<NavMeshAgent>();
 		if( eType == CUnit.e_UnitType.user )
 		{
 			unit.AnimatorController = goUnit.GetComponent<CAnimatorUser>();
@@ -168,9 +184,6 @@ public class CUnitManager : CManager
 		}
 		else
 		{
-			unit.NavMeshAgent = goUnit.GetComponent<NavMeshAgent>();
-			if( unit.NavMeshAgent == null )
-				unit.NavMeshAgent = goUnit.AddComponent<NavMeshAgent>();
 			unit.AnimatorController = goUnit.GetComponent<CAnimatorMonster>();
 			if( unit.AnimatorController == null )
 				unit.AnimatorController = goUnit.AddComponent<CAnimatorMonster>();
@@ -226,7 +239,7 @@ public class CUnitManager : CManager
 		for( int i = 0; i < UnitList.Count; i++ )
 		{
 			CUnit unit = UnitList[i];
-			if( unit != null && !unit.die && unit.UnitType == CUnit.e_UnitType.monster && unit.cardInfo.grade == stCardInfo.e_Grade.SSR )
+			if( unit != null && !unit.die && unit.UnitType == CUnit.e_UnitType.monster && unit.cardInfo.grade == stCardInfo.e_Grade.SSR )	// the top card grade marks the boss
 				return unit;
 		}
 		return null;
@@ -367,6 +380,7 @@ public class CUnitManager : CManager
 
 		if( target.UnitType == CUnit.e_UnitType.user )
 		{
+			CSingleton<CClient>.Instance.m_Game.m_bIsFailStage = true;
 			CSingleton<CState>.Instance.ChangeEventState( CState.E_EVENT_STATES.ESTATE_RESULT );
 			return;
 		}

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using UnityEngine;
-using NetworkCommon;
 
 /// <summary>
 /// Holds users keyed by sequence number; m_visibleUser caches the last lookup and every access to
@@ -61,6 +60,7 @@ public class CUserControl : CControl
 	/// </summary>
 	public override IEnumerator LoadFromFile()
 	{
+		TryLoadFromFile();
 		yield return null;
 		if (!GetLoadFromFileComplete())
 		{
@@ -113,7 +113,7 @@ public class CUserControl : CControl
 		{
 			if (false == SetUser(_nBefore)) return;
 			m_dicUser.Remove(_nBefore);
-			m_visibleUser.m_userSeq = _nAfter;
+			m_visibleUser.nHashCode = _nAfter;
 			m_dicUser[_nAfter] = m_visibleUser;
 		}
 	}
@@ -125,10 +125,10 @@ public class CUserControl : CControl
 	{
 		lock(m_dicUser)
 		{
-			if (false == m_dicUser.ContainsKey(_user.m_userSeq))
+			if (false == m_dicUser.ContainsKey(_user.nHashCode))
 			{
-				m_dicUser.Add(_user.m_userSeq, _user);
-				return _user.m_userSeq;
+				m_dicUser.Add(_user.nHashCode, _user);
+				return _user.nHashCode;
 			}
 		}
 		return 0;
@@ -150,7 +150,7 @@ public class CUserControl : CControl
 	{
 		lock(m_dicUser)
 		{
-			if (null != m_visibleUser && m_visibleUser.m_userSeq == _to)
+			if (null != m_visibleUser && m_visibleUser.nHashCode == _to)
 			{
 				return true;
 			}
@@ -179,7 +179,7 @@ public class CUserControl : CControl
 	{
 		lock(m_dicUser)
 		{
-			if (null != m_visibleUser && m_visibleUser.m_userName == _toName)
+			if (null != m_visibleUser && m_visibleUser.eUserInfo.sName == _toName)
 			{
 				return true;
 			}
@@ -189,7 +189,7 @@ public class CUserControl : CControl
 			// Linear scan; the first user with a matching name wins if names repeat.
 			foreach( long user in m_dicUser.Keys ) 
 			{
-				if (m_dicUser.ContainsKey(user) && m_dicUser[user].m_userName == _toName)
+				if (m_dicUser.ContainsKey(user) && m_dicUser[user].eUserInfo.sName == _toName)
 				{
 					m_visibleUser = m_dicUser[user];
 					return true;
@@ -262,7 +262,7 @@ public class CUserControl : CControl
 		}
 	}
 	
-	public Dictionary<long, CUser> duc{
+	public Dictionary<long, CUser> m_UserMap{
 		get {return m_dicUser;}
 		set {m_dicUser = value;}
 	}

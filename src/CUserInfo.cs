@@ -95,6 +95,28 @@ public class CUserInfo
 
     public System.Collections.Generic.List<cAdpopcornInfo> m_lAdInfo = new System.Collections.Generic.List<cAdpopcornInfo>();
 
+    // 계정 플래그 / 알림 (saved in mainData)
+    public bool bEventSkinUpdateComplete;
+    public bool bExpUp;
+    public bool bGoldUp;
+    public bool bFlagReview;
+    public bool bFlagRename;
+    public bool bFlagAdmob;         // 광고 제거
+    public bool bFlagSpecial;
+    public bool bOnAlarmGoogle;     // 새 업적/순위 알림
+    public bool bOnAlarmAchieve;
+    public bool bOnAlarmLeaderBoard;
+    public bool bResetRelic;
+    public int iKillBoxCount;       // 누적 상자 파괴 수
+    public int iKillMonsterCount;   // 누적 몬스터 처치 수
+    public bool bbn;                // 이벤트 골드 받음
+    public bool bbd;                // 시간 골드 보상 대기
+
+    public List<int> listTutorial = new List<int>();            // 완료한 튜토리얼
+    public List<int> listRewardNoSkillUp = new List<int>();     // 노스킬 보상 받은 맵
+    public List<int> listRewardNoHit = new List<int>();         // 노히트 보상 받은 맵
+    public List<int> listRewardNoDotge = new List<int>();       // 노회피 보상 받은 맵
+
     private System.Collections.Generic.List<string> liPurchaseInfo = new System.Collections.Generic.List<string>();      // 구매 정보
     private System.Collections.Generic.List<int> liPurchaseSkinIndex = new System.Collections.Generic.List<int>();      // 각 캐릭터 구매한 스킨 인덱스
     private List<string> liiOSPurchaseInfo = new List<string>();
@@ -130,7 +152,7 @@ public class CUserInfo
     {
         foreach (CCharacter eIter in liCharacter)
         {
-            if (eIter.nCharacterID == nCharacter)
+            if (eIter.characterClass == nCharacter)
             {
                 eIter.ResetSkill();
                 break;
@@ -217,6 +239,10 @@ public class CUserInfo
 
         liPurchaseInfo.Clear();
         liPurchaseSkinIndex.Clear();
+        listTutorial.Clear();
+        listRewardNoSkillUp.Clear();
+        listRewardNoHit.Clear();
+        listRewardNoDotge.Clear();
 
         bTicket = false;
 
@@ -235,13 +261,13 @@ public class CUserInfo
 
         CSingleton<CGlobalUI>.Instance.fOtherJoyAngleEuler = 0f;
 
-        CSingleton<CGlobalUI>.Instance.e_ShopTab = CGlobalUI.e_ShopTab.none;
+        CSingleton<CGlobalUI>.Instance.eShopTab = CGlobalUI.e_ShopTab.none;
 
         CSingleton<CGlobalUI>.Instance.bIsOnOvering = false;
 
         // The control is cast to CMapControl; any other type for this id throws here.
         CMapControl Control = (CMapControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_START_INIT);
-        Control.stMapInfoList.Clear();
+        Control.ResetClearMapInfo();
     }
 
     //-------------------------------------------------------------------------------------------------------
@@ -271,14 +297,14 @@ public class CUserInfo
         if (CheckCharacter(nIndex) == false) // 해당 케릭터가 없으면
         {
             CCharacter eCharacter = new CCharacter();
-            eCharacter.nCharacterID = nIndex;
-            eCharacter.nExperience = 0;
+            eCharacter.characterClass = nIndex;
+            eCharacter.exp = 0;
             eCharacter.btClassId = 0;
             eCharacter.bCore = bIsCoreSelected;
-            eCharacter.nLevel = 0;
-            eCharacter.nPromotion = 0;
+            eCharacter.level = 0;
+            eCharacter.plusLevel = 0;
             // A new character starts with 30 mileage.
-            eCharacter.nMileage = 30;
+            eCharacter.maxInvenSize = 30;
             eCharacter.SetDefaultSkillLevel();
             eCharacter.ResetStatsPoint();
             AddCharacter(eCharacter);   // 추가해 준다.
@@ -290,16 +316,16 @@ public class CUserInfo
     public void AddCharacter(CCharacter eCharacter)
     {
         // An existing id goes to UpdateCharacter, which replaces the whole stored entry.
-        if (CheckCharacter(eCharacter.nCharacterID) == false) // 해당 케릭터가 없으면
+        if (CheckCharacter(eCharacter.characterClass) == false) // 해당 케릭터가 없으면
         {
             CPlayerInfo eNewPlayerInfo = new CPlayerInfo();
             eNewPlayerInfo.Init();
             // Every added character gets a fresh CPlayerInfo, replacing any it came with.
-            eCharacter.eUserCharaterInfo = eNewPlayerInfo;
+            eCharacter.myPlayer = eNewPlayerInfo;
             liCharacter.Add(eCharacter);    // 추가해 준다.
             if (eCharacter.bCore == true)
             {
-                ChangeCharacter(eCharacter.nCharacterID, eCharacter.btClassId);
+                ChangeCharacter(eCharacter.characterClass, eCharacter.btClassId);
             }
         }
         else
@@ -316,7 +342,7 @@ public class CUserInfo
         {
             for (int i = 0; i < liCharacter.Count; ++i)
             {
-                if (liCharacter[i].nCharacterID == nCharacter)
+                if (liCharacter[i].characterClass == nCharacter)
                 {
                     mainHero = liCharacter[i];
                     nCharacterNo = nCharacter;
@@ -338,17 +364,17 @@ public class CUserInfo
     {
         // The stored entry is removed and the new object is put at the end, so list order changes
         // and nPlayerIndex may then point at another character.
-        CCharacter eCharacter = GetCharacter(characterInfo.nCharacterID);
+        CCharacter eCharacter = GetCharacter(characterInfo.characterClass);
         liCharacter.Remove(eCharacter);
         CPlayerInfo eNewPlayerInfo = new CPlayerInfo();
         eNewPlayerInfo.Init();
         // Any player info on the incoming object is replaced by a new one.
-        characterInfo.eUserCharaterInfo = eNewPlayerInfo;
+        characterInfo.myPlayer = eNewPlayerInfo;
         liCharacter.Add(characterInfo); // 추가해 준다.
 
         if (characterInfo.bCore == true)
         {
-            ChangeCharacter(characterInfo.nCharacterID, characterInfo.btClassId);
+            ChangeCharacter(characterInfo.characterClass, characterInfo.btClassId);
         }
     }
 
@@ -358,7 +384,7 @@ public class CUserInfo
     {
         foreach (CCharacter eIter in liCharacter)
         {
-            if (eIter.nCharacterID == nIndex)
+            if (eIter.characterClass == nIndex)
             {
                 return eIter;
             }
@@ -373,7 +399,7 @@ public class CUserInfo
     {
         if (liCharacter.Count > nPlayerIndex)
         {
-            if (liCharacter[nPlayerIndex].nCharacterID == nCharacterNo && liCharacter[nPlayerIndex].bCore == true)
+            if (liCharacter[nPlayerIndex].characterClass == nCharacterNo && liCharacter[nPlayerIndex].bCore == true)
             {
                 return liCharacter[nPlayerIndex];
             }
@@ -387,7 +413,7 @@ public class CUserInfo
     {
         for (int i = 0; i < liCharacter.Count; ++i)
         {
-            if (liCharacter[i].nCharacterID == nNumber)
+            if (liCharacter[i].characterClass == nNumber)
             {
                 return true;
             }
@@ -401,11 +427,11 @@ public class CUserInfo
     {
         foreach (CCharacter eIter in liCharacter)
         {
-            if (nCharacter == eIter.nCharacterID)
+            if (nCharacter == eIter.characterClass)
             {
                 // bySkillOptions is indexed with skillID directly, so the id must be a valid
                 // index.
-                eIter.bySkillOptions[skillID] = Level;
+                eIter.SkillOpts[skillID] = Level;
                 break;
             }
         }
@@ -474,7 +500,7 @@ public class CUserInfo
     // 레벨업 했냐 했어...
     public bool CheckLevelUp()
     {
-        return mainHero.bLevelUp;
+        return mainHero.levelup;
     }
 
     //-------------------------------------------------------------------------------------------------------
@@ -491,7 +517,7 @@ public class CUserInfo
         // Unlike the other lookups, this applies to every character with a matching id.
         foreach (CCharacter eIter in liCharacter)
         {
-            if (nCharacter == eIter.nCharacterID)
+            if (nCharacter == eIter.characterClass)
             {
                 eIter.SetUpgradeItem(nID, nLevel);
             }
@@ -539,9 +565,9 @@ public class CUserInfo
     {
         foreach (CCharacter eIter in liCharacter)
         {
-            if (characterID == eIter.nCharacterID)
+            if (characterID == eIter.characterClass)
             {
-                return eIter.sBoss;
+                return eIter.statue;
             }
         }
         return 0;
@@ -780,6 +806,18 @@ public class CUserInfo
         return false;
     }
     #endregion
+
+    public bool m_isEnergyDependAd;     // the result screen may offer the gold ad
+
+    // 조건 클리어한 스테이지 (맵 번호) 와 업적 보고 여부
+    public List<int> m_listNoSkillClearStageUnitID = new List<int>();
+    public List<int> m_listNoHitClearStageUnitID = new List<int>();
+    public List<int> m_listOnlyDashClearStageUnitID = new List<int>();
+    public bool m_bIsFulfilledAchievement;
+    public bool m_bIsSendAchievement;
+
+    public bool bRemoveAds;             // 광고 제거 구매
+    public int nContinuePrice;          // 이어하기 가격
 }
 
 // 광고 정보 파일 
@@ -801,6 +839,18 @@ public class cAdpopcornInfo
     public string file = string.Empty;
     public string filemd5 = string.Empty;
     public string price = string.Empty;
+
+    // 애드팝콘 보상 (saved in listAdpopcorn)
+    public bool bIsSuccess;
+    public string strMessage = string.Empty;
+    public string strItemKey = string.Empty;
+    public string strItemName = string.Empty;
+    public int iRewardQuantity;
+    public string strCampaignTitle = string.Empty;
+    public string strCampaignKey = string.Empty;
+    public string strCV = string.Empty;
+    public string strRTID = string.Empty;
+    public bool bReceived;
 
     public cAdpopcornInfo()
     {

@@ -82,6 +82,30 @@ public class CVisual
 	public Projector m_Projector;
 
 	public UISprite m_Sprite;
+
+	public bool bIsUnitBody = false;			// 유닛 몸체 (풀 해제 대상)
+	public bool bIsElementary = false;
+	public bool bResourceHave = false;			// 풀에서 재사용됨
+	public float fTextureAlpgaSkinnedMesh = 1f;
+
+	/// <summary>
+	/// Parts that follow the body's alpha when it fades.
+	/// </summary>
+	public class cLookSlaveSet
+	{
+		public float fAlpha = 1f;
+	}
+	public cLookSlaveSet uLookSlaveSet;
+
+	/// <summary>
+	/// Shows or hides the visual; bTrailRenderer also switches its trails.
+	/// </summary>
+	public void Enable( bool bEnable, bool bTrailRenderer )
+	{
+		m_fxRoot.SetActive( bEnable );
+		if( bTrailRenderer && m_aTrailRenderer != null )
+			TrailRendererEnable( bEnable );
+	}
 	
 	public void SetUse( bool bUse ) { m_bVisual = bUse; }
 	public bool GetUse() { return m_bVisual; }

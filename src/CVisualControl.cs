@@ -5,7 +5,6 @@ using System.IO;
 using System.Xml;
 using System.Xml.Serialization;
 using UnityEngine;
-using NetworkCommon;
 
 using LitJson;
 
@@ -71,7 +70,17 @@ public class CVisualControl : CControl
 	
 	public override IEnumerator LoadFromFile()
 	{
-		yield break;
+		TryLoadFromFile();
+		using (WWW www = VersionControl.GetStreaming(CDefine.GetTableTextPathFile("animation")))
+		{
+			yield return www;
+
+			XmlDocument doc = new XmlDocument();
+			doc.XmlResolver = null;
+			doc.Load(new System.IO.MemoryStream(www.bytes));
+			LoadAnimTable(doc);
+		}
+		LoadFromFileComplete();
 	}
 	
 	/// <summary>
@@ -112,7 +121,7 @@ public class CVisualControl : CControl
 								continue;
 							
 							CAnimInfo.stAnimMotion stAM = new CAnimInfo.stAnimMotion();
-							stAM.listName = new List<string>();
+							stAM.list_Motion = new List<string>();
 							strName = "index";
 							if (attributes[strName] != null && attributes[strName].Value != System.String.Empty)
 							{
@@ -125,7 +134,7 @@ public class CVisualControl : CControl
 							strName = "motion"+bMotNum;
 							while (attributes[strName] != null && attributes[strName].Value != System.String.Empty )
 							{
-								stAM.listName.Add (attributes[strName].Value);
+								stAM.list_Motion.Add (attributes[strName].Value);
 								strName = "motion"+(++bMotNum);
 							}
 							
@@ -171,7 +180,7 @@ public class CVisualControl : CControl
 							// in A02 overall.
 							for (int k = 0; k < 120; k++)
 							{
-								info.m_dicMotion.Add( (CAnimatorController.e_State)k, new Dictionary<string, int>() );
+								info.dicAnimIndex.Add( (CAnimatorController.e_State)k, new Dictionary<string, int>() );
 							}
 							
 							
@@ -179,7 +188,7 @@ public class CVisualControl : CControl
 							//인덱스
 							if (attributes[strName] != null && attributes[strName].Value != System.String.Empty)
 							{
-								info.m_nType = int.Parse(attributes[strName].Value);
+								info.iNumber = int.Parse(attributes[strName].Value);
 							}
 							
 							strName = "name";
@@ -192,13 +201,13 @@ public class CVisualControl : CControl
 							{
 								if (m_dicAnimMotion.ContainsKey((CAnimatorController.e_State)k))
 								{
-									for (int l = 0; l < m_dicAnimMotion[(CAnimatorController.e_State)k].listName.Count; l++)
+									for (int l = 0; l < m_dicAnimMotion[(CAnimatorController.e_State)k].list_Motion.Count; l++)
 									{
-										strName = m_dicAnimMotion[(CAnimatorController.e_State)k].listName[l];
+										strName = m_dicAnimMotion[(CAnimatorController.e_State)k].list_Motion[l];
 										if (attributes[strName] != null && attributes[strName].Value != System.String.Empty)
 										{
-											if (!info.m_dicMotion[(CAnimatorController.e_State)k].ContainsKey(strName))
-												info.m_dicMotion[(CAnimatorController.e_State)k].Add(strName, int.Parse(attributes[strName].Value));
+											if (!info.dicAnimIndex[(CAnimatorController.e_State)k].ContainsKey(strName))
+												info.dicAnimIndex[(CAnimatorController.e_State)k].Add(strName, int.Parse(attributes[strName].Value));
 										}
 									}
 								}
@@ -206,11 +215,11 @@ public class CVisualControl : CControl
 							
 							// Re-inserts under the parsed index, which may differ from the lookup
 							// key if the index attribute changes.
-							if (m_dicAnimInfo.ContainsKey(info.m_nType))
+							if (m_dicAnimInfo.ContainsKey(info.iNumber))
 							{
-								m_dicAnimInfo.Remove(info.m_nType);
+								m_dicAnimInfo.Remove(info.iNumber);
 							}
-							m_dicAnimInfo.Add(info.m_nType, info);
+							m_dicAnimInfo.Add(info.iNumber, info);
 						}
 						break;
 					}
@@ -246,7 +255,7 @@ public class CVisualControl : CControl
 							
 							for (int k = 0; k < 120; k++)
 							{
-								info.m_dicMotionSpeed.Add( (CAnimatorController.e_State)k, new Dictionary<string, float>() );
+								info.dicAnimSpeed.Add( (CAnimatorController.e_State)k, new Dictionary<string, float>() );
 							}
 							
 							
@@ -254,7 +263,7 @@ public class CVisualControl : CControl
 							//인덱스
 							if (attributes[strName] != null && attributes[strName].Value != System.String.Empty)
 							{
-								info.m_nType = int.Parse(attributes[strName].Value);
+								info.iNumber = int.Parse(attributes[strName].Value);
 							}
 							
 							strName = "name";
@@ -267,23 +276,23 @@ public class CVisualControl : CControl
 							{
 								if (m_dicAnimMotion.ContainsKey((CAnimatorController.e_State)k))
 								{
-									for (int l = 0; l < m_dicAnimMotion[(CAnimatorController.e_State)k].listName.Count; l++)
+									for (int l = 0; l < m_dicAnimMotion[(CAnimatorController.e_State)k].list_Motion.Count; l++)
 									{
-										strName = m_dicAnimMotion[(CAnimatorController.e_State)k].listName[l];
+										strName = m_dicAnimMotion[(CAnimatorController.e_State)k].list_Motion[l];
 										if (attributes[strName] != null && attributes[strName].Value != System.String.Empty)
 										{
-											if (!info.m_dicMotionSpeed[(CAnimatorController.e_State)k].ContainsKey(strName))
-												info.m_dicMotionSpeed[(CAnimatorController.e_State)k].Add(strName, float.Parse(attributes[strName].Value));
+											if (!info.dicAnimSpeed[(CAnimatorController.e_State)k].ContainsKey(strName))
+												info.dicAnimSpeed[(CAnimatorController.e_State)k].Add(strName, float.Parse(attributes[strName].Value));
 										}
 									}
 								}
 							}
 							
-							if (m_dicAnimInfo.ContainsKey(info.m_nType))
+							if (m_dicAnimInfo.ContainsKey(info.iNumber))
 							{
-								m_dicAnimInfo.Remove(info.m_nType);
+								m_dicAnimInfo.Remove(info.iNumber);
 							}
-							m_dicAnimInfo.Add(info.m_nType, info);
+							m_dicAnimInfo.Add(info.iNumber, info);
 						}
 						break;
 					}
@@ -455,8 +464,8 @@ public class CVisualControl : CControl
 	public bool CheckAnimState(int _nType, CAnimatorController.e_State _eState)
 	{
 		if (m_dicAnimInfo.ContainsKey(_nType) 
-		    && m_dicAnimInfo[_nType].m_dicMotion.ContainsKey(_eState) 
-		    && m_dicAnimInfo[_nType].m_dicMotion[_eState].Keys.Count > 0)
+		    && m_dicAnimInfo[_nType].dicAnimIndex.ContainsKey(_eState) 
+		    && m_dicAnimInfo[_nType].dicAnimIndex[_eState].Keys.Count > 0)
 			return true;
 		return false;
 	}
@@ -518,11 +527,11 @@ public class CVisualControl : CControl
 	{
 		foreach( CAnimatorController.e_State eState in m_dicAnimMotion.Keys ) 
 		{
-			for( int i = 0; i < m_dicAnimMotion[eState].listName.Count; i++ )
+			for( int i = 0; i < m_dicAnimMotion[eState].list_Motion.Count; i++ )
 			{
 				CAnimInfo.stAnimMotion info = m_dicAnimMotion[eState];
 				
-				if (info.listName[i].Contains(_strMotion))
+				if (info.list_Motion[i].Contains(_strMotion))
 				{
 					return eState;
 				}

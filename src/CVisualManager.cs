@@ -50,7 +50,7 @@ set { visual = value; }
 
 		for (short i=0;i<listIndex.Count;i++)
 		{
-			UnityEngine.Object.Destroy((UnityEngine.Object)visual[listIndex[i]].objVisual);
+			UnityEngine.Object.Destroy((UnityEngine.Object)visual[listIndex[i]].m_fxRoot);
 			visual[listIndex[i]].OnDestroy();
 			visual[listIndex[i]] = null;
 			visual.Remove(listIndex[i]);
@@ -89,13 +89,13 @@ set { visual = value; }
 		foreach (short visualIndex in visual.Keys)
 		{
 			cVisual = visual[visualIndex];
-			if (cVisual != null && Time.time + 0.2f < cVisual.fCreateTime)
+			if (cVisual != null && Time.time + 0.2f < cVisual.m_fLastCreateTime)
 			{
-				if (cVisual.pTrailRenderer != null)
+				if (cVisual.m_aTrailRenderer != null)
 				{
-					for (int i = 0; i < cVisual.pTrailRenderer.Length; ++i)
+					for (int i = 0; i < cVisual.m_aTrailRenderer.Length; ++i)
 					{
-						cVisual.pTrailRenderer[i].enabled = true;
+						cVisual.m_aTrailRenderer[i].enabled = true;
 					}
 				}				
 			}
@@ -118,9 +118,9 @@ set { visual = value; }
 		foreach(short visualIndex in visual.Keys)
 		{
 			cVisual = visual[visualIndex];
-			if (cVisual != null && !cVisual.GetUse() && cVisual.fLastRotateTime + fTime < Time.time)
+			if (cVisual != null && !cVisual.GetUse() && cVisual.m_fLastCreateTime + fTime < Time.time)
 			{
-				cUIManager.dynamicUI.RemoveDynamicUI(cVisual.objVisual.name);
+				cUIManager.m_clUIInfo.RemoveDynamicUI(cVisual.m_fxRoot.name);
 				listIndex.Add(visualIndex);
 			}
 		}
@@ -152,8 +152,8 @@ set { visual = value; }
 			VisualIndex++;
 
 		CVisual cVisual = new CVisual();
-		cVisual.objVisual = objData;
-		cVisual.tfVisual = objData.transform;
+		cVisual.m_fxRoot = objData;
+		cVisual.m_fxTransform = objData.transform;
 		// The post-increment assigns the current VisualIndex and leaves the counter one past it
 		// for the next probe.
 		cVisual.nVisualIndex = VisualIndex++;
@@ -181,8 +181,8 @@ set { visual = value; }
 		CVisual cVisual = new CVisual();
 		// The cast assumes the loaded asset is a GameObject prefab; another asset type throws
 		// InvalidCastException here.
-		cVisual.objVisual = (GameObject)UnityEngine.Object.Instantiate(pObject, v3Position, qtRotation);
-		cVisual.tfVisual = cVisual.objVisual.transform;
+		cVisual.m_fxRoot = (GameObject)UnityEngine.Object.Instantiate(pObject, v3Position, qtRotation);
+		cVisual.m_fxTransform = cVisual.m_fxRoot.transform;
 		cVisual.nVisualIndex = VisualIndex++;
 		
 		visual.Add(cVisual.nVisualIndex, cVisual);
@@ -206,14 +206,14 @@ set { visual = value; }
 		foreach (short visualIndex in visual.Keys)
 		{
 			cVisual = visual[visualIndex];
-			if (cVisual != null && !cVisual.GetUse() && cVisual.strResourcePath == strPath && cVisual.bIsElementary == bElementary)
+			if (cVisual != null && !cVisual.GetUse() && cVisual.m_strName == strPath && cVisual.bIsElementary == bElementary)
 			{
 				// SetUseVisual also enables the object, so Init runs on an active visual.
 				SetUseVisual(visualIndex, true);
 				cVisual.Init(strPath, bUpdateAnimation, bElementary);
 				cVisual.bResourceHave = true;
-				cVisual.tfVisual.position = v3Position;
-				cVisual.tfVisual.rotation = qtRotation;
+				cVisual.m_fxTransform.position = v3Position;
+				cVisual.m_fxTransform.rotation = qtRotation;
 				return cVisual;
 			}
 		}
@@ -221,6 +221,7 @@ set { visual = value; }
 		cVisual = AddVisual(strPath, v3Position, qtRotation);
 		if (cVisual != null)
 		{
+			cVisual.bIsElementary = bElementary;
 			cVisual.Init(strPath, bUpdateAnimation, bElementary);
 			cVisual.bResourceHave = false;
 		}
@@ -245,7 +246,7 @@ set { visual = value; }
 		cVisual.Init(strPath, bIsUIObject, bElementary);
 		cVisual.SetUse(false);
 		cVisual.Enable(false, false);
-		cVisual.tfVisual.parent = objParent.transform;
+		cVisual.m_fxTransform.parent = objParent.transform;
 		return cVisual;
 	}	
 
@@ -259,7 +260,7 @@ set { visual = value; }
 		if ( !SetVisual(nVisualIndex) )
 			return false;
 		
-		UnityEngine.Object.Destroy((UnityEngine.Object)Visual.objVisual);
+		UnityEngine.Object.Destroy((UnityEngine.Object)Visual.m_fxRoot);
 		Visual.OnDestroy();
 		// Clearing the cached Visual is required, or the next SetVisual with the same index would
 		// return a destroyed entry.
@@ -366,7 +367,7 @@ set { visual = value; }
 	{
 		if (Visual != null && Visual.nVisualIndex == nVisualIndex)
 		{
-			if (Visual.objVisual == null || Visual.objVisual.gameObject == null)
+			if (Visual.m_fxRoot == null || Visual.m_fxRoot.gameObject == null)
 			{
 				return false;
 			}
@@ -379,7 +380,7 @@ set { visual = value; }
 		if (visual.ContainsKey(nVisualIndex))
 		{
 			Visual = visual[nVisualIndex];
-			if (Visual.objVisual == null || Visual.objVisual.gameObject == null)
+			if (Visual.m_fxRoot == null || Visual.m_fxRoot.gameObject == null)
 			{
 				return false;
 			}
@@ -401,15 +402,15 @@ set { visual = value; }
 		// playing and root animation.
 		try
 		{
-			Visual.animation.Play(strAnimationName);
+			Visual.m_Animation.Play(strAnimationName);
 		}
 		catch(Exception e)
 		{
 			CDefine.DebugLog(strAnimationName + ", " + e.Message);
 		}
-		Visual.listPlayAniamation.Clear();
-		Visual.listPlayAniamation.Add(strAnimationName);
-		Visual.strRootPlayAniamation = strAnimationName;
+		Visual.m_Anim.Clear();
+		Visual.m_Anim.Add(strAnimationName);
+		Visual.m_strAniName = strAnimationName;
 	}
 	
 	public void AnimationSpeed(short nVisualIndex, string strAnimationName, float fSpeed)
@@ -419,7 +420,7 @@ set { visual = value; }
 		
 		try
 		{
-			Visual.animation[strAnimationName].speed = fSpeed;
+			Visual.m_Animation[strAnimationName].speed = fSpeed;
 		}
 		catch(Exception e)
 		{
@@ -437,7 +438,7 @@ set { visual = value; }
 		
 		try
 		{
-			Visual.animation.PlayQueued(strAnimationName);
+			Visual.m_Animation.PlayQueued(strAnimationName);
 		}
 		catch(Exception e)
 		{
@@ -451,7 +452,7 @@ set { visual = value; }
 			return;
 		
 		CDefine.strCommonText = strAnimationName;
-		Visual.animation.Stop(CDefine.strCommonText);
+		Visual.m_Animation.Stop(CDefine.strCommonText);
 	}
 	
 	public bool IsAnimationInList(short nVisualIndex, string strAnimationName)
@@ -461,9 +462,9 @@ set { visual = value; }
 		
 		// Matching is by substring, so "run" also matches a recorded "run_fast".
 		CDefine.strCommonText = strAnimationName;
-		for (int i = 0; i < Visual.listPlayAniamation.Count; ++i)
+		for (int i = 0; i < Visual.m_Anim.Count; ++i)
 		{
-			if (Visual.listPlayAniamation[i].Contains(CDefine.strCommonText))
+			if (Visual.m_Anim[i].Contains(CDefine.strCommonText))
 			{
 				return true;
 			}
@@ -477,7 +478,7 @@ set { visual = value; }
 			return;
 		
 		CDefine.strCommonText = strAnimationName;
-		Visual.animation.Rewind(CDefine.strCommonText);
+		Visual.m_Animation.Rewind(CDefine.strCommonText);
 	}
 	
 	public float AnimationLength(short nVisualIndex, string strAnimationName)
@@ -488,7 +489,7 @@ set { visual = value; }
 		CDefine.strCommonText = strAnimationName;
 		// Unlike the play methods this is not guarded: an unknown clip name makes the indexer
 		// return null and throws.
-		return Visual.animation[CDefine.strCommonText].length;
+		return Visual.m_Animation[CDefine.strCommonText].length;
 	}
 	
 	#endregion ======================================== animation function ========================================
@@ -500,7 +501,7 @@ set { visual = value; }
 		if ( !SetVisual(nVisualIndex) )
 			return;
 
-		Visual.tfVisual.position = v3Position;
+		Visual.m_fxTransform.position = v3Position;
 	}
 	
 	public void SetLocalPosition(short nVisualIndex, Vector3 v3Position)
@@ -508,7 +509,7 @@ set { visual = value; }
 		if ( !SetVisual(nVisualIndex) )
 			return;
 
-		Visual.tfVisual.localPosition = v3Position;
+		Visual.m_fxTransform.localPosition = v3Position;
 	}	
 
 	public Vector3 GetLocalPosition( short nVisualIndex)
@@ -516,7 +517,7 @@ set { visual = value; }
 		if ( !SetVisual(nVisualIndex) )
 			return Vector3.zero;
 		
-		return Visual.tfVisual.localPosition;
+		return Visual.m_fxTransform.localPosition;
 	}
 	
 	public void SetPositionY(short nVisualIndex, float fPositionY)
@@ -524,10 +525,10 @@ set { visual = value; }
 		if ( !SetVisual(nVisualIndex) )
 			return;
 		
-		Vector3 v3Position = Visual.tfVisual.position;
+		Vector3 v3Position = Visual.m_fxTransform.position;
 		
 		v3Position.y = fPositionY;
-		Visual.tfVisual.position = v3Position;
+		Visual.m_fxTransform.position = v3Position;
 	}
 	
 	public Vector3 GetPosition(short nVisualIndex)
@@ -536,7 +537,7 @@ set { visual = value; }
 			return Vector3.zero;
 		
 
-		return Visual.tfVisual.position;
+		return Visual.m_fxTransform.position;
 	}
 	
 	public void SetRotation(short nVisualIndex, Vector3 v3Rotation)
@@ -545,7 +546,7 @@ set { visual = value; }
 			return;
 		
 		// This overload adds a relative Euler rotation; it does not set an absolute one.
-		Visual.tfVisual.Rotate(v3Rotation);
+		Visual.m_fxTransform.Rotate(v3Rotation);
 	}
 	
 	public void SetRotation(short nVisualIndex, Quaternion qtRotation)
@@ -553,7 +554,7 @@ set { visual = value; }
 		if ( !SetVisual(nVisualIndex) )
 			return;
 
-		Visual.tfVisual.rotation = qtRotation;
+		Visual.m_fxTransform.rotation = qtRotation;
 	}
 	
 	public Quaternion GetRotation(short nVisualIndex)
@@ -561,7 +562,7 @@ set { visual = value; }
 		if ( !SetVisual(nVisualIndex) )
 			return Quaternion.identity;
 
-		return Visual.tfVisual.rotation;
+		return Visual.m_fxTransform.rotation;
 	}
 	
 	public void ResetRotation(short nVisualIndex)
@@ -569,7 +570,7 @@ set { visual = value; }
 		if ( !SetVisual(nVisualIndex) )
 			return;
 		
-		Visual.tfVisual.rotation = Quaternion.identity;
+		Visual.m_fxTransform.rotation = Quaternion.identity;
 	}
 	
 	public void LookRotation(short nVisualIndex, Vector3 v3Position)
@@ -577,7 +578,7 @@ set { visual = value; }
 		if ( !SetVisual(nVisualIndex) )
 			return;
 		
-		LookRotation(nVisualIndex, v3Position, Visual.tfVisual.position);
+		LookRotation(nVisualIndex, v3Position, Visual.m_fxTransform.position);
 	}
 	
 	public void LookRotation(short nVisualIndex, Vector3 v3Position, Vector3 vSrc)
@@ -590,7 +591,7 @@ set { visual = value; }
 		// The rotation eases toward the target by deltaTime*7 each call. At 60 fps that is about
 		// 0.117 of the remaining angle per frame, so it must be called every frame to converge. A
 		// zero direction vector yields an identity look rotation.
-		Visual.tfVisual.rotation = Quaternion.Slerp(Visual.tfVisual.rotation, quat, Time.deltaTime * 7f);
+		Visual.m_fxTransform.rotation = Quaternion.Slerp(Visual.m_fxTransform.rotation, quat, Time.deltaTime * 7f);
 	}
 	
 	public void SetParticleScale(short nVisualIndex, float fRate)
@@ -598,26 +599,26 @@ set { visual = value; }
 		if ( !SetVisual(nVisualIndex) )
 			return;
 		
-		if (Visual.pParticleSystem != null)
+		if (Visual.m_aParticleSystem != null)
 		{
 			ParticleSystem pParticle = null;
-			for (int i = 0; i < Visual.pParticleSystem.Length; ++i)
+			for (int i = 0; i < Visual.m_aParticleSystem.Length; ++i)
 			{
-				pParticle = Visual.pParticleSystem[i];
+				pParticle = Visual.m_aParticleSystem[i];
 				if (pParticle != null)
 				{
-					if (Visual.particleOriginFactor.ContainsKey(pParticle.name))
+					if (Visual.m_dicParticleSystem.ContainsKey(pParticle.name))
 					{
 						// A rate of 0 restores the stored original start size instead of shrinking
 						// to zero. Sizes are always scaled from the stored original, never from
 						// the current value, so repeated calls do not compound.
 						if (fRate == 0)
 						{
-							pParticle.startSize = Visual.particleOriginFactor[pParticle.name].fStartSize;						
+							pParticle.startSize = Visual.m_dicParticleSystem[pParticle.name].fStartSize;						
 						}
 						else
 						{
-							pParticle.startSize = Visual.particleOriginFactor[pParticle.name].fStartSize * fRate;
+							pParticle.startSize = Visual.m_dicParticleSystem[pParticle.name].fStartSize * fRate;
 						}
 					}
 				}
@@ -630,12 +631,12 @@ set { visual = value; }
 		if ( !SetVisual(nVisualIndex) )
 			return;
 		
-		if (Visual.pParticleSystem != null)
+		if (Visual.m_aParticleSystem != null)
 		{
 			ParticleSystem pParticle = null;
-			for (int i = 0; i < Visual.pParticleSystem.Length; ++i)
+			for (int i = 0; i < Visual.m_aParticleSystem.Length; ++i)
 			{
-				pParticle = Visual.pParticleSystem[i];
+				pParticle = Visual.m_aParticleSystem[i];
 				if (pParticle != null)
 				{
 					pParticle.Clear();
@@ -650,15 +651,15 @@ set { visual = value; }
 		if ( !SetVisual(nVisualIndex) )
 			return;
 		
-		if (Visual.pParticleSystem != null)
+		if (Visual.m_aParticleSystem != null)
 		{
 			ParticleSystem pParticle = null;
-			for (int i = 0; i < Visual.pParticleSystem.Length; ++i)
+			for (int i = 0; i < Visual.m_aParticleSystem.Length; ++i)
 			{
-				pParticle = Visual.pParticleSystem[i];
-				if (pParticle != null && Visual.particleOriginFactor.ContainsKey(pParticle.name))
+				pParticle = Visual.m_aParticleSystem[i];
+				if (pParticle != null && Visual.m_dicParticleSystem.ContainsKey(pParticle.name))
 				{			
-					pParticle.startSize = Visual.particleOriginFactor[Visual.pParticleSystem[i].name].fStartSize;
+					pParticle.startSize = Visual.m_dicParticleSystem[Visual.m_aParticleSystem[i].name].fStartSize;
 				}
 			}
 		}
@@ -669,29 +670,29 @@ set { visual = value; }
 		if ( !SetVisual(nVisualIndex) )
 			return;
 		
-		if (Visual.pParticleSystem != null)
+		if (Visual.m_aParticleSystem != null)
 		{
 			ParticleSystem pParticle = null;
-			for (int i = 0; i < Visual.pParticleSystem.Length; ++i)
+			for (int i = 0; i < Visual.m_aParticleSystem.Length; ++i)
 			{
-				pParticle = Visual.pParticleSystem[i];
-				if (pParticle != null && Visual.particleOriginFactor.ContainsKey(pParticle.name))
+				pParticle = Visual.m_aParticleSystem[i];
+				if (pParticle != null && Visual.m_dicParticleSystem.ContainsKey(pParticle.name))
 				{
 					// Only emitters above 1 per second are halved. Example: 20 becomes 10. Trails
 					// are disabled as well, and UpdateTrailRenderer may re-enable them.
-					if (1.0f < Visual.particleOriginFactor[pParticle.name].fEmission)
+					if (1.0f < Visual.m_dicParticleSystem[pParticle.name].fEmissionRate)
 					{
-						pParticle.emissionRate = Visual.particleOriginFactor[pParticle.name].fEmission * 0.5f;
+						pParticle.emissionRate = Visual.m_dicParticleSystem[pParticle.name].fEmissionRate * 0.5f;
 					}
 				}
 			}
 		}
-		if (Visual.pTrailRenderer != null)
+		if (Visual.m_aTrailRenderer != null)
 		{
 			TrailRenderer rnTrail = null;
-			for (int i = 0; i < Visual.pTrailRenderer.Length; ++i)
+			for (int i = 0; i < Visual.m_aTrailRenderer.Length; ++i)
 			{
-				rnTrail = Visual.pTrailRenderer[i];
+				rnTrail = Visual.m_aTrailRenderer[i];
 				if (rnTrail != null)
 				{
 					rnTrail.enabled = false;
@@ -706,12 +707,12 @@ set { visual = value; }
 			return 0.0f;
 		
 		float fDuration = 0.0f;
-		if (Visual.pParticleSystem != null)
+		if (Visual.m_aParticleSystem != null)
 		{
 			ParticleSystem pParticle = null;
-			for (int i=0; i<Visual.pParticleSystem.Length; ++i)
+			for (int i=0; i<Visual.m_aParticleSystem.Length; ++i)
 			{
-				pParticle = Visual.pParticleSystem[i];
+				pParticle = Visual.m_aParticleSystem[i];
 				// Returns the longest startDelay + duration among the systems. Example: delay 0.5
 				// with duration 2 beats delay 0 with duration 2.2, giving 2.5.
 				if (pParticle != null && fDuration < pParticle.startDelay + pParticle.duration)
@@ -728,7 +729,7 @@ set { visual = value; }
 		if ( !SetVisual(nVisualIndex) )
 			return;
 
-		Visual.tfVisual.localScale = v3Scale;
+		Visual.m_fxTransform.localScale = v3Scale;
 	}
 	
 	public void SetScale(short nVisualIndex, float fScale)
@@ -739,7 +740,7 @@ set { visual = value; }
 		// Writes to the shared CDefine.v3TempScale; the value is copied into localScale, since
 		// Vector3 is a struct.
 		CDefine.v3TempScale.x = CDefine.v3TempScale.y = CDefine.v3TempScale.z = fScale;
-		Visual.tfVisual.localScale = CDefine.v3TempScale;
+		Visual.m_fxTransform.localScale = CDefine.v3TempScale;
 	}
 	
 	public void EnableCollider(short nVisualIndex, bool bEnable)
@@ -747,7 +748,7 @@ set { visual = value; }
 		if ( !SetVisual(nVisualIndex) )
 			return;
 		
-		CCollisionProcess[] pCP = Visual.objVisual.GetComponentsInChildren<CCollisionProcess>(true);
+		CCollisionProcess[] pCP = Visual.m_fxRoot.GetComponentsInChildren<CCollisionProcess>(true);
 		foreach (CCollisionProcess pIter in pCP)
 			pIter.GetComponent<Collider>().enabled = (bEnable);
 	}
@@ -757,7 +758,7 @@ set { visual = value; }
 		if ( !SetVisual(nVisualIndex) )
 			return;
 
-		Visual.objVisual.SetActive(bActive);
+		Visual.m_fxRoot.SetActive(bActive);
 	}
 	
 	public bool GetActive(short nVisualIndex)
@@ -765,7 +766,7 @@ set { visual = value; }
 		if ( !SetVisual(nVisualIndex) )
 			return false;
 
-		return Visual.objVisual.gameObject.activeInHierarchy;
+		return Visual.m_fxRoot.gameObject.activeInHierarchy;
 	}
 	
 	public bool IsRendererEnable(short nVisualIndex)
@@ -773,15 +774,15 @@ set { visual = value; }
 		if ( !SetVisual(nVisualIndex) )
 			return false;
 		
-		if (Visual.objVisual.GetComponent<Renderer>())
+		if (Visual.m_fxRoot.GetComponent<Renderer>())
 		{
-			return Visual.objVisual.GetComponent<Renderer>().enabled;
+			return Visual.m_fxRoot.GetComponent<Renderer>().enabled;
 		}
 		else
 		{
-			if(Visual.rdSkinnedMeshRenderer != null)
+			if(Visual.m_SkinnedMeshRenderers != null)
 			{
-				foreach (SkinnedMeshRenderer skinnedMesh in Visual.rdSkinnedMeshRenderer)
+				foreach (SkinnedMeshRenderer skinnedMesh in Visual.m_SkinnedMeshRenderers)
 				{
 					// The first skinned mesh not named "arrow" decides the result.
 					if (null != skinnedMesh && skinnedMesh.name != "arrow")
@@ -799,18 +800,18 @@ set { visual = value; }
 		if ( !SetVisual(nVisualIndex) )
 			return;
 		
-		if (Visual.objVisual.GetComponent<Renderer>())
+		if (Visual.m_fxRoot.GetComponent<Renderer>())
 		{
-			Visual.objVisual.GetComponent<Renderer>().enabled = (bUse);
+			Visual.m_fxRoot.GetComponent<Renderer>().enabled = (bUse);
 		}
 		// skinned mesh renderer
-		if(Visual.rdSkinnedMeshRenderer != null)
+		if(Visual.m_SkinnedMeshRenderers != null)
 		{
-			for (int i = 0; i < Visual.rdSkinnedMeshRenderer.Length; ++i)
+			for (int i = 0; i < Visual.m_SkinnedMeshRenderers.Length; ++i)
 			{
-				if(Visual.rdSkinnedMeshRenderer[i] != null)
+				if(Visual.m_SkinnedMeshRenderers[i] != null)
 				{
-					Visual.rdSkinnedMeshRenderer[i].GetComponent<Renderer>().enabled = (bUse);
+					Visual.m_SkinnedMeshRenderers[i].GetComponent<Renderer>().enabled = (bUse);
 				}
 			}
 		}
@@ -823,13 +824,13 @@ set { visual = value; }
 			return;
 		
 		// skinned mesh renderer
-		if(Visual.rdSkinnedMeshRenderer != null)
+		if(Visual.m_SkinnedMeshRenderers != null)
 		{
-			for (int i = 0; i < Visual.rdSkinnedMeshRenderer.Length; ++i)
+			for (int i = 0; i < Visual.m_SkinnedMeshRenderers.Length; ++i)
 			{
-				if(Visual.rdSkinnedMeshRenderer[i] != null && Visual.rdSkinnedMeshRenderer[i].transform.name == strName)
+				if(Visual.m_SkinnedMeshRenderers[i] != null && Visual.m_SkinnedMeshRenderers[i].transform.name == strName)
 				{
-					Visual.rdSkinnedMeshRenderer[i].GetComponent<Renderer>().enabled = (bUse);
+					Visual.m_SkinnedMeshRenderers[i].GetComponent<Renderer>().enabled = (bUse);
 					break;
 				}
 			}
@@ -843,39 +844,39 @@ set { visual = value; }
 		if (!SetVisual(nVisualIndex))
 			return;
 
-		if (Visual.Texture2d == null)
+		if (Visual.m_dicTextureAnimations == null)
 			return;
 
-		if (Visual.rdSkinnedMeshRenderer != null)
+		if (Visual.m_SkinnedMeshRenderers != null)
 		{
-			for (int i = 0; i < Visual.rdSkinnedMeshRenderer.Length; ++i)
+			for (int i = 0; i < Visual.m_SkinnedMeshRenderers.Length; ++i)
 			{
-				if (Visual.rdSkinnedMeshRenderer[i] != null && Visual.Texture2d.ContainsKey(Visual.rdSkinnedMeshRenderer[i].name))
+				if (Visual.m_SkinnedMeshRenderers[i] != null && Visual.m_dicTextureAnimations.ContainsKey(Visual.m_SkinnedMeshRenderers[i].name))
 				{
-					string strPartName = Visual.rdSkinnedMeshRenderer[i].name;
-					if ( Visual.rdSkinnedMeshRenderer[i].materials != null )
+					string strPartName = Visual.m_SkinnedMeshRenderers[i].name;
+					if ( Visual.m_SkinnedMeshRenderers[i].materials != null )
 					{
-						for ( int j=0; j<Visual.rdSkinnedMeshRenderer[i].materials.Length; ++j )
+						for ( int j=0; j<Visual.m_SkinnedMeshRenderers[i].materials.Length; ++j )
 						{
 							Texture tex = null;
 							// Originals are matched by material slot; a slot with no saved texture
 							// is left as it is. The saved list is cleared afterwards, so a second
 							// restore does nothing.
-							if (j < Visual.Texture2d[strPartName].Count)
+							if (j < Visual.m_dicTextureAnimations[strPartName].Count)
 							{
-								tex = Visual.Texture2d[strPartName][j];
+								tex = Visual.m_dicTextureAnimations[strPartName][j];
 							}
 
 							if (tex == null)
 								continue;
 							
-							Visual.rdSkinnedMeshRenderer[i].materials[j].SetTexture("_MainTex", tex);
+							Visual.m_SkinnedMeshRenderers[i].materials[j].SetTexture("_MainTex", tex);
 						}
 					}
 				}
 			}
 		}
-		Visual.Texture2d.Clear();
+		Visual.m_dicTextureAnimations.Clear();
 	}
 
 	public void SetMonsterPartTexture(short nVisualIndex, Dictionary<string, List<string>> dicTextureList)
@@ -888,23 +889,23 @@ set { visual = value; }
 
 		// The originals store is replaced on each call, so calling twice before restoring loses
 		// the first originals.
-		Visual.Texture2d = new Dictionary<string, List<Texture>>();
+		Visual.m_dicTextureAnimations = new Dictionary<string, List<Texture>>();
 
-		if (Visual.rdSkinnedMeshRenderer != null)
+		if (Visual.m_SkinnedMeshRenderers != null)
 		{
-			for (int i = 0; i < Visual.rdSkinnedMeshRenderer.Length; ++i)
+			for (int i = 0; i < Visual.m_SkinnedMeshRenderers.Length; ++i)
 			{
-				if (Visual.rdSkinnedMeshRenderer[i] != null )
+				if (Visual.m_SkinnedMeshRenderers[i] != null )
 				{
-					if (Visual.rdSkinnedMeshRenderer[i].name == "FX_blackshadow")
+					if (Visual.m_SkinnedMeshRenderers[i].name == "FX_blackshadow")
 						continue;
 					
-					if (dicTextureList.ContainsKey(Visual.rdSkinnedMeshRenderer[i].name))
+					if (dicTextureList.ContainsKey(Visual.m_SkinnedMeshRenderers[i].name))
 					{
-						string strPartName = Visual.rdSkinnedMeshRenderer[i].name;
-						if ( Visual.rdSkinnedMeshRenderer[i].materials != null )
+						string strPartName = Visual.m_SkinnedMeshRenderers[i].name;
+						if ( Visual.m_SkinnedMeshRenderers[i].materials != null )
 						{
-							for ( int j=0; j<Visual.rdSkinnedMeshRenderer[i].materials.Length; ++j )
+							for ( int j=0; j<Visual.m_SkinnedMeshRenderers[i].materials.Length; ++j )
 							{
 								string strTextureResPath = string.Empty;
 								if (j < dicTextureList[strPartName].Count)
@@ -923,21 +924,21 @@ set { visual = value; }
 
 								if (tTexture != null)
 								{
-									if (!Visual.Texture2d.ContainsKey(strPartName))
+									if (!Visual.m_dicTextureAnimations.ContainsKey(strPartName))
 									{
-										Visual.Texture2d.Add(strPartName, new List<Texture>());
+										Visual.m_dicTextureAnimations.Add(strPartName, new List<Texture>());
 									}
 							
 									// The original texture is recorded only once per slot, before
 									// the first overwrite. Skipped slots do not add entries, so
 									// later slots can shift to lower list positions than their
 									// material index.
-									if(Visual.Texture2d[strPartName].Count <= j)
+									if(Visual.m_dicTextureAnimations[strPartName].Count <= j)
 									{
-										Visual.Texture2d[strPartName].Add(Visual.rdSkinnedMeshRenderer[i].materials[j].GetTexture("_MainTex"));
+										Visual.m_dicTextureAnimations[strPartName].Add(Visual.m_SkinnedMeshRenderers[i].materials[j].GetTexture("_MainTex"));
 									}
 									
-									Visual.rdSkinnedMeshRenderer[i].materials[j].SetTexture("_MainTex", tTexture);
+									Visual.m_SkinnedMeshRenderers[i].materials[j].SetTexture("_MainTex", tTexture);
 								}
 							}
 						}
@@ -974,33 +975,33 @@ set { visual = value; }
 			Visual.uLookSlaveSet.fAlpha = fAlpha;
 		}
 
-		if(Visual.rdSkinnedMeshRenderer != null)
+		if(Visual.m_SkinnedMeshRenderers != null)
 		{
-			for (int i = 0; i < Visual.rdSkinnedMeshRenderer.Length; ++i)
+			for (int i = 0; i < Visual.m_SkinnedMeshRenderers.Length; ++i)
 			{
-				if (Visual.rdSkinnedMeshRenderer[i] != null && Visual.rdSkinnedMeshRenderer[i].materials != null)
+				if (Visual.m_SkinnedMeshRenderers[i] != null && Visual.m_SkinnedMeshRenderers[i].materials != null)
 				{
-					for ( int j=0; j<Visual.rdSkinnedMeshRenderer[i].materials.Length; ++j )
+					for ( int j=0; j<Visual.m_SkinnedMeshRenderers[i].materials.Length; ++j )
 					{
 						if (fAlpha == 1.0f)
 						{
 							// Alpha 1 reloads each material's original shader by material name, so
 							// every name must be a key in dicOriginalMaterialShader or the lookup
 							// throws. Any other alpha switches to a transparent shader.
-							Visual.rdSkinnedMeshRenderer[i].materials[j].shader = (Shader)ResourceSwitcher.Load(Visual.dicOriginalMaterialShader[Visual.rdSkinnedMeshRenderer[i].materials[j].name], typeof(Shader));
+							Visual.m_SkinnedMeshRenderers[i].materials[j].shader = (Shader)ResourceSwitcher.Load(Visual.m_dicShader[Visual.m_SkinnedMeshRenderers[i].materials[j].name], typeof(Shader));
 						}
 						else
 						{
-							Visual.rdSkinnedMeshRenderer[i].materials[j].shader = (Shader)ResourceSwitcher.Load("Transparent/Diffuse", typeof(Shader));
+							Visual.m_SkinnedMeshRenderers[i].materials[j].shader = (Shader)ResourceSwitcher.Load("Transparent/Diffuse", typeof(Shader));
 						}
 						
-						if (Visual.rdSkinnedMeshRenderer[i].materials[j].HasProperty(strProperties))
+						if (Visual.m_SkinnedMeshRenderers[i].materials[j].HasProperty(strProperties))
 						{
-							Color color = Visual.rdSkinnedMeshRenderer[i].materials[j].GetColor(strProperties);
+							Color color = Visual.m_SkinnedMeshRenderers[i].materials[j].GetColor(strProperties);
 
 							if (fAlpha != 1.0f &&
-							    (Visual.rdSkinnedMeshRenderer[i].materials[j].name.Contains("body") ||
-							 	Visual.rdSkinnedMeshRenderer[i].materials[j].name.Contains("Body") ))
+							    (Visual.m_SkinnedMeshRenderers[i].materials[j].name.Contains("body") ||
+							 	Visual.m_SkinnedMeshRenderers[i].materials[j].name.Contains("Body") ))
 							{
 								// Materials whose names contain "body" or "Body" get half the
 								// alpha while fading. Example: 0.6 becomes 0.3.
@@ -1010,7 +1011,7 @@ set { visual = value; }
 							{
 								color.a = fAlpha;
 							}							
-							Visual.rdSkinnedMeshRenderer[i].materials[j].SetColor(strProperties, color);
+							Visual.m_SkinnedMeshRenderers[i].materials[j].SetColor(strProperties, color);
 						}						
 					}
 				}
@@ -1023,30 +1024,30 @@ set { visual = value; }
 		if ( !SetVisual(nVisualIndex) )
 			return;
 		
-		if(Visual.rdSkinnedMeshRenderer != null)
+		if(Visual.m_SkinnedMeshRenderers != null)
 		{
-			for (int i = 0; i < Visual.rdSkinnedMeshRenderer.Length; ++i)
+			for (int i = 0; i < Visual.m_SkinnedMeshRenderers.Length; ++i)
 			{
-				if (Visual.rdSkinnedMeshRenderer[i] != null && Visual.rdSkinnedMeshRenderer[i].materials != null)
+				if (Visual.m_SkinnedMeshRenderers[i] != null && Visual.m_SkinnedMeshRenderers[i].materials != null)
 				{
-					for ( int j=0; j<Visual.rdSkinnedMeshRenderer[i].materials.Length; ++j )
+					for ( int j=0; j<Visual.m_SkinnedMeshRenderers[i].materials.Length; ++j )
 					{							
-						if (Visual.rdSkinnedMeshRenderer[i].materials[j].name.Contains(strSearchName))
+						if (Visual.m_SkinnedMeshRenderers[i].materials[j].name.Contains(strSearchName))
 						{
 							if (fAlpha == 1.0f)
 							{
-								Visual.rdSkinnedMeshRenderer[i].materials[j].shader = (Shader)ResourceSwitcher.Load(Visual.dicOriginalMaterialShader[Visual.rdSkinnedMeshRenderer[i].materials[j].name], typeof(Shader));
+								Visual.m_SkinnedMeshRenderers[i].materials[j].shader = (Shader)ResourceSwitcher.Load(Visual.m_dicShader[Visual.m_SkinnedMeshRenderers[i].materials[j].name], typeof(Shader));
 							}
 							else
 							{
-								Visual.rdSkinnedMeshRenderer[i].materials[j].shader = (Shader)ResourceSwitcher.Load("Transparent/Diffuse", typeof(Shader));
+								Visual.m_SkinnedMeshRenderers[i].materials[j].shader = (Shader)ResourceSwitcher.Load("Transparent/Diffuse", typeof(Shader));
 							}
 							
-							if (Visual.rdSkinnedMeshRenderer[i].materials[j].HasProperty(strProperties))
+							if (Visual.m_SkinnedMeshRenderers[i].materials[j].HasProperty(strProperties))
 							{
-								Color color = Visual.rdSkinnedMeshRenderer[i].materials[j].GetColor(strProperties);
+								Color color = Visual.m_SkinnedMeshRenderers[i].materials[j].GetColor(strProperties);
 								color.a = fAlpha;
-								Visual.rdSkinnedMeshRenderer[i].materials[j].SetColor(strProperties, color);
+								Visual.m_SkinnedMeshRenderers[i].materials[j].SetColor(strProperties, color);
 							}
 							// Only the first material whose name contains strSearchName is
 							// changed.
@@ -1063,20 +1064,20 @@ set { visual = value; }
 		if ( !SetVisual(nVisualIndex) )
 			return;
 
-		if(Visual.rdSkinnedMeshRenderer != null)
+		if(Visual.m_SkinnedMeshRenderers != null)
 		{
-			for (int i = 0; i < Visual.rdSkinnedMeshRenderer.Length; ++i)
+			for (int i = 0; i < Visual.m_SkinnedMeshRenderers.Length; ++i)
 			{
-				if (Visual.rdSkinnedMeshRenderer[i] != null)
+				if (Visual.m_SkinnedMeshRenderers[i] != null)
 				{
-					if (Visual.rdSkinnedMeshRenderer[i].name == "FX_blackshadow")
+					if (Visual.m_SkinnedMeshRenderers[i].name == "FX_blackshadow")
 						continue;		
 
-					if(Visual.rdSkinnedMeshRenderer[i].materials != null)
+					if(Visual.m_SkinnedMeshRenderers[i].materials != null)
 					{
-						for ( int j=0; j<Visual.rdSkinnedMeshRenderer[i].materials.Length; ++j )
+						for ( int j=0; j<Visual.m_SkinnedMeshRenderers[i].materials.Length; ++j )
 						{
-							Visual.rdSkinnedMeshRenderer[i].materials[j].shader = (Shader)ResourceSwitcher.Load(strShader, typeof(Shader));
+							Visual.m_SkinnedMeshRenderers[i].materials[j].shader = (Shader)ResourceSwitcher.Load(strShader, typeof(Shader));
 						}						
 					}
 				}
@@ -1089,22 +1090,22 @@ set { visual = value; }
 		if ( !SetVisual(nVisualIndex) )
 			return Color.white;
 		
-		if(Visual.rdSkinnedMeshRenderer != null)
+		if(Visual.m_SkinnedMeshRenderers != null)
 		{
-			for (int i = 0; i < Visual.rdSkinnedMeshRenderer.Length; ++i)
+			for (int i = 0; i < Visual.m_SkinnedMeshRenderers.Length; ++i)
 			{
-				if (Visual.rdSkinnedMeshRenderer[i] != null)
+				if (Visual.m_SkinnedMeshRenderers[i] != null)
 				{
-					if (Visual.rdSkinnedMeshRenderer[i].name == "FX_blackshadow")
+					if (Visual.m_SkinnedMeshRenderers[i].name == "FX_blackshadow")
 						continue;		
 					
-					if(Visual.rdSkinnedMeshRenderer[i].materials != null)
+					if(Visual.m_SkinnedMeshRenderers[i].materials != null)
 					{
-						for ( int j=0; j<Visual.rdSkinnedMeshRenderer[i].materials.Length; ++j )
+						for ( int j=0; j<Visual.m_SkinnedMeshRenderers[i].materials.Length; ++j )
 						{
-							if (Visual.rdSkinnedMeshRenderer[i].materials[j].HasProperty(strProperty))
+							if (Visual.m_SkinnedMeshRenderers[i].materials[j].HasProperty(strProperty))
 							{
-								return Visual.rdSkinnedMeshRenderer[i].materials[j].GetColor(strProperty);
+								return Visual.m_SkinnedMeshRenderers[i].materials[j].GetColor(strProperty);
 							}
 						}						
 					}
@@ -1118,36 +1119,36 @@ set { visual = value; }
 		if ( !SetVisual(nVisualIndex) )
 			return;
 		
-		if(Visual.rdSkinnedMeshRenderer != null)
+		if(Visual.m_SkinnedMeshRenderers != null)
 		{
-			for (int i = 0; i < Visual.rdSkinnedMeshRenderer.Length; ++i)
+			for (int i = 0; i < Visual.m_SkinnedMeshRenderers.Length; ++i)
 			{
-				if (Visual.rdSkinnedMeshRenderer[i] != null)
+				if (Visual.m_SkinnedMeshRenderers[i] != null)
 				{
-					if (Visual.rdSkinnedMeshRenderer[i].name == "FX_blackshadow")
+					if (Visual.m_SkinnedMeshRenderers[i].name == "FX_blackshadow")
 						continue;
 					
-					if(Visual.rdSkinnedMeshRenderer[i].materials != null)
+					if(Visual.m_SkinnedMeshRenderers[i].materials != null)
 					{
-						for ( int j=0; j<Visual.rdSkinnedMeshRenderer[i].materials.Length; ++j )
+						for ( int j=0; j<Visual.m_SkinnedMeshRenderers[i].materials.Length; ++j )
 						{
 							// The shader is swapped before the properties are checked, so
 							// HasProperty tests against the new shader.
-							Visual.rdSkinnedMeshRenderer[i].materials[j].shader = (Shader)ResourceSwitcher.Load(strShader, typeof(Shader));
+							Visual.m_SkinnedMeshRenderers[i].materials[j].shader = (Shader)ResourceSwitcher.Load(strShader, typeof(Shader));
 							
-							if (Visual.rdSkinnedMeshRenderer[i].materials[j].HasProperty(strProperty))
+							if (Visual.m_SkinnedMeshRenderers[i].materials[j].HasProperty(strProperty))
 							{
-								Visual.rdSkinnedMeshRenderer[i].materials[j].SetColor(strProperty, hdrColor);
+								Visual.m_SkinnedMeshRenderers[i].materials[j].SetColor(strProperty, hdrColor);
 							}
 							
-							if (Visual.rdSkinnedMeshRenderer[i].materials[j].HasProperty(strProperty1))
+							if (Visual.m_SkinnedMeshRenderers[i].materials[j].HasProperty(strProperty1))
 							{
-								Visual.rdSkinnedMeshRenderer[i].materials[j].SetColor(strProperty1, hdrColor1);
+								Visual.m_SkinnedMeshRenderers[i].materials[j].SetColor(strProperty1, hdrColor1);
 							}
 							
-							if (Visual.rdSkinnedMeshRenderer[i].materials[j].HasProperty(strProperty2))
+							if (Visual.m_SkinnedMeshRenderers[i].materials[j].HasProperty(strProperty2))
 							{
-								Visual.rdSkinnedMeshRenderer[i].materials[j].SetFloat(strProperty2, strValue);
+								Visual.m_SkinnedMeshRenderers[i].materials[j].SetFloat(strProperty2, strValue);
 							}
 						}
 					}
@@ -1167,23 +1168,23 @@ set { visual = value; }
 			Visual.uLookSlaveSet.fAlpha = 1.0f;
 		}
 		
-		if(Visual.rdSkinnedMeshRenderer != null)
+		if(Visual.m_SkinnedMeshRenderers != null)
 		{
-			for (int i = 0; i < Visual.rdSkinnedMeshRenderer.Length; ++i)
+			for (int i = 0; i < Visual.m_SkinnedMeshRenderers.Length; ++i)
 			{
-				if (Visual.rdSkinnedMeshRenderer[i] != null)
+				if (Visual.m_SkinnedMeshRenderers[i] != null)
 				{
-					if (Visual.rdSkinnedMeshRenderer[i].name == "FX_blackshadow")
+					if (Visual.m_SkinnedMeshRenderers[i].name == "FX_blackshadow")
 						continue;
 
-					if(Visual.rdSkinnedMeshRenderer[i].materials != null)
+					if(Visual.m_SkinnedMeshRenderers[i].materials != null)
 					{
-						for ( int j=0; j<Visual.rdSkinnedMeshRenderer[i].materials.Length; ++j )
+						for ( int j=0; j<Visual.m_SkinnedMeshRenderers[i].materials.Length; ++j )
 						{
-							Visual.rdSkinnedMeshRenderer[i].materials[j].shader = (Shader)ResourceSwitcher.Load(Visual.dicOriginalMaterialShader[Visual.rdSkinnedMeshRenderer[i].materials[j].name], typeof(Shader));
+							Visual.m_SkinnedMeshRenderers[i].materials[j].shader = (Shader)ResourceSwitcher.Load(Visual.m_dicShader[Visual.m_SkinnedMeshRenderers[i].materials[j].name], typeof(Shader));
 							// Restoring also resets _Color to white and alpha to 1, which clears
 							// any tint set earlier.
-							Visual.rdSkinnedMeshRenderer[i].materials[j].SetColor("_Color", Color.white);
+							Visual.m_SkinnedMeshRenderers[i].materials[j].SetColor("_Color", Color.white);
 						}
 					}
 				}
@@ -1199,19 +1200,19 @@ set { visual = value; }
 		}
 
 		// skinned mesh renderer
-		if (Visual.rdSkinnedMeshRenderer != null)
+		if (Visual.m_SkinnedMeshRenderers != null)
 		{
-			for (int i = 0; i < Visual.rdSkinnedMeshRenderer.Length; ++i)
+			for (int i = 0; i < Visual.m_SkinnedMeshRenderers.Length; ++i)
 			{
-				if (Visual.rdSkinnedMeshRenderer[i] != null)
+				if (Visual.m_SkinnedMeshRenderers[i] != null)
 				{
-					if (Visual.rdSkinnedMeshRenderer[i].materials != null)
+					if (Visual.m_SkinnedMeshRenderers[i].materials != null)
 					{
-						for (int j = 0; j < Visual.rdSkinnedMeshRenderer[i].materials.Length; ++j)
+						for (int j = 0; j < Visual.m_SkinnedMeshRenderers[i].materials.Length; ++j)
 						{
-							if (Visual.rdSkinnedMeshRenderer[i].materials[j] != null)
+							if (Visual.m_SkinnedMeshRenderers[i].materials[j] != null)
 							{
-								return Visual.rdSkinnedMeshRenderer[i].materials[j].shader.name;
+								return Visual.m_SkinnedMeshRenderers[i].materials[j].shader.name;
 							}							
 						}
 					}
@@ -1237,29 +1238,29 @@ set { visual = value; }
 
 		// Found bones are cached in dictionaryBone so later attaches skip the hierarchy search.
 		// The target is snapped to the bone with identity local rotation and unit scale.
-		if (This.dictionaryBone.ContainsKey(strTargetName))
+		if (This.m_dicSocket.ContainsKey(strTargetName))
 		{
-			Target.tfVisual.parent = This.dictionaryBone[strTargetName];
-			Target.tfVisual.localPosition = Vector3.zero;
-			Target.tfVisual.localRotation = Quaternion.identity;
-			Target.tfVisual.localScale = Vector3.one;
+			Target.m_fxTransform.parent = This.m_dicSocket[strTargetName];
+			Target.m_fxTransform.localPosition = Vector3.zero;
+			Target.m_fxTransform.localRotation = Quaternion.identity;
+			Target.m_fxTransform.localScale = Vector3.one;
 			return true;
 		}
 
 		// Unlike the Bip helpers, matching here is by exact name.
-		Transform[] pFindTr = This.objVisual.GetComponentsInChildren<Transform>(true);
+		Transform[] pFindTr = This.m_fxRoot.GetComponentsInChildren<Transform>(true);
 		foreach (Transform tr in pFindTr)
 		{
 			if (tr.name == strTargetName)
 			{
-				if (!This.dictionaryBone.ContainsKey(tr.name))
+				if (!This.m_dicSocket.ContainsKey(tr.name))
 				{
-					This.dictionaryBone.Add(tr.name, tr);
+					This.m_dicSocket.Add(tr.name, tr);
 				}
-				Target.tfVisual.parent = This.dictionaryBone[strTargetName];
-				Target.tfVisual.localPosition = Vector3.zero;
-				Target.tfVisual.localRotation = Quaternion.identity;
-				Target.tfVisual.localScale = Vector3.one;
+				Target.m_fxTransform.parent = This.m_dicSocket[strTargetName];
+				Target.m_fxTransform.localPosition = Vector3.zero;
+				Target.m_fxTransform.localRotation = Quaternion.identity;
+				Target.m_fxTransform.localScale = Vector3.one;
 				return true;
 			}
 		}
@@ -1274,7 +1275,7 @@ set { visual = value; }
 			return false;
 		}
 
-		This.tfVisual.parent = null;
+		This.m_fxTransform.parent = null;
 		return true;
 	}
 	
@@ -1283,12 +1284,12 @@ set { visual = value; }
 		if ( !SetVisual(nVisualIndex) )
 			return Vector3.zero;
 
-	 	if ((Visual.dictionaryBone != null) && Visual.dictionaryBone.ContainsKey(strBipName))
+	 	if ((Visual.m_dicSocket != null) && Visual.m_dicSocket.ContainsKey(strBipName))
 		{
-			return Visual.dictionaryBone[strBipName].position;
+			return Visual.m_dicSocket[strBipName].position;
 		}
 
-		Transform[] pFindTr = Visual.objVisual.GetComponentsInChildren<Transform>(true);
+		Transform[] pFindTr = Visual.m_fxRoot.GetComponentsInChildren<Transform>(true);
 		foreach (Transform tr in pFindTr)
 		{
 			if (tr.name.Contains(strBipName))
@@ -1306,12 +1307,12 @@ set { visual = value; }
 
 		// Bone lookup by substring: every transform whose name contains strBipName is moved, not
 		// just the first.
-		if ((Visual.dictionaryBone != null) && Visual.dictionaryBone.ContainsKey(strBipName))
+		if ((Visual.m_dicSocket != null) && Visual.m_dicSocket.ContainsKey(strBipName))
 		{
-			Visual.dictionaryBone[strBipName].position = v3Position;
+			Visual.m_dicSocket[strBipName].position = v3Position;
 		}
 		
-		Transform[] pFindTr = Visual.objVisual.GetComponentsInChildren<Transform>(true);
+		Transform[] pFindTr = Visual.m_fxRoot.GetComponentsInChildren<Transform>(true);
 		foreach (Transform tr in pFindTr)
 		{
 			if (tr.name.Contains(strBipName))
@@ -1327,9 +1328,9 @@ set { visual = value; }
 			return Vector3.zero;
 		
 		// No null check on dictionaryBone here, unlike the other Bip methods.
-		if (Visual.dictionaryBone.ContainsKey(strBipName))
+		if (Visual.m_dicSocket.ContainsKey(strBipName))
 		{
-			Vector3 v3Rotation = Visual.dictionaryBone[strBipName].rotation.eulerAngles;
+			Vector3 v3Rotation = Visual.m_dicSocket[strBipName].rotation.eulerAngles;
 			return v3Rotation;
 		}
 		return Vector3.zero;
@@ -1341,7 +1342,7 @@ set { visual = value; }
 		if ( !SetVisual(nVisualIndex) )
 			return null;
 		
-		return Visual.tfVisual.parent;
+		return Visual.m_fxTransform.parent;
 	}
 
 	public void SetProjectorOthographicSize(short nVisualIndex, float fValue)
@@ -1349,10 +1350,10 @@ set { visual = value; }
 		if ( !SetVisual(nVisualIndex) )
 			return;
 		
-		if (Visual.pProjector == null)
+		if (Visual.m_Projector == null)
 			return;
 
-		Visual.pProjector.orthographicSize = fValue;
+		Visual.m_Projector.orthographicSize = fValue;
 	}
 	
 	#endregion ======================================== transform function ========================================

@@ -60,7 +60,7 @@ public class GCMManager : MonoBehaviour
         // The last three strings are the receiving GameObject name and the success and error
         // method names. Renaming the object or either method stops the results from being
         // delivered.
-        _jclass.CallStatic("requestPushService", AndroidManager.GetThis.Context, 
+        _jclass.CallStatic("requestPushService", AndroidManager.Instance.currentActivity, 
             "YOUR_GCM_SENDER_ID", 
             "데몽헌터",
             "GCMManager",
@@ -73,7 +73,7 @@ public class GCMManager : MonoBehaviour
     {
         AndroidJavaClass _jclass = new AndroidJavaClass("com.calmetro.common.GCMHandler");
 
-        _jclass.CallStatic("saveSetting", AndroidManager.GetThis.Context, strKey, strValue);
+        _jclass.CallStatic("saveSetting", AndroidManager.Instance.currentActivity, strKey, strValue);
     }
 
     private void RegistrationSucceed(string p_DeviceToken)

@@ -25,9 +25,15 @@ public abstract class CMapCondition
 	public int miInteger;
 	public int miKillCount;
 	public bool mbAndCondition;
-	public List< int > mvActionIndex;
+	public List< int > mvActionIndex = new List<int>();
 	public int miActionCheckCount;
 	protected e_Condition meCondition;
+	public int m_iIdx;
+	public int m_iRound;
+	public string m_Progress = string.Empty;
+	public int m_iProcressCode;
+	public List<int> m_lstFirstCondi;
+	public bool m_bIsExcute;
 	public abstract bool Condition( CGameMain rCGameMain );
 	                                         
 	protected CMapCondition() 
@@ -144,7 +150,7 @@ public class CMapConTime : CMapCondition
 
 	public override bool Condition( CGameMain rCGameMain ) {
 		// Also records in stage info whether the time has passed, as a side effect of polling.
-		CSingleton<CClient>.Instance.mcStageInfo.mbClearTime = mfStartTime < rCGameMain.GameTime();
+		CSingleton<CClient>.Instance.m_Game.mbClearTime = mfStartTime < rCGameMain.GameTime();
 		return mfStartTime < rCGameMain.GameTime();
 	}
 	
@@ -203,7 +209,7 @@ public class CMapConPlace : CMapCondition
 		stMapRegen stRegenData = rMapManager.GetMapRegen(mkPlaceName);
 
 		// An unknown place name yields no position name and counts as not met.
-		if(stRegenData.msPosName == null || stRegenData.msPosName == string.Empty) {
+		if(stRegenData.regenId == null || stRegenData.regenId == string.Empty) {
 			return false;
 		}
 		
@@ -215,21 +221,21 @@ public class CMapConPlace : CMapCondition
 			rUnit = vCardUnit[i];
 			
 			if(rUnit == null) continue;
-			if(rUnit.mcOrder == null) continue;
+			if(rUnit.move == null) continue;
 			
 			// In AND mode any one unit inside a square of its stopping distance around the place
 			// meets the condition.
 			if(mbAndCondition) {
-				if(rUnit.mcOrder.mkPosition.x >= stRegenData.mkPosition.x - rUnit.GetStoppingDistance() && rUnit.mcOrder.mkPosition.x <= stRegenData.mkPosition.x + rUnit.GetStoppingDistance() &&
-				rUnit.mcOrder.mkPosition.z >= stRegenData.mkPosition.z - rUnit.GetStoppingDistance() && rUnit.mcOrder.mkPosition.z <= stRegenData.mkPosition.z + rUnit.GetStoppingDistance()) {
+				if(rUnit.move.curPos.x >= stRegenData.position.x - rUnit.GetStoppingDistance() && rUnit.move.curPos.x <= stRegenData.position.x + rUnit.GetStoppingDistance() &&
+				rUnit.move.curPos.z >= stRegenData.position.z - rUnit.GetStoppingDistance() && rUnit.move.curPos.z <= stRegenData.position.z + rUnit.GetStoppingDistance()) {
 					return true;
 				}
 			}
 			else {
 				// In the other mode a margin of 5 is added, and the condition is met only when no
 				// unit lies within that wider square.
-				if(rUnit.mcOrder.mkPosition.x >= stRegenData.mkPosition.x - (rUnit.GetStoppingDistance()+5.0f) && rUnit.mcOrder.mkPosition.x <= stRegenData.mkPosition.x + rUnit.GetStoppingDistance()+5.0f &&
-				rUnit.mcOrder.mkPosition.z >= stRegenData.mkPosition.z - (rUnit.GetStoppingDistance()+5.0f) && rUnit.mcOrder.mkPosition.z <= stRegenData.mkPosition.z + rUnit.GetStoppingDistance()+5.0f) {
+				if(rUnit.move.curPos.x >= stRegenData.position.x - (rUnit.GetStoppingDistance()+5.0f) && rUnit.move.curPos.x <= stRegenData.position.x + rUnit.GetStoppingDistance()+5.0f &&
+				rUnit.move.curPos.z >= stRegenData.position.z - (rUnit.GetStoppingDistance()+5.0f) && rUnit.move.curPos.z <= stRegenData.position.z + rUnit.GetStoppingDistance()+5.0f) {
 					bDontStopping = true;
 				}
 			}

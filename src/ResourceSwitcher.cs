@@ -51,6 +51,17 @@ public static class ResourceSwitcher {
 	private static eMode eModeValue 				= eMode.eResources;
 
 	public static e_Cashing eVersionCashing = e_Cashing.none;
+	// State of the version list and patch downloads (bundle mode), read by CPatchUI and CLoadingUI.
+	public static bool		_bgetVersionComplete			= false;
+	public static bool		_bgetVersionFailed				= false;
+	public static bool		_bdoneDownloadPatch				= false;
+	public static bool		_bPatchFailed					= false;
+	public static string	_strId							= string.Empty;
+	public static string	_message						= string.Empty;
+	public static bool		m_bAssetbunndleDownLoadLevelsOK	= false;
+	public static bool		m_bTimeout						= false;
+	public static float		m_fClock						= 0.0f;
+	public static string	m_szTempLog						= string.Empty;
 	#endregion
 
 	public static void Init()
@@ -271,8 +282,7 @@ public static class ResourceSwitcher {
 			yield return www;
 
 			if(www.error != null) {
-				CSingleton<CGlobalUI>.Instance.text = "[에셋번들] 인터넷 연결이 끊겼습니다. 잠시후 다시 시도 해 주세요.";
-				CSingleton<CGlobalUI>.Instance.active = true;
+				Debug.Log("[에셋번들] 인터넷 연결이 끊겼습니다. 잠시후 다시 시도 해 주세요.");
 			}
 		}
 	}
@@ -409,7 +419,9 @@ public static class ResourceSwitcher {
 				// Parsed into the same version code and count as the previous list above, so the
 				// server's values overwrite the local ones.
 				LoadVersionPath(xmlDoc, ref sCurrentVersionCode, ref nBundleVersionCountMax, ref tblUpdateInfo);
+				_bgetVersionComplete = true;
 			} catch(Exception exception) {
+				_bgetVersionFailed = true;
 				yield break;
 			}
 		}
@@ -573,7 +585,7 @@ public static class ResourceSwitcher {
 
 		// Any difference between the saved version and the current code marks every entry for
 		// download. DownloadPatch makes the two equal when it finishes.
-		if(CSingleton<CGlobalUI>.Instance.SavedVersion != GetCurrentVersionCode()) {	
+		if(CSingleton<CGlobalUI>.Instance.strSavedGoogleAssetBundleVersionCode != GetCurrentVersionCode()) {	
 			return true;
 		}
 		FileInfo mInfo = new FileInfo(sPersistentDataPath + updateInfo.completeName);
@@ -616,6 +628,7 @@ public static class ResourceSwitcher {
 			string _targetPath 		= sAddressPath + "/" + theFile.addressName;
 			string _filePath 		= sPersistentDataPath + theFile.addressName;
 			taget = theFile.key + " " + theFile.version;
+			_strId = taget;
 
 			// CleanCache empties Unity's whole bundle cache before each download, so cached copies
 			// from earlier iterations do not carry over.
@@ -631,7 +644,8 @@ public static class ResourceSwitcher {
 		lst 					= null;
 		// Setting the code to the saved version makes the version check in CheckThisFileDownload
 		// pass on later calls.
-		sCurrentVersionCode 	= CSingleton<CGlobalUI>.Instance.SavedVersion;
+		sCurrentVersionCode 	= CSingleton<CGlobalUI>.Instance.strSavedGoogleAssetBundleVersionCode;
+		_bdoneDownloadPatch = true;
 	}
 
 	//씬 이름을 입력받아 에셋번들 목록에 존재하는지 조사 미 다운로드 번들기술씨 다운로드를 함.(즉시)
@@ -756,8 +770,9 @@ public static class ResourceSwitcher {
 		Debug.Log("completeName : " + theTag.completeName);
 		Debug.Log("FileAddress : " + sAddressPath + "/" + theTag.addressName);
 
-		yield return CSingleton<CGlobalUI>.Instance.Hangul9;
-		UnityEngine.AssetBundle tempDataBundle = (UnityEngine.AssetBundle)CSingleton<CGlobalUI>.Instance.Hangul9.bundle;
+		WWW www = WWW.LoadFromCacheOrDownload(sAddressPath + "/" + theTag.addressName, theTag.version);
+		yield return www;
+		UnityEngine.AssetBundle tempDataBundle = www.assetBundle;
 
 		if(tempDataBundle == null) yield break;
 
@@ -767,6 +782,7 @@ public static class ResourceSwitcher {
 			//받은 첫번째 번들 네트워크 삭제
 			tempDataBundle.Unload(true);
 		}
+		m_bAssetbunndleDownLoadLevelsOK = true;
 	}
 	#region Property Setting
 	public static bool BuikdUpdateStart {

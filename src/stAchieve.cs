@@ -9,5 +9,10 @@ public struct stAchieve
 		noskill,
 		nohit,
 		nodotge,
+		upgradeWeapon,
+		upgradeArmor,
+		upgradeGlove,
+		upgradeShoes,
+		upgradeNecklace,
 	}
 }

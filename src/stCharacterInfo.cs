@@ -32,4 +32,12 @@ public class stCharacterInfo
 	public List<int> SkillPassives;
 	public List<string> StatueTextures;
 	public Dictionary<byte, stStatus> mObjStatus;   // by level
+	public float buffTime;              // CCharacter.InitCharacter: the hero's base buff time
+	public byte skillPoint;             // CCharacter.InitCharacter: the hero's base skill points
+
+	public int m_iUnlockInfoID;                 // text asking to unlock the character for gold
+	public List<int> m_rlistSkinUnlockInfoID = new List<int>();  // the same per skin
+
+	public int nAimBarMaterialID;		// 조준 게이지 (0: 없음)
+	public float fAimTime;				// 조준 완료 시간
 }

@@ -60,6 +60,36 @@ public class stMapInfo
     public bool bClear;                     // 클리어 한거 체크 
 
     /// <summary>
+    /// Columns of the stage table (maptb_ver01) that the fields above do not hold.
+    /// </summary>
+    public int nNeedIndex;                  // 조건맵번호
+    public string UISpriteAssetBundle;
+    public string SceneName;
+    public byte byActionPoint;              // 행동력
+    public short wPointWin;
+    public short wPointLose;
+    public short wPointNeed;
+    public int nRewardIndex;
+    public int nExpMin;
+    public int nExpMax;
+    public int nGoldMin;
+    public int nGoldMax;
+    public int nFirstClear;
+    public Vector3 stStart2;                // 두번째 시작 위치
+    public Vector2 stMoveLen;               // moveL, moveR
+    public string Mission;                  // 목표
+    public string Description;              // 설명
+    public string DetailDesc;               // 세부설명
+    public byte byPVPMaxUser;
+    public byte byPVPTeamUser;
+    public int nNameCode;
+    public bool bHunterRank;
+    public bool bEventMonster;
+    public List<int> monsterIdx;
+    public List<string> listMonsterSprite;
+    public List<string> listBgm;
+
+    /// <summary>
     /// These counters are kept offset by CDefine.nStaticValue; use only the properties ending in 1,
     /// which read 0 when new.
     /// </summary>
@@ -89,4 +119,5 @@ public class stMapInfo
     public int nPlayCount1 { get { return nPlayCount - CDefine.nStaticValue; } set { nPlayCount = CDefine.nStaticValue + value; } }
     public int nBestScore1 { get { return nBestScore - CDefine.nStaticValue; } set { nBestScore = CDefine.nStaticValue + value; } }
     public int nRewardCount1 { get { return nRewardCount - CDefine.nStaticValue; } set { nRewardCount = CDefine.nStaticValue + value; } }
+    public ushort m_usVideoAdID;             // copied to CDefine.g_nCurrentMapSkinID when the stage starts
 }

@@ -72,6 +72,16 @@ public struct stMapRegen
 	{
 		reSpawn,
 		spawn,
-		once
+		once,
+		waitRevive,
 	}
+
+	public string m_strChildRegen;
+	public float m_fWanderingRange;
+	public float m_fReTargetTime;
+	public string m_strReTarget;
+	public int m_iUseSkill;
+	public Vector3 m_vRotation;
+	public string m_sRegenEffect;
+	public bool m_isWave;
 }

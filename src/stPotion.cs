@@ -10,4 +10,5 @@ public class stPotion
 	public float Value1;
 	public float Time;
 	public int NameCode;
+	public int m_iPermanence;           // 0 while the potion is locked
 }

@@ -280,4 +280,8 @@ public class stShopPrice {
     public int option_code;
 
     public string consume_event;
+
+    // store's display price and currency code, as the billing product list reports them
+    public string strprice;
+    public string strPriceCurrencyCode;
 }

@@ -40,4 +40,6 @@ public class stSkillInfo
 	public bool byAddRangeType;
 	public List<int> arrayLevelInfo;    // option indexes (옵션N)
 	public List<stSkillLevel> bonusInfo;
+
+	public bool bAnimationSkill;		// 자체 애니메이션이 있는 스킬
 }

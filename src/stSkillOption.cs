@@ -60,6 +60,12 @@ public struct stSkillOption
 	public int		Order;
 	public string	Unit;
 	public string	Caption;
+	public int		nNeedOption;
+	public float	nAddArgument1;		// Value per level after the first
+	public float	nAddArgument2;
+	public float	nAddArgument3;
+	public int		nMissileIndex;
+	public string	strEffectComment;
 
 	public string GetCaption( byte p_byLevel )
 	{

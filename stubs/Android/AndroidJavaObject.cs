@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.AndroidJavaObject / AndroidJavaClass, the bridge to the game's Java side.
 // Every call is recorded in m_listCall. Requests a phone answers through UnitySendMessage are answered the same way,
 // at once, by SendMessage to the named GameObject (table in Answer); other requests are only recorded.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -67,7 +68,7 @@ namespace UnityEngine
 				Reply("AndroidManager", "onCheckNetworkState" + arrArg[0], "TYPE_WIFI");
 				break;
 			case "requestCheckVersion":
-				Reply("AndroidManager", "onCheckVersion", "com.calmetro.demonghunter.pay|1.0|0|http://192.168.10.39");
+				Reply("AndroidManager", "onCheckVersion", "com.calmetro.demonghunter.pay|1.0.0|0|" + (Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://127.0.0.1:8000"));
 				break;
 			case "requestCheckSign":
 				Reply("AndroidManager", "onCheckSign", "unsigned");

@@ -11,29 +11,42 @@ public static class CPlayer
 {
 	public static void Main()
 	{
-		Application.persistentDataPath = Environment.GetEnvironmentVariable("GAME_DATA_PATH") ?? Path.Combine(Directory.GetCurrentDirectory(), "save");
+		Start(Environment.GetEnvironmentVariable("GAME_DATA_PATH") ?? Path.Combine(Directory.GetCurrentDirectory(), "save"));
+		string strLine;
+		while ((strLine = Console.ReadLine()) != null && Command(strLine))
+		{
+		}
+	}
+
+	// Starts the game as the player does: the save folder, then the Patch scene. Tests start it the same way.
+	public static void Start(string strDataPath)
+	{
+		Engine.Reset();
+		Application.persistentDataPath = strDataPath;
+		Directory.CreateDirectory(strDataPath);
 		Engine.SceneLoader = CSceneTable.Load;
 		Engine.LoadScene("Patch");
 		Engine.Run(1f);
+	}
 
-		string strLine;
-		while ((strLine = Console.ReadLine()) != null)
+	// One typed command; false on quit.
+	public static bool Command(string strLine)
+	{
+		string[] aWords = strLine.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+		if (aWords.Length == 0)
+			return true;
+		Console.WriteLine("> " + strLine.Trim());
+		if (aWords[0] == "quit")
+			return false;
+		try
 		{
-			string[] aWords = strLine.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
-			if (aWords.Length == 0)
-				continue;
-			Console.WriteLine("> " + strLine.Trim());
-			if (aWords[0] == "quit")
-				break;
-			try
-			{
-				Command(aWords);
-			}
-			catch (Exception e)
-			{
-				Console.WriteLine("Player: " + e.Message);
-			}
+			Command(aWords);
 		}
+		catch (Exception e)
+		{
+			Console.WriteLine("Player: " + e.Message);
+		}
+		return true;
 	}
 
 	private static void Command(string[] aWords)

@@ -1,6 +1,9 @@
 using UnityEngine;
 using Xunit;
 
+// The engine is one static world: tests take turns in it.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 // The engine stand-in's frame loop drives a first-commit script: CDelayDestroy removes its object a little
 // over three seconds of game time after Start.
 public class EngineTests

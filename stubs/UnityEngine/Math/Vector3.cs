@@ -118,6 +118,11 @@ namespace UnityEngine
 			return new Vector3(a.x * d, a.y * d, a.z * d);
 		}
 
+		public static Vector3 operator *(float d, Vector3 a)
+		{
+			return new Vector3(a.x * d, a.y * d, a.z * d);
+		}
+
 		public static Vector3 operator /(Vector3 a, float d)
 		{
 			return new Vector3(a.x / d, a.y / d, a.z / d);

@@ -1,0 +1,10 @@
+namespace Elixis
+{
+	public class EncryptionOptions
+	{
+		public enum AESBits
+		{
+			BITS256 = 256,
+		}
+	}
+}
