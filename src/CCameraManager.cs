@@ -118,6 +118,7 @@ public class CCameraManager : CManager
 	public override IEnumerator LoadFromFile()
 	{
 		string gamecameras = "gamecameras";
+		gamecameras = CPath.PathForWWW(Application.streamingAssetsPath + "/" + gamecameras);
 		XmlDocument xmlDoc = new XmlDocument();
 		// A null resolver stops the parser from fetching external entities or DTDs.
 		xmlDoc.XmlResolver = null;

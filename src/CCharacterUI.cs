@@ -706,12 +706,6 @@ public class CCharacterUI : CUI
 		}
 	}
 
-	// Select and the purchase popups come back to the lobby.
-	private void EH_btn_GoMain()
-	{
-		StartCoroutine(LoadScene(CDefine.SCENENAME_MAIN, 0.0f));
-	}
-
 	private void EH_btn_buyPrice()
 	{
 		CCharacterControl pcCharacterControl = (CCharacterControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);

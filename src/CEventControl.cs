@@ -270,10 +270,10 @@ public class CEventControl : CControl {
 		pParent.AddDynamicUI(work.transform, "Anchor", string.Empty);
 		
 		// 一定時間で破棄
-		pParent.StopCoroutine( "DeleteRemoveDynamicUIToString" );
+		pParent.StopCoroutine( "IE_SplitVoid" );
 		// The argument is "seconds~object name". For example, time 3.5 gives "3.5~" followed by
 		// the clone's name.
-		pParent.StartCoroutine( "DeleteRemoveDynamicUIToString", info.time + "~" + work.transform.name );
+		pParent.StartCoroutine( "IE_SplitVoid", info.time + "~" + work.transform.name );
 		
 		// コメント取得
 		CLanguageControl lang = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
@@ -354,8 +354,8 @@ public class CEventControl : CControl {
 		pParent.AddDynamicUI(work.transform, "Anchor", string.Empty);
 		
 		// 一定時間で破棄
-		pParent.StopCoroutine( "DeleteRemoveDynamicUIToString" );
-		pParent.StartCoroutine( "DeleteRemoveDynamicUIToString", 10f + "~" + work.transform.name );
+		pParent.StopCoroutine( "IE_SplitVoid" );
+		pParent.StartCoroutine( "IE_SplitVoid", 10f + "~" + work.transform.name );
 		
 		// コメント取得
 		CLanguageControl lang = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);

@@ -70,7 +70,7 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
 
     void LoadFromCloud() {
         CLanguageControl cLanguageContorl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-        CSingleton<CGlobalUI>.Instance.NGUIPopupSetEmpty(cLanguageContorl.GetText((int)e_localize_common.str010045_save_is_loaded), cLanguageContorl.pCCommonComponent);
+        CSingleton<CGlobalUI>.Instance.NGUIPopupSetEmpty(cLanguageContorl.GetText((int)e_localize_common.str010045_save_is_loaded), cLanguageContorl.pParent);
 
         eFileMenu = e_FileMenu.load;
         AndroidManager.Instance.requestCheckNetworkState("File");
@@ -78,7 +78,7 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
 
     void SaveToCloud(byte[] a_byData) {
         CLanguageControl cLanguageContorl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-        CSingleton<CGlobalUI>.Instance.NGUIPopupSetEmpty(cLanguageContorl.GetText((int)e_localize_common.str010045_save_is_loaded), cLanguageContorl.pCCommonComponent);
+        CSingleton<CGlobalUI>.Instance.NGUIPopupSetEmpty(cLanguageContorl.GetText((int)e_localize_common.str010045_save_is_loaded), cLanguageContorl.pParent);
 
         if (a_byData != null) {
             // The payload is copied into byData so that a retry through NetworkStateCheckTry,
@@ -107,8 +107,8 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
 
     public void NetworkStateCheckOK() {
         CLanguageControl cLanguageContorl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-        CSingleton<CGlobalUI>.Instance.NGUIPopupSetEmpty(cLanguageContorl.GetText((int)e_localize_common.str010045_save_is_loaded), cLanguageContorl.pCCommonComponent);
-        cLanguageContorl.pCCommonComponent.PopupDelayNetworkStateCheckOK();
+        CSingleton<CGlobalUI>.Instance.NGUIPopupSetEmpty(cLanguageContorl.GetText((int)e_localize_common.str010045_save_is_loaded), cLanguageContorl.pParent);
+        cLanguageContorl.pParent.PopupDelayNetworkStateCheckOK();
 
         switch (eFileMenu) {
             case e_FileMenu.load:
@@ -123,7 +123,7 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
                     if (byData != null) {
                         ((PlayGamesPlatform)Social.Active).UpdateState(m_iSelectCloudSlot, byData, this);
                     } else {
-                        cLanguageContorl.pCCommonComponent.EH_btn_popup_empty();
+                        cLanguageContorl.pParent.EH_btn_popup_empty();
                     }
                 }
                 break;
@@ -132,8 +132,8 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
 
     public void OnStateLoaded(bool _success, int _sid, byte[] _buf) {
         CLanguageControl cLanguageContorl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-        cLanguageContorl.pCCommonComponent.EH_btn_popup_empty();
-        cLanguageContorl.pCCommonComponent.PopupDelayNetworkStateCheckOKStop();
+        cLanguageContorl.pParent.EH_btn_popup_empty();
+        cLanguageContorl.pParent.PopupDelayNetworkStateCheckOKStop();
 
         switch (eLoadCloudSaveType) {
             case e_CloudLoadType.preShowData:
@@ -194,7 +194,7 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
                         CompletePreShowCloudData();
                     }
                 } else {
-                    CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageContorl.GetText((int)e_localize_common.str010028_fail_save_load_from_cloud), null, "RemovePopupUI", cLanguageContorl.pCCommonComponent);
+                    CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageContorl.GetText((int)e_localize_common.str010028_fail_save_load_from_cloud), null, "RemovePopupUI", cLanguageContorl.pParent);
                     Debug.LogWarning("Failed to load from cloud. Network problems?");
                 }
                 break;
@@ -221,7 +221,7 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
                     LoadFile(true, null, xmlDoc);
                     CompleteCloudLoad();
                 } else {
-                    CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageContorl.GetText((int)e_localize_common.str010028_fail_save_load_from_cloud), null, "RemovePopupUI", cLanguageContorl.pCCommonComponent);
+                    CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageContorl.GetText((int)e_localize_common.str010028_fail_save_load_from_cloud), null, "RemovePopupUI", cLanguageContorl.pParent);
                     Debug.LogWarning("Failed to load from cloud. Network problems?");
                 }
                 break;
@@ -257,7 +257,7 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
                         // reported as failed.
                         if (m_iSaveID != iTempVer) {
                             eFileMenu = e_FileMenu.save;
-                            CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageContorl.GetText((int)e_localize_common.str010028_fail_save_load_from_cloud), null, "RemovePopupUI", cLanguageContorl.pCCommonComponent);
+                            CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageContorl.GetText((int)e_localize_common.str010028_fail_save_load_from_cloud), null, "RemovePopupUI", cLanguageContorl.pParent);
                         } else {
                             string strTime = System.DateTime.Now.ToString("yyMMddHHmmss");
                             strkey = "dtSaveTime";
@@ -287,11 +287,11 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
                         }
                     } else {
                         eFileMenu = e_FileMenu.save;
-                        CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageContorl.GetText((int)e_localize_common.str010028_fail_save_load_from_cloud), null, "RemovePopupUI", cLanguageContorl.pCCommonComponent);
+                        CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageContorl.GetText((int)e_localize_common.str010028_fail_save_load_from_cloud), null, "RemovePopupUI", cLanguageContorl.pParent);
                     }
                 } else {
                     eFileMenu = e_FileMenu.save;
-                    CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageContorl.GetText((int)e_localize_common.str010028_fail_save_load_from_cloud), null, "RemovePopupUI", cLanguageContorl.pCCommonComponent);
+                    CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageContorl.GetText((int)e_localize_common.str010028_fail_save_load_from_cloud), null, "RemovePopupUI", cLanguageContorl.pParent);
                     Debug.LogWarning("Failed to load from cloud. Network problems?");
                 }
                 break;
@@ -300,8 +300,8 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
 
     public byte[] OnStateConflict(int _sid, byte[] local, byte[] server) {
         CLanguageControl cLanguageContorl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-        cLanguageContorl.pCCommonComponent.EH_btn_popup_empty();
-        cLanguageContorl.pCCommonComponent.PopupDelayNetworkStateCheckOKStop();
+        cLanguageContorl.pParent.EH_btn_popup_empty();
+        cLanguageContorl.pParent.PopupDelayNetworkStateCheckOKStop();
 
         DateTime dtLocalTime = new DateTime();
         if (local != null) {
@@ -374,13 +374,13 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
 
     public void OnStateSaved(bool _success, int _slot) {
         CLanguageControl cLanguageContorl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-        cLanguageContorl.pCCommonComponent.EH_btn_popup_empty();
-        cLanguageContorl.pCCommonComponent.PopupDelayNetworkStateCheckOKStop();
+        cLanguageContorl.pParent.EH_btn_popup_empty();
+        cLanguageContorl.pParent.PopupDelayNetworkStateCheckOKStop();
 
         // The state-load listener drives both load and save. The branch taken depends on
         // eLoadCloudSaveType and eFileMenu, which must be set before each request.
         if (!_success) {
-            CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageContorl.GetText((int)e_localize_common.str010028_fail_save_load_from_cloud), null, "RemovePopupUI", cLanguageContorl.pCCommonComponent);
+            CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageContorl.GetText((int)e_localize_common.str010028_fail_save_load_from_cloud), null, "RemovePopupUI", cLanguageContorl.pParent);
             Debug.LogWarning("Failed to save state to the cloud.");
         } else if (m_bSaveToCloud) {
             // After a successful cloud write, the same slot is read back so that checkData can
@@ -629,7 +629,7 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
             // during this session.
             if (!bSecurity) {
                 CLanguageControl cLanguageContorl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-                CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageContorl.GetText((int)e_localize_common.str000285_exception_app), null, "ApplicationQuit", cLanguageContorl.pCCommonComponent);
+                CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageContorl.GetText((int)e_localize_common.str000285_exception_app), null, "ApplicationQuit", cLanguageContorl.pParent);
                 return;
             }
             #endregion ======================================
@@ -1530,7 +1530,7 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
         }
 
         CLanguageControl cLanguageContorl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-        cLanguageContorl.pCCommonComponent.RemovePopupUI("popup_set_ok_no(Clone)");
+        cLanguageContorl.pParent.RemovePopupUI("popup_set_ok_no(Clone)");
 
         eLoginType = e_LoginType.none;
         bConflictResolve = false;
@@ -1552,7 +1552,7 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
             return;
         }
         CLanguageControl cLanguageContorl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-        CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageContorl.GetText((int)e_localize_common.str000283_save_complete), null, "RemovePopupUI", cLanguageContorl.pCCommonComponent);
+        CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageContorl.GetText((int)e_localize_common.str000283_save_complete), null, "RemovePopupUI", cLanguageContorl.pParent);
 
         if (CSingletonMono<CMainUI>.Instance != null) {
             CSingletonMono<CMainUI>.Instance.EH_btn_Cloud(null);
@@ -1565,7 +1565,7 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
         SaveFile(false, true);
 
         CLanguageControl cLanguageContorl = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-        CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageContorl.GetText((int)e_localize_common.str000284_load_complete), null, "EH_btn_GoTitle", cLanguageContorl.pCCommonComponent);
+        CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk(cLanguageContorl.GetText((int)e_localize_common.str000284_load_complete), null, "EH_btn_GoTitle", cLanguageContorl.pParent);
     }
 
     public void StartPreShowCloudData(e_PreShowDataUI _edatashowui) {

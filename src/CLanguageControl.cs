@@ -211,7 +211,7 @@ public class CLanguageControl : CControl
     }
 
     /// <summary>
-    /// The screen now shown: the owner of the popups that code without a screen (CFileControl, billing) opens.
+    /// The spelling CMainUI uses for pParent (the screen that owns the popups); to go once it says pParent.
     /// </summary>
-    public CUI pCCommonComponent;
+    public CUI pCCommonComponent { get { return pParent; } }
 }

@@ -113,6 +113,9 @@ public partial class CMainUI : CUI
 
         InitUI();
         Init3DUI();
+        // The lobby shows the comments and the tutorial steps.
+        CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_EVENT_CONTROL).pParent = this;
+        CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_TUTORIAL_CONTROL).pParent = this;
 
         // The callbacks are assigned in Awake, so each new lobby instance replaces those of the
         // previous one.
@@ -591,7 +594,7 @@ public partial class CMainUI : CUI
 
             // 월드에 따른 화살표 포시션 표시
             mPlayer[0].Visual.m_fxTransform.parent = GetUI(id).transform;
-            // CDefine.vCacheValue is a shared scratch vector that NavMeshSamplePosition also overwrites.
+            // CDefine.dav is a shared scratch vector that NavMeshSamplePosition also overwrites.
             // It must be set right before each use.
             CDefine.vCacheValue.x = 0;
             CDefine.vCacheValue.y = 0;
@@ -891,12 +894,6 @@ public partial class CMainUI : CUI
     }
 
     void ThisEH_btn_GoTitle()
-    {
-        StartCoroutine(LoadScene(CDefine.SCENENAME_TITLE, 0.0f));
-    }
-
-    // The cloud-load popup of CFileControl sends this one to restart from the title.
-    void EH_btn_GoTitle()
     {
         StartCoroutine(LoadScene(CDefine.SCENENAME_TITLE, 0.0f));
     }

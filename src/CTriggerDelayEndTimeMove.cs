@@ -58,7 +58,7 @@ public class CTriggerDelayEndTimeMove : CTrigger {
 	/// </summary>
 	public override void Update() {
 		CUnitManager pUnitManager =  (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-		CUnit pUnit = pUnitManager.GetUnit(m_iID);
+		CUnit pUnit = pUnitManager.GetUnit(EntityID);
 		
 		if(pUnit != null) {
 			CTriggerManager pTriggerManager = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
@@ -66,27 +66,27 @@ public class CTriggerDelayEndTimeMove : CTrigger {
 			// destination only. A zero direction with a non-zero distance falls through to the
 			// destination modes.
 			if(m_fDirection != 0.0f) {
-				pTriggerManager.CreateTrigger(new CTriggerMove(m_fStartTime + m_fDelayTime,
-				                                               m_fEndTime,
-				                                               pUnit.UnitIndex,
+				pTriggerManager.CreateTrigger(new CTriggerMove(pUnit.NetData.m_fStartAnimationTime + m_fDelayTime,
+				                                               pUnit.NetData.m_fStartAnimationTime + m_fDelayTime + m_fEndTime,
+				                                               pUnit.EntityID,
 		                                                       m_fDirection,
 		                                                       m_fDistance,
 								                               true,
 								                               0.0f));
 
 			}else if(m_vSrc != Vector3.zero) {
-				pTriggerManager.CreateTrigger(new CTriggerMove(m_fStartTime + m_fDelayTime,
-				                                               m_fEndTime,
-				                                               pUnit.UnitIndex,
+				pTriggerManager.CreateTrigger(new CTriggerMove(pUnit.NetData.m_fStartAnimationTime + m_fDelayTime,
+				                                               pUnit.NetData.m_fStartAnimationTime + m_fDelayTime + m_fEndTime,
+				                                               pUnit.EntityID,
 	                                                           m_vSrc,
 	                                                           m_vDest,
 								                               true,
 								                               0.0f));
 
 			}else {
-				pTriggerManager.CreateTrigger(new CTriggerMove(m_fStartTime + m_fDelayTime,
-				                                               m_fEndTime,
-				                                               pUnit.UnitIndex,
+				pTriggerManager.CreateTrigger(new CTriggerMove(pUnit.NetData.m_fStartAnimationTime + m_fDelayTime,
+				                                               pUnit.NetData.m_fStartAnimationTime + m_fDelayTime + m_fEndTime,
+				                                               pUnit.EntityID,
 	                                                           m_vDest,
 								                               true,
 								                               0.0f));

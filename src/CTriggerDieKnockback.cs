@@ -28,33 +28,33 @@ public class CTriggerDieKnockback : CTrigger
         if(_cUnit == null) { return; }
 
         // 몬스터 찾기
-        if(_cUnit.UnitType != CUnit.e_UnitType.user)
+        if(_cUnit.m_eUnitType != CUnit.e_UnitType.USER)
         {
             // Monsters with a zero deactivate value are not knocked back.
-            if(_cUnit.cardInfo.hitTime == 0.0f) { return; }
+            if(_cUnit.m_sInfo.m_fDeactive == 0.0f) { return; }
         }
 
-        if(_cUnit.UnitType != CUnit.e_UnitType.user)
+        if(_cUnit.m_eUnitType != CUnit.e_UnitType.USER)
         {
-            if(_cUnit.MonsterUnit.GetHaveMonsterSkill(stMonsterSkill.e_Type.knuckbackImmune) != null) { return; }
-            if(_cUnit.MonsterUnit.GetHaveMonsterSkill(stMonsterSkill.e_Type.teleport) != null)        { return; }
+            if(_cUnit.m_cMonsterSkill.GetHaveMonsterSkill(stMonsterSkill.e_Type.knuckbackImmune) != null) { return; }
+            if(_cUnit.m_cMonsterSkill.GetHaveMonsterSkill(stMonsterSkill.e_Type.teleport) != null)        { return; }
         }
 
         CTriggerManager _cTriggerManager = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
 
         // A unit with a stop-move trigger under either its unit id or its collider id is skipped.
-        if(_cTriggerManager.IsExistTriggerStopMove(_cUnit.UnitIndex) == true) { return; }
-        if(_cTriggerManager.IsExistTriggerStopMove(_cUnit.UnitIndex) == true) { return; }
+        if(_cTriggerManager.IsExistTriggerStopMove(_cUnit.m_nUnitID) == true) { return; }
+        if(_cTriggerManager.IsExistTriggerStopMove(_cUnit.m_nColliderID) == true) { return; }
 
-        Vector3 _vUserPos   = _cUserUnit.move.curPos;
-        float _angle        = 360.0f - CDefine.CalDegree(_vUserPos.x, _vUserPos.z, _cUnit.move.curPos.x, _cUnit.move.curPos.z);
-        float _radian       = _angle * Mathf.Deg2Rad;
+        Vector3 _vUserPos   = _cUserUnit.m_cState.m_vPos;
+        float _angle        = 360.0f - CDefine.CalDegree(_vUserPos.x, _vUserPos.z, _cUnit.m_cState.m_vPos.x, _cUnit.m_cState.m_vPos.z);
+        float _radian       = _angle * CDefine.D2R;
 
-        Vector3 _vExpectPos     = _cUnit.move.curPos;
-        _vExpectPos.x           = _cUnit.move.curPos.x - 2.0f * Mathf.Cos(_radian);
-        _vExpectPos.z           = _cUnit.move.curPos.z + 2.0f * Mathf.Sin(_radian);
+        Vector3 _vExpectPos     = _cUnit.m_cState.m_vPos;
+        _vExpectPos.x           = _cUnit.m_cState.m_vPos.x - 2.0f * Mathf.Cos(_radian);
+        _vExpectPos.z           = _cUnit.m_cState.m_vPos.z + 2.0f * Mathf.Sin(_radian);
 
-        _cTriggerManager.CreateTrigger(new CTriggerMove(Time.time, 0.4f, _cUnit.UnitIndex, _vExpectPos, true, 0.0f));
+        _cTriggerManager.CreateTrigger(new CTriggerMove(Time.time, 0.4f, _cUnit.m_nUnitID, _vExpectPos, true, 0.0f));
     }
 
     public override void OnDestroy()

@@ -75,7 +75,7 @@ public class CTriggerFielderMove : CTrigger {
 	public override void Update() {
 
 		CUnitManager pUnitManager = (CUnitManager)Manager( CManager.EManagerID.MI_UNIT_MANAGER );
-		CUnit pTarget = pUnitManager.GetUnit( m_iID );
+		CUnit pTarget = pUnitManager.GetUnit( EntityID );
 			
 		if( pTarget != null ) {
 
@@ -87,18 +87,18 @@ public class CTriggerFielderMove : CTrigger {
 			// it from m_vScrDir, then away from it to m_vDestDir.
 			Vector3 vRotToMonster = CDefine.GetRotation2D( m_vScrPos, m_vDestPos );
 
-			if( Time.time < ( m_fStartTime + m_fAccTime ) ) {
+			if( Time.time < ( m_StartTime + m_fAccTime ) ) {
 				if(m_bIsAccer == false) {
 					fMoveSpeed = m_fSpeed;
-					pTarget.move.curPos = m_vScrPos + ( Time.time - m_fStartTime ) * vDir * fMoveSpeed;
+					pTarget.NetData.m_vCurrPos = m_vScrPos + ( Time.time - m_StartTime ) * vDir * fMoveSpeed;
 				}else {
-					fMoveSpeed = m_fSpeed * ( ( Time.time - m_fStartTime ) / m_fAccTime );
+					fMoveSpeed = m_fSpeed * ( ( Time.time - m_StartTime ) / m_fAccTime );
 					// Under constant acceleration the distance is average speed times time, so the
 					// speed is halved.
-					pTarget.move.curPos = m_vScrPos + ( Time.time - m_fStartTime ) * vDir * fMoveSpeed / 2.0f;
+					pTarget.NetData.m_vCurrPos = m_vScrPos + ( Time.time - m_StartTime ) * vDir * fMoveSpeed / 2.0f;
 				}
 
-				float fPercent = CDefine.CalPercent( m_fAccTime, Time.time - m_fStartTime );
+				float fPercent = CDefine.CalPercent( m_fAccTime, Time.time - m_StartTime );
 
 				float fDis = vRotToMonster.y - m_vScrDir.y;
 
@@ -114,35 +114,35 @@ public class CTriggerFielderMove : CTrigger {
 
 				if( 180.0f < fDis ) {
 					fDis = 360.0f - fDis;
-					pTarget.move.m_vec3Rotate.y = m_vScrDir.y - (fDis * fPercent);
+					pTarget.NetData.m_vCurrRot.y = m_vScrDir.y - (fDis * fPercent);
 				}else {
-					pTarget.move.m_vec3Rotate.y = m_vScrDir.y + (fDis * fPercent);
+					pTarget.NetData.m_vCurrRot.y = m_vScrDir.y + (fDis * fPercent);
 				}
 
-			} else if(Time.time < (m_fEndTime - m_fDestAccTime)) {
+			} else if(Time.time < (m_EndTime - m_fDestAccTime)) {
 				fMoveSpeed = m_fSpeed;
 				if(m_bIsAccer == false) {
-					pTarget.move.curPos = m_vScrPos + ( vDir * m_fSpeed * ( ( Time.time - m_fStartTime ) ) );
+					pTarget.NetData.m_vCurrPos = m_vScrPos + ( vDir * m_fSpeed * ( ( Time.time - m_StartTime ) ) );
 				}else {
 					// Distance covered during the acceleration ramp plus distance at constant
 					// speed afterwards.
-					pTarget.move.curPos = m_vScrPos + (vDir * ((m_fSpeed * m_fAccTime) / 2.0f + (m_fSpeed * ((Time.time - m_fStartTime) - m_fAccTime))));
+					pTarget.NetData.m_vCurrPos = m_vScrPos + (vDir * ((m_fSpeed * m_fAccTime) / 2.0f + (m_fSpeed * ((Time.time - m_StartTime) - m_fAccTime))));
 				}
 
-				pTarget.move.m_vec3Rotate = CDefine.GetRotation2D( m_vScrPos, m_vDestPos );
+				pTarget.NetData.m_vCurrRot = CDefine.GetRotation2D( m_vScrPos, m_vDestPos );
 
-			} else if(Time.time < m_fEndTime) {
+			} else if(Time.time < m_EndTime) {
 				if(m_bIsDec == false) {
 					fMoveSpeed = m_fSpeed;
 					// The approach is measured back from the destination by the time remaining, so
 					// the move lands exactly on m_vDestPos at m_EndTime.
-					pTarget.move.curPos = m_vDestPos - vDir * fMoveSpeed * ( m_fEndTime - Time.time );
+					pTarget.NetData.m_vCurrPos = m_vDestPos - vDir * fMoveSpeed * ( m_EndTime - Time.time );
 				}else {
-					fMoveSpeed = m_fSpeed / m_fDestAccTime * ( m_fEndTime - Time.time );
-					pTarget.move.curPos = m_vDestPos - vDir * fMoveSpeed * ( m_fEndTime - Time.time ) / 2.0f;
+					fMoveSpeed = m_fSpeed / m_fDestAccTime * ( m_EndTime - Time.time );
+					pTarget.NetData.m_vCurrPos = m_vDestPos - vDir * fMoveSpeed * ( m_EndTime - Time.time ) / 2.0f;
 				}
 
-				float fPercent = CDefine.CalPercent( m_fDestAccTime, Time.time - ( m_fEndTime - m_fDestAccTime ) );
+				float fPercent = CDefine.CalPercent( m_fDestAccTime, Time.time - ( m_EndTime - m_fDestAccTime ) );
 				float fDis = m_vDestDir.y - vRotToMonster.y;
 
 				while( fDis < 0.0f ) {
@@ -155,19 +155,19 @@ public class CTriggerFielderMove : CTrigger {
 
 				if( 180.0f < fDis ) {
 					fDis = 360.0f - fDis;
-					pTarget.move.m_vec3Rotate.y = vRotToMonster.y - (fDis * fPercent);
+					pTarget.NetData.m_vCurrRot.y = vRotToMonster.y - (fDis * fPercent);
 				}else {
-					pTarget.move.m_vec3Rotate.y = vRotToMonster.y + (fDis * fPercent);
+					pTarget.NetData.m_vCurrRot.y = vRotToMonster.y + (fDis * fPercent);
 				}
 			
 				
-			} else if(Time.time > m_fEndTime) {
-				pTarget.move.curPos = m_vDestPos;
-				pTarget.move.m_vec3Rotate.y = m_vDestDir.y;
+			} else if(Time.time > m_EndTime) {
+				pTarget.NetData.m_vCurrPos = m_vDestPos;
+				pTarget.NetData.m_vCurrRot.y = m_vDestDir.y;
 			}
 			
-			if( pTarget.AnimatorController != null && pTarget.AnimatorController != null ) {
-				pTarget.AnimatorController.SetMoveSpeed( fMoveSpeed );
+			if( pTarget.m_kMotionController != null && pTarget.m_kAnimController != null ) {
+				pTarget.m_kAnimController.SetMoveSpeed( fMoveSpeed );
 			}
 			
 		}

@@ -13,31 +13,31 @@ public class CTriggerRemoveMonsterAll : CTrigger {
 		
 		// The index is only advanced when nothing was removed, because Remove shifts the later
 		// items down.
-		for(int i = 0; i < pUnitManager.UnitList.Count;) {
-			pUnit = pUnitManager.UnitList[i];
+		for(int i = 0; i < pUnitManager.m_kUnitList.Count;) {
+			pUnit = pUnitManager.m_kUnitList[i];
 			
 			if(pUnit != null) {
                 // Only monsters and objects are removed; players and other types stay.
-                if(pUnit.UnitType == CUnit.e_UnitType.monster || pUnit.UnitType == CUnit.e_UnitType.Object) {
+                if(pUnit.m_iUnitType == CUnit.e_UnitType.monster || pUnit.m_iUnitType == CUnit.e_UnitType.Object) {
 					// 처리 시작. 
 					CVisualManager pVisualManager = (CVisualManager)Manager(CManager.EManagerID.MI_START_INIT);
 
 					// Weapon visuals are released before the unit's own visuals, while the
 					// controller references can still be read.
-					if(pUnit.weak_point_ring_visual != null) {
-						pVisualManager.SetUseVisual(pUnit.weak_point_ring_visual.nVisualIndex, false);
+					if(pUnit.m_kWeaponController != null) {
+						pVisualManager.SetUseVisual(pUnit.m_kWeaponController.HandleID, false);
 					}
 
-					if(pUnit.LodVisual != null) {
-						pVisualManager.SetUseVisual(pUnit.LodVisual.nVisualIndex, false);
+					if(pUnit.m_kCashWeaponController != null) {
+						pVisualManager.SetUseVisual(pUnit.m_kCashWeaponController.HandleID, false);
 					}
 
-					pVisualManager.DestroyVisual(pUnit.Visual.nVisualIndex);
-					pVisualManager.SetUseVisual(pUnit.Visual.nVisualIndex, false);
+					pVisualManager.DestroyVisual(pUnit.UnitHandleID);
+					pVisualManager.SetUseVisual(pUnit.m_iVisualHandleID, false);
 
 					// 제거.
 					pUnit.OnDestroy();
-					pUnitManager.UnitList.Remove(pUnit);
+					pUnitManager.m_kUnitList.Remove(pUnit);
 					pUnit = null;
 
 					continue;

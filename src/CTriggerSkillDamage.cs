@@ -43,13 +43,13 @@ public class CTriggerSkillDamage : CTrigger
         stSkillInfo skillInfo = skillControl.GetSkillInfo(skillIndex);
         // A SkillType of 0 marks an unknown or empty skill entry; the tick is skipped rather than
         // dealing damage from it.
-        if (skillInfo.enumType == 0)
+        if (skillInfo.SkillType == 0)
         {
             return;
         }
 
         CUnitManager unitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-        CUnit attacker = unitManager.GetUnit(m_iID);
+        CUnit attacker = unitManager.GetUnit(UnitID);
         if (attacker == null)
         {
             return;
@@ -65,17 +65,17 @@ public class CTriggerSkillDamage : CTrigger
         {
             // Damage is computed here and passed in explicitly, so DamageProcess gets zero missile
             // and skill indexes.
-            float damage = unitManager.CalcDamage(attacker, target, 0f, CUnitManager.e_CriticalType.none, 0f, skillInfo.nMissileIndex, skillIndex, 1f);
-            unitManager.DamageProcess(attacker, target, target.move.curPos + new Vector3(0f, target.GetHeight(), 0f), damage, false, CCollisionProcess.e_CollisionPart.BODY, 0f, 0f, 0, 0, 1f, CInput.e_AutoFire.none, stMissileInfo.e_damageType.NONE);
+            float damage = unitManager.CalcDamage(attacker, target, 0f, CUnitManager.e_CriticalType.none, 0f, skillInfo.MissileIndex, skillIndex, 1f);
+            unitManager.DamageProcess(attacker, target, target.Path.Position + new Vector3(0f, target.GetHeight(), 0f), damage, false, CCollisionProcess.e_CollisionPart.BODY, 0f, 0f, 0, 0, 1f, CInput.e_AutoFire.none, stMissileInfo.e_damageType.NONE);
 
             CMissileManager missileManager = (CMissileManager)Manager(CManager.EManagerID.MI_MISSILE_MANAGER);
-            stMissileInfo missileInfo = missileManager.GetMissileInfo(skillInfo.nMissileIndex); 
+            stMissileInfo missileInfo = missileManager.GetMissileInfo(skillInfo.MissileIndex); 
             // An IdentifierIndex of 0 means no missile entry exists, so no effect or sound is
             // played for it.
-            if (missileInfo.m_nKey != 0)
+            if (missileInfo.IdentifierIndex != 0)
             {
-                uiManager.AddDamageFX(missileInfo.m_ModelNo, target.move.curPos, missileInfo.m_Speed, 0f, false, false);
-                soundManager.AddPlay(missileInfo.m_SoundStart);
+                uiManager.AddDamageFX(missileInfo.Fx, target.Path.Position, missileInfo.Lifetime, 0f, false, false);
+                soundManager.AddPlay(missileInfo.SoundPath);
             }
         }
     }

@@ -15,44 +15,44 @@ public class CTriggerUserSlow : CTrigger
     public override void Start()
     {
         CUnitManager unitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-        CUnit unit = unitManager.GetUnit(m_iID);
+        CUnit unit = unitManager.GetUnit(UnitID);
         if (unit == null)
         {
             return;
         }
-        if (unit.UnitType != CUnit.e_UnitType.user)
+        if (unit.UnitType != CUnit.e_UnitType.USER)
         {
             return;
         }
-        unit.UnitInfo.AnimSpeed = slowSpeed;
+        unit.Status.AnimSpeed = slowSpeed;
         unit.SetAnimSpeed(slowSpeed);
     }
     public override void OnDestroy()
     {
         CUnitManager unitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-        CUnit unit = unitManager.GetUnit(m_iID);
+        CUnit unit = unitManager.GetUnit(UnitID);
         if (unit == null)
         {
             return;
         }
-        if (unit.UnitType != CUnit.e_UnitType.user)
+        if (unit.UnitType != CUnit.e_UnitType.USER)
         {
             return;
         }
         // A Status.AnimSpeed of 0 clears the override, and the current motion then decides the
         // speed.
-        unit.UnitInfo.AnimSpeed = 0f;
+        unit.Status.AnimSpeed = 0f;
         unit.SetUserCurrentMotionSpeed(CAnimatorController.e_State.None);
     }
     public override void Update()
     {
         CUnitManager unitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-        CUnit unit = unitManager.GetUnit(m_iID);
+        CUnit unit = unitManager.GetUnit(UnitID);
         if (unit == null)
         {
             return;
         }
-        if (unit.UnitType != CUnit.e_UnitType.user)
+        if (unit.UnitType != CUnit.e_UnitType.USER)
         {
             return;
         }

@@ -40,13 +40,13 @@ public class CTriggerVampiric : CTrigger
     public override void Update()
     {
         CUnitManager unitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-        CUnit unit = unitManager.GetUnit(m_iID); 
+        CUnit unit = unitManager.GetUnit(UnitID); 
         if (unit == null)
         {
             return;
         }
 
-        Vector3 position = fxVisual.m_fxTransform.position;
+        Vector3 position = fxVisual.CachedTransform.position;
         if (Time.time - fxStartTime < 0.5f)
         {
             position.y += 0.4f;
@@ -54,29 +54,29 @@ public class CTriggerVampiric : CTrigger
             {
                 position.y = 2f;
             }
-            fxVisual.m_fxTransform.position = position;
+            fxVisual.CachedTransform.position = position;
         }
         else if (Time.time - fxStartTime < fxLifeTime - 0.5f)
         {
             // Adding 0.5 keeps the interpolation factor above zero, so the effect accelerates
             // toward the unit as time goes on.
             float elapsed = Time.time - fxStartTime + 0.5f;
-            position = Vector3.Slerp(position, unit.Visual.m_fxTransform.position, Time.deltaTime * (elapsed * elapsed));
-            fxVisual.m_fxTransform.position = position;
+            position = Vector3.Slerp(position, unit.Visual.CachedTransform.position, Time.deltaTime * (elapsed * elapsed));
+            fxVisual.CachedTransform.position = position;
         }
         else if (!attached)
         {
             attached = true;
-            fxVisual.m_fxTransform.parent = unit.Visual.m_fxTransform;
+            fxVisual.CachedTransform.parent = unit.Visual.CachedTransform;
             position = new Vector3(0f, 0.5f, 0f);
-            fxVisual.m_fxTransform.localPosition = position;
+            fxVisual.CachedTransform.localPosition = position;
 
-            if (unit.UnitType == CUnit.e_UnitType.user)
+            if (unit.UnitType == CUnit.e_UnitType.USER)
             {
                 CTriggerManager triggerManager = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
                 // User healing goes through CTriggerRecoverHp over 0.5 seconds, while other units
                 // have Info.Hp set directly and capped at Info.MaxHp.
-                triggerManager.CreateTrigger(new CTriggerRecoverHp(Time.time, 0.5f, m_iID, recoverHp));
+                triggerManager.CreateTrigger(new CTriggerRecoverHp(Time.time, 0.5f, UnitID, recoverHp));
 
                 string text = "+" + recoverHp + " HP";
                 CUIManager uiManager = (CUIManager)Manager(CManager.EManagerID.MI_UI_MANAGER);
@@ -86,13 +86,13 @@ public class CTriggerVampiric : CTrigger
             {
                 CUIManager uiManager = (CUIManager)Manager(CManager.EManagerID.MI_UI_MANAGER);
                 // The previous HP is kept so the boss bar can animate from it.
-                float prevHp = unit.UnitInfo.fHp;
-                unit.UnitInfo.fHp += recoverHp;
-                if (unit.UnitInfo.fMaxHP < unit.UnitInfo.fHp)
+                float prevHp = unit.Info.Hp;
+                unit.Info.Hp += recoverHp;
+                if (unit.Info.MaxHp < unit.Info.Hp)
                 {
-                    unit.UnitInfo.fHp = unit.UnitInfo.fMaxHP;
+                    unit.Info.Hp = unit.Info.MaxHp;
                 }
-                if (unit.cardInfo.grade == stCardInfo.e_Grade.SSR)
+                if (unit.CardInfo.Grade == stCardInfo.e_Grade.boss)
                 {
                     uiManager.UpdateBossHP(unit, prevHp);
                 }

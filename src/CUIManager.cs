@@ -38,6 +38,9 @@ public class CUIManager : CManager
 	public override void Init()
 	{
 		m_clUIInfo = (CGamePlayUI)GameObject.FindObjectOfType( typeof( CGamePlayUI ) );
+		// The battle comments and tutorial steps are shown on the stage screen.
+		CSingleton<CClient>.Instance.Control( CControl.EControlID.CI_EVENT_CONTROL ).pParent = m_clUIInfo;
+		CSingleton<CClient>.Instance.Control( CControl.EControlID.CI_TUTORIAL_CONTROL ).pParent = m_clUIInfo;
 	}
 
 	public override IEnumerator LoadFromFile()

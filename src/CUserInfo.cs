@@ -355,6 +355,8 @@ public class CUserInfo
                     liCharacter[i].bCore = false;
                 }
             }
+            // The hero in play gets its stats from its level, upgrades and relics.
+            mainHero.ResetStatsPoint();
         }
     }
 

@@ -5,12 +5,16 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Text.RegularExpressions;
 
 namespace UnityEngine
 {
 	public static class Resources
 	{
 		private static readonly string[] s_aTextExtensions = { ".txt", ".xml", ".bytes" };
+		// A numbered series (`Shader1`, `demong_stage1_set`, ...) is probed until a number is missing: it ends at
+		// the first number that does not ship, as in the player.
+		private static readonly Regex s_rxNumbered = new Regex(@"^(.*\D)(\d+)(\D*)$");
 		private static Dictionary<string, Object> s_dicLoaded = new Dictionary<string, Object>();
 
 		public static Object Load(string path)
@@ -49,6 +53,9 @@ namespace UnityEngine
 						return new TextAsset(strName, File.ReadAllBytes(strFile + strExt));
 				}
 			}
+			Match m = s_rxNumbered.Match(strFile);
+			if (m.Success && m.Groups[2].Value != "1" && File.Exists(m.Groups[1].Value + "1" + m.Groups[3].Value + ".prefab"))
+				return null;
 			return Engine.Blank(strName, type);
 		}
 

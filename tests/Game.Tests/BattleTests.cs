@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 using Xunit.Abstractions;
@@ -17,6 +18,13 @@ public class BattleTests
 
 	[Fact]
 	public void StageLoadsItsManagersAndPlays()
+	{
+		// A load that never ends fails the test instead of stopping the run.
+		Task run = Task.Run(PlayStage);
+		Assert.True(run.Wait(TimeSpan.FromMinutes(2)), "the stage did not finish in two minutes");
+	}
+
+	private void PlayStage()
 	{
 		string strFolder = Path.Combine(Path.GetTempPath(), "BattleTests_" + Guid.NewGuid().ToString("N"));
 		StringWriter log = new StringWriter();
