@@ -756,6 +756,10 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
                             if (xacMainValue[strkey] != null && xacMainValue[strkey].Value != string.Empty) {
                                 pCMainUserInfo.bFlagRename = byte.Parse(xacMainValue[strkey].Value) == 1;
                             }
+                            strkey = "bExtend_Stage1_01";
+                            if (xacMainValue[strkey] != null && xacMainValue[strkey].Value != string.Empty) {
+                                pCMainUserInfo.m_bExtend_Stage1_01 = byte.Parse(xacMainValue[strkey].Value) == 1;
+                            }
                             strkey = "bFlagAdmob";
                             if (xacMainValue[strkey] != null && xacMainValue[strkey].Value != string.Empty) {
                                 pCMainUserInfo.bFlagAdmob = byte.Parse(xacMainValue[strkey].Value) == 1;
@@ -1280,6 +1284,7 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
         xe.SetAttribute("bGoldUp", CSingleton<CClient>.Instance.eUser.eUserInfo.bGoldUp ? "1" : "0");
         xe.SetAttribute("bFlagReview", CSingleton<CClient>.Instance.eUser.eUserInfo.bFlagReview ? "1" : "0");
         xe.SetAttribute("bFlagRename", CSingleton<CClient>.Instance.eUser.eUserInfo.bFlagRename ? "1" : "0");
+        xe.SetAttribute("bExtend_Stage1_01", CSingleton<CClient>.Instance.eUser.eUserInfo.m_bExtend_Stage1_01 ? "1" : "0");
         xe.SetAttribute("bFlagAdmob", CSingleton<CClient>.Instance.eUser.eUserInfo.bFlagAdmob ? "1" : "0");
         xe.SetAttribute("bFlagSpecial", CSingleton<CClient>.Instance.eUser.eUserInfo.bFlagSpecial ? "1" : "0");
         xe.SetAttribute("bOnAlarmGoogle", CSingleton<CClient>.Instance.eUser.eUserInfo.bOnAlarmGoogle ? "1" : "0");

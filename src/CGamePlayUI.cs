@@ -342,7 +342,7 @@ public class CGamePlayUI : CUI
         EditButtonLinkScript("Btt_giveup_cancel" + popupName, this, UIButtonMessage.Trigger.OnClick);
         EditButtonLinkFunction("Btt_giveup_cancel" + popupName, "EH_btn_Close_GiveUpPanel", UIButtonMessage.Trigger.OnClick);
 
-        if (!CSingleton<CClient>.Instance.eUser.eUserInfo.bRemoveAds)
+        if (!CSingleton<CClient>.Instance.eUser.eUserInfo.bFlagAdmob)
         {
             CSingletonMono<AdMobManager>.Instance.ShowBanner1();
         }
@@ -409,7 +409,7 @@ public class CGamePlayUI : CUI
         EditButtonLinkScript("Btt_stop_Community" + popupName, this, UIButtonMessage.Trigger.OnClick);
         EditButtonLinkFunction("Btt_stop_Community" + popupName, "EH_btn_Notice_Open", UIButtonMessage.Trigger.OnClick);
 
-        if (!CSingleton<CClient>.Instance.eUser.eUserInfo.bRemoveAds)
+        if (!CSingleton<CClient>.Instance.eUser.eUserInfo.bFlagAdmob)
         {
             CSingletonMono<AdMobManager>.Instance.ShowBanner1();
         }

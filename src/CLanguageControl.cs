@@ -209,9 +209,4 @@ public class CLanguageControl : CControl
     {
         return m_isSwitch;
     }
-
-    /// <summary>
-    /// The spelling CMainUI uses for pParent (the screen that owns the popups); to go once it says pParent.
-    /// </summary>
-    public CUI pCCommonComponent { get { return pParent; } }
 }

@@ -874,7 +874,7 @@ public partial class CMainUI : CUI
             EditUILabelText("playAim", Mathf.RoundToInt(playAim).ToString());
             EditUILabelText("playMove", Mathf.RoundToInt(playMove).ToString());
             EditUILabelText("playCri", CDefine.ToHalfAdjust(user.eUserInfo.GetMainPlayer().m_flCriChance, 2) + "%");
-            EditUILabelText("playRecover", InsertComma(Mathf.FloorToInt(user.eUserInfo.GetMainPlayer().duw).ToString()));
+            EditUILabelText("playRecover", InsertComma(Mathf.FloorToInt(user.eUserInfo.GetMainPlayer().m_fRecoverHP).ToString()));
             EditUILabelText("playCool", InsertComma(Mathf.FloorToInt(user.eUserInfo.GetMainPlayer().m_flConstCool).ToString()));
 
             user.eUserInfo.mainHero.isUpdated = false;
@@ -1550,7 +1550,7 @@ public partial class CMainUI : CUI
     {
         CLanguageControl lang_control = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
         // A waiting popup is shown first, and CouponSuccessProcess takes over after 1 s.
-        CSingleton<CGlobalUI>.Instance.NGUIPopupSetEmpty(lang_control.GetText((int)E_LANG.ID_UITEXT_EH_BTT_SELECTSTAGE_35014), lang_control.pCCommonComponent);
+        CSingleton<CGlobalUI>.Instance.NGUIPopupSetEmpty(lang_control.GetText((int)E_LANG.ID_UITEXT_EH_BTT_SELECTSTAGE_35014), lang_control.pParent);
 
         StartCoroutine(CouponSuccessProcess(1f));
     }

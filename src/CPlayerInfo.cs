@@ -52,7 +52,7 @@ public class CPlayerInfo : CUnitInfo
     /// <summary>
     /// Rates the lobby shows: aim, move range, critical chance (%), HP recovery and cool time.
     /// </summary>
-    public float AIM_ORIGIN, m_flMoveRange, m_flCriChance, duw, m_flConstCool;
+    public float AIM_ORIGIN, m_flMoveRange, m_flCriChance, m_flConstCool;
 
     /// <summary>
     /// Exp, gold, gauges and other run values are stored offset by the CDefine base (NOT_USE_CODE

@@ -178,7 +178,7 @@ public class CSimulationManager : CManager
 				if(unitManager.GetUserUnit().PlayerUnit.m_bNoSkillFlag)
 				{
 					// 스킬 안쓰고 클리어 했으면
-					if( CSingleton<CClient>.Instance.eUser.eUserInfo.m_listNoSkillClearStageUnitID.Exists( ( int id ) => { return mapMgr.m_stPlayingMapInfo.nIndex == id; } ))
+					if( CSingleton<CClient>.Instance.eUser.eUserInfo.listRewardNoSkillUp.Exists( ( int id ) => { return mapMgr.m_stPlayingMapInfo.nIndex == id; } ))
 					{
 						
 					}
@@ -187,7 +187,7 @@ public class CSimulationManager : CManager
 						// Stage key is map id times 10 plus step, e.g. map 12 step 3 gives 123.
 						// The key is added only once, so a repeat clear leaves the list unchanged.
 						// Ids from steps of 10 or more would collide with the next map id.
-						CSingleton<CClient>.Instance.eUser.eUserInfo.m_listNoSkillClearStageUnitID.Add( mapMgr.m_stPlayingMapInfo.nIndex );
+						CSingleton<CClient>.Instance.eUser.eUserInfo.listRewardNoSkillUp.Add( mapMgr.m_stPlayingMapInfo.nIndex );
 					}
 					
 					if(Social.localUser.authenticated)
@@ -211,13 +211,13 @@ public class CSimulationManager : CManager
 				if(unitManager.GetUserUnit().PlayerUnit.m_bNoDamageFlag)
 				{
 					// 무피격 했으면
-					if( CSingleton<CClient>.Instance.eUser.eUserInfo.m_listNoHitClearStageUnitID.Exists( ( int id ) => { return mapMgr.m_stPlayingMapInfo.nIndex == id; } ))
+					if( CSingleton<CClient>.Instance.eUser.eUserInfo.listRewardNoHit.Exists( ( int id ) => { return mapMgr.m_stPlayingMapInfo.nIndex == id; } ))
 					{
 
 					}
 					else
 					{
-						CSingleton<CClient>.Instance.eUser.eUserInfo.m_listNoHitClearStageUnitID.Add( mapMgr.m_stPlayingMapInfo.nIndex );
+						CSingleton<CClient>.Instance.eUser.eUserInfo.listRewardNoHit.Add( mapMgr.m_stPlayingMapInfo.nIndex );
 					}
 
 					if(Social.localUser.authenticated)
@@ -239,13 +239,13 @@ public class CSimulationManager : CManager
 				if(unitManager.GetUserUnit().PlayerUnit.m_bNoJumpDodgeFlag)
 				{
 					// 대쉬로만 클리어 했으면 
-					if( CSingleton<CClient>.Instance.eUser.eUserInfo.m_listOnlyDashClearStageUnitID.Exists( ( int id ) => { return mapMgr.m_stPlayingMapInfo.nIndex == id; } ))
+					if( CSingleton<CClient>.Instance.eUser.eUserInfo.listRewardNoDotge.Exists( ( int id ) => { return mapMgr.m_stPlayingMapInfo.nIndex == id; } ))
 					{
 
 					}
 					else
 					{
-						CSingleton<CClient>.Instance.eUser.eUserInfo.m_listOnlyDashClearStageUnitID.Add( mapMgr.m_stPlayingMapInfo.nIndex );
+						CSingleton<CClient>.Instance.eUser.eUserInfo.listRewardNoDotge.Add( mapMgr.m_stPlayingMapInfo.nIndex );
 					}
 
 					if(Social.localUser.authenticated)

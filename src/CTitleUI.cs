@@ -213,6 +213,49 @@ public class CTitleUI : CUI {
 		}
 		
 		
+		if(CSingleton<CClient>.Instance.eUser.eUserInfo.m_bExtend_Stage1_01	== false )
+		{
+			List<int> lst = new List<int>();
+			
+			CMapControl mapctrl = (CMapControl)CSingleton<CClient>.Instance.Control (CControl.EControlID.CI_START_INIT);
+			
+			foreach(int key in mapctrl.MapClearInfo.Keys)
+			{
+				if (mapctrl.MapClearInfo[key].IsClear)
+				{
+					if(mapctrl.MapClearInfo[key].MapResult >= CUserInfo.e_MapResult.D)
+					{
+						var info = mapctrl.GetMapInfo(mapctrl.MapClearInfo[key].MapIndex);
+						
+						if (info.nStageIndex == 2)
+							lst.Add(mapctrl.MapClearInfo[key].MapIndex);
+						
+					}	
+				}								
+			}
+			
+			if ( lst.Count > 0)
+			{
+				
+				for ( int q = 0; q < lst.Count; q++)
+				{
+					
+					if (mapctrl.MapClearInfo.ContainsKey(lst[q]) )
+					{
+						stClearMapInfo info = mapctrl.MapClearInfo[lst[q]];
+						info.MapResult = CUserInfo.e_MapResult.F;
+						mapctrl.AddClearMapInfo(info);
+					}
+				}
+			}
+			
+			CSingleton<CClient>.Instance.eUser.eUserInfo.m_bExtend_Stage1_01	= true;
+			
+			CSingleton<CFileControl>.Instance.SaveFile (false, false);
+			
+			
+		}		
+		
 		if (m_LastLogo)
 		{
 			ActiveUI("Btt_Update", false, true);

@@ -101,6 +101,7 @@ public class CUserInfo
     public bool bGoldUp;
     public bool bFlagReview;
     public bool bFlagRename;
+    public bool m_bExtend_Stage1_01;    // stage 2 grades moved to the extended stages once
     public bool bFlagAdmob;         // 광고 제거
     public bool bFlagSpecial;
     public bool bOnAlarmGoogle;     // 새 업적/순위 알림
@@ -811,14 +812,10 @@ public class CUserInfo
 
     public bool m_isEnergyDependAd;     // the result screen may offer the gold ad
 
-    // 조건 클리어한 스테이지 (맵 번호) 와 업적 보고 여부
-    public List<int> m_listNoSkillClearStageUnitID = new List<int>();
-    public List<int> m_listNoHitClearStageUnitID = new List<int>();
-    public List<int> m_listOnlyDashClearStageUnitID = new List<int>();
+    // 업적 보고 여부
     public bool m_bIsFulfilledAchievement;
     public bool m_bIsSendAchievement;
 
-    public bool bRemoveAds;             // 광고 제거 구매
     public int nContinuePrice;          // 이어하기 가격
 }
 
