@@ -82,6 +82,10 @@ public class CAIManager : CManager
 		// A skill of this slot already running is not started twice, unless forced.
 		if( !bForce && unit.PlayerUnit.GetHavePlayerSkill( nSlotIndex ) != null )
 			return false;
+		// While the slot cools down (its gauge is not full and no banked use is left) it is refused.
+		if( !bForce && equipSkill.m_fGauge_Current < equipSkill.m_fGauge_Max
+			&& !( 0 < equipSkill.m_bHitCountDecreaseActiveUseSkillHitCount && 0 < equipSkill.m_bHitCountDecreaseActiveCount ) )
+			return false;
 
 		CSkillControl skillCtl = (CSkillControl)CSingleton<CClient>.Instance.Control( CControl.EControlID.CI_SKILL_CONTROL );
 		stSkillInfo skillInfo = skillCtl.GetSkillInfo( equipSkill.m_iSkillIndex );
@@ -102,6 +106,8 @@ public class CAIManager : CManager
 		case "punchRush":			skill = new CPlayerSkillPunchRush();		break;
 		case "straightPunch":		skill = new CPlayerSkillStraightPunch();	break;
 		case "luci3":				skill = new CPlayerSkillLuci3();			break;
+		case "streakArrow":			skill = new CPlayerSkillStreakArrow();		break;
+		case "multiShot":			skill = new CPlayerSkillMultiShot();		break;
 		}
 		if( skill == null )
 			return false;
@@ -172,6 +178,8 @@ public class CAIManager : CManager
 		case stMonsterSkill.e_Type.superArmorRange:				skill = new CMonsterSkillSuperArmorRange();				break;
 		case stMonsterSkill.e_Type.autoTargetFalse:				skill = new CMonsterSkillAutoTargetFalse();				break;
 		case stMonsterSkill.e_Type.pullImmune:					skill = new CMonsterSkillPullImmune();					break;
+		case stMonsterSkill.e_Type.jump:						skill = new CMonsterSkillJump();						break;
+		case stMonsterSkill.e_Type.delay:						skill = new CMonsterSkillDelay();						break;
 		}
 		if( skill == null )
 			return null;
@@ -245,6 +253,8 @@ public class CAIManager : CManager
 		if( user == null || user.die )
 			return;
 
+		// It stops within its attack range (the card's range) of the hero.
+		unit.SetStoppingDistance( unit.cardInfo.range );
 		unit.SetDestination( user.move.curPos );
 		if( ArrivalDestination( unit, Vector3.zero ) )
 			unit.Idle( false );

@@ -113,9 +113,10 @@ public partial class CMainUI : CUI
 
         InitUI();
         Init3DUI();
-        // The lobby shows the comments and the tutorial steps.
+        // The lobby shows the comments, the tutorial steps and the notices.
         CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_EVENT_CONTROL).pParent = this;
         CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_TUTORIAL_CONTROL).pParent = this;
+        CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_NOTICE_CONTROL).pParent = this;
 
         // The callbacks are assigned in Awake, so each new lobby instance replaces those of the
         // previous one.
@@ -1101,6 +1102,18 @@ public partial class CMainUI : CUI
     {
         if (GetChildUI(CChildUI.EChildID.shopRing) == null)
             AddChildUI(CChildUI.EChildID.shopRing);
+    }
+
+    void EH_btn_GoOption()
+    {
+        if (GetChildUI(CChildUI.EChildID.option) == null)
+            AddChildUI(CChildUI.EChildID.option);
+    }
+
+    void EH_btn_GoMissionMark()
+    {
+        if (GetChildUI(CChildUI.EChildID.missionMark) == null)
+            AddChildUI(CChildUI.EChildID.missionMark);
     }
 
     void EH_btn_GoPlayReady()

@@ -54,7 +54,7 @@ public abstract class CMapAction
 		get { return isStarted; }
 	}
 
-	public bool m_bIsLive
+	public bool dwc
 	{
 		get { return isRunning; }
 	}

@@ -130,6 +130,8 @@ public class CMapManager : CManager
     	
 		// These load methods are not coroutines. They run to completion here, after both bundles
 		// have arrived.
+		// The playing map's row of the map table (the bundle's own info node is dropped above).
+		m_MapInfo = mapControl.GetMapInfo(int.Parse(id));
 		LoadMapInfo(MapInfoXmlDoc);
 		LoadWaveTable(WaveTableXmlDoc);
 
@@ -1462,7 +1464,7 @@ public class CMapManager : CManager
                 if (!mapAction.m_bIsKeep)
                     continue;
 
-                if (mapAction.m_bIsLive)
+                if (!mapAction.dwb)
                     continue;
 
                 if (mapAction.m_bIsDone)

@@ -26,6 +26,10 @@ public class CSimulationManager : CManager
 	{
 		CSingleton<CState>.Instance.ChangeEventState( CState.E_EVENT_STATES.ESTATE_INIT );
 		CSingleton<CState>.Instance.AddEventStateChangeTime( 0f  );
+		// A new stage starts with no result of the last one.
+		CSingleton<CClient>.Instance.m_Game.m_bIsSuccessStage = false;
+		CSingleton<CClient>.Instance.m_Game.m_bIsFailStage = false;
+		CSingleton<CClient>.Instance.m_Game.IsPlayingStageFirst = false;
 	}
 
 	// ----------------------------------------------------------------------------
@@ -164,6 +168,8 @@ public class CSimulationManager : CManager
 			else
 			{
 				CSingleton<CClient>.Instance.m_Game.m_bIsSuccessStage = true;		
+				// The result screen reads this play's clear from it.
+				CSingleton<CClient>.Instance.m_Game.IsPlayingStageFirst = true;
 				sndControl.StopLastBGM();
 
 				CUIManager uimanager = (CUIManager)Manager(EManagerID.MI_UI_MANAGER);
@@ -341,6 +347,7 @@ public class CSimulationManager : CManager
 
 			unit.PlayerUnit.ClearHitCount();
 			unit.PlayerUnit.ClearKillPoint();
+			unit.PlayerUnit.ClearKillMonster();
 			unit.PlayerUnit.m_listEquipSkill.Clear();
 
 			byte index = 0;

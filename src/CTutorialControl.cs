@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Xml;
 using UnityEngine;
+using Cryptography;
 
 /// <summary>
 /// Runs table-driven tutorial steps tied to scenes, and records finished step indexes in the saved

@@ -9,6 +9,7 @@ using ICSharpCode.SharpZipLib.Zip;
 using LitJson;
 
 using Table;
+using PacketDefine;
 
 public partial class CUI : MonoBehaviour
 {

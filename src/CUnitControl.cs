@@ -4,6 +4,7 @@ using System.Xml.Serialization;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using NetworkCommon;
 
 
 /// <summary>

@@ -385,8 +385,18 @@ public class CUnitManager : CManager
 			return;
 		}
 
+		// A dead monster stops where it fell; the map's destroy conditions count it.
+		target.NavMeshAgentEnable( false );
+		CMapManager mapMgr = (CMapManager)Manager( EManagerID.MI_MAP_MANAGER );
+		mapMgr.AddKillCount( target.cardInfo.Card_index, 1 );
 		if( attacker != null && attacker.PlayerUnit != null )
+		{
 			attacker.PlayerUnit.AddKillMonster( target.cardInfo.Card_index );
+			// The hunter earns the card's experience and may roll its gold; the drop table may leave an item.
+			attacker.User.eUserInfo.AddHunterInfo( target.cardInfo );
+			CItemManager itemMgr = (CItemManager)Manager( EManagerID.MI_ITEM_MANAGER );
+			itemMgr.SetDropItem( target, attacker, CItem.e_DropCondition.die );
+		}
 
 		if( bRemove )
 		{

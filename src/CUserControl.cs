@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using UnityEngine;
+using NetworkCommon;
 
 /// <summary>
 /// Holds users keyed by sequence number; m_visibleUser caches the last lookup and every access to

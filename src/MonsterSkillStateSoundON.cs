@@ -45,7 +45,7 @@ public class CMonsterSkillWhiteTarget : CMonsterSkill
 
 	override public void Update()
 	{
-		if (monster.die == true)
+		if (GetOwner().isDie == true)
 		{
 			return;
 		}
@@ -54,12 +54,12 @@ public class CMonsterSkillWhiteTarget : CMonsterSkill
 		
 		// While a shader colour trigger runs, the pulse skips the frame so it does not overwrite
 		// that effect; the timer also holds still.
-		if (TManager.IsExistTrigger(monster.Visual.nVisualIndex, typeof(CTriggerChangeShaderColor)) == true)
+		if (TManager.IsExistTrigger(GetOwner().GetEntityID(), typeof(CTriggerChangeShaderColor)) == true)
 		{
 			return;
 		}
 		CVisualManager VManager = (CVisualManager)Manager (CManager.EManagerID.MI_START_INIT);
-		string shaderName = VManager.GetShaderName(monster.Visual.nVisualIndex);
+		string shaderName = VManager.GetShaderName(GetOwner().mphObject);
 		// Outline shader in use: leave it alone instead of swapping to the rim light shader.
 		if (shaderName == "Outlined/Toon2") {
 			return;
@@ -86,7 +86,7 @@ public class CMonsterSkillWhiteTarget : CMonsterSkill
 			fRimPower = fRimPower + ( (mfChangeTime - (mfWhiteChangeTime - mfChangeTime)) / mfChangeTime) * 4.0f;
 		}
 
-		VManager.ChangeShaderColor(monster.Visual.nVisualIndex, "Toony Gooch/Toony Gooch RimLight", "_Color", Color.white, "_RimColor", Color.white, "_RimPower", fRimPower);
+		VManager.ChangeShaderColor(GetOwner().mphObject, "Toony Gooch/Toony Gooch RimLight", "_Color", Color.white, "_RimColor", Color.white, "_RimPower", fRimPower);
 	}
 }
 
@@ -105,19 +105,19 @@ public class CMonsterSkillRedTarget : CMonsterSkill
 	
 	override public void Update()
 	{
-		if (monster.die == true)
+		if (GetOwner().isDie == true)
 		{
 			return;
 		}
 		
 		CTriggerManager TManager = (CTriggerManager)Manager(CManager.EManagerID.MI_TRIGGER_MANAGER);
 		
-		if (TManager.IsExistTrigger(monster.Visual.nVisualIndex, typeof(CTriggerChangeShaderColor)) == true)
+		if (TManager.IsExistTrigger(GetOwner().GetEntityID(), typeof(CTriggerChangeShaderColor)) == true)
 		{
 			return;
 		}
 		CVisualManager VManager = (CVisualManager)Manager (CManager.EManagerID.MI_START_INIT);
-		string shaderName = VManager.GetShaderName (monster.Visual.nVisualIndex);
+		string shaderName = VManager.GetShaderName (GetOwner().mphObject);
 		if (shaderName == "Outlined/Toon2") {
 			return;
 			
@@ -150,7 +150,7 @@ public class CMonsterSkillRedTarget : CMonsterSkill
 		}
 
 		// An empty property name with 0 passes no third shader property.
-		VManager.ChangeShaderColor(monster.Visual.nVisualIndex, "Toony Gooch/Toony Gooch RimLight", "_Color", Change, "_RimColor", ChangeAlpha, string.Empty, 0.0f);
+		VManager.ChangeShaderColor(GetOwner().mphObject, "Toony Gooch/Toony Gooch RimLight", "_Color", Change, "_RimColor", ChangeAlpha, string.Empty, 0.0f);
 	}
 }
 
@@ -164,19 +164,19 @@ public class CMonsterSkillClearQuestTarget : CMonsterSkill
 	{
 		{
 			// Each target marker is destroyed only if the owner has it; missing ones are skipped.
-			CMonsterSkill skill = monster.MonsterUnit.GetHaveMonsterSkill(stMonsterSkill.e_Type.questTarget);
+			CMonsterSkill skill = GetOwner().GetHaveMonsterSkill(stMonsterSkill.e_Type.questTarget);
 			if (skill != null) {
 				skill.OnDestroy ();
 			}
 		}
 		{
-			CMonsterSkill skill = monster.MonsterUnit.GetHaveMonsterSkill(stMonsterSkill.e_Type.whiteTarget);
+			CMonsterSkill skill = GetOwner().GetHaveMonsterSkill(stMonsterSkill.e_Type.whiteTarget);
 			if (skill != null) {
 				skill.OnDestroy ();
 			}
 		}
 		{
-			CMonsterSkill skill = monster.MonsterUnit.GetHaveMonsterSkill(stMonsterSkill.e_Type.redTarget);
+			CMonsterSkill skill = GetOwner().GetHaveMonsterSkill(stMonsterSkill.e_Type.redTarget);
 			if (skill != null) {
 				skill.OnDestroy ();
 			}

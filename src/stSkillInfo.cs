@@ -12,6 +12,20 @@ public class stSkillInfo
 	public enum e_Type
 	{
 		silverArrow,
+		fireArrow,
+		iceArrow,
+		fireBall,
+		iceRaiser,
+		meteo,
+		forceField,
+		heavyBlow,
+		dashAttack,
+		backStepCounter,
+		punchRush,
+		straightPunch,
+		luci3,
+		streakArrow,
+		multiShot,
 	}
 
 	public int skill_index;

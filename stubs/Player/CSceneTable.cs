@@ -2,8 +2,10 @@
 // scripts (found by type name in the Game assembly), with the fields the Unity scene would have set.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 public static class CSceneTable
 {
@@ -24,6 +26,15 @@ public static class CSceneTable
 	private static readonly string[] s_aMainRoots = { "Mapset", "arrow", "ArrowSocket" };
 	private static readonly string[] s_aStageRoots = { "BackGround", "Terrain", "ModelPlayer", "ModelMissile", "CameraTarget" };
 
+	// The message each lobby button of Scenes/Main.prefab sends to the screen script (set in the Unity scene; the code
+	// links the others itself).
+	private static readonly Dictionary<string, string> s_dicMainMessages = new Dictionary<string, string>
+	{
+		{ "Btt_go_mission", "EH_btn_GoSelectMission" }, { "Btt_shop", "EH_btn_GoShopGacha" }, { "Btt_option", "EH_btn_GoOption" },
+		{ "Btt_mission_mark", "EH_btn_GoMissionMark" }, { "Btt_status", "EH_btn_ViewStatus" }, { "Btt_notice", "EH_btn_Notice_Open" },
+		{ "Btt_share", "EH_btn_ShareAndroid" },
+	};
+
 	// The script the `send` command talks to: the scene's last script (its screen).
 	public static MonoBehaviour m_Screen;
 
@@ -32,7 +43,12 @@ public static class CSceneTable
 		bool bStage = !s_dicScripts.ContainsKey(strScene);
 		Dictionary<string, GameObject> dicRoots = new Dictionary<string, GameObject>();
 		GameObject goUIRoot = Root(dicRoots, "UI Root", "UIRoot");
-		new GameObject("Anchor").transform.parent = goUIRoot.transform;
+		GameObject goAnchor = new GameObject("Anchor");
+		goAnchor.transform.parent = goUIRoot.transform;
+		// The widgets the Unity scene places and the scripts look up by name: Scenes/<scene>.prefab, a view file.
+		string strView = Path.Combine(AppContext.BaseDirectory, "Scenes", strScene + ".prefab");
+		if (File.Exists(strView))
+			((GameObject)Object.Instantiate(Engine.BuildView(strView))).transform.parent = goAnchor.transform;
 		Root(dicRoots, "UI Camera", "Camera");
 		Root(dicRoots, "Camera", "Camera").tag = "MainCamera";
 		foreach (string strRoot in s_aRoots)
@@ -60,6 +76,14 @@ public static class CSceneTable
 			SetField(m_Screen, "m3DUI", dicRoots.GetValueOrDefault("3DUI"));
 			SetField(m_Screen, "m_Tex_Back", new Texture2D(4, 4));
 			listScripts.Add(go);
+		}
+		foreach (UIButtonMessage message in goAnchor.GetComponentsInChildren<UIButtonMessage>(true))
+		{
+			if (strScene == "Main" && s_dicMainMessages.TryGetValue(message.name, out string strFunction))
+			{
+				message.target = m_Screen.gameObject;
+				message.functionName = strFunction;
+			}
 		}
 		foreach (GameObject go in listScripts)
 			go.SetActive(true);

@@ -189,6 +189,12 @@ namespace UnityEngine
 		}
 
 		// Destroys every object and resets time and input, for a fresh start (tests).
+		// A view file (the format of Resources' views) as a template; the Player builds scene objects from it.
+		public static GameObject BuildView(string strFile)
+		{
+			return Resources.BuildView(strFile, System.IO.Path.GetFileNameWithoutExtension(strFile));
+		}
+
 		public static void Reset()
 		{
 			foreach (GameObject go in s_listObjects.ToArray())

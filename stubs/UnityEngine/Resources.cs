@@ -1,5 +1,5 @@
 // Stands in for UnityEngine.Resources: loads from <game output>/Resources. A `<path>.prefab` file is a plain text view
-// of a hierarchy (one object a line, indented two spaces a level, `name: Component Component`); `<path>.txt`, `.xml`
+// of a hierarchy (one object a line, indented two spaces a level, `name: Component Component [inactive]`); `<path>.txt`, `.xml`
 // or `.bytes` is a TextAsset; anything else (art, sound) is a blank placeholder named after the path.
 using System;
 using System.Collections.Generic;
@@ -67,7 +67,7 @@ namespace UnityEngine
 		}
 
 		// Builds the view's hierarchy as a template outside the scene; Instantiate makes the live copy.
-		private static GameObject BuildView(string strFile, string strName)
+		internal static GameObject BuildView(string strFile, string strName)
 		{
 			GameObject goRoot = null;
 			List<Transform> listLevels = new List<Transform>();
@@ -95,6 +95,12 @@ namespace UnityEngine
 					continue;
 				foreach (string strComponent in strText.Substring(iColon + 1).Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries))
 				{
+					// `inactive` after the components: the object starts hidden, as the view saved it.
+					if (strComponent == "inactive")
+					{
+						go.m_bActiveSelf = false;
+						continue;
+					}
 					Type t = Engine.FindComponentType(strComponent);
 					if (t == null)
 						Debug.LogWarning(strFile + ": no component type " + strComponent);

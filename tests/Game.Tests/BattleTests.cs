@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Text;
 using System.Threading.Tasks;
+using System.Xml;
 using UnityEngine;
 using Xunit;
 using Xunit.Abstractions;
@@ -26,21 +28,14 @@ public class BattleTests
 
 	private void PlayStage()
 	{
-		string strFolder = Path.Combine(Path.GetTempPath(), "BattleTests_" + Guid.NewGuid().ToString("N"));
+		string strFolder = null;
 		StringWriter log = new StringWriter();
 		TextWriter stdout = Console.Out;
 		Console.SetOut(log);
 		try
 		{
-			CPlayer.Start(strFolder);
-			CSingleton<CClient>.Instance.Init();
-			for (int i = 0; i < 60 && !CSingleton<CClient>.Instance.IsControlLoadComplete(); ++i)
-				Engine.Run(0.5f);
-			Assert.True(CSingleton<CClient>.Instance.IsControlLoadComplete());
-
-			// The stage the lobby would have picked: the first shipped map.
-			CSingleton<CGlobalUI>.Instance.m_nCurrentPlayerGameMapID = 10110;
-			Engine.LoadScene(CDefine.SCENENAME_GAMEPLAY);
+			// The stage the lobby starts: its first open mission, 10110.
+			strFolder = EnterStage("BattleTests");
 			CGamePlay gamePlay = CSingletonMono<CGamePlay>.Instance;
 			Assert.NotNull(gamePlay);
 			CGameMain gameMain = (CGameMain)gamePlay.Manager(CManager.EManagerID.MI_GAME_MAIN);
@@ -51,11 +46,8 @@ public class BattleTests
 			Assert.IsType<CUIManager>(gamePlay.Manager(CManager.EManagerID.MI_UI_MANAGER));
 			Assert.Same(gameMain.m_pMngArray, gamePlay.Manager(CManager.EManagerID.MI_UNIT_MANAGER).m_pMngArray);
 
-			Engine.Run(2f);
 			m_Output.WriteLine("loaded " + gameMain.ManagerLoadCompleteCount + "/" + gameMain.m_pMngArray.Count);
 			Assert.True(gameMain.IsManagerLoadComplete());
-
-			Engine.Run(3f);
 			m_Output.WriteLine("state " + CSingleton<CState>.Instance.debug_current_state);
 			Assert.Equal(CState.E_EVENT_STATES.ESTATE_PLAYING, CSingleton<CState>.Instance.debug_current_state);
 			CUnitManager unitMgr = (CUnitManager)gamePlay.Manager(CManager.EManagerID.MI_UNIT_MANAGER);
@@ -64,9 +56,10 @@ public class BattleTests
 			Assert.True(hero.UnitInfo.fHp > 0f);
 			Assert.Same(CSingletonMono<CGamePlayUI>.Instance, ((CUIManager)gamePlay.Manager(CManager.EManagerID.MI_UI_MANAGER)).m_clUIInfo);
 
-			// A goblin from the card table: the hero finds it, hits it to death, the kill is counted
-			// and the unit goes away a little later.
-			CUnit goblin = unitMgr.CreateMonster(0, 0, 1001, string.Empty, new Vector3(0f, 0f, 3f));
+			// A goblin from the card table, nearer than the wave's goblins (they stop at their 1.5 m
+			// range): the hero finds it, hits it to death, the kill is counted and the unit goes away
+			// a little later.
+			CUnit goblin = unitMgr.CreateMonster(0, 0, 1001, string.Empty, new Vector3(0f, 0f, 0.5f));
 			Assert.NotNull(goblin);
 			Assert.Equal(goblin.UnitInfo.fMaxHP, goblin.UnitInfo.fHp);
 			Assert.Same(goblin, unitMgr.SearchToNearestEnemy(hero, false, true));
@@ -94,7 +87,163 @@ public class BattleTests
 		{
 			Console.SetOut(stdout);
 			m_Output.WriteLine(log.ToString());
-			Directory.Delete(strFolder, true);
+			if (strFolder != null)
+				Directory.Delete(strFolder, true);
 		}
+	}
+
+	// The user's way into a stage: the title, the lobby's mission button, the first open mission.
+	private static string EnterStage(string strTest)
+	{
+		string strFolder = Path.Combine(Path.GetTempPath(), strTest + "_" + Guid.NewGuid().ToString("N"));
+		CPlayer.Start(strFolder);
+		CPlayer.Command("scene Title");
+		for (int i = 0; i < 20 && !CSingleton<CClient>.Instance.IsControlLoadComplete(); ++i)
+			CPlayer.Command("wait 0.5");
+		CPlayer.Command("wait 1");
+		CPlayer.Command("send EH_btn_Login Btt_play");
+		CPlayer.Command("wait 1");
+		CPlayer.Command("click Btt_go_mission");
+		CPlayer.Command("click Btt_mission01");
+		Assert.Equal(CDefine.SCENENAME_GAMEPLAY, Engine.SceneName);
+		CPlayer.Command("wait 5");
+		Assert.Equal(CState.E_EVENT_STATES.ESTATE_PLAYING, CSingleton<CState>.Instance.debug_current_state);
+		return strFolder;
+	}
+
+	private static CUnitManager UnitManager
+	{
+		get { return (CUnitManager)CSingletonMono<CGamePlay>.Instance.Manager(CManager.EManagerID.MI_UNIT_MANAGER); }
+	}
+
+	// Runs a test on its own thread, so a load that never ends fails it instead of stopping the run.
+	private void Run(Action<string> test, string strTest)
+	{
+		StringWriter log = new StringWriter();
+		TextWriter stdout = Console.Out;
+		string strFolder = null;
+		Task run = Task.Run(() =>
+		{
+			Console.SetOut(log);
+			strFolder = EnterStage(strTest);
+			test(strFolder);
+		});
+		try
+		{
+			Assert.True(run.Wait(TimeSpan.FromMinutes(2)), "the stage did not finish in two minutes");
+		}
+		finally
+		{
+			Console.SetOut(stdout);
+			m_Output.WriteLine(log.ToString());
+			if (strFolder != null)
+				Directory.Delete(strFolder, true);
+		}
+	}
+
+	// Stage 10110 to its win: the map's first wave (three goblins) comes from its regen points, its
+	// kills start round two, whose wave brings the wolf; killing it wins. The hits are dealt through
+	// CUnitManager.DamageProcess, as the hero's weapon and missiles would (the headless engine has no
+	// collider contacts). The result screen shows the run's gold and experience, the grade and both
+	// are saved; its home button goes back to the lobby.
+	[Fact]
+	public void StagePlayedToItsWinGivesTheResultAndHomeReturnsToTheLobby()
+	{
+		Run(strFolder =>
+		{
+			CUnitManager unitMgr = UnitManager;
+			CUnit hero = unitMgr.GetUserUnit();
+			CMapManager mapMgr = (CMapManager)CSingletonMono<CGamePlay>.Instance.Manager(CManager.EManagerID.MI_MAP_MANAGER);
+			int nKills = 0;
+			for (int t = 0; t < 120 && Engine.SceneName == CDefine.SCENENAME_GAMEPLAY; ++t)
+			{
+				foreach (CUnit unit in unitMgr.UnitList.ToArray())
+				{
+					while (unit != hero && !unit.die)
+						unitMgr.DamageProcess(hero, unit, unit.move.curPos, 0f, false, CCollisionProcess.e_CollisionPart.BODY, 0f, 0f, 0, 0, 1f, CInput.e_AutoFire.none, stMissileInfo.e_damageType.NONE);
+					if (unit != hero && unit.die && unit.UnitInfo.fHp == 0f && mapMgr.GetRound() == 1 && unit.cardInfo.Card_index == 1002)
+						Assert.Fail("the wolf came before round two");
+				}
+				nKills = hero.PlayerUnit.GetKillMonster().Count;
+				CPlayer.Command("wait 0.5");
+			}
+			Assert.Equal(CDefine.SCENENAME_RESULT, Engine.SceneName);
+			Assert.True(CSingleton<CClient>.Instance.m_Game.m_bIsSuccessStage);
+			Assert.Equal(2, nKills);
+
+			CUserInfo user = CSingleton<CClient>.Instance.eUser.eUserInfo;
+			// Three goblins at 10 and the wolf at 12; gold is each card's roll, 10 to 30.
+			Assert.Equal(42, user.GetHunterExp());
+			Assert.Equal(42, user.mainHero.exp);
+			Assert.InRange(user.nGold, 0, 4 * 30);
+			Assert.Equal(user.GetHunterGold(), user.nGold);
+			CMapControl mapCtl = (CMapControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_START_INIT);
+			// A clear grade (the grade's HP rule reads CPlayerInfo.HitPoint, which no hit changes).
+			CUserInfo.e_MapResult eGrade = mapCtl.MapClearInfo[10110].MapResult;
+			Assert.InRange(eGrade, CUserInfo.e_MapResult.A, CUserInfo.e_MapResult.SS);
+			CPlayer.Command("wait 6");
+			XmlDocument save = new XmlDocument();
+			save.LoadXml(Encoding.Default.GetString(CEncryptor.DecryptFileToByte(Path.Combine(strFolder, "link0.lkt"), "SAVE_ENCRYPTION_KEY" + "link0.lkt")));
+			Assert.Equal(user.nGold.ToString(), save.SelectSingleNode("//mainValue/@iGold").Value);
+			Assert.Equal(((byte)eGrade).ToString(), save.SelectSingleNode("//clearMap[@iMapIndex='10110']/@btClearRank").Value);
+			Assert.NotNull(save.SelectSingleNode("//*[@iExperience='42']"));
+
+			CPlayer.Command("click Btt_reward_back_home");
+			CPlayer.Command("wait 2");
+			Assert.Equal(CDefine.SCENENAME_MAIN, Engine.SceneName);
+		}, "BattleWin");
+	}
+
+	// The first wave of stage 10110 comes from its regen points (6 m away) and its goblins walk to
+	// the hero, stopping within their 1.5 m attack range.
+	[Fact]
+	public void MonstersOfTheWaveWalkToTheHero()
+	{
+		Run(strFolder =>
+		{
+			CUnitManager unitMgr = UnitManager;
+			CUnit hero = unitMgr.GetUserUnit();
+			for (int i = 0; i < 40 && unitMgr.UnitList.Count < 4; ++i)
+				CPlayer.Command("wait 0.25");
+			CUnit[] aGoblins = unitMgr.UnitList.FindAll(unit => unit != hero).ToArray();
+			Assert.Equal(3, aGoblins.Length);
+			foreach (CUnit goblin in aGoblins)
+				Assert.Equal(1001, goblin.cardInfo.Card_index);
+			float fStart = Vector3.Distance(aGoblins[0].move.curPos, hero.move.curPos);
+			CPlayer.Command("wait 5");
+			foreach (CUnit goblin in aGoblins)
+			{
+				float fDistance = Vector3.Distance(goblin.move.curPos, hero.move.curPos);
+				Assert.True(fDistance < fStart, "a goblin did not come nearer");
+				Assert.InRange(fDistance, 1.4f, 1.6f);
+			}
+		}, "BattleWalk");
+	}
+
+	// The hero's first skill slot holds the table's skill 2, a fire arrow with an 8 s cool time: the
+	// AI manager refuses it while the gauge fills, builds it once the gauge is full, and refuses a
+	// second one while the first runs. (The skill button reaches CreatePlayerSkill only after
+	// AttackReady, which waits for an animator state the headless engine never enters.)
+	[Fact]
+	public void HeroSkillFiresFromTheTableAndIsRefusedWhileCoolingDown()
+	{
+		Run(strFolder =>
+		{
+			CUnit hero = UnitManager.GetUserUnit();
+			CAIManager aiMgr = (CAIManager)CSingletonMono<CGamePlay>.Instance.Manager(CManager.EManagerID.MI_AI_MANAGER);
+			CPlayerInfo.cEquipSkill equip = hero.PlayerUnit.GetEquipSkillInfo(0);
+			Assert.Equal(2, equip.m_iSkillIndex);
+			Assert.True(equip.m_fGauge_Current < equip.m_fGauge_Max);
+			Assert.False(aiMgr.CreatePlayerSkill(hero, 0, false));
+			Assert.Null(hero.PlayerUnit.GetHavePlayerSkill((byte)0));
+
+			CPlayer.Command("wait " + equip.m_fGauge_Max);
+			Assert.Equal(equip.m_fGauge_Max, equip.m_fGauge_Current);
+			Assert.True(aiMgr.CreatePlayerSkill(hero, 0, false));
+			CPlayerSkill skill = hero.PlayerUnit.GetHavePlayerSkill((byte)0);
+			Assert.IsType<CPlayerSkillFireArrow>(skill);
+			Assert.Equal(stSkillInfo.e_Type.fireArrow, skill.stSI.enumType);
+			Assert.False(aiMgr.CreatePlayerSkill(hero, 0, false));
+		}, "BattleSkill");
 	}
 }

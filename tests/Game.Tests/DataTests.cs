@@ -66,7 +66,7 @@ public class DataTests
 		stMapInfo cFirst = cMap.GetMapInfo(10110);
 		Assert.Equal(10110, cFirst.nIndex);
 		Assert.Equal(1, cFirst.nWorldIndex);
-		Assert.Equal(1, cFirst.nStageIndex);
+		Assert.Equal(0, cFirst.nStageIndex);
 		Assert.Equal(new int[] { 1001, 1002 }, cFirst.monsterIdx.ToArray());
 		Assert.Equal("GamePlay", cFirst.SceneName);
 

@@ -1,26 +1,33 @@
+using System;
 using System.IO;
+using System.Text;
+using System.Xml;
 using UnityEngine;
 using Xunit;
 
-// The lobby (Main scene, CMainUI) and the child screens it opens, played through the Player's commands.
+// The lobby (Main scene, CMainUI) and the child screens it opens, played through the Player's commands as a user
+// types them; results are read from the objects, the stand-ins and the save files.
 public class LobbyTests
 {
-	private static CMainUI OpenLobby()
+	private string m_strDataPath;
+
+	private static CUserInfo User
 	{
-		string strDataPath = Path.Combine(Path.GetTempPath(), "LobbyTests-" + System.Guid.NewGuid().ToString("N"));
-		Engine.Reset();
-		Application.persistentDataPath = strDataPath;
-		Directory.CreateDirectory(strDataPath);
-		Engine.SceneLoader = CSceneTable.Load;
+		get { return CSingleton<CClient>.Instance.eUser.eUserInfo; }
+	}
 
-		// The lobby is reached with the tables and the save loaded (the title screen did it).
-		CSingleton<CClient>.Instance.Init();
-		Engine.Run(3f);
-		Assert.True(CSingleton<CClient>.Instance.IsControlLoadComplete());
-
-		Engine.LoadScene("Main");
-		Engine.Run(2f);
-		return (CMainUI)CSceneTable.m_Screen;
+	// The user's way in: the title loads the tables and the save, its login button enters the lobby.
+	private void EnterLobby()
+	{
+		m_strDataPath = Path.Combine(Path.GetTempPath(), "LobbyTests-" + Guid.NewGuid().ToString("N"));
+		CPlayer.Start(m_strDataPath);
+		Play("scene Title");
+		for (int i = 0; i < 20 && !CSingleton<CClient>.Instance.IsControlLoadComplete(); ++i)
+			Play("wait 0.5");
+		Play("wait 1");
+		Play("send EH_btn_Login Btt_play");
+		Play("wait 1");
+		Assert.Equal("Main", Engine.SceneName);
 	}
 
 	private static void Play(string strCommand)
@@ -45,85 +52,160 @@ public class LobbyTests
 		return Find(strName).GetComponent<UILabel>().text;
 	}
 
-	[Fact]
-	public void EventGoldIsGivenOnceWithItsPopup()
+	private static string Text(int nCode)
 	{
-		OpenLobby();
-		CUserInfo cUserInfo = CSingleton<CClient>.Instance.eUser.eUserInfo;
-		cUserInfo.bbn = false;
-		int nGold = cUserInfo.nGold;
+		return ((CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL)).GetText(nCode);
+	}
 
-		Play("send EH_btn_ReceiveEventGold");
-		Assert.Equal(nGold + 200000, cUserInfo.nGold);
-		Assert.True(cUserInfo.bbn);
-		Assert.NotNull(Find("popup_event_gold(Clone)"));
-
-		// The open popup keeps a second press from paying again.
-		Play("send EH_btn_ReceiveEventGold");
-		Assert.Equal(nGold + 200000, cUserInfo.nGold);
+	// A save file as the game wrote it (decrypted with the game's own key).
+	private XmlDocument Save(string strFile)
+	{
+		XmlDocument doc = new XmlDocument();
+		doc.LoadXml(Encoding.Default.GetString(CEncryptor.DecryptFileToByte(Path.Combine(m_strDataPath, strFile), "SAVE_ENCRYPTION_KEY" + strFile)));
+		return doc;
 	}
 
 	[Fact]
-	public void GachaTabUpgradesAnItemForGold()
+	public void LobbyGivesTheEventGoldOnceShowsTheStatusAndGoesBackToTitle()
 	{
-		OpenLobby();
-		CUserInfo cUserInfo = CSingleton<CClient>.Instance.eUser.eUserInfo;
-		cUserInfo.nCharacterNo = 0;
-		cUserInfo.nGold = 100000;
-		byte byLevel = cUserInfo.GetUpgradeLevel(101);
+		User.bbn = false;
+		EnterLobby();
+		int nGold = User.nGold;
 
-		Play("send EH_btn_GoShopGacha");
+		Play("click Btt_event_gold");
+		Assert.Equal(nGold + 200000, User.nGold);
+		Assert.Equal("200,000 " + Text((int)E_LANG.ID_UITEXT_EH_BTT_SHOW_BUFFLIST_35355), Label("event_Gold_num"));
+		Assert.Equal((nGold + 200000).ToString(), Save("link0.lkt").SelectSingleNode("//mainValue/@iGold").Value);
+		Play("click Btt_popup_event_gold");
+		Assert.False(Find("Btt_event_gold").activeInHierarchy);
+
+		// The status panel shows the hero's figures; its button slides it shut and open again.
+		Assert.Equal(string.Format("{0:#,0}", Mathf.RoundToInt(User.GetMainPlayer().MaxHP)), Label("playHP"));
+		Assert.True(Find("txt_group").activeInHierarchy);
+		Play("click Btt_status");
+		Assert.False(Find("txt_group").activeInHierarchy);
+		Play("wait 1");
+		Play("click Btt_status");
+		Play("wait 1");
+		Assert.True(Find("txt_group").activeInHierarchy);
+
+		Play("key Escape");
+		Assert.Equal(Text((int)E_LANG.ID_UITEXT_EH_BTT_POPUP_SET_OK_NO_OK_35016), Label("txt_popup_set_ok_no_contents"));
+		Play("click Btt_popup_set_ok_no_ok");
+		Play("wait 0.5");
+		Assert.Equal("Title", Engine.SceneName);
+	}
+
+	[Fact]
+	public void SelectMissionRefusesALockedDifficultyAndStartsAnOpenStage()
+	{
+		EnterLobby();
+
+		Play("click Btt_go_mission");
+		Assert.True(Find("seleted_tab_normal").activeInHierarchy);
+		Play("click Btt_hard");
+		Assert.True(Find("seleted_tab_normal").activeInHierarchy);
+		Assert.False(Find("seleted_tab_hard").activeInHierarchy);
+		Assert.False(Find("Btt_mission11").GetComponent<UIButton>().isEnabled);
+
+		Play("click Btt_mission01");
+		Assert.Equal(10110, User.GetLastSelectMap(1));
+		Assert.Equal(10110, CSingleton<CGlobalUI>.Instance.m_nCurrentPlayerGameMapID);
+		Assert.Equal(CDefine.SCENENAME_GAMEPLAY, Engine.SceneName);
+	}
+
+	[Fact]
+	public void OptionsSaveTheMusicSwitchInTheAccountAndReadItBack()
+	{
+		EnterLobby();
+		COptionControl cOption = (COptionControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_OPTION_CONTROL);
+
+		Play("click Btt_option");
+		Play("click BGM_Checkbox02");
+		Assert.Equal(COptionControl.E_SOUND.SOUND_OFF, cOption.Sound);
+		Assert.Equal(((byte)COptionControl.E_SOUND.SOUND_OFF).ToString(), Save("account.lkt").SelectSingleNode("//save/@bgm").Value);
+
+		// A new run on the same folder makes the controls anew and reads the account back at the patch screen.
+		CPlayer.Start(m_strDataPath);
+		COptionControl cRead = (COptionControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_OPTION_CONTROL);
+		Assert.NotSame(cOption, cRead);
+		Assert.Equal(COptionControl.E_SOUND.SOUND_OFF, cRead.Sound);
+	}
+
+	[Fact]
+	public void GachaUpgradesAnItemForGoldOrAsksForGold()
+	{
+		EnterLobby();
+		User.nGold = 100000;
+		byte byLevel = User.GetUpgradeLevel(101);
+
+		Play("click Btt_shop");
 		Assert.Equal("Lv." + (byLevel + 1), Label("gacha_Lv101"));
-
 		Play("click Btt_shop_gacha101");
 		Play("click Btt_shop_buy_item_upgrade");
-		Assert.Equal(byLevel + 1, cUserInfo.GetUpgradeLevel(101));
-		Assert.True(cUserInfo.nGold < 100000);
+		Assert.Equal(byLevel + 1, User.GetUpgradeLevel(101));
+		Assert.True(User.nGold < 100000);
 		Assert.Equal("Lv." + (byLevel + 2), Label("gacha_Lv101"));
+		Assert.Equal((byLevel + 1).ToString(), Save("link0.lkt").SelectSingleNode("//shopItem[@iIndex='101']/@btLevel").Value);
+
+		User.nGold = 0;
+		Play("click Btt_shop_gacha101");
+		Assert.Equal(Text(10006060), Label("txt_popup_set_ok_contents"));
+		Assert.Equal(byLevel + 1, User.GetUpgradeLevel(101));
 	}
 
 	[Fact]
-	public void ShopTabsSwitchBetweenGoldAndRingRows()
+	public void ShopsListGoldPacksAndSellTheRenameTicketForGold()
 	{
-		CMainUI cMain = OpenLobby();
+		EnterLobby();
+		CMainUI cMain = (CMainUI)CSceneTable.m_Screen;
+		User.nGold = 60000;
 
-		Play("send EH_btn_GoShopGold");
+		Play("click Btt_shop");
+		Play("click Btt_shop_main_gold");
 		Assert.NotNull(cMain.GetChildUI(CChildUI.EChildID.shopGold));
 		Assert.Equal("+500\n보너스 추가", Label("bonus302"));
 
-		// The ring tab takes the shared shop frame over and the gold tab goes.
+		// The ring tab takes the shared shop frame over; the rename ticket is paid in gold and asks for the new name.
 		Play("click Btt_shop_main_ring");
 		Assert.Null(cMain.GetChildUI(CChildUI.EChildID.shopGold));
-		Assert.NotNull(cMain.GetChildUI(CChildUI.EChildID.shopRing));
 		Assert.NotNull(Find("shop_ring_element(Clone)501"));
+		Play("click Btt_buy_cash601");
+		Play("click Btt_buy_item_Q_ok_upgrade");
+		Assert.Equal(10000, User.nGold);
+		Assert.Equal("10000", Save("link0.lkt").SelectSingleNode("//mainValue/@iGold").Value);
+		Assert.True(Find("popup_nickname_Panel(Clone)").activeInHierarchy);
 	}
 
 	[Fact]
-	public void OptionsTurnTheMusicOff()
+	public void MissionMarkShowsTheRelicsOfEachDifficulty()
 	{
-		CMainUI cMain = OpenLobby();
-		COptionControl cOption = (COptionControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_OPTION_CONTROL);
+		EnterLobby();
 
-		cMain.AddChildUI(CChildUI.EChildID.option);
-		Engine.Run(0.2f);
-		Play("click BGM_Checkbox02");
-		Assert.Equal(COptionControl.E_SOUND.SOUND_OFF, cOption.Sound);
-
-		Play("click BGM_Checkbox01");
-		Assert.Equal(COptionControl.E_SOUND.SOUND_ON, cOption.Sound);
-	}
-
-	[Fact]
-	public void MissionMarkOpensOnTheNormalRelics()
-	{
-		CMainUI cMain = OpenLobby();
-
-		cMain.AddChildUI(CChildUI.EChildID.missionMark);
-		Engine.Run(0.2f);
+		Play("click Btt_mission_mark");
+		Assert.True(Find("popup_hunter_mark_Panel(Clone)").activeInHierarchy);
 		Assert.True(Find("seleted_tab_normal").activeSelf);
+		Assert.False(Find("new_mark_mission").activeSelf);
 
 		Play("click Btt_relic_hard");
 		Assert.False(Find("seleted_tab_normal").activeSelf);
 		Assert.True(Find("seleted_tab_hard").activeSelf);
+	}
+
+	[Fact]
+	public void NoticeAndShareReachTheWebViewAndTheAndroidSide()
+	{
+		EnterLobby();
+
+		Play("click Btt_notice");
+		Assert.True(WebMediator.m_bShown);
+		Assert.Equal("https://game.nanoo.so/DemongHunter", WebMediator.m_strUrl);
+		Play("click Btt_notice_close");
+		Assert.False(WebMediator.m_bShown);
+
+		Play("click Btt_share");
+		AndroidJavaObject.stCall call = AndroidJavaObject.m_listCall[AndroidJavaObject.m_listCall.Count - 1];
+		Assert.Equal("requestShare", call.m_strMethod);
+		Assert.StartsWith(Text((int)E_LANG.ID_UITEXT_EH_BTT_SHARE_35361), (string)call.m_arrArg[2]);
 	}
 }
