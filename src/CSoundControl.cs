@@ -485,7 +485,7 @@ public class CSoundControl : CControl
             if ((curUpdateState == (int)CDefine.DUNGEON_SELECT_STATE) ||
                 (curUpdateState == (int)CDefine.SLOT_STATE))
             {
-                // On the dungeon select state, title BGM rotates only when GameState is above
+                // On the dungeon select state, title BGM rotates only when curActiveState is above
                 // 1.
                 if (curUpdateState == (int)CDefine.DUNGEON_SELECT_STATE && (1 < (int)CSingleton<CState>.Instance.GameState))
                 {

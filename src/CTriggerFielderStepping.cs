@@ -38,17 +38,17 @@ public class CTriggerFielderStepping : CTrigger {
 	// 화면을 표현한다
 	public override void Update() {
 		CUnitManager pUnitManager = (CUnitManager)Manager( CManager.EManagerID.MI_UNIT_MANAGER );
-		CUnit pTarget = pUnitManager.GetUnit( m_iID );
+		CUnit pTarget = pUnitManager.GetUnit( EntityID );
 			
 		if( pTarget != null ) {
 			Vector3 vDir = m_vDestPos - m_vScrPos;
 			vDir.Normalize();
-			pTarget.move.curPos = m_vScrPos + ( vDir * ( m_fSpeed * ( Time.time - m_fStartTime ) ) );
+			pTarget.NetData.m_vCurrPos = m_vScrPos + ( vDir * ( m_fSpeed * ( Time.time - m_StartTime ) ) );
 			// Facing is computed from the destination toward the world origin, not along the path.
-			pTarget.move.m_vec3Rotate = CDefine.GetRotation2D( m_vDestPos, Vector3.zero );
+			pTarget.NetData.m_vCurrRot = CDefine.GetRotation2D( m_vDestPos, Vector3.zero );
 
-			if( pTarget.AnimatorController != null && pTarget.AnimatorController != null ) {
-				pTarget.AnimatorController.SetMoveSpeed( m_fSpeed );
+			if( pTarget.m_kMotionController != null && pTarget.m_kAnimController != null ) {
+				pTarget.m_kAnimController.SetMoveSpeed( m_fSpeed );
 			}
 		}
 	}

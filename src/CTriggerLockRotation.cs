@@ -14,18 +14,18 @@ public class CTriggerLockRotation : CTrigger
     public override void Start()
     {
         CUnitManager unitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-        CUnit unit = unitManager.GetUnit(m_iID);
+        CUnit unit = unitManager.GetUnit(UnitID);
         if (unit == null)
         {
             return;
         }
-        if (unit.Visual == null)
+        if (unit.Model == null)
         {
             return;
         }
         // If the model is missing at Start, lockedRotation stays at its default value and is
         // applied later anyway.
-        lockedRotation = unit.Visual.m_fxTransform.rotation; 
+        lockedRotation = unit.Model.transform.rotation; 
     }
     public override void OnDestroy()
     {
@@ -33,15 +33,15 @@ public class CTriggerLockRotation : CTrigger
     public override void Update()
     {
         CUnitManager unitManager = (CUnitManager)Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-        CUnit unit = unitManager.GetUnit(m_iID);
+        CUnit unit = unitManager.GetUnit(UnitID);
         if (unit == null)
         {
             return;
         }
-        if (unit.Visual == null)
+        if (unit.Model == null)
         {
             return;
         }
-        unit.Visual.m_fxTransform.rotation = lockedRotation; 
+        unit.Model.transform.rotation = lockedRotation; 
     }
 }

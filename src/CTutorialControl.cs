@@ -150,7 +150,7 @@ public class CTutorialControl : CControl
 				CPlayerInfo pInfo = pUnitMgr.GetUserUnit().PlayerUnit;
 				if (pInfo == null)
 					return;
-				// Triggers once a roll has been used (its count moves away from the maximum).
+				// Triggers once roundCount moves away from roundLimit.
 				if (pInfo.rollMaxCount != pInfo.elapsedRollCount)
 				{
 					checkEvent = eTutorialEvent.none;
