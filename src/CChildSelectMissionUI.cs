@@ -115,7 +115,7 @@ public class CChildSelectMissionUI : CChildUI
         IgaworksUnityPluginAOS.Adbrix.retention("try_game_" + CSingleton<CGlobalUI>.Instance.m_nCurrentPlayerGameMapID);
         CSingletonMono<IgaworksADPluginIOS>.Instance.AdbrixFirstTimeExperience("try_game_" + CSingleton<CGlobalUI>.Instance.m_nCurrentPlayerGameMapID);
         CSingletonMono<IgaworksADPluginIOS>.Instance.AdbrixRetention("try_game_" + CSingleton<CGlobalUI>.Instance.m_nCurrentPlayerGameMapID);
-        StartCoroutine(m_Parent.LoadScene(CDefine.SCENENAME_GAMEPLAY, 0f));
+        StartCoroutine(m_Parent.LoadScene(CDefine.SCENENAME_LOADING, 0f));
 
     }
 

@@ -1142,7 +1142,7 @@ public partial class CMainUI : CUI
 
         CSingleton<CGlobalUI>.Instance.SetMainUI(this);
 
-        StartCoroutine(LoadScene(CDefine.SCENENAME_GAMEPLAY, 0.0f));
+        StartCoroutine(LoadScene(CDefine.SCENENAME_LOADING, 0.0f));
     }
 
     void NavMeshSamplePosition(CUnit unit)

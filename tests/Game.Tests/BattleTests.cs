@@ -105,6 +105,8 @@ public class BattleTests
 		CPlayer.Command("wait 1");
 		CPlayer.Command("click Btt_go_mission");
 		CPlayer.Command("click Btt_mission01");
+		Assert.Equal(CDefine.SCENENAME_LOADING, Engine.SceneName);
+		CPlayer.Command("wait 1");
 		Assert.Equal(CDefine.SCENENAME_GAMEPLAY, Engine.SceneName);
 		CPlayer.Command("wait 5");
 		Assert.Equal(CState.E_EVENT_STATES.ESTATE_PLAYING, CSingleton<CState>.Instance.debug_current_state);

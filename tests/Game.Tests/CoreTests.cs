@@ -3,9 +3,60 @@ using System.IO;
 using System.Text;
 using Xunit;
 
-// CEncryptor (AES-256 through Elixis.AESEncryptor), as the saves and encrypted tables use it.
+// CEncryptor (AES-256 through Elixis.AESEncryptor), as the saves and encrypted tables use it; CClient's controls
+// and the save, started through the Player as a screen starts them.
 public class CoreTests
 {
+	[Fact]
+	public void ClientInitCreatesEveryControlAndCountsEachLoad()
+	{
+		TitleTests.Start(NewFolder());
+		CPlayer.Command("scene Title");
+		WaitForLoads();
+
+		CClient client = CSingleton<CClient>.Instance;
+		Assert.True(client.IsControlLoadComplete());
+		Assert.True(client.IsFileLoadComplete());
+		for (CControl.EControlID id = CControl.EControlID.CI_MAP_CONTROL; id < CControl.EControlID.CI_MAX; ++id)
+		{
+			CControl control = client.Control(id);
+			Assert.NotNull(control);
+			Assert.Equal(id, control.cID);
+			Assert.True(control.GetTryLoadFromFile() && control.GetLoadFromFileComplete(), id + " did not count its load");
+		}
+	}
+
+	[Fact]
+	public void SaveKeepsTheHerosGoldAndNameForTheNextClient()
+	{
+		string strFolder = NewFolder();
+		TitleTests.Start(strFolder);
+		CPlayer.Command("scene Title");
+		WaitForLoads();
+		CUserInfo user = CSingleton<CClient>.Instance.eUser.eUserInfo;
+		user.sName = "Keeper";
+		user.nGold = 4321;
+		CSingleton<CFileControl>.Instance.SaveFile(false, false);
+
+		TitleTests.Start(strFolder);
+		CPlayer.Command("scene Title");
+		WaitForLoads();
+		user = CSingleton<CClient>.Instance.eUser.eUserInfo;
+		Assert.Equal("Keeper", user.sName);
+		Assert.Equal(4321, user.nGold);
+	}
+
+	private static string NewFolder()
+	{
+		return Path.Combine(Path.GetTempPath(), "CoreTests-" + Guid.NewGuid().ToString("N"));
+	}
+
+	private static void WaitForLoads()
+	{
+		for (int i = 0; i < 40 && !(CSingleton<CClient>.Instance.IsControlLoadComplete() && CSingleton<CClient>.Instance.IsFileLoadComplete()); ++i)
+			CPlayer.Command("wait 0.5");
+	}
+
 	[Fact]
 	public void EncryptorGivesTheOriginalBackOnlyWithItsPassword()
 	{

@@ -39,4 +39,97 @@ public class ServiceTests
 		Start(strFolder);
 		Assert.Equal(nPaidGold + 1000, CSingleton<CClient>.Instance.eUser.eUserInfo.nPaidGold);
 	}
+
+	private static void Play(string strCommand)
+	{
+		CPlayer.Command(strCommand);
+		Engine.Run(0.2f);
+	}
+
+	// The newest object of that name, active or not.
+	private static GameObject Find(string strName)
+	{
+		for (int i = Engine.Objects().Count - 1; i >= 0; --i)
+		{
+			if (Engine.Objects()[i].name == strName)
+				return Engine.Objects()[i];
+		}
+		return null;
+	}
+
+	private static string Text(int nCode)
+	{
+		return ((CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL)).GetText(nCode);
+	}
+
+	// The title's login button enters the lobby.
+	private static void EnterLobby(string strFolder)
+	{
+		Start(strFolder);
+		Play("send EH_btn_Login Btt_play");
+		Play("wait 1");
+		Assert.Equal("Main", Engine.SceneName);
+	}
+
+	[Fact]
+	public void GoldShopCashItemReachesBillingAndComesBackUnpaid()
+	{
+		EnterLobby(Path.Combine(Path.GetTempPath(), "ServiceTests-" + Guid.NewGuid().ToString("N")));
+		int nPaidGold = CSingleton<CClient>.Instance.eUser.eUserInfo.nPaidGold;
+		CShopControl cShop = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
+		int nCalls = AndroidJavaObject.m_listCall.Count;
+
+		Play("click Btt_shop");
+		Play("click Btt_shop_main_gold");
+		Play("click Btt_shop_cash301");
+		AndroidJavaObject.stCall call = AndroidJavaObject.m_listCall.FindLast((AndroidJavaObject.stCall c) => c.m_strMethod == "doPurchase");
+		Assert.True(AndroidJavaObject.m_listCall.LastIndexOf(call) >= nCalls);
+		Assert.Equal(301, (int)call.m_arrArg[0]);
+		Assert.Equal(cShop.GetShopGold(301).codeAndroid, (string)call.m_arrArg[1]);
+
+		// The store answers unpaid: the wait closes, the failure shows on the lobby, and no gold is given.
+		Assert.Null(Find("popup_set_empty(Clone)"));
+		Assert.Equal(Text(10006029), Find("txt_popup_set_ok_contents").GetComponent<UILabel>().text);
+		Assert.True(Find("popup_set_ok(Clone)").activeInHierarchy);
+		Assert.Equal(nPaidGold, CSingleton<CClient>.Instance.eUser.eUserInfo.nPaidGold);
+	}
+
+	// The lobby's Google menu signs the local guest in; the cloud view (its button's message) saves slot 0, and a new
+	// client on a save changed since loads it back.
+	[Fact]
+	public void CloudSaveThenCloudLoadInANewClientBringsTheSaveBack()
+	{
+		string strFolder = Path.Combine(Path.GetTempPath(), "ServiceTests-" + Guid.NewGuid().ToString("N"));
+		EnterLobby(strFolder);
+		CPlayer.Command("show");
+		Play("click Btt_show_googleplay_menu");
+		Assert.True(Social.localUser.authenticated);
+		Assert.True(Find("demong_googleplay_set(Clone)").activeInHierarchy);
+
+		Play("send EH_btn_Cloud Btt_cloud");
+		Assert.True(Find("demong_cloud_set(Clone)").activeInHierarchy);
+		CSingleton<CClient>.Instance.eUser.eUserInfo.nGold = 4321;
+		Play("click Btt_cloud_save");
+		Play("click Btt_popup_set_ok_no_ok");
+		Assert.Equal(Text(10000283), Find("txt_popup_set_ok_contents").GetComponent<UILabel>().text);
+		Assert.True(File.Exists(Path.Combine(strFolder, "cloud", "slot0")));
+
+		// The gold is spent and saved on the phone; a new client starts with the spent save.
+		CSingleton<CClient>.Instance.eUser.eUserInfo.nGold = 21;
+		CSingleton<CFileControl>.Instance.SaveFile(false, false);
+		EnterLobby(strFolder);
+		Assert.Equal(21, CSingleton<CClient>.Instance.eUser.eUserInfo.nGold);
+		Play("click Btt_show_googleplay_menu");
+		Play("send EH_btn_Cloud Btt_cloud");
+		Play("click Btt_cloud_load");
+		Play("click Btt_popup_set_ok_no_ok");
+		CPlayer.Command("show");
+		Assert.Equal(4321, CSingleton<CClient>.Instance.eUser.eUserInfo.nGold);
+		Assert.Equal(Text(10000284), Find("txt_popup_set_ok_contents").GetComponent<UILabel>().text);
+		Play("click Btt_popup_set_ok");
+		Play("wait 1");
+		Assert.Equal("Title", Engine.SceneName);
+		Start(strFolder);
+		Assert.Equal(4321, CSingleton<CClient>.Instance.eUser.eUserInfo.nGold);
+	}
 }

@@ -50,7 +50,7 @@ public class TitleTests
 	}
 
 	// A restart: the client singletons are made anew (CSingleton<T>'s static field cleared), then the Player starts.
-	private static void Start(string strFolder)
+	internal static void Start(string strFolder)
 	{
 		foreach (Type type in typeof(CClient).Assembly.GetTypes())
 		{

@@ -9,6 +9,13 @@ public class UITests
 	public class CTestUI : CUI
 	{
 		public int m_iClickCount;
+		public int m_iOkCount;
+
+		void EH_btn_Ok()
+		{
+			m_iOkCount++;
+			RemovePopupUI();
+		}
 
 		void EH_btn_Test(object sender)
 		{
@@ -51,5 +58,25 @@ public class UITests
 		Engine.Frame();
 		Assert.Null(ui.GetUI("Btt_popup_set_ok1"));
 		Assert.True(GameObject.Find("Btt_popup_set_ok1") == null);
+	}
+
+	[Fact]
+	public void GlobalPopupShowsItsTextAndItsOkRunsTheNamedHandler()
+	{
+		Engine.Reset();
+		new GameObject("Anchor");
+		CTestUI ui = new GameObject("CTestUI").AddComponent<CTestUI>();
+		Engine.Run(0.1f);
+
+		CSingleton<CGlobalUI>.Instance.NGUIPopupSetOk("saved", null, "EH_btn_Ok", ui);
+		Engine.Frame();
+		Assert.True(ui.GetActiveUI("popup_set_ok(Clone)"));
+		Assert.Equal("saved", ui.GetUILabelText("txt_popup_set_ok_contents"));
+
+		GameObject.Find("Btt_popup_set_ok").SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		Engine.Frame();
+		Assert.Equal(1, ui.m_iOkCount);
+		Assert.Equal(0, ui.m_iClickCount);
+		Assert.True(GameObject.Find("popup_set_ok(Clone)") == null);
 	}
 }

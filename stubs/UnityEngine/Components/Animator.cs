@@ -1,16 +1,24 @@
-// Stands in for UnityEngine.Animator (mecanim): keeps the parameters and the state last played; the state's time
-// advances with the frames. There is no controller graph headless, so parameters do not change the state.
+// Stands in for UnityEngine.Animator (mecanim): keeps the parameters and the current state; the state's time
+// advances with the frames. The game's controller asset is not here, so the stand-in plays a controller of the
+// plain shape the code expects: its states are named and tagged "<value>.<name>" (the strings the code hashes
+// through StringToHash), an integer parameter set to a new value moves to the state of that value, the state of
+// value 0 is the entry state, and a state whose clip (1 s) ends while the parameter no longer holds its value
+// goes back to the entry state. Play(hash) makes that state current.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public class Animator : Behaviour
 	{
+		// The hash of each "<value>.<name>" string the code has hashed, by value: the controller's states.
+		private static Dictionary<int, int> s_dicStateHash = new Dictionary<int, int>();
+
 		private Dictionary<string, float> m_dicFloat = new Dictionary<string, float>();
 		private Dictionary<string, int> m_dicInteger = new Dictionary<string, int>();
 		private Dictionary<int, float> m_dicLayerWeight = new Dictionary<int, float>();
 		private int m_iNameHash;
 		private int m_iTagHash;
+		private int m_iStateValue = -1;
 		private float m_fStateTime;
 		private float m_fStateLength = 1f;
 		private float m_fLookAtWeight;
@@ -31,6 +39,12 @@ namespace UnityEngine
 			{
 				uHash = (uHash ^ c) * 16777619;
 			}
+			int iDot = name.IndexOf('.');
+			int iValue;
+			if (iDot > 0 && int.TryParse(name.Substring(0, iDot), out iValue) && !s_dicStateHash.ContainsKey(iValue))
+			{
+				s_dicStateHash[iValue] = (int)uHash;
+			}
 			return (int)uHash;
 		}
 
@@ -47,7 +61,13 @@ namespace UnityEngine
 
 		public void SetInteger(string name, int value)
 		{
+			int iOld = GetInteger(name);
 			m_dicInteger[name] = value;
+			EnterEntryState();
+			if (value != iOld && value != 0 && s_dicStateHash.ContainsKey(value))
+			{
+				EnterState(value);
+			}
 		}
 
 		public int GetInteger(string name)
@@ -79,13 +99,20 @@ namespace UnityEngine
 		// Makes the state named by the hash current, from normalizedTime of its length.
 		public void Play(int stateNameHash, int layer, float normalizedTime)
 		{
+			m_iStateValue = -1;
+			foreach (KeyValuePair<int, int> pair in s_dicStateHash)
+			{
+				if (pair.Value == stateNameHash)
+					m_iStateValue = pair.Key;
+			}
 			m_iNameHash = stateNameHash;
-			m_iTagHash = 0;
+			m_iTagHash = m_iStateValue < 0 ? 0 : stateNameHash;
 			m_fStateTime = float.IsInfinity(normalizedTime) ? 0f : normalizedTime * m_fStateLength;
 		}
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
+			EnterEntryState();
 			return new AnimatorStateInfo(m_iNameHash, m_iTagHash, m_fStateTime / m_fStateLength, m_fStateLength);
 		}
 
@@ -95,9 +122,30 @@ namespace UnityEngine
 			return new AnimatorStateInfo();
 		}
 
+		private void EnterState(int iValue)
+		{
+			m_iStateValue = iValue;
+			m_iNameHash = m_iTagHash = s_dicStateHash[iValue];
+			m_fStateTime = 0f;
+		}
+
+		// The controller starts in its entry state once its states are known.
+		private void EnterEntryState()
+		{
+			if (m_iNameHash == 0 && s_dicStateHash.ContainsKey(0))
+			{
+				EnterState(0);
+			}
+		}
+
 		private void Update()
 		{
+			EnterEntryState();
 			m_fStateTime += Time.deltaTime * speed;
+			if (m_fStateTime >= m_fStateLength && m_iStateValue > 0 && !m_dicInteger.ContainsValue(m_iStateValue) && s_dicStateHash.ContainsKey(0))
+			{
+				EnterState(0);
+			}
 		}
 	}
 }
