@@ -117,6 +117,8 @@ public class CCharacter
 		world.AttackPoint = magicPoint;
 		world.fDefence = defenseRate;
 		world.magicDefenseRate = magicDefenseRate;
+		// InitCharacter keeps the table's attack speed in magicDefenseRate; the hero's motions play at it.
+		world.fAps = magicDefenseRate;
 		world.mobilityRate = mobilityRate;
 		world.skillDamage = skillDamage;
 		world.otherDamage = otherDamage;

@@ -92,6 +92,29 @@ public class CCharacterUI : CUI
 
 		// 3DUI
 		Init3DUI();
+
+		// Opened on its own, the screen starts once the tables that Init loads again are in.
+		enabled = IsLoadComplete();
+		StartCoroutine(WaitLoadComplete());
+	}
+
+	private System.Collections.IEnumerator WaitLoadComplete()
+	{
+		while (!IsLoadComplete())
+			yield return null;
+		enabled = true;
+	}
+
+	// Every control's table and the save are loaded (the controls load one after another).
+	private bool IsLoadComplete()
+	{
+		foreach (CControl.EControlID eID in System.Enum.GetValues(typeof(CControl.EControlID)))
+		{
+			CControl pcControl = CSingleton<CClient>.Instance.Control(eID);
+			if (pcControl != null && !pcControl.GetLoadFromFileComplete())
+				return false;
+		}
+		return CSingleton<CClient>.Instance.IsFileLoadComplete();
 	}
 
 	// Use this for initialization

@@ -162,6 +162,8 @@ public class CClient
 		m_bLoading = false;
 		m_iTryControlLoad = 0;
 		m_iControlLoadComplete = 0;
+		// The next Init reads the save anew.
+		CSingleton<CFileControl>.Instance.bLoadComplete = false;
 	}
 
 	public void AddTryControlLoad()
@@ -175,11 +177,12 @@ public class CClient
 	}
 
 	/// <summary>
-	/// True once Init's loads have run and every control that began a load has finished it.
+	/// True once Init's loads have all run (a control starts its load only after the one before has
+	/// finished, so equal counts alone can be a moment between two loads) and each has finished.
 	/// </summary>
 	public bool IsControlLoadComplete()
 	{
-		return m_bInit && m_iTryControlLoad == m_iControlLoadComplete && (m_bLoading == false || CSingleton<CFileControl>.Instance.bLoadComplete);
+		return m_bInit && m_bLoading == false && m_iTryControlLoad == m_iControlLoadComplete;
 	}
 
 	/// <summary>

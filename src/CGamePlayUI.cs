@@ -1273,6 +1273,36 @@ public class CGamePlayUI : CUI
         }
     }
 
+    /// <summary>
+    /// The continue popup's OK: the price in paid gold brings the hero back at full HP, as many
+    /// times as the stage's continue count allows; short of gold, the can't-continue popup follows.
+    /// </summary>
+    void EH_btn_Continue()
+    {
+        StopCoroutine("Second_10_Giveup");
+        _fContinueTime = 0f;
+        RemoveDynamicUI("popup_set_reload(Clone)");
+
+        CUserInfo user = CSingleton<CClient>.Instance.eUser.eUserInfo;
+        if (user.nPaidGold < user.nContinuePrice)
+        {
+            PopupDontContinue();
+            return;
+        }
+        user.nPaidGold -= user.nContinuePrice;
+        --CSingleton<CClient>.Instance.m_Game.nContinueCount;
+
+        CUnit hero = (Manager(CManager.EManagerID.MI_UNIT_MANAGER) as CUnitManager).GetUserUnit();
+        hero.die = false;
+        hero.UnitInfo.fHp = hero.UnitInfo.fMaxHP;
+        hero.EnableAllCollision(true);
+        if (hero.AnimatorController != null)
+            hero.AnimatorController.SetDoDieMotion(false);
+        hero.SetAnimState((int)CAnimatorController.e_State.Idle, true);
+        CSingleton<CClient>.Instance.m_Game.m_bIsFailStage = false;
+        CSingleton<CState>.Instance.ChangeEventState(CState.E_EVENT_STATES.ESTATE_PLAYING);
+    }
+
     void EH_btn_Giveup()
     {
         // Stopped by the same string name it was started with in PopupContinue; a coroutine

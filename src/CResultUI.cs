@@ -1206,6 +1206,9 @@ public class CResultUI : CUI
             // CalPercent is used here as a ratio of elapsed time over the fill distance, so a
             // larger gain takes longer. The animation ends when this reaches 1.
             float fTestFloat3 = CDefine.CalPercent(testFloat2 - testFloat, Time.time - m_lvUpExpTime);
+            // A run that gained no exp has nothing to fill (the ratio above stays 0): the bar is done.
+            if (m_nBefore == m_nAfter)
+                fTestFloat3 = 1f;
             int testEXP5 = (int)((testEXP3 - testEXP) * fTestFloat3) + testEXP;
             float testFloat4 = CDefine.CalPercent(testEXP2, testEXP5);
 

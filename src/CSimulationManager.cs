@@ -30,6 +30,8 @@ public class CSimulationManager : CManager
 		CSingleton<CClient>.Instance.m_Game.m_bIsSuccessStage = false;
 		CSingleton<CClient>.Instance.m_Game.m_bIsFailStage = false;
 		CSingleton<CClient>.Instance.m_Game.IsPlayingStageFirst = false;
+		// Each stage allows one continue (CGamePlayUI.PopupDontContinue: none left means revived once).
+		CSingleton<CClient>.Instance.m_Game.nContinueCount = 1;
 	}
 
 	// ----------------------------------------------------------------------------
@@ -121,6 +123,17 @@ public class CSimulationManager : CManager
 			break;
 		case CState.E_EVENT_STATES.ESTATE_RESULT:
 		{
+			// A killed hero is offered the continue first; its countdown or give-up goes to the result.
+			if( CSingleton<CClient>.Instance.m_Game.m_bIsFailStage && ((CUnitManager)Manager( EManagerID.MI_UNIT_MANAGER )).GetUserUnit().die )
+			{
+				CSingleton<CState>.Instance.ChangeEventState( CState.E_EVENT_STATES.ESTATE_CONTINUE );
+				CGamePlayUI gamePlayUI = ((CUIManager)Manager( EManagerID.MI_UI_MANAGER )).m_clUIInfo;
+				if( CSingleton<CClient>.Instance.m_Game.nContinueCount > 0 )
+					gamePlayUI.PopupContinue();
+				else
+					gamePlayUI.PopupDontContinue();
+				break;
+			}
 			CCameraManager cameraManager = (CCameraManager)Manager( EManagerID.MI_CAMERA_MANAGER );
 			cameraManager.SetPlayingCameraView( CCameraManager.e_PlayingCameraView.normal  );
 			CSingleton<CState>.Instance.ChangeEventState( CState.E_EVENT_STATES.ESTATE_END_GAME );
@@ -130,6 +143,8 @@ public class CSimulationManager : CManager
 
 			CUnitManager unitManager = (CUnitManager)Manager( EManagerID.MI_UNIT_MANAGER );
 			unitManager.AllMonsterMotionStop();
+			// The result's grade reads the HP the hero has left at the stage's end.
+			unitManager.GetUserUnit().PlayerUnit.HitPoint = unitManager.GetUserUnit().UnitInfo.fHp;
 
 			CSoundControl sndControl = (CSoundControl)CSingleton<CClient>.Instance.Control( CControl.EControlID.CI_SOUND_CONTROL );
 			if(CSingleton<CClient>.Instance.m_Game.m_bIsSuccessStage)

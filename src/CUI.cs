@@ -214,6 +214,8 @@ public partial class CUI : MonoBehaviour
         }
 
         CSingleton<CGlobalUI>.Instance.ࢌ = uiName;
+        // The tutorial steps of this screen's scene may run (CTutorialControl.CheckTutorialEvent).
+        lastExecutivedSceneList.Add(uiName);
         // The open screen shows the popups that the controls raise (billing, saves, network).
         CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL).pParent = this;
 

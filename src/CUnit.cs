@@ -1277,6 +1277,7 @@ public class CUnit
         Pet
     }
 
-    // True once the unit has its animator controller (the lobby waits for it).
-    public bool mCreateCompleteAnimator { get { return m_AnimatorController != null; } }
+    // True once the unit's animator controller has its Animator (set in the controller's Start, a frame
+    // after the unit is made; the lobby waits for it).
+    public bool mCreateCompleteAnimator { get { return m_AnimatorController != null && m_AnimatorController.GetAnimator() != null; } }
 }

@@ -490,7 +490,11 @@ public class CUnitManager : CManager
 			if( unit == null || unit.Visual == null || unit.move == null )
 				continue;
 			if( unit.UnitType == CUnit.e_UnitType.user )
+			{
+				// The hero runs along its stick axis (x sideways, y forward) at its move speed, as its run motion carries it.
+				unit.move.curPos += new Vector3( unit.move.axis.x, 0f, unit.move.axis.y ) * ( unit.move.m_fCurrentMoveSpeed * unit.PlayerUnit.mobilityRate * Time.deltaTime );
 				unit.Visual.m_fxTransform.position = unit.move.curPos;
+			}
 			else
 				unit.move.curPos = unit.Visual.m_fxTransform.position;
 		}

@@ -141,7 +141,11 @@ public static class CPlayer
 		{
 			Component c = go.activeInHierarchy ? Part(go, "UIJoystick") : null;
 			if (c != null)
+			{
 				Member(c, "position", v);
+				// One finger on the stick while it is pushed, none when it is let go.
+				Member(c, "tabCount", v == Vector2.zero ? 0 : 1);
+			}
 		}
 	}
 

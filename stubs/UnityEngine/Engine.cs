@@ -144,6 +144,7 @@ namespace UnityEngine
 			}
 			Broadcast(list, m => m.FixedUpdate);
 			Broadcast(list, m => m.Update);
+			Contacts.Step();
 			RunCoroutines(false);
 			Broadcast(list, m => m.LateUpdate);
 			Broadcast(list, m => m.OnGUI);

@@ -1,8 +1,10 @@
 // Stands in for UnityEngine.Resources: loads from <game output>/Resources. A `<path>.prefab` file is a plain text view
-// of a hierarchy (one object a line, indented two spaces a level, `name: Component Component [inactive]`); `<path>.txt`, `.xml`
+// of a hierarchy (one object a line, indented two spaces a level, `name: Component member=value Component [inactive]`, a value
+// set on the component before it); `<path>.txt`, `.xml`
 // or `.bytes` is a TextAsset; anything else (art, sound) is a blank placeholder named after the path.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -101,6 +103,12 @@ namespace UnityEngine
 						go.m_bActiveSelf = false;
 						continue;
 					}
+					// `member=value` after a component: a value the view saved for that component's field or property.
+					if (strComponent.Contains("=") && go.m_listComponents.Count > 1)
+					{
+						SetMember(go.m_listComponents[go.m_listComponents.Count - 1], strComponent.Substring(0, strComponent.IndexOf('=')), strComponent.Substring(strComponent.IndexOf('=') + 1));
+						continue;
+					}
 					Type t = Engine.FindComponentType(strComponent);
 					if (t == null)
 						Debug.LogWarning(strFile + ": no component type " + strComponent);
@@ -109,6 +117,33 @@ namespace UnityEngine
 				}
 			}
 			return goRoot ?? new GameObject(strName, true);
+		}
+
+		// Sets a saved value: an enum by name, a Vector3 as x,y,z, a number or a bool.
+		private static void SetMember(Component c, string strMember, string strValue)
+		{
+			FieldInfo fi = c.GetType().GetField(strMember, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			PropertyInfo pi = fi == null ? c.GetType().GetProperty(strMember) : null;
+			Type type = fi != null ? fi.FieldType : pi?.PropertyType;
+			if (type == null)
+			{
+				Debug.LogWarning(c.GetType().Name + " has no member " + strMember);
+				return;
+			}
+			object value;
+			if (type.IsEnum)
+				value = Enum.Parse(type, strValue);
+			else if (type == typeof(Vector3))
+			{
+				string[] a = strValue.Split(',');
+				value = new Vector3(float.Parse(a[0], CultureInfo.InvariantCulture), float.Parse(a[1], CultureInfo.InvariantCulture), float.Parse(a[2], CultureInfo.InvariantCulture));
+			}
+			else
+				value = Convert.ChangeType(strValue, type, CultureInfo.InvariantCulture);
+			if (fi != null)
+				fi.SetValue(c, value);
+			else
+				pi.SetValue(c, value);
 		}
 	}
 }

@@ -103,6 +103,15 @@ public class BattleTests
 		CPlayer.Command("wait 1");
 		CPlayer.Command("send EH_btn_Login Btt_play");
 		CPlayer.Command("wait 1");
+		// A player who has read the stage's tutorial pages (they pause the stage until read).
+		XmlDocument tutorial = new XmlDocument();
+		tutorial.Load(Path.Combine(Application.streamingAssetsPath, "tutorial.xml"));
+		foreach (XmlNode row in tutorial.SelectNodes("//row[@scene='GamePlay']"))
+		{
+			int iIndex = int.Parse(row.Attributes["index"].Value);
+			if (!CSingleton<CClient>.Instance.eUser.eUserInfo.listTutorial.Contains(iIndex))
+				CSingleton<CClient>.Instance.eUser.eUserInfo.listTutorial.Add(iIndex);
+		}
 		CPlayer.Command("click Btt_go_mission");
 		CPlayer.Command("click Btt_mission01");
 		Assert.Equal(CDefine.SCENENAME_LOADING, Engine.SceneName);
@@ -145,8 +154,8 @@ public class BattleTests
 
 	// Stage 10110 to its win: the map's first wave (three goblins) comes from its regen points, its
 	// kills start round two, whose wave brings the wolf; killing it wins. The hits are dealt through
-	// CUnitManager.DamageProcess, as the hero's weapon and missiles would (the headless engine has no
-	// collider contacts). The result screen shows the run's gold and experience, the grade and both
+	// CUnitManager.DamageProcess, as the hero's weapon and missiles do (the weapon's way:
+	// HeroAttackButtonHitsAMonsterUntilItDies). The result screen shows the run's gold and experience, the grade and both
 	// are saved; its home button goes back to the lobby.
 	[Fact]
 	public void StagePlayedToItsWinGivesTheResultAndHomeReturnsToTheLobby()
@@ -224,8 +233,7 @@ public class BattleTests
 
 	// The hero's first skill slot holds the table's skill 2, a fire arrow with an 8 s cool time: the
 	// AI manager refuses it while the gauge fills, builds it once the gauge is full, and refuses a
-	// second one while the first runs. (The skill button reaches CreatePlayerSkill only after
-	// AttackReady, which waits for an animator state the headless engine never enters.)
+	// second one while the first runs (the button's way: SkillButtonFiresTheSkillAndIsRefusedWhileCooling).
 	[Fact]
 	public void HeroSkillFiresFromTheTableAndIsRefusedWhileCoolingDown()
 	{
@@ -247,5 +255,144 @@ public class BattleTests
 			Assert.Equal(stSkillInfo.e_Type.fireArrow, skill.stSI.enumType);
 			Assert.False(aiMgr.CreatePlayerSkill(hero, 0, false));
 		}, "BattleSkill");
+	}
+
+	// The attack button (CGamePlayUI's press message) swings the sword hero: the animator enters Attack, the
+	// weapon's hit window opens and its collider meets the nearest goblin's body, whose HP drops; pressing on
+	// kills it.
+	[Fact]
+	public void HeroAttackButtonHitsAMonsterUntilItDies()
+	{
+		Run(strFolder =>
+		{
+			CUnitManager unitMgr = UnitManager;
+			CUnit hero = unitMgr.GetUserUnit();
+			Assert.Equal(CAnimatorController.e_State.Idle, hero.GetAnimState());
+			for (int i = 0; i < 40 && unitMgr.UnitList.Count < 4; ++i)
+				CPlayer.Command("wait 0.25");
+			CPlayer.Command("wait 4");
+			CUnit goblin = unitMgr.SearchToNearestEnemy(hero, false, true);
+			Assert.NotNull(goblin);
+			float fHp = goblin.UnitInfo.fHp;
+			bool bAttacked = false;
+			for (int i = 0; i < 10 && goblin.UnitInfo.fHp == fHp; ++i)
+			{
+				CPlayer.Command("send EH_btn_OnPress_Attack0");
+				bAttacked |= CAnimatorController.AttackMeleeMotion(hero.GetAnimState());
+				CPlayer.Command("wait 0.3");
+			}
+			Assert.True(bAttacked);
+			Assert.True(goblin.UnitInfo.fHp < fHp);
+			for (int i = 0; i < 200 && !goblin.die; ++i)
+			{
+				CPlayer.Command("send EH_btn_OnPress_Attack0");
+				CPlayer.Command("wait 0.2");
+			}
+			Assert.True(goblin.die);
+			Assert.True(hero.PlayerUnit.GetKillMonster()[1001] >= 1);
+		}, "BattleAttack");
+	}
+
+	// A gold coin dropped 3 m from the hero flies on away from it; the hero walks to it with the move stick,
+	// the hero's body meets the coin's collider, and the coin's gold is counted to the run.
+	[Fact]
+	public void DroppedGoldIsPickedUpWhenTheHeroWalksOntoIt()
+	{
+		Run(strFolder =>
+		{
+			CUnit hero = UnitManager.GetUserUnit();
+			CItemManager itemMgr = (CItemManager)CSingletonMono<CGamePlay>.Instance.Manager(CManager.EManagerID.MI_ITEM_MANAGER);
+			CItemControl itemCtl = (CItemControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_ITEM_CONTROL);
+			CUserInfo user = CSingleton<CClient>.Instance.eUser.eUserInfo;
+			int nGold = user.GetHunterGold();
+			itemMgr.CreateDropItem(new Vector3(3f, 0f, 0f), hero.Visual.m_fxTransform.position, itemCtl.GetTypeItem(CItem.e_ItemType.gold), 25);
+			CPlayer.Command("wait 1");
+			CItem coin = null;
+			foreach (GameObject go in Engine.Objects())
+			{
+				if (go.activeInHierarchy && go.GetComponent<CItem>() != null)
+					coin = go.GetComponent<CItem>();
+			}
+			Assert.NotNull(coin);
+			Assert.True(coin.transform.position.x > 4.5f);
+			Assert.Equal(nGold, user.GetHunterGold());
+			// A finger on the move stick (the Player's `stick` sets where it is pushed, not the touch).
+			UIJoystick stick = GameObject.Find("Joystick_move").GetComponent<UIJoystick>();
+			stick.tabCount = 1;
+			for (int i = 0; i < 40 && user.GetHunterGold() == nGold; ++i)
+			{
+				CPlayer.Command("stick 1 0");
+				CPlayer.Command("wait 0.1");
+			}
+			stick.tabCount = 0;
+			CPlayer.Command("stick 0 0");
+			Assert.Equal(nGold + 25, user.GetHunterGold());
+			Assert.InRange(hero.move.curPos.x, 3f, 4.5f);
+		}, "BattleItem");
+	}
+
+	// The third skill button (the sword hero's Straight Punch, 10 s cool time): refused while its gauge fills;
+	// once full, the press builds the skill, the hero plays its motion (Skill1, then Upgrade1 at motion level 1),
+	// dashes and its area hit takes the goblins' HP; the gauge empties and a press while it refills is refused.
+	[Fact]
+	public void SkillButtonFiresTheSkillAndIsRefusedWhileCooling()
+	{
+		Run(strFolder =>
+		{
+			CUnitManager unitMgr = UnitManager;
+			CUnit hero = unitMgr.GetUserUnit();
+			CPlayerInfo.cEquipSkill equip = hero.PlayerUnit.GetEquipSkillInfo(2);
+			Assert.Equal(12, equip.m_iSkillIndex);
+			Assert.True(equip.m_fGauge_Current < equip.m_fGauge_Max);
+			CPlayer.Command("send EH_btn_OnPressSkill2 btt_skill_set2");
+			Assert.Null(hero.PlayerUnit.GetHavePlayerSkill((byte)2));
+			Assert.Equal(CAnimatorController.e_State.Idle, hero.GetAnimState());
+
+			CPlayer.Command("wait " + equip.m_fGauge_Max);
+			Assert.Equal(4, unitMgr.UnitList.Count);
+			float fHp = 0f;
+			foreach (CUnit unit in unitMgr.UnitList)
+				fHp += unit == hero ? 0f : unit.UnitInfo.fHp;
+			CPlayer.Command("send EH_btn_OnPressSkill2 btt_skill_set2");
+			CPlayerSkill skill = hero.PlayerUnit.GetHavePlayerSkill((byte)2);
+			Assert.IsType<CPlayerSkillStraightPunch>(skill);
+			Assert.Equal(CAnimatorController.e_State.Skill1, hero.GetAnimState());
+			CPlayer.Command("wait 0.2");
+			Assert.Equal(CAnimatorController.e_State.Upgrade1, hero.GetAnimState());
+			CPlayer.Command("wait 2");
+			float fHpAfter = 0f;
+			foreach (CUnit unit in unitMgr.UnitList)
+				fHpAfter += unit == hero ? 0f : unit.UnitInfo.fHp;
+			Assert.True(fHpAfter < fHp, "the punch hit nothing");
+			Assert.Equal(CAnimatorController.e_State.Idle, hero.GetAnimState());
+			Assert.True(equip.m_fGauge_Current < equip.m_fGauge_Max);
+
+			CPlayer.Command("send EH_btn_OnPressSkill2 btt_skill_set2");
+			Assert.Same(skill, hero.PlayerUnit.GetHavePlayerSkill((byte)2));
+			Assert.Equal(CAnimatorController.e_State.Idle, hero.GetAnimState());
+		}, "BattleSkillButton");
+	}
+
+	// A goblin throws its rock (missile 101 of the missile table) at the hero: the rock flies to the hero, its
+	// collider meets the hero's body and the hero's HP drops.
+	[Fact]
+	public void MonsterMissileHitsTheHero()
+	{
+		Run(strFolder =>
+		{
+			CUnitManager unitMgr = UnitManager;
+			CUnit hero = unitMgr.GetUserUnit();
+			CMissileManager missileMgr = (CMissileManager)CSingletonMono<CGamePlay>.Instance.Manager(CManager.EManagerID.MI_MISSILE_MANAGER);
+			CUnit goblin = unitMgr.CreateMonster(0, 0, 1001, string.Empty, new Vector3(0f, 0f, 6f));
+			CPlayer.Command("wait 0.1");
+			float fHp = hero.UnitInfo.fHp;
+			missileMgr.CreateMissile(goblin, hero.move.curPos, 101, string.Empty, 0, Time.time);
+			// 6 m at 8 m/s: still on its way after 0.2 s.
+			CPlayer.Command("wait 0.2");
+			Assert.Equal(fHp, hero.UnitInfo.fHp);
+			for (int i = 0; i < 20 && hero.UnitInfo.fHp == fHp; ++i)
+				CPlayer.Command("wait 0.1");
+			Assert.True(hero.UnitInfo.fHp < fHp, "the rock did not hit the hero");
+		}, "BattleMissile");
 	}
 }

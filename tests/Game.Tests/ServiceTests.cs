@@ -1,10 +1,12 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Xml;
 using UnityEngine;
 using Xunit;
 
-// Billing behind the store's checks: CUI.BuySuccess gives the product bought and saves it, so a restart still has it.
+// Outside services through the Player: billing behind the store's checks (CUI.BuySuccess gives the product bought and
+// saves it; the store stand-in answers unpaid), the rewarded video, the Play Games cloud slots and the Android side.
 public class ServiceTests
 {
 	// A start of the game on this save folder, with the client singletons made anew; the title loads tables and save.
@@ -101,7 +103,6 @@ public class ServiceTests
 	{
 		string strFolder = Path.Combine(Path.GetTempPath(), "ServiceTests-" + Guid.NewGuid().ToString("N"));
 		EnterLobby(strFolder);
-		CPlayer.Command("show");
 		Play("click Btt_show_googleplay_menu");
 		Assert.True(Social.localUser.authenticated);
 		Assert.True(Find("demong_googleplay_set(Clone)").activeInHierarchy);
@@ -117,13 +118,14 @@ public class ServiceTests
 		// The gold is spent and saved on the phone; a new client starts with the spent save.
 		CSingleton<CClient>.Instance.eUser.eUserInfo.nGold = 21;
 		CSingleton<CFileControl>.Instance.SaveFile(false, false);
+		((GooglePlayGames.PlayGamesPlatform)Social.Active).SignOut();
 		EnterLobby(strFolder);
 		Assert.Equal(21, CSingleton<CClient>.Instance.eUser.eUserInfo.nGold);
 		Play("click Btt_show_googleplay_menu");
+		Assert.True(Social.localUser.authenticated);
 		Play("send EH_btn_Cloud Btt_cloud");
 		Play("click Btt_cloud_load");
 		Play("click Btt_popup_set_ok_no_ok");
-		CPlayer.Command("show");
 		Assert.Equal(4321, CSingleton<CClient>.Instance.eUser.eUserInfo.nGold);
 		Assert.Equal(Text(10000284), Find("txt_popup_set_ok_contents").GetComponent<UILabel>().text);
 		Play("click Btt_popup_set_ok");
@@ -131,5 +133,73 @@ public class ServiceTests
 		Assert.Equal("Title", Engine.SceneName);
 		Start(strFolder);
 		Assert.Equal(4321, CSingleton<CClient>.Instance.eUser.eUserInfo.nGold);
+		((GooglePlayGames.PlayGamesPlatform)Social.Active).SignOut();
+	}
+
+	// The options' sound-effect switch tells the Android side (its FX setting), then switches locally.
+	[Fact]
+	public void OptionsEffectSwitchReachesTheAndroidSide()
+	{
+		EnterLobby(Path.Combine(Path.GetTempPath(), "ServiceTests-" + Guid.NewGuid().ToString("N")));
+		COptionControl cOption = (COptionControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_OPTION_CONTROL);
+
+		Play("click Btt_option");
+		Play("click FXS_Checkbox02");
+		AndroidJavaObject.stCall call = AndroidJavaObject.m_listCall[AndroidJavaObject.m_listCall.Count - 1];
+		Assert.Equal("requestSetFX", call.m_strMethod);
+		Assert.Equal("false", (string)call.m_arrArg[0]);
+		Assert.Equal(COptionControl.E_FX.FX_OFF, cOption.FX);
+		Play("click FXS_Checkbox01");
+		Assert.Equal("true", (string)AndroidJavaObject.m_listCall[AndroidJavaObject.m_listCall.Count - 1].m_arrArg[0]);
+	}
+
+	// A stage won from the lobby's first mission; the result screen's ad button plays the rewarded video (the stand-in's
+	// blank 8 s) and pays 300 + level x 100 gold with its popup, and saves it.
+	[Fact]
+	public void RewardedVideoOnTheResultGivesItsGold()
+	{
+		string strFolder = Path.Combine(Path.GetTempPath(), "ServiceTests-" + Guid.NewGuid().ToString("N"));
+		EnterLobby(strFolder);
+		CUserInfo user = CSingleton<CClient>.Instance.eUser.eUserInfo;
+		// A player who has read the stage's tutorial pages (they pause the stage until read).
+		XmlDocument tutorial = new XmlDocument();
+		tutorial.Load(Path.Combine(Application.streamingAssetsPath, "tutorial.xml"));
+		foreach (XmlNode row in tutorial.SelectNodes("//row[@scene='GamePlay']"))
+		{
+			int iIndex = int.Parse(row.Attributes["index"].Value);
+			if (!user.listTutorial.Contains(iIndex))
+				user.listTutorial.Add(iIndex);
+		}
+		Play("click Btt_go_mission");
+		Play("click Btt_mission01");
+		Play("wait 5");
+		CUnitManager unitMgr = (CUnitManager)CSingletonMono<CGamePlay>.Instance.Manager(CManager.EManagerID.MI_UNIT_MANAGER);
+		CUnit hero = unitMgr.GetUserUnit();
+		for (int t = 0; t < 120 && Engine.SceneName == CDefine.SCENENAME_GAMEPLAY; ++t)
+		{
+			foreach (CUnit unit in unitMgr.UnitList.ToArray())
+			{
+				while (unit != hero && !unit.die)
+					unitMgr.DamageProcess(hero, unit, unit.move.curPos, 0f, false, CCollisionProcess.e_CollisionPart.BODY, 0f, 0f, 0, 0, 1f, CInput.e_AutoFire.none, stMissileInfo.e_damageType.NONE);
+			}
+			CPlayer.Command("wait 0.5");
+		}
+		Assert.Equal(CDefine.SCENENAME_RESULT, Engine.SceneName);
+
+		// The result offers the ad when its time has come and the energy ad is owed.
+		user.m_isEnergyDependAd = true;
+		Play("wait 6");
+		Assert.True(Find("Btt_movie_ad").activeInHierarchy);
+		int nGold = user.nGold;
+		int nAdGold = 300 + user.mainHero.GetLevel() * 100;
+		Assert.Equal("+" + nAdGold.ToString("#,0"), Find("Label_movie_ad_gold").GetComponent<UILabel>().text);
+		Play("click Btt_movie_ad");
+		Assert.Equal(nGold + nAdGold, user.nGold);
+		Assert.False(Find("Btt_movie_ad").activeInHierarchy);
+		Assert.True(Find("popup_Adpop(Clone)adpop").activeInHierarchy);
+		Assert.StartsWith(nAdGold.ToString("#,0") + " ", Find("Gold_numadpop").GetComponent<UILabel>().text);
+		Assert.False(user.m_isEnergyDependAd);
+		Start(strFolder);
+		Assert.Equal(nGold + nAdGold, CSingleton<CClient>.Instance.eUser.eUserInfo.nGold);
 	}
 }

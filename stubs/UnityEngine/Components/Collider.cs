@@ -1,5 +1,5 @@
 // Stands in for UnityEngine.Collider: switched on and off; its bounds are the point at its transform
-// (a BoxCollider has a real box). Nothing collides headless.
+// (a BoxCollider has a real box). Contacts (OnTriggerEnter) are found by Contacts.cs.
 namespace UnityEngine
 {
 	public class Collider : Component

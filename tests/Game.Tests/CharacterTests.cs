@@ -1,0 +1,130 @@
+using System;
+using System.IO;
+using System.Text;
+using System.Threading;
+using System.Xml;
+using UnityEngine;
+using Xunit;
+
+// Issue 13: the character screen (CCharacterUI, scene Character) and the tutorial steps (CTutorialControl), played
+// through the Player as a user does.
+public class CharacterTests
+{
+	private static CUserInfo User
+	{
+		get { return CSingleton<CClient>.Instance.eUser.eUserInfo; }
+	}
+
+	// A new run from the save folder: fresh client singletons, the title, its play button, the lobby.
+	private static void EnterLobby(string strFolder)
+	{
+		TitleTests.Start(strFolder);
+		CPlayer.Command("scene Title");
+		for (int i = 0; i < 20 && !CSingleton<CClient>.Instance.IsControlLoadComplete(); ++i)
+			CPlayer.Command("wait 0.5");
+		CPlayer.Command("wait 1");
+		CPlayer.Command("send EH_btn_Login Btt_play");
+		CPlayer.Command("wait 1");
+		Assert.Equal(CDefine.SCENENAME_MAIN, Engine.SceneName);
+	}
+
+	private static GameObject Find(string strName)
+	{
+		for (int i = Engine.Objects().Count - 1; i >= 0; --i)
+		{
+			if (Engine.Objects()[i].name == strName && Engine.Objects()[i].activeInHierarchy)
+				return Engine.Objects()[i];
+		}
+		return null;
+	}
+
+	// The user's taps on the open tutorial step's button until the step closes: a step takes a tap only once
+	// a second has passed on the wall clock (CClock).
+	internal static void ClearTutorial()
+	{
+		for (int i = 0; i < 20 && Find("Btt_tutorial_ok") != null; ++i)
+		{
+			Thread.Sleep(250);
+			CPlayer.Command("click Btt_tutorial_ok");
+		}
+		Assert.Null(Find("Btt_tutorial_ok"));
+	}
+
+	private static XmlDocument Save(string strFolder)
+	{
+		XmlDocument doc = new XmlDocument();
+		doc.LoadXml(Encoding.Default.GetString(CEncryptor.DecryptFileToByte(Path.Combine(strFolder, "link0.lkt"), "SAVE_ENCRYPTION_KEY" + "link0.lkt")));
+		return doc;
+	}
+
+	[Fact]
+	public void NextHeroIsBoughtWithGoldSavedAndSelected()
+	{
+		string strFolder = Path.Combine(Path.GetTempPath(), "CharacterTests-" + Guid.NewGuid().ToString("N"));
+		try
+		{
+			EnterLobby(strFolder);
+			CPlayer.Command("click Btt_event_gold");
+			CPlayer.Command("click Btt_popup_event_gold");
+			int nGold = User.nGold;
+
+			CPlayer.Command("scene Character");
+			CPlayer.Command("wait 3");
+			Assert.Equal("Swordsman", Find("txt_character").GetComponent<UILabel>().text);
+			// Archer (owned), then Gunner, sold for 30,000 gold.
+			CPlayer.Command("send EH_btn_Next Btt_next");
+			CPlayer.Command("wait 1");
+			CPlayer.Command("send EH_btn_Next Btt_next");
+			CPlayer.Command("wait 1");
+			Assert.Equal("Gunner", Find("txt_character").GetComponent<UILabel>().text);
+			Assert.Equal("30,000", Find("label_gold").GetComponent<UILabel>().text);
+			Assert.Null(Find("Btt_select"));
+			Assert.False(User.CheckCharacter(2));
+
+			CPlayer.Command("send EH_btn_buyGold Btt_gold");
+			CPlayer.Command("click Btt_popup_set_ok_no_ok");
+			Assert.Equal(nGold - 30000, User.nGold);
+			Assert.True(User.CheckCharacter(2));
+			Assert.Equal(2, User.nCharacterNo);
+			XmlDocument save = Save(strFolder);
+			Assert.Equal((nGold - 30000).ToString(), save.SelectSingleNode("//mainValue/@iGold").Value);
+			Assert.Equal("1", save.SelectSingleNode("//characterValue[@iCharacterIndex='2']/@bSelected").Value);
+
+			// The popup's OK goes back to the lobby with the new hero.
+			CPlayer.Command("click Btt_popup_set_ok");
+			CPlayer.Command("wait 2");
+			Assert.Equal(CDefine.SCENENAME_MAIN, Engine.SceneName);
+		}
+		finally
+		{
+			if (Directory.Exists(strFolder))
+				Directory.Delete(strFolder, true);
+		}
+	}
+
+	[Fact]
+	public void FirstLobbyVisitShowsTheTutorialOnceItIsDone()
+	{
+		string strFolder = Path.Combine(Path.GetTempPath(), "CharacterTests-" + Guid.NewGuid().ToString("N"));
+		try
+		{
+			EnterLobby(strFolder);
+			Assert.NotNull(Find("tutorial_start(Clone)"));
+			ClearTutorial();
+			Assert.Null(Find("tutorial_start(Clone)"));
+			Assert.Contains(1, User.listTutorial);
+			Assert.NotNull(Save(strFolder).SelectSingleNode("//listTutorial/clear[@iIndex='1']"));
+
+			// The next run reads the step from the save and does not show it again.
+			EnterLobby(strFolder);
+			CPlayer.Command("wait 1");
+			Assert.Contains(1, User.listTutorial);
+			Assert.Null(Find("tutorial_start(Clone)"));
+		}
+		finally
+		{
+			if (Directory.Exists(strFolder))
+				Directory.Delete(strFolder, true);
+		}
+	}
+}

@@ -1,0 +1,289 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Reflection;
+using System.Threading.Tasks;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+// The battle's ends: a lost stage with its continue countdown, the result's grade, one more of the
+// same stage and the ending roll.
+public class FlowTests
+{
+	private readonly ITestOutputHelper m_Output;
+
+	public FlowTests(ITestOutputHelper output)
+	{
+		m_Output = output;
+	}
+
+	// The user's way into a stage: the title, the lobby's mission button, the first open mission (10110).
+	private static void EnterStage()
+	{
+		CPlayer.Command("scene Title");
+		for (int i = 0; i < 20 && !CSingleton<CClient>.Instance.IsControlLoadComplete(); ++i)
+			CPlayer.Command("wait 0.5");
+		CPlayer.Command("wait 1");
+		CPlayer.Command("send EH_btn_Login Btt_play");
+		CPlayer.Command("wait 1");
+		// A user who has seen every tutorial step: the stage's steps would pause it (timeScale 0).
+		CTutorialControl tutorial = (CTutorialControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_TUTORIAL_CONTROL);
+		IDictionary dicTutorial = (IDictionary)typeof(CTutorialControl).GetField("dicTutorial", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tutorial);
+		foreach (int index in dicTutorial.Keys)
+		{
+			if (!CSingleton<CClient>.Instance.eUser.eUserInfo.listTutorial.Contains(index))
+				CSingleton<CClient>.Instance.eUser.eUserInfo.listTutorial.Add(index);
+		}
+		CPlayer.Command("click Btt_go_mission");
+		CPlayer.Command("click Btt_mission01");
+		for (int i = 0; i < 20 && Engine.SceneName != CDefine.SCENENAME_GAMEPLAY; ++i)
+			CPlayer.Command("wait 0.1");
+		Assert.Equal(CDefine.SCENENAME_GAMEPLAY, Engine.SceneName);
+		CPlayer.Command("wait 5");
+		Assert.Equal(CState.E_EVENT_STATES.ESTATE_PLAYING, CSingleton<CState>.Instance.debug_current_state);
+	}
+
+	// Runs a test on its own thread from a fresh save folder, so a load that never ends fails it
+	// instead of stopping the run.
+	private void Run(Action test, string strTest)
+	{
+		StringWriter log = new StringWriter();
+		TextWriter stdout = Console.Out;
+		string strFolder = Path.Combine(Path.GetTempPath(), strTest + "_" + Guid.NewGuid().ToString("N"));
+		Task run = Task.Run(() =>
+		{
+			Console.SetOut(log);
+			NewClient();
+			CPlayer.Start(strFolder);
+			test();
+		});
+		try
+		{
+			Assert.True(run.Wait(TimeSpan.FromMinutes(2)), "the flow did not finish in two minutes");
+		}
+		finally
+		{
+			// The next test finds no user of this one (its exp, clears and grades).
+			if (run.IsCompleted)
+				NewClient();
+			Console.SetOut(stdout);
+			m_Output.WriteLine(log.ToString());
+			if (Directory.Exists(strFolder))
+				Directory.Delete(strFolder, true);
+		}
+	}
+
+	// A fresh client: the singletons made anew (CSingleton<T>'s static field cleared), as TitleTests does.
+	private static void NewClient()
+	{
+		foreach (Type type in typeof(CClient).Assembly.GetTypes())
+		{
+			if (type.IsClass && !type.IsAbstract && !type.ContainsGenericParameters && type.GetConstructor(Type.EmptyTypes) != null)
+				typeof(CSingleton<>).MakeGenericType(type).GetField("m_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		}
+	}
+
+	private static CUnitManager UnitManager
+	{
+		get { return (CUnitManager)CSingletonMono<CGamePlay>.Instance.Manager(CManager.EManagerID.MI_UNIT_MANAGER); }
+	}
+
+	private static void Hit(CUnit attacker, CUnit target)
+	{
+		UnitManager.DamageProcess(attacker, target, target.move.curPos, 0f, false, CCollisionProcess.e_CollisionPart.BODY, 0f, 0f, 0, 0, 1f, CInput.e_AutoFire.none, stMissileInfo.e_damageType.NONE);
+	}
+
+	// The hero's death turns the stage's state to CONTINUE, where the continue popup opens.
+	private static void WaitContinue()
+	{
+		for (int i = 0; i < 30 && CSingleton<CState>.Instance.debug_current_state != CState.E_EVENT_STATES.ESTATE_CONTINUE; ++i)
+			CPlayer.Command("wait 0.1");
+	}
+
+	// The hero killed: the continue popup counts down from 10, and when it runs out the game gives
+	// up (game over) and goes to the result, which grades the lost stage F.
+	[Fact]
+	public void LostStageCountsDownTheContinueAndGivesItsResult()
+	{
+		Run(() =>
+		{
+			EnterStage();
+			CUnit hero = UnitManager.GetUserUnit();
+			CUnit goblin = UnitManager.CreateMonster(0, 0, 1001, string.Empty, new Vector3(0f, 0f, 0.5f));
+			for (int i = 0; i < 10000 && !hero.die; ++i)
+				Hit(goblin, hero);
+			Assert.True(hero.die);
+			Assert.True(CSingleton<CClient>.Instance.m_Game.m_bIsFailStage);
+			WaitContinue();
+			CPlayer.Command("wait 0.5");
+			CGamePlayUI ui = CSingletonMono<CGamePlayUI>.Instance;
+			Assert.Equal(CState.E_EVENT_STATES.ESTATE_CONTINUE, CSingleton<CState>.Instance.debug_current_state);
+			Assert.True(ui.GetActiveUI("popup_set_reload(Clone)"));
+			Assert.Equal("10초 남았습니다...", ui.GetUILabelText("txt_time_second"));
+			CPlayer.Command("wait 5");
+			Assert.Equal("5초 남았습니다...", ui.GetUILabelText("txt_time_second"));
+			Assert.Equal(CDefine.SCENENAME_GAMEPLAY, Engine.SceneName);
+			CPlayer.Command("wait 7");
+			Assert.Equal(CDefine.SCENENAME_RESULT, Engine.SceneName);
+			Assert.False(CSingleton<CClient>.Instance.m_Game.m_bIsSuccessStage);
+			CMapControl mapCtl = (CMapControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_START_INIT);
+			Assert.Equal(CUserInfo.e_MapResult.F, mapCtl.MapClearInfo[10110].MapResult);
+			Assert.False(mapCtl.MapClearInfo[10110].IsClear);
+		}, "FlowLost");
+	}
+
+	// Kills every monster of stage 10110 as it comes (no monster touches the hero) until the stage
+	// is won and the result scene loads.
+	private static void WinStage()
+	{
+		CUnit hero = UnitManager.GetUserUnit();
+		for (int t = 0; t < 120 && Engine.SceneName == CDefine.SCENENAME_GAMEPLAY; ++t)
+		{
+			foreach (CUnit unit in UnitManager.UnitList.ToArray())
+			{
+				while (unit != hero && !unit.die)
+					Hit(hero, unit);
+			}
+			CPlayer.Command("wait 0.5");
+		}
+		Assert.Equal(CDefine.SCENENAME_RESULT, Engine.SceneName);
+	}
+
+	// A win with the hero's HP full, well within 300 s: the stage's end keeps the hero's HP for the
+	// result, whose rule (75% HP or more within 300 s) grades it SS.
+	[Fact]
+	public void FullHpQuickWinGradesSS()
+	{
+		Run(() =>
+		{
+			EnterStage();
+			CPlayerInfo player = UnitManager.GetUserUnit().PlayerUnit;
+			WinStage();
+			Assert.True(CSingleton<CClient>.Instance.m_Game.m_bIsSuccessStage);
+			Assert.Equal(player.MaxHP, player.HitPoint);
+			Assert.True(player.MaxHP > 0f);
+			CMapControl mapCtl = (CMapControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_START_INIT);
+			Assert.True(mapCtl.MapClearInfo[10110].IsClear);
+			Assert.Equal(CUserInfo.e_MapResult.SS, mapCtl.MapClearInfo[10110].MapResult);
+		}, "FlowGrade");
+	}
+
+	// Giving up a lost stage (the continue popup's no), then the result's one-more button: the same
+	// stage loads again and plays with a new hero at full HP.
+	[Fact]
+	public void OneMoreAfterGivingUpPlaysTheSameStageAgain()
+	{
+		Run(() =>
+		{
+			EnterStage();
+			CUnit hero = UnitManager.GetUserUnit();
+			CUnit goblin = UnitManager.CreateMonster(0, 0, 1001, string.Empty, new Vector3(0f, 0f, 0.5f));
+			for (int i = 0; i < 10000 && !hero.die; ++i)
+				Hit(goblin, hero);
+			WaitContinue();
+			CPlayer.Command("click Btt_popup_set_ok_no_no");
+			CPlayer.Command("wait 2");
+			Assert.Equal(CDefine.SCENENAME_RESULT, Engine.SceneName);
+			CPlayer.Command("wait 6");
+			CPlayer.Command("click Btt_reward_onemore");
+			for (int i = 0; i < 20 && Engine.SceneName != CDefine.SCENENAME_GAMEPLAY; ++i)
+				CPlayer.Command("wait 0.1");
+			Assert.Equal(CDefine.SCENENAME_GAMEPLAY, Engine.SceneName);
+			CPlayer.Command("wait 5");
+			Assert.Equal(CState.E_EVENT_STATES.ESTATE_PLAYING, CSingleton<CState>.Instance.debug_current_state);
+			Assert.Equal(10110, CSingleton<CClient>.Instance.m_Game.NowMapCode);
+			CMapManager mapMgr = (CMapManager)CSingletonMono<CGamePlay>.Instance.Manager(CManager.EManagerID.MI_MAP_MANAGER);
+			Assert.Equal(10110, mapMgr.m_stPlayingMapInfo.nIndex);
+			CUnit hero2 = UnitManager.GetUserUnit();
+			Assert.NotSame(hero, hero2);
+			Assert.False(hero2.die);
+			Assert.Equal(hero2.UnitInfo.fMaxHP, hero2.UnitInfo.fHp);
+			Assert.False(CSingleton<CClient>.Instance.m_Game.m_bIsFailStage);
+		}, "FlowOneMore");
+	}
+
+	// After the last stage the result's ending button rolls the ending of the difficulty played
+	// (hard: its own text, the normal ending's picture hidden); once the staff text has rolled past
+	// the screen the game goes back to the title.
+	[Fact]
+	public void EndingRollsByDifficultyThenGoesToTitle()
+	{
+		Run(() =>
+		{
+			EnterStage();
+			CSingleton<CGlobalUI>.Instance.m_EMapLevel = CGlobalUI.E_DIFFICULT.hard;
+			WinStage();
+			CPlayer.Command("send EH_btn_ViewEnding");
+			CPlayer.Command("wait 1.5");
+			Assert.Equal(CDefine.SCENENAME_CUTSCENE, Engine.SceneName);
+			CEndingUI ending = (CEndingUI)CSceneTable.m_Screen;
+			CLanguageControl lang = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
+			Assert.Equal(lang.GetText(10000137), ending.GetUILabelText("txt_ending"));
+			Assert.False(ending.GetActiveUI("main_bg_prejya"));
+			float fStaffY = ending.GetUI("txt_staff").transform.localPosition.y;
+			CPlayer.Command("wait 1");
+			Assert.True(ending.GetUI("txt_staff").transform.localPosition.y > fStaffY, "the staff text did not roll up");
+			for (int i = 0; i < 120 && Engine.SceneName == CDefine.SCENENAME_CUTSCENE; ++i)
+				CPlayer.Command("wait 0.5");
+			Assert.Equal(CDefine.SCENENAME_TITLE, Engine.SceneName);
+		}, "FlowEnding");
+	}
+
+	// The continue popup's OK (the stage's one continue; its price, CUserInfo.nContinuePrice, is 0
+	// as nothing sets it): the hero stands up again at full HP and the stage plays on; a second
+	// death has no continue left and its OK gives up to the result.
+	[Fact]
+	public void ContinueBringsTheHeroBackOncePerStage()
+	{
+		Run(() =>
+		{
+			EnterStage();
+			CUnit hero = UnitManager.GetUserUnit();
+			CUnit goblin = UnitManager.CreateMonster(0, 0, 1001, string.Empty, new Vector3(0f, 0f, 0.5f));
+			for (int i = 0; i < 10000 && !hero.die; ++i)
+				Hit(goblin, hero);
+			WaitContinue();
+			CPlayer.Command("click Btt_popup_set_ok_no_ok");
+			CPlayer.Command("wait 1");
+			Assert.False(hero.die);
+			Assert.Equal(hero.UnitInfo.fMaxHP, hero.UnitInfo.fHp);
+			Assert.Equal(CState.E_EVENT_STATES.ESTATE_PLAYING, CSingleton<CState>.Instance.debug_current_state);
+			Assert.False(CSingleton<CClient>.Instance.m_Game.m_bIsFailStage);
+			Assert.Equal(0, CSingleton<CClient>.Instance.m_Game.nContinueCount);
+			Assert.False(CSingletonMono<CGamePlayUI>.Instance.GetActiveUI("popup_set_reload(Clone)"));
+
+			for (int i = 0; i < 10000 && !hero.die; ++i)
+				Hit(goblin, hero);
+			WaitContinue();
+			CGamePlayUI ui = CSingletonMono<CGamePlayUI>.Instance;
+			Assert.False(ui.GetActiveUI("popup_set_reload(Clone)"));
+			Assert.Equal("이미 한 번 부활 했기 때문에 추가로 부활할 수 없습니다.", ui.GetUILabelText("txt_popup_set_ok_contents"));
+			CPlayer.Command("click Btt_popup_set_ok");
+			CPlayer.Command("wait 2");
+			Assert.Equal(CDefine.SCENENAME_RESULT, Engine.SceneName);
+		}, "FlowContinue");
+	}
+
+	// The same quick win with the hero hit below half of its HP: the rule's HP steps (75%, 50%)
+	// both miss and it grades A.
+	[Fact]
+	public void WinBelowHalfHpGradesA()
+	{
+		Run(() =>
+		{
+			EnterStage();
+			CUnit hero = UnitManager.GetUserUnit();
+			CUnit goblin = UnitManager.CreateMonster(0, 0, 1001, string.Empty, new Vector3(0f, 0f, 0.5f));
+			while (hero.UnitInfo.fHp >= hero.UnitInfo.fMaxHP * 0.5f)
+				Hit(goblin, hero);
+			Assert.False(hero.die);
+			float fHp = hero.UnitInfo.fHp;
+			CPlayerInfo player = hero.PlayerUnit;
+			WinStage();
+			Assert.Equal(fHp, player.HitPoint);
+			CMapControl mapCtl = (CMapControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_START_INIT);
+			Assert.Equal(CUserInfo.e_MapResult.A, mapCtl.MapClearInfo[10110].MapResult);
+		}, "FlowGradeA");
+	}
+}
