@@ -26,10 +26,14 @@ public static class CSceneTable
 	private static readonly string[] s_aMainRoots = { "Mapset", "arrow", "ArrowSocket" };
 	private static readonly string[] s_aStageRoots = { "BackGround", "Terrain", "ModelPlayer", "ModelMissile", "CameraTarget" };
 
-	// The message each lobby button of Scenes/Main.prefab sends to the screen script (set in the Unity scene; the code
+	// The message each button of Scenes/<scene>.prefab sends to the screen script (set in the Unity scene; the code
 	// links the others itself).
-	private static readonly Dictionary<string, string> s_dicMainMessages = new Dictionary<string, string>
+	private static readonly Dictionary<string, string> s_dicMessages = new Dictionary<string, string>
 	{
+		{ "Btt_account_ok", "EH_btn_AccountOK" }, { "Btt_account_cancel", "EH_btn_AccountCancel" },
+		{ "Btt_guest_login", "EH_btn_Login_Guest" }, { "Btt_play", "EH_btn_Login" }, { "Btt_normal", "EH_btn_Login" },
+		{ "Btt_hard", "EH_btn_Login" }, { "Btt_hell", "EH_btn_Login" }, { "Btt_Update", "EH_btn_GoUpdate" },
+		{ "Btt_skip", "EH_btn_skip" },
 		{ "Btt_go_mission", "EH_btn_GoSelectMission" }, { "Btt_shop", "EH_btn_GoShopGacha" }, { "Btt_option", "EH_btn_GoOption" },
 		{ "Btt_mission_mark", "EH_btn_GoMissionMark" }, { "Btt_status", "EH_btn_ViewStatus" }, { "Btt_notice", "EH_btn_Notice_Open" },
 		{ "Btt_share", "EH_btn_ShareAndroid" },
@@ -79,7 +83,7 @@ public static class CSceneTable
 		}
 		foreach (UIButtonMessage message in goAnchor.GetComponentsInChildren<UIButtonMessage>(true))
 		{
-			if (strScene == "Main" && s_dicMainMessages.TryGetValue(message.name, out string strFunction))
+			if (m_Screen != null && s_dicMessages.TryGetValue(message.name, out string strFunction))
 			{
 				message.target = m_Screen.gameObject;
 				message.functionName = strFunction;
