@@ -63,6 +63,8 @@ public class CAIManager : CManager
 			CUnit unit = unitMgr.UnitList[i];
 			if( unit == null || unit.UnitType == CUnit.e_UnitType.user || unit.die )
 				continue;
+			// The time since its last attack (its card's attack speed is the time between two).
+			unit.attackTimeNow += Time.deltaTime;
 			UpdatePath( unit );
 		}
 	}
@@ -255,10 +257,58 @@ public class CAIManager : CManager
 
 		// It stops within its attack range (the card's range) of the hero.
 		unit.SetStoppingDistance( unit.cardInfo.range );
+		// While its attack motion plays it stays where it is.
+		if( CAnimatorController.AttackTotalMotion( unit.GetAnimState() ) )
+			return;
 		unit.SetDestination( user.move.curPos );
 		if( ArrivalDestination( unit, Vector3.zero ) )
+		{
 			unit.Idle( false );
+			Attack( unit, user );
+		}
 		else
 			unit.Walk( false );
+	}
+
+	/// <summary>
+	/// A monster within its range attacks the target once its attack speed has passed, by its card's
+	/// attack type: a melee card swings (its weapon's collider is on from the card's attack start to its
+	/// end), a shooting card throws its missile at the attack start.
+	/// </summary>
+	public void Attack( CUnit unit, CUnit target )
+	{
+		stCardInfo cardInfo = unit.cardInfo;
+		if( cardInfo.aiType == stCardInfo.e_AttackAI.NONE || unit.attackTimeNow < cardInfo.att_speed )
+			return;
+		if( unit.UnitInfo.bHit || unit.UnitInfo.isForseState || unit.MonsterUnit.ExistsDontMoveSkill() )
+			return;
+
+		CTriggerManager triggerMgr = (CTriggerManager)Manager( EManagerID.MI_TRIGGER_MANAGER );
+		switch( cardInfo.attType )
+		{
+		case stCardInfo.e_AttackType.HIT:
+			unit.SetAnimState( (int)CAnimatorController.e_State.Attack );
+			unit.EnableCollision( CCollisionProcess.e_CollisionPart.WEAPON, false, 0 );
+			triggerMgr.RemoveTrigger( unit.UnitIndex, typeof( CTriggerEnableCollision ) );
+			triggerMgr.CreateTrigger( new CTriggerEnableCollision( Time.time + cardInfo.atk_on, 0f, unit.UnitIndex, CCollisionProcess.e_CollisionPart.WEAPON, true, (int)CAnimatorController.e_State.Attack ) );
+			triggerMgr.CreateTrigger( new CTriggerEnableCollision( Time.time + cardInfo.atk_off, 0f, unit.UnitIndex, CCollisionProcess.e_CollisionPart.WEAPON, false, 0 ) );
+			break;
+		case stCardInfo.e_AttackType.SHOOT:
+		{
+			CMissileManager missileMgr = (CMissileManager)Manager( EManagerID.MI_MISSILE_MANAGER );
+			stMissileInfo missileInfo = missileMgr.GetMissileInfo( cardInfo.MssileNo );
+			if( missileInfo.m_nKey == 0 )
+				return;
+			unit.SetAnimState( (int)CAnimatorController.e_State.AttackShoot );
+			missileMgr.CreateMissile( unit, target.move.curPos, cardInfo.MssileNo, missileInfo.m_SoundStart, 0, Time.time + cardInfo.atk_on,
+				missileInfo.m_FirePosition, missileInfo.m_StartPosition, Vector3.zero, CUnit.e_UnitType.user );
+			break;
+		}
+		default:
+			return;
+		}
+		unit.attackTimeNow = 0f;
+		unit.MonsterUnit.EnemyTarget = target.UnitIndex;
+		unit.SetTargetRotation( unit.move.curPos, target.move.curPos );
 	}
 }

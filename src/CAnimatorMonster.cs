@@ -6,6 +6,7 @@ using UnityEngine;
 public class CAnimatorMonster : CAnimatorController
 {
 	NavMeshAgent	m_NavMeshAgent;
+	int				m_iCurrentPlayingMotion	= -1;
 
 	public void Start()
 	{
@@ -16,6 +17,17 @@ public class CAnimatorMonster : CAnimatorController
 	void Update()
 	{
 		baseUpdate();
+		if( m_Animator == null )
+			return;
+
+		// Once an attack motion has started its state value is let go (as the hero's animator does),
+		// so the motion plays once and the controller goes back to its entry state.
+		e_State eState = GetAnimState();
+		if( m_iCurrentPlayingMotion == (int)eState )
+			return;
+		m_iCurrentPlayingMotion = (int)eState;
+		if( AttackTotalMotion( eState ) )
+			SetAnimState( 120, false );
 	}
 
 	NavMeshAgent Agent

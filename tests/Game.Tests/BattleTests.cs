@@ -314,7 +314,8 @@ public class BattleTests
 					coin = go.GetComponent<CItem>();
 			}
 			Assert.NotNull(coin);
-			Assert.True(coin.transform.position.x > 4.5f);
+			float fCoinX = coin.transform.position.x;
+			Assert.True(fCoinX > 4.5f);
 			Assert.Equal(nGold, user.GetHunterGold());
 			// A finger on the move stick (the Player's `stick` sets where it is pushed, not the touch).
 			UIJoystick stick = GameObject.Find("Joystick_move").GetComponent<UIJoystick>();
@@ -327,7 +328,8 @@ public class BattleTests
 			stick.tabCount = 0;
 			CPlayer.Command("stick 0 0");
 			Assert.Equal(nGold + 25, user.GetHunterGold());
-			Assert.InRange(hero.move.curPos.x, 3f, 4.5f);
+			// Picked up on reaching the coin, not before setting out nor after passing it.
+			Assert.InRange(hero.move.curPos.x, 3f, fCoinX);
 		}, "BattleItem");
 	}
 
@@ -373,8 +375,10 @@ public class BattleTests
 		}, "BattleSkillButton");
 	}
 
-	// A goblin throws its rock (missile 101 of the missile table) at the hero: the rock flies to the hero, its
-	// collider meets the hero's body and the hero's HP drops.
+	// Round two's wolf is a shooting card (its missile 101, a rock, from its 5 m range): once round one's
+	// goblins are down (hit as the other tests hit them, before they come near), the wolf stops 5 m from the
+	// hero and throws at its attack speed; the rock flies, its collider meets the hero's body and the
+	// hero's HP drops.
 	[Fact]
 	public void MonsterMissileHitsTheHero()
 	{
@@ -382,17 +386,62 @@ public class BattleTests
 		{
 			CUnitManager unitMgr = UnitManager;
 			CUnit hero = unitMgr.GetUserUnit();
-			CMissileManager missileMgr = (CMissileManager)CSingletonMono<CGamePlay>.Instance.Manager(CManager.EManagerID.MI_MISSILE_MANAGER);
-			CUnit goblin = unitMgr.CreateMonster(0, 0, 1001, string.Empty, new Vector3(0f, 0f, 6f));
-			CPlayer.Command("wait 0.1");
+			CUnit wolf = null;
+			for (int t = 0; t < 120 && wolf == null; ++t)
+			{
+				foreach (CUnit unit in unitMgr.UnitList.ToArray())
+				{
+					if (unit.cardInfo.Card_index == 1002)
+						wolf = unit;
+					else
+					{
+						while (unit != hero && !unit.die)
+							unitMgr.DamageProcess(hero, unit, unit.move.curPos, 0f, false, CCollisionProcess.e_CollisionPart.BODY, 0f, 0f, 0, 0, 1f, CInput.e_AutoFire.none, stMissileInfo.e_damageType.NONE);
+					}
+				}
+				CPlayer.Command("wait 0.25");
+			}
+			Assert.NotNull(wolf);
+			Assert.Equal(stCardInfo.e_AttackType.SHOOT, wolf.cardInfo.attType);
 			float fHp = hero.UnitInfo.fHp;
-			missileMgr.CreateMissile(goblin, hero.move.curPos, 101, string.Empty, 0, Time.time);
-			// 6 m at 8 m/s: still on its way after 0.2 s.
-			CPlayer.Command("wait 0.2");
+			bool bShot = false;
+			for (int i = 0; i < 100 && !bShot; ++i)
+			{
+				CPlayer.Command("wait 0.1");
+				bShot = wolf.GetAnimState() == CAnimatorController.e_State.AttackShoot;
+			}
+			Assert.True(bShot, "the wolf did not throw");
+			Assert.InRange(Vector3.Distance(wolf.move.curPos, hero.move.curPos), 4.5f, 5.5f);
+			// The rock leaves at the card's attack start (0.3 s) and flies 5 m at 8 m/s: not there yet.
 			Assert.Equal(fHp, hero.UnitInfo.fHp);
 			for (int i = 0; i < 20 && hero.UnitInfo.fHp == fHp; ++i)
 				CPlayer.Command("wait 0.1");
 			Assert.True(hero.UnitInfo.fHp < fHp, "the rock did not hit the hero");
+			Assert.False(hero.die);
 		}, "BattleMissile");
+	}
+
+	// Round one's goblins are melee cards: within their 1.5 m range they swing at their attack speed, the
+	// weapon's collider is on from the card's attack start to its end, meets the hero's body and the hero's
+	// HP drops.
+	[Fact]
+	public void MonsterWeaponHitsTheHero()
+	{
+		Run(strFolder =>
+		{
+			CUnitManager unitMgr = UnitManager;
+			CUnit hero = unitMgr.GetUserUnit();
+			float fHp = hero.UnitInfo.fHp;
+			bool bSwing = false;
+			for (int i = 0; i < 100 && hero.UnitInfo.fHp == fHp; ++i)
+			{
+				CPlayer.Command("wait 0.1");
+				foreach (CUnit unit in unitMgr.UnitList.ToArray())
+					bSwing |= unit != hero && unit.GetAnimState() == CAnimatorController.e_State.Attack;
+			}
+			Assert.True(bSwing, "no goblin swung");
+			Assert.True(hero.UnitInfo.fHp < fHp, "the swing did not hit the hero");
+			Assert.False(hero.die);
+		}, "BattleMonsterWeapon");
 	}
 }

@@ -24,22 +24,56 @@ public class ServiceTests
 		CPlayer.Command("wait 1");
 	}
 
-	[Fact]
-	public void BuySuccessGivesPaidGoldAndSavesIt()
+	// Behind the store's checks: each kind of product the shop sells is given and kept in the save.
+	[Theory]
+	[InlineData(301)] // paid gold
+	[InlineData(501)] // the free pass: no ads, double gold and exp, every character of the shop
+	[InlineData(502)] // no ads
+	[InlineData(503)] // double exp
+	[InlineData(504)] // double gold
+	[InlineData(702)] // a character
+	[InlineData(801)] // a skin
+	public void BuySuccessGivesEachProductKindAndSavesIt(int iIndex)
 	{
 		string strFolder = Path.Combine(Path.GetTempPath(), "ServiceTests-" + Guid.NewGuid().ToString("N"));
 		Start(strFolder);
 		int nPaidGold = CSingleton<CClient>.Instance.eUser.eUserInfo.nPaidGold;
-
-		// Row 301 of the shop table sells 1000 paid gold.
 		CShopControl cShop = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
-		stShopPrice cPrice = cShop.GetShopGold(301);
-		Assert.Equal(1000, cPrice.count);
+		stShopPrice cPrice = iIndex < 500 ? cShop.GetShopGold(iIndex) : cShop.GetShopEtc(iIndex);
+		Assert.Equal(iIndex, cPrice.Index);
 		((CUI)CSceneTable.m_Screen).BuySuccess(cPrice);
-		Assert.Equal(nPaidGold + 1000, CSingleton<CClient>.Instance.eUser.eUserInfo.nPaidGold);
 
 		Start(strFolder);
-		Assert.Equal(nPaidGold + 1000, CSingleton<CClient>.Instance.eUser.eUserInfo.nPaidGold);
+		CUserInfo user = CSingleton<CClient>.Instance.eUser.eUserInfo;
+		switch (iIndex)
+		{
+			case 301:
+				Assert.Equal(nPaidGold + 1000, user.nPaidGold);
+				break;
+			case 501:
+				Assert.True(user.bFlagAdmob && user.bGoldUp && user.bExpUp && user.bFlagSpecial);
+				Assert.True(user.CheckCharacter(1) && user.CheckCharacter(2));
+				break;
+			case 502:
+				Assert.True(user.bFlagAdmob);
+				Assert.False(user.bGoldUp || user.bExpUp);
+				break;
+			case 503:
+				Assert.True(user.bExpUp);
+				Assert.False(user.bGoldUp);
+				break;
+			case 504:
+				Assert.True(user.bGoldUp);
+				Assert.False(user.bExpUp);
+				break;
+			case 702:
+				Assert.True(user.CheckCharacter(2));
+				Assert.False(user.CheckCharacter(1));
+				break;
+			case 801:
+				Assert.True(user.ExistPurchaseSkinIndex(801));
+				break;
+		}
 	}
 
 	private static void Play(string strCommand)
