@@ -11,7 +11,8 @@ public static class CSceneTable
 {
 	private static readonly Dictionary<string, string[]> s_dicScripts = new Dictionary<string, string[]>
 	{
-		{ "Patch", new[] { "CPatchUI" } },
+		// The start scene also holds the push bridge, which stays across scenes (GCMManager keeps itself alive).
+		{ "Patch", new[] { "GCMManager", "CPatchUI" } },
 		{ "Title", new[] { "CTitleUI" } },
 		{ "Main", new[] { "CMainUI" } },
 		{ "Loading", new[] { "CLoadingUI" } },

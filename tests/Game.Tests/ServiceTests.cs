@@ -236,4 +236,18 @@ public class ServiceTests
 		Start(strFolder);
 		Assert.Equal(nGold + nAdGold, CSingleton<CClient>.Instance.eUser.eUserInfo.nGold);
 	}
+
+	// The start scene's push bridge asks the phone for a push registration, naming itself and its two answers (with no
+	// push service here the phone answers with the error), and the game goes on to the title.
+	[Fact]
+	public void PushRegistrationReachesTheAndroidSide()
+	{
+		AndroidJavaObject.m_listCall.Clear();
+		Start(Path.Combine(Path.GetTempPath(), "ServiceTests-" + Guid.NewGuid().ToString("N")));
+		AndroidJavaObject.stCall call = AndroidJavaObject.m_listCall.Find(c => c.m_strMethod == "requestPushService");
+		Assert.Equal("com.calmetro.common.GCMHandler", call.m_strClass);
+		Assert.Equal(new object[] { "GCMManager", "RegistrationSucceed", "RegistrationError" }, call.m_arrArg[3..]);
+		Assert.NotNull(GameObject.Find("GCMManager"));
+		Assert.Equal("Title", Engine.SceneName);
+	}
 }
