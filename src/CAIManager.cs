@@ -58,6 +58,12 @@ public class CAIManager : CManager
 		}
 
 		CUnitManager unitMgr = (CUnitManager)Manager( EManagerID.MI_UNIT_MANAGER );
+		// The hero's shot motion once played (its clip's length), the hero reloads: AttackReload clears
+		// the animator's state, so it goes back to idle.
+		CUnit user = unitMgr.GetUserUnit();
+		if( user != null && user.GetAnimState() == CAnimatorController.e_State.AttackShoot
+			&& 1f <= user.AnimatorController.GetAnimator().GetCurrentAnimatorStateInfo( 0 ).normalizedTime )
+			user.AttackReload();
 		for( int i = 0; i < unitMgr.UnitList.Count; i++ )
 		{
 			CUnit unit = unitMgr.UnitList[i];
@@ -81,8 +87,10 @@ public class CAIManager : CManager
 		CPlayerInfo.cEquipSkill equipSkill = unit.PlayerUnit.GetEquipSkillInfo( nSlotIndex );
 		if( equipSkill == null )
 			return false;
-		// A skill of this slot already running is not started twice, unless forced.
-		if( !bForce && unit.PlayerUnit.GetHavePlayerSkill( nSlotIndex ) != null )
+		// A skill of this slot already running (not yet shot nor ended) is not started twice, unless
+		// forced; one that is done leaves the hero's list for the new one.
+		CPlayerSkill oldSkill = unit.PlayerUnit.GetHavePlayerSkill( nSlotIndex );
+		if( !bForce && oldSkill != null && !oldSkill.removeInEndOfLifeTime && unit.PlayerUnit.m_bUseSkillSlot == nSlotIndex )
 			return false;
 		// While the slot cools down (its gauge is not full and no banked use is left) it is refused.
 		if( !bForce && equipSkill.m_fGauge_Current < equipSkill.m_fGauge_Max
@@ -96,6 +104,7 @@ public class CAIManager : CManager
 		// The skill table's type names the class (e_Type value fireArrow -> CPlayerSkillFireArrow).
 		switch( skillInfo.enumType.ToString() )
 		{
+		case "silverArrow":			skill = new CPlayerSkillSilverArrow();		break;
 		case "fireArrow":			skill = new CPlayerSkillFireArrow();		break;
 		case "iceArrow":			skill = new CPlayerSkillIceArrow();			break;
 		case "fireBall":			skill = new CPlayerSkillFireBall();			break;
@@ -114,6 +123,13 @@ public class CAIManager : CManager
 		if( skill == null )
 			return false;
 
+		if( oldSkill != null )
+		{
+			unit.PlayerUnit.RemoveSkill( oldSkill );
+			m_listPlayerSkill.Remove( oldSkill );
+		}
+		// The slot in use: the shot (CAnimatorUser.SkillShoot) goes to this slot's skill.
+		unit.PlayerUnit.m_bUseSkillSlot = nSlotIndex;
 		skill.manager = m_pMngArray;
 		skill.SetData( unit, skillInfo, equipSkill );
 		skill.Init();

@@ -1016,6 +1016,9 @@ public class CGamePlayUI : CUI
                     if (skillInfo.bAnimationSkill == false)
                     {
                         user.AttackReady(false, (CAnimatorController.e_State)((int)CAnimatorController.e_State.Skill1 + nIndex));
+                        // Only a shooter's release shoots (UpdateAttackButton); any other hero shoots the skill at once.
+                        if (user.characterInfo.AttackType != stCardInfo.e_AttackType.SHOOT)
+                            user.AttackShoot();
                     }
 
                     // 스킬 코멘트 처리

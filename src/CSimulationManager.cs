@@ -120,6 +120,7 @@ public class CSimulationManager : CManager
 			break;
 		case CState.E_EVENT_STATES.ESTATE_PLAYING:
 			// nothing.
+			UpdateBossAppear();
 			break;
 		case CState.E_EVENT_STATES.ESTATE_RESULT:
 		{
@@ -304,6 +305,21 @@ public class CSimulationManager : CManager
 			break;
 		}
 
+	}
+
+	//-------------------------------------------------------------------
+	// A boss that comes into the stage stops the play for its entrance: the camera runs the boss scene of
+	// gamecameras.xml (its one row), then the play goes on. Each boss enters once.
+	CUnit m_BossAppearUnit = null;
+	void UpdateBossAppear()
+	{
+		CUnit boss = ((CUnitManager)Manager( EManagerID.MI_UNIT_MANAGER )).GetBossUnit();
+		if( boss == null || boss == m_BossAppearUnit )
+			return;
+		m_BossAppearUnit = boss;
+		((CCameraManager)Manager( EManagerID.MI_CAMERA_MANAGER )).SelectBossApeear( 1 );
+		CSingleton<CState>.Instance.ChangeEventState( CState.E_EVENT_STATES.ESTATE_BOSS_APPEAR );
+		CSingleton<CState>.Instance.AddEventStateChangeTime( 0f );
 	}
 
 	//-------------------------------------------------------------------

@@ -233,6 +233,12 @@ public class CSkillControl : CControl
                             // non-number throws because it is parsed as a byte.
                             info.bMissileLight = (byte.Parse(Attr[strToken].Value) == 1) ? true : false ;
                         }
+
+						strToken = "animationSkill";
+						if( Attr[strToken] != null && Attr[strToken].Value != string.Empty)
+						{
+							info.bAnimationSkill = (byte.Parse(Attr[strToken].Value) == 1);
+						}
 						
 						strToken = "IconFile"; 
 						if( Attr[strToken] != null && Attr[strToken].Value != string.Empty) 

@@ -239,7 +239,7 @@ public class CUnitManager : CManager
 		for( int i = 0; i < UnitList.Count; i++ )
 		{
 			CUnit unit = UnitList[i];
-			if( unit != null && !unit.die && unit.UnitType == CUnit.e_UnitType.monster && unit.cardInfo.grade == stCardInfo.e_Grade.SSR )	// the top card grade marks the boss
+			if( unit != null && !unit.die && unit.UnitType == CUnit.e_UnitType.monster && unit.cardInfo.grade == stCardInfo.e_Grade.BOSS )	// the boss grade marks the boss
 				return unit;
 		}
 		return null;

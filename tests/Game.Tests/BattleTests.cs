@@ -93,7 +93,7 @@ public class BattleTests
 	}
 
 	// The user's way into a stage: the title, the lobby's mission button, the first open mission.
-	private static string EnterStage(string strTest)
+	private static string EnterStage(string strTest, int nHero = 0)
 	{
 		string strFolder = Path.Combine(Path.GetTempPath(), strTest + "_" + Guid.NewGuid().ToString("N"));
 		CPlayer.Start(strFolder);
@@ -112,6 +112,9 @@ public class BattleTests
 			if (!CSingleton<CClient>.Instance.eUser.eUserInfo.listTutorial.Contains(iIndex))
 				CSingleton<CClient>.Instance.eUser.eUserInfo.listTutorial.Add(iIndex);
 		}
+		// Another owned hero, chosen as the character screen's select does.
+		if (nHero != CSingleton<CClient>.Instance.eUser.eUserInfo.nCharacterNo)
+			CSingleton<CClient>.Instance.eUser.eUserInfo.ChangeCharacter(nHero, 0);
 		CPlayer.Command("click Btt_go_mission");
 		CPlayer.Command("click Btt_mission01");
 		Assert.Equal(CDefine.SCENENAME_LOADING, Engine.SceneName);
@@ -128,7 +131,7 @@ public class BattleTests
 	}
 
 	// Runs a test on its own thread, so a load that never ends fails it instead of stopping the run.
-	private void Run(Action<string> test, string strTest)
+	private void Run(Action<string> test, string strTest, int nHero = 0)
 	{
 		StringWriter log = new StringWriter();
 		TextWriter stdout = Console.Out;
@@ -136,7 +139,7 @@ public class BattleTests
 		Task run = Task.Run(() =>
 		{
 			Console.SetOut(log);
-			strFolder = EnterStage(strTest);
+			strFolder = EnterStage(strTest, nHero);
 			test(strFolder);
 		});
 		try
@@ -149,6 +152,9 @@ public class BattleTests
 			m_Output.WriteLine(log.ToString());
 			if (strFolder != null)
 				Directory.Delete(strFolder, true);
+			// The client outlives the test: the next one starts with the first hero again.
+			if (nHero != 0)
+				CSingleton<CClient>.Instance.eUser.eUserInfo.ChangeCharacter(0, 0);
 		}
 	}
 
@@ -231,30 +237,66 @@ public class BattleTests
 		}, "BattleWalk");
 	}
 
-	// The hero's first skill slot holds the table's skill 2, a fire arrow with an 8 s cool time: the
-	// AI manager refuses it while the gauge fills, builds it once the gauge is full, and refuses a
-	// second one while the first runs (the button's way: SkillButtonFiresTheSkillAndIsRefusedWhileCooling).
-	[Fact]
-	public void HeroSkillFiresFromTheTableAndIsRefusedWhileCoolingDown()
+	// The shooting skills of a hero's slots: the sword hero's first two (the table's 2, a fire arrow, 6 s cool
+	// time, and 8, a heavy blow, 8 s; a melee hero has no release that shoots, so the press shoots at once) and
+	// all three of the archer's (1 silver arrow, 14 streak arrow, 15 multi shot; the shooter's attack-button
+	// update shoots them). Each button is refused while its gauge fills; once full, the press builds the skill's
+	// class, its missile takes a goblin's HP, the gauge empties and a press while it refills is refused. (The
+	// sword hero's third slot, a skill with its own motion: SkillButtonFiresTheSkillAndIsRefusedWhileCooling.)
+	[Theory]
+	[InlineData(0)]
+	[InlineData(1)]
+	public void HeroShootingSkillButtonsFireTheirSkillAndAreRefusedWhileCooling(int nHero)
 	{
 		Run(strFolder =>
 		{
-			CUnit hero = UnitManager.GetUserUnit();
-			CAIManager aiMgr = (CAIManager)CSingletonMono<CGamePlay>.Instance.Manager(CManager.EManagerID.MI_AI_MANAGER);
-			CPlayerInfo.cEquipSkill equip = hero.PlayerUnit.GetEquipSkillInfo(0);
-			Assert.Equal(2, equip.m_iSkillIndex);
-			Assert.True(equip.m_fGauge_Current < equip.m_fGauge_Max);
-			Assert.False(aiMgr.CreatePlayerSkill(hero, 0, false));
-			Assert.Null(hero.PlayerUnit.GetHavePlayerSkill((byte)0));
+			CUnitManager unitMgr = UnitManager;
+			CUnit hero = unitMgr.GetUserUnit();
+			Assert.Equal(nHero, hero.characterInfo.Index);
+			int[] aSkills = nHero == 0 ? new int[] { 2, 8 } : new int[] { 1, 14, 15 };
+			Type[] aClasses = nHero == 0 ? new Type[] { typeof(CPlayerSkillFireArrow), typeof(CPlayerSkillHeavyBlow) }
+				: new Type[] { typeof(CPlayerSkillSilverArrow), typeof(CPlayerSkillStreakArrow), typeof(CPlayerSkillMultiShot) };
+			// At the start every gauge fills and every button is refused.
+			for (byte nSlot = 0; nSlot < aSkills.Length; ++nSlot)
+			{
+				CPlayerInfo.cEquipSkill equip = hero.PlayerUnit.GetEquipSkillInfo(nSlot);
+				Assert.Equal(aSkills[nSlot], equip.m_iSkillIndex);
+				Assert.True(equip.m_fGauge_Current < equip.m_fGauge_Max);
+				CPlayer.Command("send EH_btn_OnPressSkill" + nSlot + " btt_skill_set" + nSlot);
+				Assert.Null(hero.PlayerUnit.GetHavePlayerSkill(nSlot));
+			}
+			for (byte nSlot = 0; nSlot < aSkills.Length; ++nSlot)
+			{
+				string strPress = "send EH_btn_OnPressSkill" + nSlot + " btt_skill_set" + nSlot;
+				CPlayerInfo.cEquipSkill equip = hero.PlayerUnit.GetEquipSkillInfo(nSlot);
+				// The gauge full and the hero's last motion (a shot, then its reload) over.
+				for (int i = 0; i < 40 && (equip.m_fGauge_Current < equip.m_fGauge_Max || hero.GetAnimState() != CAnimatorController.e_State.Idle); ++i)
+					CPlayer.Command("wait 0.5");
+				Assert.Equal(equip.m_fGauge_Max, equip.m_fGauge_Current);
+				// A goblin 3 m ahead of the hero, where the shot goes.
+				unitMgr.CreateMonster(0, 0, 1001, string.Empty, hero.move.curPos + hero.Visual.m_fxTransform.forward * 3f);
+				float fHp = MonstersHp(hero);
+				CPlayer.Command(strPress);
+				CPlayerSkill skill = hero.PlayerUnit.GetHavePlayerSkill(nSlot);
+				Assert.IsType(aClasses[nSlot], skill);
+				for (int i = 0; i < 20 && MonstersHp(hero) == fHp; ++i)
+					CPlayer.Command("wait 0.1");
+				Assert.True(MonstersHp(hero) < fHp, "the skill's shot hit nothing");
+				Assert.True(equip.m_fGauge_Current < equip.m_fGauge_Max);
 
-			CPlayer.Command("wait " + equip.m_fGauge_Max);
-			Assert.Equal(equip.m_fGauge_Max, equip.m_fGauge_Current);
-			Assert.True(aiMgr.CreatePlayerSkill(hero, 0, false));
-			CPlayerSkill skill = hero.PlayerUnit.GetHavePlayerSkill((byte)0);
-			Assert.IsType<CPlayerSkillFireArrow>(skill);
-			Assert.Equal(stSkillInfo.e_Type.fireArrow, skill.stSI.enumType);
-			Assert.False(aiMgr.CreatePlayerSkill(hero, 0, false));
-		}, "BattleSkill");
+				CPlayer.Command(strPress);
+				Assert.Same(skill, hero.PlayerUnit.GetHavePlayerSkill(nSlot));
+				Assert.True(equip.m_fGauge_Current < equip.m_fGauge_Max);
+			}
+		}, "BattleSkill", nHero);
+	}
+
+	private static float MonstersHp(CUnit hero)
+	{
+		float fHp = 0f;
+		foreach (CUnit unit in UnitManager.UnitList)
+			fHp += unit == hero ? 0f : unit.UnitInfo.fHp;
+		return fHp;
 	}
 
 	// The attack button (CGamePlayUI's press message) swings the sword hero: the animator enters Attack, the

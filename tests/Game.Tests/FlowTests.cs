@@ -286,4 +286,107 @@ public class FlowTests
 			Assert.Equal(CUserInfo.e_MapResult.A, mapCtl.MapClearInfo[10110].MapResult);
 		}, "FlowGradeA");
 	}
+
+	// Stage 10111 opens once 10110 is cleared: from the lobby's mission select its button starts it.
+	// Round 1's orcs killed, round 2 brings the boss (card 2001, boss grade): the play stops for its
+	// entrance (ESTATE_BOSS_APPEAR), where the camera runs gamecameras.xml's boss scene, row 1 on the
+	// boss (1.5 s), then row 2 on the hero (1 s), the hero standing at the entrance spot meanwhile;
+	// then the play goes on with the hero back in its place, and the boss killed wins the stage.
+	[Fact]
+	public void BossStageShowsTheBossEntranceThenItsKillWinsTheStage()
+	{
+		Run(() =>
+		{
+			EnterStage();
+			WinStage();
+			CPlayer.Command("wait 6");
+			CPlayer.Command("click Btt_reward_back_home");
+			CPlayer.Command("wait 2");
+			Assert.Equal(CDefine.SCENENAME_MAIN, Engine.SceneName);
+			CPlayer.Command("click Btt_go_mission");
+			Assert.True(GameObject.Find("Btt_mission11").GetComponent<UIButton>().isEnabled);
+			CPlayer.Command("click Btt_mission11");
+			for (int i = 0; i < 20 && Engine.SceneName != CDefine.SCENENAME_GAMEPLAY; ++i)
+				CPlayer.Command("wait 0.1");
+			Assert.Equal(CDefine.SCENENAME_GAMEPLAY, Engine.SceneName);
+			CPlayer.Command("wait 5");
+			Assert.Equal(CState.E_EVENT_STATES.ESTATE_PLAYING, CSingleton<CState>.Instance.debug_current_state);
+			Assert.Equal(10111, CSingleton<CClient>.Instance.m_Game.NowMapCode);
+			CMapManager mapMgr = (CMapManager)CSingletonMono<CGamePlay>.Instance.Manager(CManager.EManagerID.MI_MAP_MANAGER);
+			Assert.Equal(10111, mapMgr.m_stPlayingMapInfo.nIndex);
+
+			// The hero walks off its start a little with the move stick: the entrance puts the hero back
+			// where it stood only when that is not the origin (CCameraManager's zero means "none").
+			CUnit hero = UnitManager.GetUserUnit();
+			UIJoystick stick = GameObject.Find("Joystick_move").GetComponent<UIJoystick>();
+			stick.tabCount = 1;
+			CPlayer.Command("stick 1 0");
+			CPlayer.Command("wait 0.5");
+			stick.tabCount = 0;
+			CPlayer.Command("stick 0 0");
+			Assert.True(hero.move.curPos.x > 0.5f);
+
+			// Round 1: the orcs killed as they come, until the boss's entrance starts.
+			for (int t = 0; t < 300 && CSingleton<CState>.Instance.debug_current_state == CState.E_EVENT_STATES.ESTATE_PLAYING; ++t)
+			{
+				foreach (CUnit unit in UnitManager.UnitList.ToArray())
+				{
+					if (unit != hero && !unit.die && unit.cardInfo.Card_index != 2001)
+					{
+						Assert.Equal(1003, unit.cardInfo.Card_index);
+						Assert.Equal(1, mapMgr.GetRound());
+						while (!unit.die)
+							Hit(hero, unit);
+					}
+				}
+				CPlayer.Command("wait 0.1");
+			}
+			Assert.Equal(CState.E_EVENT_STATES.ESTATE_BOSS_APPEAR, CSingleton<CState>.Instance.debug_current_state);
+			Assert.Equal(2, mapMgr.GetRound());
+			Assert.Equal(3, hero.PlayerUnit.GetKillMonster()[1003]);
+			CUnit boss = UnitManager.GetBossUnit();
+			Assert.Equal(2001, boss.cardInfo.Card_index);
+			Assert.Equal(stCardInfo.e_Grade.BOSS, boss.cardInfo.grade);
+			Vector3 vHeroPos = hero.move.curPos;
+			Vector3 vBossPos = boss.move.curPos;
+			Transform camera = ((CCameraManager)CSingletonMono<CGamePlay>.Instance.Manager(CManager.EManagerID.MI_CAMERA_MANAGER)).GetCameraTrans(CCameraManager.E_CAMERA.CAMERA_MAIN);
+
+			// Row 1 looks from 3 m above and 6 m before the boss to 2 m above and 4 m before it, so the
+			// camera heads for the spot 8 m (its distance) back from that start.
+			CPlayer.Command("wait 0.1");
+			Assert.Equal(new Vector3(0f, 1.023399f, 13.68855f), hero.move.curPos);
+			Vector3 vBossSpot = vBossPos + new Vector3(0f, 3f, -14f);
+			float fBossSpot = Vector3.Distance(camera.position, vBossSpot);
+			CPlayer.Command("wait 1.2");
+			Assert.True(Vector3.Distance(camera.position, vBossSpot) < fBossSpot * 0.5f, "the camera did not go to the boss");
+			Assert.Equal(vBossPos, boss.move.curPos);
+			Assert.Equal(CState.E_EVENT_STATES.ESTATE_BOSS_APPEAR, CSingleton<CState>.Instance.debug_current_state);
+
+			// Row 2 does the same on the hero at its entrance spot (looking back along -z: the spot is
+			// 8 m behind the start, at +2 m).
+			CPlayer.Command("wait 0.3");
+			Vector3 vHeroSpot = hero.move.curPos + new Vector3(0f, 3f, 2f);
+			float fHeroSpot = Vector3.Distance(camera.position, vHeroSpot);
+			CPlayer.Command("wait 0.7");
+			Assert.True(Vector3.Distance(camera.position, vHeroSpot) < fHeroSpot * 0.5f, "the camera did not go to the hero");
+			Assert.Equal(CState.E_EVENT_STATES.ESTATE_BOSS_APPEAR, CSingleton<CState>.Instance.debug_current_state);
+
+			// Both rows run (2.5 s): the play goes on, the hero back where it stood.
+			CPlayer.Command("wait 0.5");
+			Assert.Equal(CState.E_EVENT_STATES.ESTATE_PLAYING, CSingleton<CState>.Instance.debug_current_state);
+			Assert.Equal(vHeroPos, hero.move.curPos);
+			Assert.False(boss.die);
+
+			CPlayerInfo player = hero.PlayerUnit;
+			while (!boss.die)
+				Hit(hero, boss);
+			for (int i = 0; i < 100 && Engine.SceneName == CDefine.SCENENAME_GAMEPLAY; ++i)
+				CPlayer.Command("wait 0.1");
+			Assert.Equal(CDefine.SCENENAME_RESULT, Engine.SceneName);
+			Assert.True(CSingleton<CClient>.Instance.m_Game.m_bIsSuccessStage);
+			Assert.Equal(1, player.GetKillMonster()[2001]);
+			CMapControl mapCtl = (CMapControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_START_INIT);
+			Assert.True(mapCtl.MapClearInfo[10111].IsClear);
+		}, "FlowBoss");
+	}
 }
