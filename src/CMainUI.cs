@@ -303,6 +303,8 @@ public partial class CMainUI : CUI
         }
 
         CSingleton<CClient>.Instance.Update();
+        // The screen's touches (a tap on a lobby member) are read through CInput each frame.
+        CSingleton<CInput>.Instance.Update();
 
         UpdateUI();
 
@@ -1255,6 +1257,9 @@ public partial class CMainUI : CUI
     {
         // A negative remaining time means the timed gold is ready. The item is shown once, and
         // while it is active this check does nothing further.
+        // Once the time has run out the reward waits (bbd) until a member's item is tapped.
+        if (0 > CSingleton<CClient>.Instance.eUser.eUserInfo.GetRemineReceivedGoldTime())
+            CSingleton<CClient>.Instance.eUser.eUserInfo.bbd = true;
         if (0 > CSingleton<CClient>.Instance.eUser.eUserInfo.GetRemineReceivedGoldTime() && CSingleton<CClient>.Instance.eUser.eUserInfo.bbd == true &&
             mDUMP != null && mDUMP.activeInHierarchy == false)
         {

@@ -115,9 +115,17 @@ public static class CPlayer
 		CSceneTable.m_Screen.gameObject.SendMessage(strMethod, goSender, SendMessageOptions.RequireReceiver);
 	}
 
-	// What NGUI's UICamera sends to a touched object.
+	// What NGUI's UICamera sends to a touched object. An object in the world (no UIButtonMessage, a collider to hit) is
+	// tapped on the screen where the main camera sees it.
 	private static void Click(GameObject go)
 	{
+		if (go.GetComponent<UIButtonMessage>() == null && go.GetComponentInChildren<Collider>() != null && Camera.main != null)
+		{
+			Vector3 vScreen = Camera.main.WorldToScreenPoint(go.transform.position);
+			Input.Tap(new Vector2(vScreen.x, vScreen.y));
+			Engine.Frame();
+			return;
+		}
 		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);

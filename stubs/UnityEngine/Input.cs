@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Input: keys, axes and touches as the Player feeds them (see Engine.KeyDown, SetAxis).
+// Stands in for UnityEngine.Input: keys, axes and touches as the Player feeds them (see Engine.KeyDown, SetAxis, Tap).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -36,10 +36,27 @@ namespace UnityEngine
 			return s_listTouches[index];
 		}
 
+		// A tap (the Player's `click` on an object in the world): a finger comes down on that screen point for one
+		// frame and lifts in the next.
+		public static void Tap(Vector2 position)
+		{
+			Touch touch = new Touch();
+			touch.position = position;
+			touch.phase = TouchPhase.Began;
+			s_listTouches.Add(touch);
+		}
+
 		internal static void EndFrame()
 		{
 			s_setDown.Clear();
 			s_dicAxis.Clear();
+			s_listTouches.RemoveAll(touch => touch.phase == TouchPhase.Ended);
+			for (int i = 0; i < s_listTouches.Count; ++i)
+			{
+				Touch touch = s_listTouches[i];
+				touch.phase = TouchPhase.Ended;
+				s_listTouches[i] = touch;
+			}
 		}
 
 		internal static void Clear()

@@ -16,11 +16,17 @@ public class LobbyTests
 		get { return CSingleton<CClient>.Instance.eUser.eUserInfo; }
 	}
 
-	// The user's way in: the title loads the tables and the save, its login button enters the lobby.
-	private void EnterLobby()
+	// The user's way in: the title loads the tables and the save, its login button enters the lobby. A restart
+	// comes back to the same folder with a fresh client, which reads the save there.
+	private void EnterLobby(bool bRestart = false)
 	{
-		m_strDataPath = Path.Combine(Path.GetTempPath(), "LobbyTests-" + Guid.NewGuid().ToString("N"));
-		CPlayer.Start(m_strDataPath);
+		if (bRestart)
+			TitleTests.Start(m_strDataPath);
+		else
+		{
+			m_strDataPath = Path.Combine(Path.GetTempPath(), "LobbyTests-" + Guid.NewGuid().ToString("N"));
+			CPlayer.Start(m_strDataPath);
+		}
 		Play("scene Title");
 		for (int i = 0; i < 20 && !CSingleton<CClient>.Instance.IsControlLoadComplete(); ++i)
 			Play("wait 0.5");
@@ -207,5 +213,52 @@ public class LobbyTests
 		AndroidJavaObject.stCall call = AndroidJavaObject.m_listCall[AndroidJavaObject.m_listCall.Count - 1];
 		Assert.Equal("requestShare", call.m_strMethod);
 		Assert.StartsWith(Text((int)E_LANG.ID_UITEXT_EH_BTT_SHARE_35361), (string)call.m_arrArg[2]);
+	}
+
+	[Fact]
+	public void AMemberCarriesTheTimedGoldAndATapOnItGivesItAndRestartsTheTime()
+	{
+		// The save of a hunter who has cleared stage 100 (the lobby's members come with it) and took the timed gold
+		// four hours ago (it comes every three): written by the game, then read by a fresh client.
+		EnterLobby();
+		stClearMapInfo clear = new stClearMapInfo();
+		clear.MapIndex = 100;
+		clear.IsClear = true;
+		clear.clearPlay = 1;
+		((CMapControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_START_INIT)).SetClearMap(clear);
+		User.eReceivedGoldTime = DateTime.Now.AddHours(-4);
+		CSingleton<CFileControl>.Instance.SaveFile(false, false);
+		EnterLobby(true);
+		Play("wait 1");
+
+		// Three members walk the lobby (cards 2 to 4); the last one made carries the item.
+		GameObject goItem = Find("dumpItem");
+		Assert.True(goItem.activeInHierarchy);
+		string strMember = goItem.transform.parent.name;
+		Assert.StartsWith("demong_mem", strMember);
+		int nMembers = 0;
+		foreach (GameObject go in Engine.Objects())
+			nMembers += go.name.StartsWith("demong_mem") && go.activeInHierarchy ? 1 : 0;
+		Assert.Equal(3, nMembers);
+		int nGold = User.nGold;
+		int nCalls = AndroidJavaObject.m_listCall.Count;
+
+		Play("click " + strMember);
+		int nGiven = User.nGold - nGold;
+		Assert.True(nGiven == User.mainHero.rank * 50 || nGiven == User.mainHero.rank * 50 + 100, "gold given " + nGiven);
+		Assert.False(goItem.activeInHierarchy);
+		Assert.True(User.GetRemineReceivedGoldTime() > 3 * 3600 * 1000 - 60 * 1000);
+		XmlDocument save = Save("link0.lkt");
+		Assert.Equal(User.nGold.ToString(), save.SelectSingleNode("//mainValue/@iGold").Value);
+		DateTime dtSaved = DateTime.ParseExact(save.SelectSingleNode("//mainValue/@dtReceivedGoldTime").Value, "yyMMddHHmmss", null);
+		Assert.True(Math.Abs((DateTime.Now - dtSaved).TotalMinutes) < 1);
+		// The reminder for the next reward is asked of the phone: in three hours.
+		AndroidJavaObject.stCall call = AndroidJavaObject.m_listCall.FindLast(c => c.m_strMethod == "requestAlarm");
+		Assert.True(AndroidJavaObject.m_listCall.LastIndexOf(call) >= nCalls);
+		Assert.Equal(60 * 180, call.m_arrArg[3]);
+
+		// The item waits for the next three hours: another tap gives nothing.
+		Play("click " + strMember);
+		Assert.Equal(nGold + nGiven, User.nGold);
 	}
 }

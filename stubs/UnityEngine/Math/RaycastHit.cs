@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.RaycastHit: what Physics.Raycast reports (headless nothing is hit, so it stays empty).
+// Stands in for UnityEngine.RaycastHit: what Physics.Raycast reports of the collider box a ray crosses first.
 namespace UnityEngine
 {
 	public struct RaycastHit
