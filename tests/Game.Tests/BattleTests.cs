@@ -97,12 +97,7 @@ public class BattleTests
 	{
 		string strFolder = Path.Combine(Path.GetTempPath(), strTest + "_" + Guid.NewGuid().ToString("N"));
 		CPlayer.Start(strFolder);
-		CPlayer.Command("scene Title");
-		for (int i = 0; i < 20 && !CSingleton<CClient>.Instance.IsControlLoadComplete(); ++i)
-			CPlayer.Command("wait 0.5");
-		CPlayer.Command("wait 1");
-		CPlayer.Command("send EH_btn_Login Btt_play");
-		CPlayer.Command("wait 1");
+		PlayerSteps.ToLobby();
 		// A player who has read the stage's tutorial pages (they pause the stage until read).
 		XmlDocument tutorial = new XmlDocument();
 		tutorial.Load(Path.Combine(Application.streamingAssetsPath, "tutorial.xml"));

@@ -18,13 +18,8 @@ public class CharacterTests
 	// A new run from the save folder: fresh client singletons, the title, its play button, the lobby.
 	private static void EnterLobby(string strFolder)
 	{
-		TitleTests.Start(strFolder);
-		CPlayer.Command("scene Title");
-		for (int i = 0; i < 20 && !CSingleton<CClient>.Instance.IsControlLoadComplete(); ++i)
-			CPlayer.Command("wait 0.5");
-		CPlayer.Command("wait 1");
-		CPlayer.Command("send EH_btn_Login Btt_play");
-		CPlayer.Command("wait 1");
+		PlayerSteps.Restart(strFolder);
+		PlayerSteps.ToLobby();
 		Assert.Equal(CDefine.SCENENAME_MAIN, Engine.SceneName);
 	}
 

@@ -10,7 +10,7 @@ public class CoreTests
 	[Fact]
 	public void ClientInitCreatesEveryControlAndCountsEachLoad()
 	{
-		TitleTests.Start(NewFolder());
+		PlayerSteps.Restart(NewFolder());
 		CPlayer.Command("scene Title");
 		WaitForLoads();
 
@@ -30,7 +30,7 @@ public class CoreTests
 	public void SaveKeepsTheHerosGoldAndNameForTheNextClient()
 	{
 		string strFolder = NewFolder();
-		TitleTests.Start(strFolder);
+		PlayerSteps.Restart(strFolder);
 		CPlayer.Command("scene Title");
 		WaitForLoads();
 		CUserInfo user = CSingleton<CClient>.Instance.eUser.eUserInfo;
@@ -38,7 +38,7 @@ public class CoreTests
 		user.nGold = 4321;
 		CSingleton<CFileControl>.Instance.SaveFile(false, false);
 
-		TitleTests.Start(strFolder);
+		PlayerSteps.Restart(strFolder);
 		CPlayer.Command("scene Title");
 		WaitForLoads();
 		user = CSingleton<CClient>.Instance.eUser.eUserInfo;

@@ -21,12 +21,7 @@ public class FlowTests
 	// The user's way into a stage: the title, the lobby's mission button, the first open mission (10110).
 	private static void EnterStage()
 	{
-		CPlayer.Command("scene Title");
-		for (int i = 0; i < 20 && !CSingleton<CClient>.Instance.IsControlLoadComplete(); ++i)
-			CPlayer.Command("wait 0.5");
-		CPlayer.Command("wait 1");
-		CPlayer.Command("send EH_btn_Login Btt_play");
-		CPlayer.Command("wait 1");
+		PlayerSteps.ToLobby();
 		// A user who has seen every tutorial step: the stage's steps would pause it (timeScale 0).
 		CTutorialControl tutorial = (CTutorialControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_TUTORIAL_CONTROL);
 		IDictionary dicTutorial = (IDictionary)typeof(CTutorialControl).GetField("dicTutorial", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tutorial);
@@ -54,7 +49,7 @@ public class FlowTests
 		Task run = Task.Run(() =>
 		{
 			Console.SetOut(log);
-			NewClient();
+			PlayerSteps.NewClient();
 			CPlayer.Start(strFolder);
 			test();
 		});
@@ -66,21 +61,11 @@ public class FlowTests
 		{
 			// The next test finds no user of this one (its exp, clears and grades).
 			if (run.IsCompleted)
-				NewClient();
+				PlayerSteps.NewClient();
 			Console.SetOut(stdout);
 			m_Output.WriteLine(log.ToString());
 			if (Directory.Exists(strFolder))
 				Directory.Delete(strFolder, true);
-		}
-	}
-
-	// A fresh client: the singletons made anew (CSingleton<T>'s static field cleared), as TitleTests does.
-	private static void NewClient()
-	{
-		foreach (Type type in typeof(CClient).Assembly.GetTypes())
-		{
-			if (type.IsClass && !type.IsAbstract && !type.ContainsGenericParameters && type.GetConstructor(Type.EmptyTypes) != null)
-				typeof(CSingleton<>).MakeGenericType(type).GetField("m_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		}
 	}
 

@@ -4,6 +4,7 @@ using System.Text;
 using System.Xml;
 using UnityEngine;
 using Xunit;
+using static PlayerSteps;
 
 // The lobby (Main scene, CMainUI) and the child screens it opens, played through the Player's commands as a user
 // types them; results are read from the objects, the stand-ins and the save files.
@@ -21,7 +22,7 @@ public class LobbyTests
 	private void EnterLobby(bool bRestart = false)
 	{
 		if (bRestart)
-			TitleTests.Start(m_strDataPath);
+			PlayerSteps.Restart(m_strDataPath);
 		else
 		{
 			m_strDataPath = Path.Combine(Path.GetTempPath(), "LobbyTests-" + Guid.NewGuid().ToString("N"));
@@ -36,31 +37,9 @@ public class LobbyTests
 		Assert.Equal("Main", Engine.SceneName);
 	}
 
-	private static void Play(string strCommand)
-	{
-		CPlayer.Command(strCommand);
-		Engine.Run(0.2f);
-	}
-
-	// The newest object of that name, active or not.
-	private static GameObject Find(string strName)
-	{
-		for (int i = Engine.Objects().Count - 1; i >= 0; --i)
-		{
-			if (Engine.Objects()[i].name == strName)
-				return Engine.Objects()[i];
-		}
-		return null;
-	}
-
 	private static string Label(string strName)
 	{
 		return Find(strName).GetComponent<UILabel>().text;
-	}
-
-	private static string Text(int nCode)
-	{
-		return ((CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL)).GetText(nCode);
 	}
 
 	// A save file as the game wrote it (decrypted with the game's own key).

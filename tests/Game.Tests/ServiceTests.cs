@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Xml;
 using UnityEngine;
 using Xunit;
+using static PlayerSteps;
 
 // Outside services through the Player: billing behind the store's checks (CUI.BuySuccess gives the product bought and
 // saves it; the store stand-in answers unpaid), the rewarded video, the Play Games cloud slots and the Android side.
@@ -12,16 +13,8 @@ public class ServiceTests
 	// A start of the game on this save folder, with the client singletons made anew; the title loads tables and save.
 	private static void Start(string strFolder)
 	{
-		foreach (Type type in typeof(CClient).Assembly.GetTypes())
-		{
-			if (type.IsClass && !type.IsAbstract && !type.ContainsGenericParameters && type.GetConstructor(Type.EmptyTypes) != null)
-				typeof(CSingleton<>).MakeGenericType(type).GetField("m_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		}
-		CPlayer.Start(strFolder);
-		CPlayer.Command("scene Title");
-		for (int i = 0; i < 20 && !CSingleton<CClient>.Instance.IsControlLoadComplete(); ++i)
-			CPlayer.Command("wait 0.5");
-		CPlayer.Command("wait 1");
+		PlayerSteps.Restart(strFolder);
+		PlayerSteps.ToTitle();
 	}
 
 	// Behind the store's checks: each kind of product the shop sells is given and kept in the save.
@@ -74,28 +67,6 @@ public class ServiceTests
 				Assert.True(user.ExistPurchaseSkinIndex(801));
 				break;
 		}
-	}
-
-	private static void Play(string strCommand)
-	{
-		CPlayer.Command(strCommand);
-		Engine.Run(0.2f);
-	}
-
-	// The newest object of that name, active or not.
-	private static GameObject Find(string strName)
-	{
-		for (int i = Engine.Objects().Count - 1; i >= 0; --i)
-		{
-			if (Engine.Objects()[i].name == strName)
-				return Engine.Objects()[i];
-		}
-		return null;
-	}
-
-	private static string Text(int nCode)
-	{
-		return ((CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL)).GetText(nCode);
 	}
 
 	// The title's login button enters the lobby.

@@ -49,17 +49,6 @@ public class TitleTests
 		}) { IsBackground = true }.Start();
 	}
 
-	// A restart: the client singletons are made anew (CSingleton<T>'s static field cleared), then the Player starts.
-	internal static void Start(string strFolder)
-	{
-		foreach (Type type in typeof(CClient).Assembly.GetTypes())
-		{
-			if (type.IsClass && !type.IsAbstract && !type.ContainsGenericParameters && type.GetConstructor(Type.EmptyTypes) != null)
-				typeof(CSingleton<>).MakeGenericType(type).GetField("m_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		}
-		CPlayer.Start(strFolder);
-	}
-
 	private static string NewFolder()
 	{
 		return Path.Combine(Path.GetTempPath(), "TitleTests-" + Guid.NewGuid().ToString("N"));
@@ -105,7 +94,7 @@ public class TitleTests
 	// From a fresh start to the nickname popup of the title: terms ticked and accepted, then guest login.
 	private static void ToTitle(string strFolder)
 	{
-		Start(strFolder);
+		PlayerSteps.Restart(strFolder);
 		string strShow = Play("wait 5", "show");
 		Assert.Contains("scene: Patch", strShow);
 		Assert.True(IsActive("term_Panel"));
@@ -137,7 +126,7 @@ public class TitleTests
 		Assert.Equal(5, CSingleton<CClient>.Instance.eUser.eUserInfo.liCharacter.Count);
 
 		// The next run: terms and nickname are remembered, the title offers Play at once.
-		Start(strFolder);
+		PlayerSteps.Restart(strFolder);
 		Play("wait 5");
 		Assert.False(IsActive("term_Panel"));
 		Play("wait 3");
@@ -169,7 +158,7 @@ public class TitleTests
 	public void UpdateButtonShowsWhenTheServerHasANewerVersion(string strServerVersion, bool bActive)
 	{
 		ServeVersion(strServerVersion);
-		Start(NewFolder());
+		PlayerSteps.Restart(NewFolder());
 		// The phone's version reply (the device-check step of the patch screen, which its state machine skips).
 		AndroidManager.Instance.requestCheckVersion();
 		Assert.Equal("1.0.0", ResourceSwitcher.GetCurrentVersionName());
