@@ -105,16 +105,10 @@ public class CCharacterUI : CUI
 		enabled = true;
 	}
 
-	// Every control's table and the save are loaded (the controls load one after another).
+	// Every control's table and the save are loaded.
 	private bool IsLoadComplete()
 	{
-		foreach (CControl.EControlID eID in System.Enum.GetValues(typeof(CControl.EControlID)))
-		{
-			CControl pcControl = CSingleton<CClient>.Instance.Control(eID);
-			if (pcControl != null && !pcControl.GetLoadFromFileComplete())
-				return false;
-		}
-		return CSingleton<CClient>.Instance.IsFileLoadComplete();
+		return CSingleton<CClient>.Instance.IsControlLoadComplete() && CSingleton<CClient>.Instance.IsFileLoadComplete();
 	}
 
 	// Use this for initialization

@@ -244,20 +244,7 @@ public class CGlobalUI
 		CCharacterControl cCharacterControl = (CCharacterControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
 		stCharacterInfo info = cCharacterControl.GetCharacterInfo(nCharacterNo);
 		string strModel = (info.m_ModelNames != null && info.m_ModelNames.Count > 0) ? info.m_ModelNames[0] : nCharacterNo.ToString();
-
-		CPlayerInfo cPlayerInfo = new CPlayerInfo();
-		cPlayerInfo.m_stCI = info;
-
-		CUnit unit = MakeUnit(cUI, nCharacterNo, CUnit.e_UnitType.user, cPlayerInfo, "Prefabs/Character/" + strModel, vPos, fScale, bLobbyWork);
-		unit.User = user;
-		unit.Visual.m_fxRoot.name = user.sID + "c" + nCharacterNo;
-
-		CAnimatorUser cAnimator = unit.Visual.m_fxRoot.GetComponent<CAnimatorUser>();
-		if (cAnimator == null)
-			cAnimator = unit.Visual.m_fxRoot.AddComponent<CAnimatorUser>();
-		unit.AnimatorController = cAnimator;
-		unit.AnimatorController.SetUnit(unit);
-		return unit;
+		return MakeUserUnit(cUI, user, vPos, strModel, nCharacterNo, fScale, bLobbyWork);
 	}
 
 	/// <summary>
@@ -273,11 +260,7 @@ public class CGlobalUI
 		cMonsterInfo.monsterCardInfo = cardInfo;
 
 		CUnit unit = MakeUnit(cUI, ++m_nNpcUnitIndex, CUnit.e_UnitType.monster, cMonsterInfo, "Prefabs/Monster/" + cardInfo.prefab, vPos, fScale, bWalk);
-		CAnimatorMonster cAnimator = unit.Visual.m_fxRoot.GetComponent<CAnimatorMonster>();
-		if (cAnimator == null)
-			cAnimator = unit.Visual.m_fxRoot.AddComponent<CAnimatorMonster>();
-		unit.AnimatorController = cAnimator;
-		unit.AnimatorController.SetUnit(unit);
+		SetAnimator<CAnimatorMonster>(unit);
 		unit.collisionEnable = bCollision;
 		return unit;
 	}
@@ -288,20 +271,30 @@ public class CGlobalUI
 	/// </summary>
 	public static CUnit MakeUserUnit(CUI cUI, CUser user, Vector3 vPos, string strModel, int nCharacterNo, float fScale)
 	{
+		return MakeUserUnit(cUI, user, vPos, strModel, nCharacterNo, fScale, false);
+	}
+
+	private static CUnit MakeUserUnit(CUI cUI, CUser user, Vector3 vPos, string strModel, int nCharacterNo, float fScale, bool bWalk)
+	{
 		CCharacterControl cCharacterControl = (CCharacterControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_CHARACTER_CONTROL);
 		CPlayerInfo cPlayerInfo = new CPlayerInfo();
 		cPlayerInfo.m_stCI = cCharacterControl.GetCharacterInfo(nCharacterNo);
 
-		CUnit unit = MakeUnit(cUI, nCharacterNo, CUnit.e_UnitType.user, cPlayerInfo, "Prefabs/Character/" + strModel, vPos, fScale, false);
+		CUnit unit = MakeUnit(cUI, nCharacterNo, CUnit.e_UnitType.user, cPlayerInfo, "Prefabs/Character/" + strModel, vPos, fScale, bWalk);
 		unit.User = user;
 		unit.Visual.m_fxRoot.name = user.sID + "c" + nCharacterNo;
+		SetAnimator<CAnimatorUser>(unit);
+		return unit;
+	}
 
-		CAnimatorUser cAnimator = unit.Visual.m_fxRoot.GetComponent<CAnimatorUser>();
+	// The unit's model drives it through its animator controller of type T (the one on the model, or a new one).
+	private static void SetAnimator<T>(CUnit unit) where T : CAnimatorController
+	{
+		T cAnimator = unit.Visual.m_fxRoot.GetComponent<T>();
 		if (cAnimator == null)
-			cAnimator = unit.Visual.m_fxRoot.AddComponent<CAnimatorUser>();
+			cAnimator = unit.Visual.m_fxRoot.AddComponent<T>();
 		unit.AnimatorController = cAnimator;
 		unit.AnimatorController.SetUnit(unit);
-		return unit;
 	}
 
 	private static int m_nNpcUnitIndex = 0;
