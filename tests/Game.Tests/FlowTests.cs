@@ -79,6 +79,19 @@ public class FlowTests
 		UnitManager.DamageProcess(attacker, target, target.move.curPos, 0f, false, CCollisionProcess.e_CollisionPart.BODY, 0f, 0f, 0, 0, 1f, CInput.e_AutoFire.none, stMissileInfo.e_damageType.NONE);
 	}
 
+	// A goblin from the card table, half a metre from where the hero starts.
+	private static CUnit NearGoblin()
+	{
+		return UnitManager.CreateMonster(0, 0, 1001, string.Empty, new Vector3(0f, 0f, 0.5f));
+	}
+
+	// The goblin hits the hero until the hero dies.
+	private static void KillHero(CUnit goblin, CUnit hero)
+	{
+		for (int i = 0; i < 10000 && !hero.die; ++i)
+			Hit(goblin, hero);
+	}
+
 	// The hero's death turns the stage's state to CONTINUE, where the continue popup opens.
 	private static void WaitContinue()
 	{
@@ -95,9 +108,8 @@ public class FlowTests
 		{
 			EnterStage();
 			CUnit hero = UnitManager.GetUserUnit();
-			CUnit goblin = UnitManager.CreateMonster(0, 0, 1001, string.Empty, new Vector3(0f, 0f, 0.5f));
-			for (int i = 0; i < 10000 && !hero.die; ++i)
-				Hit(goblin, hero);
+			CUnit goblin = NearGoblin();
+			KillHero(goblin, hero);
 			Assert.True(hero.die);
 			Assert.True(CSingleton<CClient>.Instance.m_Game.m_bIsFailStage);
 			WaitContinue();
@@ -163,9 +175,8 @@ public class FlowTests
 		{
 			EnterStage();
 			CUnit hero = UnitManager.GetUserUnit();
-			CUnit goblin = UnitManager.CreateMonster(0, 0, 1001, string.Empty, new Vector3(0f, 0f, 0.5f));
-			for (int i = 0; i < 10000 && !hero.die; ++i)
-				Hit(goblin, hero);
+			CUnit goblin = NearGoblin();
+			KillHero(goblin, hero);
 			WaitContinue();
 			CPlayer.Command("click Btt_popup_set_ok_no_no");
 			CPlayer.Command("wait 2");
@@ -225,9 +236,8 @@ public class FlowTests
 		{
 			EnterStage();
 			CUnit hero = UnitManager.GetUserUnit();
-			CUnit goblin = UnitManager.CreateMonster(0, 0, 1001, string.Empty, new Vector3(0f, 0f, 0.5f));
-			for (int i = 0; i < 10000 && !hero.die; ++i)
-				Hit(goblin, hero);
+			CUnit goblin = NearGoblin();
+			KillHero(goblin, hero);
 			WaitContinue();
 			CPlayer.Command("click Btt_popup_set_ok_no_ok");
 			CPlayer.Command("wait 1");
@@ -238,8 +248,7 @@ public class FlowTests
 			Assert.Equal(0, CSingleton<CClient>.Instance.m_Game.nContinueCount);
 			Assert.False(CSingletonMono<CGamePlayUI>.Instance.GetActiveUI("popup_set_reload(Clone)"));
 
-			for (int i = 0; i < 10000 && !hero.die; ++i)
-				Hit(goblin, hero);
+			KillHero(goblin, hero);
 			WaitContinue();
 			CGamePlayUI ui = CSingletonMono<CGamePlayUI>.Instance;
 			Assert.False(ui.GetActiveUI("popup_set_reload(Clone)"));
@@ -259,7 +268,7 @@ public class FlowTests
 		{
 			EnterStage();
 			CUnit hero = UnitManager.GetUserUnit();
-			CUnit goblin = UnitManager.CreateMonster(0, 0, 1001, string.Empty, new Vector3(0f, 0f, 0.5f));
+			CUnit goblin = NearGoblin();
 			while (hero.UnitInfo.fHp >= hero.UnitInfo.fMaxHP * 0.5f)
 				Hit(goblin, hero);
 			Assert.False(hero.die);
