@@ -38,6 +38,8 @@ public static class CSceneTable
 		{ "Btt_go_mission", "EH_btn_GoSelectMission" }, { "Btt_shop", "EH_btn_GoShopGacha" }, { "Btt_option", "EH_btn_GoOption" },
 		{ "Btt_mission_mark", "EH_btn_GoMissionMark" }, { "Btt_status", "EH_btn_ViewStatus" }, { "Btt_notice", "EH_btn_Notice_Open" },
 		{ "Btt_share", "EH_btn_ShareAndroid" },
+		{ "Btt_prev", "EH_btn_Prev" }, { "Btt_next", "EH_btn_Next" }, { "Btt_select", "EH_btn_Select" }, { "Btt_buy", "EH_btn_buyPrice" },
+		{ "Btt_gold", "EH_btn_buyGold" }, { "Btt_skin1", "EH_btn_Skin1" }, { "Btt_skin2", "EH_btn_Skin2" }, { "Btt_back", "EH_btn_GoMain" },
 	};
 
 	// The script the `send` command talks to: the scene's last script (its screen).
