@@ -420,6 +420,10 @@ public class CCharacterControl : CControl
                             if (attribute[strName] != null && attribute[strName].Value != string.Empty)
                                 tmpCard.nShop = int.Parse(attribute[strName].Value);
 
+                            strName = "unlockInfo";
+                            if (attribute[strName] != null && attribute[strName].Value != string.Empty)
+                                tmpCard.m_iUnlockInfoID = int.Parse(attribute[strName].Value);
+
                             //구매코드
                             strName = "buy_code";
                             if (attribute[strName] != null && attribute[strName].Value != string.Empty)
@@ -460,6 +464,7 @@ public class CCharacterControl : CControl
 
                             //shop skin model code
                             tmpCard.ShopSkinIndexs.Add(0); // skip default model code
+                            tmpCard.m_rlistSkinUnlockInfoID.Add(0);
                             // Position 0 is filled with a 0 placeholder and the scan starts at
                             // shopSkin2, so list position N lines up with skin number N+1. For
                             // example, shopSkin2 lands at index 1.
@@ -468,6 +473,9 @@ public class CCharacterControl : CControl
                             while (attribute[strName] != null && attribute[strName].Value != string.Empty)
                             {
                                 tmpCard.ShopSkinIndexs.Add(int.Parse(attribute[strName].Value));
+                                // The skin's question text, at the same position as its shop index (0 when none).
+                                strName = "skinUnlockInfo" + modelnameIndex;
+                                tmpCard.m_rlistSkinUnlockInfoID.Add(attribute[strName] != null && attribute[strName].Value != string.Empty ? int.Parse(attribute[strName].Value) : 0);
 
                                 ++modelnameIndex;
                                 strName = "shopSkin" + modelnameIndex;
