@@ -23,6 +23,26 @@ public class CharacterTests
 		Assert.Equal(CDefine.SCENENAME_MAIN, Engine.SceneName);
 	}
 
+	// The lobby (with the event's gold when asked for), then the character screen.
+	private static void EnterCharacterScreen(string strFolder, bool bEventGold)
+	{
+		EnterLobby(strFolder);
+		if (bEventGold)
+		{
+			CPlayer.Command("click Btt_event_gold");
+			CPlayer.Command("click Btt_popup_event_gold");
+		}
+		CPlayer.Command("scene Character");
+		CPlayer.Command("wait 3");
+	}
+
+	// A browse button's click, and the time the slide takes.
+	private static void Browse(string strButton)
+	{
+		CPlayer.Command("click " + strButton);
+		CPlayer.Command("wait 1");
+	}
+
 	private static GameObject Find(string strName)
 	{
 		for (int i = Engine.Objects().Count - 1; i >= 0; --i)
@@ -67,16 +87,15 @@ public class CharacterTests
 			CPlayer.Command("wait 3");
 			Assert.Equal("Swordsman", Find("txt_character").GetComponent<UILabel>().text);
 			// Archer (owned), then Gunner, sold for 30,000 gold.
-			CPlayer.Command("send EH_btn_Next Btt_next");
-			CPlayer.Command("wait 1");
-			CPlayer.Command("send EH_btn_Next Btt_next");
-			CPlayer.Command("wait 1");
+			Browse("Btt_next");
+			Browse("Btt_next");
 			Assert.Equal("Gunner", Find("txt_character").GetComponent<UILabel>().text);
 			Assert.Equal("30,000", Find("label_gold").GetComponent<UILabel>().text);
 			Assert.Null(Find("Btt_select"));
 			Assert.False(User.CheckCharacter(2));
 
-			CPlayer.Command("send EH_btn_buyGold Btt_gold");
+			CPlayer.Command("click Btt_gold");
+			Assert.Equal(PlayerSteps.Text(10000139), Find("txt_popup_set_ok_no_contents").GetComponent<UILabel>().text);
 			CPlayer.Command("click Btt_popup_set_ok_no_ok");
 			Assert.Equal(nGold - 30000, User.nGold);
 			Assert.True(User.CheckCharacter(2));
@@ -89,6 +108,83 @@ public class CharacterTests
 			CPlayer.Command("click Btt_popup_set_ok");
 			CPlayer.Command("wait 2");
 			Assert.Equal(CDefine.SCENENAME_MAIN, Engine.SceneName);
+		}
+		finally
+		{
+			if (Directory.Exists(strFolder))
+				Directory.Delete(strFolder, true);
+		}
+	}
+
+	// Issue 19: the screen's buttons. A skin bought with gold after its question, then another hero chosen: both kept
+	// after a restart.
+	[Fact]
+	public void SkinIsBoughtWithGoldAndTheChosenHeroIsKept()
+	{
+		string strFolder = Path.Combine(Path.GetTempPath(), "CharacterTests-" + Guid.NewGuid().ToString("N"));
+		try
+		{
+			EnterCharacterScreen(strFolder, true);
+			int nGold = User.nGold;
+			CPlayer.Command("click Btt_skin2");
+			Assert.Equal("10,000", Find("label_gold").GetComponent<UILabel>().text);
+			Assert.Equal("￦2,200", Find("cash").GetComponent<UILabel>().text);
+			CPlayer.Command("click Btt_gold");
+			Assert.Equal(PlayerSteps.Text(10000139), Find("txt_popup_set_ok_no_contents").GetComponent<UILabel>().text);
+			CPlayer.Command("click Btt_popup_set_ok_no_ok");
+			Assert.Equal(nGold - 10000, User.nGold);
+			Assert.True(User.ExistPurchaseSkinIndex(801));
+			CPlayer.Command("click Btt_popup_set_ok");
+			CPlayer.Command("wait 2");
+			Assert.Equal(CDefine.SCENENAME_MAIN, Engine.SceneName);
+
+			// The Swordsman wears the skin; back on the screen the Archer is chosen instead.
+			Assert.Equal(1, User.GetCharacter(0).btClassId);
+			CPlayer.Command("scene Character");
+			CPlayer.Command("wait 3");
+			Browse("Btt_next");
+			Assert.Equal("Archer", Find("txt_character").GetComponent<UILabel>().text);
+			CPlayer.Command("click Btt_select");
+			CPlayer.Command("wait 2");
+			Assert.Equal(CDefine.SCENENAME_MAIN, Engine.SceneName);
+
+			EnterLobby(strFolder);
+			Assert.Equal(1, User.nCharacterNo);
+			Assert.True(User.ExistPurchaseSkinIndex(801));
+			Assert.Equal(nGold - 10000, User.nGold);
+		}
+		finally
+		{
+			if (Directory.Exists(strFolder))
+				Directory.Delete(strFolder, true);
+		}
+	}
+
+	// Without the gold the gold button is off and a click on it buys nothing; a money buy answers unpaid.
+	[Fact]
+	public void BuysWithoutThePriceAreRefused()
+	{
+		string strFolder = Path.Combine(Path.GetTempPath(), "CharacterTests-" + Guid.NewGuid().ToString("N"));
+		try
+		{
+			EnterCharacterScreen(strFolder, false);
+			int nGold = User.nGold;
+			Browse("Btt_next");
+			Browse("Btt_next");
+			Assert.Equal("Gunner", Find("txt_character").GetComponent<UILabel>().text);
+			Assert.NotNull(Find("label_nogold"));
+			CPlayer.Command("click Btt_gold");
+			Assert.Null(Find("popup_set_ok_no(Clone)"));
+			Assert.False(User.CheckCharacter(2));
+
+			Browse("Btt_prev");
+			Browse("Btt_prev");
+			CPlayer.Command("click Btt_skin2");
+			CPlayer.Command("click Btt_buy");
+			CPlayer.Command("wait 1");
+			Assert.Equal(PlayerSteps.Text(10006029), Find("txt_popup_set_ok_contents").GetComponent<UILabel>().text);
+			Assert.False(User.ExistPurchaseSkinIndex(801));
+			Assert.Equal(nGold, User.nGold);
 		}
 		finally
 		{
