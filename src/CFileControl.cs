@@ -809,6 +809,10 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
                             if (xacMainValue[strkey] != null && xacMainValue[strkey].Value != string.Empty) {
                                 pCMainUserInfo.bResetRelic = byte.Parse(xacMainValue[strkey].Value) == 1;
                             }
+                            strkey = "bEventGold";
+                            if (xacMainValue[strkey] != null && xacMainValue[strkey].Value != string.Empty) {
+                                pCMainUserInfo.bbn = byte.Parse(xacMainValue[strkey].Value) == 1;
+                            }
                         }
 
                         break;
@@ -1296,6 +1300,7 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
         xe.SetAttribute("dtReceivedGoldTime", CSingleton<CClient>.Instance.eUser.eUserInfo.eReceivedGoldTime.ToString("yyMMddHHmmss"));
         xe.SetAttribute("dtAdPossibleOnTime", CSingleton<CClient>.Instance.eUser.eUserInfo.eAdPossibleTime.ToString("yyMMddHHmmss"));
         xe.SetAttribute("bResetRelic", CSingleton<CClient>.Instance.eUser.eUserInfo.bResetRelic ? "1" : "0");
+        xe.SetAttribute("bEventGold", CSingleton<CClient>.Instance.eUser.eUserInfo.bbn ? "1" : "0");
 
         xeH.AppendChild(xe);
         xeRoot.AppendChild(xeH);

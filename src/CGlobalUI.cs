@@ -46,7 +46,7 @@ public class CGlobalUI
 	public bool bAccountTermAgree = false;
 	public bool bDefaultSystemLanguage = false;
 	public bool bRefreshHunterRank = false;
-	public bool bShowAttentionPanel = true;
+	public bool bShowAttentionPanel = false;
 	public bool bCloudAutoSave = false;
 	public string strSavedGoogleAssetBundleVersionCode = string.Empty;
 	public double dPlayTime = 0;

@@ -838,7 +838,7 @@ public partial class CMainUI : CUI
         EditUILabelText("Lv_count", unit_control.ExpToLevel(CSingleton<CClient>.Instance.eUser.eUserInfo.mainHero.exp).ToString());
         var exp_value = unit_control.LevelToGainExp(CSingleton<CClient>.Instance.eUser.eUserInfo.mainHero.exp);
         var exp_max = unit_control.LevelNeedExp(unit_control.ExpToLevel(CSingleton<CClient>.Instance.eUser.eUserInfo.mainHero.exp));
-        var exp_percent = CDefine.CalPercent(exp_max, exp_value);
+        var exp_percent = CDefine.CalPercent(exp_value, exp_max);
 
         EditUILabelText("exp_count", CDefine.FloorPoint((exp_percent * 100), 1.0f) + "%");
         EditUISliderValue("exp_Prog", exp_percent);

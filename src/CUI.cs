@@ -57,7 +57,7 @@ public partial class CUI : MonoBehaviour
     private Dictionary<string, CUI.COriginalUIInfo> originalUIInfos = new Dictionary<string, CUI.COriginalUIInfo>();
     private List<CUI.cPopupUI> popupUIs = new List<CUI.cPopupUI>();
     public List<string> lastExecutivedSceneList = new List<string>();
-    public string uiName = string.Empty;
+    protected string uiName = string.Empty;
     private StringBuilder stringBuilder = new StringBuilder();
     private string loadingLevel = string.Empty;
     private Dictionary<string, Dictionary<UIButtonMessage.Trigger, object>> uiDatas = new Dictionary<string, Dictionary<UIButtonMessage.Trigger, object>>();

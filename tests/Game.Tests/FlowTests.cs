@@ -297,6 +297,9 @@ public class FlowTests
 			CPlayer.Command("click Btt_reward_back_home");
 			CPlayer.Command("wait 2");
 			Assert.Equal(CDefine.SCENENAME_MAIN, Engine.SceneName);
+			// The lobby's level bar: the win's 42 exp of level 1's 100.
+			Assert.Equal(42, CSingleton<CClient>.Instance.eUser.eUserInfo.mainHero.exp);
+			Assert.Equal("42%", ((CMainUI)CSceneTable.m_Screen).GetUILabelText("exp_count"));
 			CPlayer.Command("click Btt_go_mission");
 			Assert.True(GameObject.Find("Btt_mission11").GetComponent<UIButton>().isEnabled);
 			CPlayer.Command("click Btt_mission11");

@@ -53,8 +53,12 @@ public class LobbyTests
 	[Fact]
 	public void LobbyGivesTheEventGoldOnceShowsTheStatusAndGoesBackToTitle()
 	{
-		User.bbn = false;
+		// A new user's lobby shows the attention panel; its "don't show again" box is ticked.
 		EnterLobby();
+		Assert.True(Find("popup_attention_Panel(Clone)").activeInHierarchy);
+		Play("click attention_Checkbox");
+		Play("click Btt_attention_ok");
+		Assert.Null(Find("popup_attention_Panel(Clone)"));
 		int nGold = User.nGold;
 
 		Play("click Btt_event_gold");
@@ -79,6 +83,12 @@ public class LobbyTests
 		Play("click Btt_popup_set_ok_no_ok");
 		Play("wait 0.5");
 		Assert.Equal("Title", Engine.SceneName);
+
+		// After a restart the gold is not paid again and the panel stays shut.
+		EnterLobby(true);
+		Assert.Equal(nGold + 200000, User.nGold);
+		Assert.False(Find("Btt_event_gold").activeInHierarchy);
+		Assert.Null(Find("popup_attention_Panel(Clone)"));
 	}
 
 	[Fact]
