@@ -312,9 +312,12 @@ public class FlowTests
 			CMapManager mapMgr = (CMapManager)CSingletonMono<CGamePlay>.Instance.Manager(CManager.EManagerID.MI_MAP_MANAGER);
 			Assert.Equal(10111, mapMgr.m_stPlayingMapInfo.nIndex);
 
+			// 10110's relic for its SS (max HP +20%) comes with the hero.
+			CUnit hero = UnitManager.GetUserUnit();
+			Assert.Equal(1100f * 1.2f, hero.UnitInfo.fMaxHP, 1);
+
 			// The hero walks off its start a little with the move stick: the entrance puts the hero back
 			// where it stood only when that is not the origin (CCameraManager's zero means "none").
-			CUnit hero = UnitManager.GetUserUnit();
 			UIJoystick stick = GameObject.Find("Joystick_move").GetComponent<UIJoystick>();
 			stick.tabCount = 1;
 			CPlayer.Command("stick 1 0");

@@ -182,6 +182,10 @@ public class LobbyTests
 		Assert.True(Find("seleted_tab_normal").activeSelf);
 		Assert.False(Find("new_mark_mission").activeSelf);
 
+		// Each relic's name from its item row, cleared or not.
+		Assert.Equal(Text(20000501), Label("item_name_1"));
+		Assert.Equal(Text(20000501), Label("item_name_2"));
+
 		Play("click Btt_relic_hard");
 		Assert.False(Find("seleted_tab_normal").activeSelf);
 		Assert.True(Find("seleted_tab_hard").activeSelf);
