@@ -187,6 +187,15 @@ public class CGlobalUI
 	#endregion
 
 	/// <summary>
+	/// An object of the open screen, by its name (null when the screen has none).
+	/// </summary>
+	public GameObject GetUI(string strName)
+	{
+		Component c = CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL).pParent.GetUI(strName);
+		return c != null ? c.gameObject : null;
+	}
+
+	/// <summary>
 	/// The user data changed: the lobby screen shows the new gold and name.
 	/// </summary>
 	public void SetMainUI(CUI cUI)

@@ -23,10 +23,10 @@ public partial class CUI: MonoBehaviour
     {
         yield return new WaitForSeconds(time);
 
-        var desObj = GameObject.Find("Equipment_up_set(Clone)");
+        var desObj = CSingleton<CGlobalUI>.Instance.GetUI("Equipment_up_set(Clone)");
         DestroyImmediate(desObj);
 
-        var Obj = GameObject.Find("GameObject");
+        var Obj = CSingleton<CGlobalUI>.Instance.GetUI("GameObject");
         NGUITools.SetActiveSelf(Obj, true);
     }
 

@@ -131,15 +131,30 @@ public class LobbyTests
 	public void GachaUpgradesAnItemForGoldOrAsksForGold()
 	{
 		EnterLobby();
-		User.nGold = 100000;
+		Play("click Btt_event_gold");
+		int nGold = User.nGold;
 		byte byLevel = User.GetUpgradeLevel(101);
 
 		Play("click Btt_shop");
 		Assert.Equal("Lv." + (byLevel + 1), Label("gacha_Lv101"));
 		Play("click Btt_shop_gacha101");
-		Play("click Btt_shop_buy_item_upgrade");
+		// The upgrade's effect plays out and leaves no exception in the log.
+		TextWriter stdout = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		try
+		{
+			Play("click Btt_shop_buy_item_upgrade");
+			Play("wait 2");
+		}
+		finally
+		{
+			Console.SetOut(stdout);
+		}
+		Assert.DoesNotContain("Exception", log.ToString());
+		Assert.Null(Find("Equipment_up_set(Clone)"));
 		Assert.Equal(byLevel + 1, User.GetUpgradeLevel(101));
-		Assert.True(User.nGold < 100000);
+		Assert.True(User.nGold < nGold);
 		Assert.Equal("Lv." + (byLevel + 2), Label("gacha_Lv101"));
 		Assert.Equal((byLevel + 1).ToString(), Save("link0.lkt").SelectSingleNode("//shopItem[@iIndex='101']/@btLevel").Value);
 
