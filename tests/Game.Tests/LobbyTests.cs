@@ -207,7 +207,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void NoticeAndShareReachTheWebViewAndTheAndroidSide()
+	public void NoticeShareAndChatOpenFromTheLobby()
 	{
 		EnterLobby();
 
@@ -221,6 +221,12 @@ public class LobbyTests
 		AndroidJavaObject.stCall call = AndroidJavaObject.m_listCall[AndroidJavaObject.m_listCall.Count - 1];
 		Assert.Equal("requestShare", call.m_strMethod);
 		Assert.StartsWith(Text((int)E_LANG.ID_UITEXT_EH_BTT_SHARE_35361), (string)call.m_arrArg[2]);
+
+		// The chat button opens the chat input and shuts it again.
+		Play("click Btt_chat");
+		Assert.True(Find("ChatInput").activeInHierarchy);
+		Play("click Btt_chat");
+		Assert.False(Find("ChatInput").activeInHierarchy);
 	}
 
 	[Fact]
