@@ -175,6 +175,7 @@ public class LobbyTests
 		Play("click Btt_shop_main_gold");
 		Assert.NotNull(cMain.GetChildUI(CChildUI.EChildID.shopGold));
 		Assert.Equal("+500\n보너스 추가", Label("bonus302"));
+		Assert.Equal("￦5,500", Label("cash302"));
 
 		// The ring tab takes the shared shop frame over; the rename ticket is paid in gold and asks for the new name.
 		Play("click Btt_shop_main_ring");
