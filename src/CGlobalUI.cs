@@ -46,7 +46,7 @@ public class CGlobalUI
 	public bool bAccountTermAgree = false;
 	public bool bDefaultSystemLanguage = false;
 	public bool bRefreshHunterRank = false;
-	public bool bShowAttentionPanel = true;
+	public bool bShowAttentionPanel = false;
 	public bool bCloudAutoSave = false;
 	public string strSavedGoogleAssetBundleVersionCode = string.Empty;
 	public double dPlayTime = 0;
@@ -185,6 +185,15 @@ public class CGlobalUI
 		cUI.EditUILabelText("txt_popup_set_empty_contents", strText);
 	}
 	#endregion
+
+	/// <summary>
+	/// An object of the open screen, by its name (null when the screen has none).
+	/// </summary>
+	public GameObject GetUI(string strName)
+	{
+		Component c = CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL).pParent.GetUI(strName);
+		return c != null ? c.gameObject : null;
+	}
 
 	/// <summary>
 	/// The user data changed: the lobby screen shows the new gold and name.

@@ -297,6 +297,9 @@ public class FlowTests
 			CPlayer.Command("click Btt_reward_back_home");
 			CPlayer.Command("wait 2");
 			Assert.Equal(CDefine.SCENENAME_MAIN, Engine.SceneName);
+			// The lobby's level bar: the win's 42 exp of level 1's 100.
+			Assert.Equal(42, CSingleton<CClient>.Instance.eUser.eUserInfo.mainHero.exp);
+			Assert.Equal("42%", ((CMainUI)CSceneTable.m_Screen).GetUILabelText("exp_count"));
 			CPlayer.Command("click Btt_go_mission");
 			Assert.True(GameObject.Find("Btt_mission11").GetComponent<UIButton>().isEnabled);
 			CPlayer.Command("click Btt_mission11");
@@ -309,9 +312,12 @@ public class FlowTests
 			CMapManager mapMgr = (CMapManager)CSingletonMono<CGamePlay>.Instance.Manager(CManager.EManagerID.MI_MAP_MANAGER);
 			Assert.Equal(10111, mapMgr.m_stPlayingMapInfo.nIndex);
 
+			// 10110's relic for its SS (max HP +20%) comes with the hero.
+			CUnit hero = UnitManager.GetUserUnit();
+			Assert.Equal(1100f * 1.2f, hero.UnitInfo.fMaxHP, 1);
+
 			// The hero walks off its start a little with the move stick: the entrance puts the hero back
 			// where it stood only when that is not the origin (CCameraManager's zero means "none").
-			CUnit hero = UnitManager.GetUserUnit();
 			UIJoystick stick = GameObject.Find("Joystick_move").GetComponent<UIJoystick>();
 			stick.tabCount = 1;
 			CPlayer.Command("stick 1 0");

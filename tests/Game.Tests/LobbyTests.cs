@@ -53,8 +53,12 @@ public class LobbyTests
 	[Fact]
 	public void LobbyGivesTheEventGoldOnceShowsTheStatusAndGoesBackToTitle()
 	{
-		User.bbn = false;
+		// A new user's lobby shows the attention panel; its "don't show again" box is ticked.
 		EnterLobby();
+		Assert.True(Find("popup_attention_Panel(Clone)").activeInHierarchy);
+		Play("click attention_Checkbox");
+		Play("click Btt_attention_ok");
+		Assert.Null(Find("popup_attention_Panel(Clone)"));
 		int nGold = User.nGold;
 
 		Play("click Btt_event_gold");
@@ -79,6 +83,12 @@ public class LobbyTests
 		Play("click Btt_popup_set_ok_no_ok");
 		Play("wait 0.5");
 		Assert.Equal("Title", Engine.SceneName);
+
+		// After a restart the gold is not paid again and the panel stays shut.
+		EnterLobby(true);
+		Assert.Equal(nGold + 200000, User.nGold);
+		Assert.False(Find("Btt_event_gold").activeInHierarchy);
+		Assert.Null(Find("popup_attention_Panel(Clone)"));
 	}
 
 	[Fact]
@@ -121,15 +131,30 @@ public class LobbyTests
 	public void GachaUpgradesAnItemForGoldOrAsksForGold()
 	{
 		EnterLobby();
-		User.nGold = 100000;
+		Play("click Btt_event_gold");
+		int nGold = User.nGold;
 		byte byLevel = User.GetUpgradeLevel(101);
 
 		Play("click Btt_shop");
 		Assert.Equal("Lv." + (byLevel + 1), Label("gacha_Lv101"));
 		Play("click Btt_shop_gacha101");
-		Play("click Btt_shop_buy_item_upgrade");
+		// The upgrade's effect plays out and leaves no exception in the log.
+		TextWriter stdout = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		try
+		{
+			Play("click Btt_shop_buy_item_upgrade");
+			Play("wait 2");
+		}
+		finally
+		{
+			Console.SetOut(stdout);
+		}
+		Assert.DoesNotContain("Exception", log.ToString());
+		Assert.Null(Find("Equipment_up_set(Clone)"));
 		Assert.Equal(byLevel + 1, User.GetUpgradeLevel(101));
-		Assert.True(User.nGold < 100000);
+		Assert.True(User.nGold < nGold);
 		Assert.Equal("Lv." + (byLevel + 2), Label("gacha_Lv101"));
 		Assert.Equal((byLevel + 1).ToString(), Save("link0.lkt").SelectSingleNode("//shopItem[@iIndex='101']/@btLevel").Value);
 
@@ -150,6 +175,7 @@ public class LobbyTests
 		Play("click Btt_shop_main_gold");
 		Assert.NotNull(cMain.GetChildUI(CChildUI.EChildID.shopGold));
 		Assert.Equal("+500\n보너스 추가", Label("bonus302"));
+		Assert.Equal("￦5,500", Label("cash302"));
 
 		// The ring tab takes the shared shop frame over; the rename ticket is paid in gold and asks for the new name.
 		Play("click Btt_shop_main_ring");
@@ -172,13 +198,17 @@ public class LobbyTests
 		Assert.True(Find("seleted_tab_normal").activeSelf);
 		Assert.False(Find("new_mark_mission").activeSelf);
 
+		// Each relic's name from its item row, cleared or not.
+		Assert.Equal(Text(20000501), Label("item_name_1"));
+		Assert.Equal(Text(20000501), Label("item_name_2"));
+
 		Play("click Btt_relic_hard");
 		Assert.False(Find("seleted_tab_normal").activeSelf);
 		Assert.True(Find("seleted_tab_hard").activeSelf);
 	}
 
 	[Fact]
-	public void NoticeAndShareReachTheWebViewAndTheAndroidSide()
+	public void NoticeShareAndChatOpenFromTheLobby()
 	{
 		EnterLobby();
 
@@ -192,6 +222,12 @@ public class LobbyTests
 		AndroidJavaObject.stCall call = AndroidJavaObject.m_listCall[AndroidJavaObject.m_listCall.Count - 1];
 		Assert.Equal("requestShare", call.m_strMethod);
 		Assert.StartsWith(Text((int)E_LANG.ID_UITEXT_EH_BTT_SHARE_35361), (string)call.m_arrArg[2]);
+
+		// The chat button opens the chat input and shuts it again.
+		Play("click Btt_chat");
+		Assert.True(Find("ChatInput").activeInHierarchy);
+		Play("click Btt_chat");
+		Assert.False(Find("ChatInput").activeInHierarchy);
 	}
 
 	[Fact]
