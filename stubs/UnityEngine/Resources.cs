@@ -1,7 +1,8 @@
 // Stands in for UnityEngine.Resources: loads from <game output>/Resources. A `<path>.prefab` file is a plain text view
 // of a hierarchy (one object a line, indented two spaces a level, `name: Component member=value Component [inactive]`, a value
 // set on the component before it); `<path>.txt`, `.xml`
-// or `.bytes` is a TextAsset; anything else (art, sound) is a blank placeholder named after the path.
+// or `.bytes` is a TextAsset; anything else (art, sound) is a blank placeholder named after the path; a sound's
+// (`Prefabs/zSound/<name>`) carries a blank AudioSource.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -58,6 +59,9 @@ namespace UnityEngine
 			Match m = s_rxNumbered.Match(strFile);
 			if (m.Success && m.Groups[2].Value != "1" && File.Exists(m.Groups[1].Value + "1" + m.Groups[3].Value + ".prefab"))
 				return null;
+			// A missing sound is a blank sound: its placeholder carries the AudioSource the sound control plays.
+			if (bObject && path.StartsWith("Prefabs/zSound/"))
+				return AsType(((Component)Engine.Blank(strName, typeof(AudioSource))).gameObject, type);
 			return Engine.Blank(strName, type);
 		}
 

@@ -481,4 +481,22 @@ public class BattleTests
 			Assert.False(hero.die);
 		}, "BattleMonsterWeapon");
 	}
+
+	// The stage's option button pauses it (time scale 0); a long wait while paused runs its frames in seconds, and
+	// the stage's sounds (a missing sound is a blank one) are made once, not again each frame.
+	[Fact]
+	public void PausedStageWaitsLongInSecondsWithABoundedObjectCount()
+	{
+		Run(strFolder =>
+		{
+			CPlayer.Command("click Btt_option");
+			Assert.Equal(0f, Time.timeScale);
+			int nObjects = Engine.Objects().Count;
+			System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+			CPlayer.Command("wait 100");
+			Assert.True(watch.Elapsed < TimeSpan.FromSeconds(10), "a paused wait 100 took " + watch.Elapsed);
+			Assert.InRange(Engine.Objects().Count, nObjects - 10, nObjects + 10);
+			Assert.Equal(0f, Time.timeScale);
+		}, "BattlePause");
+	}
 }
