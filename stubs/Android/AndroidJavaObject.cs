@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.AndroidJavaObject / AndroidJavaClass, the bridge to the game's Java side.
-// Every call is recorded in m_listCall. Requests a phone answers through UnitySendMessage are answered the same way,
-// at once, by SendMessage to the named GameObject (table in Answer); other requests are only recorded.
+// Every call is recorded in m_listCall and printed, one line a call, to the Player's output. Requests a phone
+// answers through UnitySendMessage are answered the same way, at once, by SendMessage to the named GameObject (table
+// in Answer); other requests are only recorded and printed.
 using System;
 using System.Collections.Generic;
 
@@ -53,6 +54,7 @@ namespace UnityEngine
 			call.m_strMethod = strMethod;
 			call.m_arrArg = arrArg;
 			m_listCall.Add(call);
+			Debug.Log("Android: " + m_strClassName + "." + strMethod + "(" + string.Join(", ", arrArg) + ")");
 		}
 
 		// What a phone with the network on, Korean as its language, no forbidden app, no reachable store,
