@@ -763,7 +763,7 @@ public class CResultUI : CUI
 
                 // The ad button needs the ad cooldown to have passed and the energy-ad flag to be
                 // set. The gold shown is 300 + level*100, so level 5 gives 800.
-                if (CSingleton<CClient>.Instance.eUser.eUserInfo.GetRemineAdPossibleOnTime() < 0 && CSingleton<CClient>.Instance.eUser.eUserInfo.m_isEnergyDependAd)
+                if (CSingleton<CClient>.Instance.eUser.eUserInfo.GetRemineAdPossibleOnTime() < 0 && CSingleton<CClient>.Instance.eUser.eUserInfo.m_bAdTimerFisrt)
                 {
                     ActiveUI("Btt_movie_ad", true, true);
                     EditButtonLinkScript("Btt_movie_ad", this, UIButtonMessage.Trigger.OnClick);
@@ -1100,7 +1100,7 @@ public class CResultUI : CUI
                             // The ad cooldown restarts from now, and the energy-ad flag is cleared
                             // so the button stays hidden.
                             CSingleton<CClient>.Instance.eUser.eUserInfo.eAdPossibleTime = System.DateTime.Now;
-                            CSingleton<CClient>.Instance.eUser.eUserInfo.m_isEnergyDependAd = false;
+                            CSingleton<CClient>.Instance.eUser.eUserInfo.m_bAdTimerFisrt = false;
 
                             COptionControl optionControl = (COptionControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_OPTION_CONTROL);
                             optionControl.requestAd();

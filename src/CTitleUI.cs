@@ -197,6 +197,7 @@ public class CTitleUI : CUI {
 			
 			CSingleton<CClient>.Instance.eUser.eUserInfo.NewCharacter(0, true);
             CSingleton<CClient>.Instance.eUser.eUserInfo.eAdPossibleTime = System.DateTime.Now.AddMilliseconds(-(3.0 * 60.0 * 60.0 * 1000.0));
+            CSingleton<CClient>.Instance.eUser.eUserInfo.m_bAdTimerFisrt = true;
             CSingleton<CClient>.Instance.eUser.eUserInfo.eReceivedGoldTime = System.DateTime.Now.AddMilliseconds(-(60.0 * 10.0 * 1000.0));
 
 

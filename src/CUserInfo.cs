@@ -810,7 +810,7 @@ public class CUserInfo
     }
     #endregion
 
-    public bool m_isEnergyDependAd;     // the result screen may offer the gold ad
+    public bool m_bAdTimerFisrt;        // the result screen may offer the gold ad
 
     // 업적 보고 여부
     public bool m_bIsFulfilledAchievement;

@@ -191,8 +191,8 @@ public class ServiceTests
 		}
 		Assert.Equal(CDefine.SCENENAME_RESULT, Engine.SceneName);
 
-		// The result offers the ad when its time has come and the energy ad is owed.
-		user.m_isEnergyDependAd = true;
+		// The result offers the ad to the new player (its time has come and the title set the player's ad flag).
+		Assert.False(Find("Btt_movie_ad").activeInHierarchy);
 		Play("wait 6");
 		Assert.True(Find("Btt_movie_ad").activeInHierarchy);
 		int nGold = user.nGold;
@@ -203,7 +203,7 @@ public class ServiceTests
 		Assert.False(Find("Btt_movie_ad").activeInHierarchy);
 		Assert.True(Find("popup_Adpop(Clone)adpop").activeInHierarchy);
 		Assert.StartsWith(nAdGold.ToString("#,0") + " ", Find("Gold_numadpop").GetComponent<UILabel>().text);
-		Assert.False(user.m_isEnergyDependAd);
+		Assert.False(user.m_bAdTimerFisrt);
 		Start(strFolder);
 		Assert.Equal(nGold + nAdGold, CSingleton<CClient>.Instance.eUser.eUserInfo.nGold);
 	}
