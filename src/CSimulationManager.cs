@@ -32,6 +32,8 @@ public class CSimulationManager : CManager
 		CSingleton<CClient>.Instance.m_Game.IsPlayingStageFirst = false;
 		// Each stage allows one continue (CGamePlayUI.PopupDontContinue: none left means revived once).
 		CSingleton<CClient>.Instance.m_Game.nContinueCount = 1;
+		// Its price in paid gold is the shop table's life row 2.
+		CSingleton<CClient>.Instance.eUser.eUserInfo.nContinuePrice = ((CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL)).GetShopLife(2).pricecash;
 	}
 
 	// ----------------------------------------------------------------------------

@@ -226,21 +226,28 @@ public class FlowTests
 		}, "FlowEnding");
 	}
 
-	// The continue popup's OK (the stage's one continue; its price, CUserInfo.nContinuePrice, is 0
-	// as nothing sets it): the hero stands up again at full HP and the stage plays on; a second
-	// death has no continue left and its OK gives up to the result.
+	// The continue popup's OK (the stage's one continue) takes its price, 100 paid gold (the shop
+	// table's life row 2), from a player who bought a gold pouch: the hero stands up again at full
+	// HP and the stage plays on; a second death has no continue left and its OK gives up to the result.
 	[Fact]
 	public void ContinueBringsTheHeroBackOncePerStage()
 	{
 		Run(() =>
 		{
 			EnterStage();
+			// A gold pouch bought: the store's paid answer (ServiceTests: BuySuccess behind the store's checks).
+			CShopControl cShop = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
+			CSingletonMono<CGamePlayUI>.Instance.BuySuccess(cShop.GetShopGold(301));
+			CUserInfo user = CSingleton<CClient>.Instance.eUser.eUserInfo;
+			int nPaidGold = user.nPaidGold;
 			CUnit hero = UnitManager.GetUserUnit();
 			CUnit goblin = NearGoblin();
 			KillHero(goblin, hero);
 			WaitContinue();
+			Assert.Equal("100", CSingletonMono<CGamePlayUI>.Instance.GetUILabelText("txt_odin_pay_num"));
 			CPlayer.Command("click Btt_popup_set_ok_no_ok");
 			CPlayer.Command("wait 1");
+			Assert.Equal(nPaidGold - 100, user.nPaidGold);
 			Assert.False(hero.die);
 			Assert.Equal(hero.UnitInfo.fMaxHP, hero.UnitInfo.fHp);
 			Assert.Equal(CState.E_EVENT_STATES.ESTATE_PLAYING, CSingleton<CState>.Instance.debug_current_state);
@@ -257,6 +264,33 @@ public class FlowTests
 			CPlayer.Command("wait 2");
 			Assert.Equal(CDefine.SCENENAME_RESULT, Engine.SceneName);
 		}, "FlowContinue");
+	}
+
+	// A new player has no paid gold: the goblins kill the hero, the continue popup asks its price
+	// and its OK is refused with the not-enough-gems popup, the hero stays down, and that popup's
+	// OK gives up to the result.
+	[Fact]
+	public void ContinueIsRefusedToAPlayerWhoCannotPayItsPrice()
+	{
+		Run(() =>
+		{
+			EnterStage();
+			CUnit hero = UnitManager.GetUserUnit();
+			for (int i = 0; i < 120 && !hero.die; ++i)
+				CPlayer.Command("wait 1");
+			WaitContinue();
+			CGamePlayUI ui = CSingletonMono<CGamePlayUI>.Instance;
+			Assert.Equal("100", ui.GetUILabelText("txt_odin_pay_num"));
+			CPlayer.Command("click Btt_popup_set_ok_no_ok");
+			CPlayer.Command("wait 1");
+			Assert.True(hero.die);
+			Assert.Equal(0, CSingleton<CClient>.Instance.eUser.eUserInfo.nPaidGold);
+			Assert.Equal(1, CSingleton<CClient>.Instance.m_Game.nContinueCount);
+			Assert.Equal("보석이 부족해서 부활 할 수 없습니다.", ui.GetUILabelText("txt_popup_set_ok_contents"));
+			CPlayer.Command("click Btt_popup_set_ok");
+			CPlayer.Command("wait 2");
+			Assert.Equal(CDefine.SCENENAME_RESULT, Engine.SceneName);
+		}, "FlowContinueRefused");
 	}
 
 	// The same quick win with the hero hit below half of its HP: the rule's HP steps (75%, 50%)
