@@ -43,6 +43,8 @@ public class CDefine
     public static string SCENENAME_RESULT = "result";
     public static string SCENENAME_SELECTCHAR = "Character";
     public static string SCENENAME_CUTSCENE = "Ending";
+    // The one screen name for which CUI.requestCheckApp skips the app check.
+    public static string dai = SCENENAME_PATCH;
 
     public static string Mainloading = string.Empty;
     public static string Subloading = string.Empty;

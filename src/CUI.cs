@@ -867,7 +867,7 @@ public partial class CUI : MonoBehaviour
     protected void requestCheckApp()
     {
         // One screen name skips the check entirely.
-        if (uiName == CDefine.SCENENAME_PATCH)
+        if (uiName == CDefine.dai)
         {
             return;
         }
