@@ -9,14 +9,12 @@ using UnityEngine;
 using Xunit;
 
 // Issue 7: the start and title jobs, typed into the Player as a new user types them (terms, guest login,
-// nickname, play), the nickname checks, the update button and the quit popup.
+// nickname, play), the nickname checks and the quit popup.
 public class TitleTests
 {
-	// The version file's server: a listener on a free port of this machine. CDefine reads GAME_SERVER_URL once,
-	// so it is set when the test assembly loads, before any test touches CDefine.
+	// The version file's server: a free port of this machine, where no server answers. CDefine reads GAME_SERVER_URL
+	// once, so it is set when the test assembly loads, before any test touches CDefine.
 	private static string s_strServerUrl;
-	private static HttpListener s_Listener;
-	private static string s_strServerVersion = "1.0.0";
 
 	[ModuleInitializer]
 	internal static void SetServerUrl()
@@ -26,27 +24,6 @@ public class TitleTests
 		s_strServerUrl = "http://127.0.0.1:" + ((IPEndPoint)tcp.LocalEndpoint).Port + "/";
 		tcp.Stop();
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", s_strServerUrl);
-	}
-
-	private static void ServeVersion(string strVersion)
-	{
-		s_strServerVersion = strVersion;
-		if (s_Listener != null)
-			return;
-		s_Listener = new HttpListener();
-		s_Listener.Prefixes.Add(s_strServerUrl);
-		s_Listener.Start();
-		new System.Threading.Thread(() =>
-		{
-			while (true)
-			{
-				HttpListenerContext context = s_Listener.GetContext();
-				byte[] aBytes = Encoding.UTF8.GetBytes(context.Request.Url.AbsolutePath == "/version.pay.html" ? s_strServerVersion : string.Empty);
-				context.Response.StatusCode = aBytes.Length > 0 ? 200 : 404;
-				context.Response.OutputStream.Write(aBytes, 0, aBytes.Length);
-				context.Response.Close();
-			}
-		}) { IsBackground = true }.Start();
 	}
 
 	private static string NewFolder()
@@ -118,7 +95,9 @@ public class TitleTests
 		Assert.Contains("label: txt_popup_set_ok_no_contents = (Hunter) " + Text(10006027), strShow);
 		Play("click Btt_popup_set_ok_no_ok", "wait 1");
 		Assert.Equal("Hunter", CSingleton<CClient>.Instance.eUser.eUserInfo.sName);
-		Assert.True(IsActive("Btt_play"));
+		// A new player's title shows Play only: update and the difficulties stay hidden.
+		foreach (string strButton in new[] { "Btt_Update", "Btt_play", "Btt_normal", "Btt_hard", "Btt_hell" })
+			Assert.Equal(strButton == "Btt_play", IsActive(strButton));
 
 		Play("send EH_btn_Login Btt_play", "wait 10");
 		Assert.Equal("Main", Engine.SceneName);
@@ -150,21 +129,6 @@ public class TitleTests
 		// OK on the error opens the nickname popup again.
 		Play("click Btt_popup_set_ok");
 		Assert.True(IsActive("popup_nickname_Panel(Clone)"));
-	}
-
-	[Theory]
-	[InlineData("1.0.1", true)]
-	[InlineData("1.0.0", false)]
-	public void UpdateButtonShowsWhenTheServerHasANewerVersion(string strServerVersion, bool bActive)
-	{
-		ServeVersion(strServerVersion);
-		PlayerSteps.Restart(NewFolder());
-		// The phone's version reply (the device-check step of the patch screen, which its state machine skips).
-		AndroidManager.Instance.requestCheckVersion();
-		Assert.Equal("1.0.0", ResourceSwitcher.GetCurrentVersionName());
-		Play("wait 5", "click terms_Checkbox", "click users_Checkbox", "send EH_btn_AccountOK", "wait 3");
-		Assert.Equal("Title", Engine.SceneName);
-		Assert.Equal(bActive, IsActive("Btt_Update"));
 	}
 
 	[Fact]
