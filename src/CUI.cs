@@ -1867,6 +1867,17 @@ public partial class CUI : MonoBehaviour
         return IE_PopupApplicationQuit(waitSec);
     }
 
+    // OK of the quit popups (Patch, Title) and of the popups after which the game cannot go on: the game ends.
+    public void EH_btn_Quit_OK()
+    {
+        Application.Quit();
+    }
+
+    public void ApplicationQuit()
+    {
+        Application.Quit();
+    }
+
     // Scene changes the screens share.
     public void EH_btn_GoTitle()
     {

@@ -29,14 +29,14 @@ public static class CPlayer
 		Engine.Run(1f);
 	}
 
-	// One typed command; false on quit.
+	// One typed command; false on quit (typed, or the game's Application.Quit).
 	public static bool Command(string strLine)
 	{
 		string[] aWords = strLine.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
 		if (aWords.Length == 0)
 			return true;
 		Console.WriteLine("> " + strLine.Trim());
-		if (aWords[0] == "quit")
+		if (aWords[0] == "quit" || Engine.HasQuit)
 			return false;
 		try
 		{
@@ -46,7 +46,7 @@ public static class CPlayer
 		{
 			Console.WriteLine("Player: " + e.Message);
 		}
-		return true;
+		return !Engine.HasQuit;
 	}
 
 	private static void Command(string[] aWords)

@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Application: the data folders, the platform (Android, the code's live branch) and level loading.
+// Stands in for UnityEngine.Application: the data folders, the platform (Android, the code's live branch), level loading and quitting.
 using System;
 using System.IO;
 
@@ -45,6 +45,12 @@ namespace UnityEngine
 		public static AsyncOperation LoadLevelAsync(string levelName)
 		{
 			return Engine.RequestScene(levelName);
+		}
+
+		// The player ends: the Player's command loop stops, and no frame runs after this one.
+		public static void Quit()
+		{
+			Engine.Quit();
 		}
 
 		public static void OpenURL(string url)

@@ -40,6 +40,9 @@ namespace UnityEngine
 
 		public static string SceneName { get; private set; } = string.Empty;
 
+		// Set by Application.Quit: no frame runs after it and the Player's loop ends.
+		public static bool HasQuit { get; private set; }
+
 		// Every live object of the scene, in the order they were made.
 		public static IReadOnlyList<GameObject> Objects()
 		{
@@ -118,6 +121,8 @@ namespace UnityEngine
 
 		public static void Frame()
 		{
+			if (HasQuit)
+				return;
 			Time.s_iFrameCount++;
 			Time.s_fDeltaTime = FRAME_STEP * Time.timeScale;
 			Time.s_dTime += Time.s_fDeltaTime;
@@ -177,7 +182,7 @@ namespace UnityEngine
 		{
 			double dEnd = Time.s_dTime + fSeconds - 0.0001;
 			int iMax = (int)Math.Ceiling(fSeconds / FRAME_STEP) * 10;
-			for (int i = 0; Time.s_dTime < dEnd && i < iMax; ++i)
+			for (int i = 0; Time.s_dTime < dEnd && i < iMax && !HasQuit; ++i)
 				Frame();
 		}
 
@@ -210,11 +215,19 @@ namespace UnityEngine
 			s_strPendingScene = null;
 			s_PendingLoad = null;
 			SceneName = string.Empty;
+			HasQuit = false;
 			Time.s_dTime = 0.0;
 			Time.s_fDeltaTime = 0f;
 			Time.s_iFrameCount = 0;
 			Time.timeScale = 1f;
 			Input.Clear();
+		}
+
+		internal static void Quit()
+		{
+			if (!HasQuit)
+				Debug.Log("Application.Quit: the game ends");
+			HasQuit = true;
 		}
 
 		// Tells every running script the application was paused or resumed.

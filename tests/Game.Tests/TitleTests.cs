@@ -132,7 +132,7 @@ public class TitleTests
 	}
 
 	[Fact]
-	public void EscapeOnTitleOpensTheQuitPopup()
+	public void EscapeOpensTheQuitPopupWhoseOkEndsTheGameOnTitleAndPatch()
 	{
 		ToTitle(NewFolder());
 		string strShow = Play("key Escape", "show");
@@ -141,5 +141,13 @@ public class TitleTests
 		// Escape again (or cancel) closes it.
 		Play("key Escape", "wait 0.1");
 		Assert.False(IsActive("popup_quit_Panel(Clone)0"));
+
+		// OK ends the game: the Player stops, on the title (the popup's widgets carry its number) and on the patch screen.
+		Play("key Escape");
+		Assert.False(CPlayer.Command("click Btt_quit_ok0"));
+		Assert.False(CPlayer.Command("wait 1"));
+		PlayerSteps.Restart(NewFolder());
+		Play("wait 5", "key Escape");
+		Assert.False(CPlayer.Command("click Btt_quit_ok"));
 	}
 }
