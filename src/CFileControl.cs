@@ -617,7 +617,12 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
 
             // UserID holds the encrypted device identifier written by SaveFile. A file copied from
             // another device fails here, and the user is sent to the quit popup.
-            if (string.IsNullOrEmpty(strUserID) || CEncryptor.DecryptStringToString(strUserID, "UserID") != SystemInfo.deviceUniqueIdentifier) {
+            try {
+                if (string.IsNullOrEmpty(strUserID) || CEncryptor.DecryptStringToString(strUserID, "UserID") != SystemInfo.deviceUniqueIdentifier) {
+                    bSecurity = false;
+                }
+            } catch (System.Security.Cryptography.CryptographicException) {
+                // A UserID not written under the UserID key is no id of this device either.
                 bSecurity = false;
             }
 

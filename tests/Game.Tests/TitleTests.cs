@@ -5,11 +5,12 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
+using System.Xml;
 using UnityEngine;
 using Xunit;
 
 // Issue 7: the start and title jobs, typed into the Player as a new user types them (terms, guest login,
-// nickname, play), the nickname checks and the quit popup.
+// nickname, play), the nickname checks and the quit popup; issue 16: the refused save of another device.
 public class TitleTests
 {
 	// The version file's server: a free port of this machine, where no server answers. CDefine reads GAME_SERVER_URL
@@ -149,5 +150,28 @@ public class TitleTests
 		PlayerSteps.Restart(NewFolder());
 		Play("wait 5", "key Escape");
 		Assert.False(CPlayer.Command("click Btt_quit_ok"));
+	}
+
+	// J2: a save whose UserID is another device's id, or not written under the game's UserID key, is refused when it
+	// loads; the refusal's OK ends the game, and the save stays as it was.
+	[Theory]
+	[InlineData("another-device", "UserID")]
+	[InlineData(null, "another key")]
+	public void SaveOfAnotherDeviceIsRefusedAndItsOkEndsTheGame(string strDevice, string strKey)
+	{
+		string strFolder = NewFolder();
+		ToTitle(strFolder);
+		string strFile = Path.Combine(strFolder, "link0.lkt");
+		XmlDocument doc = new XmlDocument();
+		doc.LoadXml(Encoding.UTF8.GetString(CEncryptor.DecryptFileToByte(strFile, "SAVE_ENCRYPTION_KEYlink0.lkt")));
+		((XmlElement)doc.SelectSingleNode("//*[@UserID]")).SetAttribute("UserID", CEncryptor.EncryptStringToString(strDevice ?? SystemInfo.deviceUniqueIdentifier, strKey));
+		CEncryptor.EncryptByteToFile(Encoding.UTF8.GetBytes(doc.OuterXml), strFile, "SAVE_ENCRYPTION_KEYlink0.lkt");
+		byte[] aSave = File.ReadAllBytes(strFile);
+
+		PlayerSteps.Restart(strFolder);
+		string strShow = Play("wait 8", "show");
+		Assert.Contains("label: txt_popup_set_ok_contents = " + Text(10000285), strShow);
+		Assert.False(CPlayer.Command("click Btt_popup_set_ok"));
+		Assert.Equal(aSave, File.ReadAllBytes(strFile));
 	}
 }

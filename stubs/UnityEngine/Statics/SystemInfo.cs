@@ -1,12 +1,8 @@
-// Stands in for UnityEngine.SystemInfo: the device id, from GAME_DEVICE_ID or a fixed one.
-using System;
-
+// Stands in for UnityEngine.SystemInfo: the device id, one fixed id.
 namespace UnityEngine
 {
 	public static class SystemInfo
 	{
-		private static readonly string m_strDeviceId = Environment.GetEnvironmentVariable("GAME_DEVICE_ID") ?? "headless-device";
-
-		public static string deviceUniqueIdentifier { get { return m_strDeviceId; } }
+		public static string deviceUniqueIdentifier { get { return "headless-device"; } }
 	}
 }
