@@ -39,7 +39,9 @@ public class CPatchUI : CUI
 		
 		CShopControl kSC = ( CShopControl )CSingleton<CClient>.Instance.Control( CControl.EControlID.CI_SHOP_CONTROL );
 		kSC.pParent = this;
-		StartCoroutine( kSC.LoadFromFile() );
+		// A restart comes back here with the shop table loaded.
+		if( kSC.GetLoadFromFileComplete() == false )
+			StartCoroutine( kSC.LoadFromFile() );
 		
 		// Load Sound
 		CSoundControl kAC = ( CSoundControl )CSingleton<CClient>.Instance.Control( CControl.EControlID.CI_SOUND_CONTROL );

@@ -1878,6 +1878,14 @@ public partial class CUI : MonoBehaviour
         Application.Quit();
     }
 
+    // OK of a restart popup (guest logout, a lost connection): the game starts again from its first scene and state.
+    public void ReStartGame()
+    {
+        CSingleton<CState>.Instance.m_ePatchState = CState.E_PATCH_STATE.kakaoLogo;
+        CSingleton<CState>.Instance.m_eNewPatchState = CState.E_PATCH_STATE.kakaoLogo;
+        StartCoroutine(LoadScene(CDefine.SCENENAME_PATCH, 0f));
+    }
+
     // Scene changes the screens share.
     public void EH_btn_GoTitle()
     {

@@ -117,6 +117,26 @@ public class LobbyTests
 		Assert.Equal(COptionControl.E_SOUND.SOUND_OFF, cRead.Sound);
 	}
 
+	// The guest logout's OK restarts the game from its first scene: the start screen runs from its logos to the terms
+	// (this user came in without them), then on to the title.
+	[Fact]
+	public void OptionsGuestLogoutRestartsTheGameFromItsFirstScene()
+	{
+		EnterLobby();
+		Play("click Btt_option");
+		Play("click Btt_guest_logout");
+		Play("click Btt_popup_set_ok_no_ok");
+		Play("click Btt_popup_set_ok");
+		Play("wait 5");
+		Assert.Equal(CDefine.SCENENAME_PATCH, Engine.SceneName);
+		Assert.True(Find("term_Panel").activeInHierarchy);
+		Play("click terms_Checkbox");
+		Play("click users_Checkbox");
+		Play("click Btt_account_ok");
+		Play("wait 3");
+		Assert.Equal(CDefine.SCENENAME_TITLE, Engine.SceneName);
+	}
+
 	[Fact]
 	public void GachaUpgradesAnItemForGoldOrAsksForGold()
 	{
