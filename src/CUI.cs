@@ -867,7 +867,7 @@ public partial class CUI : MonoBehaviour
     protected void requestCheckApp()
     {
         // One screen name skips the check entirely.
-        if (uiName == CDefine.SCENENAME_PATCH)
+        if (uiName == CDefine.dai)
         {
             return;
         }
@@ -1865,6 +1865,25 @@ public partial class CUI : MonoBehaviour
     public IEnumerator PopupCheckLVLApp(float waitSec)
     {
         return IE_PopupApplicationQuit(waitSec);
+    }
+
+    // OK of the quit popups (Patch, Title) and of the popups after which the game cannot go on: the game ends.
+    public void EH_btn_Quit_OK()
+    {
+        Application.Quit();
+    }
+
+    public void ApplicationQuit()
+    {
+        Application.Quit();
+    }
+
+    // OK of a restart popup (guest logout, a lost connection): the game starts again from its first scene and state.
+    public void ReStartGame()
+    {
+        CSingleton<CState>.Instance.m_ePatchState = CState.E_PATCH_STATE.kakaoLogo;
+        CSingleton<CState>.Instance.m_eNewPatchState = CState.E_PATCH_STATE.kakaoLogo;
+        StartCoroutine(LoadScene(CDefine.SCENENAME_PATCH, 0f));
     }
 
     // Scene changes the screens share.
