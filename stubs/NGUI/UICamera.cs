@@ -11,11 +11,6 @@ public class UICamera : MonoBehaviour
 		get { return ms_listCamera.Count > 0 ? ms_listCamera[0].GetComponent<Camera>() : null; }
 	}
 
-	public static Camera ࡼ
-	{
-		get { return mainCameraOfNGUI; }
-	}
-
 	void Awake()
 	{
 		ms_listCamera.Add(this);

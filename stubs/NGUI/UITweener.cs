@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UITweener (the project's copy adds the static flag afe and Reset(bool)): direction and progress of a tween.
+// Stand-in for NGUI's UITweener (the project's copy adds the static flag afe and Reset(bool)): a tween's delay and duration; Play enables it.
 using UnityEngine;
 
 public class UITweener : MonoBehaviour
@@ -14,17 +14,12 @@ public class UITweener : MonoBehaviour
 	public float delay;
 	public float duration = 1f;
 
-	protected bool m_bForward = true;
-	protected float m_fFactor;
-
 	public void Play(bool bForward)
 	{
-		m_bForward = bForward;
 		enabled = true;
 	}
 
 	public void Reset(bool bForward)
 	{
-		m_fFactor = bForward ? 0f : 1f;
 	}
 }

@@ -1,6 +1,5 @@
 // Stand-in for the Naver in-app purchase plugin (NIAPNativeExtension and its result types), as BillingManager uses it.
 // No store is reached: payments answer cancelled, there are no products and no purchases to restore.
-// Only a test's own call to SetTestPurchase makes the next requestPayment answer a purchase.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -84,11 +83,6 @@ public class NIAPPurchase
 public class NIAPNativeExtension
 {
 	static NIAPNativeExtension ms_Instance;
-	static NIAPPurchase ms_TestPurchase;
-
-	public string m_strPublicKey;
-	// Purchases paid and not yet consumed, by their original text.
-	public List<NIAPPurchase> m_listUnconsumed = new List<NIAPPurchase>();
 
 	public static NIAPNativeExtension Instance
 	{
@@ -102,16 +96,9 @@ public class NIAPNativeExtension
 		}
 	}
 
-	// For tests only: the next requestPayment answers this purchase instead of cancelling.
-	public static void SetTestPurchase(NIAPPurchase purchase)
-	{
-		ms_TestPurchase = purchase;
-	}
-
 	// The plugin reports its start to the BillingManager object, as the phone does.
 	public void initialize(string strPublicKey)
 	{
-		m_strPublicKey = strPublicKey;
 		GameObject go = GameObject.Find("BillingManager");
 		if (go != null)
 		{
@@ -126,27 +113,12 @@ public class NIAPNativeExtension
 
 	public void requestPayment(string strProductID, int iAmount, string strPayload, Action<NIAPPurchase> onSuccess, Action<NIAPResult> onCancel, Action<NIAPResultError> onError)
 	{
-		NIAPPurchase purchase = ms_TestPurchase;
-		ms_TestPurchase = null;
-		if (purchase == null)
-		{
-			onCancel(new NIAPResult("canceled"));
-			return;
-		}
-		m_listUnconsumed.Add(purchase);
-		onSuccess(purchase);
+		onCancel(new NIAPResult("canceled"));
 	}
 
 	public void requestConsume(string strJson, string strSignature, Action<NIAPResult> onSuccess, Action<NIAPResultError> onError)
 	{
-		NIAPPurchase purchase = m_listUnconsumed.Find((NIAPPurchase p) => p.getOriginalPurchaseAsJsonText() == strJson && p.getSignature() == strSignature);
-		if (purchase == null)
-		{
-			onError(new NIAPResultError("ERV050", "no payment"));
-			return;
-		}
-		m_listUnconsumed.Remove(purchase);
-		onSuccess(new NIAPResult(purchase.getOriginalPurchaseAsJsonText()));
+		onError(new NIAPResultError("ERV050", "no payment"));
 	}
 
 	public void getPurchases(Action<NIAPResult> onSuccess, Action<NIAPResultError> onError)

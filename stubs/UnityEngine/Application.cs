@@ -36,12 +36,6 @@ namespace UnityEngine
 			get { return RuntimePlatform.Android; }
 		}
 
-		// The level is built at the end of the frame, after the old scene's objects are destroyed.
-		public static void LoadLevel(string name)
-		{
-			Engine.RequestScene(name);
-		}
-
 		public static AsyncOperation LoadLevelAsync(string levelName)
 		{
 			return Engine.RequestScene(levelName);

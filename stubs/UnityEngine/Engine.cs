@@ -40,6 +40,9 @@ namespace UnityEngine
 
 		public static string SceneName { get; private set; } = string.Empty;
 
+		// Every exception logged so far (a test fails on one logged during its job).
+		public static readonly List<Exception> LoggedExceptions = new List<Exception>();
+
 		// Every live object of the scene, in the order they were made.
 		public static IReadOnlyList<GameObject> Objects()
 		{
@@ -215,21 +218,6 @@ namespace UnityEngine
 			Time.s_iFrameCount = 0;
 			Time.timeScale = 1f;
 			Input.Clear();
-		}
-
-		// Tells every running script the application was paused or resumed.
-		public static void ApplicationPause(bool bPause)
-		{
-			foreach (GameObject go in s_listObjects.ToArray())
-			{
-				if (!go.activeInHierarchy)
-					continue;
-				foreach (Component c in go.m_listComponents.ToArray())
-				{
-					if (c.m_Messages?.OnApplicationPause != null)
-						Invoke(c, c.m_Messages.OnApplicationPause, new object[] { bPause });
-				}
-			}
 		}
 
 		private static bool IsRunning(Component c)
@@ -545,6 +533,7 @@ namespace UnityEngine
 
 		internal static void LogException(Exception e)
 		{
+			LoggedExceptions.Add(e);
 			Console.WriteLine("Exception: " + e);
 		}
 

@@ -4,7 +4,6 @@ namespace UnityEngine.Advertisements
 	public enum ShowResult
 	{
 		Failed,
-		Skipped,
 		Finished,
 	}
 }

@@ -7,7 +7,6 @@ namespace UnityEngine
 		private Vector3 m_vDestination;
 		private bool m_bHasPath;
 		private bool m_bStopped;
-		private Vector3 m_vVelocity;
 
 		public float speed { get; set; } = 3.5f;
 		public float acceleration { get; set; } = 8f;
@@ -22,16 +21,6 @@ namespace UnityEngine
 			set { SetDestination(value); }
 		}
 
-		public float remainingDistance
-		{
-			get { return m_bHasPath ? Vector3.Distance(transform.position, m_vDestination) : 0f; }
-		}
-
-		public Vector3 velocity
-		{
-			get { return m_vVelocity; }
-		}
-
 		public bool SetDestination(Vector3 target)
 		{
 			m_vDestination = target;
@@ -43,7 +32,6 @@ namespace UnityEngine
 		public void Stop()
 		{
 			m_bStopped = true;
-			m_vVelocity = Vector3.zero;
 		}
 
 		public void Resume()
@@ -53,7 +41,6 @@ namespace UnityEngine
 
 		private void Update()
 		{
-			m_vVelocity = Vector3.zero;
 			if (!m_bHasPath || m_bStopped)
 			{
 				return;
@@ -67,10 +54,6 @@ namespace UnityEngine
 			float fStep = Mathf.Min(speed * Time.deltaTime, fDistance - stoppingDistance);
 			Vector3 vDirection = vToTarget / fDistance;
 			transform.position = transform.position + vDirection * fStep;
-			if (Time.deltaTime > 0f)
-			{
-				m_vVelocity = vDirection * (fStep / Time.deltaTime);
-			}
 			Vector3 vFlat = new Vector3(vDirection.x, 0f, vDirection.z);
 			if (vFlat.sqrMagnitude > 1E-06f)
 			{
