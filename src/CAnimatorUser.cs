@@ -108,9 +108,6 @@ public class CAnimatorUser : CAnimatorController
 			return;
 
 		CVisualControl clVisualControl = (CVisualControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_VISUAL_CONTROL);
-		if (CSingletonMono<CGamePlay>.Instance == null)
-			return;
-
 		baseUpdate();
 
 		AnimatorStateInfo clAnimatorStateInfo = m_Animator.GetCurrentAnimatorStateInfo(0);

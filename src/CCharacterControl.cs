@@ -289,7 +289,7 @@ public class CCharacterControl : CControl
             // LoadFromFileComplete is never called on this path.
             if (loadingTableWWW.error != null)
             {
-                CDefine.DebugLogError(string.Concat("TABLE로드 실패 : ", loadingTableWWW.url));
+                CSingleton<CDebug>.Instance.LogError(string.Concat("TABLE로드 실패 : ", loadingTableWWW.url));
                 yield break;
             }
 

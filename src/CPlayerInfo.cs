@@ -104,8 +104,6 @@ public class CPlayerInfo : CUnitInfo
     /// </summary>
     public void ClearHitCount()
     {
-        // This member is not declared in the visible part of the class, so it comes from the base
-        // type or another part of it.
         m_bTriggerHPDecreaseBoundaryFlagState = false;
         m_bComboCount = 0;
         m_bComboCountTot = 0;

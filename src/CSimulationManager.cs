@@ -119,7 +119,6 @@ public class CSimulationManager : CManager
 			// nothing.
 			break;
 		case CState.E_EVENT_STATES.ESTATE_PLAYING:
-			// nothing.
 			UpdateBossAppear();
 			break;
 		case CState.E_EVENT_STATES.ESTATE_RESULT:
@@ -169,8 +168,7 @@ public class CSimulationManager : CManager
 			}
 
 			// Any result that is not a plain success counts as failure here, and in hell mode
-			// (module id non-zero) the failure screen is skipped and the clear branch runs
-			// instead.
+			// too.
 			if( ( CSingleton<CClient>.Instance.m_Game.m_bIsSuccessStage == false || CSingleton<CClient>.Instance.m_Game.m_bIsFailStage )
 				)
 			{
@@ -367,7 +365,7 @@ public class CSimulationManager : CManager
 		CUnitManager	unitMgr = (CUnitManager)Manager( EManagerID.MI_UNIT_MANAGER );
 		CUser user = null;
 
-		// A null entry in the user map is skipped, so no unit is created for it.
+		// A null user is skipped, so no unit is created for it.
 		foreach (CUser key in new CUser[] { CSingleton<CClient>.Instance.eUser })
 		{
 			user = key;
@@ -383,7 +381,7 @@ public class CSimulationManager : CManager
 
 			byte index = 0;
 			// A slot whose skill id resolves to 0 is skipped but still uses up its index, so
-			// nEquipIndex stays equal to the slot position.
+			// m_bSlotIndex stays equal to the slot position.
 			for (index = 0; info.SkillActives != null && index < info.SkillActives.Count; ++index)
 			{
 				stSkillInfo skillinfo = skillCtl.GetSkillInfo(info.SkillActives[index]);
@@ -399,7 +397,6 @@ public class CSimulationManager : CManager
 			}
 		}
 		
-		// This is set after all users have been created.
 		
 		CCameraManager	CameraMgr = (CCameraManager)Manager( EManagerID.MI_CAMERA_MANAGER );
 
