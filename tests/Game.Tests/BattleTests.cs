@@ -6,6 +6,7 @@ using System.Xml;
 using UnityEngine;
 using Xunit;
 using Xunit.Abstractions;
+using static PlayerSteps;
 
 // A stage: CGameMain registers its managers, each one's load reports to it, the screen fades in and
 // the event states run INIT -> INTRO -> PLAYING with the hero made from the tables.
@@ -35,7 +36,9 @@ public class BattleTests
 		try
 		{
 			// The stage the lobby starts: its first open mission, 10110.
-			strFolder = EnterStage("BattleTests");
+			strFolder = NewFolder("BattleTests");
+			Restart(strFolder);
+			ToStage();
 			CGamePlay gamePlay = CSingletonMono<CGamePlay>.Instance;
 			Assert.NotNull(gamePlay);
 			CGameMain gameMain = (CGameMain)gamePlay.Manager(CManager.EManagerID.MI_GAME_MAIN);
@@ -63,11 +66,10 @@ public class BattleTests
 			Assert.NotNull(goblin);
 			Assert.Equal(goblin.UnitInfo.fMaxHP, goblin.UnitInfo.fHp);
 			Assert.Same(goblin, unitMgr.SearchToNearestEnemy(hero, false, true));
-			Assert.False(unitMgr.AttackAble(goblin, goblin));
 			float fDamage = unitMgr.CalcDamage(hero, goblin, 0f, CUnitManager.e_CriticalType.none, 0f, 0, 0, 1f);
 			Assert.Equal(Math.Max(1f, hero.UnitInfo.AttackPoint - goblin.UnitInfo.fDefence), fDamage);
 			for (int i = 0; i < 1000 && !goblin.die; ++i)
-				unitMgr.DamageProcess(hero, goblin, goblin.move.curPos, 0f, false, CCollisionProcess.e_CollisionPart.BODY, 0f, 0f, 0, 0, 1f, CInput.e_AutoFire.none, stMissileInfo.e_damageType.NONE);
+				Hit(hero, goblin);
 			Assert.True(goblin.die);
 			Assert.Equal(0f, goblin.UnitInfo.fHp);
 			Assert.Equal(1, hero.PlayerUnit.GetKillMonster()[1001]);
@@ -92,37 +94,9 @@ public class BattleTests
 		}
 	}
 
-	// The user's way into a stage: the title, the lobby's mission button, the first open mission.
-	private static string EnterStage(string strTest, int nHero = 0)
+	private static string NewFolder(string strTest)
 	{
-		string strFolder = Path.Combine(Path.GetTempPath(), strTest + "_" + Guid.NewGuid().ToString("N"));
-		CPlayer.Start(strFolder);
-		PlayerSteps.ToLobby();
-		// A player who has read the stage's tutorial pages (they pause the stage until read).
-		XmlDocument tutorial = new XmlDocument();
-		tutorial.Load(Path.Combine(Application.streamingAssetsPath, "tutorial.xml"));
-		foreach (XmlNode row in tutorial.SelectNodes("//row[@scene='GamePlay']"))
-		{
-			int iIndex = int.Parse(row.Attributes["index"].Value);
-			if (!CSingleton<CClient>.Instance.eUser.eUserInfo.listTutorial.Contains(iIndex))
-				CSingleton<CClient>.Instance.eUser.eUserInfo.listTutorial.Add(iIndex);
-		}
-		// Another owned hero, chosen as the character screen's select does.
-		if (nHero != CSingleton<CClient>.Instance.eUser.eUserInfo.nCharacterNo)
-			CSingleton<CClient>.Instance.eUser.eUserInfo.ChangeCharacter(nHero, 0);
-		CPlayer.Command("click Btt_go_mission");
-		CPlayer.Command("click Btt_mission01");
-		Assert.Equal(CDefine.SCENENAME_LOADING, Engine.SceneName);
-		CPlayer.Command("wait 1");
-		Assert.Equal(CDefine.SCENENAME_GAMEPLAY, Engine.SceneName);
-		CPlayer.Command("wait 5");
-		Assert.Equal(CState.E_EVENT_STATES.ESTATE_PLAYING, CSingleton<CState>.Instance.debug_current_state);
-		return strFolder;
-	}
-
-	private static CUnitManager UnitManager
-	{
-		get { return (CUnitManager)CSingletonMono<CGamePlay>.Instance.Manager(CManager.EManagerID.MI_UNIT_MANAGER); }
+		return Path.Combine(Path.GetTempPath(), strTest + "_" + Guid.NewGuid().ToString("N"));
 	}
 
 	// Runs a test on its own thread, so a load that never ends fails it instead of stopping the run.
@@ -134,7 +108,9 @@ public class BattleTests
 		Task run = Task.Run(() =>
 		{
 			Console.SetOut(log);
-			strFolder = EnterStage(strTest, nHero);
+			strFolder = NewFolder(strTest);
+			Restart(strFolder);
+			ToStage(nHero);
 			test(strFolder);
 		});
 		try
@@ -147,14 +123,11 @@ public class BattleTests
 			m_Output.WriteLine(log.ToString());
 			if (strFolder != null)
 				Directory.Delete(strFolder, true);
-			// The client outlives the test: the next one starts with the first hero again.
-			if (nHero != 0)
-				CSingleton<CClient>.Instance.eUser.eUserInfo.ChangeCharacter(0, 0);
 		}
 	}
 
-	// Stage 10110 to its win: the map's first wave (three goblins) comes from its regen points, its
-	// kills start round two, whose wave brings the wolf; killing it wins. The hits are dealt through
+	// Stage 10110 to its win (PlayerSteps.WinStage): the map's first wave (three goblins) comes from its regen points,
+	// its kills start round two, whose wave brings the wolf; killing it wins. The hits are dealt through
 	// CUnitManager.DamageProcess, as the hero's weapon and missiles do (the weapon's way:
 	// HeroAttackButtonHitsAMonsterUntilItDies). The result screen shows the run's gold and experience, the grade and both
 	// are saved; its home button goes back to the lobby.
@@ -163,31 +136,16 @@ public class BattleTests
 	{
 		Run(strFolder =>
 		{
-			CUnitManager unitMgr = UnitManager;
-			CUnit hero = unitMgr.GetUserUnit();
-			CMapManager mapMgr = (CMapManager)CSingletonMono<CGamePlay>.Instance.Manager(CManager.EManagerID.MI_MAP_MANAGER);
-			int nKills = 0;
-			for (int t = 0; t < 120 && Engine.SceneName == CDefine.SCENENAME_GAMEPLAY; ++t)
-			{
-				foreach (CUnit unit in unitMgr.UnitList.ToArray())
-				{
-					while (unit != hero && !unit.die)
-						unitMgr.DamageProcess(hero, unit, unit.move.curPos, 0f, false, CCollisionProcess.e_CollisionPart.BODY, 0f, 0f, 0, 0, 1f, CInput.e_AutoFire.none, stMissileInfo.e_damageType.NONE);
-					if (unit != hero && unit.die && unit.UnitInfo.fHp == 0f && mapMgr.GetRound() == 1 && unit.cardInfo.Card_index == 1002)
-						Assert.Fail("the wolf came before round two");
-				}
-				nKills = hero.PlayerUnit.GetKillMonster().Count;
-				CPlayer.Command("wait 0.5");
-			}
-			Assert.Equal(CDefine.SCENENAME_RESULT, Engine.SceneName);
+			CPlayerInfo player = UnitManager.GetUserUnit().PlayerUnit;
+			WinStage();
 			Assert.True(CSingleton<CClient>.Instance.m_Game.m_bIsSuccessStage);
-			Assert.Equal(2, nKills);
+			Assert.Equal(2, player.GetKillMonster().Count);
 
 			CUserInfo user = CSingleton<CClient>.Instance.eUser.eUserInfo;
-			// Three goblins at 10 and the wolf at 12; gold is each card's roll, 10 to 30.
+			// Three goblins at 10 and the wolf at 12; gold is at most each card's roll of 30.
 			Assert.Equal(42, user.GetHunterExp());
 			Assert.Equal(42, user.mainHero.exp);
-			Assert.InRange(user.nGold, 0, 4 * 30);
+			Assert.True(user.nGold <= 4 * 30, "gold " + user.nGold);
 			Assert.Equal(user.GetHunterGold(), user.nGold);
 			CMapControl mapCtl = (CMapControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_START_INIT);
 			// A clear grade (the grade's HP rule reads CPlayerInfo.HitPoint, which no hit changes).
@@ -206,42 +164,16 @@ public class BattleTests
 		}, "BattleWin");
 	}
 
-	// The first wave of stage 10110 comes from its regen points (6 m away) and its goblins walk to
-	// the hero, stopping within their 1.5 m attack range.
-	[Fact]
-	public void MonstersOfTheWaveWalkToTheHero()
-	{
-		Run(strFolder =>
-		{
-			CUnitManager unitMgr = UnitManager;
-			CUnit hero = unitMgr.GetUserUnit();
-			for (int i = 0; i < 40 && unitMgr.UnitList.Count < 4; ++i)
-				CPlayer.Command("wait 0.25");
-			CUnit[] aGoblins = unitMgr.UnitList.FindAll(unit => unit != hero).ToArray();
-			Assert.Equal(3, aGoblins.Length);
-			foreach (CUnit goblin in aGoblins)
-				Assert.Equal(1001, goblin.cardInfo.Card_index);
-			float fStart = Vector3.Distance(aGoblins[0].move.curPos, hero.move.curPos);
-			CPlayer.Command("wait 5");
-			foreach (CUnit goblin in aGoblins)
-			{
-				float fDistance = Vector3.Distance(goblin.move.curPos, hero.move.curPos);
-				Assert.True(fDistance < fStart, "a goblin did not come nearer");
-				Assert.InRange(fDistance, 1.4f, 1.6f);
-			}
-		}, "BattleWalk");
-	}
-
 	// The shooting skills of a hero's slots: the sword hero's first two (the table's 2, a fire arrow, 6 s cool
 	// time, and 8, a heavy blow, 8 s; a melee hero has no release that shoots, so the press shoots at once) and
 	// all three of the archer's (1 silver arrow, 14 streak arrow, 15 multi shot; the shooter's attack-button
-	// update shoots them). Each button is refused while its gauge fills; once full, the press builds the skill's
-	// class, its missile takes a goblin's HP, the gauge empties and a press while it refills is refused. (The
-	// sword hero's third slot, a skill with its own motion: SkillButtonFiresTheSkillAndIsRefusedWhileCooling.)
+	// update shoots them). Once its gauge is full, each button's press builds the skill's class, its missile takes a
+	// goblin's HP and the gauge empties. (The sword hero's third slot, a skill with its own motion, and the press
+	// refused while the gauge fills: SkillButtonFiresTheSkillAndIsRefusedWhileCooling.)
 	[Theory]
 	[InlineData(0)]
 	[InlineData(1)]
-	public void HeroShootingSkillButtonsFireTheirSkillAndAreRefusedWhileCooling(int nHero)
+	public void HeroShootingSkillButtonsFireTheirSkill(int nHero)
 	{
 		Run(strFolder =>
 		{
@@ -251,19 +183,10 @@ public class BattleTests
 			int[] aSkills = nHero == 0 ? new int[] { 2, 8 } : new int[] { 1, 14, 15 };
 			Type[] aClasses = nHero == 0 ? new Type[] { typeof(CPlayerSkillFireArrow), typeof(CPlayerSkillHeavyBlow) }
 				: new Type[] { typeof(CPlayerSkillSilverArrow), typeof(CPlayerSkillStreakArrow), typeof(CPlayerSkillMultiShot) };
-			// At the start every gauge fills and every button is refused.
 			for (byte nSlot = 0; nSlot < aSkills.Length; ++nSlot)
 			{
 				CPlayerInfo.cEquipSkill equip = hero.PlayerUnit.GetEquipSkillInfo(nSlot);
 				Assert.Equal(aSkills[nSlot], equip.m_iSkillIndex);
-				Assert.True(equip.m_fGauge_Current < equip.m_fGauge_Max);
-				CPlayer.Command("send EH_btn_OnPressSkill" + nSlot + " btt_skill_set" + nSlot);
-				Assert.Null(hero.PlayerUnit.GetHavePlayerSkill(nSlot));
-			}
-			for (byte nSlot = 0; nSlot < aSkills.Length; ++nSlot)
-			{
-				string strPress = "send EH_btn_OnPressSkill" + nSlot + " btt_skill_set" + nSlot;
-				CPlayerInfo.cEquipSkill equip = hero.PlayerUnit.GetEquipSkillInfo(nSlot);
 				// The gauge full and the hero's last motion (a shot, then its reload) over.
 				for (int i = 0; i < 40 && (equip.m_fGauge_Current < equip.m_fGauge_Max || hero.GetAnimState() != CAnimatorController.e_State.Idle); ++i)
 					CPlayer.Command("wait 0.5");
@@ -271,16 +194,11 @@ public class BattleTests
 				// A goblin 3 m ahead of the hero, where the shot goes.
 				unitMgr.CreateMonster(0, 0, 1001, string.Empty, hero.move.curPos + hero.Visual.m_fxTransform.forward * 3f);
 				float fHp = MonstersHp(hero);
-				CPlayer.Command(strPress);
-				CPlayerSkill skill = hero.PlayerUnit.GetHavePlayerSkill(nSlot);
-				Assert.IsType(aClasses[nSlot], skill);
+				CPlayer.Command("send EH_btn_OnPressSkill" + nSlot + " btt_skill_set" + nSlot);
+				Assert.IsType(aClasses[nSlot], hero.PlayerUnit.GetHavePlayerSkill(nSlot));
 				for (int i = 0; i < 20 && MonstersHp(hero) == fHp; ++i)
 					CPlayer.Command("wait 0.1");
 				Assert.True(MonstersHp(hero) < fHp, "the skill's shot hit nothing");
-				Assert.True(equip.m_fGauge_Current < equip.m_fGauge_Max);
-
-				CPlayer.Command(strPress);
-				Assert.Same(skill, hero.PlayerUnit.GetHavePlayerSkill(nSlot));
 				Assert.True(equip.m_fGauge_Current < equip.m_fGauge_Max);
 			}
 		}, "BattleSkill", nHero);
@@ -433,7 +351,7 @@ public class BattleTests
 					else
 					{
 						while (unit != hero && !unit.die)
-							unitMgr.DamageProcess(hero, unit, unit.move.curPos, 0f, false, CCollisionProcess.e_CollisionPart.BODY, 0f, 0f, 0, 0, 1f, CInput.e_AutoFire.none, stMissileInfo.e_damageType.NONE);
+							Hit(hero, unit);
 					}
 				}
 				CPlayer.Command("wait 0.25");

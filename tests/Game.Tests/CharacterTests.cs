@@ -5,6 +5,7 @@ using System.Threading;
 using System.Xml;
 using UnityEngine;
 using Xunit;
+using static PlayerSteps;
 
 // Issue 13: the character screen (CCharacterUI, scene Character) and the tutorial steps (CTutorialControl), played
 // through the Player as a user does.
@@ -23,26 +24,16 @@ public class CharacterTests
 		Assert.Equal(CDefine.SCENENAME_MAIN, Engine.SceneName);
 	}
 
-	private static GameObject Find(string strName)
-	{
-		for (int i = Engine.Objects().Count - 1; i >= 0; --i)
-		{
-			if (Engine.Objects()[i].name == strName && Engine.Objects()[i].activeInHierarchy)
-				return Engine.Objects()[i];
-		}
-		return null;
-	}
-
 	// The user's taps on the open tutorial step's button until the step closes: a step takes a tap only once
 	// a second has passed on the wall clock (CClock).
 	internal static void ClearTutorial()
 	{
-		for (int i = 0; i < 20 && Find("Btt_tutorial_ok") != null; ++i)
+		for (int i = 0; i < 20 && IsActive("Btt_tutorial_ok"); ++i)
 		{
 			Thread.Sleep(250);
 			CPlayer.Command("click Btt_tutorial_ok");
 		}
-		Assert.Null(Find("Btt_tutorial_ok"));
+		Assert.False(IsActive("Btt_tutorial_ok"));
 	}
 
 	private static XmlDocument Save(string strFolder)
@@ -73,7 +64,7 @@ public class CharacterTests
 			CPlayer.Command("wait 1");
 			Assert.Equal("Gunner", Find("txt_character").GetComponent<UILabel>().text);
 			Assert.Equal("30,000", Find("label_gold").GetComponent<UILabel>().text);
-			Assert.Null(Find("Btt_select"));
+			Assert.False(IsActive("Btt_select"));
 			Assert.False(User.CheckCharacter(2));
 
 			CPlayer.Command("send EH_btn_buyGold Btt_gold");
@@ -104,9 +95,9 @@ public class CharacterTests
 		try
 		{
 			EnterLobby(strFolder);
-			Assert.NotNull(Find("tutorial_start(Clone)"));
+			Assert.True(IsActive("tutorial_start(Clone)"));
 			ClearTutorial();
-			Assert.Null(Find("tutorial_start(Clone)"));
+			Assert.False(IsActive("tutorial_start(Clone)"));
 			Assert.Contains(1, User.listTutorial);
 			Assert.NotNull(Save(strFolder).SelectSingleNode("//listTutorial/clear[@iIndex='1']"));
 
@@ -114,7 +105,7 @@ public class CharacterTests
 			EnterLobby(strFolder);
 			CPlayer.Command("wait 1");
 			Assert.Contains(1, User.listTutorial);
-			Assert.Null(Find("tutorial_start(Clone)"));
+			Assert.False(IsActive("tutorial_start(Clone)"));
 		}
 		finally
 		{

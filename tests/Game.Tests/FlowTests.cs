@@ -1,11 +1,10 @@
 using System;
-using System.Collections;
 using System.IO;
-using System.Reflection;
 using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 using Xunit.Abstractions;
+using static PlayerSteps;
 
 // The battle's ends: a lost stage with its continue countdown, the result's grade, one more of the
 // same stage and the ending roll.
@@ -18,27 +17,6 @@ public class FlowTests
 		m_Output = output;
 	}
 
-	// The user's way into a stage: the title, the lobby's mission button, the first open mission (10110).
-	private static void EnterStage()
-	{
-		PlayerSteps.ToLobby();
-		// A user who has seen every tutorial step: the stage's steps would pause it (timeScale 0).
-		CTutorialControl tutorial = (CTutorialControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_TUTORIAL_CONTROL);
-		IDictionary dicTutorial = (IDictionary)typeof(CTutorialControl).GetField("dicTutorial", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tutorial);
-		foreach (int index in dicTutorial.Keys)
-		{
-			if (!CSingleton<CClient>.Instance.eUser.eUserInfo.listTutorial.Contains(index))
-				CSingleton<CClient>.Instance.eUser.eUserInfo.listTutorial.Add(index);
-		}
-		CPlayer.Command("click Btt_go_mission");
-		CPlayer.Command("click Btt_mission01");
-		for (int i = 0; i < 20 && Engine.SceneName != CDefine.SCENENAME_GAMEPLAY; ++i)
-			CPlayer.Command("wait 0.1");
-		Assert.Equal(CDefine.SCENENAME_GAMEPLAY, Engine.SceneName);
-		CPlayer.Command("wait 5");
-		Assert.Equal(CState.E_EVENT_STATES.ESTATE_PLAYING, CSingleton<CState>.Instance.debug_current_state);
-	}
-
 	// Runs a test on its own thread from a fresh save folder, so a load that never ends fails it
 	// instead of stopping the run.
 	private void Run(Action test, string strTest)
@@ -49,8 +27,7 @@ public class FlowTests
 		Task run = Task.Run(() =>
 		{
 			Console.SetOut(log);
-			PlayerSteps.NewClient();
-			CPlayer.Start(strFolder);
+			Restart(strFolder);
 			test();
 		});
 		try
@@ -61,22 +38,12 @@ public class FlowTests
 		{
 			// The next test finds no user of this one (its exp, clears and grades).
 			if (run.IsCompleted)
-				PlayerSteps.NewClient();
+				NewClient();
 			Console.SetOut(stdout);
 			m_Output.WriteLine(log.ToString());
 			if (Directory.Exists(strFolder))
 				Directory.Delete(strFolder, true);
 		}
-	}
-
-	private static CUnitManager UnitManager
-	{
-		get { return (CUnitManager)CSingletonMono<CGamePlay>.Instance.Manager(CManager.EManagerID.MI_UNIT_MANAGER); }
-	}
-
-	private static void Hit(CUnit attacker, CUnit target)
-	{
-		UnitManager.DamageProcess(attacker, target, target.move.curPos, 0f, false, CCollisionProcess.e_CollisionPart.BODY, 0f, 0f, 0, 0, 1f, CInput.e_AutoFire.none, stMissileInfo.e_damageType.NONE);
 	}
 
 	// A goblin from the card table, half a metre from where the hero starts.
@@ -106,7 +73,7 @@ public class FlowTests
 	{
 		Run(() =>
 		{
-			EnterStage();
+			ToStage();
 			CUnit hero = UnitManager.GetUserUnit();
 			CUnit goblin = NearGoblin();
 			KillHero(goblin, hero);
@@ -130,39 +97,31 @@ public class FlowTests
 		}, "FlowLost");
 	}
 
-	// Kills every monster of stage 10110 as it comes (no monster touches the hero) until the stage
-	// is won and the result scene loads.
-	private static void WinStage()
-	{
-		CUnit hero = UnitManager.GetUserUnit();
-		for (int t = 0; t < 120 && Engine.SceneName == CDefine.SCENENAME_GAMEPLAY; ++t)
-		{
-			foreach (CUnit unit in UnitManager.UnitList.ToArray())
-			{
-				while (unit != hero && !unit.die)
-					Hit(hero, unit);
-			}
-			CPlayer.Command("wait 0.5");
-		}
-		Assert.Equal(CDefine.SCENENAME_RESULT, Engine.SceneName);
-	}
-
-	// A win with the hero's HP full, well within 300 s: the stage's end keeps the hero's HP for the
-	// result, whose rule (75% HP or more within 300 s) grades it SS.
-	[Fact]
-	public void FullHpQuickWinGradesSS()
+	// A win well within 300 s: the stage's end keeps the hero's HP for the result, whose rule grades it by the HP
+	// left: SS with the HP full (75% or more), A with the hero hit below half (both HP steps, 75% and 50%, missed).
+	[Theory]
+	[InlineData(false, CUserInfo.e_MapResult.SS)]
+	[InlineData(true, CUserInfo.e_MapResult.A)]
+	public void QuickWinIsGradedByTheHerosHpLeft(bool bBelowHalf, CUserInfo.e_MapResult eGrade)
 	{
 		Run(() =>
 		{
-			EnterStage();
-			CPlayerInfo player = UnitManager.GetUserUnit().PlayerUnit;
+			ToStage();
+			CUnit hero = UnitManager.GetUserUnit();
+			if (bBelowHalf)
+			{
+				CUnit goblin = NearGoblin();
+				while (hero.UnitInfo.fHp >= hero.UnitInfo.fMaxHP * 0.5f)
+					Hit(goblin, hero);
+			}
+			float fHp = hero.UnitInfo.fHp;
+			CPlayerInfo player = hero.PlayerUnit;
 			WinStage();
 			Assert.True(CSingleton<CClient>.Instance.m_Game.m_bIsSuccessStage);
-			Assert.Equal(player.MaxHP, player.HitPoint);
-			Assert.True(player.MaxHP > 0f);
+			Assert.Equal(fHp, player.HitPoint);
 			CMapControl mapCtl = (CMapControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_START_INIT);
 			Assert.True(mapCtl.MapClearInfo[10110].IsClear);
-			Assert.Equal(CUserInfo.e_MapResult.SS, mapCtl.MapClearInfo[10110].MapResult);
+			Assert.Equal(eGrade, mapCtl.MapClearInfo[10110].MapResult);
 		}, "FlowGrade");
 	}
 
@@ -173,7 +132,7 @@ public class FlowTests
 	{
 		Run(() =>
 		{
-			EnterStage();
+			ToStage();
 			CUnit hero = UnitManager.GetUserUnit();
 			CUnit goblin = NearGoblin();
 			KillHero(goblin, hero);
@@ -183,11 +142,7 @@ public class FlowTests
 			Assert.Equal(CDefine.SCENENAME_RESULT, Engine.SceneName);
 			CPlayer.Command("wait 6");
 			CPlayer.Command("click Btt_reward_onemore");
-			for (int i = 0; i < 20 && Engine.SceneName != CDefine.SCENENAME_GAMEPLAY; ++i)
-				CPlayer.Command("wait 0.1");
-			Assert.Equal(CDefine.SCENENAME_GAMEPLAY, Engine.SceneName);
-			CPlayer.Command("wait 5");
-			Assert.Equal(CState.E_EVENT_STATES.ESTATE_PLAYING, CSingleton<CState>.Instance.debug_current_state);
+			WaitStage();
 			Assert.Equal(10110, CSingleton<CClient>.Instance.m_Game.NowMapCode);
 			CMapManager mapMgr = (CMapManager)CSingletonMono<CGamePlay>.Instance.Manager(CManager.EManagerID.MI_MAP_MANAGER);
 			Assert.Equal(10110, mapMgr.m_stPlayingMapInfo.nIndex);
@@ -207,15 +162,14 @@ public class FlowTests
 	{
 		Run(() =>
 		{
-			EnterStage();
+			ToStage();
 			CSingleton<CGlobalUI>.Instance.m_EMapLevel = CGlobalUI.E_DIFFICULT.hard;
 			WinStage();
 			CPlayer.Command("send EH_btn_ViewEnding");
 			CPlayer.Command("wait 1.5");
 			Assert.Equal(CDefine.SCENENAME_CUTSCENE, Engine.SceneName);
 			CEndingUI ending = (CEndingUI)CSceneTable.m_Screen;
-			CLanguageControl lang = (CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL);
-			Assert.Equal(lang.GetText(10000137), ending.GetUILabelText("txt_ending"));
+			Assert.Equal(Text(10000137), ending.GetUILabelText("txt_ending"));
 			Assert.False(ending.GetActiveUI("main_bg_prejya"));
 			float fStaffY = ending.GetUI("txt_staff").transform.localPosition.y;
 			CPlayer.Command("wait 1");
@@ -234,7 +188,7 @@ public class FlowTests
 	{
 		Run(() =>
 		{
-			EnterStage();
+			ToStage();
 			CUnit hero = UnitManager.GetUserUnit();
 			CUnit goblin = NearGoblin();
 			KillHero(goblin, hero);
@@ -259,28 +213,6 @@ public class FlowTests
 		}, "FlowContinue");
 	}
 
-	// The same quick win with the hero hit below half of its HP: the rule's HP steps (75%, 50%)
-	// both miss and it grades A.
-	[Fact]
-	public void WinBelowHalfHpGradesA()
-	{
-		Run(() =>
-		{
-			EnterStage();
-			CUnit hero = UnitManager.GetUserUnit();
-			CUnit goblin = NearGoblin();
-			while (hero.UnitInfo.fHp >= hero.UnitInfo.fMaxHP * 0.5f)
-				Hit(goblin, hero);
-			Assert.False(hero.die);
-			float fHp = hero.UnitInfo.fHp;
-			CPlayerInfo player = hero.PlayerUnit;
-			WinStage();
-			Assert.Equal(fHp, player.HitPoint);
-			CMapControl mapCtl = (CMapControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_START_INIT);
-			Assert.Equal(CUserInfo.e_MapResult.A, mapCtl.MapClearInfo[10110].MapResult);
-		}, "FlowGradeA");
-	}
-
 	// Stage 10111 opens once 10110 is cleared: from the lobby's mission select its button starts it.
 	// Round 1's orcs killed, round 2 brings the boss (card 2001, boss grade): the play stops for its
 	// entrance (ESTATE_BOSS_APPEAR), where the camera runs gamecameras.xml's boss scene, row 1 on the
@@ -291,7 +223,7 @@ public class FlowTests
 	{
 		Run(() =>
 		{
-			EnterStage();
+			ToStage();
 			WinStage();
 			CPlayer.Command("wait 6");
 			CPlayer.Command("click Btt_reward_back_home");
@@ -300,11 +232,7 @@ public class FlowTests
 			CPlayer.Command("click Btt_go_mission");
 			Assert.True(GameObject.Find("Btt_mission11").GetComponent<UIButton>().isEnabled);
 			CPlayer.Command("click Btt_mission11");
-			for (int i = 0; i < 20 && Engine.SceneName != CDefine.SCENENAME_GAMEPLAY; ++i)
-				CPlayer.Command("wait 0.1");
-			Assert.Equal(CDefine.SCENENAME_GAMEPLAY, Engine.SceneName);
-			CPlayer.Command("wait 5");
-			Assert.Equal(CState.E_EVENT_STATES.ESTATE_PLAYING, CSingleton<CState>.Instance.debug_current_state);
+			WaitStage();
 			Assert.Equal(10111, CSingleton<CClient>.Instance.m_Game.NowMapCode);
 			CMapManager mapMgr = (CMapManager)CSingletonMono<CGamePlay>.Instance.Manager(CManager.EManagerID.MI_MAP_MANAGER);
 			Assert.Equal(10111, mapMgr.m_stPlayingMapInfo.nIndex);

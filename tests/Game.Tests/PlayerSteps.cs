@@ -1,8 +1,31 @@
 using System;
+using System.IO;
 using System.Reflection;
+using System.Xml;
 using UnityEngine;
+using Xunit;
+using Xunit.Sdk;
 
-// The steps the tests share: a new run of the game on a save folder, and the title's way into the lobby.
+// The engine is one static world: tests take turns in it.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+// Every test fails when an exception reaches the engine's log during it.
+[assembly: CNoLoggedException]
+
+internal sealed class CNoLoggedException : BeforeAfterTestAttribute
+{
+	public override void Before(MethodInfo methodUnderTest)
+	{
+		Engine.LoggedExceptions.Clear();
+	}
+
+	public override void After(MethodInfo methodUnderTest)
+	{
+		Assert.True(Engine.LoggedExceptions.Count == 0, "the engine logged: " + string.Join("\n", Engine.LoggedExceptions));
+	}
+}
+
+// The steps the tests share: a new run of the game on a save folder, the title's way into the lobby and the
+// lobby's way into a stage, and what a user reads on the screen.
 internal static class PlayerSteps
 {
 	// A fresh client: the singletons made anew (CSingleton<T>'s static field cleared), as a restart of the game.
@@ -39,11 +62,99 @@ internal static class PlayerSteps
 		CPlayer.Command("wait 1");
 	}
 
-	// A typed command, then a little game time for what it starts.
-	internal static void Play(string strCommand)
+	// From the title, the lobby's mission button and its first open mission (10110), played with that hero (chosen
+	// as the character screen's select does), by a player who has read the stage's tutorial pages (they pause the
+	// stage until read).
+	internal static void ToStage(int nHero = 0)
 	{
-		CPlayer.Command(strCommand);
-		Engine.Run(0.2f);
+		ToLobby();
+		XmlDocument tutorial = new XmlDocument();
+		tutorial.Load(Path.Combine(Application.streamingAssetsPath, "tutorial.xml"));
+		foreach (XmlNode row in tutorial.SelectNodes("//row[@scene='GamePlay']"))
+		{
+			int iIndex = int.Parse(row.Attributes["index"].Value);
+			if (!CSingleton<CClient>.Instance.eUser.eUserInfo.listTutorial.Contains(iIndex))
+				CSingleton<CClient>.Instance.eUser.eUserInfo.listTutorial.Add(iIndex);
+		}
+		if (nHero != CSingleton<CClient>.Instance.eUser.eUserInfo.nCharacterNo)
+			CSingleton<CClient>.Instance.eUser.eUserInfo.ChangeCharacter(nHero, 0);
+		CPlayer.Command("click Btt_go_mission");
+		CPlayer.Command("click Btt_mission01");
+		WaitStage();
+	}
+
+	// A stage started: its scene loads and it plays.
+	internal static void WaitStage()
+	{
+		for (int i = 0; i < 20 && Engine.SceneName != CDefine.SCENENAME_GAMEPLAY; ++i)
+			CPlayer.Command("wait 0.1");
+		Assert.Equal(CDefine.SCENENAME_GAMEPLAY, Engine.SceneName);
+		CPlayer.Command("wait 5");
+		Assert.Equal(CState.E_EVENT_STATES.ESTATE_PLAYING, CSingleton<CState>.Instance.debug_current_state);
+	}
+
+	internal static CUnitManager UnitManager
+	{
+		get { return (CUnitManager)CSingletonMono<CGamePlay>.Instance.Manager(CManager.EManagerID.MI_UNIT_MANAGER); }
+	}
+
+	// A hit as the weapons and missiles deal it.
+	internal static void Hit(CUnit attacker, CUnit target)
+	{
+		UnitManager.DamageProcess(attacker, target, target.move.curPos, 0f, false, CCollisionProcess.e_CollisionPart.BODY, 0f, 0f, 0, 0, 1f, CInput.e_AutoFire.none, stMissileInfo.e_damageType.NONE);
+	}
+
+	// Stage 10110 to its win: every monster killed as it comes (none touches the hero): round one's goblins, then
+	// round two's wolf, until the result scene loads.
+	internal static void WinStage()
+	{
+		CUnit hero = UnitManager.GetUserUnit();
+		CMapManager mapMgr = (CMapManager)CSingletonMono<CGamePlay>.Instance.Manager(CManager.EManagerID.MI_MAP_MANAGER);
+		for (int t = 0; t < 120 && Engine.SceneName == CDefine.SCENENAME_GAMEPLAY; ++t)
+		{
+			foreach (CUnit unit in UnitManager.UnitList.ToArray())
+			{
+				while (unit != hero && !unit.die)
+					Hit(hero, unit);
+				Assert.False(unit.cardInfo.Card_index == 1002 && mapMgr.GetRound() == 1, "the wolf came before round two");
+			}
+			CPlayer.Command("wait 0.5");
+		}
+		Assert.Equal(CDefine.SCENENAME_RESULT, Engine.SceneName);
+	}
+
+	// Typed commands, each followed by a little game time for what it starts.
+	internal static void Play(params string[] aCommands)
+	{
+		foreach (string strCommand in aCommands)
+		{
+			CPlayer.Command(strCommand);
+			Engine.Run(0.2f);
+		}
+	}
+
+	// Typed commands, one right after the other.
+	internal static void Commands(params string[] aCommands)
+	{
+		foreach (string strCommand in aCommands)
+			CPlayer.Command(strCommand);
+	}
+
+	// What the Player's `show` prints: the scene, the open popups, every visible label and its text.
+	internal static string Show()
+	{
+		TextWriter old = Console.Out;
+		StringWriter writer = new StringWriter();
+		Console.SetOut(writer);
+		try
+		{
+			CPlayer.Command("show");
+		}
+		finally
+		{
+			Console.SetOut(old);
+		}
+		return writer.ToString();
 	}
 
 	// The newest object of that name, active or not.
@@ -55,6 +166,16 @@ internal static class PlayerSteps
 				return Engine.Objects()[i];
 		}
 		return null;
+	}
+
+	internal static bool IsActive(string strName)
+	{
+		foreach (GameObject go in Engine.Objects())
+		{
+			if (go.name == strName && go.activeInHierarchy)
+				return true;
+		}
+		return false;
 	}
 
 	internal static string Text(int nCode)

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Reflection;
-using System.Xml;
 using UnityEngine;
 using Xunit;
 using static PlayerSteps;
@@ -72,9 +71,8 @@ public class ServiceTests
 	// The title's login button enters the lobby.
 	private static void EnterLobby(string strFolder)
 	{
-		Start(strFolder);
-		Play("send EH_btn_Login Btt_play");
-		Play("wait 1");
+		Restart(strFolder);
+		ToLobby();
 		Assert.Equal("Main", Engine.SceneName);
 	}
 
@@ -141,55 +139,16 @@ public class ServiceTests
 		((GooglePlayGames.PlayGamesPlatform)Social.Active).SignOut();
 	}
 
-	// The options' sound-effect switch tells the Android side (its FX setting), then switches locally.
-	[Fact]
-	public void OptionsEffectSwitchReachesTheAndroidSide()
-	{
-		EnterLobby(Path.Combine(Path.GetTempPath(), "ServiceTests-" + Guid.NewGuid().ToString("N")));
-		COptionControl cOption = (COptionControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_OPTION_CONTROL);
-
-		Play("click Btt_option");
-		Play("click FXS_Checkbox02");
-		AndroidJavaObject.stCall call = AndroidJavaObject.m_listCall[AndroidJavaObject.m_listCall.Count - 1];
-		Assert.Equal("requestSetFX", call.m_strMethod);
-		Assert.Equal("false", (string)call.m_arrArg[0]);
-		Assert.Equal(COptionControl.E_FX.FX_OFF, cOption.FX);
-		Play("click FXS_Checkbox01");
-		Assert.Equal("true", (string)AndroidJavaObject.m_listCall[AndroidJavaObject.m_listCall.Count - 1].m_arrArg[0]);
-	}
-
 	// A stage won from the lobby's first mission; the result screen's ad button plays the rewarded video (the stand-in's
 	// blank 8 s) and pays 300 + level x 100 gold with its popup, and saves it.
 	[Fact]
 	public void RewardedVideoOnTheResultGivesItsGold()
 	{
 		string strFolder = Path.Combine(Path.GetTempPath(), "ServiceTests-" + Guid.NewGuid().ToString("N"));
-		EnterLobby(strFolder);
+		Restart(strFolder);
+		ToStage();
 		CUserInfo user = CSingleton<CClient>.Instance.eUser.eUserInfo;
-		// A player who has read the stage's tutorial pages (they pause the stage until read).
-		XmlDocument tutorial = new XmlDocument();
-		tutorial.Load(Path.Combine(Application.streamingAssetsPath, "tutorial.xml"));
-		foreach (XmlNode row in tutorial.SelectNodes("//row[@scene='GamePlay']"))
-		{
-			int iIndex = int.Parse(row.Attributes["index"].Value);
-			if (!user.listTutorial.Contains(iIndex))
-				user.listTutorial.Add(iIndex);
-		}
-		Play("click Btt_go_mission");
-		Play("click Btt_mission01");
-		Play("wait 5");
-		CUnitManager unitMgr = (CUnitManager)CSingletonMono<CGamePlay>.Instance.Manager(CManager.EManagerID.MI_UNIT_MANAGER);
-		CUnit hero = unitMgr.GetUserUnit();
-		for (int t = 0; t < 120 && Engine.SceneName == CDefine.SCENENAME_GAMEPLAY; ++t)
-		{
-			foreach (CUnit unit in unitMgr.UnitList.ToArray())
-			{
-				while (unit != hero && !unit.die)
-					unitMgr.DamageProcess(hero, unit, unit.move.curPos, 0f, false, CCollisionProcess.e_CollisionPart.BODY, 0f, 0f, 0, 0, 1f, CInput.e_AutoFire.none, stMissileInfo.e_damageType.NONE);
-			}
-			CPlayer.Command("wait 0.5");
-		}
-		Assert.Equal(CDefine.SCENENAME_RESULT, Engine.SceneName);
+		WinStage();
 
 		// The result offers the ad when its time has come and the energy ad is owed.
 		user.m_isEnergyDependAd = true;

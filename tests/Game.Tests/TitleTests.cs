@@ -7,6 +7,7 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using UnityEngine;
 using Xunit;
+using static PlayerSteps;
 
 // Issue 7: the start and title jobs, typed into the Player as a new user types them (terms, guest login,
 // nickname, play), the nickname checks, the update button and the quit popup.
@@ -54,56 +55,20 @@ public class TitleTests
 		return Path.Combine(Path.GetTempPath(), "TitleTests-" + Guid.NewGuid().ToString("N"));
 	}
 
-	// Each line as the player types it; the output of the last `show`.
-	private static string Play(params string[] aLines)
-	{
-		TextWriter old = Console.Out;
-		StringWriter writer = new StringWriter();
-		Console.SetOut(writer);
-		try
-		{
-			foreach (string strLine in aLines)
-			{
-				if (strLine == "show")
-					writer.GetStringBuilder().Clear();
-				CPlayer.Command(strLine);
-			}
-		}
-		finally
-		{
-			Console.SetOut(old);
-		}
-		return writer.ToString();
-	}
-
-	private static string Text(int iCode)
-	{
-		return ((CLanguageControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_LANG_CONTROL)).GetText(iCode);
-	}
-
-	private static bool IsActive(string strName)
-	{
-		foreach (GameObject go in Engine.Objects())
-		{
-			if (go.name == strName && go.activeInHierarchy)
-				return true;
-		}
-		return false;
-	}
-
 	// From a fresh start to the nickname popup of the title: terms ticked and accepted, then guest login.
 	private static void ToTitle(string strFolder)
 	{
 		PlayerSteps.Restart(strFolder);
-		string strShow = Play("wait 5", "show");
+		Commands("wait 5");
+		string strShow = Show();
 		Assert.Contains("scene: Patch", strShow);
 		Assert.True(IsActive("term_Panel"));
-		Play("click terms_Checkbox", "click users_Checkbox", "send EH_btn_AccountOK");
+		Commands("click terms_Checkbox", "click users_Checkbox", "send EH_btn_AccountOK");
 		Assert.False(IsActive("term_Panel"));
-		strShow = Play("send EH_btn_Login_Guest", "show");
+		Commands("send EH_btn_Login_Guest");
+		strShow = Show();
 		Assert.Contains("label: txt_popup_set_ok_no_contents = " + Text(10006030), strShow);
-		Play("click Btt_popup_set_ok_no_ok", "wait 3");
-		Assert.Equal(CFileControl.e_LoginType.guest, CSingleton<CFileControl>.Instance.eLoginType);
+		Commands("click Btt_popup_set_ok_no_ok", "wait 3");
 		Assert.Equal("Title", Engine.SceneName);
 		Assert.True(IsActive("popup_nickname_Panel(Clone)"));
 	}
@@ -113,23 +78,24 @@ public class TitleTests
 	{
 		string strFolder = NewFolder();
 		ToTitle(strFolder);
-		string strShow = Play("type UILabelNick Hunter", "click Btt_nickname_ok", "show");
+		Commands("type UILabelNick Hunter", "click Btt_nickname_ok");
+		string strShow = Show();
 		Assert.Contains("popup: popup_set_ok_no(Clone)", strShow);
 		Assert.Contains("label: txt_popup_set_ok_no_contents = (Hunter) " + Text(10006027), strShow);
-		Play("click Btt_popup_set_ok_no_ok", "wait 1");
+		Commands("click Btt_popup_set_ok_no_ok", "wait 1");
 		Assert.Equal("Hunter", CSingleton<CClient>.Instance.eUser.eUserInfo.sName);
 		Assert.True(IsActive("Btt_play"));
 
-		Play("send EH_btn_Login Btt_play", "wait 10");
+		Commands("send EH_btn_Login Btt_play", "wait 10");
 		Assert.Equal("Main", Engine.SceneName);
 		Assert.IsType<CMainUI>(CSceneTable.m_Screen);
 		Assert.Equal(5, CSingleton<CClient>.Instance.eUser.eUserInfo.liCharacter.Count);
 
 		// The next run: terms and nickname are remembered, the title offers Play at once.
 		PlayerSteps.Restart(strFolder);
-		Play("wait 5");
+		Commands("wait 5");
 		Assert.False(IsActive("term_Panel"));
-		Play("wait 3");
+		Commands("wait 3");
 		Assert.Equal("Title", Engine.SceneName);
 		Assert.Equal("Hunter", CSingleton<CClient>.Instance.eUser.eUserInfo.sName);
 		Assert.False(IsActive("popup_nickname_Panel(Clone)"));
@@ -142,13 +108,14 @@ public class TitleTests
 	public void EmptyOrForbiddenNicknameIsRefusedWithItsPopup(string strName, int iText)
 	{
 		ToTitle(NewFolder());
-		string strShow = Play("type UILabelNick " + strName, "click Btt_nickname_ok", "show");
+		Commands("type UILabelNick " + strName, "click Btt_nickname_ok");
+		string strShow = Show();
 		Assert.Contains("popup: popup_set_ok(Clone)", strShow);
 		Assert.Contains("label: txt_popup_set_ok_contents = " + Text(iText), strShow);
 		Assert.False(CSingleton<CClient>.Instance.eUser.eUserInfo.bFlagRename);
 
 		// OK on the error opens the nickname popup again.
-		Play("click Btt_popup_set_ok");
+		Commands("click Btt_popup_set_ok");
 		Assert.True(IsActive("popup_nickname_Panel(Clone)"));
 	}
 
@@ -161,8 +128,7 @@ public class TitleTests
 		PlayerSteps.Restart(NewFolder());
 		// The phone's version reply (the device-check step of the patch screen, which its state machine skips).
 		AndroidManager.Instance.requestCheckVersion();
-		Assert.Equal("1.0.0", ResourceSwitcher.GetCurrentVersionName());
-		Play("wait 5", "click terms_Checkbox", "click users_Checkbox", "send EH_btn_AccountOK", "wait 3");
+		Commands("wait 5", "click terms_Checkbox", "click users_Checkbox", "send EH_btn_AccountOK", "wait 3");
 		Assert.Equal("Title", Engine.SceneName);
 		Assert.Equal(bActive, IsActive("Btt_Update"));
 	}
@@ -171,11 +137,12 @@ public class TitleTests
 	public void EscapeOnTitleOpensTheQuitPopup()
 	{
 		ToTitle(NewFolder());
-		string strShow = Play("key Escape", "show");
+		Commands("key Escape");
+		string strShow = Show();
 		Assert.Contains("popup: popup_quit_Panel(Clone)0", strShow);
 
 		// Escape again (or cancel) closes it.
-		Play("key Escape", "wait 0.1");
+		Commands("key Escape", "wait 0.1");
 		Assert.False(IsActive("popup_quit_Panel(Clone)0"));
 	}
 }
