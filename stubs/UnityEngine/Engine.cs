@@ -11,7 +11,7 @@ namespace UnityEngine
 	// The engine messages one component type declares (private methods too, any return type).
 	internal sealed class CMessages
 	{
-		public MethodInfo Awake, OnEnable, OnDisable, Start, Update, FixedUpdate, LateUpdate, OnGUI, OnDestroy, OnApplicationPause;
+		public MethodInfo Awake, OnEnable, OnDisable, Start, Update, FixedUpdate, LateUpdate, OnGUI, OnDestroy;
 
 		public bool IsUpdated
 		{
@@ -300,7 +300,6 @@ namespace UnityEngine
 				m.LateUpdate = FindMessage(type, "LateUpdate", 0);
 				m.OnGUI = FindMessage(type, "OnGUI", 0);
 				m.OnDestroy = FindMessage(type, "OnDestroy", 0);
-				m.OnApplicationPause = FindMessage(type, "OnApplicationPause", 1);
 				s_dicMessages[type] = m;
 			}
 			return m;
