@@ -11,7 +11,7 @@ namespace UnityEngine
 	// The engine messages one component type declares (private methods too, any return type).
 	internal sealed class CMessages
 	{
-		public MethodInfo Awake, OnEnable, OnDisable, Start, Update, FixedUpdate, LateUpdate, OnGUI, OnDestroy, OnApplicationPause;
+		public MethodInfo Awake, OnEnable, OnDisable, Start, Update, FixedUpdate, LateUpdate, OnGUI, OnDestroy;
 
 		public bool IsUpdated
 		{
@@ -42,6 +42,8 @@ namespace UnityEngine
 
 		// Set by Application.Quit: no frame runs after it and the Player's loop ends.
 		public static bool HasQuit { get; private set; }
+		// Every exception logged so far (a test fails on one logged during its job).
+		public static readonly List<Exception> LoggedExceptions = new List<Exception>();
 
 		// Every live object of the scene, in the order they were made.
 		public static IReadOnlyList<GameObject> Objects()
@@ -230,21 +232,6 @@ namespace UnityEngine
 			HasQuit = true;
 		}
 
-		// Tells every running script the application was paused or resumed.
-		public static void ApplicationPause(bool bPause)
-		{
-			foreach (GameObject go in s_listObjects.ToArray())
-			{
-				if (!go.activeInHierarchy)
-					continue;
-				foreach (Component c in go.m_listComponents.ToArray())
-				{
-					if (c.m_Messages?.OnApplicationPause != null)
-						Invoke(c, c.m_Messages.OnApplicationPause, new object[] { bPause });
-				}
-			}
-		}
-
 		private static bool IsRunning(Component c)
 		{
 			return !c.m_bDestroyed && c.m_GameObject.activeInHierarchy && (!(c is Behaviour b) || b.enabled);
@@ -325,7 +312,6 @@ namespace UnityEngine
 				m.LateUpdate = FindMessage(type, "LateUpdate", 0);
 				m.OnGUI = FindMessage(type, "OnGUI", 0);
 				m.OnDestroy = FindMessage(type, "OnDestroy", 0);
-				m.OnApplicationPause = FindMessage(type, "OnApplicationPause", 1);
 				s_dicMessages[type] = m;
 			}
 			return m;
@@ -558,6 +544,7 @@ namespace UnityEngine
 
 		internal static void LogException(Exception e)
 		{
+			LoggedExceptions.Add(e);
 			Console.WriteLine("Exception: " + e);
 		}
 
