@@ -39,6 +39,8 @@ public class CAIManager : CManager
 			if( skill.removeInEndOfLifeTime )
 			{
 				m_listPlayerSkill.RemoveAt( i );
+				// An ended skill leaves the hero's list too: the stick moves the hero again.
+				( (CUnitManager)Manager( EManagerID.MI_UNIT_MANAGER ) ).GetUserUnit().PlayerUnit.RemoveSkill( skill );
 				continue;
 			}
 			skill.Update();
@@ -134,6 +136,7 @@ public class CAIManager : CManager
 		skill.SetData( unit, skillInfo, equipSkill );
 		skill.Init();
 		unit.PlayerUnit.AddSkill( skill );
+		unit.PlayerUnit.m_bNoSkillFlag = false;
 		m_listPlayerSkill.Add( skill );
 		skill.Start();
 		return true;

@@ -1044,6 +1044,7 @@ public class CAnimatorUser : CAnimatorController
 
 		RecoverHP();
 		RecoverSkillGage();
+		m_Unit.PlayerUnit.elapsedRollCount = Mathf.Min(m_Unit.PlayerUnit.elapsedRollCount + Time.deltaTime, m_Unit.PlayerUnit.rollMaxCount);
 	}
 
 	/// <summary>

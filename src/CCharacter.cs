@@ -276,6 +276,11 @@ public class CCharacter
         world.fDefence += world.fDefence * world.defenseUp;
         // hp is taken from the final attackPoint, so this must come after the multipliers.
         world.fHp = world.MaxHP;
+        // The roll's cool time (dodge cool time, relics included), ready at the start; a dash reaches
+        // a monster within the search range.
+        world.rollMaxCount = world.effectRate;
+        world.elapsedRollCount = world.rollMaxCount;
+        world.dashApplyMaxDistance = world.escapeCount;
         // The list reference is shared, so later AddSkillPassive calls show up in the player
         // without a rebuild.
         world.m_listSkillPassive = skillPassives;
@@ -332,6 +337,7 @@ public class CCharacter
 		stCharacterInfo store = lpCharacterControl.GetCharacterInfo (characterClass);
 
 		name = store.Name;
+		nHealCount = store.Charge;
 		// If the level has no status row, the previous stat values stay as they were and only name
 		// is refreshed.
 		if (store.mObjStatus.ContainsKey(level)) {

@@ -103,7 +103,8 @@ public class CItemManager : CManager
 		component.type = data.Type;
 		component.btb = data.Value1;
 		component.bsz = data.Value2;
-		component.ࢌ = (int)data.Value3;
+		// The HP drop heals a share of the hero's max HP (0.2: a fifth), as a recovery potion does.
+		component.ࢌ = (int)(((CUnitManager)this.Manager(CManager.EManagerID.MI_UNIT_MANAGER)).GetUserUnit().UnitInfo.fMaxHP * data.Value3);
 		component.bta = data.DurationTime;
 		// Gold is stored in the color field; when no gold is given it is rolled from the map
 		// range, with max + 1 because the integer Random.Range excludes the upper bound.

@@ -128,6 +128,8 @@ public class CPlayerInfo : CUnitInfo
         m_bTriggerHPDecreaseBoundaryFlag = true;
         m_bOriginalTriggerHPDecreaseBoundaryFlag = true;
         m_bHPDecreaseDelayHealOneTime = true;
+        // A run starts without a skill used, a hit taken or a roll.
+        m_bNoSkillFlag = m_bNoDamageFlag = m_bNoJumpDodgeFlag = true;
 
         ClearPlayerSKill();
     }

@@ -19,6 +19,8 @@ public class CPlayerSkillFireArrow : CPlayerSkill
     public override bool Shoot(Ray ray)
     {
         ShootNormalMissile(ray);
+        // Shot and done: the skill ends with its shot.
+        OnDestroy();
         return true;
     }
 

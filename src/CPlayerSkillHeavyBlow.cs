@@ -18,6 +18,8 @@ public class CPlayerSkillHeavyBlow : CPlayerSkill
     public override bool Shoot(Ray ray)
     {
         ShootNormalMissile(ray);
+        // Shot and done: the skill ends with its shot.
+        OnDestroy();
         return true;
     }
 

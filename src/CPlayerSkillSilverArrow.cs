@@ -17,6 +17,7 @@ public class CPlayerSkillSilverArrow : CPlayerSkill
 	public override bool Shoot(Ray ray)
 	{
 		ShootNormalMissile(ray);
+		OnDestroy();
 		return true;
 	}
 

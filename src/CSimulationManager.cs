@@ -373,7 +373,8 @@ public class CSimulationManager : CManager
 			user = key;
 			if (user == null)	continue;
 
-			CUnit unit = unitMgr.CreateUser( user, 0, user.eUserInfo.nCharacterNo );
+			// The hero's unit index is 1: the unit triggers (a dash's move) skip index 0.
+			CUnit unit = unitMgr.CreateUser( user, 1, user.eUserInfo.nCharacterNo );
 			stCharacterInfo info = charCtl.GetCharacterInfo( user.eUserInfo.nCharacterNo );
 
 			unit.PlayerUnit.ClearHitCount();

@@ -126,6 +126,9 @@ public class CUIManager : CManager
 		float fMaxHP = unit.UnitInfo.fMaxHP;
 		m_clUIInfo.EditUISpriteFillAmount( "hp_bar_fill", fMaxHP > 0f ? fHP / fMaxHP : 0f );
 		m_clUIInfo.EditUILabelText( "hp_bar_txt", ( (int)fHP ).ToString() + "/" + ( (int)fMaxHP ).ToString() );
+		// The potion button (shown while a potion is left) takes a press once the hero is hurt.
+		if( unit.UnitType == CUnit.e_UnitType.user )
+			m_clUIInfo.SetUIButtonEnabled( "btt_potion", fHP < fMaxHP, true );
 	}
 
 	public void UpdateBossHP( CUnit unit, float fDamage )

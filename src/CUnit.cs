@@ -1126,6 +1126,7 @@ public class CUnit
         // The cooldown is reset before the mage effects are created, so it restarts even for the
         // mage branch.
         PlayerUnit.elapsedRollCount = 0.0f;
+        PlayerUnit.m_bNoJumpDodgeFlag = false;
 
         if ( characterInfo.AttackType == stCardInfo.e_AttackType.mage )
         {

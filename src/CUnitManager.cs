@@ -350,6 +350,15 @@ public class CUnitManager : CManager
 
 		float fDamage = CalcDamage( attacker, target, fAdd, bCritical ? e_CriticalType.critical : e_CriticalType.none, fExtra, iMissileIndex, iSkillIndex, fRate );
 		target.UnitInfo.fHp -= fDamage;
+		if( target.PlayerUnit != null )
+			target.PlayerUnit.m_bNoDamageFlag = false;
+		// The hit goes to the attacking skill, for its on-hit effect.
+		CPlayerSkill skill = attacker.PlayerUnit != null && iSkillIndex != 0 ? attacker.PlayerUnit.GetHavePlayerSkill( iSkillIndex ) : null;
+		if( skill != null )
+		{
+			skill.m_cTargetUnit = target;
+			skill.HitAfterProcess( vecHitPos );
+		}
 
 		CUIManager uiMgr = (CUIManager)Manager( EManagerID.MI_UI_MANAGER );
 		if( uiMgr != null )

@@ -280,7 +280,7 @@ public class BattleTests
 				Assert.True(equip.m_fGauge_Current < equip.m_fGauge_Max);
 
 				CPlayer.Command(strPress);
-				Assert.Same(skill, hero.PlayerUnit.GetHavePlayerSkill(nSlot));
+				Assert.Contains(hero.PlayerUnit.GetHavePlayerSkill(nSlot), new CPlayerSkill[] { null, skill });
 				Assert.True(equip.m_fGauge_Current < equip.m_fGauge_Max);
 			}
 		}, "BattleSkill", nHero);
@@ -407,7 +407,7 @@ public class BattleTests
 			Assert.True(equip.m_fGauge_Current < equip.m_fGauge_Max);
 
 			CPlayer.Command("send EH_btn_OnPressSkill2 btt_skill_set2");
-			Assert.Same(skill, hero.PlayerUnit.GetHavePlayerSkill((byte)2));
+			Assert.Null(hero.PlayerUnit.GetHavePlayerSkill((byte)2));
 			Assert.Equal(CAnimatorController.e_State.Idle, hero.GetAnimState());
 		}, "BattleSkillButton");
 	}
@@ -480,5 +480,262 @@ public class BattleTests
 			Assert.True(hero.UnitInfo.fHp < fHp, "the swing did not hit the hero");
 			Assert.False(hero.die);
 		}, "BattleMonsterWeapon");
+	}
+
+	// The attack button until the unit dies: the hero dashes to it and swings (each press a little game time).
+	private static void AttackUntilDead(CUnit unit)
+	{
+		for (int i = 0; i < 300 && !unit.die; ++i)
+		{
+			CPlayer.Command("send EH_btn_OnPress_Attack0");
+			CPlayer.Command("wait 0.2");
+		}
+		Assert.True(unit.die, "the attacks did not kill it");
+	}
+
+	// Attacks kill the monsters in turn (tutorial pages read as they come) until the unit picked comes, which
+	// is returned, or the stage ends.
+	private static CUnit AttackMonstersUntil(Predicate<CUnit> found)
+	{
+		CUnit hero = UnitManager.GetUserUnit();
+		for (int t = 0; t < 60 && Engine.SceneName == CDefine.SCENENAME_GAMEPLAY; ++t)
+		{
+			foreach (CUnit unit in UnitManager.UnitList.ToArray())
+			{
+				if (found(unit))
+					return unit;
+				if (unit != hero && !unit.die && Engine.SceneName == CDefine.SCENENAME_GAMEPLAY)
+					AttackUntilDead(unit);
+			}
+			CharacterTests.ClearTutorial();
+			CPlayer.Command("wait 0.5");
+		}
+		return null;
+	}
+
+	// The move stick pushed toward a point, along x and then along z (a drag moves one axis at a time), let go
+	// after each push, until the hero is within that distance of it.
+	private static void WalkTo(CUnit hero, Func<Vector3> target, float fNear)
+	{
+		for (int i = 0; i < 60 && Vector3.Distance(hero.move.curPos, new Vector3(target().x, 0f, target().z)) > fNear; ++i)
+		{
+			Vector3 vDir = target() - hero.move.curPos;
+			CPlayer.Command(Math.Abs(vDir.x) > fNear / 2f ? "stick " + Math.Sign(vDir.x) + " 0" : "stick 0 " + Math.Sign(vDir.z));
+			CPlayer.Command("wait 0.1");
+			CPlayer.Command("stick 0 0");
+			CPlayer.Command("wait 0.2");
+		}
+	}
+
+	// Issue 18: after a skill (the sword hero's fire arrow, shot and done) the skill ends and leaves the hero's
+	// list, so the move stick moves the hero again: round one's goblins and then the wolf (it keeps 5 m away)
+	// are reached and killed by attacks alone, which wins the stage; the run is no longer one without skills.
+	[Fact]
+	public void AfterASkillTheStickMovesTheHeroToTheWolfWhomAttacksKill()
+	{
+		Run(strFolder =>
+		{
+			CUnit hero = UnitManager.GetUserUnit();
+			CUnit wolf = AttackMonstersUntil(unit => unit.cardInfo.Card_index == 1002);
+			Assert.NotNull(wolf);
+			CPlayerInfo.cEquipSkill equip = hero.PlayerUnit.GetEquipSkillInfo(0);
+			for (int i = 0; i < 20 && equip.m_fGauge_Current < equip.m_fGauge_Max; ++i)
+				CPlayer.Command("wait 0.5");
+			CPlayer.Command("send EH_btn_OnPressSkill0 btt_skill_set0");
+			Assert.IsType<CPlayerSkillFireArrow>(hero.PlayerUnit.GetHavePlayerSkill((byte)0));
+			CPlayer.Command("wait 1");
+			Assert.False(hero.PlayerUnit.ActivePlayerSkill());
+			Vector3 vStart = hero.move.curPos;
+			WalkTo(hero, () => wolf.move.curPos, 2f);
+			Assert.True(Vector3.Distance(vStart, hero.move.curPos) > 1f, "the stick did not move the hero");
+			Assert.InRange(Vector3.Distance(hero.move.curPos, wolf.move.curPos), 0f, 2f);
+			AttackUntilDead(wolf);
+			Assert.False(hero.PlayerUnit.m_bNoSkillFlag);
+			CPlayer.Command("wait 8");
+			Assert.Equal(CDefine.SCENENAME_RESULT, Engine.SceneName);
+		}, "BattleSkillMove");
+	}
+
+	// Issue 18: the roll button rolls the hero; a second press before the hero's dodge cool time (2 s) is
+	// refused, one after it rolls again. The attack button with a goblin farther than the hero's reach and
+	// within its search range dashes to it (DashStart).
+	[Fact]
+	public void RollIsRefusedWhileCoolingAndAttackDashesToAFarGoblin()
+	{
+		Run(strFolder =>
+		{
+			CUnit hero = UnitManager.GetUserUnit();
+			Assert.Equal(2f, hero.PlayerUnit.rollMaxCount);
+			CPlayer.Command("send EH_btn_OnPressAttack1 btt_attack1_set");
+			Assert.Equal(CAnimatorController.e_State.Roll, hero.GetAnimState());
+			CPlayer.Command("wait 1.2");
+			Assert.NotEqual(CAnimatorController.e_State.Roll, hero.GetAnimState());
+			CPlayer.Command("send EH_btn_OnPressAttack1 btt_attack1_set");
+			Assert.NotEqual(CAnimatorController.e_State.Roll, hero.GetAnimState());
+			CPlayer.Command("wait 1");
+			CPlayer.Command("send EH_btn_OnPressAttack1 btt_attack1_set");
+			Assert.Equal(CAnimatorController.e_State.Roll, hero.GetAnimState());
+			Assert.False(hero.PlayerUnit.m_bNoJumpDodgeFlag);
+
+			// The goblins come from 6 m away: the first press while they are still far dashes.
+			CPlayer.Command("wait 1.5");
+			CUnit goblin = UnitManager.SearchToNearestEnemy(hero, false, true);
+			Vector3 vStart = hero.move.curPos;
+			float fDistance = Vector3.Distance(vStart, goblin.move.curPos);
+			Assert.InRange(fDistance, 1.5f, hero.PlayerUnit.dashApplyMaxDistance);
+			CPlayer.Command("send EH_btn_OnPress_Attack0");
+			Assert.Equal(CAnimatorController.e_State.DashStart, hero.GetAnimState());
+			CPlayer.Command("wait 0.5");
+			Assert.InRange(Vector3.Distance(vStart, hero.move.curPos), fDistance - 1.5f, fDistance);
+		}, "BattleRoll");
+	}
+
+	// A new player (a fresh client on a new save folder) reads the lobby's first tutorial page, does the lobby
+	// steps (an option) and starts the first mission, whose stage opens with its move page. Run on its own thread.
+	private void RunNewPlayer(Action<string> test, string strTest, params string[] aLobby)
+	{
+		StringWriter log = new StringWriter();
+		TextWriter stdout = Console.Out;
+		string strFolder = Path.Combine(Path.GetTempPath(), strTest + "_" + Guid.NewGuid().ToString("N"));
+		Task run = Task.Run(() =>
+		{
+			Console.SetOut(log);
+			PlayerSteps.Restart(strFolder);
+			PlayerSteps.ToLobby();
+			CharacterTests.ClearTutorial();
+			foreach (string strCommand in aLobby)
+				CPlayer.Command(strCommand);
+			CPlayer.Command("click Btt_go_mission");
+			CPlayer.Command("click Btt_mission01");
+			CPlayer.Command("wait 6");
+			test(strFolder);
+		});
+		try
+		{
+			Assert.True(run.Wait(TimeSpan.FromMinutes(2)), "the stage did not finish in two minutes");
+		}
+		finally
+		{
+			Console.SetOut(stdout);
+			m_Output.WriteLine(log.ToString());
+			Directory.Delete(strFolder, true);
+		}
+	}
+
+	private static bool TutorialShown(string strPage)
+	{
+		GameObject page = PlayerSteps.Find(strPage + "(Clone)");
+		return page != null && page.activeInHierarchy;
+	}
+
+	// Issue 18: the stage's tutorial pages come in turn: the move page at the start (the stage paused until
+	// read), the evade page after the first roll, the skill page once a skill's gauge is full; each is saved.
+	[Fact]
+	public void StageTutorialShowsMoveThenEvadeThenSkill()
+	{
+		RunNewPlayer(strFolder =>
+		{
+			Assert.True(TutorialShown("tutorial_move"));
+			Assert.Equal(0f, Time.timeScale);
+			CharacterTests.ClearTutorial();
+			Assert.Equal(1f, Time.timeScale);
+			CPlayer.Command("wait 1");
+			Assert.False(TutorialShown("tutorial_evade"));
+			CPlayer.Command("send EH_btn_OnPressAttack1 btt_attack1_set");
+			CPlayer.Command("wait 0.5");
+			Assert.True(TutorialShown("tutorial_evade"));
+			Assert.False(TutorialShown("tutorial_skill"));
+			CharacterTests.ClearTutorial();
+			for (int i = 0; i < 40 && !TutorialShown("tutorial_skill"); ++i)
+				CPlayer.Command("wait 0.5");
+			Assert.True(TutorialShown("tutorial_skill"));
+			CharacterTests.ClearTutorial();
+			Assert.Equal(new int[] { 1, 2, 3, 4 }, CSingleton<CClient>.Instance.eUser.eUserInfo.listTutorial.ToArray());
+		}, "BattleTutorial");
+	}
+
+	// Issue 18: a new player clears stage 10110 by attacks alone, without a skill or a roll: the clear is saved
+	// as one without skills and one without dodging (the goblins' hits make it no clear without a hit).
+	[Fact]
+	public void ClearWithoutSkillsIsSavedAsSuch()
+	{
+		RunNewPlayer(strFolder =>
+		{
+			CharacterTests.ClearTutorial();
+			AttackMonstersUntil(unit => false);
+			Assert.Equal(CDefine.SCENENAME_RESULT, Engine.SceneName);
+			CPlayer.Command("wait 6");
+			XmlDocument save = new XmlDocument();
+			save.LoadXml(Encoding.Default.GetString(CEncryptor.DecryptFileToByte(Path.Combine(strFolder, "link0.lkt"), "SAVE_ENCRYPTION_KEY" + "link0.lkt")));
+			Assert.NotNull(save.SelectSingleNode("//noskill/noskill[@noskill='10110']"));
+			Assert.NotNull(save.SelectSingleNode("//nodotge/nodotge[@nodotge='10110']"));
+			Assert.Null(save.SelectSingleNode("//nohit/nohit[@nohit='10110']"));
+		}, "BattleNoSkill");
+	}
+
+	// Issue 18: the goblins' hits hurt the hero; a goblin killed by attacks leaves an HP drop (a fifth of the
+	// hero's max HP), which heals the hero who walks onto it; the potion button, shown for the hero's one
+	// potion, takes a press only once the hero is hurt: it heals (30 % of max HP, up to the max) and goes away.
+	[Fact]
+	public void HpDropAndPotionHealTheHero()
+	{
+		Run(strFolder =>
+		{
+			CUnitManager unitMgr = UnitManager;
+			CUnit hero = unitMgr.GetUserUnit();
+			float fMaxHp = hero.UnitInfo.fMaxHP;
+			Assert.True(PlayerSteps.Find("btt_potion").activeInHierarchy);
+			Assert.False(PlayerSteps.Find("btt_potion").GetComponent<UIButton>().isEnabled);
+			for (int i = 0; i < 60 && hero.UnitInfo.fHp > fMaxHp - 300f; ++i)
+				CPlayer.Command("wait 0.5");
+			CUnit goblin = unitMgr.SearchToNearestEnemy(hero, false, true);
+			AttackUntilDead(goblin);
+			CPlayer.Command("wait 1");
+			CItem drop = null;
+			foreach (GameObject go in Engine.Objects())
+			{
+				CItem item = go.activeInHierarchy ? go.GetComponent<CItem>() : null;
+				if (item != null && item.m_bVisible && item.type == CItem.e_ItemType.recoverHp)
+					drop = item;
+			}
+			Assert.NotNull(drop);
+			float fHp = hero.UnitInfo.fHp;
+			WalkTo(hero, () => drop.transform.position, 0.5f);
+			CPlayer.Command("wait 1.2");
+			// A fifth of 1100 a drop (the swings may have felled and dropped more), less the goblins' hits meanwhile.
+			Assert.True(hero.UnitInfo.fHp > fHp + 150f, "the HP drop did not heal");
+
+			for (int i = 0; i < 60 && hero.UnitInfo.fHp > fMaxHp - 100f; ++i)
+				CPlayer.Command("wait 0.5");
+			fHp = hero.UnitInfo.fHp;
+			CPlayer.Command("click btt_potion");
+			CPlayer.Command("wait 1.2");
+			Assert.True(hero.UnitInfo.fHp > fHp + 20f, "the potion did not heal");
+			Assert.False(PlayerSteps.Find("btt_potion").activeInHierarchy);
+		}, "BattleHeal");
+	}
+
+	// Issue 18: a Straight Punch hit hands the hit to the skill, whose on-hit effect asks the phone to vibrate
+	// (the vibration option on); the Android bridge records the request.
+	[Fact]
+	public void StraightPunchHitAsksThePhoneToVibrate()
+	{
+		RunNewPlayer(strFolder =>
+		{
+			CharacterTests.ClearTutorial();
+			CUnit hero = UnitManager.GetUserUnit();
+			CPlayerInfo.cEquipSkill equip = hero.PlayerUnit.GetEquipSkillInfo(2);
+			for (int i = 0; i < 40 && equip.m_fGauge_Current < equip.m_fGauge_Max; ++i)
+			{
+				CPlayer.Command("wait 0.5");
+				CharacterTests.ClearTutorial();
+			}
+			int nVibrate = AndroidJavaObject.m_listCall.FindAll(call => call.m_strMethod == "requestVibrate").Count;
+			float fHp = MonstersHp(hero);
+			CPlayer.Command("send EH_btn_OnPressSkill2 btt_skill_set2");
+			CPlayer.Command("wait 1.5");
+			Assert.True(MonstersHp(hero) < fHp, "the punch hit nothing");
+			Assert.Equal(nVibrate + 1, AndroidJavaObject.m_listCall.FindAll(call => call.m_strMethod == "requestVibrate").Count);
+		}, "BattleVibrate", "click Btt_option", "click Vibration_Checkbox01", "click Btt_close");
 	}
 }
