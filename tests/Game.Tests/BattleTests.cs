@@ -738,4 +738,42 @@ public class BattleTests
 			Assert.Equal(nVibrate + 1, AndroidJavaObject.m_listCall.FindAll(call => call.m_strMethod == "requestVibrate").Count);
 		}, "BattleVibrate", "click Btt_option", "click Vibration_Checkbox01", "click Btt_close");
 	}
+
+	// Issue 18: the skills of the heroes the character screen gives (Lancer 3, Hero4 4, Fighter 5), picked there
+	// with its next and select buttons: each slot's button, once its gauge is full, builds its class, which plays
+	// its motions under the engine stand-in's animator, ends and leaves the hero's list.
+	[Theory]
+	[InlineData(3, new Type[] { typeof(CPlayerSkillIceArrow), typeof(CPlayerSkillFireBall), typeof(CPlayerSkillIceRaiser) })]
+	[InlineData(4, new Type[] { typeof(CPlayerSkillMeteo), typeof(CPlayerSkillForceField), typeof(CPlayerSkillDashAttack) })]
+	[InlineData(5, new Type[] { typeof(CPlayerSkillBackStepCounter), typeof(CPlayerSkillPunchRush), typeof(CPlayerSkillLuci3) })]
+	public void PickedHeroesSkillsRunToTheirEnd(int nHero, Type[] aClasses)
+	{
+		string[] aPick = new string[nHero + 3];
+		aPick[0] = "scene Character";
+		aPick[1] = "wait 3";
+		for (int i = 0; i < nHero; ++i)
+			aPick[2 + i] = "send EH_btn_Next Btt_next";
+		aPick[nHero + 2] = "send EH_btn_Select Btt_select";
+		RunNewPlayer(strFolder =>
+		{
+			CharacterTests.ClearTutorial();
+			CUnit hero = UnitManager.GetUserUnit();
+			Assert.Equal(nHero, hero.characterInfo.Index);
+			for (byte nSlot = 0; nSlot < aClasses.Length; ++nSlot)
+			{
+				CPlayerInfo.cEquipSkill equip = hero.PlayerUnit.GetEquipSkillInfo(nSlot);
+				for (int i = 0; i < 40 && (equip.m_fGauge_Current < equip.m_fGauge_Max || hero.GetAnimState() != CAnimatorController.e_State.Idle); ++i)
+				{
+					CPlayer.Command("wait 0.5");
+					CharacterTests.ClearTutorial();
+				}
+				CPlayer.Command("send EH_btn_OnPressSkill" + nSlot + " btt_skill_set" + nSlot);
+				Assert.IsType(aClasses[nSlot], hero.PlayerUnit.GetHavePlayerSkill(nSlot));
+				for (int i = 0; i < 30 && hero.PlayerUnit.GetHavePlayerSkill(nSlot) != null; ++i)
+					CPlayer.Command("wait 0.2");
+				Assert.Null(hero.PlayerUnit.GetHavePlayerSkill(nSlot));
+				Assert.True(equip.m_fGauge_Current < equip.m_fGauge_Max);
+			}
+		}, "BattleHeroSkills", aPick);
+	}
 }

@@ -3,7 +3,8 @@
 // plain shape the code expects: its states are named and tagged "<value>.<name>" (the strings the code hashes
 // through StringToHash), an integer parameter set to a new value moves to the state of that value, the state of
 // value 0 is the entry state, and a state whose clip (1 s) ends while the parameter no longer holds its value
-// goes back to the entry state. Play(hash) makes that state current.
+// goes back to the entry state. Play(hash) makes that state current. The transition into a state a parameter
+// moved to lasts its first 0.1 s: meanwhile it is also the next state (GetNextAnimatorStateInfo).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -21,6 +22,8 @@ namespace UnityEngine
 		private int m_iStateValue = -1;
 		private float m_fStateTime;
 		private float m_fStateLength = 1f;
+		private const float TRANSITION_TIME = 0.1f;
+		private bool m_bTransition;
 		private float m_fLookAtWeight;
 		private Vector3 m_vLookAtPosition;
 
@@ -67,6 +70,7 @@ namespace UnityEngine
 			if (value != iOld && value != 0 && s_dicStateHash.ContainsKey(value))
 			{
 				EnterState(value);
+				m_bTransition = true;
 			}
 		}
 
@@ -107,6 +111,7 @@ namespace UnityEngine
 			}
 			m_iNameHash = stateNameHash;
 			m_iTagHash = m_iStateValue < 0 ? 0 : stateNameHash;
+			m_bTransition = false;
 			m_fStateTime = float.IsInfinity(normalizedTime) ? 0f : normalizedTime * m_fStateLength;
 		}
 
@@ -116,9 +121,11 @@ namespace UnityEngine
 			return new AnimatorStateInfo(m_iNameHash, m_iTagHash, m_fStateTime / m_fStateLength, m_fStateLength);
 		}
 
-		// No transition is ever under way headless, so the next state is empty, as in Unity between transitions.
+		// The state being moved to while its transition lasts, else empty, as in Unity between transitions.
 		public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex)
 		{
+			if (m_bTransition && m_fStateTime < TRANSITION_TIME)
+				return new AnimatorStateInfo(m_iNameHash, m_iTagHash, m_fStateTime / m_fStateLength, m_fStateLength);
 			return new AnimatorStateInfo();
 		}
 
@@ -127,6 +134,7 @@ namespace UnityEngine
 			m_iStateValue = iValue;
 			m_iNameHash = m_iTagHash = s_dicStateHash[iValue];
 			m_fStateTime = 0f;
+			m_bTransition = false;
 		}
 
 		// The controller starts in its entry state once its states are known.
