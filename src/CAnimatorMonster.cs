@@ -23,6 +23,9 @@ public class CAnimatorMonster : CAnimatorController
 		// Once an attack motion has started its state value is let go (as the hero's animator does),
 		// so the motion plays once and the controller goes back to its entry state.
 		e_State eState = GetAnimState();
+		// The ready motion (a rush's Attack2) played to its end goes on to the battle idle.
+		if( eState == e_State.Attack2 && 0.95f <= m_Animator.GetCurrentAnimatorStateInfo( 0 ).normalizedTime )
+			SetAnimState( (int)e_State.mon_attackready, true );
 		if( m_iCurrentPlayingMotion == (int)eState )
 			return;
 		m_iCurrentPlayingMotion = (int)eState;

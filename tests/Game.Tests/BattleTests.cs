@@ -776,4 +776,37 @@ public class BattleTests
 			}
 		}, "BattleHeroSkills", aPick);
 	}
+
+	// Issue 18: the boss stage's rush (map 10111's skill action on the boss, 8 s into round two): the boss plays
+	// its ready motion, which goes on to its battle idle, runs at the hero, strikes and ends the skill. A new
+	// player clears 10110 and the boss stage's orcs by attacks to get there.
+	[Fact]
+	public void BossRushRunsToItsEnd()
+	{
+		RunNewPlayer(strFolder =>
+		{
+			CharacterTests.ClearTutorial();
+			AttackMonstersUntil(unit => false);
+			CPlayer.Command("wait 6");
+			CPlayer.Command("click Btt_reward_back_home");
+			CPlayer.Command("wait 2");
+			CPlayer.Command("click Btt_go_mission");
+			CPlayer.Command("click Btt_mission11");
+			CPlayer.Command("wait 6");
+			Assert.Equal(10111, CSingleton<CClient>.Instance.m_Game.NowMapCode);
+			CUnit boss = AttackMonstersUntil(unit => unit.cardInfo.Card_index == 2001);
+			Assert.NotNull(boss);
+			bool bReady = false;
+			CMonsterSkill rush = null;
+			for (int i = 0; i < 450 && (rush == null || !rush.IsDestroyed); ++i)
+			{
+				CPlayer.Command("wait 0.03");
+				rush = boss.MonsterUnit.skillList.Find(skill => skill is CMonsterSkillRush);
+				bReady |= boss.GetAnimState() == CAnimatorController.e_State.mon_attackready;
+			}
+			Assert.True(bReady, "the rush's ready motion did not end in the battle idle");
+			Assert.NotNull(rush);
+			Assert.True(rush.IsDestroyed, "the rush did not end");
+		}, "BattleRush");
+	}
 }
