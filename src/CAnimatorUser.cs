@@ -1041,6 +1041,7 @@ public class CAnimatorUser : CAnimatorController
 
 		RecoverHP();
 		RecoverSkillGage();
+		m_Unit.PlayerUnit.elapsedRollCount = Mathf.Min(m_Unit.PlayerUnit.elapsedRollCount + Time.deltaTime, m_Unit.PlayerUnit.rollMaxCount);
 	}
 
 	/// <summary>
