@@ -300,6 +300,13 @@ public class CChildSelectMissionUI : CChildUI
         m_Parent.SetUIData("Btt_hell", (ushort)3);
         m_Parent.SetUIButtonEnabled("Btt_hell", Control.CheckStageClear(20117), true);
 
+        // The area buttons, one for each area of the map table.
+        foreach (ushort usArea in Control.MapList)
+        {
+            m_Parent.EditButtonLinkScript(m_Parent.SbString("Btt_stage", usArea), this);
+            m_Parent.EditButtonLinkFunction(m_Parent.SbString("Btt_stage", usArea), "EH_btn_SetMapArea");
+        }
+
         ushort usTemp = (ushort)((int)CSingleton<CGlobalUI>.Instance.m_EMapLevel + 1);
 
         CheckHiddenStage(usTemp);
@@ -348,6 +355,7 @@ public class CChildSelectMissionUI : CChildUI
                 if (Control.MapInfo[key].nNeedIndex > 0 && Control.MapInfo[key].nWorldIndex == i
                                         && !Control.MapClearInfo.ContainsKey(key) && Control.MapClearInfo.ContainsKey(Control.MapInfo[key].nNeedIndex))
                 {
+                    m_Parent.ActiveUI(m_Parent.SbString("Btt_mission", Control.MapInfo[key].nStageIndex, i), true);
                     m_Parent.ActiveUI(m_Parent.SbString("eff_mission", Control.MapInfo[key].nStageIndex, i), true, true);
 
                     m_Parent.AddFadeUI(m_Parent.SbString("mission_bg", Control.MapInfo[key].nStageIndex, i), 0.5f, 1f, true);

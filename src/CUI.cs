@@ -1007,8 +1007,8 @@ public partial class CUI : MonoBehaviour
         return selectedJoystick;
     }
 
-    // isChildren also switches every object below; a delay queues the change (with its children) for UpdateUI.
-    public void ActiveUI(string name, bool isActive, bool isChildren = true, float delay = 0f)
+    // isChildren also switches every object below (callers ask for it); a delay queues the change (with its children) for UpdateUI.
+    public void ActiveUI(string name, bool isActive, bool isChildren = false, float delay = 0f)
     {
         if (delay > 0f)
         {

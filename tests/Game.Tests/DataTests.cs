@@ -57,7 +57,7 @@ public class DataTests
 	}
 
 	[Fact]
-	public void MapTableGivesTwoStagesOfTheFirstArea()
+	public void MapTableGivesTheStagesOfBothAreas()
 	{
 		Engine.Reset();
 		CMapControl cMap = new CMapControl(CControl.EControlID.CI_MAP_CONTROL, 0f);
@@ -74,6 +74,10 @@ public class DataTests
 		Assert.Equal(10110, cSecond.nNeedIndex);
 		Assert.True(cMap.IsZoneLastStage(10111));
 		Assert.False(cMap.IsZoneLastStage(10110));
-		Assert.Single(cMap.MapList);
+		// The lobby's members' stage, the normal end (its own scene) and the hard end, the second area.
+		Assert.Equal(2, cMap.GetMapInfo(100).nStageIndex);
+		Assert.Equal("GamePlay02", cMap.GetMapInfo(10117).SceneName);
+		Assert.Equal(CGlobalUI.E_DIFFICULT.hard, cMap.GetMapInfo(20117).m_Difficulty);
+		Assert.Equal(new ushort[] { 1, 2 }, cMap.MapList.ToArray());
 	}
 }
