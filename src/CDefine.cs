@@ -43,6 +43,13 @@ public class CDefine
     public static string SCENENAME_RESULT = "result";
     public static string SCENENAME_SELECTCHAR = "Character";
     public static string SCENENAME_CUTSCENE = "Ending";
+    // The scene left for the ending (CGlobalUI.m_LoadLevel while it loads), and where the ending goes when it ends
+    // (CEndingUI sets it from the first: back there, else Title).
+    public static string EEndingScenePrev
+    {
+        get { return CSingleton<CGlobalUI>.Instance.m_LoadLevel; }
+    }
+    public static string NextScene = SCENENAME_TITLE;
 
     public static string Mainloading = string.Empty;
     public static string Subloading = string.Empty;
@@ -513,8 +520,11 @@ public class CDefine
     // Nickname popup: the name being confirmed, and the handler its OK button calls (empty: NicknameChangeResult).
     public static string mNickname = string.Empty;
     public static string mProcFunction = string.Empty;
-    // The stage scene the Loading screen loads.
-    public static string m_szLevelName = SCENENAME_GAMEPLAY;
+    // The stage scene the Loading screen loads: the current map's (its row's Scene), GamePlay before any map is chosen.
+    public static string m_szLevelName
+    {
+        get { return ((CMapControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_START_INIT)).GetMapInfo(CSingleton<CGlobalUI>.Instance.m_nCurrentPlayerGameMapID).SceneName ?? SCENENAME_GAMEPLAY; }
+    }
 
     // The folder of the battle tables (missile_k.xml), with its trailing slash.
     public static string GetPath_D3DData()

@@ -6,6 +6,13 @@ public class CEndingUI : CUI {
     private float m_fFinalTextPositionY;
     private bool m_bLastMoveUp;
 
+    // The scene before the ending sets where it goes (CDefine.NextScene): back there, or Title after a stage's
+    // result (which skips the lobby) or with none.
+    private string m_eNextScene
+    {
+        set { CDefine.NextScene = (value == string.Empty || value == CDefine.SCENENAME_RESULT) ? CDefine.SCENENAME_TITLE : value; }
+    }
+
     #endregion
 
     #region destructor
@@ -19,6 +26,9 @@ public class CEndingUI : CUI {
     #region awake & start
 
     void Awake() {
+        // The next scene is set before the client and UI are initialized.
+        m_eNextScene = CDefine.EEndingScenePrev;
+
         CSingleton<CClient>.Instance.Init();
 
         InitUI();
@@ -67,7 +77,7 @@ public class CEndingUI : CUI {
                 // timeScale is reset before the 5-second wait so that any 4x speed-up does not
                 // shorten it.
                 Time.timeScale = 1.0f;
-                StartCoroutine(LoadScene(CDefine.SCENENAME_TITLE, 5.0f));
+                StartCoroutine(LoadScene(CDefine.NextScene, 5.0f));
             }
         }
 

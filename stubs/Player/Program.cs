@@ -55,7 +55,7 @@ public static class CPlayer
 		switch (aWords[0])
 		{
 			case "scene":
-				Engine.LoadScene(strArg);
+				LoadScene(strArg);
 				return;
 			case "wait":
 				Engine.Run(float.Parse(strArg, CultureInfo.InvariantCulture));
@@ -83,6 +83,21 @@ public static class CPlayer
 				return;
 		}
 		Engine.Frame();
+	}
+
+	// A scene typed while a screen is up loads as the screen's own LoadScene does (the client goes on); with none, at once.
+	private static void LoadScene(string strScene)
+	{
+		if (!(CSceneTable.m_Screen is CUI ui))
+		{
+			Engine.LoadScene(strScene);
+			return;
+		}
+		ui.StartCoroutine(ui.LoadScene(strScene, 0f));
+		for (int i = 0; i < 3 && Engine.SceneName != strScene; ++i)
+			Engine.Frame();
+		if (Engine.SceneName != strScene)
+			Console.WriteLine("Player: the screen " + Engine.SceneName + " did not load " + strScene);
 	}
 
 	// The newest active object of that name (a popup opened last is on top).
