@@ -156,9 +156,9 @@ public class CDefine
 
     /// <summary>
     /// The result is capped at 1 but not floored at 0, so a negative input gives a negative ratio.
-    /// A zero total gives 0 instead of dividing.
+    /// A zero total gives 0 instead of dividing. The total comes first, as every caller gives it: part / total.
     /// </summary>
-    public static float CalPercent(float _fNum, float _TotalNum)
+    public static float CalPercent(float _TotalNum, float _fNum)
     {
         if (_TotalNum == 0.0f)
             return 0;
@@ -520,10 +520,10 @@ public class CDefine
     // Nickname popup: the name being confirmed, and the handler its OK button calls (empty: NicknameChangeResult).
     public static string mNickname = string.Empty;
     public static string mProcFunction = string.Empty;
-    // The stage scene the Loading screen loads: the current map's (its row's Scene), GamePlay before any map is chosen.
+    // The stage scene the Loading screen loads: the current map's (its row's Scene); the lobby while no map is chosen.
     public static string m_szLevelName
     {
-        get { return ((CMapControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_START_INIT)).GetMapInfo(CSingleton<CGlobalUI>.Instance.m_nCurrentPlayerGameMapID).SceneName ?? SCENENAME_GAMEPLAY; }
+        get { return ((CMapControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_START_INIT)).GetMapInfo(CSingleton<CGlobalUI>.Instance.m_nCurrentPlayerGameMapID).SceneName ?? SCENENAME_MAIN; }
     }
 
     // The folder of the battle tables (missile_k.xml), with its trailing slash.
