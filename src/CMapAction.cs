@@ -872,8 +872,8 @@ public class CMapActPVPResult : CMapAction
 		}
 		else
 		{
-			float my_hpPercent = CDefine.CalPercent(cUnit_My.UnitInfo.fHp, cUnit_My.UnitInfo.fMaxHP);
-			float other_hpPercent = CDefine.CalPercent(cUnit_Other.UnitInfo.fHp, cUnit_Other.UnitInfo.fMaxHP);
+			float my_hpPercent = CDefine.CalPercent(cUnit_My.UnitInfo.fMaxHP, cUnit_My.UnitInfo.fHp);
+			float other_hpPercent = CDefine.CalPercent(cUnit_Other.UnitInfo.fMaxHP, cUnit_Other.UnitInfo.fHp);
 
 			if(my_hpPercent > other_hpPercent)
 				CSingleton<CClient>.Instance.m_Game.m_bIsSuccessStage = true;
