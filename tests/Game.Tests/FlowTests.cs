@@ -226,6 +226,101 @@ public class FlowTests
 		}, "FlowEnding");
 	}
 
+	// The ending by play: a new player's first three stages, then 10117's first clear rolls the normal ending, which
+	// goes on to Title (the scene before it is the result, which skips the lobby); the title offers hard, whose 20117,
+	// won by play, rolls the hard ending and opens hell.
+	[Fact]
+	public void FirstClearsOfTheLastStagesRollTheEndingAndOpenHardAndHell()
+	{
+		Run(() =>
+		{
+			PlayerSteps.ToLobby();
+			PlayerSteps.ClearFirstStages();
+			PlayerSteps.WinFromSelectMission("Btt_mission31");
+			WaitEndingToTitle(10000136);
+			// The title asks the nickname that the helpers' way into the lobby skipped.
+			CPlayer.Command("wait 2");
+			CPlayer.Command("type UILabelNick Hunter");
+			CPlayer.Command("click Btt_nickname_ok");
+			CPlayer.Command("click Btt_popup_set_ok_no_ok");
+			CPlayer.Command("wait 1");
+			TitleToLobby("Btt_hard");
+			PlayerSteps.WinFromSelectMission("Btt_mission12");
+			WaitEndingToTitle(10000137);
+			CPlayer.Command("wait 2");
+			TitleToLobby("Btt_hell");
+			Assert.Equal(CGlobalUI.E_DIFFICULT.hell, CSingleton<CGlobalUI>.Instance.m_EMapLevel);
+			CPlayer.Command("click Btt_go_mission");
+			Assert.True(GameObject.Find("Btt_hell").GetComponent<UIButton>().isEnabled);
+			Assert.NotNull(GameObject.Find("Btt_mission03"));
+		}, "FlowEndingByPlay");
+	}
+
+	// A difficulty's button on the title, into the lobby (after the difficulty's opening roll).
+	private static void TitleToLobby(string strButton)
+	{
+		CPlayer.Command("click " + strButton);
+		for (int i = 0; i < 60 && Engine.SceneName != CDefine.SCENENAME_MAIN; ++i)
+			CPlayer.Command("wait 0.5");
+		Assert.Equal(CDefine.SCENENAME_MAIN, Engine.SceneName);
+	}
+
+	// The ending of the difficulty played rolls, then the title loads.
+	private static void WaitEndingToTitle(int nText)
+	{
+		for (int i = 0; i < 40 && Engine.SceneName != CDefine.SCENENAME_CUTSCENE; ++i)
+			CPlayer.Command("wait 0.5");
+		Assert.Equal(CDefine.SCENENAME_CUTSCENE, Engine.SceneName);
+		Assert.Equal(PlayerSteps.Text(nText), ((CEndingUI)CSceneTable.m_Screen).GetUILabelText("txt_ending"));
+		for (int i = 0; i < 200 && Engine.SceneName == CDefine.SCENENAME_CUTSCENE; ++i)
+			CPlayer.Command("wait 0.5");
+		Assert.Equal(CDefine.SCENENAME_TITLE, Engine.SceneName);
+	}
+
+	// The ending typed in the lobby (the Player loads it as the lobby's own LoadScene would, the client going on)
+	// goes back to the scene before it, the lobby.
+	[Fact]
+	public void EndingFromTheLobbyGoesBackToTheLobby()
+	{
+		Run(() =>
+		{
+			PlayerSteps.ToLobby();
+			CPlayer.Command("scene Ending");
+			Assert.Equal(CDefine.SCENENAME_CUTSCENE, Engine.SceneName);
+			for (int i = 0; i < 200 && Engine.SceneName == CDefine.SCENENAME_CUTSCENE; ++i)
+				CPlayer.Command("wait 0.5");
+			Assert.Equal(CDefine.SCENENAME_MAIN, Engine.SceneName);
+			Assert.True(CSingleton<CClient>.Instance.IsControlLoadComplete());
+		}, "FlowEndingBack");
+	}
+
+	// Loading (J7): after the first three stages won by play, 10117's button loads the Loading screen with a tip, then
+	// that map's own scene (its row's Scene), where 10117 plays.
+	[Fact]
+	public void LoadingShowsATipThenLoadsTheMapsScene()
+	{
+		Run(() =>
+		{
+			PlayerSteps.ToLobby();
+			PlayerSteps.ClearFirstStages();
+			CPlayer.Command("click Btt_go_mission");
+			CPlayer.Command("click Btt_mission31");
+			Assert.Equal(CDefine.SCENENAME_LOADING, Engine.SceneName);
+			string strHint = null;
+			for (int i = 0; i < 60 && Engine.SceneName == CDefine.SCENENAME_LOADING; ++i)
+			{
+				strHint = ((CUI)CSceneTable.m_Screen).GetUILabelText("Loading_set_txt_hint");
+				CPlayer.Command("wait 0.03");
+			}
+			Assert.StartsWith("[Tip] ", strHint);
+			Assert.True(strHint.Length > "[Tip] ".Length);
+			Assert.Equal("GamePlay02", Engine.SceneName);
+			CPlayer.Command("wait 5");
+			CMapManager mapMgr = (CMapManager)CSingletonMono<CGamePlay>.Instance.Manager(CManager.EManagerID.MI_MAP_MANAGER);
+			Assert.Equal(10117, mapMgr.m_stPlayingMapInfo.nIndex);
+		}, "FlowLoading");
+	}
+
 	// The continue popup's OK (the stage's one continue; its price, CUserInfo.nContinuePrice, is 0
 	// as nothing sets it): the hero stands up again at full HP and the stage plays on; a second
 	// death has no continue left and its OK gives up to the result.

@@ -194,17 +194,33 @@ public class LobbyTests
 		Assert.StartsWith(Text((int)E_LANG.ID_UITEXT_EH_BTT_SHARE_35361), (string)call.m_arrArg[2]);
 	}
 
+	// Select mission on a fresh save: no stage has its clear mark and an area button takes its area; once the first
+	// stage is won by play, its mark shows and no other.
+	[Fact]
+	public void SelectMissionMarksOnlyClearedStagesAndTakesAnArea()
+	{
+		EnterLobby();
+		ReadTutorialPage();
+		Play("click Btt_go_mission");
+		foreach (string strMark in new[] { "txt_clear01", "txt_clear11", "txt_clear21", "txt_clear31" })
+			Assert.False(Find(strMark).activeInHierarchy, strMark);
+		Play("click Btt_stage2");
+		Assert.Equal(2, CSingleton<CGlobalUI>.Instance.m_eNowArea);
+		Play("click Btt_map_select_close");
+		WinFromSelectMission("Btt_mission01");
+		HomeFromResult();
+		Play("click Btt_go_mission");
+		Assert.True(Find("txt_clear01").activeInHierarchy);
+		Assert.False(Find("txt_clear11").activeInHierarchy);
+	}
+
 	[Fact]
 	public void AMemberCarriesTheTimedGoldAndATapOnItGivesItAndRestartsTheTime()
 	{
-		// The save of a hunter who has cleared stage 100 (the lobby's members come with it) and took the timed gold
-		// four hours ago (it comes every three): written by the game, then read by a fresh client.
+		// A new hunter clears stage 100 by play (the lobby's members come with it); the timed gold taken four hours
+		// ago (it comes every three): written by the game, then read by a fresh client.
 		EnterLobby();
-		stClearMapInfo clear = new stClearMapInfo();
-		clear.MapIndex = 100;
-		clear.IsClear = true;
-		clear.clearPlay = 1;
-		((CMapControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_START_INIT)).SetClearMap(clear);
+		ClearFirstStages();
 		User.eReceivedGoldTime = DateTime.Now.AddHours(-4);
 		CSingleton<CFileControl>.Instance.SaveFile(false, false);
 		EnterLobby(true);
