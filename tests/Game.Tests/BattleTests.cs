@@ -96,6 +96,8 @@ public class BattleTests
 	private static string EnterStage(string strTest, int nHero = 0)
 	{
 		string strFolder = Path.Combine(Path.GetTempPath(), strTest + "_" + Guid.NewGuid().ToString("N"));
+		// A new user: no client of an earlier test (its clears and experience).
+		PlayerSteps.NewClient();
 		CPlayer.Start(strFolder);
 		PlayerSteps.ToLobby();
 		// A player who has read the stage's tutorial pages (they pause the stage until read).

@@ -26,7 +26,7 @@ public class LobbyTests
 		else
 		{
 			m_strDataPath = Path.Combine(Path.GetTempPath(), "LobbyTests-" + Guid.NewGuid().ToString("N"));
-			CPlayer.Start(m_strDataPath);
+			PlayerSteps.Restart(m_strDataPath);
 		}
 		Play("scene Title");
 		for (int i = 0; i < 20 && !CSingleton<CClient>.Instance.IsControlLoadComplete(); ++i)
