@@ -113,10 +113,11 @@ public partial class CMainUI : CUI
 
         InitUI();
         Init3DUI();
-        // The lobby shows the comments, the tutorial steps and the notices.
+        // The lobby shows the comments, the tutorial steps, the notices and the system messages.
         CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_EVENT_CONTROL).pParent = this;
         CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_TUTORIAL_CONTROL).pParent = this;
         CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_NOTICE_CONTROL).pParent = this;
+        CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SYSTEM_MESSAGE_CONTROL).pParent = this;
 
         // The callbacks are assigned in Awake, so each new lobby instance replaces those of the
         // previous one.
@@ -838,7 +839,7 @@ public partial class CMainUI : CUI
         EditUILabelText("Lv_count", unit_control.ExpToLevel(CSingleton<CClient>.Instance.eUser.eUserInfo.mainHero.exp).ToString());
         var exp_value = unit_control.LevelToGainExp(CSingleton<CClient>.Instance.eUser.eUserInfo.mainHero.exp);
         var exp_max = unit_control.LevelNeedExp(unit_control.ExpToLevel(CSingleton<CClient>.Instance.eUser.eUserInfo.mainHero.exp));
-        var exp_percent = CDefine.CalPercent(exp_value, exp_max);
+        var exp_percent = CDefine.CalPercent(exp_max, exp_value);
 
         EditUILabelText("exp_count", CDefine.FloorPoint((exp_percent * 100), 1.0f) + "%");
         EditUISliderValue("exp_Prog", exp_percent);

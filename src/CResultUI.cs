@@ -862,6 +862,11 @@ public class CResultUI : CUI
                     EditUILabelText("txt_get_relic03", desc);
                 }
             }
+            // No relic for this grade: no popup to wait for, the buttons come as after one.
+            else if (!m_upCharacter)
+            {
+                m_buttonInput = true;
+            }
         }
 
         if (m_upGetItemWeightImg || m_upTryPopup)
