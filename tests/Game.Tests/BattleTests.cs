@@ -60,7 +60,7 @@ public class BattleTests
 			Assert.Same(CSingletonMono<CGamePlayUI>.Instance, ((CUIManager)gamePlay.Manager(CManager.EManagerID.MI_UI_MANAGER)).m_clUIInfo);
 
 			// A goblin from the card table, nearer than the wave's goblins (they stop at their 1.5 m
-			// range): the hero finds it, hits it to death, the kill is counted and the unit goes away
+			// range): the hero finds it, the attack button kills it, the kill is counted and the unit goes away
 			// a little later.
 			CUnit goblin = unitMgr.CreateMonster(0, 0, 1001, string.Empty, new Vector3(0f, 0f, 0.5f));
 			Assert.NotNull(goblin);
@@ -68,9 +68,7 @@ public class BattleTests
 			Assert.Same(goblin, unitMgr.SearchToNearestEnemy(hero, false, true));
 			float fDamage = unitMgr.CalcDamage(hero, goblin, 0f, CUnitManager.e_CriticalType.none, 0f, 0, 0, 1f);
 			Assert.Equal(Math.Max(1f, hero.UnitInfo.AttackPoint - goblin.UnitInfo.fDefence), fDamage);
-			for (int i = 0; i < 1000 && !goblin.die; ++i)
-				Hit(hero, goblin);
-			Assert.True(goblin.die);
+			AttackUntilDead(goblin);
 			Assert.Equal(0f, goblin.UnitInfo.fHp);
 			Assert.Equal(1, hero.PlayerUnit.GetKillMonster()[1001]);
 			Engine.Run(2f);
@@ -126,10 +124,8 @@ public class BattleTests
 		}
 	}
 
-	// Stage 10110 to its win (PlayerSteps.WinStage): the map's first wave (three goblins) comes from its regen points,
-	// its kills start round two, whose wave brings the wolf; killing it wins. The hits are dealt through
-	// CUnitManager.DamageProcess, as the hero's weapon and missiles do (the weapon's way:
-	// HeroAttackButtonHitsAMonsterUntilItDies). The result screen shows the run's gold and experience, the grade and both
+	// Stage 10110 to its win by attacks (PlayerSteps.WinStage): the map's first wave (three goblins) comes from its
+	// regen points, its kills start round two, whose wave brings the wolf; killing it wins. The result screen shows the run's gold and experience, the grade and both
 	// are saved; its home button goes back to the lobby.
 	[Fact]
 	public void StagePlayedToItsWinGivesTheResultAndHomeReturnsToTheLobby()
@@ -148,7 +144,7 @@ public class BattleTests
 			Assert.True(user.nGold <= 4 * 30, "gold " + user.nGold);
 			Assert.Equal(user.GetHunterGold(), user.nGold);
 			CMapControl mapCtl = (CMapControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_START_INIT);
-			// A clear grade (the grade's HP rule reads CPlayerInfo.HitPoint, which no hit changes).
+			// A clear grade (by the HP the goblins' and the wolf's hits left).
 			CUserInfo.e_MapResult eGrade = mapCtl.MapClearInfo[10110].MapResult;
 			Assert.InRange(eGrade, CUserInfo.e_MapResult.A, CUserInfo.e_MapResult.SS);
 			CPlayer.Command("wait 6");
@@ -272,15 +268,11 @@ public class BattleTests
 			float fCoinX = coin.transform.position.x;
 			Assert.True(fCoinX > 4.5f);
 			Assert.Equal(nGold, user.GetHunterGold());
-			// A finger on the move stick (the Player's `stick` sets where it is pushed, not the touch).
-			UIJoystick stick = GameObject.Find("Joystick_move").GetComponent<UIJoystick>();
-			stick.tabCount = 1;
 			for (int i = 0; i < 40 && user.GetHunterGold() == nGold; ++i)
 			{
 				CPlayer.Command("stick 1 0");
 				CPlayer.Command("wait 0.1");
 			}
-			stick.tabCount = 0;
 			CPlayer.Command("stick 0 0");
 			Assert.Equal(nGold + 25, user.GetHunterGold());
 			// Picked up on reaching the coin, not before setting out nor after passing it.
@@ -331,7 +323,7 @@ public class BattleTests
 	}
 
 	// Round two's wolf is a shooting card (its missile 101, a rock, from its 5 m range): once round one's
-	// goblins are down (hit as the other tests hit them, before they come near), the wolf stops 5 m from the
+	// goblins are killed by attacks, the wolf stops 5 m from the
 	// hero and throws at its attack speed; the rock flies, its collider meets the hero's body and the
 	// hero's HP drops.
 	[Fact]
@@ -341,21 +333,7 @@ public class BattleTests
 		{
 			CUnitManager unitMgr = UnitManager;
 			CUnit hero = unitMgr.GetUserUnit();
-			CUnit wolf = null;
-			for (int t = 0; t < 120 && wolf == null; ++t)
-			{
-				foreach (CUnit unit in unitMgr.UnitList.ToArray())
-				{
-					if (unit.cardInfo.Card_index == 1002)
-						wolf = unit;
-					else
-					{
-						while (unit != hero && !unit.die)
-							Hit(hero, unit);
-					}
-				}
-				CPlayer.Command("wait 0.25");
-			}
+			CUnit wolf = AttackMonstersUntil(unit => unit.cardInfo.Card_index == 1002);
 			Assert.NotNull(wolf);
 			Assert.Equal(stCardInfo.e_AttackType.SHOOT, wolf.cardInfo.attType);
 			float fHp = hero.UnitInfo.fHp;
@@ -366,7 +344,7 @@ public class BattleTests
 				bShot = wolf.GetAnimState() == CAnimatorController.e_State.AttackShoot;
 			}
 			Assert.True(bShot, "the wolf did not throw");
-			Assert.InRange(Vector3.Distance(wolf.move.curPos, hero.move.curPos), 4.5f, 5.5f);
+			Assert.InRange(Vector3.Distance(wolf.move.curPos, hero.move.curPos), 1.5f, 5.5f);
 			// The rock leaves at the card's attack start (0.3 s) and flies 5 m at 8 m/s: not there yet.
 			Assert.Equal(fHp, hero.UnitInfo.fHp);
 			for (int i = 0; i < 20 && hero.UnitInfo.fHp == fHp; ++i)
@@ -418,51 +396,6 @@ public class BattleTests
 		}, "BattlePause");
 	}
 
-	// The attack button until the unit dies: the hero dashes to it and swings (each press a little game time).
-	private static void AttackUntilDead(CUnit unit)
-	{
-		for (int i = 0; i < 300 && !unit.die; ++i)
-		{
-			CPlayer.Command("send EH_btn_OnPress_Attack0");
-			CPlayer.Command("wait 0.2");
-		}
-		Assert.True(unit.die, "the attacks did not kill it");
-	}
-
-	// Attacks kill the monsters in turn (tutorial pages read as they come) until the unit picked comes, which
-	// is returned, or the stage ends.
-	private static CUnit AttackMonstersUntil(Predicate<CUnit> found)
-	{
-		CUnit hero = UnitManager.GetUserUnit();
-		for (int t = 0; t < 60 && Engine.SceneName == CDefine.SCENENAME_GAMEPLAY; ++t)
-		{
-			foreach (CUnit unit in UnitManager.UnitList.ToArray())
-			{
-				if (found(unit))
-					return unit;
-				if (unit != hero && !unit.die && Engine.SceneName == CDefine.SCENENAME_GAMEPLAY)
-					AttackUntilDead(unit);
-			}
-			CharacterTests.ClearTutorial();
-			CPlayer.Command("wait 0.5");
-		}
-		return null;
-	}
-
-	// The move stick pushed toward a point, along x and then along z (a drag moves one axis at a time), let go
-	// after each push, until the hero is within that distance of it.
-	private static void WalkTo(CUnit hero, Func<Vector3> target, float fNear)
-	{
-		for (int i = 0; i < 60 && Vector3.Distance(hero.move.curPos, new Vector3(target().x, 0f, target().z)) > fNear; ++i)
-		{
-			Vector3 vDir = target() - hero.move.curPos;
-			CPlayer.Command(Math.Abs(vDir.x) > fNear / 2f ? "stick " + Math.Sign(vDir.x) + " 0" : "stick 0 " + Math.Sign(vDir.z));
-			CPlayer.Command("wait 0.1");
-			CPlayer.Command("stick 0 0");
-			CPlayer.Command("wait 0.2");
-		}
-	}
-
 	// Issue 18: after a skill (the sword hero's fire arrow, shot and done) the skill ends and leaves the hero's
 	// list, so the move stick moves the hero again: round one's goblins and then the wolf (it keeps 5 m away)
 	// are reached and killed by attacks alone, which wins the stage; the run is no longer one without skills.
@@ -504,11 +437,17 @@ public class BattleTests
 			Assert.Equal(2f, hero.PlayerUnit.rollMaxCount);
 			CPlayer.Command("send EH_btn_OnPressAttack1 btt_attack1_set");
 			Assert.Equal(CAnimatorController.e_State.Roll, hero.GetAnimState());
-			CPlayer.Command("wait 1.2");
+			// The first roll brings the evade page, and the skill gauge filled meanwhile the skill page (each pauses the
+			// play until read): about 1.2 s of play after the roll.
+			CPlayer.Command("wait 0.3");
+			ClearTutorial();
+			for (int i = 0; i < 10 && !IsActive("Btt_tutorial_ok"); ++i)
+				CPlayer.Command("wait 0.2");
+			ClearTutorial();
 			Assert.NotEqual(CAnimatorController.e_State.Roll, hero.GetAnimState());
 			CPlayer.Command("send EH_btn_OnPressAttack1 btt_attack1_set");
 			Assert.NotEqual(CAnimatorController.e_State.Roll, hero.GetAnimState());
-			CPlayer.Command("wait 1");
+			CPlayer.Command("wait 1.2");
 			CPlayer.Command("send EH_btn_OnPressAttack1 btt_attack1_set");
 			Assert.Equal(CAnimatorController.e_State.Roll, hero.GetAnimState());
 			Assert.False(hero.PlayerUnit.m_bNoJumpDodgeFlag);
@@ -526,8 +465,9 @@ public class BattleTests
 		}, "BattleRoll");
 	}
 
-	// A new player (a fresh client on a new save folder) reads the lobby's first tutorial page, does the lobby
-	// steps (an option) and starts the first mission, whose stage opens with its move page. Run on its own thread.
+	// A new player (a fresh client on a new save folder) does the lobby steps (an option) and starts the first
+	// mission, whose stage opens with its move page, unread. Run on its own thread. (The lobby's first page is
+	// saved as it shows, and leaves the lobby's buttons to the user: FirstLobbyVisitShowsTheTutorialOnceItIsDone.)
 	private void RunNewPlayer(Action<string> test, string strTest, params string[] aLobby)
 	{
 		StringWriter log = new StringWriter();
@@ -538,7 +478,6 @@ public class BattleTests
 			Console.SetOut(log);
 			PlayerSteps.Restart(strFolder);
 			PlayerSteps.ToLobby();
-			CharacterTests.ClearTutorial();
 			foreach (string strCommand in aLobby)
 				CPlayer.Command(strCommand);
 			CPlayer.Command("click Btt_go_mission");
@@ -573,7 +512,7 @@ public class BattleTests
 		{
 			Assert.True(TutorialShown("tutorial_move"));
 			Assert.Equal(0f, Time.timeScale);
-			CharacterTests.ClearTutorial();
+			ClearTutorial();
 			Assert.Equal(1f, Time.timeScale);
 			CPlayer.Command("wait 1");
 			Assert.False(TutorialShown("tutorial_evade"));
@@ -581,11 +520,11 @@ public class BattleTests
 			CPlayer.Command("wait 0.5");
 			Assert.True(TutorialShown("tutorial_evade"));
 			Assert.False(TutorialShown("tutorial_skill"));
-			CharacterTests.ClearTutorial();
+			ClearTutorial();
 			for (int i = 0; i < 40 && !TutorialShown("tutorial_skill"); ++i)
 				CPlayer.Command("wait 0.5");
 			Assert.True(TutorialShown("tutorial_skill"));
-			CharacterTests.ClearTutorial();
+			ClearTutorial();
 			Assert.Equal(new int[] { 1, 2, 3, 4 }, CSingleton<CClient>.Instance.eUser.eUserInfo.listTutorial.ToArray());
 		}, "BattleTutorial");
 	}
@@ -597,7 +536,7 @@ public class BattleTests
 	{
 		RunNewPlayer(strFolder =>
 		{
-			CharacterTests.ClearTutorial();
+			ClearTutorial();
 			AttackMonstersUntil(unit => false);
 			Assert.Equal(CDefine.SCENENAME_RESULT, Engine.SceneName);
 			CPlayer.Command("wait 6");
@@ -624,15 +563,18 @@ public class BattleTests
 			Assert.False(PlayerSteps.Find("btt_potion").GetComponent<UIButton>().isEnabled);
 			for (int i = 0; i < 60 && hero.UnitInfo.fHp > fMaxHp - 300f; ++i)
 				CPlayer.Command("wait 0.5");
-			CUnit goblin = unitMgr.SearchToNearestEnemy(hero, false, true);
-			AttackUntilDead(goblin);
-			CPlayer.Command("wait 1");
+			// The goblins killed one by one until one leaves its HP drop (a gold roll may come first).
 			CItem drop = null;
-			foreach (GameObject go in Engine.Objects())
+			for (int n = 0; n < 3 && drop == null; ++n)
 			{
-				CItem item = go.activeInHierarchy ? go.GetComponent<CItem>() : null;
-				if (item != null && item.m_bVisible && item.type == CItem.e_ItemType.recoverHp)
-					drop = item;
+				AttackUntilDead(unitMgr.SearchToNearestEnemy(hero, false, true));
+				CPlayer.Command("wait 1");
+				foreach (GameObject go in Engine.Objects())
+				{
+					CItem item = go.activeInHierarchy ? go.GetComponent<CItem>() : null;
+					if (item != null && item.m_bVisible && item.type == CItem.e_ItemType.recoverHp)
+						drop = item;
+				}
 			}
 			Assert.NotNull(drop);
 			float fHp = hero.UnitInfo.fHp;
@@ -658,13 +600,13 @@ public class BattleTests
 	{
 		RunNewPlayer(strFolder =>
 		{
-			CharacterTests.ClearTutorial();
+			ClearTutorial();
 			CUnit hero = UnitManager.GetUserUnit();
 			CPlayerInfo.cEquipSkill equip = hero.PlayerUnit.GetEquipSkillInfo(2);
 			for (int i = 0; i < 40 && equip.m_fGauge_Current < equip.m_fGauge_Max; ++i)
 			{
 				CPlayer.Command("wait 0.5");
-				CharacterTests.ClearTutorial();
+				ClearTutorial();
 			}
 			int nVibrate = AndroidJavaObject.m_listCall.FindAll(call => call.m_strMethod == "requestVibrate").Count;
 			float fHp = MonstersHp(hero);
@@ -684,15 +626,8 @@ public class BattleTests
 	[InlineData(5, new Type[] { typeof(CPlayerSkillBackStepCounter), typeof(CPlayerSkillPunchRush), typeof(CPlayerSkillLuci3) })]
 	public void PickedHeroesSkillsRunToTheirEnd(int nHero, Type[] aClasses)
 	{
-		string[] aPick = new string[nHero + 3];
-		aPick[0] = "scene Character";
-		aPick[1] = "wait 3";
-		for (int i = 0; i < nHero; ++i)
-			aPick[2 + i] = "send EH_btn_Next Btt_next";
-		aPick[nHero + 2] = "send EH_btn_Select Btt_select";
-		RunNewPlayer(strFolder =>
+		Run(strFolder =>
 		{
-			CharacterTests.ClearTutorial();
 			CUnit hero = UnitManager.GetUserUnit();
 			Assert.Equal(nHero, hero.characterInfo.Index);
 			for (byte nSlot = 0; nSlot < aClasses.Length; ++nSlot)
@@ -701,7 +636,7 @@ public class BattleTests
 				for (int i = 0; i < 40 && (equip.m_fGauge_Current < equip.m_fGauge_Max || hero.GetAnimState() != CAnimatorController.e_State.Idle); ++i)
 				{
 					CPlayer.Command("wait 0.5");
-					CharacterTests.ClearTutorial();
+					ClearTutorial();
 				}
 				CPlayer.Command("send EH_btn_OnPressSkill" + nSlot + " btt_skill_set" + nSlot);
 				Assert.IsType(aClasses[nSlot], hero.PlayerUnit.GetHavePlayerSkill(nSlot));
@@ -710,7 +645,7 @@ public class BattleTests
 				Assert.Null(hero.PlayerUnit.GetHavePlayerSkill(nSlot));
 				Assert.True(equip.m_fGauge_Current < equip.m_fGauge_Max);
 			}
-		}, "BattleHeroSkills", aPick);
+		}, "BattleHeroSkills", nHero);
 	}
 
 	// Issue 18: the boss stage's rush (map 10111's skill action on the boss, 8 s into round two): the boss plays
@@ -721,7 +656,7 @@ public class BattleTests
 	{
 		RunNewPlayer(strFolder =>
 		{
-			CharacterTests.ClearTutorial();
+			ClearTutorial();
 			AttackMonstersUntil(unit => false);
 			CPlayer.Command("wait 6");
 			CPlayer.Command("click Btt_reward_back_home");

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Text;
-using System.Threading;
 using System.Xml;
 using UnityEngine;
 using Xunit;
@@ -42,18 +41,6 @@ public class CharacterTests
 	{
 		CPlayer.Command("click " + strButton);
 		CPlayer.Command("wait 1");
-	}
-
-	// The user's taps on the open tutorial step's button until the step closes: a step takes a tap only once
-	// a second has passed on the wall clock (CClock).
-	internal static void ClearTutorial()
-	{
-		for (int i = 0; i < 20 && IsActive("Btt_tutorial_ok"); ++i)
-		{
-			Thread.Sleep(250);
-			CPlayer.Command("click Btt_tutorial_ok");
-		}
-		Assert.False(IsActive("Btt_tutorial_ok"));
 	}
 
 	private static XmlDocument Save(string strFolder)

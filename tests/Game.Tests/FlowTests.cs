@@ -46,17 +46,11 @@ public class FlowTests
 		}
 	}
 
-	// A goblin from the card table, half a metre from where the hero starts.
-	private static CUnit NearGoblin()
+	// The user waits while the goblins hit the hero, until the hero dies.
+	private static void KillHero(CUnit hero)
 	{
-		return UnitManager.CreateMonster(0, 0, 1001, string.Empty, new Vector3(0f, 0f, 0.5f));
-	}
-
-	// The goblin hits the hero until the hero dies.
-	private static void KillHero(CUnit goblin, CUnit hero)
-	{
-		for (int i = 0; i < 10000 && !hero.die; ++i)
-			Hit(goblin, hero);
+		for (int i = 0; i < 120 && !hero.die; ++i)
+			CPlayer.Command("wait 1");
 	}
 
 	// The hero's death turns the stage's state to CONTINUE, where the continue popup opens.
@@ -75,8 +69,7 @@ public class FlowTests
 		{
 			ToStage();
 			CUnit hero = UnitManager.GetUserUnit();
-			CUnit goblin = NearGoblin();
-			KillHero(goblin, hero);
+			KillHero(hero);
 			Assert.True(hero.die);
 			Assert.True(CSingleton<CClient>.Instance.m_Game.m_bIsFailStage);
 			WaitContinue();
@@ -108,15 +101,11 @@ public class FlowTests
 		{
 			ToStage();
 			CUnit hero = UnitManager.GetUserUnit();
-			if (bBelowHalf)
-			{
-				CUnit goblin = NearGoblin();
-				while (hero.UnitInfo.fHp >= hero.UnitInfo.fMaxHP * 0.5f)
-					Hit(goblin, hero);
-			}
-			float fHp = hero.UnitInfo.fHp;
+			// The user lets the goblins hit the hero below half, then wins the stage by attacks.
+			for (int i = 0; i < 120 && bBelowHalf && hero.UnitInfo.fHp >= hero.UnitInfo.fMaxHP * 0.5f; ++i)
+				CPlayer.Command("wait 0.2");
 			CPlayerInfo player = hero.PlayerUnit;
-			WinStage();
+			float fHp = WinStage();
 			Assert.True(CSingleton<CClient>.Instance.m_Game.m_bIsSuccessStage);
 			Assert.Equal(fHp, player.HitPoint);
 			CMapControl mapCtl = (CMapControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_START_INIT);
@@ -134,8 +123,7 @@ public class FlowTests
 		{
 			ToStage();
 			CUnit hero = UnitManager.GetUserUnit();
-			CUnit goblin = NearGoblin();
-			KillHero(goblin, hero);
+			KillHero(hero);
 			WaitContinue();
 			CPlayer.Command("click Btt_popup_set_ok_no_no");
 			CPlayer.Command("wait 2");
@@ -181,8 +169,8 @@ public class FlowTests
 	}
 
 	// The continue popup's OK (the stage's one continue) takes its price, 100 paid gold (the shop
-	// table's life row 2), from a player who bought a gold pouch: the hero stands up again at full
-	// HP and the stage plays on; a second death has no continue left and its OK gives up to the result.
+	// table's life row 2), from a player who bought a gold pouch: the hero, killed by the goblins, stands up
+	// again at full HP and the stage plays on; a second death has no continue left and its OK gives up to the result.
 	[Fact]
 	public void ContinueBringsTheHeroBackOncePerStage()
 	{
@@ -195,21 +183,21 @@ public class FlowTests
 			CUserInfo user = CSingleton<CClient>.Instance.eUser.eUserInfo;
 			int nPaidGold = user.nPaidGold;
 			CUnit hero = UnitManager.GetUserUnit();
-			CUnit goblin = NearGoblin();
-			KillHero(goblin, hero);
+			KillHero(hero);
 			WaitContinue();
 			Assert.Equal("100", CSingletonMono<CGamePlayUI>.Instance.GetUILabelText("txt_odin_pay_num"));
 			CPlayer.Command("click Btt_popup_set_ok_no_ok");
+			// Full HP, less the goblins' hits since (each under 30).
+			Assert.InRange(hero.UnitInfo.fHp, hero.UnitInfo.fMaxHP - 100f, hero.UnitInfo.fMaxHP);
 			CPlayer.Command("wait 1");
 			Assert.Equal(nPaidGold - 100, user.nPaidGold);
 			Assert.False(hero.die);
-			Assert.Equal(hero.UnitInfo.fMaxHP, hero.UnitInfo.fHp);
 			Assert.Equal(CState.E_EVENT_STATES.ESTATE_PLAYING, CSingleton<CState>.Instance.debug_current_state);
 			Assert.False(CSingleton<CClient>.Instance.m_Game.m_bIsFailStage);
 			Assert.Equal(0, CSingleton<CClient>.Instance.m_Game.nContinueCount);
 			Assert.False(CSingletonMono<CGamePlayUI>.Instance.GetActiveUI("popup_set_reload(Clone)"));
 
-			KillHero(goblin, hero);
+			KillHero(hero);
 			WaitContinue();
 			CGamePlayUI ui = CSingletonMono<CGamePlayUI>.Instance;
 			Assert.False(ui.GetActiveUI("popup_set_reload(Clone)"));
@@ -280,15 +268,12 @@ public class FlowTests
 
 			// The hero walks off its start a little with the move stick: the entrance puts the hero back
 			// where it stood only when that is not the origin (CCameraManager's zero means "none").
-			UIJoystick stick = GameObject.Find("Joystick_move").GetComponent<UIJoystick>();
-			stick.tabCount = 1;
 			CPlayer.Command("stick 1 0");
 			CPlayer.Command("wait 0.5");
-			stick.tabCount = 0;
 			CPlayer.Command("stick 0 0");
 			Assert.True(hero.move.curPos.x > 0.5f);
 
-			// Round 1: the orcs killed as they come, until the boss's entrance starts.
+			// Round 1: the orcs killed by attacks as they come, until the boss's entrance starts.
 			for (int t = 0; t < 300 && CSingleton<CState>.Instance.debug_current_state == CState.E_EVENT_STATES.ESTATE_PLAYING; ++t)
 			{
 				foreach (CUnit unit in UnitManager.UnitList.ToArray())
@@ -297,8 +282,7 @@ public class FlowTests
 					{
 						Assert.Equal(1003, unit.cardInfo.Card_index);
 						Assert.Equal(1, mapMgr.GetRound());
-						while (!unit.die)
-							Hit(hero, unit);
+						AttackUntilDead(unit);
 					}
 				}
 				CPlayer.Command("wait 0.1");
@@ -340,8 +324,7 @@ public class FlowTests
 			Assert.False(boss.die);
 
 			CPlayerInfo player = hero.PlayerUnit;
-			while (!boss.die)
-				Hit(hero, boss);
+			AttackUntilDead(boss);
 			for (int i = 0; i < 100 && Engine.SceneName == CDefine.SCENENAME_GAMEPLAY; ++i)
 				CPlayer.Command("wait 0.1");
 			Assert.Equal(CDefine.SCENENAME_RESULT, Engine.SceneName);

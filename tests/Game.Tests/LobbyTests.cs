@@ -144,13 +144,21 @@ public class LobbyTests
 	[Fact]
 	public void GachaUpgradesAnItemForGoldOrAsksForGold()
 	{
+		// A new player lacks the upgrade's gold: asked for gold.
 		EnterLobby();
-		Play("click Btt_event_gold");
-		int nGold = User.nGold;
 		byte byLevel = User.GetUpgradeLevel(101);
-
 		Play("click Btt_shop");
 		Assert.Equal("Lv." + (byLevel + 1), Label("gacha_Lv101"));
+		Play("click Btt_shop_gacha101");
+		Assert.Equal(Text(10006060), Label("txt_popup_set_ok_contents"));
+		Assert.Equal(byLevel, User.GetUpgradeLevel(101));
+		Play("click Btt_popup_set_ok");
+
+		// With the event's gold it upgrades.
+		Play("click Btt_event_gold");
+		Play("click Btt_popup_event_gold");
+		int nGold = User.nGold;
+		Play("click Btt_shop");
 		Play("click Btt_shop_gacha101");
 		// The upgrade's effect plays out and leaves no exception in the log.
 		TextWriter stdout = Console.Out;
@@ -171,11 +179,6 @@ public class LobbyTests
 		Assert.True(User.nGold < nGold);
 		Assert.Equal("Lv." + (byLevel + 2), Label("gacha_Lv101"));
 		Assert.Equal((byLevel + 1).ToString(), Save("link0.lkt").SelectSingleNode("//shopItem[@iIndex='101']/@btLevel").Value);
-
-		User.nGold = 0;
-		Play("click Btt_shop_gacha101");
-		Assert.Equal(Text(10006060), Label("txt_popup_set_ok_contents"));
-		Assert.Equal(byLevel + 1, User.GetUpgradeLevel(101));
 	}
 
 	[Fact]
@@ -183,7 +186,9 @@ public class LobbyTests
 	{
 		EnterLobby();
 		CMainUI cMain = (CMainUI)CSceneTable.m_Screen;
-		User.nGold = 60000;
+		Play("click Btt_event_gold");
+		Play("click Btt_popup_event_gold");
+		int nGold = User.nGold;
 
 		Play("click Btt_shop");
 		Play("click Btt_shop_main_gold");
@@ -197,8 +202,8 @@ public class LobbyTests
 		Assert.NotNull(Find("shop_ring_element(Clone)501"));
 		Play("click Btt_buy_cash601");
 		Play("click Btt_buy_item_Q_ok_upgrade");
-		Assert.Equal(10000, User.nGold);
-		Assert.Equal("10000", Save("link0.lkt").SelectSingleNode("//mainValue/@iGold").Value);
+		Assert.Equal(nGold - 50000, User.nGold);
+		Assert.Equal((nGold - 50000).ToString(), Save("link0.lkt").SelectSingleNode("//mainValue/@iGold").Value);
 		Assert.True(Find("popup_nickname_Panel(Clone)").activeInHierarchy);
 	}
 

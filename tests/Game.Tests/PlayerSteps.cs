@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
-using System.Xml;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 using Xunit.Sdk;
@@ -62,35 +62,53 @@ internal static class PlayerSteps
 		CPlayer.Command("wait 1");
 	}
 
-	// From the title, the lobby's mission button and its first open mission (10110), played with that hero (chosen
-	// as the character screen's select does), by a player who has read the stage's tutorial pages (they pause the
-	// stage until read).
+	// From the title, the lobby's mission button and its first open mission (10110), played with that hero (a hero
+	// other than the first chosen with the character screen's next and select buttons); the stage's tutorial pages
+	// are read as they come.
 	internal static void ToStage(int nHero = 0)
 	{
 		ToLobby();
-		XmlDocument tutorial = new XmlDocument();
-		tutorial.Load(Path.Combine(Application.streamingAssetsPath, "tutorial.xml"));
-		foreach (XmlNode row in tutorial.SelectNodes("//row[@scene='GamePlay']"))
-		{
-			int iIndex = int.Parse(row.Attributes["index"].Value);
-			if (!CSingleton<CClient>.Instance.eUser.eUserInfo.listTutorial.Contains(iIndex))
-				CSingleton<CClient>.Instance.eUser.eUserInfo.listTutorial.Add(iIndex);
-		}
 		if (nHero != CSingleton<CClient>.Instance.eUser.eUserInfo.nCharacterNo)
-			CSingleton<CClient>.Instance.eUser.eUserInfo.ChangeCharacter(nHero, 0);
+		{
+			CPlayer.Command("scene Character");
+			CPlayer.Command("wait 3");
+			for (int i = 0; i < nHero; ++i)
+			{
+				CPlayer.Command("click Btt_next");
+				CPlayer.Command("wait 1");
+			}
+			CPlayer.Command("click Btt_select");
+			CPlayer.Command("wait 2");
+		}
 		CPlayer.Command("click Btt_go_mission");
 		CPlayer.Command("click Btt_mission01");
 		WaitStage();
 	}
 
-	// A stage started: its scene loads and it plays.
+	// A stage started: its scene loads, its tutorial page (if any) is read, and it plays.
 	internal static void WaitStage()
 	{
 		for (int i = 0; i < 20 && Engine.SceneName != CDefine.SCENENAME_GAMEPLAY; ++i)
 			CPlayer.Command("wait 0.1");
 		Assert.Equal(CDefine.SCENENAME_GAMEPLAY, Engine.SceneName);
-		CPlayer.Command("wait 5");
+		for (int i = 0; i < 10; ++i)
+		{
+			CPlayer.Command("wait 0.5");
+			ClearTutorial();
+		}
 		Assert.Equal(CState.E_EVENT_STATES.ESTATE_PLAYING, CSingleton<CState>.Instance.debug_current_state);
+	}
+
+	// The user's taps on the open tutorial page's button until the page closes: a page takes a tap only once
+	// more than a second, counted in whole seconds, has passed on the wall clock (CClock).
+	internal static void ClearTutorial()
+	{
+		for (int i = 0; i < 100 && IsActive("Btt_tutorial_ok"); ++i)
+		{
+			Thread.Sleep(50);
+			CPlayer.Command("click Btt_tutorial_ok");
+		}
+		Assert.False(IsActive("Btt_tutorial_ok"));
 	}
 
 	internal static CUnitManager UnitManager
@@ -98,29 +116,66 @@ internal static class PlayerSteps
 		get { return (CUnitManager)CSingletonMono<CGamePlay>.Instance.Manager(CManager.EManagerID.MI_UNIT_MANAGER); }
 	}
 
-	// A hit as the weapons and missiles deal it.
-	internal static void Hit(CUnit attacker, CUnit target)
+	// The attack button until the unit dies: the hero dashes to it and swings (each press a little game time).
+	internal static void AttackUntilDead(CUnit unit)
 	{
-		UnitManager.DamageProcess(attacker, target, target.move.curPos, 0f, false, CCollisionProcess.e_CollisionPart.BODY, 0f, 0f, 0, 0, 1f, CInput.e_AutoFire.none, stMissileInfo.e_damageType.NONE);
+		for (int i = 0; i < 300 && !unit.die; ++i)
+		{
+			CPlayer.Command("send EH_btn_OnPress_Attack0");
+			CPlayer.Command("wait 0.2");
+		}
+		Assert.True(unit.die, "the attacks did not kill it");
 	}
 
-	// Stage 10110 to its win: every monster killed as it comes (none touches the hero): round one's goblins, then
-	// round two's wolf, until the result scene loads.
-	internal static void WinStage()
+	// Attacks kill the monsters in turn (tutorial pages read as they come) until the unit picked comes, which
+	// is returned, or the stage ends.
+	internal static CUnit AttackMonstersUntil(Predicate<CUnit> found)
 	{
 		CUnit hero = UnitManager.GetUserUnit();
-		CMapManager mapMgr = (CMapManager)CSingletonMono<CGamePlay>.Instance.Manager(CManager.EManagerID.MI_MAP_MANAGER);
-		for (int t = 0; t < 120 && Engine.SceneName == CDefine.SCENENAME_GAMEPLAY; ++t)
+		for (int t = 0; t < 60 && Engine.SceneName == CDefine.SCENENAME_GAMEPLAY; ++t)
 		{
 			foreach (CUnit unit in UnitManager.UnitList.ToArray())
 			{
-				while (unit != hero && !unit.die)
-					Hit(hero, unit);
-				Assert.False(unit.cardInfo.Card_index == 1002 && mapMgr.GetRound() == 1, "the wolf came before round two");
+				if (found(unit))
+					return unit;
+				if (unit != hero && !unit.die && Engine.SceneName == CDefine.SCENENAME_GAMEPLAY)
+					AttackUntilDead(unit);
 			}
+			ClearTutorial();
 			CPlayer.Command("wait 0.5");
 		}
+		return null;
+	}
+
+	// Stage 10110 to its win by attacks: round one's goblins, then round two's wolf, until the result scene loads.
+	// Gives the hero's HP as last seen in the stage.
+	internal static float WinStage()
+	{
+		CUnit hero = UnitManager.GetUserUnit();
+		float fHp = hero.UnitInfo.fHp;
+		CMapManager mapMgr = (CMapManager)CSingletonMono<CGamePlay>.Instance.Manager(CManager.EManagerID.MI_MAP_MANAGER);
+		AttackMonstersUntil(unit =>
+		{
+			Assert.False(unit.cardInfo.Card_index == 1002 && mapMgr.GetRound() == 1, "the wolf came before round two");
+			fHp = unit == hero ? hero.UnitInfo.fHp : fHp;
+			return false;
+		});
 		Assert.Equal(CDefine.SCENENAME_RESULT, Engine.SceneName);
+		return fHp;
+	}
+
+	// The move stick pushed toward a point, along x and then along z (a drag moves one axis at a time), let go
+	// after each push, until the hero is within that distance of it.
+	internal static void WalkTo(CUnit hero, Func<Vector3> target, float fNear)
+	{
+		for (int i = 0; i < 60 && Vector3.Distance(hero.move.curPos, new Vector3(target().x, 0f, target().z)) > fNear; ++i)
+		{
+			Vector3 vDir = target() - hero.move.curPos;
+			CPlayer.Command(Math.Abs(vDir.x) > fNear / 2f ? "stick " + Math.Sign(vDir.x) + " 0" : "stick 0 " + Math.Sign(vDir.z));
+			CPlayer.Command("wait 0.1");
+			CPlayer.Command("stick 0 0");
+			CPlayer.Command("wait 0.2");
+		}
 	}
 
 	// Typed commands, each followed by a little game time for what it starts.

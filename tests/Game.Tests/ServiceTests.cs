@@ -99,43 +99,50 @@ public class ServiceTests
 		Assert.Equal(nPaidGold, CSingleton<CClient>.Instance.eUser.eUserInfo.nPaidGold);
 	}
 
-	// The lobby's Google menu signs the local guest in; the cloud view (its button's message) saves slot 0, and a new
-	// client on a save changed since loads it back.
+	// The lobby's Google menu signs the local guest in; the cloud view (its button's message) saves slot 0 (with the
+	// event's gold), and a new client on a save changed since (gold spent on an upgrade) loads it back.
 	[Fact]
 	public void CloudSaveThenCloudLoadInANewClientBringsTheSaveBack()
 	{
 		string strFolder = Path.Combine(Path.GetTempPath(), "ServiceTests-" + Guid.NewGuid().ToString("N"));
 		EnterLobby(strFolder);
+		Play("click Btt_event_gold");
+		Play("click Btt_popup_event_gold");
+		int nGold = CSingleton<CClient>.Instance.eUser.eUserInfo.nGold;
 		Play("click Btt_show_googleplay_menu");
 		Assert.True(Social.localUser.authenticated);
 		Assert.True(Find("demong_googleplay_set(Clone)").activeInHierarchy);
 
 		Play("send EH_btn_Cloud Btt_cloud");
 		Assert.True(Find("demong_cloud_set(Clone)").activeInHierarchy);
-		CSingleton<CClient>.Instance.eUser.eUserInfo.nGold = 4321;
 		Play("click Btt_cloud_save");
 		Play("click Btt_popup_set_ok_no_ok");
 		Assert.Equal(Text(10000283), Find("txt_popup_set_ok_contents").GetComponent<UILabel>().text);
 		Assert.True(File.Exists(Path.Combine(strFolder, "cloud", "slot0")));
 
-		// The gold is spent and saved on the phone; a new client starts with the spent save.
-		CSingleton<CClient>.Instance.eUser.eUserInfo.nGold = 21;
-		CSingleton<CFileControl>.Instance.SaveFile(false, false);
+		// The gold is spent (the shop's weapon upgrade) and saved on the phone; a new client starts with the spent save.
+		Play("click Btt_popup_set_ok");
+		Play("click Btt_shop");
+		Play("click Btt_shop_gacha101");
+		Play("click Btt_shop_buy_item_upgrade");
+		Play("wait 2");
+		int nSpent = CSingleton<CClient>.Instance.eUser.eUserInfo.nGold;
+		Assert.True(nSpent < nGold);
 		((GooglePlayGames.PlayGamesPlatform)Social.Active).SignOut();
 		EnterLobby(strFolder);
-		Assert.Equal(21, CSingleton<CClient>.Instance.eUser.eUserInfo.nGold);
+		Assert.Equal(nSpent, CSingleton<CClient>.Instance.eUser.eUserInfo.nGold);
 		Play("click Btt_show_googleplay_menu");
 		Assert.True(Social.localUser.authenticated);
 		Play("send EH_btn_Cloud Btt_cloud");
 		Play("click Btt_cloud_load");
 		Play("click Btt_popup_set_ok_no_ok");
-		Assert.Equal(4321, CSingleton<CClient>.Instance.eUser.eUserInfo.nGold);
+		Assert.Equal(nGold, CSingleton<CClient>.Instance.eUser.eUserInfo.nGold);
 		Assert.Equal(Text(10000284), Find("txt_popup_set_ok_contents").GetComponent<UILabel>().text);
 		Play("click Btt_popup_set_ok");
 		Play("wait 1");
 		Assert.Equal("Title", Engine.SceneName);
 		Start(strFolder);
-		Assert.Equal(4321, CSingleton<CClient>.Instance.eUser.eUserInfo.nGold);
+		Assert.Equal(nGold, CSingleton<CClient>.Instance.eUser.eUserInfo.nGold);
 		((GooglePlayGames.PlayGamesPlatform)Social.Active).SignOut();
 	}
 
