@@ -59,18 +59,21 @@ public class BattleTests
 			Assert.True(hero.UnitInfo.fHp > 0f);
 			Assert.Same(CSingletonMono<CGamePlayUI>.Instance, ((CUIManager)gamePlay.Manager(CManager.EManagerID.MI_UI_MANAGER)).m_clUIInfo);
 
-			// A goblin from the card table, nearer than the wave's goblins (they stop at their 1.5 m
-			// range): the hero finds it, the attack button kills it, the kill is counted and the unit goes away
-			// a little later.
-			CUnit goblin = unitMgr.CreateMonster(0, 0, 1001, string.Empty, new Vector3(0f, 0f, 0.5f));
+			// The wave's goblins come (cards of the table): the hero finds the nearest at full HP, the attack button
+			// kills it, the kill is counted and the unit goes away a little later.
+			for (int i = 0; i < 40 && unitMgr.UnitList.Count < 4; ++i)
+				CPlayer.Command("wait 0.25");
+			CUnit goblin = unitMgr.SearchToNearestEnemy(hero, false, true);
 			Assert.NotNull(goblin);
+			Assert.Equal(1001, goblin.cardInfo.Card_index);
 			Assert.Equal(goblin.UnitInfo.fMaxHP, goblin.UnitInfo.fHp);
-			Assert.Same(goblin, unitMgr.SearchToNearestEnemy(hero, false, true));
 			float fDamage = unitMgr.CalcDamage(hero, goblin, 0f, CUnitManager.e_CriticalType.none, 0f, 0, 0, 1f);
 			Assert.Equal(Math.Max(1f, hero.UnitInfo.AttackPoint - goblin.UnitInfo.fDefence), fDamage);
+			CUnit[] aGoblins = unitMgr.UnitList.FindAll(unit => unit != hero).ToArray();
 			AttackUntilDead(goblin);
 			Assert.Equal(0f, goblin.UnitInfo.fHp);
-			Assert.Equal(1, hero.PlayerUnit.GetKillMonster()[1001]);
+			// Each goblin the swings felled is counted (they may reach two at once).
+			Assert.Equal(Array.FindAll(aGoblins, unit => unit.die).Length, hero.PlayerUnit.GetKillMonster()[1001]);
 			Engine.Run(2f);
 			Assert.Null(unitMgr.GetUnit(goblin.UnitIndex));
 
