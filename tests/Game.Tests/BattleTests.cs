@@ -326,9 +326,8 @@ public class BattleTests
 	}
 
 	// Round two's wolf is a shooting card (its missile 101, a rock, from its 5 m range): once round one's
-	// goblins are killed by attacks, the wolf stops 5 m from the
-	// hero and throws at its attack speed; the rock flies, its collider meets the hero's body and the
-	// hero's HP drops.
+	// goblins are killed by attacks, the wolf throws from within its range (beyond a melee reach) at its attack
+	// speed; the rock flies, its collider meets the hero's body and the hero's HP drops.
 	[Fact]
 	public void MonsterMissileHitsTheHero()
 	{
