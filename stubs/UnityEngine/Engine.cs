@@ -216,6 +216,7 @@ namespace UnityEngine
 			s_listDelayedDestroy.Clear();
 			s_strPendingScene = null;
 			s_PendingLoad = null;
+			Random.Reset();
 			SceneName = string.Empty;
 			HasQuit = false;
 			Time.s_dTime = 0.0;

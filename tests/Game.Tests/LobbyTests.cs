@@ -255,7 +255,7 @@ public class LobbyTests
 	public void SelectMissionMarksOnlyClearedStagesAndTakesAnArea()
 	{
 		EnterLobby();
-		ReadTutorialPage();
+		ClearTutorial();
 		Play("click Btt_go_mission");
 		foreach (string strMark in new[] { "txt_clear01", "txt_clear11", "txt_clear21", "txt_clear31" })
 			Assert.False(Find(strMark).activeInHierarchy, strMark);

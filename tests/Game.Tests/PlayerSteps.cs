@@ -183,14 +183,14 @@ internal static class PlayerSteps
 	// stick toward the nearest monster (as the user sees them), the tutorial's pages read as they come, until the result.
 	internal static void WinFromSelectMission(string strButton)
 	{
-		ReadTutorialPage();
+		ClearTutorial();
 		CPlayer.Command("click Btt_go_mission");
 		CPlayer.Command("click " + strButton);
 		for (int i = 0; i < 30 && (Engine.SceneName == CDefine.SCENENAME_MAIN || Engine.SceneName == CDefine.SCENENAME_LOADING); ++i)
 			CPlayer.Command("wait 0.1");
 		for (int i = 0; i < 600 && Engine.SceneName != CDefine.SCENENAME_RESULT; ++i)
 		{
-			ReadTutorialPage();
+			ClearTutorial();
 			CUnitManager unitMgr = CSingletonMono<CGamePlay>.Instance == null ? null : (CUnitManager)CSingletonMono<CGamePlay>.Instance.Manager(CManager.EManagerID.MI_UNIT_MANAGER);
 			CUnit hero = unitMgr == null ? null : unitMgr.GetUserUnit();
 			CUnit monster = hero == null ? null : unitMgr.SearchToNearestEnemy(hero, false, true);
@@ -228,13 +228,6 @@ internal static class PlayerSteps
 			WinFromSelectMission(strButton);
 			HomeFromResult();
 		}
-	}
-
-	// A tutorial page that is up (it pauses the game) read: its OK button.
-	internal static void ReadTutorialPage()
-	{
-		if (GameObject.Find("Btt_tutorial_ok") != null)
-			CharacterTests.ClearTutorial();
 	}
 
 	// Typed commands, each followed by a little game time for what it starts.

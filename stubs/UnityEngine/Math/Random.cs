@@ -1,9 +1,15 @@
-// Stands in for UnityEngine.Random: Range over a generator with a fixed seed, so every run draws the same numbers.
+// Stands in for UnityEngine.Random: Range over a generator with a fixed seed, so every run (each start of the engine) draws
+// the same numbers.
 namespace UnityEngine
 {
 	public static class Random
 	{
 		private static System.Random m_Random = new System.Random(12345);
+
+		internal static void Reset()
+		{
+			m_Random = new System.Random(12345);
+		}
 
 		// min inclusive, max exclusive; a max below min gives a value in (max, min].
 		public static int Range(int min, int max)
