@@ -101,8 +101,10 @@ public class FlowTests
 		{
 			ToStage();
 			CUnit hero = UnitManager.GetUserUnit();
-			// The user lets the goblins hit the hero below half, then wins the stage by attacks.
-			for (int i = 0; i < 120 && bBelowHalf && hero.UnitInfo.fHp >= hero.UnitInfo.fMaxHP * 0.5f; ++i)
+			// The user wins round one by attacks, lets round two's wolf hit the hero below half, then wins the stage by
+			// attacks.
+			AttackMonstersUntil(unit => unit.cardInfo.Card_index == 1002);
+			for (int i = 0; i < 300 && bBelowHalf && hero.UnitInfo.fHp >= hero.UnitInfo.fMaxHP * 0.5f; ++i)
 				CPlayer.Command("wait 0.2");
 			CPlayerInfo player = hero.PlayerUnit;
 			float fHp = WinStage();
