@@ -207,12 +207,13 @@ public class FlowTests
 		Assert.Equal(CDefine.SCENENAME_MAIN, Engine.SceneName);
 	}
 
-	// The ending of the difficulty played rolls, then the title loads.
+	// The ending of the difficulty played rolls (its text read once its first frame has run), then the title loads.
 	private static void WaitEndingToTitle(int nText)
 	{
 		for (int i = 0; i < 40 && Engine.SceneName != CDefine.SCENENAME_CUTSCENE; ++i)
 			CPlayer.Command("wait 0.5");
 		Assert.Equal(CDefine.SCENENAME_CUTSCENE, Engine.SceneName);
+		CPlayer.Command("wait 0.1");
 		Assert.Equal(PlayerSteps.Text(nText), ((CEndingUI)CSceneTable.m_Screen).GetUILabelText("txt_ending"));
 		for (int i = 0; i < 200 && Engine.SceneName == CDefine.SCENENAME_CUTSCENE; ++i)
 			CPlayer.Command("wait 0.5");
