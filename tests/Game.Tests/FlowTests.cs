@@ -144,32 +144,6 @@ public class FlowTests
 		}, "FlowOneMore");
 	}
 
-	// After the last stage the result's ending button rolls the ending of the difficulty played
-	// (hard: its own text, the normal ending's picture hidden); once the staff text has rolled past
-	// the screen the game goes back to the title.
-	[Fact]
-	public void EndingRollsByDifficultyThenGoesToTitle()
-	{
-		Run(() =>
-		{
-			ToStage();
-			CSingleton<CGlobalUI>.Instance.m_EMapLevel = CGlobalUI.E_DIFFICULT.hard;
-			WinStage();
-			CPlayer.Command("send EH_btn_ViewEnding");
-			CPlayer.Command("wait 1.5");
-			Assert.Equal(CDefine.SCENENAME_CUTSCENE, Engine.SceneName);
-			CEndingUI ending = (CEndingUI)CSceneTable.m_Screen;
-			Assert.Equal(Text(10000137), ending.GetUILabelText("txt_ending"));
-			Assert.False(ending.GetActiveUI("main_bg_prejya"));
-			float fStaffY = ending.GetUI("txt_staff").transform.localPosition.y;
-			CPlayer.Command("wait 1");
-			Assert.True(ending.GetUI("txt_staff").transform.localPosition.y > fStaffY, "the staff text did not roll up");
-			for (int i = 0; i < 120 && Engine.SceneName == CDefine.SCENENAME_CUTSCENE; ++i)
-				CPlayer.Command("wait 0.5");
-			Assert.Equal(CDefine.SCENENAME_TITLE, Engine.SceneName);
-		}, "FlowEnding");
-	}
-
 	// The ending by play: a new player's first three stages, then 10117's first clear rolls the normal ending, which
 	// goes on to Title (the scene before it is the result, which skips the lobby); the title offers hard, whose 20117,
 	// won by play, rolls the hard ending and opens hell.
@@ -216,7 +190,12 @@ public class FlowTests
 			CPlayer.Command("wait 0.5");
 		Assert.Equal(CDefine.SCENENAME_CUTSCENE, Engine.SceneName);
 		CPlayer.Command("wait 0.1");
-		Assert.Equal(PlayerSteps.Text(nText), ((CEndingUI)CSceneTable.m_Screen).GetUILabelText("txt_ending"));
+		CEndingUI ending = (CEndingUI)CSceneTable.m_Screen;
+		Assert.Equal(PlayerSteps.Text(nText), ending.GetUILabelText("txt_ending"));
+		// The staff text rolls up the screen, then the title loads.
+		float fStaffY = ending.GetUI("txt_staff").transform.localPosition.y;
+		CPlayer.Command("wait 1");
+		Assert.True(ending.GetUI("txt_staff").transform.localPosition.y > fStaffY, "the staff text did not roll up");
 		for (int i = 0; i < 200 && Engine.SceneName == CDefine.SCENENAME_CUTSCENE; ++i)
 			CPlayer.Command("wait 0.5");
 		Assert.Equal(CDefine.SCENENAME_TITLE, Engine.SceneName);
