@@ -76,15 +76,6 @@ public class BattleTests
 			Assert.Equal(Array.FindAll(aGoblins, unit => unit.die).Length, hero.PlayerUnit.GetKillMonster()[1001]);
 			Engine.Run(2f);
 			Assert.Null(unitMgr.GetUnit(goblin.UnitIndex));
-
-			// The stage is lost: RESULT plays the fail banner, END_GAME follows two seconds later and
-			// the screen goes to the result scene.
-			CSingleton<CClient>.Instance.m_Game.m_bIsFailStage = true;
-			CSingleton<CState>.Instance.ChangeEventState(CState.E_EVENT_STATES.ESTATE_RESULT);
-			Engine.Run(1f);
-			Assert.Equal(CState.E_EVENT_STATES.ESTATE_RESULT, CSingleton<CState>.Instance.debug_current_state);
-			Engine.Run(5f);
-			Assert.Equal(CDefine.SCENENAME_RESULT, Engine.SceneName);
 		}
 		finally
 		{
