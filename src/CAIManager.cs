@@ -39,8 +39,6 @@ public class CAIManager : CManager
 			if( skill.removeInEndOfLifeTime )
 			{
 				m_listPlayerSkill.RemoveAt( i );
-				// An ended skill leaves the hero's list too: the stick moves the hero again.
-				( (CUnitManager)Manager( EManagerID.MI_UNIT_MANAGER ) ).GetUserUnit().PlayerUnit.RemoveSkill( skill );
 				continue;
 			}
 			skill.Update();

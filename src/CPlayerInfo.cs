@@ -362,7 +362,8 @@ public class CPlayerInfo : CUnitInfo
 
     public bool ActivePlayerSkill()
     {
-        return listActiveSkill.Count != 0;
+        // An ended skill stays in the list (RemoveSkillLeaveMaxSkillSlot) for its missiles' hits, but holds the hero no more.
+        return listActiveSkill.Exists(s => s != null && !s.removeInEndOfLifeTime);
     }
 
     public CPlayerSkill GetActivePlayerSkill()

@@ -441,6 +441,8 @@ public class CUnitManager : CManager
 			vecDir.y = 0f;
 			if( vecDir != Vector3.zero )
 				target.move.curPos += vecDir.normalized * ( fPower + fOffset );
+			// A monster's model leads its move position (UpdatePosition): the model goes with it.
+			target.Visual.m_fxTransform.position = target.move.curPos;
 		}
 	}
 

@@ -184,12 +184,17 @@ public class BattleTests
 				// A goblin 3 m ahead of the hero, where the shot goes.
 				unitMgr.CreateMonster(0, 0, 1001, string.Empty, hero.move.curPos + hero.Visual.m_fxTransform.forward * 3f);
 				float fHp = MonstersHp(hero);
+				CUnit goblin = unitMgr.SearchToNearestEnemy(hero, false, true);
+				float fDistance = Vector3.Distance(hero.move.curPos, goblin.move.curPos);
 				CPlayer.Command("send EH_btn_OnPressSkill" + nSlot + " btt_skill_set" + nSlot);
 				Assert.IsType(aClasses[nSlot], hero.PlayerUnit.GetHavePlayerSkill(nSlot));
 				for (int i = 0; i < 20 && MonstersHp(hero) == fHp; ++i)
 					CPlayer.Command("wait 0.1");
 				Assert.True(MonstersHp(hero) < fHp, "the skill's shot hit nothing");
 				Assert.True(equip.m_fGauge_Current < equip.m_fGauge_Max);
+				// The heavy blow's hit, after its shot, knocks the nearest goblin back (its on-hit effect).
+				if (aSkills[nSlot] == 8)
+					Assert.True(Vector3.Distance(hero.move.curPos, goblin.move.curPos) > fDistance + 2f, "the heavy blow knocked nothing back");
 			}
 		}, "BattleSkill", nHero);
 	}
@@ -311,7 +316,7 @@ public class BattleTests
 			Assert.True(equip.m_fGauge_Current < equip.m_fGauge_Max);
 
 			CPlayer.Command("send EH_btn_OnPressSkill2 btt_skill_set2");
-			Assert.Null(hero.PlayerUnit.GetHavePlayerSkill((byte)2));
+			Assert.Same(skill, hero.PlayerUnit.GetHavePlayerSkill((byte)2));
 			Assert.Equal(CAnimatorController.e_State.Idle, hero.GetAnimState());
 		}, "BattleSkillButton");
 	}
@@ -612,7 +617,7 @@ public class BattleTests
 
 	// Issue 18: the skills of the heroes the character screen gives (Lancer 3, Hero4 4, Fighter 5), picked there
 	// with its next and select buttons: each slot's button, once its gauge is full, builds its class, which plays
-	// its motions under the engine stand-in's animator, ends and leaves the hero's list.
+	// its motions under the engine stand-in's animator and ends (it holds the hero no more).
 	[Theory]
 	[InlineData(3, new Type[] { typeof(CPlayerSkillIceArrow), typeof(CPlayerSkillFireBall), typeof(CPlayerSkillIceRaiser) })]
 	[InlineData(4, new Type[] { typeof(CPlayerSkillMeteo), typeof(CPlayerSkillForceField), typeof(CPlayerSkillDashAttack) })]
@@ -633,9 +638,9 @@ public class BattleTests
 				}
 				CPlayer.Command("send EH_btn_OnPressSkill" + nSlot + " btt_skill_set" + nSlot);
 				Assert.IsType(aClasses[nSlot], hero.PlayerUnit.GetHavePlayerSkill(nSlot));
-				for (int i = 0; i < 30 && hero.PlayerUnit.GetHavePlayerSkill(nSlot) != null; ++i)
+				for (int i = 0; i < 30 && hero.PlayerUnit.ActivePlayerSkill(); ++i)
 					CPlayer.Command("wait 0.2");
-				Assert.Null(hero.PlayerUnit.GetHavePlayerSkill(nSlot));
+				Assert.False(hero.PlayerUnit.ActivePlayerSkill());
 				Assert.True(equip.m_fGauge_Current < equip.m_fGauge_Max);
 			}
 		}, "BattleHeroSkills", nHero);
