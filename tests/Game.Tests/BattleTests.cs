@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Text;
 using System.Threading.Tasks;
 using System.Xml;
 using UnityEngine;
@@ -142,8 +141,7 @@ public class BattleTests
 			CUserInfo.e_MapResult eGrade = mapCtl.MapClearInfo[10110].MapResult;
 			Assert.InRange(eGrade, CUserInfo.e_MapResult.A, CUserInfo.e_MapResult.SS);
 			CPlayer.Command("wait 6");
-			XmlDocument save = new XmlDocument();
-			save.LoadXml(Encoding.Default.GetString(CEncryptor.DecryptFileToByte(Path.Combine(strFolder, "link0.lkt"), "SAVE_ENCRYPTION_KEY" + "link0.lkt")));
+			XmlDocument save = Save(strFolder);
 			Assert.Equal(user.nGold.ToString(), save.SelectSingleNode("//mainValue/@iGold").Value);
 			Assert.Equal(((byte)eGrade).ToString(), save.SelectSingleNode("//clearMap[@iMapIndex='10110']/@btClearRank").Value);
 			Assert.NotNull(save.SelectSingleNode("//*[@iExperience='42']"));
@@ -538,8 +536,7 @@ public class BattleTests
 			AttackMonstersUntil(unit => false);
 			Assert.Equal(CDefine.SCENENAME_RESULT, Engine.SceneName);
 			CPlayer.Command("wait 6");
-			XmlDocument save = new XmlDocument();
-			save.LoadXml(Encoding.Default.GetString(CEncryptor.DecryptFileToByte(Path.Combine(strFolder, "link0.lkt"), "SAVE_ENCRYPTION_KEY" + "link0.lkt")));
+			XmlDocument save = Save(strFolder);
 			Assert.NotNull(save.SelectSingleNode("//noskill/noskill[@noskill='10110']"));
 			Assert.NotNull(save.SelectSingleNode("//nodotge/nodotge[@nodotge='10110']"));
 			Assert.Null(save.SelectSingleNode("//nohit/nohit[@nohit='10110']"));

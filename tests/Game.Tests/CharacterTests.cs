@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Text;
 using System.Xml;
 using UnityEngine;
 using Xunit;
@@ -41,13 +40,6 @@ public class CharacterTests
 	{
 		CPlayer.Command("click " + strButton);
 		CPlayer.Command("wait 1");
-	}
-
-	private static XmlDocument Save(string strFolder)
-	{
-		XmlDocument doc = new XmlDocument();
-		doc.LoadXml(Encoding.Default.GetString(CEncryptor.DecryptFileToByte(Path.Combine(strFolder, "link0.lkt"), "SAVE_ENCRYPTION_KEY" + "link0.lkt")));
-		return doc;
 	}
 
 	[Fact]

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Text;
 using System.Xml;
 using UnityEngine;
 using Xunit;
@@ -37,14 +36,6 @@ public class LobbyTests
 		return Find(strName).GetComponent<UILabel>().text;
 	}
 
-	// A save file as the game wrote it (decrypted with the game's own key).
-	private XmlDocument Save(string strFile)
-	{
-		XmlDocument doc = new XmlDocument();
-		doc.LoadXml(Encoding.Default.GetString(CEncryptor.DecryptFileToByte(Path.Combine(m_strDataPath, strFile), "SAVE_ENCRYPTION_KEY" + strFile)));
-		return doc;
-	}
-
 	[Fact]
 	public void LobbyGivesTheEventGoldOnceShowsTheStatusAndGoesBackToTitle()
 	{
@@ -59,7 +50,7 @@ public class LobbyTests
 		Play("click Btt_event_gold");
 		Assert.Equal(nGold + 200000, User.nGold);
 		Assert.Equal("200,000 " + Text((int)E_LANG.ID_UITEXT_EH_BTT_SHOW_BUFFLIST_35355), Label("event_Gold_num"));
-		Assert.Equal((nGold + 200000).ToString(), Save("link0.lkt").SelectSingleNode("//mainValue/@iGold").Value);
+		Assert.Equal((nGold + 200000).ToString(), Save(m_strDataPath).SelectSingleNode("//mainValue/@iGold").Value);
 		Play("click Btt_popup_event_gold");
 		Assert.False(Find("Btt_event_gold").activeInHierarchy);
 
@@ -113,7 +104,7 @@ public class LobbyTests
 		Play("click Btt_option");
 		Play("click BGM_Checkbox02");
 		Assert.Equal(COptionControl.E_SOUND.SOUND_OFF, cOption.Sound);
-		Assert.Equal(((byte)COptionControl.E_SOUND.SOUND_OFF).ToString(), Save("account.lkt").SelectSingleNode("//save/@bgm").Value);
+		Assert.Equal(((byte)COptionControl.E_SOUND.SOUND_OFF).ToString(), Save(m_strDataPath, "account.lkt").SelectSingleNode("//save/@bgm").Value);
 
 		// A new run on the same folder makes the controls anew and reads the account back at the patch screen.
 		PlayerSteps.Restart(m_strDataPath);
@@ -178,7 +169,7 @@ public class LobbyTests
 		Assert.Equal(byLevel + 1, User.GetUpgradeLevel(101));
 		Assert.True(User.nGold < nGold);
 		Assert.Equal("Lv." + (byLevel + 2), Label("gacha_Lv101"));
-		Assert.Equal((byLevel + 1).ToString(), Save("link0.lkt").SelectSingleNode("//shopItem[@iIndex='101']/@btLevel").Value);
+		Assert.Equal((byLevel + 1).ToString(), Save(m_strDataPath).SelectSingleNode("//shopItem[@iIndex='101']/@btLevel").Value);
 	}
 
 	[Fact]
@@ -203,7 +194,7 @@ public class LobbyTests
 		Play("click Btt_buy_cash601");
 		Play("click Btt_buy_item_Q_ok_upgrade");
 		Assert.Equal(nGold - 50000, User.nGold);
-		Assert.Equal((nGold - 50000).ToString(), Save("link0.lkt").SelectSingleNode("//mainValue/@iGold").Value);
+		Assert.Equal((nGold - 50000).ToString(), Save(m_strDataPath).SelectSingleNode("//mainValue/@iGold").Value);
 		Assert.True(Find("popup_nickname_Panel(Clone)").activeInHierarchy);
 	}
 
@@ -298,7 +289,7 @@ public class LobbyTests
 		Assert.True(nGiven == User.mainHero.rank * 50 || nGiven == User.mainHero.rank * 50 + 100, "gold given " + nGiven);
 		Assert.False(goItem.activeInHierarchy);
 		Assert.True(User.GetRemineReceivedGoldTime() > 3 * 3600 * 1000 - 60 * 1000);
-		XmlDocument save = Save("link0.lkt");
+		XmlDocument save = Save(m_strDataPath);
 		Assert.Equal(User.nGold.ToString(), save.SelectSingleNode("//mainValue/@iGold").Value);
 		DateTime dtSaved = DateTime.ParseExact(save.SelectSingleNode("//mainValue/@dtReceivedGoldTime").Value, "yyMMddHHmmss", null);
 		Assert.True(Math.Abs((DateTime.Now - dtSaved).TotalMinutes) < 1);

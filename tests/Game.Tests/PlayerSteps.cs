@@ -2,7 +2,9 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
+using System.Text;
 using System.Threading;
+using System.Xml;
 using UnityEngine;
 using Xunit;
 using Xunit.Sdk;
@@ -262,6 +264,14 @@ internal static class PlayerSteps
 			Console.SetOut(old);
 		}
 		return writer.ToString();
+	}
+
+	// A save file as the game wrote it in that folder (decrypted with the game's own key).
+	internal static XmlDocument Save(string strFolder, string strFile = "link0.lkt")
+	{
+		XmlDocument doc = new XmlDocument();
+		doc.LoadXml(Encoding.Default.GetString(CEncryptor.DecryptFileToByte(Path.Combine(strFolder, strFile), "SAVE_ENCRYPTION_KEY" + strFile)));
+		return doc;
 	}
 
 	// The newest object of that name, active or not.
