@@ -295,8 +295,7 @@ public class FlowTests
 		{
 			ToStage();
 			CUnit hero = UnitManager.GetUserUnit();
-			for (int i = 0; i < 120 && !hero.die; ++i)
-				CPlayer.Command("wait 1");
+			KillHero(hero);
 			WaitContinue();
 			CGamePlayUI ui = CSingletonMono<CGamePlayUI>.Instance;
 			Assert.Equal("100", ui.GetUILabelText("txt_odin_pay_num"));
