@@ -908,29 +908,29 @@ public class CCharacterUI : CUI
             }
         }
 
-        if (!string.IsNullOrEmpty(spSpecialPack.strprice))
+        if (!string.IsNullOrEmpty(spSpecialPack.icon_file))
         {
-            EditUILabelText("txt_sale_num", spSpecialPack.strprice);
+            EditUILabelText("txt_sale_num", spSpecialPack.icon_file);
 
-            if (!string.IsNullOrEmpty(spSpecialPack.strprice))
+            if (!string.IsNullOrEmpty(spSpecialPack.icon_file))
             {
                 // 비정상 단어만 파싱.
-                for (int i = 0; i < spSpecialPack.strprice.Length; ++i)
+                for (int i = 0; i < spSpecialPack.icon_file.Length; ++i)
                 {
-                    if (spSpecialPack.strprice[i] != '1' &&
-                        spSpecialPack.strprice[i] != '2' &&
-                        spSpecialPack.strprice[i] != '3' &&
-                        spSpecialPack.strprice[i] != '4' &&
-                        spSpecialPack.strprice[i] != '5' &&
-                        spSpecialPack.strprice[i] != '6' &&
-                        spSpecialPack.strprice[i] != '7' &&
-                        spSpecialPack.strprice[i] != '8' &&
-                        spSpecialPack.strprice[i] != '9' &&
-                        spSpecialPack.strprice[i] != '0' &&
-                        spSpecialPack.strprice[i] != '.' &&
-                        spSpecialPack.strprice[i] != ',')
+                    if (spSpecialPack.icon_file[i] != '1' &&
+                        spSpecialPack.icon_file[i] != '2' &&
+                        spSpecialPack.icon_file[i] != '3' &&
+                        spSpecialPack.icon_file[i] != '4' &&
+                        spSpecialPack.icon_file[i] != '5' &&
+                        spSpecialPack.icon_file[i] != '6' &&
+                        spSpecialPack.icon_file[i] != '7' &&
+                        spSpecialPack.icon_file[i] != '8' &&
+                        spSpecialPack.icon_file[i] != '9' &&
+                        spSpecialPack.icon_file[i] != '0' &&
+                        spSpecialPack.icon_file[i] != '.' &&
+                        spSpecialPack.icon_file[i] != ',')
                     {
-                        strSaleNum += spSpecialPack.strprice[i];
+                        strSaleNum += spSpecialPack.icon_file[i];
                     }
                 }
             }
@@ -953,24 +953,24 @@ public class CCharacterUI : CUI
 
             spSpecialPack = pcShopControl.GetShopEtc(i);
 
-            if (!string.IsNullOrEmpty(spSpecialPack.strprice))
+            if (!string.IsNullOrEmpty(spSpecialPack.icon_file))
             {
                 // 숫자만 파싱.
-                for (int h = 0; h < spSpecialPack.strprice.Length; ++h)
+                for (int h = 0; h < spSpecialPack.icon_file.Length; ++h)
                 {
-                    if (spSpecialPack.strprice[h] == '1' ||
-                        spSpecialPack.strprice[h] == '2' ||
-                        spSpecialPack.strprice[h] == '3' ||
-                        spSpecialPack.strprice[h] == '4' ||
-                        spSpecialPack.strprice[h] == '5' ||
-                        spSpecialPack.strprice[h] == '6' ||
-                        spSpecialPack.strprice[h] == '7' ||
-                        spSpecialPack.strprice[h] == '8' ||
-                        spSpecialPack.strprice[h] == '9' ||
-                        spSpecialPack.strprice[h] == '0' ||
-                        spSpecialPack.strprice[h] == '.')
+                    if (spSpecialPack.icon_file[h] == '1' ||
+                        spSpecialPack.icon_file[h] == '2' ||
+                        spSpecialPack.icon_file[h] == '3' ||
+                        spSpecialPack.icon_file[h] == '4' ||
+                        spSpecialPack.icon_file[h] == '5' ||
+                        spSpecialPack.icon_file[h] == '6' ||
+                        spSpecialPack.icon_file[h] == '7' ||
+                        spSpecialPack.icon_file[h] == '8' ||
+                        spSpecialPack.icon_file[h] == '9' ||
+                        spSpecialPack.icon_file[h] == '0' ||
+                        spSpecialPack.icon_file[h] == '.')
                     {
-                        strCutting += spSpecialPack.strprice[h];
+                        strCutting += spSpecialPack.icon_file[h];
                     }
                 }
             }
@@ -1468,10 +1468,10 @@ public class CCharacterUI : CUI
 
 					// When price text is set, it is shown with its country code. Otherwise the
 					// amount is shown in won.
-					if (!string.IsNullOrEmpty(sShopPrice.strprice))
+					if (!string.IsNullOrEmpty(sShopPrice.icon_file))
 					{
-						EditUILabelText("USD", sShopPrice.strPriceCurrencyCode);
-						EditUILabelText("cash", sShopPrice.strprice);
+						EditUILabelText("USD", sShopPrice.consume_event);
+						EditUILabelText("cash", sShopPrice.icon_file);
 					}
 					else
 					{
@@ -1504,10 +1504,10 @@ public class CCharacterUI : CUI
 					CShopControl pcShopControl = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
 					stShopPrice sShopPrice = pcShopControl.GetShopEtc(sCharacterInfo.nShop);
 
-					if (!string.IsNullOrEmpty(sShopPrice.strprice))
+					if (!string.IsNullOrEmpty(sShopPrice.icon_file))
 					{
-						EditUILabelText("USD", sShopPrice.strPriceCurrencyCode);
-						EditUILabelText("cash", sShopPrice.strprice);
+						EditUILabelText("USD", sShopPrice.consume_event);
+						EditUILabelText("cash", sShopPrice.icon_file);
 					}
 					else
 					{
@@ -1556,10 +1556,10 @@ public class CCharacterUI : CUI
 
                 stShopPrice sShopPrice = pcShopControl.GetShopEtc(sCharacterInfo.ShopSkinIndexs[m_bySelectCharacterShow]);
 
-				if (!string.IsNullOrEmpty(sShopPrice.strprice))
+				if (!string.IsNullOrEmpty(sShopPrice.icon_file))
 				{
-					EditUILabelText("USD", sShopPrice.strPriceCurrencyCode);
-					EditUILabelText("cash", sShopPrice.strprice);
+					EditUILabelText("USD", sShopPrice.consume_event);
+					EditUILabelText("cash", sShopPrice.icon_file);
 				}
 				else
 				{

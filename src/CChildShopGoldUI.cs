@@ -278,18 +278,18 @@ public class CChildShopGoldUI : CChildUI
 			}
 			// A non-empty strComment overrides the computed price text. The USD label then shows
 			// strCurrency, and cash shows the comment.
-			if (!string.IsNullOrEmpty(stShopPrice.strprice))
+			if (!string.IsNullOrEmpty(stShopPrice.icon_file))
 			{
 				this.m_Parent.EditUILabelText(this.m_Parent.SbString(new object[]
 				{
 					"USD",
 					key2
-				}), stShopPrice.strPriceCurrencyCode);
+				}), stShopPrice.consume_event);
 				this.m_Parent.EditUILabelText(this.m_Parent.SbString(new object[]
 				{
 					"cash",
 					key2
-				}), stShopPrice.strprice);
+				}), stShopPrice.icon_file);
 			}
 			else if (stShopPrice.eventType == e_EventType.sale)
 			{

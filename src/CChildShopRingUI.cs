@@ -222,9 +222,9 @@ public class CChildShopRingUI : CChildUI {
 
         // A non-empty money resource string overrides every formatted price below. m_strPrice then
         // goes into the USD label.
-        if (!string.IsNullOrEmpty(sPrice.strprice)) {
-            m_Parent.EditUILabelText("USD" + nIndex, sPrice.strPriceCurrencyCode); // 주어진 리소스 우선 적용
-            m_Parent.EditUILabelText("cash" + nIndex, sPrice.strprice);
+        if (!string.IsNullOrEmpty(sPrice.icon_file)) {
+            m_Parent.EditUILabelText("USD" + nIndex, sPrice.consume_event); // 주어진 리소스 우선 적용
+            m_Parent.EditUILabelText("cash" + nIndex, sPrice.icon_file);
         }
         else {
             if (sPrice.eventType == e_EventType.sale) {

@@ -281,7 +281,22 @@ public class stShopPrice {
 
     public string consume_event;
 
-    // store's display price and currency code, as the billing product list reports them
-    public string strprice;
-    public string strPriceCurrencyCode;
+    // BillingManager's names for the store's display price and currency code: the two strings that ChangeShopGold and
+    // ChangeShopEtc carry to the table row as icon_file and consume_event
+    public string strprice {
+        get {
+            return icon_file;
+        }
+        set {
+            icon_file = value;
+        }
+    }
+    public string strPriceCurrencyCode {
+        get {
+            return consume_event;
+        }
+        set {
+            consume_event = value;
+        }
+    }
 }

@@ -84,8 +84,13 @@ public class ServiceTests
 		CShopControl cShop = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
 		int nCalls = AndroidJavaObject.m_listCall.Count;
 
+		// The store lists the pouch (its answer to InitBilling): its title, display price and currency show on the row.
+		BillingManager.Instance.gameObject.SendMessage("InitializeCallback", "{\"productId\":\"gold_301\",\"title\":\"1,000 Gold (Hunter)\",\"price\":\"$0.99\",\"description\":\"A pouch\",\"price_currency_code\":\"USD\"}|");
 		Play("click Btt_shop");
 		Play("click Btt_shop_main_gold");
+		Assert.Equal("1,000 Gold", Find("num301").GetComponent<UILabel>().text);
+		Assert.Equal("$0.99", Find("cash301").GetComponent<UILabel>().text);
+		Assert.Equal("USD", Find("USD301").GetComponent<UILabel>().text);
 		Play("click Btt_shop_cash301");
 		AndroidJavaObject.stCall call = AndroidJavaObject.m_listCall.FindLast((AndroidJavaObject.stCall c) => c.m_strMethod == "doPurchase");
 		Assert.True(AndroidJavaObject.m_listCall.LastIndexOf(call) >= nCalls);
