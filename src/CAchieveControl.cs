@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Xml;
 
 /// <summary>
@@ -36,37 +35,29 @@ public class CAchieveControl : CControl
 	/// </summary>
 	public override IEnumerator LoadFromFile()
 	{
-		TryLoadFromFile();
+		return LoadStreamingTable("achieve", LoadAchieveTable);
+	}
 
-		using (WWW www = VersionControl.GetStreaming(CDefine.GetTableTextPathFile("achieve")))
+	private void LoadAchieveTable(XmlDocument xmlDoc)
+	{
+		XmlNodeList listRow = xmlDoc.DocumentElement.ChildNodes;
+		for (int i = 0; i < listRow.Count; i++)
 		{
-			yield return www;
+			XmlAttributeCollection attr = listRow[i].Attributes;
+			if (attr == null || attr["type"] == null || attr["id"] == null)
+				continue;
 
-			XmlDocument xmlDoc = new XmlDocument();
-			xmlDoc.XmlResolver = null;
-			xmlDoc.Load(new MemoryStream(www.bytes));
-
-			XmlNodeList listRow = xmlDoc.DocumentElement.ChildNodes;
-			for (int i = 0; i < listRow.Count; i++)
+			string strKey = MakeKey(attr["type"].Value, attr["character"] != null ? byte.Parse(attr["character"].Value) : (byte)0, attr["value"] != null ? int.Parse(attr["value"].Value) : 0);
+			switch (listRow[i].Name)
 			{
-				XmlAttributeCollection attr = listRow[i].Attributes;
-				if (attr == null || attr["type"] == null || attr["id"] == null)
-					continue;
-
-				string strKey = MakeKey(attr["type"].Value, attr["character"] != null ? byte.Parse(attr["character"].Value) : (byte)0, attr["value"] != null ? int.Parse(attr["value"].Value) : 0);
-				switch (listRow[i].Name)
-				{
-					case "achieve":
-						m_dicAchieveID[strKey] = attr["id"].Value;
-						break;
-					case "ranking":
-						m_dicRankingID[strKey] = attr["id"].Value;
-						break;
-				}
+				case "achieve":
+					m_dicAchieveID[strKey] = attr["id"].Value;
+					break;
+				case "ranking":
+					m_dicRankingID[strKey] = attr["id"].Value;
+					break;
 			}
 		}
-
-		LoadFromFileComplete();
 	}
 
 	private static string MakeKey(string strType, byte byCharacter, int iValue)

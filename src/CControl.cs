@@ -109,4 +109,21 @@ public abstract class CControl : CPeriodUpdate
         m_bLoadFromFileComplete = true;
         CSingleton<CClient>.Instance.AddControlLoadComplete();
     }
+
+    /// <summary>
+    /// LoadFromFile for a plain table under StreamingAssets (as CShopControl reads "shop"): the
+    /// parsed document goes to its reader, between the two load counts.
+    /// </summary>
+    protected IEnumerator LoadStreamingTable(string strTable, System.Action<System.Xml.XmlDocument> loadTable) {
+        TryLoadFromFile();
+        using (WWW www = VersionControl.GetStreaming(CDefine.GetTableTextPathFile(strTable))) {
+            yield return www;
+
+            System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+            doc.XmlResolver = null;
+            doc.Load(new System.IO.MemoryStream(www.bytes));
+            loadTable(doc);
+        }
+        LoadFromFileComplete();
+    }
 }

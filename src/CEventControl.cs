@@ -57,17 +57,7 @@ public class CEventControl : CControl {
 	/// </summary>
 	public override System.Collections.IEnumerator LoadFromFile()
 	{
-		TryLoadFromFile();
-		using (WWW www = VersionControl.GetStreaming(CDefine.GetTableTextPathFile("comment")))
-		{
-			yield return www;
-
-			XmlDocument doc = new XmlDocument();
-			doc.XmlResolver = null;
-			doc.Load(new MemoryStream(www.bytes));
-			LoadComment(doc);
-		}
-		LoadFromFileComplete();
+		return LoadStreamingTable("comment", LoadComment);
 	}
 
 	/// <summary>

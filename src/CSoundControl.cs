@@ -119,17 +119,7 @@ public class CSoundControl : CControl
     /// </summary>
     public override System.Collections.IEnumerator LoadFromFile()
     {
-        TryLoadFromFile();
-        using (WWW www = VersionControl.GetStreaming(CDefine.GetTableTextPathFile("sound")))
-        {
-            yield return www;
-
-            XmlDocument doc = new XmlDocument();
-            doc.XmlResolver = null;
-            doc.Load(new System.IO.MemoryStream(www.bytes));
-            LoadSoundTable(doc);
-        }
-        LoadFromFileComplete();
+        return LoadStreamingTable("sound", LoadSoundTable);
     }
 
     /// <summary>

@@ -36,17 +36,7 @@ public class CTutorialControl : CControl
 
 	public override IEnumerator LoadFromFile()
 	{
-		TryLoadFromFile();
-		using (WWW www = VersionControl.GetStreaming(CDefine.GetTableTextPathFile("tutorial")))
-		{
-			yield return www;
-
-			XmlDocument doc = new XmlDocument();
-			doc.XmlResolver = null;
-			doc.Load(new System.IO.MemoryStream(www.bytes));
-			LoadTutorialTable(doc);
-		}
-		LoadFromFileComplete();
+		return LoadStreamingTable("tutorial", LoadTutorialTable);
 	}
 
 	private void LoadTutorialTable(XmlDocument document)

@@ -30,17 +30,7 @@ public class CUnitControl : CControl
 
 	public override IEnumerator LoadFromFile()
 	{
-		TryLoadFromFile();
-		using (WWW www = VersionControl.GetStreaming(CDefine.GetTableTextPathFile("arrow")))
-		{
-			yield return www;
-
-			XmlDocument doc = new XmlDocument();
-			doc.XmlResolver = null;
-			doc.Load(new System.IO.MemoryStream(www.bytes));
-			LoadArrowTable(doc);
-		}
-		LoadFromFileComplete();
+		return LoadStreamingTable("arrow", LoadArrowTable);
 	}
 
 

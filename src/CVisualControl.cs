@@ -71,17 +71,7 @@ public class CVisualControl : CControl
 	
 	public override IEnumerator LoadFromFile()
 	{
-		TryLoadFromFile();
-		using (WWW www = VersionControl.GetStreaming(CDefine.GetTableTextPathFile("animation")))
-		{
-			yield return www;
-
-			XmlDocument doc = new XmlDocument();
-			doc.XmlResolver = null;
-			doc.Load(new System.IO.MemoryStream(www.bytes));
-			LoadAnimTable(doc);
-		}
-		LoadFromFileComplete();
+		return LoadStreamingTable("animation", LoadAnimTable);
 	}
 	
 	/// <summary>
