@@ -1,6 +1,4 @@
 using System;
-using System.IO;
-using System.Threading.Tasks;
 using System.Xml;
 using UnityEngine;
 using Xunit;
@@ -21,23 +19,9 @@ public class BattleTests
 	[Fact]
 	public void StageLoadsItsManagersAndPlays()
 	{
-		// A load that never ends fails the test instead of stopping the run.
-		Task run = Task.Run(PlayStage);
-		Assert.True(run.Wait(TimeSpan.FromMinutes(2)), "the stage did not finish in two minutes");
-	}
-
-	private void PlayStage()
-	{
-		string strFolder = null;
-		StringWriter log = new StringWriter();
-		TextWriter stdout = Console.Out;
-		Console.SetOut(log);
-		try
+		// The stage the lobby starts: its first open mission, 10110.
+		Run(strFolder =>
 		{
-			// The stage the lobby starts: its first open mission, 10110.
-			strFolder = NewFolder("BattleTests");
-			Restart(strFolder);
-			ToStage();
 			CGamePlay gamePlay = CSingletonMono<CGamePlay>.Instance;
 			Assert.NotNull(gamePlay);
 			CGameMain gameMain = (CGameMain)gamePlay.Manager(CManager.EManagerID.MI_GAME_MAIN);
@@ -75,46 +59,17 @@ public class BattleTests
 			Assert.Equal(Array.FindAll(aGoblins, unit => unit.die).Length, hero.PlayerUnit.GetKillMonster()[1001]);
 			Engine.Run(2f);
 			Assert.Null(unitMgr.GetUnit(goblin.UnitIndex));
-		}
-		finally
-		{
-			Console.SetOut(stdout);
-			m_Output.WriteLine(log.ToString());
-			if (strFolder != null)
-				Directory.Delete(strFolder, true);
-		}
+		}, "BattleTests");
 	}
 
-	private static string NewFolder(string strTest)
-	{
-		return Path.Combine(Path.GetTempPath(), strTest + "_" + Guid.NewGuid().ToString("N"));
-	}
-
-	// Runs a test on its own thread, so a load that never ends fails it instead of stopping the run.
+	// Runs a test on its own thread (PlayerSteps.RunOnThread) in the stage, played with that hero.
 	private void Run(Action<string> test, string strTest, int nHero = 0)
 	{
-		StringWriter log = new StringWriter();
-		TextWriter stdout = Console.Out;
-		string strFolder = null;
-		Task run = Task.Run(() =>
+		RunOnThread(m_Output, strTest, strFolder =>
 		{
-			Console.SetOut(log);
-			strFolder = NewFolder(strTest);
-			Restart(strFolder);
 			ToStage(nHero);
 			test(strFolder);
 		});
-		try
-		{
-			Assert.True(run.Wait(TimeSpan.FromMinutes(2)), "the stage did not finish in two minutes");
-		}
-		finally
-		{
-			Console.SetOut(stdout);
-			m_Output.WriteLine(log.ToString());
-			if (strFolder != null)
-				Directory.Delete(strFolder, true);
-		}
 	}
 
 	// Stage 10110 to its win by attacks (PlayerSteps.WinStage): the map's first wave (three goblins) comes from its
@@ -130,7 +85,7 @@ public class BattleTests
 			Assert.True(CSingleton<CClient>.Instance.m_Game.m_bIsSuccessStage);
 			Assert.Equal(2, player.GetKillMonster().Count);
 
-			CUserInfo user = CSingleton<CClient>.Instance.eUser.eUserInfo;
+			CUserInfo user = User;
 			// Three goblins at 10 and the wolf at 12; gold is at most each card's roll of 30.
 			Assert.Equal(42, user.GetHunterExp());
 			Assert.Equal(42, user.mainHero.exp);
@@ -251,7 +206,7 @@ public class BattleTests
 			CUnit hero = UnitManager.GetUserUnit();
 			CItemManager itemMgr = (CItemManager)CSingletonMono<CGamePlay>.Instance.Manager(CManager.EManagerID.MI_ITEM_MANAGER);
 			CItemControl itemCtl = (CItemControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_ITEM_CONTROL);
-			CUserInfo user = CSingleton<CClient>.Instance.eUser.eUserInfo;
+			CUserInfo user = User;
 			int nGold = user.GetHunterGold();
 			itemMgr.CreateDropItem(new Vector3(3f, 0f, 0f), hero.Visual.m_fxTransform.position, itemCtl.GetTypeItem(CItem.e_ItemType.gold), 25);
 			CPlayer.Command("wait 1");
@@ -466,13 +421,8 @@ public class BattleTests
 	// saved as it shows, and leaves the lobby's buttons to the user: FirstLobbyVisitShowsTheTutorialOnceItIsDone.)
 	private void RunNewPlayer(Action<string> test, string strTest, params string[] aLobby)
 	{
-		StringWriter log = new StringWriter();
-		TextWriter stdout = Console.Out;
-		string strFolder = Path.Combine(Path.GetTempPath(), strTest + "_" + Guid.NewGuid().ToString("N"));
-		Task run = Task.Run(() =>
+		RunOnThread(m_Output, strTest, strFolder =>
 		{
-			Console.SetOut(log);
-			PlayerSteps.Restart(strFolder);
 			PlayerSteps.ToLobby();
 			foreach (string strCommand in aLobby)
 				CPlayer.Command(strCommand);
@@ -481,16 +431,6 @@ public class BattleTests
 			CPlayer.Command("wait 6");
 			test(strFolder);
 		});
-		try
-		{
-			Assert.True(run.Wait(TimeSpan.FromMinutes(2)), "the stage did not finish in two minutes");
-		}
-		finally
-		{
-			Console.SetOut(stdout);
-			m_Output.WriteLine(log.ToString());
-			Directory.Delete(strFolder, true);
-		}
 	}
 
 	private static bool TutorialShown(string strPage)
@@ -521,7 +461,7 @@ public class BattleTests
 				CPlayer.Command("wait 0.5");
 			Assert.True(TutorialShown("tutorial_skill"));
 			ClearTutorial();
-			Assert.Equal(new int[] { 1, 2, 3, 4 }, CSingleton<CClient>.Instance.eUser.eUserInfo.listTutorial.ToArray());
+			Assert.Equal(new int[] { 1, 2, 3, 4 }, User.listTutorial.ToArray());
 		}, "BattleTutorial");
 	}
 

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Xml;
 using UnityEngine;
@@ -9,19 +8,6 @@ using static PlayerSteps;
 // through the Player as a user does.
 public class CharacterTests
 {
-	private static CUserInfo User
-	{
-		get { return CSingleton<CClient>.Instance.eUser.eUserInfo; }
-	}
-
-	// A new run from the save folder: fresh client singletons, the title, its play button, the lobby.
-	private static void EnterLobby(string strFolder)
-	{
-		PlayerSteps.Restart(strFolder);
-		PlayerSteps.ToLobby();
-		Assert.Equal(CDefine.SCENENAME_MAIN, Engine.SceneName);
-	}
-
 	// The lobby (with the event's gold when asked for), then the character screen.
 	private static void EnterCharacterScreen(string strFolder, bool bEventGold)
 	{
@@ -45,7 +31,7 @@ public class CharacterTests
 	[Fact]
 	public void NextHeroIsBoughtWithGoldSavedAndSelected()
 	{
-		string strFolder = Path.Combine(Path.GetTempPath(), "CharacterTests-" + Guid.NewGuid().ToString("N"));
+		string strFolder = NewFolder("CharacterTests");
 		try
 		{
 			EnterLobby(strFolder);
@@ -55,17 +41,17 @@ public class CharacterTests
 
 			CPlayer.Command("scene Character");
 			CPlayer.Command("wait 3");
-			Assert.Equal("Swordsman", Find("txt_character").GetComponent<UILabel>().text);
+			Assert.Equal("Swordsman", Label("txt_character"));
 			// Archer (owned), then Gunner, sold for 30,000 gold.
 			Browse("Btt_next");
 			Browse("Btt_next");
-			Assert.Equal("Gunner", Find("txt_character").GetComponent<UILabel>().text);
-			Assert.Equal("30,000", Find("label_gold").GetComponent<UILabel>().text);
+			Assert.Equal("Gunner", Label("txt_character"));
+			Assert.Equal("30,000", Label("label_gold"));
 			Assert.False(IsActive("Btt_select"));
 			Assert.False(User.CheckCharacter(2));
 
 			CPlayer.Command("click Btt_gold");
-			Assert.Equal(PlayerSteps.Text(10000139), Find("txt_popup_set_ok_no_contents").GetComponent<UILabel>().text);
+			Assert.Equal(PlayerSteps.Text(10000139), Label("txt_popup_set_ok_no_contents"));
 			CPlayer.Command("click Btt_popup_set_ok_no_ok");
 			Assert.Equal(nGold - 30000, User.nGold);
 			Assert.True(User.CheckCharacter(2));
@@ -91,16 +77,16 @@ public class CharacterTests
 	[Fact]
 	public void SkinIsBoughtWithGoldAndTheChosenHeroIsKept()
 	{
-		string strFolder = Path.Combine(Path.GetTempPath(), "CharacterTests-" + Guid.NewGuid().ToString("N"));
+		string strFolder = NewFolder("CharacterTests");
 		try
 		{
 			EnterCharacterScreen(strFolder, true);
 			int nGold = User.nGold;
 			CPlayer.Command("click Btt_skin2");
-			Assert.Equal("10,000", Find("label_gold").GetComponent<UILabel>().text);
-			Assert.Equal("￦2,200", Find("cash").GetComponent<UILabel>().text);
+			Assert.Equal("10,000", Label("label_gold"));
+			Assert.Equal("￦2,200", Label("cash"));
 			CPlayer.Command("click Btt_gold");
-			Assert.Equal(PlayerSteps.Text(10000139), Find("txt_popup_set_ok_no_contents").GetComponent<UILabel>().text);
+			Assert.Equal(PlayerSteps.Text(10000139), Label("txt_popup_set_ok_no_contents"));
 			CPlayer.Command("click Btt_popup_set_ok_no_ok");
 			Assert.Equal(nGold - 10000, User.nGold);
 			Assert.True(User.ExistPurchaseSkinIndex(801));
@@ -113,7 +99,7 @@ public class CharacterTests
 			CPlayer.Command("scene Character");
 			CPlayer.Command("wait 3");
 			Browse("Btt_next");
-			Assert.Equal("Archer", Find("txt_character").GetComponent<UILabel>().text);
+			Assert.Equal("Archer", Label("txt_character"));
 			CPlayer.Command("click Btt_select");
 			CPlayer.Command("wait 2");
 			Assert.Equal(CDefine.SCENENAME_MAIN, Engine.SceneName);
@@ -134,14 +120,14 @@ public class CharacterTests
 	[Fact]
 	public void BuysWithoutThePriceAreRefused()
 	{
-		string strFolder = Path.Combine(Path.GetTempPath(), "CharacterTests-" + Guid.NewGuid().ToString("N"));
+		string strFolder = NewFolder("CharacterTests");
 		try
 		{
 			EnterCharacterScreen(strFolder, false);
 			int nGold = User.nGold;
 			Browse("Btt_next");
 			Browse("Btt_next");
-			Assert.Equal("Gunner", Find("txt_character").GetComponent<UILabel>().text);
+			Assert.Equal("Gunner", Label("txt_character"));
 			Assert.True(IsActive("label_nogold"));
 			CPlayer.Command("click Btt_gold");
 			Assert.False(IsActive("popup_set_ok_no(Clone)"));
@@ -152,7 +138,7 @@ public class CharacterTests
 			CPlayer.Command("click Btt_skin2");
 			CPlayer.Command("click Btt_buy");
 			CPlayer.Command("wait 1");
-			Assert.Equal(PlayerSteps.Text(10006029), Find("txt_popup_set_ok_contents").GetComponent<UILabel>().text);
+			Assert.Equal(PlayerSteps.Text(10006029), Label("txt_popup_set_ok_contents"));
 			Assert.False(User.ExistPurchaseSkinIndex(801));
 			Assert.Equal(nGold, User.nGold);
 		}
@@ -166,7 +152,7 @@ public class CharacterTests
 	[Fact]
 	public void FirstLobbyVisitShowsTheTutorialOnceItIsDone()
 	{
-		string strFolder = Path.Combine(Path.GetTempPath(), "CharacterTests-" + Guid.NewGuid().ToString("N"));
+		string strFolder = NewFolder("CharacterTests");
 		try
 		{
 			EnterLobby(strFolder);

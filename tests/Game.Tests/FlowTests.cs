@@ -1,6 +1,4 @@
 using System;
-using System.IO;
-using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 using Xunit.Abstractions;
@@ -17,33 +15,10 @@ public class FlowTests
 		m_Output = output;
 	}
 
-	// Runs a test on its own thread from a fresh save folder, so a load that never ends fails it
-	// instead of stopping the run.
+	// Runs a test on its own thread from a fresh save folder (PlayerSteps.RunOnThread).
 	private void Run(Action test, string strTest)
 	{
-		StringWriter log = new StringWriter();
-		TextWriter stdout = Console.Out;
-		string strFolder = Path.Combine(Path.GetTempPath(), strTest + "_" + Guid.NewGuid().ToString("N"));
-		Task run = Task.Run(() =>
-		{
-			Console.SetOut(log);
-			Restart(strFolder);
-			test();
-		});
-		try
-		{
-			Assert.True(run.Wait(TimeSpan.FromMinutes(2)), "the flow did not finish in two minutes");
-		}
-		finally
-		{
-			// The next test finds no user of this one (its exp, clears and grades).
-			if (run.IsCompleted)
-				NewClient();
-			Console.SetOut(stdout);
-			m_Output.WriteLine(log.ToString());
-			if (Directory.Exists(strFolder))
-				Directory.Delete(strFolder, true);
-		}
+		RunOnThread(m_Output, strTest, strFolder => test());
 	}
 
 	// The user waits while the goblins hit the hero, until the hero dies.
@@ -257,7 +232,7 @@ public class FlowTests
 			// A gold pouch bought: the store's paid answer (ServiceTests: BuySuccess behind the store's checks).
 			CShopControl cShop = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
 			CSingletonMono<CGamePlayUI>.Instance.BuySuccess(cShop.GetShopGold(301));
-			CUserInfo user = CSingleton<CClient>.Instance.eUser.eUserInfo;
+			CUserInfo user = User;
 			int nPaidGold = user.nPaidGold;
 			CUnit hero = UnitManager.GetUserUnit();
 			KillHero(hero);
@@ -302,7 +277,7 @@ public class FlowTests
 			CPlayer.Command("click Btt_popup_set_ok_no_ok");
 			CPlayer.Command("wait 1");
 			Assert.True(hero.die);
-			Assert.Equal(0, CSingleton<CClient>.Instance.eUser.eUserInfo.nPaidGold);
+			Assert.Equal(0, User.nPaidGold);
 			Assert.Equal(1, CSingleton<CClient>.Instance.m_Game.nContinueCount);
 			Assert.Equal("보석이 부족해서 부활 할 수 없습니다.", ui.GetUILabelText("txt_popup_set_ok_contents"));
 			CPlayer.Command("click Btt_popup_set_ok");
@@ -328,7 +303,7 @@ public class FlowTests
 			CPlayer.Command("wait 2");
 			Assert.Equal(CDefine.SCENENAME_MAIN, Engine.SceneName);
 			// The lobby's level bar: the win's 42 exp of level 1's 100.
-			Assert.Equal(42, CSingleton<CClient>.Instance.eUser.eUserInfo.mainHero.exp);
+			Assert.Equal(42, User.mainHero.exp);
 			Assert.Equal("42%", ((CMainUI)CSceneTable.m_Screen).GetUILabelText("exp_count"));
 			CPlayer.Command("click Btt_go_mission");
 			Assert.True(GameObject.Find("Btt_mission11").GetComponent<UIButton>().isEnabled);

@@ -11,29 +11,13 @@ public class LobbyTests
 {
 	private string m_strDataPath;
 
-	private static CUserInfo User
-	{
-		get { return CSingleton<CClient>.Instance.eUser.eUserInfo; }
-	}
-
 	// The user's way in: the title loads the tables and the save, its login button enters the lobby. A restart
 	// comes back to the same folder with a fresh client, which reads the save there.
 	private void EnterLobby(bool bRestart = false)
 	{
-		if (bRestart)
-			PlayerSteps.Restart(m_strDataPath);
-		else
-		{
-			m_strDataPath = Path.Combine(Path.GetTempPath(), "LobbyTests-" + Guid.NewGuid().ToString("N"));
-			PlayerSteps.Restart(m_strDataPath);
-		}
-		ToLobby();
-		Assert.Equal("Main", Engine.SceneName);
-	}
-
-	private static string Label(string strName)
-	{
-		return Find(strName).GetComponent<UILabel>().text;
+		if (!bRestart)
+			m_strDataPath = NewFolder("LobbyTests");
+		PlayerSteps.EnterLobby(m_strDataPath);
 	}
 
 	[Fact]

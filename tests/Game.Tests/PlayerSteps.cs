@@ -4,9 +4,11 @@ using System.IO;
 using System.Reflection;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Xml;
 using UnityEngine;
 using Xunit;
+using Xunit.Abstractions;
 using Xunit.Sdk;
 
 // The engine is one static world: tests take turns in it.
@@ -48,6 +50,35 @@ internal static class PlayerSteps
 		CPlayer.Start(strFolder);
 	}
 
+	// Runs a test on its own thread from a restart on a fresh save folder, so a load that never ends fails it
+	// instead of stopping the run; what the game printed goes to the test's output, and the next test finds no
+	// user of this one.
+	internal static void RunOnThread(ITestOutputHelper output, string strTest, Action<string> test)
+	{
+		StringWriter log = new StringWriter();
+		TextWriter stdout = Console.Out;
+		string strFolder = NewFolder(strTest);
+		Task run = Task.Run(() =>
+		{
+			Console.SetOut(log);
+			Restart(strFolder);
+			test(strFolder);
+		});
+		try
+		{
+			Assert.True(run.Wait(TimeSpan.FromMinutes(2)), strTest + " did not finish in two minutes");
+		}
+		finally
+		{
+			if (run.IsCompleted)
+				NewClient();
+			Console.SetOut(stdout);
+			output.WriteLine(log.ToString());
+			if (Directory.Exists(strFolder))
+				Directory.Delete(strFolder, true);
+		}
+	}
+
 	// The title screen, once the client's tables are loaded.
 	internal static void ToTitle()
 	{
@@ -65,13 +96,21 @@ internal static class PlayerSteps
 		CPlayer.Command("wait 1");
 	}
 
+	// A new run from the save folder (fresh client singletons), the title, its play button: the lobby.
+	internal static void EnterLobby(string strFolder)
+	{
+		Restart(strFolder);
+		ToLobby();
+		Assert.Equal(CDefine.SCENENAME_MAIN, Engine.SceneName);
+	}
+
 	// From the title, the lobby's mission button and its first open mission (10110), played with that hero (a hero
 	// other than the first chosen with the character screen's next and select buttons); the stage's tutorial pages
 	// are read as they come.
 	internal static void ToStage(int nHero = 0)
 	{
 		ToLobby();
-		if (nHero != CSingleton<CClient>.Instance.eUser.eUserInfo.nCharacterNo)
+		if (nHero != User.nCharacterNo)
 		{
 			CPlayer.Command("scene Character");
 			CPlayer.Command("wait 3");
@@ -283,6 +322,23 @@ internal static class PlayerSteps
 				return Engine.Objects()[i];
 		}
 		return null;
+	}
+
+	// The text of the newest label of that name.
+	internal static string Label(string strName)
+	{
+		return Find(strName).GetComponent<UILabel>().text;
+	}
+
+	// A new save folder for one test, under the temp folder.
+	internal static string NewFolder(string strTest)
+	{
+		return Path.Combine(Path.GetTempPath(), strTest + "_" + Guid.NewGuid().ToString("N"));
+	}
+
+	internal static CUserInfo User
+	{
+		get { return CSingleton<CClient>.Instance.eUser.eUserInfo; }
 	}
 
 	internal static bool IsActive(string strName)

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -27,16 +26,16 @@ public class ServiceTests
 	[InlineData(801)] // a skin
 	public void BuySuccessGivesEachProductKindAndSavesIt(int iIndex)
 	{
-		string strFolder = Path.Combine(Path.GetTempPath(), "ServiceTests-" + Guid.NewGuid().ToString("N"));
+		string strFolder = NewFolder("ServiceTests");
 		Start(strFolder);
-		int nPaidGold = CSingleton<CClient>.Instance.eUser.eUserInfo.nPaidGold;
+		int nPaidGold = User.nPaidGold;
 		CShopControl cShop = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
 		stShopPrice cPrice = iIndex < 500 ? cShop.GetShopGold(iIndex) : cShop.GetShopEtc(iIndex);
 		Assert.Equal(iIndex, cPrice.Index);
 		((CUI)CSceneTable.m_Screen).BuySuccess(cPrice);
 
 		Start(strFolder);
-		CUserInfo user = CSingleton<CClient>.Instance.eUser.eUserInfo;
+		CUserInfo user = User;
 		switch (iIndex)
 		{
 			case 301:
@@ -68,19 +67,11 @@ public class ServiceTests
 		}
 	}
 
-	// The title's login button enters the lobby.
-	private static void EnterLobby(string strFolder)
-	{
-		Restart(strFolder);
-		ToLobby();
-		Assert.Equal("Main", Engine.SceneName);
-	}
-
 	[Fact]
 	public void GoldShopCashItemReachesBillingAndComesBackUnpaid()
 	{
-		EnterLobby(Path.Combine(Path.GetTempPath(), "ServiceTests-" + Guid.NewGuid().ToString("N")));
-		int nPaidGold = CSingleton<CClient>.Instance.eUser.eUserInfo.nPaidGold;
+		EnterLobby(NewFolder("ServiceTests"));
+		int nPaidGold = User.nPaidGold;
 		CShopControl cShop = (CShopControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_SHOP_CONTROL);
 		int nCalls = AndroidJavaObject.m_listCall.Count;
 
@@ -88,9 +79,9 @@ public class ServiceTests
 		BillingManager.Instance.gameObject.SendMessage("InitializeCallback", "{\"productId\":\"gold_301\",\"title\":\"1,000 Gold (Hunter)\",\"price\":\"$0.99\",\"description\":\"A pouch\",\"price_currency_code\":\"USD\"}|");
 		Play("click Btt_shop");
 		Play("click Btt_shop_main_gold");
-		Assert.Equal("1,000 Gold", Find("num301").GetComponent<UILabel>().text);
-		Assert.Equal("$0.99", Find("cash301").GetComponent<UILabel>().text);
-		Assert.Equal("USD", Find("USD301").GetComponent<UILabel>().text);
+		Assert.Equal("1,000 Gold", Label("num301"));
+		Assert.Equal("$0.99", Label("cash301"));
+		Assert.Equal("USD", Label("USD301"));
 		Play("click Btt_shop_cash301");
 		AndroidJavaObject.stCall call = AndroidJavaObject.m_listCall.FindLast((AndroidJavaObject.stCall c) => c.m_strMethod == "doPurchase");
 		Assert.True(AndroidJavaObject.m_listCall.LastIndexOf(call) >= nCalls);
@@ -99,9 +90,9 @@ public class ServiceTests
 
 		// The store answers unpaid: the wait closes, the failure shows on the lobby, and no gold is given.
 		Assert.Null(Find("popup_set_empty(Clone)"));
-		Assert.Equal(Text(10006029), Find("txt_popup_set_ok_contents").GetComponent<UILabel>().text);
+		Assert.Equal(Text(10006029), Label("txt_popup_set_ok_contents"));
 		Assert.True(Find("popup_set_ok(Clone)").activeInHierarchy);
-		Assert.Equal(nPaidGold, CSingleton<CClient>.Instance.eUser.eUserInfo.nPaidGold);
+		Assert.Equal(nPaidGold, User.nPaidGold);
 	}
 
 	// The lobby's Google menu signs the local guest in; the cloud view (its button's message) saves slot 0 (with the
@@ -109,11 +100,11 @@ public class ServiceTests
 	[Fact]
 	public void CloudSaveThenCloudLoadInANewClientBringsTheSaveBack()
 	{
-		string strFolder = Path.Combine(Path.GetTempPath(), "ServiceTests-" + Guid.NewGuid().ToString("N"));
+		string strFolder = NewFolder("ServiceTests");
 		EnterLobby(strFolder);
 		Play("click Btt_event_gold");
 		Play("click Btt_popup_event_gold");
-		int nGold = CSingleton<CClient>.Instance.eUser.eUserInfo.nGold;
+		int nGold = User.nGold;
 		Play("click Btt_show_googleplay_menu");
 		Assert.True(Social.localUser.authenticated);
 		Assert.True(Find("demong_googleplay_set(Clone)").activeInHierarchy);
@@ -122,7 +113,7 @@ public class ServiceTests
 		Assert.True(Find("demong_cloud_set(Clone)").activeInHierarchy);
 		Play("click Btt_cloud_save");
 		Play("click Btt_popup_set_ok_no_ok");
-		Assert.Equal(Text(10000283), Find("txt_popup_set_ok_contents").GetComponent<UILabel>().text);
+		Assert.Equal(Text(10000283), Label("txt_popup_set_ok_contents"));
 		Assert.True(File.Exists(Path.Combine(strFolder, "cloud", "slot0")));
 
 		// The gold is spent (the shop's weapon upgrade) and saved on the phone; a new client starts with the spent save.
@@ -131,23 +122,23 @@ public class ServiceTests
 		Play("click Btt_shop_gacha101");
 		Play("click Btt_shop_buy_item_upgrade");
 		Play("wait 2");
-		int nSpent = CSingleton<CClient>.Instance.eUser.eUserInfo.nGold;
+		int nSpent = User.nGold;
 		Assert.True(nSpent < nGold);
 		((GooglePlayGames.PlayGamesPlatform)Social.Active).SignOut();
 		EnterLobby(strFolder);
-		Assert.Equal(nSpent, CSingleton<CClient>.Instance.eUser.eUserInfo.nGold);
+		Assert.Equal(nSpent, User.nGold);
 		Play("click Btt_show_googleplay_menu");
 		Assert.True(Social.localUser.authenticated);
 		Play("send EH_btn_Cloud Btt_cloud");
 		Play("click Btt_cloud_load");
 		Play("click Btt_popup_set_ok_no_ok");
-		Assert.Equal(nGold, CSingleton<CClient>.Instance.eUser.eUserInfo.nGold);
-		Assert.Equal(Text(10000284), Find("txt_popup_set_ok_contents").GetComponent<UILabel>().text);
+		Assert.Equal(nGold, User.nGold);
+		Assert.Equal(Text(10000284), Label("txt_popup_set_ok_contents"));
 		Play("click Btt_popup_set_ok");
 		Play("wait 1");
 		Assert.Equal("Title", Engine.SceneName);
 		Start(strFolder);
-		Assert.Equal(nGold, CSingleton<CClient>.Instance.eUser.eUserInfo.nGold);
+		Assert.Equal(nGold, User.nGold);
 		((GooglePlayGames.PlayGamesPlatform)Social.Active).SignOut();
 	}
 
@@ -156,10 +147,10 @@ public class ServiceTests
 	[Fact]
 	public void RewardedVideoOnTheResultGivesItsGold()
 	{
-		string strFolder = Path.Combine(Path.GetTempPath(), "ServiceTests-" + Guid.NewGuid().ToString("N"));
+		string strFolder = NewFolder("ServiceTests");
 		Restart(strFolder);
 		ToStage();
-		CUserInfo user = CSingleton<CClient>.Instance.eUser.eUserInfo;
+		CUserInfo user = User;
 		WinStage();
 
 		// The result offers the ad to the new player (its time has come and the title set the player's ad flag).
@@ -168,15 +159,15 @@ public class ServiceTests
 		Assert.True(Find("Btt_movie_ad").activeInHierarchy);
 		int nGold = user.nGold;
 		int nAdGold = 300 + user.mainHero.GetLevel() * 100;
-		Assert.Equal("+" + nAdGold.ToString("#,0"), Find("Label_movie_ad_gold").GetComponent<UILabel>().text);
+		Assert.Equal("+" + nAdGold.ToString("#,0"), Label("Label_movie_ad_gold"));
 		Play("click Btt_movie_ad");
 		Assert.Equal(nGold + nAdGold, user.nGold);
 		Assert.False(Find("Btt_movie_ad").activeInHierarchy);
 		Assert.True(Find("popup_Adpop(Clone)adpop").activeInHierarchy);
-		Assert.StartsWith(nAdGold.ToString("#,0") + " ", Find("Gold_numadpop").GetComponent<UILabel>().text);
+		Assert.StartsWith(nAdGold.ToString("#,0") + " ", Label("Gold_numadpop"));
 		Assert.False(user.m_bAdTimerFisrt);
 		Start(strFolder);
-		Assert.Equal(nGold + nAdGold, CSingleton<CClient>.Instance.eUser.eUserInfo.nGold);
+		Assert.Equal(nGold + nAdGold, User.nGold);
 	}
 
 	// The start scene's push bridge asks the phone for a push registration, naming itself and its two answers (with no
@@ -185,7 +176,7 @@ public class ServiceTests
 	public void PushRegistrationReachesTheAndroidSide()
 	{
 		AndroidJavaObject.m_listCall.Clear();
-		Start(Path.Combine(Path.GetTempPath(), "ServiceTests-" + Guid.NewGuid().ToString("N")));
+		Start(NewFolder("ServiceTests"));
 		AndroidJavaObject.stCall call = AndroidJavaObject.m_listCall.Find(c => c.m_strMethod == "requestPushService");
 		Assert.Equal("com.calmetro.common.GCMHandler", call.m_strClass);
 		Assert.Equal(new object[] { "GCMManager", "RegistrationSucceed", "RegistrationError" }, call.m_arrArg[3..]);

@@ -28,11 +28,6 @@ public class TitleTests
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", s_strServerUrl);
 	}
 
-	private static string NewFolder()
-	{
-		return Path.Combine(Path.GetTempPath(), "TitleTests-" + Guid.NewGuid().ToString("N"));
-	}
-
 	// From a fresh start to the nickname popup of the title: terms ticked and accepted, then guest login.
 	private static void ToTitle(string strFolder)
 	{
@@ -54,14 +49,14 @@ public class TitleTests
 	[Fact]
 	public void NewUserNamesTheHunterAndPlaysAndTheNextRunKeepsTheName()
 	{
-		string strFolder = NewFolder();
+		string strFolder = NewFolder("TitleTests");
 		ToTitle(strFolder);
 		Commands("type UILabelNick Hunter", "click Btt_nickname_ok");
 		string strShow = Show();
 		Assert.Contains("popup: popup_set_ok_no(Clone)", strShow);
 		Assert.Contains("label: txt_popup_set_ok_no_contents = (Hunter) " + Text(10006027), strShow);
 		Commands("click Btt_popup_set_ok_no_ok", "wait 1");
-		Assert.Equal("Hunter", CSingleton<CClient>.Instance.eUser.eUserInfo.sName);
+		Assert.Equal("Hunter", User.sName);
 		// A new player's title shows Play only: update and the difficulties stay hidden.
 		foreach (string strButton in new[] { "Btt_Update", "Btt_play", "Btt_normal", "Btt_hard", "Btt_hell" })
 			Assert.Equal(strButton == "Btt_play", IsActive(strButton));
@@ -69,7 +64,7 @@ public class TitleTests
 		Commands("send EH_btn_Login Btt_play", "wait 10");
 		Assert.Equal("Main", Engine.SceneName);
 		Assert.IsType<CMainUI>(CSceneTable.m_Screen);
-		Assert.Equal(5, CSingleton<CClient>.Instance.eUser.eUserInfo.liCharacter.Count);
+		Assert.Equal(5, User.liCharacter.Count);
 
 		// The next run: terms and nickname are remembered, the title offers Play at once.
 		PlayerSteps.Restart(strFolder);
@@ -77,7 +72,7 @@ public class TitleTests
 		Assert.False(IsActive("term_Panel"));
 		Commands("wait 3");
 		Assert.Equal("Title", Engine.SceneName);
-		Assert.Equal("Hunter", CSingleton<CClient>.Instance.eUser.eUserInfo.sName);
+		Assert.Equal("Hunter", User.sName);
 		Assert.False(IsActive("popup_nickname_Panel(Clone)"));
 		Assert.True(IsActive("Btt_play"));
 	}
@@ -87,12 +82,12 @@ public class TitleTests
 	[InlineData("admin", 10000158)]
 	public void EmptyOrForbiddenNicknameIsRefusedWithItsPopup(string strName, int iText)
 	{
-		ToTitle(NewFolder());
+		ToTitle(NewFolder("TitleTests"));
 		Commands("type UILabelNick " + strName, "click Btt_nickname_ok");
 		string strShow = Show();
 		Assert.Contains("popup: popup_set_ok(Clone)", strShow);
 		Assert.Contains("label: txt_popup_set_ok_contents = " + Text(iText), strShow);
-		Assert.False(CSingleton<CClient>.Instance.eUser.eUserInfo.bFlagRename);
+		Assert.False(User.bFlagRename);
 
 		// OK on the error opens the nickname popup again.
 		Commands("click Btt_popup_set_ok");
@@ -102,7 +97,7 @@ public class TitleTests
 	[Fact]
 	public void EscapeOpensTheQuitPopupWhoseOkEndsTheGameOnTitleAndPatch()
 	{
-		ToTitle(NewFolder());
+		ToTitle(NewFolder("TitleTests"));
 		Commands("key Escape");
 		string strShow = Show();
 		Assert.Contains("popup: popup_quit_Panel(Clone)0", strShow);
@@ -115,7 +110,7 @@ public class TitleTests
 		Commands("key Escape");
 		Assert.False(CPlayer.Command("click Btt_quit_ok0"));
 		Assert.False(CPlayer.Command("wait 1"));
-		PlayerSteps.Restart(NewFolder());
+		PlayerSteps.Restart(NewFolder("TitleTests"));
 		Commands("wait 5", "key Escape");
 		Assert.False(CPlayer.Command("click Btt_quit_ok"));
 	}
@@ -127,7 +122,7 @@ public class TitleTests
 	[InlineData(null, "another key")]
 	public void SaveOfAnotherDeviceIsRefusedAndItsOkEndsTheGame(string strDevice, string strKey)
 	{
-		string strFolder = NewFolder();
+		string strFolder = NewFolder("TitleTests");
 		ToTitle(strFolder);
 		string strFile = Path.Combine(strFolder, "link0.lkt");
 		XmlDocument doc = new XmlDocument();
