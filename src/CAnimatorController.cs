@@ -147,7 +147,7 @@ public class CAnimatorController : MonoBehaviour
         m_IKGoalPos = Vector3.zero;
         m_iIdleIndex = -1;
         m_iInputState = -1;
-        m_iNewState = 0;
+        m_iNewState = (int)e_State.None;
         m_iOldState = 0;
         m_fStateTime = 0;
 
