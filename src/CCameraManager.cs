@@ -134,6 +134,10 @@ public class CCameraManager : CManager
 				LoadBossApperTable(xmlDoc);
 				xmlDoc = null;
 			}
+			else
+			{
+				CDefine.DebugLog("gamecameras load error:" + w.error);
+			}
 		}
 
 		CGameMain gameMain = (CGameMain)Manager(CManager.EManagerID.MI_GAME_MAIN);
