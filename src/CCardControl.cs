@@ -262,6 +262,10 @@ public class CCardControl : CControl
 
                 _XmlDoc.LoadXml(System.Text.Encoding.UTF8.GetString(((MemoryStream)_StreamResource).ToArray()));
             }
+            else
+            {
+                _XmlDoc.Load(new MemoryStream(www.bytes));
+            }
         
             if (_XmlDoc != null)
                 LoadCardTable(_XmlDoc);
