@@ -635,6 +635,9 @@ public class CCharacterUI : CUI
 			}
 		}
 
+		// No index lies below the previous one: the selection goes back to it, so it wraps.
+		if (!m_rlistCharacterUnit.ContainsKey(m_iSelectCharacter))
+			m_iSelectCharacter = m_iPreSelectCharacter;
 		// When the scan leaves the selection equal to the previous one, it wraps to the highest
 		// index.
 		if (m_iPreSelectCharacter == m_iSelectCharacter)
