@@ -474,7 +474,7 @@ public class CDefine
             _lnum = _lnum + now.Year % 100 * 1000000000000000;
             _lnum = _lnum + now.Month * 10000000000000;
             _lnum = _lnum + now.Day * 100000000000;
-            _lnum = _lnum + now.Hour * 1000000000;
+            _lnum = _lnum + now.Hour * 1000000000L;
             _lnum = _lnum + now.Minute * 10000000;
             _lnum = _lnum + now.Second * 100000;
             _lnum = _lnum + TimeStampValue++;
