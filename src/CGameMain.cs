@@ -152,7 +152,10 @@ public class CGameMain : CManager
 		if( userUnit != null && userUnit.die == true )
 		{
 			if( m_fStopTime == 0.0f )
+			{
 				m_fStopTime = Time.time;	
+				m_fUpdatedGameTime = m_fStartGameTime;
+			}
 			// The start is pushed forward by the time spent dead, e.g. start 10, death at 40, now
 			// 45 gives start 15, so game time stays at 30.
 			m_fStartGameTime = m_fUpdatedGameTime + (Time.time - m_fStopTime);

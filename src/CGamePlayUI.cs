@@ -1302,6 +1302,8 @@ public class CGamePlayUI : CUI
         if (hero.AnimatorController != null)
             hero.AnimatorController.SetDoDieMotion(false);
         hero.SetAnimState((int)CAnimatorController.e_State.Idle, true);
+        // The stage's clock runs again; a later death stops it anew.
+        ((CGameMain)Manager(CManager.EManagerID.MI_GAME_MAIN)).ResetStopTime();
         CSingleton<CClient>.Instance.m_Game.m_bIsFailStage = false;
         CSingleton<CState>.Instance.ChangeEventState(CState.E_EVENT_STATES.ESTATE_PLAYING);
     }
