@@ -283,6 +283,7 @@ public class CGamePlay : MonoBehaviour
 			pColors[iIndex] = p_Color;
 		}
 		m_Tex_Back.SetPixels( 0, 0, m_Tex_Back.width, m_Tex_Back.height, pColors );
+		m_Tex_Back.Apply();
 
 		m_BackColorMode = p_Mode;
 		switch (p_Mode)
