@@ -262,9 +262,13 @@ public class CItemControl : CControl
     public stDropItem GetRandDropItem( int monsterIndex, CItem.e_DropCondition dropCondition )
     {
         int rand = UnityEngine.Random.Range(0, 1000);
+        int bandStart = 0;
 
         foreach ( int index in m_DropItem.Keys )
         {
+            // A roll below this row's band fell in an earlier row's band, which did not match.
+            if ( rand < bandStart ) break;
+            bandStart = m_DropItem[index].Probability;
             if ( m_DropItem[index].MonsterIndex != 0 )
             {
                 if ( m_DropItem[index].MonsterIndex != monsterIndex ) continue;
