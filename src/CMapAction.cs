@@ -235,7 +235,7 @@ public class CMapActCreateMonster : CMapAction
 			}
 		}
 
-		if(regenType == stMapRegen.e_RegenType.spawn && (regenCheckTime + regenTime < cGameMain.GameTime()))
+		if(regenType == stMapRegen.e_RegenType.spawn && isFirstCreated && (regenCheckTime + regenTime < cGameMain.GameTime()))
 		{
 			regenCheckTime = cGameMain.GameTime();
 			bCreateStart = true;
