@@ -253,6 +253,10 @@ public class CPlayerInfo : CUnitInfo
                             cES.m_fGauge_Current = 0.0f;
                         }
                     }
+                    else
+                    {
+                        cES.m_fGauge_Current = cES.m_fGauge_Max;
+                    }
                 }
             }
         }
@@ -281,6 +285,10 @@ public class CPlayerInfo : CUnitInfo
                 {
                     SubGauge = 0.0f;
                 }
+            }
+            else if (m_fSubGaugeMax < SubGauge)
+            {
+                SubGauge = m_fSubGaugeMax;
             }
         }
     }
