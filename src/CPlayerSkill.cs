@@ -238,6 +238,9 @@ public abstract class CPlayerSkill
             {
                 // Byte arithmetic: if more bullets were fired than uses were banked, the count
                 // wraps around instead of going negative.
+                // So the bullets are first capped at the banked uses, and the count stops at zero.
+                if (m_bBulletCount > m_EquipSkill.m_bHitCountDecreaseActiveCount)
+                    m_bBulletCount = m_EquipSkill.m_bHitCountDecreaseActiveCount;
                 m_EquipSkill.m_bHitCountDecreaseActiveCount -= m_bBulletCount;
                 m_bBulletCount = 0;
             }
