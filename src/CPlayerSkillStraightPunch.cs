@@ -36,6 +36,7 @@ public class CPlayerSkillStraightPunch : CPlayerSkill
         m_missileShootTime = 0;
         m_bCreateCopy = false;
         m_bMoveSkill = false;
+        m_bDamageSkill = false;
         m_vAtkTargetPos = Vector3.zero;
 
         m_startTime = Time.time;
