@@ -196,7 +196,7 @@ public class CResultUI : CUI
                 if (val > compareStage)
                 {
                     round = mapControl.MapClearInfo[val].RoundCount;
-                    compareStage = finalStage;
+                    compareStage = val;
                     finalStage = val;
                 }
             }
