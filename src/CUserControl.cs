@@ -137,10 +137,13 @@ public class CUserControl : CControl
 	
 	public CUser GetUser(long _to)
 	{
-		if (false == SetUser(_to))
-			return null;
-		
-		return m_visibleUser;
+		lock(m_dicUser)
+		{
+			if (false == SetUser(_to))
+				return null;
+			
+			return m_visibleUser;
+		}
 	}
 	
 	/// <summary>
