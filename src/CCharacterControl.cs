@@ -383,6 +383,7 @@ public class CCharacterControl : CControl
                             strName = "공격판정시작";
                             // float.Parse uses the current culture, so on a locale with a comma
                             // decimal separator a value like "0.5" fails to parse.
+                            // CClient makes the invariant culture current before any table loads.
                             if (attribute[strName] != null && attribute[strName].Value != string.Empty)
                                 tmpCard.talentStart = float.Parse(attribute[strName].Value);
 

@@ -39,6 +39,8 @@ public class CClient
 		if (m_dicControl != null)
 			return;
 
+		// The tables write decimals with a dot: float.Parse reads them alike on every device locale.
+		System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
 		m_dicControl = new Dictionary<CControl.EControlID, CControl>();
 		AddControl(new CMapControl(CControl.EControlID.CI_MAP_CONTROL, 0f));
 		AddControl(new CUnitControl(CControl.EControlID.CI_UNIT_CONTROL, 0f));

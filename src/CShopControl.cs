@@ -233,6 +233,7 @@ public class CShopControl : CControl {
                         if(mapColAttribute[strAttrName] != null && mapColAttribute[strAttrName].Value != string.Empty) {
                             // float.Parse uses the current culture, so the decimal separator
                             // expected in the file follows the device locale.
+                            // CClient makes the invariant culture current before any table loads, so it is a dot.
                             kInfo.effect1 = float.Parse(mapColAttribute[strAttrName].Value);
                         }
 

@@ -19,6 +19,8 @@ public class BattleTests
 	[Fact]
 	public void StageLoadsItsManagersAndPlays()
 	{
+		// On a phone set to German (a comma before decimals) the tables' dot decimals read the same.
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
 		// The stage the lobby starts: its first open mission, 10110.
 		Run(strFolder =>
 		{
@@ -40,6 +42,7 @@ public class BattleTests
 			CUnit hero = unitMgr.GetUserUnit();
 			Assert.NotNull(hero);
 			Assert.True(hero.UnitInfo.fHp > 0f);
+			Assert.Equal(0.2f, hero.characterInfo.talentStart);
 			Assert.Same(CSingletonMono<CGamePlayUI>.Instance, ((CUIManager)gamePlay.Manager(CManager.EManagerID.MI_UI_MANAGER)).m_clUIInfo);
 
 			// The wave's goblins come (cards of the table): the hero finds the nearest at full HP, the attack button
