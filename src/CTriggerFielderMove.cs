@@ -57,7 +57,7 @@ public class CTriggerFielderMove : CTrigger {
 			m_fSpeed = ( fDis / ( fEndTime - fStartTime ) );
 		}
 
-		if( bIsDec == false || bIsAccer == false) {
+		if( bIsDec != bIsAccer ) {
 			m_fSpeed = ( ( 2.0f * fDis ) / ( 2.0f * ( fEndTime - fStartTime ) - m_fAccTime ) );
 		}
 	}
