@@ -350,7 +350,7 @@ public class BattleTests
 		}, "BattlePause");
 	}
 
-	// Issue 18: after a skill (the sword hero's fire arrow, shot and done) the skill ends and leaves the hero's
+	// After a skill (the sword hero's fire arrow, shot and done) the skill ends and leaves the hero's
 	// list, so the move stick moves the hero again: round one's goblins and then the wolf (it keeps 5 m away)
 	// are reached and killed by attacks alone, which wins the stage; the run is no longer one without skills.
 	[Fact]
@@ -379,7 +379,7 @@ public class BattleTests
 		}, "BattleSkillMove");
 	}
 
-	// Issue 18: the roll button rolls the hero; a second press before the hero's dodge cool time (2 s) is
+	// The roll button rolls the hero; a second press before the hero's dodge cool time (2 s) is
 	// refused, one after it rolls again. The attack button with a goblin farther than the hero's reach and
 	// within its search range dashes to it (DashStart).
 	[Fact]
@@ -442,7 +442,7 @@ public class BattleTests
 		return page != null && page.activeInHierarchy;
 	}
 
-	// Issue 18: the stage's tutorial pages come in turn: the move page at the start (the stage paused until
+	// The stage's tutorial pages come in turn: the move page at the start (the stage paused until
 	// read), the evade page after the first roll, the skill page once a skill's gauge is full; each is saved.
 	[Fact]
 	public void StageTutorialShowsMoveThenEvadeThenSkill()
@@ -468,7 +468,7 @@ public class BattleTests
 		}, "BattleTutorial");
 	}
 
-	// Issue 18: a new player clears stage 10110 by attacks alone, without a skill or a roll: the clear is saved
+	// A new player clears stage 10110 by attacks alone, without a skill or a roll: the clear is saved
 	// as one without skills and one without dodging (the goblins' hits make it no clear without a hit).
 	[Fact]
 	public void ClearWithoutSkillsIsSavedAsSuch()
@@ -486,7 +486,7 @@ public class BattleTests
 		}, "BattleNoSkill");
 	}
 
-	// Issue 18: the goblins' hits hurt the hero; a goblin killed by attacks leaves an HP drop (a fifth of the
+	// The goblins' hits hurt the hero; a goblin killed by attacks leaves an HP drop (a fifth of the
 	// hero's max HP), which heals the hero who walks onto it; the potion button, shown for the hero's one
 	// potion, takes a press only once the hero is hurt: it heals (30 % of max HP, up to the max) and goes away.
 	[Fact]
@@ -531,7 +531,7 @@ public class BattleTests
 		}, "BattleHeal");
 	}
 
-	// Issue 18: a Straight Punch hit hands the hit to the skill, whose on-hit effect asks the phone to vibrate
+	// A Straight Punch hit hands the hit to the skill, whose on-hit effect asks the phone to vibrate
 	// (the vibration option on); the Android bridge records the request.
 	[Fact]
 	public void StraightPunchHitAsksThePhoneToVibrate()
@@ -555,7 +555,7 @@ public class BattleTests
 		}, "BattleVibrate", "click Btt_option", "click Vibration_Checkbox01", "click Btt_close");
 	}
 
-	// Issue 18: the skills of the heroes the character screen gives (Lancer 3, Hero4 4, Fighter 5), picked there
+	// The skills of the heroes the character screen gives (Lancer 3, Hero4 4, Fighter 5), picked there
 	// with its next and select buttons: each slot's button, once its gauge is full, builds its class, which plays
 	// its motions under the engine stand-in's animator and ends (it holds the hero no more).
 	[Theory]
@@ -586,7 +586,7 @@ public class BattleTests
 		}, "BattleHeroSkills", nHero);
 	}
 
-	// Issue 18: the boss stage's rush (map 10111's skill action on the boss, 8 s into round two): the boss plays
+	// The boss stage's rush (map 10111's skill action on the boss, 8 s into round two): the boss plays
 	// its ready motion, which goes on to its battle idle, runs at the hero, strikes and ends the skill. A new
 	// player clears 10110 and the boss stage's orcs by attacks to get there.
 	[Fact]

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static PlayerSteps;
 
-// Issue 13: the character screen (CCharacterUI, scene Character) and the tutorial steps (CTutorialControl), played
+// The character screen (CCharacterUI, scene Character) and the tutorial steps (CTutorialControl), played
 // through the Player as a user does.
 public class CharacterTests
 {
@@ -72,7 +72,7 @@ public class CharacterTests
 		}
 	}
 
-	// Issue 19: the screen's buttons. A skin bought with gold after its question, then another hero chosen: both kept
+	// The screen's buttons. A skin bought with gold after its question, then another hero chosen: both kept
 	// after a restart.
 	[Fact]
 	public void SkinIsBoughtWithGoldAndTheChosenHeroIsKept()

@@ -10,8 +10,8 @@ using UnityEngine;
 using Xunit;
 using static PlayerSteps;
 
-// Issue 7: the start and title jobs, typed into the Player as a new user types them (terms, guest login,
-// nickname, play), the nickname checks and the quit popup; issue 16: the refused save of another device.
+// The start and title jobs, typed into the Player as a new user types them (terms, guest login,
+// nickname, play), the nickname checks and the quit popup; the refused save of another device.
 public class TitleTests
 {
 	// The version file's server: a free port of this machine, where no server answers. CDefine reads GAME_SERVER_URL
