@@ -231,7 +231,7 @@ public class CCharacter
                             world.rangeDamageReduce += relic.Value1;
                             break;
                         case CItem.e_RelicType.AvoidCoolDown:
-                            world.effectRate += relic.Value1;
+                            world.avoidCoolDown += relic.Value1;
                             break;
                         case CItem.e_RelicType.BloodHp:
                             world.bloodHp += relic.Value1;
@@ -243,7 +243,7 @@ public class CCharacter
                             world.meleeDamageReduce += relic.Value1;
                             break;
                         case CItem.e_RelicType.CriticalUp:
-                            world.mobilityRate += relic.Value1;
+                            world.criticalUp += relic.Value1;
                             break;
 						case CItem.e_RelicType.SkillDamageUp:
 							world.skillDmgUp += relic.Value1;
@@ -276,7 +276,7 @@ public class CCharacter
         world.fDefence += world.fDefence * world.defenseUp;
         // hp is taken from the final attackPoint, so this must come after the multipliers.
         world.fHp = world.MaxHP;
-        // The roll's cool time (dodge cool time, relics included), ready at the start; a dash reaches
+        // The roll's cool time (dodge cool time), ready at the start; a dash reaches
         // a monster within the search range.
         world.rollMaxCount = world.effectRate;
         world.elapsedRollCount = world.rollMaxCount;

@@ -223,13 +223,10 @@ public class CInput
                     // every later call here finds the entry by this finger id.
                     SetTouchMovingStart             (touch.fingerId, false);
                     SetTouchMoving                  (touch.fingerId, false);
-                    // After this call the entry holds -1, so the remaining calls below look up -1
-                    // and land on the first entry whose finger id is -1 (the entry just released,
-                    // if no earlier entry is also -1); they still update it only by that lookup.
-                    SetTouchFingerID                (touch.fingerId, -1);
                     SetTouchStartTime               (touch.fingerId, 0.0f);
                     SetTouchEndTime                 (touch.fingerId, Time.time);
                     SetTouchDeltaPosition           (touch.fingerId, Vector2.zero);
+                    SetTouchFingerID                (touch.fingerId, -1);
                     break;
             }
         }

@@ -109,7 +109,7 @@ public class CMapControl : CControl {
 
 					stMapInfo member = new stMapInfo();
 					member.listMonsterSprite = new List<string>();
-					member.listBgm = new List<string>();
+					member.listBGM = new List<string>();
 					member.monsterIdx = new List<int>();
 
 					if (TryGetAttribute(attrs, "index", out value))
@@ -211,7 +211,7 @@ public class CMapControl : CControl {
 					num = 1;
 					while (TryGetAttribute(attrs, "bgm" + num, out value))
 					{
-						member.listBgm.Add(value);
+						member.listBGM.Add(value);
 						num++;
 					}
 					

@@ -92,6 +92,7 @@ public class CMapManager : CManager
 			MapInfoXmlDoc.LoadXml( xml_info.text );
 
 			// The bundle is disposed once its text has been parsed into the XmlDocument.
+			bundle.assetBundle.Unload(false);
 			bundle.Dispose();
 			bundle = null;
 		}
@@ -120,6 +121,7 @@ public class CMapManager : CManager
 			WaveTableXmlDoc.XmlResolver = null;
 			WaveTableXmlDoc.LoadXml( xml_info.text );
 
+			bundle.assetBundle.Unload(false);
 			bundle.Dispose();
 			bundle = null;
 		}

@@ -127,6 +127,7 @@ public class CMessageProcess
         if (eStringMessage[nStringMessageProgress] == '#')
         {
             eStringMessage = eStringMessage.Remove(nStringMessageProgress, 1);
+            if (eStringMessage.Length <= nStringMessageProgress) return false;
             if (!isDontCountUp)
             {
                 // Each code opens a new label so the earlier text keeps its own color; after a
@@ -154,15 +155,19 @@ public class CMessageProcess
             }
             eStringMessage = eStringMessage.Remove(nStringMessageProgress, 1);
         }
+        // A message may end with a code.
+        if (eStringMessage.Length <= nStringMessageProgress) return false;
         // 특수 문자 처리
         if (eStringMessage[nStringMessageProgress] == '@')
         {
             eStringMessage = eStringMessage.Remove(nStringMessageProgress, 1);
+            if (eStringMessage.Length <= nStringMessageProgress) return false;
             switch (eStringMessage[nStringMessageProgress])
             {
                 case 'n': eStringMessage = eStringMessage.Insert(nStringMessageProgress + 1, CSingleton<CClient>.Instance.eUser.eUserInfo.sName.Trim()); break;
             }
             eStringMessage = eStringMessage.Remove(nStringMessageProgress, 1);
+            if (eStringMessage.Length <= nStringMessageProgress) return false;
         }
         eMessageText.lnLine = lnLine;
         // 라인 조정
@@ -343,6 +348,8 @@ public class CMessageProcess
             // Lines still unused on this page. If lnLine is above btMaxLine the byte wraps around
             // to a large count.
             byte nSpriteLineCount = (byte)(btMaxLine - lnLine);
+            // Past the last line none are unused, so the sprite keeps its full size.
+            if (btMaxLine < lnLine) nSpriteLineCount = 0;
 
             // Each unused line moves the sprite up by half a line and makes it one line shorter,
             // so the top edge stays put. Example: 4 lines max, 1 used, interval 15: up 22.5, 45

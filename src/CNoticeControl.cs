@@ -259,6 +259,9 @@ public class CNoticeControl : CControl
         {
             www = new WWW(_strURL);
             yield return www;
+            // A failed download is neither shown nor cached.
+            if (null != www.error)
+                yield break;
 
             Texture2D tex = new Texture2D(www.texture.width, www.texture.height, TextureFormat.ARGB32, false);
             tex.LoadImage(www.bytes);
@@ -387,10 +390,13 @@ public class CNoticeControl : CControl
             pParent.EditButtonLinkScript("Btt_event_close", pParent, UIButtonMessage.Trigger.OnClick);
             pParent.EditButtonLinkFunction("Btt_event_close", "EH_btn_Event_close", UIButtonMessage.Trigger.OnClick);
 
-            // The dictionary indexer throws if the banner has not finished downloading yet, and
-            // the popup has already been added by then.
-            Texture2D texture = m_TextureList[m_WebEvent[_iIndex].strImageName];
-            pParent.EditUITexture("popup_bg_event", texture);
+            // A banner that has not finished downloading, or an event without one, leaves the
+            // popup without its picture.
+            if (m_TextureList.ContainsKey(m_WebEvent[_iIndex].strImageName))
+            {
+                Texture2D texture = m_TextureList[m_WebEvent[_iIndex].strImageName];
+                pParent.EditUITexture("popup_bg_event", texture);
+            }
         }
     }
 }

@@ -31,7 +31,7 @@ public class CShadowPosition : MonoBehaviour
         shadowPosition.x = parentTransform.position.x;
         shadowPosition.z = parentTransform.position.z;
         transform.position = shadowPosition;
-        transform.rotation = Quaternion.identity;
         transform.localRotation = Quaternion.identity;
+        transform.rotation = Quaternion.identity;
     }
 }

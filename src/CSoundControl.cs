@@ -673,6 +673,8 @@ public class CSoundControl : CControl
             /// 프리팹에서 데이터 만들기
             string resFullPath__ = "Prefabs/zSound/" + audioSourceName_;
             Object prefab = ResourceSwitcher.Load(resFullPath__);
+            if (prefab == null)
+                return;
 
             GameObject clone = Object.Instantiate(prefab) as GameObject;
             AudioSource audioSource = clone.GetComponent(typeof(AudioSource)) as AudioSource;
@@ -764,6 +766,10 @@ public class CSoundControl : CControl
         {
             if (name.Contains("bcast") || name.Contains("bcomm"))
             {
+                // A destroyed source plays nothing; looking it up would evict and rebuild it
+                // inside this enumeration.
+                if (dicAudioSource_Map[name] == null)
+                    continue;
                 Stop(name);
 
             }
@@ -779,6 +785,8 @@ public class CSoundControl : CControl
         {
             if (name.Contains("bcast") || name.Contains("bcomm"))
             {
+                if (dicAudioSource_Map[name] == null)
+                    continue;
                 if (IsPlaying(name) == true)
                     return true; 
                 
@@ -1136,20 +1144,22 @@ public class CSoundControl : CControl
         {
             CMapControl cc = (CMapControl)CSingleton<CClient>.Instance.Control(EControlID.CI_START_INIT);
             stMapInfo mapInfo = cc.GetMapInfo(CSingleton<CGlobalUI>.Instance.m_nCurrentPlayerGameMapID);
+            if (mapInfo.listBGM.Count == 0)
+                return;
 
             // With no current track, a random one is picked, but the loop below then advances one
             // step. The track that plays is the one after the random pick.
             if (curGamePlayBGM == string.Empty)
-                curGamePlayBGM = mapInfo.listBgm[UnityEngine.Random.Range(0, mapInfo.listBgm.Count)];
+                curGamePlayBGM = mapInfo.listBGM[UnityEngine.Random.Range(0, mapInfo.listBGM.Count)];
 
-            for (int i = 0; i < mapInfo.listBgm.Count; ++i)
+            for (int i = 0; i < mapInfo.listBGM.Count; ++i)
             {
-                if (mapInfo.listBgm[i] == curGamePlayBGM)
+                if (mapInfo.listBGM[i] == curGamePlayBGM)
                 {
-                    if ((mapInfo.listBgm.Count - 1) == i)
-                        curGamePlayBGM = mapInfo.listBgm[0];
+                    if ((mapInfo.listBGM.Count - 1) == i)
+                        curGamePlayBGM = mapInfo.listBGM[0];
                     else
-                        curGamePlayBGM = mapInfo.listBgm[i + 1];
+                        curGamePlayBGM = mapInfo.listBGM[i + 1];
 
                     PlayBGM(curGamePlayBGM);
                     break;
@@ -1234,6 +1244,9 @@ public class CSoundControl : CControl
     {
         foreach (AudioSource audioSource_ in dicAudioSource_Map.Values)
         {
+            if (audioSource_ == null)
+                continue;
+
             if (audioSource_.name.Contains("BGM") ||
                 audioSource_.name.Contains("ENV") ||
                 audioSource_.name.Contains("fan"))

@@ -569,6 +569,8 @@ public static class ResourceSwitcher {
 					}
 					// Add throws on a duplicate key within one type, including two entries that
 					// both lack a key and share the empty string.
+					if(!tblUpdateVersion.ContainsKey(mInfo.type))
+						tblUpdateVersion.Add(mInfo.type, new Dictionary<string, stUpdateInfo>());
 					tblUpdateVersion[mInfo.type].Add(mInfo.key, mInfo);
 				}
 				break;
@@ -636,6 +638,10 @@ public static class ResourceSwitcher {
 			using(WWW www = WWW.LoadFromCacheOrDownload(_targetPath, theFile.version))
 			{
 				yield return www;
+				if(www.error != null) {
+					_bPatchFailed = true;
+					yield break;
+				}
 				continue;
 			}
 		}

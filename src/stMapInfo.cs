@@ -87,7 +87,7 @@ public class stMapInfo
     public bool bEventMonster;
     public List<int> monsterIdx;
     public List<string> listMonsterSprite;
-    public List<string> listBgm;
+    public List<string> listBGM;
 
     /// <summary>
     /// These counters are kept offset by CDefine.nStaticValue; use only the properties ending in 1,
