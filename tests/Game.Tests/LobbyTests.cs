@@ -269,6 +269,8 @@ public class LobbyTests
 		int nCalls = AndroidJavaObject.m_listCall.Count;
 
 		Play("click " + strMember);
+		// The tap's release is the last touch, from which the lobby's idle comments count.
+		Assert.InRange(Time.time - CSingleton<CInput>.Instance.GetLastTouchTime(), 0f, 1f);
 		int nGiven = User.nGold - nGold;
 		Assert.True(nGiven == User.mainHero.rank * 50 || nGiven == User.mainHero.rank * 50 + 100, "gold given " + nGiven);
 		Assert.False(goItem.activeInHierarchy);
