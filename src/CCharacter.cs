@@ -222,9 +222,9 @@ public class CCharacter
             if (item_ctrl.getRelicTable.ContainsKey(i))
             {
                 // The slot value is cast to byte to match the relic table's key type.
-                if (item_ctrl.getRelicTable[i].ContainsKey((byte)map_ctrl.MapClearInfo[i].MapResult))
+                if (item_ctrl.getRelicTable[i].ContainsKey((byte)map_ctrl.MapClearInfo[i].result))
                 {
-                    stRelic relic = item_ctrl.getRelicTable[i][(byte)map_ctrl.MapClearInfo[i].MapResult];
+                    stRelic relic = item_ctrl.getRelicTable[i][(byte)map_ctrl.MapClearInfo[i].result];
                     switch (relic.Type)
                     {
                         case CItem.e_RelicType.RangeDamageReduce:

@@ -171,7 +171,7 @@ public class CChildMissionMarkUI : CChildUI
 				if (mapControl.MapClearInfo.ContainsKey(MapIndex))
 				{
 					isRelicComplete = mapControl.MapClearInfo[MapIndex].IsClear;
-					isRelicRating = (byte)mapControl.MapClearInfo[MapIndex].MapResult;
+					isRelicRating = (byte)mapControl.MapClearInfo[MapIndex].result;
 				}
 				// Ratings below 4 leave the slot as ResetRelic left it, locked and starless; i
 				// still advances so later relics keep their positions.

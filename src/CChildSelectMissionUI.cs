@@ -134,7 +134,7 @@ public class CChildSelectMissionUI : CChildUI
             {
                 if (Control.MapClearInfo.ContainsKey(key))
                 {
-                    CUserInfo.e_MapResult tempResult = Control.MapClearInfo[key].MapResult;
+                    CUserInfo.e_MapResult tempResult = Control.MapClearInfo[key].result;
                     if (CUserInfo.e_MapResult.D <= tempResult)
                     {
                         m_usNowZone = Control.MapInfo[key].nWorldIndex;

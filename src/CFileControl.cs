@@ -976,7 +976,7 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
 
                             strkey = "btClearRank";
                             if (xacMainValue[strkey] != null && xacMainValue[strkey].Value != string.Empty) {
-                                stClearMap.MapResult = (CUserInfo.e_MapResult)(byte.Parse(xacMainValue[strkey].Value));
+                                stClearMap.result = (CUserInfo.e_MapResult)(byte.Parse(xacMainValue[strkey].Value));
                             }
                             strkey = "iClearCount";
                             if (xacMainValue[strkey] != null && xacMainValue[strkey].Value != string.Empty) {
@@ -1379,7 +1379,7 @@ public class CFileControl : GooglePlayGames.BasicApi.OnStateLoadedListener
 
                 xe.SetAttribute("iMapIndex", stClearMap.MapIndex.ToString());
                 xe.SetAttribute("iCharacter", stClearMap.iCharacter.ToString());
-                xe.SetAttribute("btClearRank", ((byte)stClearMap.MapResult).ToString());
+                xe.SetAttribute("btClearRank", ((byte)stClearMap.result).ToString());
                 xe.SetAttribute("iClearCount", stClearMap.clearPlay.ToString());
                 xe.SetAttribute("iScore", stClearMap.BestScore.ToString());
                 xe.SetAttribute("btMaxRound", stClearMap.RoundCount.ToString());

@@ -681,7 +681,7 @@ public class CGamePlayUI : CUI
 
         if (mapControl.MapClearInfo.ContainsKey(CSingleton<CClient>.Instance.m_Game.NowMapCode) == true)
         {
-            CUserInfo.e_MapResult mapResult = mapControl.MapClearInfo[CSingleton<CClient>.Instance.m_Game.NowMapCode].MapResult;
+            CUserInfo.e_MapResult mapResult = mapControl.MapClearInfo[CSingleton<CClient>.Instance.m_Game.NowMapCode].result;
             // Clearing a stage with a result of blue or better unlocks the auto-fire option for
             // that stage.
             if (mapResult >= CUserInfo.e_MapResult.B)

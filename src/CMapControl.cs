@@ -365,7 +365,7 @@ public class CMapControl : CControl {
 		cinfo.IsClear = false;
 		cinfo.ClearTime = System.DateTime.Now;
 		cinfo.clearPlay = 0;
-		cinfo.MapResult = CUserInfo.e_MapResult.F;
+		cinfo.result = CUserInfo.e_MapResult.F;
 		SetClearMap(cinfo);
 	}
 

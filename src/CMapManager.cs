@@ -177,6 +177,7 @@ public class CMapManager : CManager
 			MapInfoXmlDoc.XmlResolver = null;
 			MapInfoXmlDoc.LoadXml( xml_info.text );
 			
+			bundle.assetBundle.Unload(false);
 			bundle.Dispose();
 			bundle = null;
         }
@@ -659,8 +660,9 @@ public class CMapManager : CManager
                             // AddMapAction ignores a duplicate index, and the first action with
                             // that index is kept. The attribute setup below still runs on the
                             // discarded object. An unknown action code leaves mp null, and
-                            // AddMapAction sets m_iIndex on it.
-                            AddMapAction(iIndex, mp);
+                            // then no action is added.
+                            if (mp != null)
+                                AddMapAction(iIndex, mp);
 
                             // 조건 입력
                             if(mp != null) {

@@ -65,8 +65,8 @@ public class CPlayerSkillLuci3 : CPlayerSkill
                         m_cOwnerUnit.SetCollisionSkillIndex(CCollisionProcess.e_CollisionPart.WEAPON, m_stSL.baseId);
 
                         CVisualManager visualManager = (CVisualManager)Manager(CManager.EManagerID.MI_START_INIT);
-                        // The two pre-shoot particles are released here. This is the only place
-                        // that releases them, so they are only cleared when the delay path is
+                        // The two pre-shoot particles are released here, or in the roll cancel below
+                        // when a roll comes first, so they are cleared whether or not the delay path is
                         // reached.
                         visualManager.SetUseVisual(m_luciMoveParticle.nVisualIndex, false);
                         visualManager.SetUseVisual(m_maskParticleM.nVisualIndex, false);
@@ -258,6 +258,12 @@ public class CPlayerSkillLuci3 : CPlayerSkill
             triggerManager.RemoveTrigger(typeof(CTriggerVibrate));
             triggerManager.RemoveTrigger(m_cOwnerUnit.UnitIndex, typeof(CTriggerMove));
             triggerManager.RemoveTrigger(m_cOwnerUnit.UnitIndex, typeof(CTriggerCreateMissile));
+            if (m_bCopySkillIn && !m_bCreateCopy)
+            {
+                CVisualManager visualManager = (CVisualManager)Manager(CManager.EManagerID.MI_START_INIT);
+                visualManager.SetUseVisual(m_luciMoveParticle.nVisualIndex, false);
+                visualManager.SetUseVisual(m_maskParticleM.nVisualIndex, false);
+            }
             OnDestroy();
         }
     }

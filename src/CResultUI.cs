@@ -207,7 +207,7 @@ public class CResultUI : CUI
                 {
                     m_newRecord = true;
                     newTime = mapControl.MapClearInfo[stageNum].fClearTime;
-                    result = mapControl.MapClearInfo[stageNum].MapResult;
+                    result = mapControl.MapClearInfo[stageNum].result;
                 }
 
                 oneMore = mapControl.MapClearInfo[stageNum].clearPlay;
@@ -326,17 +326,17 @@ public class CResultUI : CUI
             // S needs at least 50% HP within 600 s. Anything else is A.
             if (per >= 75 && nPlayTime <= 300)
             {
-                clear.MapResult = CUserInfo.e_MapResult.SS;
+                clear.result = CUserInfo.e_MapResult.SS;
                 bySkillLv = 3;
             }
             else if (per >= 50 && nPlayTime <= 600)
             {
-                clear.MapResult = CUserInfo.e_MapResult.S;
+                clear.result = CUserInfo.e_MapResult.S;
                 bySkillLv = 2;
             }
             else
             {
-                clear.MapResult = CUserInfo.e_MapResult.A;
+                clear.result = CUserInfo.e_MapResult.A;
                 bySkillLv = 1;
             }
 
@@ -360,29 +360,29 @@ public class CResultUI : CUI
                 }
             }
 
-            if (result < clear.MapResult)
+            if (result < clear.result)
             {
                 bBetterResult = true;
             }
         }
         else
         {
-            clear.MapResult = CUserInfo.e_MapResult.F;
+            clear.result = CUserInfo.e_MapResult.F;
         }
         //실패 성공햇던거가 있으면 보상
-        m_ecTryResult = clear.MapResult;
+        m_ecTryResult = clear.result;
 
         // m_ecTryResult keeps this run's own grade for the reward popup. The stored clear keeps
         // the better of this run and the earlier result.
-        if (result > clear.MapResult)
+        if (result > clear.result)
         {
-            clear.MapResult = result;
+            clear.result = result;
         }
 
         //한번쯤은 높은순위를 받아보자.
         if (m_newRecord && !CSingleton<CClient>.Instance.m_Game.IsPlayingStageFirst && result == CUserInfo.e_MapResult.F)
         {
-            clear.MapResult = CUserInfo.e_MapResult.F;
+            clear.result = CUserInfo.e_MapResult.F;
         }
 
         mapControl.SetClearMap(clear);

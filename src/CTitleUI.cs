@@ -224,7 +224,7 @@ public class CTitleUI : CUI {
 			{
 				if (mapctrl.MapClearInfo[key].IsClear)
 				{
-					if(mapctrl.MapClearInfo[key].MapResult >= CUserInfo.e_MapResult.D)
+					if(mapctrl.MapClearInfo[key].result >= CUserInfo.e_MapResult.D)
 					{
 						var info = mapctrl.GetMapInfo(mapctrl.MapClearInfo[key].MapIndex);
 						
@@ -244,7 +244,7 @@ public class CTitleUI : CUI {
 					if (mapctrl.MapClearInfo.ContainsKey(lst[q]) )
 					{
 						stClearMapInfo info = mapctrl.MapClearInfo[lst[q]];
-						info.MapResult = CUserInfo.e_MapResult.F;
+						info.result = CUserInfo.e_MapResult.F;
 						mapctrl.AddClearMapInfo(info);
 					}
 				}

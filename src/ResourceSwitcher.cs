@@ -213,10 +213,11 @@ public static class ResourceSwitcher {
 	//에셋번들을 AssetBundle.Unload(true) 시켜줍니다. 생성한 클래스를 파괴할때 AssetBundle.Unload(false)는 필요합니다. 이것을 하지 않으면 재사용시 동기화 실패로 크래쉬 발생합니다.
 	public static void Unload(string target_partOfFileName, bool target_unloadAllLoadedObjects)
 	{
-		// The key must match exactly. The unloaded bundle stays in mAssetBundles after this call.
+		// The key must match exactly. The unloaded bundle is taken out of mAssetBundles, so a later add stores it again.
 		if(mAssetBundles.ContainsKey(target_partOfFileName)){
 			AssetBundle mBundle = mAssetBundles[target_partOfFileName];
 			mBundle.Unload(target_unloadAllLoadedObjects);
+			mAssetBundles.Remove(target_partOfFileName);
 			Resources.UnloadUnusedAssets();
 			GC.Collect();
 		}
@@ -739,11 +740,12 @@ public static class ResourceSwitcher {
 	//다운로드한 에셋번들을 팩토리에 삽입 합니다.
 	public static void AddAssetBundle(stUpdateInfo target_updateInfo, AssetBundle assetBundle) {
 		// The first bundle stored under a key is kept. A later bundle with the same key is not
-		// stored; for patch entries its materials only get their shaders looked up again by name.
+		// stored. Each patch bundle's materials get their shaders looked up again by name.
 		if(assetBundle == null) return;
 		if(!mAssetBundles.ContainsKey(target_updateInfo.key)) {
 			mAssetBundles.Add(target_updateInfo.key, assetBundle);
-		} else if(target_updateInfo.type == stUpdateInfo.e_Type.patch) {
+		}
+		if(target_updateInfo.type == stUpdateInfo.e_Type.patch) {
 			//현재 프로젝트에서 사용하는 shader 형식에 의해 재할당 합니다. Findshader로 재 할당 하지 않으면 렌더 순서 정렬 오류가 발생합니다.
 			UnityEngine.Object[]	assetMaterialObject = assetBundle.LoadAll(typeof(Material));
 			foreach(Material mat in assetMaterialObject) {

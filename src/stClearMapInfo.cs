@@ -8,7 +8,7 @@ public class stClearMapInfo
 	public int MapIndex;
 	public int iCharacter;
 	public string Nick;
-	public CUserInfo.e_MapResult MapResult;
+	public CUserInfo.e_MapResult result;
 	public int BestScore;
 	public int RoundCount;
 	public int clearPlay;               // clear count

@@ -96,7 +96,7 @@ public class BattleTests
 			Assert.Equal(user.GetHunterGold(), user.nGold);
 			CMapControl mapCtl = (CMapControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_START_INIT);
 			// A clear grade (by the HP the goblins' and the wolf's hits left).
-			CUserInfo.e_MapResult eGrade = mapCtl.MapClearInfo[10110].MapResult;
+			CUserInfo.e_MapResult eGrade = mapCtl.MapClearInfo[10110].result;
 			Assert.InRange(eGrade, CUserInfo.e_MapResult.A, CUserInfo.e_MapResult.SS);
 			CPlayer.Command("wait 6");
 			XmlDocument save = Save(strFolder);

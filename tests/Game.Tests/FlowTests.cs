@@ -60,7 +60,7 @@ public class FlowTests
 			Assert.Equal(CDefine.SCENENAME_RESULT, Engine.SceneName);
 			Assert.False(CSingleton<CClient>.Instance.m_Game.m_bIsSuccessStage);
 			CMapControl mapCtl = (CMapControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_START_INIT);
-			Assert.Equal(CUserInfo.e_MapResult.F, mapCtl.MapClearInfo[10110].MapResult);
+			Assert.Equal(CUserInfo.e_MapResult.F, mapCtl.MapClearInfo[10110].result);
 			Assert.False(mapCtl.MapClearInfo[10110].IsClear);
 		}, "FlowLost");
 	}
@@ -87,7 +87,7 @@ public class FlowTests
 			Assert.Equal(fHp, player.HitPoint);
 			CMapControl mapCtl = (CMapControl)CSingleton<CClient>.Instance.Control(CControl.EControlID.CI_START_INIT);
 			Assert.True(mapCtl.MapClearInfo[10110].IsClear);
-			Assert.Equal(eGrade, mapCtl.MapClearInfo[10110].MapResult);
+			Assert.Equal(eGrade, mapCtl.MapClearInfo[10110].result);
 		}, "FlowGrade");
 	}
 
